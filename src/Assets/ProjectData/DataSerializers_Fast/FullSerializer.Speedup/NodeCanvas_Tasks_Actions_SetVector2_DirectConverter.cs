@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using ParadoxNotion.Serialization.FullSerializer;
+
+namespace ParadoxNotion.Serialization.FullSerializer.Speedup
+{
+    public class NodeCanvas_Tasks_Actions_SetVector2_DirectConverter : fsDirectConverter<NodeCanvas.Tasks.Actions.SetVector2>, fsIAotConverter
+    {
+        fsAotVersionInfo fsIAotConverter.VersionInfo
+        {
+            get { return this._versionInfo; }
+        }
+
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo { IsConstructorPublic = true, Members = new fsAotVersionInfo.Member[] { new fsAotVersionInfo.Member { MemberName = "valueA", JsonName = "valueA", StorageType = "NodeCanvas.Framework.BBParameter<UnityEngine.Vector2>" }, new fsAotVersionInfo.Member { MemberName = "operation", JsonName = "operation", StorageType = "ParadoxNotion.OperationMethod" }, new fsAotVersionInfo.Member { MemberName = "valueB", JsonName = "valueB", StorageType = "NodeCanvas.Framework.BBParameter<UnityEngine.Vector2>" }, new fsAotVersionInfo.Member { MemberName = "_node", JsonName = "_node", StorageType = "NodeCanvas.Framework.Node" }, new fsAotVersionInfo.Member { MemberName = "_isActive", JsonName = "_isActive", StorageType = "bool" }, new fsAotVersionInfo.Member { MemberName = "overrideAgent", JsonName = "overrideAgent", StorageType = "NodeCanvas.Framework.Task.TaskAgent" } } };
+
+        private static NodeCanvas.Tasks.Actions.SetVector2 _defaultModel;
+
+        private static NodeCanvas.Tasks.Actions.SetVector2 defaultModel
+        {
+            get
+            {
+                if (_defaultModel == null)
+                {
+                    _defaultModel = new NodeCanvas.Tasks.Actions.SetVector2();
+                }
+
+                return _defaultModel;
+            }
+        }
+
+        protected override fsResult DoSerialize(NodeCanvas.Tasks.Actions.SetVector2 model, Dictionary<string, fsData> serialized)
+        {
+            fsResult result = fsResult.Success;
+            var reference_default_model_1 = defaultModel;
+            result += SerializeMember(serialized, null, "valueA", model.valueA, reference_default_model_1.valueA, false);
+            result += SerializeMember(serialized, null, "operation", model.operation, reference_default_model_1.operation, false);
+            result += SerializeMember(serialized, null, "valueB", model.valueB, reference_default_model_1.valueB, false);
+            result += SerializeMember(serialized, null, "_isActive", model._isActive, reference_default_model_1._isActive, false);
+            result += SerializeMember(serialized, null, "overrideAgent", model.overrideAgent, reference_default_model_1.overrideAgent, false);
+            return result;
+        }
+
+        protected override fsResult DoDeserialize(Dictionary<string, fsData> data, ref NodeCanvas.Tasks.Actions.SetVector2 model)
+        {
+            fsResult result = fsResult.Success;
+            NodeCanvas.Framework.BBParameter<UnityEngine.Vector2> t1 = model.valueA;
+            result += DeserializeMember(data, null, "valueA", out t1);
+            model.valueA = t1;
+            ParadoxNotion.OperationMethod t2 = model.operation;
+            result += DeserializeMember(data, null, "operation", out t2);
+            model.operation = t2;
+            NodeCanvas.Framework.BBParameter<UnityEngine.Vector2> t3 = model.valueB;
+            result += DeserializeMember(data, null, "valueB", out t3);
+            model.valueB = t3;
+            NodeCanvas.Framework.Node t6 = model._node;
+            result += DeserializeMember(data, null, "_node", out t6);
+            model._node = t6;
+            bool t7 = model._isActive;
+            result += DeserializeMember(data, null, "_isActive", out t7);
+            model._isActive = t7;
+            NodeCanvas.Framework.Task.TaskAgent t8 = model.overrideAgent;
+            result += DeserializeMember(data, null, "overrideAgent", out t8);
+            model.overrideAgent = t8;
+            return result;
+        }
+
+        public override object CreateInstance(fsData data, System.Type storageType)
+        {
+            return new NodeCanvas.Tasks.Actions.SetVector2();
+        }
+    }
+}

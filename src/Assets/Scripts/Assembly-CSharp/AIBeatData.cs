@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AIBeatData : MonoBehaviour
+{
+    private void Awake()
+    {
+        for (int i = 0; i < this.factionBeats.Length; i++)
+        {
+            this.m_factionBeatLookup.Add((int)this.factionBeats[i].faction, this.factionBeats[i].beat);
+        }
+    }
+
+    public AIBeatCurve GetStartBeat()
+    {
+        return AIBeatCurve.GetBeat(this.startingCurves);
+    }
+
+    public Vector2 GetBeatTime(CreatureType a_faction)
+    {
+        Vector2 vector = this.beat;
+        if (CombatEffectKallasFight.KallasFight > 0 && a_faction == CreatureType.Empire)
+        {
+            vector = this.kallasBeat;
+        }
+        else
+        {
+            Vector2 vector2;
+            if (this.m_factionBeatLookup.TryGetValue((int)a_faction, out vector2))
+            {
+                vector = vector2;
+            }
+        }
+        AIManager.BeatMultiplier factionBeatMultiplier = AIManager.Instance.GetFactionBeatMultiplier(a_faction);
+        if (factionBeatMultiplier != null)
+        {
+            vector.x *= (float)factionBeatMultiplier.Min;
+            vector.y *= (float)factionBeatMultiplier.Max;
+        }
+        return vector;
+    }
+
+    public AIBeatData.FactionBeat[] factionBeats;
+
+    public Vector2 beat = new Vector2(1f, 6f);
+
+    public Vector2 kallasBeat = new Vector2(1f, 5f);
+
+    public AIBeatData.AIBeatTransition[] startingCurves;
+
+    private Dictionary<int, Vector2> m_factionBeatLookup = new Dictionary<int, Vector2>();
+
+    [Serializable]
+    public class FactionBeat
+    {
+        public CreatureType faction;
+
+        public Vector2 beat;
+    }
+
+    [Serializable]
+    public class AIBeatTransition
+    {
+        public AIBeatCurve curve;
+
+        public float weight = 1f;
+    }
+}

@@ -1,0 +1,7 @@
+using NodeCanvas.Framework;
+using ParadoxNotion.Design;
+using UnityEngine;
+
+public class ETConnection : Connection
+{
+}

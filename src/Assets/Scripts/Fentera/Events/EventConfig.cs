@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Fentera
+{
+    public abstract class EventConfig : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using fsDirect=FullSerializer.fsDirectConverter;
+
+                                
+                ////This file was auto generated with the full serializer speedup tool
+
+                namespace ParadoxNotion.Serialization.FullSerializer.Speedup
+                {
+                    
+    public class ConditionTaskCardMonsterType_DirectConverter : FullSerializer.fsDirectConverter<ConditionTaskCardMonsterType>, FullSerializer.fsIAotConverter
+    {
+        static ConditionTaskCardMonsterType _defaultModel;
+        static ConditionTaskCardMonsterType defaultModel {
+            get {
+                if (_defaultModel == null) {
+                    _defaultModel = new ConditionTaskCardMonsterType();
+                }
+                return _defaultModel;
+            }
+        }
+
+        protected override FullSerializer.fsResult DoSerialize(ConditionTaskCardMonsterType model, Dictionary<string, FullSerializer.fsData> serialized)
+        {
+            var result = FullSerializer.fsResult.Success;
+            ConditionTaskCardMonsterType defaultValueModel = defaultModel;
+
+             result += SerializeMember(serialized, null, "m_creatureType", model.m_creatureType, defaultValueModel.m_creatureType);result += SerializeMember(serialized, null, "_invert", model._invert, defaultValueModel._invert);result += SerializeMember(serialized, null, "_isActive", model._isActive, defaultValueModel._isActive);result += SerializeMember(serialized, null, "overrideAgent", model.overrideAgent, defaultValueModel.overrideAgent);
+            return result;
+        }
+
+        protected override FullSerializer.fsResult DoDeserialize(Dictionary<string, FullSerializer.fsData> data, ref ConditionTaskCardMonsterType model)
+        {
+            var result = FullSerializer.fsResult.Success;
+
+            NodeCanvas.Framework.BBParameter<CreatureType> past_m_creatureType = model.m_creatureType; result += DeserializeMember(data, null, "m_creatureType", ref past_m_creatureType);model.m_creatureType = past_m_creatureType;bool past__invert = model._invert; result += DeserializeMember(data, null, "_invert", ref past__invert);model._invert = past__invert;NodeCanvas.Framework.Node past__node = model._node; result += DeserializeMember(data, null, "_node", ref past__node);model._node = past__node;bool past__isActive = model._isActive; result += DeserializeMember(data, null, "_isActive", ref past__isActive);model._isActive = past__isActive;NodeCanvas.Framework.Task.TaskAgent past_overrideAgent = model.overrideAgent; result += DeserializeMember(data, null, "overrideAgent", ref past_overrideAgent);model.overrideAgent = past_overrideAgent;
+            return result;
+        }
+
+        public override object CreateInstance(FullSerializer.fsData data, System.Type storageType)
+        {
+            return new ConditionTaskCardMonsterType();
+        }
+
+
+        FullSerializer.fsAotVersionInfo FullSerializer.fsIAotConverter.VersionInfo => _versionInfo;
+
+        FullSerializer.fsAotVersionInfo _versionInfo = new FullSerializer.fsAotVersionInfo() {IsConstructorPublic = true,Members = new [] { new FullSerializer.fsAotVersionInfo.Member{MemberName = "m_creatureType",JsonName = "m_creatureType",StorageType = "NodeCanvas.Framework.BBParameter<CreatureType>"}, new FullSerializer.fsAotVersionInfo.Member{MemberName = "_invert",JsonName = "_invert",StorageType = "bool"}, new FullSerializer.fsAotVersionInfo.Member{MemberName = "_node",JsonName = "_node",StorageType = "NodeCanvas.Framework.Node"}, new FullSerializer.fsAotVersionInfo.Member{MemberName = "_isActive",JsonName = "_isActive",StorageType = "bool"}, new FullSerializer.fsAotVersionInfo.Member{MemberName = "overrideAgent",JsonName = "overrideAgent",StorageType = "NodeCanvas.Framework.Task.TaskAgent"}, }};
+    }
+
+                }

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.AI;
+using Fentera;
+
+public class ActionEmpty : Action
+{
+}

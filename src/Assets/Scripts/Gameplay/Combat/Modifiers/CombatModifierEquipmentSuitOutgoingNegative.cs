@@ -1,0 +1,7 @@
+public class CombatModifierEquipmentSuitOutgoingNegative : CombatModifier {
+
+	protected override float GetValue( Targetable a_targetable ) {
+		return PlayerController.Instance.EquipmentSuitOutgoingNegative;
+	}
+
+}

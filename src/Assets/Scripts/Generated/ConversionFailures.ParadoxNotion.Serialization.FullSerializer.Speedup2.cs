@@ -1,0 +1,95 @@
+namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
+	public class ConditionTaskShopState_DirectConverter : fsDirectConverter<ConditionTaskShopState>, fsIAotConverter {
+		private static ConditionTaskShopState _defaultModel;
+		private fsAotVersionInfo _versionInfo = new fsAotVersionInfo() {
+         IsConstructorPublic = true
+         , Members = new [] {
+            new fsAotVersionInfo.Member() {
+               MemberName = "m_stateType"
+               , JsonName = "m_stateType"
+               , StorageType = "ShopState.StateType"
+               
+            }
+            , new fsAotVersionInfo.Member() {
+               MemberName = "_invert"
+               , JsonName = "_invert"
+               , StorageType = "bool"
+               
+            }
+            , new fsAotVersionInfo.Member() {
+               MemberName = "_node"
+               , JsonName = "_node"
+               , StorageType = "NodeCanvas.Framework.Node"
+               
+            }
+            , new fsAotVersionInfo.Member() {
+               MemberName = "_isActive"
+               , JsonName = "_isActive"
+               , StorageType = "bool"
+               
+            }
+            , new fsAotVersionInfo.Member() {
+               MemberName = "overrideAgent"
+               , JsonName = "overrideAgent"
+               , StorageType = "NodeCanvas.Framework.Task.TaskAgent"
+               
+            }
+         }
+      };
+	
+		public ConditionTaskShopState_DirectConverter() {
+		}
+	
+		fsAotVersionInfo fsIAotConverter.VersionInfo {
+			get {
+				return _versionInfo;
+			}
+		}
+	
+		private static ConditionTaskShopState defaultModel {
+			get {
+				if (_defaultModel == null) {
+					_defaultModel = new ConditionTaskShopState();
+				}
+				return _defaultModel;
+			}
+		}
+		protected override fsResult DoSerialize(ConditionTaskShopState model, System.Collections.Generic.Dictionary<string, fsData> serialized) {
+			fsResult result = fsResult.Success;
+			var defaultValue = defaultModel;
+	
+			result += this.SerializeMember<ShopState.StateType>(serialized, null, "m_stateType", model.m_stateType, defaultValue.m_stateType, false);
+			result += this.SerializeMember<System.Boolean>(serialized, null, "_invert", model._invert, defaultValue._invert, false);
+			result += this.SerializeMember<System.Boolean>(serialized, null, "_isActive", model._isActive, defaultValue._isActive, false);
+			result += this.SerializeMember<NodeCanvas.Framework.Task.TaskAgent>(serialized, null, "overrideAgent", model.overrideAgent, defaultValue.overrideAgent, false);
+			
+			return result;
+		}
+	
+		protected override fsResult DoDeserialize(System.Collections.Generic.Dictionary<string, fsData> data, ref ConditionTaskShopState model) {
+			fsResult result = fsResult.Success;
+	
+			ShopState.StateType ___m_stateType = model.m_stateType;
+			result += this.DeserializeMember<ShopState.StateType>(data, null, "m_stateType", out ___m_stateType);
+			model.m_stateType = ___m_stateType;
+			System.Boolean ___invert = model._invert;
+			result += this.DeserializeMember<System.Boolean>(data, null, "_invert", out ___invert);
+			model._invert = ___invert;
+			NodeCanvas.Framework.Node ___node = model._node;
+			result += this.DeserializeMember<NodeCanvas.Framework.Node>(data, null, "_node", out ___node);
+			model._node = ___node;
+			System.Boolean ___isActive = model._isActive;
+			result += this.DeserializeMember<System.Boolean>(data, null, "_isActive", out ___isActive);
+			model._isActive = ___isActive;
+			NodeCanvas.Framework.Task.TaskAgent ___overrideAgent = model.overrideAgent;
+			result += this.DeserializeMember<NodeCanvas.Framework.Task.TaskAgent>(data, null, "overrideAgent", out ___overrideAgent);
+			model.overrideAgent = ___overrideAgent;
+			return result;
+		}
+	
+		public override object CreateInstance(fsData data, System.Type storageType) {
+			return new ConditionTaskShopState();
+		}
+	}
+	
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace ParadoxNotion.Serialization
+{
+	[AttributeUsage(AttributeTargets.Property |
+					AttributeTargets.Field)]
+	public sealed class fsEquatableIgnoreSequenceAttribute : Attribute
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace Fentera.Platform
+{
+	public class GOGPlatform : DefaultPlatform
+	{
+
+	}
+}

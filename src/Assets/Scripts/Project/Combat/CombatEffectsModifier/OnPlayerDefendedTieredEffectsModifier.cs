@@ -1,0 +1,62 @@
+using UnityEngine;
+
+public class OnPlayerDefendedTieredEffectsModifier : TieredCombatEffectsModifier
+{
+    [SerializeField] int m_deltaPerDefend = 1;
+
+    bool m_eventsRegistered = false;
+
+    //------------------------------------------------------------------------//
+
+    void OnEnable()
+    {
+        RegisterEventListeners();
+    }
+
+    void OnDisable()
+    {
+        DeregisterEventListeners();
+    }
+
+    protected override void Start()
+    {
+        base.Start();
+        RegisterEventListeners();
+    }
+
+    void RegisterEventListeners()
+    {
+        if (!m_eventsRegistered)
+        {
+            Player player = Player.Instance;
+            if (player != null && player.PlayerController != null)
+            {
+                m_eventsRegistered = true;
+                PlayerController playerCont = player.PlayerController;
+                playerCont.OnDefended += OnPlayerDefended;
+            }
+        }
+    }
+
+    void DeregisterEventListeners()
+    {
+        if (m_eventsRegistered)
+        {
+            Player player = Player.Instance;
+            if (player != null && player.PlayerController != null)
+            {
+                m_eventsRegistered = false;
+                PlayerController playerCont = player.PlayerController;
+                playerCont.OnDefended -= OnPlayerDefended;
+            }
+        }
+    }
+
+    void OnPlayerDefended(ICombatEffectContainer a_container, Targetable a_target)
+    {
+        if (Effects != null)
+        {
+            Effects.Determinant += m_deltaPerDefend;
+        }
+    }
+}

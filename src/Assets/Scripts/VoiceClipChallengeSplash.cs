@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class VoiceClipChallengeSplash : VoiceClipRef
+{
+   protected override IVoiceClip VoiceClip
+   {
+      get
+      {
+         if (SplashScreenUI.Instance != null && SplashScreenUI.Instance.IsVisible)
+         {
+            return SplashScreenUI.Instance.DealerVoiceClip;
+         }
+
+         return null;
+      }
+   }
+}

@@ -1,0 +1,29 @@
+using NodeCanvas.Framework;
+using ParadoxNotion.Design;
+using UnityEngine;
+
+// Local imports.
+using Cards.Cloth.Pains;
+using Cards.Red.Fortunes;
+
+[Category("Bespoke")]
+[Name("Indomitable Will")]
+public class ConditionTaskIndomitableWill : ConditionTask
+{
+    protected override bool OnCheck()
+    {
+        FloatAgent floatAgent = agent.Component as FloatAgent;
+        if( floatAgent == null )
+        {
+            return false;
+        }
+
+        float health = Player.Instance.Health.Get();
+        if( health + floatAgent.Get() >= 1.0f )
+        {
+            return false;
+        }
+
+        return true;
+    }
+}

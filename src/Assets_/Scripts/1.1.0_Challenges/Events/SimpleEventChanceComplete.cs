@@ -1,0 +1,4 @@
+namespace Fentera
+{
+	public class SimpleEventChanceComplete : SimpleEvent, IMinigameEvent {}
+}

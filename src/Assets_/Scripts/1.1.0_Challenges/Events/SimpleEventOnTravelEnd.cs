@@ -1,0 +1,4 @@
+namespace Fentera
+{
+	public class SimpleEventOnTravelEnd : SimpleEvent {}
+}

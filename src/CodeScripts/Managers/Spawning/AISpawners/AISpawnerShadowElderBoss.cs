@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AISpawnerShadowElderBoss : AISpawnerSimple
+{
+    [SerializeField] private Transform m_thrallTransform;
+
+    public Transform ThrallTransform { get { return m_thrallTransform; } }
+}

@@ -1,0 +1,63 @@
+using NodeCanvas.Framework;
+using NodeCanvas.Tasks.Actions;
+using ParadoxNotion;
+using ParadoxNotion.Serialization;
+using ParadoxNotion.Serialization.FullSerializer;
+using System;
+using System.Collections.Generic;
+
+namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
+    public class EatTask_DirectConverter : fsDirectConverter<EatTask>, fsIAotConverter {
+
+        private static EatTask _defaultModel;
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo {
+            IsConstructorPublic = true,
+            Members = new fsAotVersionInfo.Member[] {
+                new fsAotVersionInfo.Member {
+                    MemberName = "_node",
+                    JsonName = "_node",
+                    StorageType = "NodeCanvas.Framework.Node"
+                },
+                new fsAotVersionInfo.Member {
+                    MemberName = "_isActive",
+                    JsonName = "_isActive",
+                    StorageType = "bool"
+                },
+                new fsAotVersionInfo.Member {
+                    MemberName = "overrideAgent",
+                    JsonName = "overrideAgent",
+                    StorageType = "NodeCanvas.Framework.Task.TaskAgent"
+                }
+            }
+        };
+        fsAotVersionInfo fsIAotConverter.VersionInfo => _versionInfo;
+
+        private static EatTask defaultModel => _defaultModel ??= new EatTask();
+
+        protected override fsResult DoSerialize(EatTask model, Dictionary<string, fsData> serialized) {
+            fsResult fsResult = fsResult.Success;
+            EatTask eatTask = defaultModel;
+            fsResult += SerializeMember(serialized, null, "_isActive", model._isActive, eatTask._isActive, false);
+            fsResult += SerializeMember(serialized, null, "overrideAgent", model.overrideAgent, eatTask.overrideAgent, false);
+            return fsResult;
+        }
+
+        protected override fsResult DoDeserialize(Dictionary<string, fsData> data, ref EatTask model) {
+            fsResult fsResult = fsResult.Success;
+            Node node = model._node;
+            fsResult += DeserializeMember(data, null, "_node", ref node);
+            model._node = node;
+            bool flag = model._isActive;
+            fsResult += DeserializeMember(data, null, "_isActive", ref flag);
+            model._isActive = flag;
+            Task.TaskAgent taskAgent = model.overrideAgent;
+            fsResult += DeserializeMember(data, null, "overrideAgent", ref taskAgent);
+            model.overrideAgent = taskAgent;
+            return fsResult;
+        }
+
+        public override object CreateInstance(fsData data, Type storageType) {
+            return new EatTask();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ClothTimeScaleFix : MonoBehaviour
+{
+    void Awake()
+    {
+    }
+
+    void LateUpdate()
+    {
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class CombatEffectModifierFlurryThreshold : CombatEffectModifier
+{
+    protected override string Name
+    {
+        get
+        {
+            return "Flurry Threshold";
+        }
+    }
+
+    protected override void Subscribe( Targetable a_target )
+    {
+        Controller l_controller = a_target.GetComponent<Controller>();
+        if( l_controller != null )
+        {
+            l_controller.ModifyFlurryThreshold += ModifyFlurryThreshold;
+        }
+    }
+
+    protected override void Unsubscribe( Targetable a_target )
+    {
+        Controller l_controller = a_target.GetComponent<Controller>();
+        if( l_controller != null )
+        {
+            l_controller.ModifyFlurryThreshold -= ModifyFlurryThreshold;
+        }
+    }
+
+    private void ModifyFlurryThreshold( Controller a_controller, Targetable a_target, ref float a_threshold )
+    {
+        Targetable l_targetable = a_controller.GetComponent<Targetable>();
+
+        Modify( l_targetable, Source, ref a_threshold );
+    }
+}

@@ -1,0 +1,62 @@
+using Defiant.Actions.Combat;
+using UnityEngine;
+
+[TaxonomyDescription("Checks to see if the running action is using a Move State. See also Locomotion Move States")]
+public class ConditionRunningMoveAction : Condition
+{
+    [SerializeField] private BehaviourUtils.Context m_context = BehaviourUtils.Context.Owner;
+    [SerializeField] private ActionMoveAI m_actionInstance;
+    [SerializeField, HideInInspector] private Fentera.Action.Category m_categories = Fentera.Action.Category.None;
+    [EnumFlags] [SerializeField] private ActionMoveAI.State m_moveState;
+
+    public Fentera.Action.Category Categories
+    {
+        get { return m_categories; }
+        set { m_categories = value; }
+    }
+
+    public override bool Check()
+    {
+        if (!object.ReferenceEquals(m_actionInstance, null))
+        {
+            if(!m_actionInstance.IsRunning)
+            {
+                return false;
+            }
+
+            if(!CheckAction(m_actionInstance))
+            {
+                return false;
+            }
+        }
+        
+        Actor contextActor = BehaviourUtils.GetContextActor(this, m_context);
+        if (object.ReferenceEquals(contextActor, null))
+        {
+            return false;
+        }
+        
+        var runningAction = contextActor.GetRunningAction<ActionMoveAI>();
+        if (!CheckAction(runningAction))
+        {
+            return false;
+        }
+
+        return true;
+    }
+
+    private bool CheckAction(ActionMoveAI action)
+    {
+        if (object.ReferenceEquals(action, null))
+        {
+            return false;
+        }
+
+        if (m_categories != Fentera.Action.Category.None && (action.Categories & m_categories) == 0)
+        {
+            return false;
+        }
+
+        return (m_moveState & action.CurrentState) != 0;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class CustomisationPhotoShootScene : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+}

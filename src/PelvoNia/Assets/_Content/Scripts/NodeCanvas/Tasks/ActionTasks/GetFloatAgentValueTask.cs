@@ -1,0 +1,4 @@
+[ParadoxNotion.Design.Name("Get FloatAgent Value")]
+public class GetFloatAgentValueTask : GetValueTypeAgentValueTask<float>
+{
+}

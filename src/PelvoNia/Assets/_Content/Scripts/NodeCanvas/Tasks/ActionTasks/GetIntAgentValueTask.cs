@@ -1,0 +1,4 @@
+[ParadoxNotion.Design.Name("Get IntAgent Value")]
+public class GetIntAgentValueTask : GetValueTypeAgentValueTask<int>
+{
+}

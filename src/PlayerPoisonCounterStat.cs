@@ -1,0 +1,47 @@
+using Fentera;
+using NodeCanvas.Framework;
+using ParadoxNotion;
+
+/// <summary>
+/// Special stat for player's poison counter.
+/// </summary>
+public class PlayerPoisonCounterStat : IntStat, IAnnouncementStat<int>
+{
+    protected override int GetFinalValue(int a_diff)
+    {
+        int finalValue = System.Math.Max(Value + a_diff, 0);
+        return finalValue;
+    }
+
+    protected override void TriggerModifiedEvent(StatModification<int> a_mod, System.Action<Agent> a_callback)
+    {
+        EventManager.Trigger<PlayerStatEventOnModifiedPoisonCounter>(Agent.Make(a_mod), a_callback);
+    }
+
+    protected override void TriggerModifyEvent(StatModification<int> a_mod, System.Action<Agent> a_callback)
+    {
+        EventManager.Trigger<PlayerStatEventOnModifyPoisonCounter>(Agent.Make(a_mod), a_callback);
+    }
+
+    protected override void TriggerSimpleEvent(StatModification<int> a_mod, System.Action<Agent> a_callback)
+    {
+        EventManager.Trigger<SimpleEventOnModifiedPoisonCounter>(Agent.Make(a_mod), a_callback);
+    }
+
+    public string AnnouncementIcon { get { return "gui_trait_health_icon"; } }
+
+    public Announcement GetAnnouncement( int a_diff, OperationMethod a_operation )
+    {
+        return IntStat.GetAnnouncement( this, a_diff, a_operation );
+    }
+
+    public object[] GetAnnouncementParams(int a_diff)
+    {
+        return new object[] { a_diff, new StringReaderParam( GlobalStrings.Instance.Life, GlobalStringLibrary.Instance ) };
+    }
+
+    public IStringLibraryReader GetAnnouncementReader( int a_diff, OperationMethod a_operation )
+    {
+        return IntStat.GetAnnouncementReader( UIStrings.Instance.StatGain, UIStrings.Instance.StatLose, a_diff, a_operation );
+    }
+}

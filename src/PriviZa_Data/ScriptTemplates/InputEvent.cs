@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class InputEvent
+{
+    public InputButton Button;
+    public float TimeSince;
+}

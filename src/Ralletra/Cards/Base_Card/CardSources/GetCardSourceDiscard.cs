@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+
+public class GetCardSourceDiscard : GetCardSource
+{
+    public override bool IncludeTransientCards { get { return false; } }
+
+    public override IEnumerable<Card> GetSourceCards(CardType a_cardType)
+    {
+        CardContainer discardContainer = DeckManager.Instance.GetDiscardDeck(a_cardType);
+        if (discardContainer != null)
+        {
+            for (int i = discardContainer.Cards.Count - 1; i >= 0; i--)
+            {
+                yield return discardContainer.Cards[i];
+            }
+        }
+    }
+
+    public override CardContainer GetBackupContainer(CardType a_cardType)
+    {
+        return DeckManager.Instance.GetDiscardDeck(a_cardType);
+    }
+}

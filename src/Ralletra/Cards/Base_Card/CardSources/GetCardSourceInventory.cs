@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+
+public class GetCardSourceInventory : GetCardSource
+{
+    public override bool IncludeTransientCards { get { return true; } }
+    public override bool AllowFallback { get { return false; } }
+
+    public override IEnumerable<Card> GetSourceCards(CardType a_cardType)
+    {
+        if (a_cardType == CardType.Equipment)
+        {
+            foreach (EquipmentCard card in Player.Instance.InventoryData.AllEquipmentCards)
+            {
+                yield return card;
+            }
+        }
+        else if (a_cardType == CardType.Blessing)
+        {
+            foreach (ModifierCard card in Player.Instance.ModifiersData.BlessingCards)
+            {
+                yield return card;
+            }
+        }
+        else if (a_cardType == CardType.Curse)
+        {
+            foreach (ModifierCard card in Player.Instance.ModifiersData.CurseCards)
+            {
+                yield return card;
+            }
+        }
+        else if (a_cardType == CardType.Utility)
+        {
+            foreach (UtilityCard card in Player.Instance.UtilitiesData.UtilityCards)
+            {
+                yield return card;
+            }
+        }
+        else if (a_cardType == CardType.Trial || a_cardType == CardType.Adventure)
+        {
+            foreach (TrialCard card in Player.Instance.TrialsData.TrialCards)
+            {
+                if (card.CardType == a_cardType)
+                {
+                    yield return card;
+                }
+            }
+        }
+    }
+
+    public override CardContainer GetBackupContainer(CardType a_cardType)
+    {
+        return null;
+    }
+}

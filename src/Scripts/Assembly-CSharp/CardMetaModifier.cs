@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class CardMetaModifier<T> : MetaModifier<T> where T : Card
+{
+
+}

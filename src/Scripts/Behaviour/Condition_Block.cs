@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ConditionBlock : Condition
+{
+	[SerializeField] private BehaviourUtils.Context m_context;
+
+	public override bool Check()
+	{
+		Controller contextController = BehaviourUtils.GetContextController(this, m_context);
+		if(ReferenceEquals(contextController, null))
+		{
+			return false;
+		}
+
+		return contextController.CanBlock;
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+public class TrialInt : Trial<int>
+{
+	public override Type OutcomeType
+	{
+		get { return typeof(TrialOutcomeInt); }
+	}
+}

@@ -1,0 +1,3 @@
+public class TrialOutcomeString : TrialOutcome<string>
+{
+}

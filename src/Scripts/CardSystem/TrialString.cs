@@ -1,0 +1,9 @@
+using System;
+
+public class TrialString : Trial<string>
+{
+	public override Type OutcomeType
+	{
+		get { return typeof(TrialOutcomeString); }
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BreakablePiece : MonoBehaviour {
+  private void OnBecameInvisible() {
+    ObjectUtils.Destroy(gameObject);
+  }
+}

@@ -1,0 +1,67 @@
+using System;
+using ParadoxNotion.Serialization.FullSerializer;
+using ParadoxNotion.Serialization.FullSerializer.Internal;
+using NodeCanvas.Framework;
+using NodeCanvas.Tasks.Actions;
+using System.Collections.Generic;
+using ParadoxNotion.Serialization.FullSerializer.Speedup;
+using Defiant.Minigames.Pendulum.Task;
+using Defiant.Gameplay;
+
+
+namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
+    public class PendulumResultTask_DirectConverter : fsDirectConverter<PendulumResultTask> , fsIAotConverter{
+        private static PendulumResultTask _defaultModel;
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo() { IsConstructorPublic = true, Members = new fsAotVersionInfo.Member[] { new fsAotVersionInfo.Member() { MemberName = "m_result", JsonName = "m_result", StorageType = "NodeCanvas.Framework.BBParameter<ChanceType>" }, new fsAotVersionInfo.Member() { MemberName = "_node", JsonName = "_node", StorageType = "NodeCanvas.Framework.Node" }, new fsAotVersionInfo.Member() { MemberName = "_isActive", JsonName = "_isActive", StorageType = "bool" }, new fsAotVersionInfo.Member() { MemberName = "overrideAgent", JsonName = "overrideAgent", StorageType = "NodeCanvas.Framework.Task.TaskAgent" } } };
+        fsAotVersionInfo fsIAotConverter.VersionInfo => this._versionInfo;
+        private static PendulumResultTask defaultModel
+        {
+            get
+            {
+                if (_defaultModel == null)
+                    _defaultModel = new PendulumResultTask();
+                return _defaultModel;
+            }
+        }
+
+        protected override fsResult DoSerialize(PendulumResultTask model, Dictionary<string, fsData> serialized)
+        {
+            fsResult success = fsResult.Success;
+            PendulumResultTask defaultClone = defaultModel;
+
+            success += SerializeMember<BBParameter<ChanceType>>(serialized, null, "m_result", model.m_result, defaultClone.m_result);
+            success += SerializeMember<bool>(serialized, null, "_isActive", model._isActive, defaultClone._isActive);
+            success += SerializeMember<Task.TaskAgent>(serialized, null, "overrideAgent", model.overrideAgent, defaultClone.overrideAgent);
+
+            return success;
+        }
+
+        protected override fsResult DoDeserialize(Dictionary<string, fsData> data, ref PendulumResultTask model)
+        {
+            var success = fsResult.Success;
+
+            BBParameter<ChanceType> _bf_m_result = model.m_result;
+            success += DeserializeMember<BBParameter<ChanceType>>(data, null, "m_result", ref _bf_m_result);
+            model.m_result = _bf_m_result;
+
+            Node _bf__node = model._node;
+            success += DeserializeMember<Node>(data, null, "_node", ref _bf__node);
+            model._node = _bf__node;
+
+            bool _bf__isActive = model._isActive;
+            success += DeserializeMember<bool>(data, null, "_isActive", ref _bf__isActive);
+            model._isActive = _bf__isActive;
+
+            Task.TaskAgent _bf_overrideAgent = model.overrideAgent;
+            success += DeserializeMember<Task.TaskAgent>(data, null, "overrideAgent", ref _bf_overrideAgent);
+            model.overrideAgent = _bf_overrideAgent;
+
+            return success;
+        }
+
+        public override object CreateInstance(fsData data, System.Type storageType)
+        {
+            return new PendulumResultTask();
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class CombatEffectBashStun : CombatEffectStun
+{
+	[SerializeField]
+	private bool m_applyShieldMultiplier = true;
+
+	[SerializeField]
+	private bool m_applyHelmMultiplier = true;
+
+	protected override float GetScale()
+	{
+		float scale = base.GetScale();
+		ICombatEffectContainer container = base.Container;
+		Targetable source = container.Source;
+		PlayerController playerController = source.GetComponent<Controller>() as PlayerController;
+		if (playerController != null)
+		{
+			bool flag = false;
+			float num = 1f;
+			if (m_applyShieldMultiplier && playerController.Inventory.Shield != null && playerController.Inventory.Shield.Ref != null && playerController.Inventory.Shield.Ref.BashStunAccumulativeMultiplier >= 0f)
+			{
+				flag = true;
+				num += playerController.Inventory.Shield.Ref.BashStunAccumulativeMultiplier;
+			}
+			if (m_applyHelmMultiplier && playerController.Inventory.Helm != null && playerController.Inventory.Helm.Ref != null && playerController.Inventory.Helm.Ref.BashStunAccumulativeMultiplier >= 0f)
+			{
+				flag = true;
+				num += playerController.Inventory.Helm.Ref.BashStunAccumulativeMultiplier;
+			}
+			if (flag)
+			{
+				scale *= num;
+			}
+		}
+		return scale;
+	}
+
+	public override string ToString()
+	{
+		return "Stuns the target based on bash modifiers";
+	}
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class CombatEffectDisableArtifactAbility : CombatEffect
+{
+	protected override void Apply(ApplyContext a_context)
+	{
+		if (!(a_context.Target.Targetable != null))
+		{
+			return;
+		}
+		PlayerController playerController = a_context.Target.Targetable.GetComponent<PlayerController>();
+		if (playerController != null)
+		{
+			playerController.DisableArtifactAbility++;
+		}
+	}
+
+	protected override void Revert(RevertContext a_context)
+	{
+		if (!(a_context.Target.Targetable != null))
+		{
+			return;
+		}
+		PlayerController playerController = a_context.Target.Targetable.GetComponent<PlayerController>();
+		if (playerController != null)
+		{
+			playerController.DisableArtifactAbility--;
+		}
+	}
+
+	public override string ToString()
+	{
+		return "Disables the target's artifact ability";
+	}
+}

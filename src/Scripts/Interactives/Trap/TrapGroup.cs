@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Fentera.Traps
+{
+	public class TrapGroup : MonoBehaviour
+	{
+	}
+}

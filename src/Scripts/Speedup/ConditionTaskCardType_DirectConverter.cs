@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using NodeCanvas.Framework;
+using ParadoxNotion.Serialization.FullSerializer;
+
+namespace ParadoxNotion.Serialization.FullSerializer.Speedup
+{
+	public class ConditionTaskCardType_DirectConverter : fsDirectConverter<ConditionTaskCardType>, fsIAotConverter
+	{
+		private fsAotVersionInfo _versionInfo = new fsAotVersionInfo
+		{
+			IsConstructorPublic = true,
+			Members = new fsAotVersionInfo.Member[]
+			{
+				new fsAotVersionInfo.Member
+				{
+					MemberName = "m_cardType",
+					JsonName = "m_cardType",
+					StorageType = "NodeCanvas.Framework.BBParameter<CardType>"
+				},
+				new fsAotVersionInfo.Member
+				{
+					MemberName = "_invert",
+					JsonName = "_invert",
+					StorageType = "bool"
+				},
+				new fsAotVersionInfo.Member
+				{
+					MemberName = "_node",
+					JsonName = "_node",
+					StorageType = "NodeCanvas.Framework.Node"
+				},
+				new fsAotVersionInfo.Member
+				{
+					MemberName = "_isActive",
+					JsonName = "_isActive",
+					StorageType = "bool"
+				},
+				new fsAotVersionInfo.Member
+				{
+					MemberName = "overrideAgent",
+					JsonName = "overrideAgent",
+					StorageType = "NodeCanvas.Framework.Task.TaskAgent"
+				}
+			}
+		};
+
+		private static ConditionTaskCardType _defaultModel;
+
+		private static ConditionTaskCardType defaultModel
+		{
+			get
+			{
+				if (ConditionTaskCardType_DirectConverter._defaultModel == null)
+				{
+					ConditionTaskCardType_DirectConverter._defaultModel = new ConditionTaskCardType();
+				}
+				return ConditionTaskCardType_DirectConverter._defaultModel;
+			}
+		}
+
+		fsAotVersionInfo fsIAotConverter.VersionInfo
+		{
+			get
+			{
+				return this._versionInfo;
+			}
+		}
+
+		protected override fsResult DoSerialize(ConditionTaskCardType model, Dictionary<string, fsData> serialized)
+		{
+			fsResult fsResult = fsResult.Success;
+			ConditionTaskCardType currentDefault = ConditionTaskCardType_DirectConverter.defaultModel;
+			fsResult += base.SerializeMember<BBParameter<CardType>>(serialized, null, "m_cardType", model.m_cardType, currentDefault.m_cardType, false);
+			fsResult += base.SerializeMember<bool>(serialized, null, "_invert", model._invert, currentDefault._invert, false);
+			fsResult += base.SerializeMember<bool>(serialized, null, "_isActive", model._isActive, currentDefault._isActive, false);
+			fsResult += base.SerializeMember<NodeCanvas.Framework.Task.TaskAgent>(serialized, null, "overrideAgent", model.overrideAgent, currentDefault.overrideAgent, false);
+			return fsResult;
+		}
+
+		protected override fsResult DoDeserialize(Dictionary<string, fsData> data, ref ConditionTaskCardType model)
+		{
+			fsResult fsResult = fsResult.Success;
+			BBParameter<CardType> valueBinding_m_cardType = model.m_cardType;
+			fsResult += base.DeserializeMember<BBParameter<CardType>>(data, null, "m_cardType", out valueBinding_m_cardType);
+			model.m_cardType = valueBinding_m_cardType;
+			bool value = model._invert;
+			fsResult += base.DeserializeMember<bool>(data, null, "_invert", out value);
+			model._invert = value;
+			Node value2 = model._node;
+			fsResult += base.DeserializeMember<Node>(data, null, "_node", out value2);
+			model._node = value2;
+			bool value3 = model._isActive;
+			fsResult += base.DeserializeMember<bool>(data, null, "_isActive", out value3);
+			model._isActive = value3;
+			NodeCanvas.Framework.Task.TaskAgent value4 = model.overrideAgent;
+			fsResult += base.DeserializeMember<NodeCanvas.Framework.Task.TaskAgent>(data, null, "overrideAgent", out value4);
+			model.overrideAgent = value4;
+			return fsResult;
+		}
+
+		public override object CreateInstance(fsData data, Type storageType)
+		{
+			return new ConditionTaskCardType();
+		}
+	}
+}

@@ -1,0 +1,4 @@
+public class StimulusBossArena : Stimulus {
+  public StimulusBossArena() {
+  }
+}

@@ -1,0 +1,4 @@
+public class StimulusBossStairs : Stimulus {
+  public StimulusBossStairs() {
+  }
+}

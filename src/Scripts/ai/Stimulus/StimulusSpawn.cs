@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class StimulusSpawn : Stimulus {
+
+  private Transform m_destination = null;
+
+  public StimulusSpawn(Transform a_destination) {
+    m_destination = a_destination;
+  }
+
+  public Transform Destination {
+    get { return m_destination; }
+  }
+}

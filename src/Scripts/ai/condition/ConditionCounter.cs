@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class ConditionCounter : Condition
+{
+	[SerializeField]
+	private BehaviourUtils.Context m_context;
+
+	[SerializeField]
+	private Vector2 m_angle;
+
+	public override bool Check()
+	{
+		Actor contextActor = BehaviourUtils.GetContextActor(this, m_context);
+		if (object.ReferenceEquals(contextActor, null))
+		{
+			return false;
+		}
+		StimulusHit stimulusHit = contextActor.ActiveStimulus as StimulusHit;
+		if (stimulusHit == null)
+		{
+			return false;
+		}
+		float num = stimulusHit.CalculateAngle(contextActor.transform, false);
+		if (num < m_angle.x || num >= m_angle.y)
+		{
+			return false;
+		}
+		IActionParry actionParry = stimulusHit.Effect.Container as IActionParry;
+		if (actionParry == null)
+		{
+			return false;
+		}
+		if (actionParry.ParryTime.HasValue && actionParry.CanCounter)
+		{
+			throw new System.NotSupportedException();
+		}
+		return false;
+	}
+}

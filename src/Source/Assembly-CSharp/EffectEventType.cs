@@ -1,0 +1,6 @@
+public enum EffectEventType
+{
+	Unknown,
+	Start,
+	Stop
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class Achievement_Gambler : Achievement_GlobalCount
+{
+	public override void Load()
+	{
+		base.Load();
+
+		DiceRollTask.OnCompleted += OnDiceCompleted;
+	}
+
+	public override void Unload()
+	{
+		DiceRollTask.OnCompleted -= OnDiceCompleted;
+
+		base.Unload();
+	}
+
+	private void OnDiceCompleted(DiceRollTask a_task)
+	{
+		if (a_task.ReachedTarget)
+		{
+			Count++;
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ProfilerCameraTimer : MonoBehaviour
+{
+	void Start ()
+	{
+	
+	}
+	
+	void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Text = TMPro.TextMeshProUGUI;
+using Image = UnityEngine.UI.Image;
+using Defiant.Rules;
+
+public class ActionRef : MonoBehaviour 
+{
+}

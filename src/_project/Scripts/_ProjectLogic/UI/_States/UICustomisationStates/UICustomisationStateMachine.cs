@@ -1,0 +1,13 @@
+using UnityEngine;
+using WELDAVIK;
+
+public class UICustomisationStateMachine : SimpleStateMachine<UICustomisationState>
+{
+	public void Init(UICustomisation a_uiCustomisation)
+	{
+		foreach (var state in States)
+		{
+			state.Init(a_uiCustomisation);
+		}
+	}
+}

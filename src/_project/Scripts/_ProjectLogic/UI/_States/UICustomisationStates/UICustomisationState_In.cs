@@ -1,0 +1,15 @@
+using UnityEngine;
+using WELDAVIK;
+
+public class UICustomisationState_In : UICustomisationState
+{
+	protected override void TransitionIn()
+	{
+		base.TransitionIn();
+	}
+
+	protected override void OnEnter()
+	{
+		UICustomisation.SetActiveState<UICustomisationState_Summary>();
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using WELDAVIK;
+
+public class UICustomisationState_Out : UICustomisationState
+{
+}

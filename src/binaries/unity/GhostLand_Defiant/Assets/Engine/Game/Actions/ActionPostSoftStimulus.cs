@@ -1,0 +1,26 @@
+#pragma warning disable 108
+using Fentera;
+using Defiant.AI;
+using Defiant.Animations;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.Serialization;
+
+public class ActionPostSoftStimulus : ActionPostStimulus
+{
+    [SerializeField]
+    private string m_softStimulus;
+    [SerializeField]
+    private float m_softStimulusTimeOffset;
+
+    protected override void PostStimulus()
+    {
+        if (!StimulusPosted)
+        {
+            StimulusPosted = true;
+
+            Actor otherActor = StimulusTarget.Controller.GetComponent<Actor>();
+            otherActor.PostSoftStimulus(m_softStimulus, m_softStimulusTimeOffset);
+        }
+    }
+}

@@ -1,0 +1,94 @@
+using ParadoxNotion.Serialization;
+using ParadoxNotion.Serialization.FullSerializer;
+using ParadoxNotion.Serialization.FullSerializer.Internal;
+using System;
+using System.Collections.Generic;
+
+namespace ParadoxNotion.Serialization.FullSerializer.Speedup
+{
+    public class BanishCardTask_DirectConverter : fsDirectConverter<BanishCardTask>, fsIAotConverter
+    {
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo
+        {
+            IsConstructorPublic = true,
+            Members = new fsAotVersionInfo.Member[]
+            {
+                new fsAotVersionInfo.Member
+                {
+                    MemberName = "_node",
+                    JsonName = "_node",
+                    StorageType = "NodeCanvas.Framework.Node"
+                },new fsAotVersionInfo.Member
+                {
+                    MemberName = "_isActive",
+                    JsonName = "_isActive",
+                    StorageType = "bool"
+                },new fsAotVersionInfo.Member
+                {
+                    MemberName = "overrideAgent",
+                    JsonName = "overrideAgent",
+                    StorageType = "NodeCanvas.Framework.Task.TaskAgent"
+                }
+            }
+        };fsAotVersionInfo fsIAotConverter.VersionInfo
+        {
+            get
+            {
+                return _versionInfo;
+            }
+        }
+        private static BanishCardTask _defaultModel;
+        private static BanishCardTask defaultModel
+        {
+            get
+            {
+                if (_defaultModel == null)
+                {
+                    _defaultModel = new BanishCardTask();
+                }
+                return _defaultModel;
+            }
+        }
+        protected override fsResult DoSerialize(BanishCardTask model, Dictionary<string, fsData> serialized)
+        {
+            var result = fsResult.Success;
+            BanishCardTask defaultModelInstance = defaultModel;
+
+            result += SerializeMember(serialized, null, "_isActive", model._isActive, defaultModelInstance._isActive);
+
+            result += SerializeMember(serialized, null, "overrideAgent", model.overrideAgent, defaultModelInstance.overrideAgent);
+
+            return result;
+        }
+        protected override fsResult DoDeserialize(Dictionary<string, fsData> data, ref BanishCardTask model)
+        {
+            var result = fsResult.Success;
+            {
+                NodeCanvas.Framework.Node t;
+                t = model._node;
+                result += DeserializeMember(data, null, "_node", out t);
+                model._node = t;
+            }
+
+            {
+                bool t;
+                t = model._isActive;
+                result += DeserializeMember(data, null, "_isActive", out t);
+                model._isActive = t;
+            }
+
+            {
+                NodeCanvas.Framework.Task.TaskAgent t;
+                t = model.overrideAgent;
+                result += DeserializeMember(data, null, "overrideAgent", out t);
+                model.overrideAgent = t;
+            }
+
+            return result;
+        }
+        public override object CreateInstance(fsData data, Type storageType)
+        {
+            return new BanishCardTask();
+        }
+    }
+}
