@@ -1,0 +1,252 @@
+// Stand-in for Unity's animation: the Animator with its parameters and states, animator controllers, clips,
+// animation events, the legacy Animation component and the Playables graph. No pose is computed: an Animator's
+// parameters read back what was set, its state is the one last played, and a legacy animation plays for its
+// clip's length on the game clock.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+
+    public class AnimatorControllerParameter { }
+
+    public struct AnimatorStateInfo
+    {
+        public int fullPathHash;
+        public int shortNameHash;
+        public int tagHash;
+        public float normalizedTime;
+        public float length;
+        public float speed;
+        public bool loop;
+
+        public bool IsName(string name) { int hash = Animator.StringToHash(name); return hash == fullPathHash || hash == shortNameHash; }
+        public bool IsTag(string tag) { return Animator.StringToHash(tag) == tagHash; }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length;
+        public float frameRate = 60f;
+        public WrapMode wrapMode;
+
+        // No pose is computed: sampling the clip leaves the object as it is.
+        public void SampleAnimation(GameObject go, float time) { }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips = new AnimationClip[0];
+    }
+
+    public class AnimationEvent
+    {
+        public string functionName = string.Empty;
+        public string stringParameter = string.Empty;
+        public float floatParameter;
+        public int intParameter;
+        public Object objectReferenceParameter;
+        public float time;
+        public AnimatorStateInfo animatorStateInfo;
+    }
+
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<int, object> m_parameters = new Dictionary<int, object>();
+        private readonly Dictionary<int, AnimatorStateInfo> m_states = new Dictionary<int, AnimatorStateInfo>();
+        private readonly Dictionary<int, float> m_layerWeights = new Dictionary<int, float>();
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public AnimatorCullingMode cullingMode;
+        public float speed = 1f;
+        public bool applyRootMotion;
+
+        // A name's hash (FNV-1a over its UTF-16 code units): the same name gives the same hash everywhere.
+        public static int StringToHash(string name)
+        {
+            uint hash = 2166136261;
+            foreach (char c in name ?? string.Empty) { hash = (hash ^ c) * 16777619; }
+            return (int)hash;
+        }
+
+        private T Get<T>(int id) { return m_parameters.TryGetValue(id, out object value) && value is T t ? t : default(T); }
+
+        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+        public void SetFloat(int id, float value) { m_parameters[id] = value; }
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime); }
+
+        // Damped: moves from the held value towards the target as a critically damped spring over dampTime.
+        public void SetFloat(int id, float value, float dampTime, float deltaTime)
+        {
+            float current = GetFloat(id);
+            m_parameters[id] = dampTime > 0f ? current + (value - current) * (1f - Mathf.Exp(-deltaTime / dampTime)) : value;
+        }
+
+        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+        public float GetFloat(int id) { return Get<float>(id); }
+        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
+        public void SetInteger(int id, int value) { m_parameters[id] = value; }
+        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+        public int GetInteger(int id) { return Get<int>(id); }
+        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+        public void SetBool(int id, bool value) { m_parameters[id] = value; }
+        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+        public bool GetBool(int id) { return Get<bool>(id); }
+        public void SetTrigger(string name) { SetBool(name, true); }
+        public void SetTrigger(int id) { SetBool(id, true); }
+        public void ResetTrigger(string name) { SetBool(name, false); }
+        public void ResetTrigger(int id) { SetBool(id, false); }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            int dot = stateName.LastIndexOf('.');
+            int shortHash = StringToHash(dot >= 0 ? stateName.Substring(dot + 1) : stateName);
+            Play(dot >= 0 ? StringToHash(stateName) : shortHash, shortHash, layer, normalizedTime);
+        }
+
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            Play(stateNameHash, stateNameHash, layer, normalizedTime);
+        }
+
+        private void Play(int fullHash, int shortHash, int layer, float normalizedTime)
+        {
+            int index = Mathf.Max(layer, 0);
+            AnimatorStateInfo previous = GetCurrentAnimatorStateInfo(index);
+            bool same = previous.fullPathHash == fullHash;
+            m_states[index] = new AnimatorStateInfo
+            {
+                fullPathHash = fullHash,
+                shortNameHash = shortHash,
+                speed = 1f,
+                normalizedTime = float.IsNegativeInfinity(normalizedTime) ? (same ? previous.normalizedTime : 0f) : normalizedTime,
+            };
+        }
+
+        // Blending is not computed: a cross-fade moves to the state at once.
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
+        {
+            Play(stateName, layer, normalizedTimeOffset);
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return m_states.TryGetValue(layerIndex, out AnimatorStateInfo info) ? info : new AnimatorStateInfo { speed = 1f };
+        }
+
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
+        public bool IsInTransition(int layerIndex) { return false; }
+
+        public void SetLayerWeight(int layerIndex, float weight) { m_layerWeights[layerIndex] = weight; }
+        public float GetLayerWeight(int layerIndex) { return m_layerWeights.TryGetValue(layerIndex, out float w) ? w : (layerIndex == 0 ? 1f : 0f); }
+
+        // Back to the default state of each layer, with the parameters as they are.
+        public void Rebind() { m_states.Clear(); }
+        public void StopPlayback() { }
+    }
+
+    public class AnimationState
+    {
+        internal readonly List<Transform> m_mixingTransforms = new List<Transform>();
+        private float m_time;
+        private float m_since;
+        private bool m_enabled;
+        public AnimationClip clip;
+        public string name;
+        public float weight;
+        public float speed = 1f;
+        public WrapMode wrapMode;
+
+        public float length { get { return clip != null ? clip.length : 0f; } }
+
+        // While enabled the state's time runs on the game clock at its speed.
+        public float time
+        {
+            get { return m_enabled ? m_time + (Time.time - m_since) * speed : m_time; }
+            set { m_time = value; m_since = Time.time; }
+        }
+
+        public bool enabled
+        {
+            get { return m_enabled; }
+            set { if (value != m_enabled) { float t = time; m_enabled = value; time = t; } }
+        }
+
+        // A state that does not loop has ended once its time has left the clip.
+        internal bool Running(WrapMode fallback)
+        {
+            WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : fallback;
+            if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever) { return m_enabled; }
+            float t = time;
+            return m_enabled && (speed >= 0f ? t < length : t > 0f);
+        }
+
+        public void AddMixingTransform(Transform mix) { m_mixingTransforms.Add(mix); }
+        public void RemoveMixingTransform(Transform mix) { m_mixingTransforms.Remove(mix); }
+    }
+
+    // The legacy animation component: clips by name, one played at a time on the game clock.
+    public class Animation : Behaviour, IEnumerable
+    {
+        private readonly List<AnimationState> m_states = new List<AnimationState>();
+        private AnimationState m_playing;
+        public AnimationClip clip;
+        public WrapMode wrapMode;
+
+        public AnimationState this[string name] { get { return m_states.Find(s => s.name == name); } }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            m_states.RemoveAll(s => s.name == newName);
+            m_states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default });
+        }
+
+        public int GetClipCount() { return m_states.Count; }
+        public IEnumerator GetEnumerator() { return m_states.GetEnumerator(); }
+
+        public bool Play() { return clip != null && Play(clip.name); }
+
+        // Plays the state from the time it holds (rewound if it had played to its end); the others stop.
+        public bool Play(string animation)
+        {
+            AnimationState state = this[animation];
+            if (state == null) { return false; }
+            foreach (AnimationState other in m_states) { if (other != state) { other.enabled = false; } }
+            if (state.enabled && !state.Running(wrapMode)) { state.time = state.speed >= 0f ? 0f : state.length; }
+            state.enabled = true;
+            state.weight = 1f;
+            m_playing = state;
+            return true;
+        }
+
+        public bool isPlaying { get { return m_playing != null && m_playing.Running(wrapMode); } }
+
+        public void Stop()
+        {
+            foreach (AnimationState state in m_states) { state.enabled = false; state.time = 0f; }
+            m_playing = null;
+        }
+
+        // No pose is computed: sampling leaves the object as it is.
+        public void Sample() { }
+    }
+}
+
+namespace UnityEngine.Playables
+{
+    // A graph of playables; none are evaluated. It is valid from Create until Destroy.
+    public struct PlayableGraph
+    {
+        private bool m_valid;
+        private bool m_playing;
+
+        public static PlayableGraph Create() { return new PlayableGraph { m_valid = true }; }
+        public bool IsValid() { return m_valid; }
+        public bool IsPlaying() { return m_valid && m_playing; }
+        public void Play() { m_playing = true; }
+        public void Stop() { m_playing = false; }
+        public void Destroy() { m_valid = false; m_playing = false; }
+    }
+}

@@ -1,0 +1,116 @@
+// Stand-in for Unity's audio: sources, clips, the listener, the audio settings and the mixer with its groups
+// and snapshots. Nothing sounds: a source plays its clip for the clip's length on the unscaled clock, a mixer's
+// exposed parameters read back what was set and its snapshot is the one last transitioned to.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Audio;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length;
+    }
+
+    public static class AudioSettings
+    {
+        public delegate void AudioConfigurationChangeHandler(bool deviceWasChanged);
+
+        public static event AudioConfigurationChangeHandler OnAudioConfigurationChanged;
+
+        // The audio clock: seconds on the unscaled game clock.
+        public static double dspTime { get { return Time.unscaledTime; } }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume = 1f;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        private double m_startTime = -1.0;
+        private float m_time;
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake = true;
+        public float spatialBlend;
+        public AudioMixerGroup outputAudioMixerGroup;
+
+        // Seconds into the clip: counted from the start while playing, as set while stopped.
+        public float time
+        {
+            get
+            {
+                if (m_startTime < 0.0 || clip == null) { return m_time; }
+                float played = m_time + (float)Math.Max(0.0, AudioSettings.dspTime - m_startTime) * Mathf.Abs(pitch);
+                return loop && clip.length > 0f ? played % clip.length : Mathf.Min(played, clip.length);
+            }
+            set
+            {
+                m_time = value;
+                if (m_startTime >= 0.0) { m_startTime = AudioSettings.dspTime; }
+            }
+        }
+
+        public bool isPlaying
+        {
+            get
+            {
+                if (m_startTime < 0.0 || clip == null || AudioSettings.dspTime < m_startTime) { return false; }
+                return loop || m_time + (AudioSettings.dspTime - m_startTime) * Mathf.Abs(pitch) < clip.length;
+            }
+        }
+
+        public void Play() { PlayScheduled(AudioSettings.dspTime); }
+
+        public void PlayScheduled(double time)
+        {
+            if (!isPlaying) { m_time = 0f; }
+            m_startTime = time;
+        }
+
+        public void Stop()
+        {
+            m_startTime = -1.0;
+            m_time = 0f;
+        }
+
+        // Nothing sounds: the output is silence.
+        public void GetOutputData(float[] samples, int channel) { Array.Clear(samples, 0, samples.Length); }
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object
+    {
+        public AudioMixer audioMixer;
+    }
+
+    public class AudioMixerSnapshot : Object
+    {
+        public AudioMixer audioMixer;
+
+        public void TransitionTo(float timeToReach)
+        {
+            if (audioMixer != null) { audioMixer.m_snapshot = this; }
+        }
+    }
+
+    // A mixer: its snapshots by name and its exposed parameters by name.
+    public class AudioMixer : Object
+    {
+        private readonly Dictionary<string, float> m_parameters = new Dictionary<string, float>();
+        internal AudioMixerSnapshot m_snapshot;
+        public AudioMixerSnapshot[] snapshots = new AudioMixerSnapshot[0];
+
+        public AudioMixerSnapshot FindSnapshot(string name) { return Array.Find(snapshots, s => s != null && s.name == name); }
+
+        public bool SetFloat(string name, float value) { m_parameters[name] = value; return true; }
+        public bool GetFloat(string name, out float value) { return m_parameters.TryGetValue(name, out value); }
+    }
+}
