@@ -1,7 +1,8 @@
 // Stand-in for Unity's navigation (UnityEngine.AI): the NavMesh queries, agents, obstacles and paths.
-// No navigation mesh is baked here, so the walkable surface is open space with no obstacles: a sample finds the
-// point itself, a path is the straight line, a ray reaches its end. Agents keep what the game sets (destination,
-// path, speed, avoidance) and move only when the game moves them; no steering is simulated.
+// No navigation mesh is baked from assets here: the walkable surface is the upward-facing tops of the enabled
+// colliders on active objects in the scene, as the physics queries see them. Paths are straight lines over that
+// surface; agents keep what the game sets (destination, path, speed, avoidance) and move only when the game
+// moves them, as no steering is simulated.
 using System;
 
 namespace UnityEngine.AI
@@ -37,17 +38,17 @@ namespace UnityEngine.AI
             Array.Copy(m_corners, results, count);
             return count;
         }
-
-        internal void Straight(Vector3 from, Vector3 to)
-        {
-            m_corners = new[] { from, to };
-            status = NavMeshPathStatus.PathComplete;
-        }
     }
 
     public static class NavMesh
     {
         public const int AllAreas = -1;
+
+        // Every surface here is of the built-in Walkable area (index 0).
+        private const int WalkableMask = 1;
+
+        // How far above or below a point the surface may lie for a walk over it to go on.
+        private const float StepHeight = 0.5f;
 
         // The built-in areas; a project's own areas are not known here.
         public static int GetAreaFromName(string areaName)
@@ -55,34 +56,65 @@ namespace UnityEngine.AI
             return Array.IndexOf(new[] { "Walkable", "Not Walkable", "Jump" }, areaName);
         }
 
-        // The mask of the area the open surface belongs to: Walkable.
-        internal const int WalkableMask = 1;
+        // The walkable top (facing up within 45 degrees) straight above or below the point, nearest to it and
+        // within the given height.
+        private static bool Surface(Vector3 point, float height, out Vector3 position)
+        {
+            position = point;
+            float best = float.MaxValue;
+            foreach (RaycastHit hit in Physics.Cast(point + Vector3.up * height, 0f, Vector3.down, 2f * height, Physics.DefaultRaycastLayers))
+            {
+                float offset = Mathf.Abs(hit.point.y - point.y);
+                if (hit.normal.y >= 0.7f && offset < best) { best = offset; position = hit.point; }
+            }
+            return best <= height;
+        }
 
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            bool found = (areaMask & WalkableMask) != 0;
-            hit = found ? new NavMeshHit { position = sourcePosition, normal = Vector3.up, mask = WalkableMask, hit = true } : new NavMeshHit { distance = float.PositiveInfinity };
-            return found;
+            hit = new NavMeshHit { position = sourcePosition, distance = float.PositiveInfinity };
+            if ((areaMask & WalkableMask) == 0 || !Surface(sourcePosition, maxDistance, out Vector3 position)) { return false; }
+            hit = new NavMeshHit { position = position, normal = Vector3.up, distance = Vector3.Distance(sourcePosition, position), mask = WalkableMask, hit = true };
+            return true;
         }
 
-        // True when the ray is stopped before its end: on open space it never is.
+        // Walks the surface in short steps from the source towards the target: true when the surface ends (or
+        // the source is not on it) before the target is reached, with the hit at the last point on the surface.
         public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
         {
-            hit = new NavMeshHit { position = targetPosition, distance = Vector3.Distance(sourcePosition, targetPosition), mask = WalkableMask };
-            if ((areaMask & WalkableMask) != 0) { return false; }
-            hit.position = sourcePosition;
-            hit.distance = 0f;
-            hit.hit = true;
-            return true;
+            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, mask = WalkableMask, hit = true };
+            if ((areaMask & WalkableMask) == 0 || !Surface(sourcePosition, StepHeight, out Vector3 last)) { hit.mask = 0; return true; }
+            int steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(sourcePosition, targetPosition) / 0.25f));
+            for (int i = 1; i <= steps; i++)
+            {
+                if (!Surface(Vector3.Lerp(sourcePosition, targetPosition, (float)i / steps), StepHeight, out Vector3 next))
+                {
+                    hit.position = last;
+                    hit.distance = Vector3.Distance(sourcePosition, last);
+                    hit.normal = (sourcePosition - targetPosition).normalized;
+                    return true;
+                }
+                last = next;
+            }
+            hit.position = last;
+            hit.distance = Vector3.Distance(sourcePosition, last);
+            hit.hit = false;
+            return false;
         }
 
+        // A straight path: complete when the surface carries it to the target, partial up to where it ends.
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
-            if ((areaMask & WalkableMask) == 0) { path.m_corners = new Vector3[0]; path.status = NavMeshPathStatus.PathInvalid; return false; }
-            path.Straight(sourcePosition, targetPosition);
+            path.m_corners = new Vector3[0];
+            path.status = NavMeshPathStatus.PathInvalid;
+            if (!SamplePosition(sourcePosition, out NavMeshHit start, StepHeight, areaMask)) { return false; }
+            bool blocked = Raycast(start.position, targetPosition, out NavMeshHit end, areaMask);
+            path.m_corners = new[] { start.position, end.position };
+            path.status = blocked ? NavMeshPathStatus.PathPartial : NavMeshPathStatus.PathComplete;
             return true;
         }
 
+        // No mesh is held: the surface is found where it is asked for.
         public static NavMeshTriangulation CalculateTriangulation()
         {
             return new NavMeshTriangulation { vertices = new Vector3[0], indices = new int[0] };
@@ -91,7 +123,7 @@ namespace UnityEngine.AI
 
     public class NavMeshAgent : Behaviour
     {
-        private Vector3 m_destination;
+        private Vector3? m_destination;
         private NavMeshPath m_path = new NavMeshPath();
         private bool m_hasPath;
         public float speed = 3.5f;
@@ -104,7 +136,7 @@ namespace UnityEngine.AI
         public int areaMask = NavMesh.AllAreas;
         public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 
-        public Vector3 destination { get { return m_hasPath ? m_destination : transform.position; } set { SetDestination(value); } }
+        public Vector3 destination { get { return m_destination ?? transform.position; } set { SetDestination(value); } }
         public bool hasPath { get { return m_hasPath; } }
 
         public NavMeshPath path
@@ -123,12 +155,12 @@ namespace UnityEngine.AI
             }
         }
 
+        // The destination is kept; the agent has a path when one is found to it.
         public bool SetDestination(Vector3 target)
         {
-            if (!CalculatePath(target, m_path)) { return false; }
             m_destination = target;
-            m_hasPath = true;
-            return true;
+            m_hasPath = CalculatePath(target, m_path);
+            return m_hasPath;
         }
 
         public bool SetPath(NavMeshPath path)
@@ -154,7 +186,7 @@ namespace UnityEngine.AI
         public void Move(Vector3 offset)
         {
             transform.position += offset;
-            if (m_hasPath) { m_path.Straight(transform.position, m_destination); }
+            if (m_hasPath) { SetDestination(destination); }
         }
     }
 

@@ -383,6 +383,7 @@ namespace UnityEngine
 
     public static class Physics
     {
+        public const int DefaultRaycastLayers = -5;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static float bounceThreshold = 2f;
         private static readonly HashSet<KeyValuePair<Collider, Collider>> s_ignored = new HashSet<KeyValuePair<Collider, Collider>>();
@@ -393,8 +394,6 @@ namespace UnityEngine
             else { s_ignored.Remove(new KeyValuePair<Collider, Collider>(collider1, collider2)); s_ignored.Remove(new KeyValuePair<Collider, Collider>(collider2, collider1)); }
         }
 
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2) { return s_ignored.Contains(new KeyValuePair<Collider, Collider>(collider1, collider2)); }
-
         // The enabled colliders on active objects of the given layers; triggers are hit as well, as Unity does by default.
         private static IEnumerable<Collider> Colliders(int layerMask)
         {
@@ -404,7 +403,7 @@ namespace UnityEngine
             }
         }
 
-        private static List<RaycastHit> Cast(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask)
+        internal static List<RaycastHit> Cast(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask)
         {
             var hits = new List<RaycastHit>();
             Vector3 dir = direction.normalized;
@@ -419,27 +418,27 @@ namespace UnityEngine
             return hits;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return First(Cast(origin, 0f, direction, maxDistance, layerMask), out hitInfo);
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -5)
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return Cast(origin, 0f, direction, maxDistance, layerMask).ToArray();
         }
 
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5)
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return First(Cast(origin, radius, direction, maxDistance, layerMask), out hitInfo);
         }
 
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -5)
+        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return Cast(origin, radius, direction, maxDistance, layerMask).ToArray();
         }
