@@ -577,6 +577,15 @@ namespace UnityEngine
             }
         }
 
+        public void ToAngleAxis(out float angle, out Vector3 axis)
+        {
+            Quaternion q = w < 0f ? new Quaternion(-x, -y, -z, -w) : this;
+            q = q.normalized;
+            angle = 2f * Mathf.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
+            float s = Mathf.Sqrt(1f - q.w * q.w);
+            axis = s < 1e-6f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
+        }
+
         public static Quaternion Inverse(Quaternion q)
         {
             float n = Dot(q, q);
@@ -743,6 +752,40 @@ namespace UnityEngine
             Matrix4x4 m = identity;
             m.m00 = s.x; m.m11 = s.y; m.m22 = s.z;
             return m;
+        }
+
+        public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
+
+        // Gauss-Jordan elimination with partial pivoting; zero when the matrix is singular.
+        public Matrix4x4 inverse
+        {
+            get
+            {
+                float[,] a = new float[4, 8];
+                for (int r = 0; r < 4; r++)
+                {
+                    for (int c = 0; c < 4; c++) a[r, c] = this[r, c];
+                    a[r, 4 + r] = 1f;
+                }
+                for (int c = 0; c < 4; c++)
+                {
+                    int pivot = c;
+                    for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[pivot, c])) pivot = r;
+                    if (Math.Abs(a[pivot, c]) < 1e-12f) return new Matrix4x4();
+                    for (int k = 0; k < 8; k++) { float t = a[c, k]; a[c, k] = a[pivot, k]; a[pivot, k] = t; }
+                    float d = a[c, c];
+                    for (int k = 0; k < 8; k++) a[c, k] /= d;
+                    for (int r = 0; r < 4; r++)
+                    {
+                        if (r == c || a[r, c] == 0f) continue;
+                        float f = a[r, c];
+                        for (int k = 0; k < 8; k++) a[r, k] -= f * a[c, k];
+                    }
+                }
+                Matrix4x4 m = new Matrix4x4();
+                for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) m[r, c] = a[r, 4 + c];
+                return m;
+            }
         }
 
         public Vector3 MultiplyPoint3x4(Vector3 p)

@@ -44,6 +44,13 @@ namespace UnityEngine
         Android = 11,
         LinuxPlayer = 13,
         LinuxEditor = 16,
+        WebGLPlayer = 17,
+        WSAPlayerX86 = 18,
+        WSAPlayerX64 = 19,
+        WSAPlayerARM = 20,
+        TizenPlayer = 23,
+        PSP2 = 24,
+        PSM = 26,
         PS4 = 25,
         XboxOne = 27,
         Switch = 32
@@ -360,6 +367,7 @@ namespace UnityEngine
         public float value { get; set; }
         public float inTangent { get; set; }
         public float outTangent { get; set; }
+        public int tangentMode { get; set; }
     }
 
     public enum WrapMode
@@ -401,6 +409,16 @@ namespace UnityEngine
             if (i < 0) i = m_keys.Count;
             m_keys.Insert(i, key);
             return i;
+        }
+
+        // Replaces the key at index (keeping its old time if another key holds the new one); answers where it
+        // lands once the keys are sorted again.
+        public int MoveKey(int index, Keyframe key)
+        {
+            Keyframe old = m_keys[index];
+            m_keys.RemoveAt(index);
+            if (m_keys.Exists(k => k.time == key.time)) key.time = old.time;
+            return AddKey(key);
         }
 
         public float Evaluate(float time)

@@ -55,6 +55,8 @@ namespace UnityEngine
             }
         }
 
+        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
+
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 v = m_localPosition + m_localRotation * Vector3.Scale(m_localScale, p);
