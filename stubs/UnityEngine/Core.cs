@@ -515,17 +515,24 @@ namespace UnityEngine
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
+        // An active object by name, or by a path of names ("a/b/c"; from a root when it starts with '/').
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
-            bool path = name.IndexOf('/') >= 0;
+            string[] parts = name.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return null;
             foreach (Object o in Find(typeof(GameObject), false))
             {
                 GameObject go = (GameObject)o;
-                if (!path) { if (go.name == name) return go; continue; }
-                string rooted = name.TrimStart('/');
-                Transform found = go.transform.parent == null ? go.transform.Find(rooted.Substring(rooted.IndexOf('/') + 1)) : null;
-                if (found != null && go.name == rooted.Substring(0, rooted.IndexOf('/')) && found.gameObject.activeInHierarchy) return found.gameObject;
+                if (go.name != parts[parts.Length - 1]) continue;
+                Transform t = go.transform;
+                int i = parts.Length - 2;
+                for (; i >= 0; i--)
+                {
+                    t = t.parent;
+                    if (t == null || t.name != parts[i]) break;
+                }
+                if (i < 0 && (!name.StartsWith("/") || t.parent == null)) return go;
             }
             return null;
         }

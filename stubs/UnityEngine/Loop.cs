@@ -205,7 +205,7 @@ namespace UnityEngine
         {
             if (m_wait is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
-            if (m_wait is WaitForSeconds) return Time.time >= m_resumeAt;
+            if (m_wait is WaitForSeconds) return Time.frameCount > m_frame && Time.time >= m_resumeAt;
             if (m_wait is Coroutine c) return c.m_done;
             if (m_wait is AsyncOperation op) return op.isDone;
             return Time.frameCount > m_frame;
