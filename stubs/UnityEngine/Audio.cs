@@ -67,9 +67,10 @@ namespace UnityEngine
 
         public void Play() { PlayScheduled(AudioSettings.dspTime); }
 
+        // Starts from the time held while stopped; a source that was playing starts over.
         public void PlayScheduled(double time)
         {
-            if (!isPlaying) { m_time = 0f; }
+            if (m_startTime >= 0.0) { m_time = 0f; }
             m_startTime = time;
         }
 
