@@ -123,9 +123,10 @@ namespace UnityEngine.AI
 
     public class NavMeshAgent : Behaviour
     {
-        private Vector3? m_destination;
-        private NavMeshPath m_path = new NavMeshPath();
-        private bool m_hasPath;
+        // The destination and path belong to the agent of this id: a copy made by Instantiate has none, as in Unity.
+        private int m_owner;
+        private Vector3 m_destination;
+        private NavMeshPath m_path;
         public float speed = 3.5f;
         public float radius = 0.5f;
         public float height = 2f;
@@ -136,12 +137,15 @@ namespace UnityEngine.AI
         public int areaMask = NavMesh.AllAreas;
         public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 
-        public Vector3 destination { get { return m_destination ?? transform.position; } set { SetDestination(value); } }
-        public bool hasPath { get { return m_hasPath; } }
+        private bool Owned { get { return m_owner == GetInstanceID(); } }
+        private NavMeshPath CurrentPath { get { return Owned && m_path != null ? m_path : new NavMeshPath(); } }
+
+        public Vector3 destination { get { return Owned ? m_destination : transform.position; } set { SetDestination(value); } }
+        public bool hasPath { get { return CurrentPath.status != NavMeshPathStatus.PathInvalid; } }
 
         public NavMeshPath path
         {
-            get { NavMeshPath copy = new NavMeshPath { status = m_path.status }; copy.m_corners = m_path.m_corners; return copy; }
+            get { NavMeshPath copy = new NavMeshPath { status = CurrentPath.status }; copy.m_corners = CurrentPath.m_corners; return copy; }
             set { SetPath(value); }
         }
 
@@ -150,26 +154,30 @@ namespace UnityEngine.AI
         {
             get
             {
-                Vector3[] corners = m_path.m_corners;
-                return m_hasPath && corners.Length > 0 ? corners[Math.Min(1, corners.Length - 1)] : transform.position;
+                Vector3[] corners = CurrentPath.m_corners;
+                return corners.Length > 0 ? corners[Math.Min(1, corners.Length - 1)] : transform.position;
             }
         }
 
         // The destination is kept; the agent has a path when one is found to it.
         public bool SetDestination(Vector3 target)
         {
+            NavMeshPath found = new NavMeshPath();
+            bool ok = CalculatePath(target, found);
+            m_owner = GetInstanceID();
             m_destination = target;
-            m_hasPath = CalculatePath(target, m_path);
-            return m_hasPath;
+            m_path = found;
+            return ok;
         }
 
         public bool SetPath(NavMeshPath path)
         {
             Vector3[] corners = path.m_corners;
-            m_hasPath = path.status != NavMeshPathStatus.PathInvalid && corners.Length > 0;
-            m_path = new NavMeshPath { status = path.status, m_corners = corners };
-            if (m_hasPath) { m_destination = corners[corners.Length - 1]; }
-            return m_hasPath;
+            bool ok = path.status != NavMeshPathStatus.PathInvalid && corners.Length > 0;
+            m_owner = GetInstanceID();
+            m_path = new NavMeshPath { status = ok ? path.status : NavMeshPathStatus.PathInvalid, m_corners = ok ? corners : new Vector3[0] };
+            if (ok) { m_destination = corners[corners.Length - 1]; }
+            return ok;
         }
 
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
@@ -186,7 +194,7 @@ namespace UnityEngine.AI
         public void Move(Vector3 offset)
         {
             transform.position += offset;
-            if (m_hasPath) { SetDestination(destination); }
+            if (hasPath) { SetDestination(m_destination); }
         }
     }
 

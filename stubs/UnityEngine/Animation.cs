@@ -17,20 +17,19 @@ namespace UnityEngine
     {
         public int fullPathHash;
         public int shortNameHash;
-        public int tagHash;
         public float normalizedTime;
         public float length;
         public float speed;
         public bool loop;
 
         public bool IsName(string name) { int hash = Animator.StringToHash(name); return hash == fullPathHash || hash == shortNameHash; }
-        public bool IsTag(string tag) { return Animator.StringToHash(tag) == tagHash; }
+        // Tags come with a controller's states; the states played here carry none.
+        public bool IsTag(string tag) { return false; }
     }
 
     public class AnimationClip : Object
     {
         public float length;
-        public float frameRate = 60f;
         public WrapMode wrapMode;
 
         // No pose is computed: sampling the clip leaves the object as it is.
@@ -44,24 +43,23 @@ namespace UnityEngine
 
     public class AnimationEvent
     {
-        public string functionName = string.Empty;
         public string stringParameter = string.Empty;
         public float floatParameter;
         public int intParameter;
-        public Object objectReferenceParameter;
         public float time;
         public AnimatorStateInfo animatorStateInfo;
     }
 
     public class Animator : Behaviour
     {
-        private readonly Dictionary<int, object> m_parameters = new Dictionary<int, object>();
-        private readonly Dictionary<int, AnimatorStateInfo> m_states = new Dictionary<int, AnimatorStateInfo>();
-        private readonly Dictionary<int, float> m_layerWeights = new Dictionary<int, float>();
+        // The runtime state below belongs to the Animator of this id: a copy made by Instantiate starts afresh, as in Unity.
+        private int m_owner;
+        private Dictionary<int, object> m_parameters;
+        private Dictionary<int, AnimatorStateInfo> m_states;
+        private Dictionary<int, float> m_layerWeights;
         public RuntimeAnimatorController runtimeAnimatorController;
         public AnimatorCullingMode cullingMode;
         public float speed = 1f;
-        public bool applyRootMotion;
 
         // A name's hash (FNV-1a over its UTF-16 code units): the same name gives the same hash everywhere.
         public static int StringToHash(string name)
@@ -71,27 +69,37 @@ namespace UnityEngine
             return (int)hash;
         }
 
-        private T Get<T>(int id) { return m_parameters.TryGetValue(id, out object value) && value is T t ? t : default(T); }
+        private void Own()
+        {
+            if (m_owner == GetInstanceID()) { return; }
+            m_owner = GetInstanceID();
+            m_parameters = new Dictionary<int, object>();
+            m_states = new Dictionary<int, AnimatorStateInfo>();
+            m_layerWeights = new Dictionary<int, float>();
+        }
+
+        private T Get<T>(int id) { Own(); return m_parameters.TryGetValue(id, out object value) && value is T t ? t : default(T); }
+        private void Put(int id, object value) { Own(); m_parameters[id] = value; }
 
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-        public void SetFloat(int id, float value) { m_parameters[id] = value; }
+        public void SetFloat(int id, float value) { Put(id, value); }
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime); }
 
         // Damped: moves from the held value towards the target as a critically damped spring over dampTime.
         public void SetFloat(int id, float value, float dampTime, float deltaTime)
         {
             float current = GetFloat(id);
-            m_parameters[id] = dampTime > 0f ? current + (value - current) * (1f - Mathf.Exp(-deltaTime / dampTime)) : value;
+            Put(id, dampTime > 0f ? current + (value - current) * (1f - Mathf.Exp(-deltaTime / dampTime)) : value);
         }
 
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { return Get<float>(id); }
         public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-        public void SetInteger(int id, int value) { m_parameters[id] = value; }
+        public void SetInteger(int id, int value) { Put(id, value); }
         public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
         public int GetInteger(int id) { return Get<int>(id); }
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
-        public void SetBool(int id, bool value) { m_parameters[id] = value; }
+        public void SetBool(int id, bool value) { Put(id, value); }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { return Get<bool>(id); }
         public void SetTrigger(string name) { SetBool(name, true); }
@@ -116,6 +124,7 @@ namespace UnityEngine
             int index = Mathf.Max(layer, 0);
             AnimatorStateInfo previous = GetCurrentAnimatorStateInfo(index);
             bool same = previous.fullPathHash == fullHash;
+            Own();
             m_states[index] = new AnimatorStateInfo
             {
                 fullPathHash = fullHash,
@@ -133,17 +142,17 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
+            Own();
             return m_states.TryGetValue(layerIndex, out AnimatorStateInfo info) ? info : new AnimatorStateInfo { speed = 1f };
         }
 
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
         public bool IsInTransition(int layerIndex) { return false; }
 
-        public void SetLayerWeight(int layerIndex, float weight) { m_layerWeights[layerIndex] = weight; }
-        public float GetLayerWeight(int layerIndex) { return m_layerWeights.TryGetValue(layerIndex, out float w) ? w : (layerIndex == 0 ? 1f : 0f); }
+        public void SetLayerWeight(int layerIndex, float weight) { Own(); m_layerWeights[layerIndex] = weight; }
 
         // Back to the default state of each layer, with the parameters as they are.
-        public void Rebind() { m_states.Clear(); }
+        public void Rebind() { Own(); m_states.Clear(); }
         public void StopPlayback() { }
     }
 
@@ -190,18 +199,12 @@ namespace UnityEngine
     // The legacy animation component: clips by name, one played at a time on the game clock.
     public class Animation : Behaviour, IEnumerable
     {
-        private readonly List<AnimationState> m_states = new List<AnimationState>();
+        private List<AnimationState> m_states = new List<AnimationState>();
         private AnimationState m_playing;
         public AnimationClip clip;
         public WrapMode wrapMode;
 
         public AnimationState this[string name] { get { return m_states.Find(s => s.name == name); } }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            m_states.RemoveAll(s => s.name == newName);
-            m_states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default });
-        }
 
         public int GetClipCount() { return m_states.Count; }
         public IEnumerator GetEnumerator() { return m_states.GetEnumerator(); }

@@ -16,7 +16,8 @@ namespace UnityEngine
     {
         public delegate void AudioConfigurationChangeHandler(bool deviceWasChanged);
 
-        public static event AudioConfigurationChangeHandler OnAudioConfigurationChanged;
+        // No audio device is there to change.
+        public static event AudioConfigurationChangeHandler OnAudioConfigurationChanged { add { } remove { } }
 
         // The audio clock: seconds on the unscaled game clock.
         public static double dspTime { get { return Time.unscaledTime; } }
@@ -35,7 +36,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public float spatialBlend;
         public AudioMixerGroup outputAudioMixerGroup;
@@ -87,29 +87,25 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer;
-    }
+    public class AudioMixerGroup : Object { }
 
+    // Nothing is mixed: a transition changes nothing that is heard.
     public class AudioMixerSnapshot : Object
     {
-        public AudioMixer audioMixer;
-
-        public void TransitionTo(float timeToReach)
-        {
-            if (audioMixer != null) { audioMixer.m_snapshot = this; }
-        }
+        public void TransitionTo(float timeToReach) { }
     }
 
-    // A mixer: its snapshots by name and its exposed parameters by name.
+    // A mixer: its snapshots by name (one per name, the same each time) and its exposed parameters by name.
     public class AudioMixer : Object
     {
         private readonly Dictionary<string, float> m_parameters = new Dictionary<string, float>();
-        internal AudioMixerSnapshot m_snapshot;
-        public AudioMixerSnapshot[] snapshots = new AudioMixerSnapshot[0];
+        private readonly Dictionary<string, AudioMixerSnapshot> m_snapshots = new Dictionary<string, AudioMixerSnapshot>();
 
-        public AudioMixerSnapshot FindSnapshot(string name) { return Array.Find(snapshots, s => s != null && s.name == name); }
+        public AudioMixerSnapshot FindSnapshot(string name)
+        {
+            if (!m_snapshots.TryGetValue(name, out AudioMixerSnapshot snapshot)) { m_snapshots[name] = snapshot = new AudioMixerSnapshot { name = name }; }
+            return snapshot;
+        }
 
         public bool SetFloat(string name, float value) { m_parameters[name] = value; return true; }
         public bool GetFloat(string name, out float value) { return m_parameters.TryGetValue(name, out value); }

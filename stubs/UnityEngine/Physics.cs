@@ -16,7 +16,6 @@ namespace UnityEngine
         private bool m_enabled = true;
         private PhysicMaterial m_material;
         private bool m_ownsMaterial;
-        public bool isTrigger;
 
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
@@ -47,8 +46,6 @@ namespace UnityEngine
             hitInfo = new RaycastHit { collider = this, distance = distance, point = ray.origin + ray.direction.normalized * distance, normal = normal };
             return true;
         }
-
-        public Vector3 ClosestPoint(Vector3 position) { return ClosestPointWorld(position); }
 
         // A ray from origin along a unit direction, swept with a radius: distance to the first contact.
         internal virtual bool CastAgainst(Vector3 origin, Vector3 direction, float radius, out float distance, out Vector3 normal)
@@ -247,7 +244,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex;
 
         // The ray against each triangle of the mesh in world space; a swept radius is not taken into account.
         internal override bool CastAgainst(Vector3 origin, Vector3 direction, float castRadius, out float distance, out Vector3 normal)
@@ -298,8 +294,7 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1f;
+        internal float m_mass = 1f;
         public int solverIterations = 6;
         public RigidbodyInterpolation interpolation;
 
@@ -324,10 +319,10 @@ namespace UnityEngine
         {
             switch (mode)
             {
-                case ForceMode.Impulse: return force / mass;
+                case ForceMode.Impulse: return force / m_mass;
                 case ForceMode.VelocityChange: return force;
                 case ForceMode.Acceleration: return force * Time.fixedDeltaTime;
-                default: return force * Time.fixedDeltaTime / mass;
+                default: return force * Time.fixedDeltaTime / m_mass;
             }
         }
 
@@ -383,7 +378,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
+        internal const int DefaultRaycastLayers = -5;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static float bounceThreshold = 2f;
         private static readonly HashSet<KeyValuePair<Collider, Collider>> s_ignored = new HashSet<KeyValuePair<Collider, Collider>>();

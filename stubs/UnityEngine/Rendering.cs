@@ -38,7 +38,6 @@ namespace UnityEngine
 
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
         public Color backgroundColor;
@@ -47,10 +46,7 @@ namespace UnityEngine
         public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
-        public int cullingMask = -1;
         public float depth;
-        private readonly List<KeyValuePair<CameraEvent, CommandBuffer>> m_commandBuffers = new List<KeyValuePair<CameraEvent, CommandBuffer>>();
-        private Shader m_replacementShader;
 
         public int pixelWidth { get { return (int)pixelRect.width; } }
         public int pixelHeight { get { return (int)pixelRect.height; } }
@@ -74,18 +70,37 @@ namespace UnityEngine
 
         public Matrix4x4 cameraToWorldMatrix { get { return transform.localToWorldMatrix * Matrix4x4.Scale(new Vector3(1f, 1f, -1f)); } }
 
-        public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer) { m_commandBuffers.Add(new KeyValuePair<CameraEvent, CommandBuffer>(evt, buffer)); }
-        public void RemoveCommandBuffer(CameraEvent evt, CommandBuffer buffer) { m_commandBuffers.Remove(new KeyValuePair<CameraEvent, CommandBuffer>(evt, buffer)); }
-        public void SetReplacementShader(Shader shader, string replacementTag) { m_replacementShader = shader; }
-        public void ResetReplacementShader() { m_replacementShader = null; }
+        // Nothing is drawn: command buffers and replacement shaders change nothing here.
+        public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer) { }
+        public void RemoveCommandBuffer(CameraEvent evt, CommandBuffer buffer) { }
+        public void SetReplacementShader(Shader shader, string replacementTag) { }
+        public void ResetReplacementShader() { }
+
+        // Half the view's width and height at a distance in front of the camera.
+        private Vector2 HalfExtent(float distance)
+        {
+            float halfHeight = orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Vector2(halfHeight * aspect, halfHeight);
+        }
 
         // Viewport: (0,0) bottom left to (1,1) top right of the camera's rect; z is the distance in front of it.
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 local = transform.InverseTransformPoint(position);
-            float halfHeight = orthographic ? orthographicSize : local.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            float halfWidth = halfHeight * aspect;
-            return new Vector3(0.5f + local.x / (2f * halfWidth), 0.5f + local.y / (2f * halfHeight), local.z);
+            Vector2 half = HalfExtent(local.z);
+            return new Vector3(0.5f + local.x / (2f * half.x), 0.5f + local.y / (2f * half.y), local.z);
+        }
+
+        private Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            Vector2 half = HalfExtent(position.z);
+            return transform.TransformPoint(new Vector3((position.x - 0.5f) * 2f * half.x, (position.y - 0.5f) * 2f * half.y, position.z));
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 position)
+        {
+            Rect pixels = pixelRect;
+            return new Vector3((position.x - pixels.x) / pixels.width, (position.y - pixels.y) / pixels.height, position.z);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -95,19 +110,17 @@ namespace UnityEngine
             return new Vector3(pixels.x + viewport.x * pixels.width, pixels.y + viewport.y * pixels.height, viewport.z);
         }
 
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
+
         public Ray ScreenPointToRay(Vector3 position)
         {
-            Rect pixels = pixelRect;
-            float x = (position.x - pixels.x) / pixels.width * 2f - 1f;
-            float y = (position.y - pixels.y) / pixels.height * 2f - 1f;
+            Vector3 viewport = ScreenToViewportPoint(position);
             if (orthographic)
             {
-                Vector3 origin = transform.TransformPoint(new Vector3(x * orthographicSize * aspect, y * orthographicSize, nearClipPlane));
-                return new Ray(origin, transform.forward);
+                return new Ray(ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, nearClipPlane)), transform.forward);
             }
-            float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            Vector3 direction = transform.TransformDirection(new Vector3(x * tan * aspect, y * tan, 1f));
-            return new Ray(transform.position, direction);
+            Vector3 far = ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, 1f));
+            return new Ray(transform.position, far - transform.position);
         }
     }
 
@@ -161,10 +174,30 @@ namespace UnityEngine
         private bool m_ownsMaterials;
         private MaterialPropertyBlock m_propertyBlock;
         public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
-        public bool receiveShadows = true;
 
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        // The world box around the mesh drawn (its local box carried through the transform), or the position alone.
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds? local = LocalMeshBounds();
+                if (local == null) { return new Bounds(transform.position, Vector3.zero); }
+                Bounds world = new Bounds(transform.TransformPoint(local.Value.min), Vector3.zero);
+                for (int i = 1; i < 8; i++)
+                {
+                    Vector3 corner = new Vector3((i & 1) == 0 ? local.Value.min.x : local.Value.max.x, (i & 2) == 0 ? local.Value.min.y : local.Value.max.y, (i & 4) == 0 ? local.Value.min.z : local.Value.max.z);
+                    world.Encapsulate(transform.TransformPoint(corner));
+                }
+                return world;
+            }
+        }
+
+        internal virtual Bounds? LocalMeshBounds()
+        {
+            MeshFilter filter = GetComponent<MeshFilter>();
+            return filter != null && filter.sharedMesh != null ? filter.sharedMesh.bounds : (Bounds?)null;
+        }
 
         public Material sharedMaterial
         {
@@ -203,7 +236,6 @@ namespace UnityEngine
         }
 
         public void SetPropertyBlock(MaterialPropertyBlock properties) { m_propertyBlock = properties; }
-        public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.CopyFrom(m_propertyBlock); }
     }
 
     public class MeshRenderer : Renderer { }
@@ -215,6 +247,8 @@ namespace UnityEngine
         public Bounds localBounds;
         public SkinQuality quality;
         public Mesh sharedMesh;
+
+        internal override Bounds? LocalMeshBounds() { return localBounds; }
 
         // The mesh is not deformed here, so the baked mesh is the shared one as it stands.
         public void BakeMesh(Mesh mesh)
@@ -306,8 +340,6 @@ namespace UnityEngine
         public static void SetGlobalMatrix(string name, Matrix4x4 value) { s_globals.SetMatrix(name, value); }
         public static void SetGlobalTexture(string name, Texture value) { s_globals.SetTexture(name, value); }
         public static void SetGlobalTexture(int nameID, Texture value) { s_globals.SetTexture(nameID, value); }
-        public static float GetGlobalFloat(string name) { return s_globals.GetFloat(name); }
-        public static Vector4 GetGlobalVector(string name) { return s_globals.GetVector(name); }
     }
 
     // Named shader properties: what is set is read back.
@@ -315,7 +347,6 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
 
-        public bool isEmpty { get { return m_values.Count == 0; } }
         public void Clear() { m_values.Clear(); }
         internal void CopyFrom(MaterialPropertyBlock other)
         {
@@ -338,7 +369,6 @@ namespace UnityEngine
         public float GetFloat(string name) { return Get(name, 0f); }
         public float GetFloat(int nameID) { return GetFloat(Shader.NameOfID(nameID)); }
         public Color GetColor(string name) { return Get(name, default(Color)); }
-        public Vector4 GetVector(string name) { return Get(name, default(Vector4)); }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
     }
 
@@ -367,7 +397,6 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public void EnableKeyword(string keyword) { m_keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_keywords.Remove(keyword); }
@@ -391,10 +420,8 @@ namespace UnityEngine
         public float GetFloat(int nameID) { return m_properties.GetFloat(nameID); }
         public Color GetColor(string name) { return m_properties.GetColor(name); }
         public Color GetColor(int nameID) { return m_properties.GetColor(Shader.NameOfID(nameID)); }
-        public Vector4 GetVector(string name) { return m_properties.GetVector(name); }
         public Texture GetTexture(string name) { return m_properties.GetTexture(name); }
         public Vector2 GetTextureOffset(string name) { return m_offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero; }
-        public Vector2 GetTextureScale(string name) { return m_scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one; }
     }
 
     public class Texture : Object
@@ -405,7 +432,6 @@ namespace UnityEngine
         public virtual int height { get; set; }
         public FilterMode filterMode = FilterMode.Bilinear;
         public TextureWrapMode wrapMode;
-        public int anisoLevel = 1;
     }
 
     public class Texture2D : Texture
@@ -431,9 +457,6 @@ namespace UnityEngine
 
         public void SetPixels(Color[] colors) { SetPixels(colors, 0); }
         public void SetPixels(Color[] colors, int miplevel) { Array.Copy(colors, m_mips[miplevel], Math.Min(colors.Length, m_mips[miplevel].Length)); }
-        public Color[] GetPixels(int miplevel = 0) { return (Color[])m_mips[miplevel].Clone(); }
-        public Color GetPixel(int x, int y) { return m_mips[0][Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-        public void SetPixel(int x, int y, Color color) { m_mips[0][y * width + x] = color; }
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
 
         // Nothing is rendered, so no pixels are read from the screen: the texture keeps the ones it has.
@@ -507,7 +530,6 @@ namespace UnityEngine
     {
         private Vector3[] m_positions = new Vector3[2];
         public float startWidth = 1f;
-        public float endWidth = 1f;
         public Color startColor = Color.white;
         public Color endColor = Color.white;
         public bool useWorldSpace = true;
@@ -527,7 +549,6 @@ namespace UnityEngine
         public float time = 5f;
         public Color startColor = Color.white;
         public Color endColor = Color.white;
-        public bool emitting = true;
         public void Clear() { }
     }
 
@@ -603,8 +624,8 @@ namespace UnityEngine.Rendering
     // A render target: a built-in one, or a temporary one by shader property id.
     public struct RenderTargetIdentifier
     {
-        public readonly BuiltinRenderTextureType type;
-        public readonly int nameID;
+        internal readonly BuiltinRenderTextureType type;
+        internal readonly int nameID;
         public RenderTargetIdentifier(BuiltinRenderTextureType type) { this.type = type; nameID = 0; }
         public RenderTargetIdentifier(int nameID) { type = 0; this.nameID = nameID; }
         public static implicit operator RenderTargetIdentifier(BuiltinRenderTextureType type) { return new RenderTargetIdentifier(type); }
