@@ -484,6 +484,9 @@ namespace UnityEngine
         public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
         public static Vector4 one { get { return new Vector4(1f, 1f, 1f, 1f); } }
 
+        public float sqrMagnitude { get { return x * x + y * y + z * z + w * w; } }
+        public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
+
         public static Vector4 Scale(Vector4 a, Vector4 b) { return new Vector4(a.x * b.x, a.y * b.y, a.z * b.z, a.w * b.w); }
 
         public static Vector4 Lerp(Vector4 a, Vector4 b, float t)
