@@ -192,7 +192,6 @@ namespace UnityEngine
         }
 
         public static void DestroyImmediate(Object obj) { DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyNow(obj); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -253,13 +252,7 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
         DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
         DontSave = 52,
         HideAndDontSave = 61
     }
@@ -287,12 +280,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public Scene scene { get { return transform.root.gameObject.m_scene; } }
 
         internal void SetScene(Scene s) { m_scene = s; }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public bool activeSelf { get { return m_activeSelf; } }
 
@@ -374,29 +364,11 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-                if (!c.m_destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
             GetComponents(list);
             return list.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return m_components.FindAll(c => !c.m_destroyed && type.IsInstanceOfType(c)).ToArray();
         }
 
         public void GetComponents<T>(List<T> results)
@@ -412,15 +384,6 @@ namespace UnityEngine
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            List<Component> list = new List<Component>();
-            Collect(transform, type, includeInactive, list);
-            return list.Count > 0 ? list[0] : null;
         }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -442,13 +405,6 @@ namespace UnityEngine
             foreach (Component c in list) results.Add((T)(object)c);
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            Collect(transform, type, includeInactive, list);
-            return list.ToArray();
-        }
-
         static void Collect(Transform t, Type type, bool includeInactive, List<Component> list)
         {
             if (!includeInactive && !t.gameObject.activeInHierarchy) return;
@@ -464,19 +420,6 @@ namespace UnityEngine
             T[] all = GetComponentsInParent<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                Component c = t.gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
 
         public T[] GetComponentsInParent<T>(bool includeInactive)
         {
@@ -513,41 +456,6 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>(false)) received |= mb.Receive(methodName, parameter);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
-        // An active object by name, or by a path of names ("a/b/c"; from a root when it starts with '/').
-        public static GameObject Find(string name)
-        {
-            if (string.IsNullOrEmpty(name)) return null;
-            string[] parts = name.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length == 0) return null;
-            foreach (Object o in Find(typeof(GameObject), false))
-            {
-                GameObject go = (GameObject)o;
-                if (go.name != parts[parts.Length - 1]) continue;
-                Transform t = go.transform;
-                int i = parts.Length - 2;
-                for (; i >= 0; i--)
-                {
-                    t = t.parent;
-                    if (t == null || t.name != parts[i]) break;
-                }
-                if (i < 0 && (!name.StartsWith("/") || t.parent == null)) return go;
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Find(typeof(GameObject), false).ConvertAll(o => (GameObject)o).FindAll(g => g.tag == tag).ToArray();
         }
 
         internal GameObject CopyTree(Dictionary<Object, Object> map)
@@ -614,31 +522,16 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
-        public bool TryGetComponent<T>(out T component) { return m_gameObject.TryGetComponent(out component); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
-        public void GetComponents<T>(List<T> results) { m_gameObject.GetComponents(results); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type) { return m_gameObject.GetComponentInChildren(type); }
-        public Component GetComponentInChildren(Type type, bool includeInactive) { return m_gameObject.GetComponentInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void GetComponentsInChildren<T>(List<T> results) { m_gameObject.GetComponentsInChildren(false, results); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { m_gameObject.GetComponentsInChildren(includeInactive, results); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_gameObject.GetComponentsInChildren(type, includeInactive); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-        public T GetComponentInParent<T>(bool includeInactive) { return m_gameObject.GetComponentInParent<T>(includeInactive); }
-        public Component GetComponentInParent(Type type) { return m_gameObject.GetComponentInParent(type); }
-        public T[] GetComponentsInParent<T>() { return m_gameObject.GetComponentsInParent<T>(false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return m_gameObject.GetComponentsInParent<T>(includeInactive); }
 
-        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
         public void BroadcastMessage(string methodName, object parameter) { m_gameObject.BroadcastMessage(methodName, parameter); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, options); }
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
@@ -699,10 +592,6 @@ namespace UnityEngine
     {
         internal List<Coroutine> m_coroutines = new List<Coroutine>();
         internal List<EngineLoop.Invocation> m_invokes = new List<EngineLoop.Invocation>();
-
-        public bool useGUILayout { get; set; }
-
-        public static void print(object message) { Debug.Log(message); }
 
         internal void ResetRuntime()
         {
@@ -811,18 +700,15 @@ namespace UnityEngine
             foreach (Coroutine c in m_coroutines.ToArray()) c.Stop();
         }
 
-        // --- Invoke: a method by name after time seconds, then every repeatRate seconds ---
+        // --- Invoke: a method by name after time seconds ---
 
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        public void Invoke(string methodName, float time)
         {
-            m_invokes.Add(new EngineLoop.Invocation { m_method = methodName, m_due = Time.time + time, m_rate = repeatRate });
+            m_invokes.Add(new EngineLoop.Invocation { m_method = methodName, m_due = Time.time + time });
         }
 
         public void CancelInvoke() { m_invokes.Clear(); }
         public void CancelInvoke(string methodName) { m_invokes.RemoveAll(i => i.m_method == methodName); }
-        public bool IsInvoking() { return m_invokes.Count > 0; }
         public bool IsInvoking(string methodName) { return m_invokes.Exists(i => i.m_method == methodName); }
     }
 

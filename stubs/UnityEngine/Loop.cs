@@ -16,7 +16,6 @@ namespace UnityEngine
         {
             public string m_method;
             public float m_due;
-            public float m_rate;
         }
 
         static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
@@ -86,8 +85,7 @@ namespace UnityEngine
             foreach (Invocation inv in mb.m_invokes.ToArray())
             {
                 if (inv.m_due > Time.time || !mb.m_invokes.Contains(inv)) continue;
-                if (inv.m_rate > 0f) inv.m_due += inv.m_rate;
-                else mb.m_invokes.Remove(inv);
+                mb.m_invokes.Remove(inv);
                 MethodInfo m = FindMethod(mb.GetType(), inv.m_method);
                 if (m == null)
                 {
@@ -148,7 +146,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
-        public static float fixedTime { get { return s_fixedTime; } }
         public static float deltaTime { get { return s_inFixed ? fixedDeltaTime : s_deltaTime; } }
         public static float smoothDeltaTime { get { return s_deltaTime; } }
         public static float timeSinceLevelLoad { get { return time - s_levelLoadTime; } }
@@ -285,24 +282,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-
-        public override bool keepWaiting { get { return !m_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-
-        public override bool keepWaiting { get { return m_predicate(); } }
-    }
-
     // Work the engine finishes at the start of a later frame (a scene load); held at 0.9 while
     // allowSceneActivation is false.
     public class AsyncOperation : YieldInstruction
@@ -319,8 +298,6 @@ namespace UnityEngine
         public bool isDone { get; private set; }
         public float progress { get; private set; }
         public bool allowSceneActivation { get; set; }
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
 
         internal void Tick()
         {
@@ -333,7 +310,6 @@ namespace UnityEngine
             m_work?.Invoke();
             progress = 1f;
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 }

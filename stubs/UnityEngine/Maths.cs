@@ -25,8 +25,6 @@ namespace UnityEngine
         public static int Abs(int i) { return Math.Abs(i); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Exp(float f) { return (float)Math.Exp(f); }
-        public static float Log(float f) { return (float)Math.Log(f); }
-        public static float Log(float f, float b) { return (float)Math.Log(f, b); }
         public static float Log10(float f) { return (float)Math.Log10(f); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
@@ -122,12 +120,6 @@ namespace UnityEngine
             return Clamp(t - Floor(t / length) * length, 0f, length);
         }
 
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
-        }
-
         public static float DeltaAngle(float current, float target)
         {
             float delta = Repeat(target - current, 360f);
@@ -161,11 +153,6 @@ namespace UnityEngine
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
         {
             return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-        }
-
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
         }
 
         public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
@@ -225,12 +212,6 @@ namespace UnityEngine
         public static Vector2 left { get { return new Vector2(-1f, 0f); } }
         public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
-        public float this[int index]
-        {
-            get { return index == 0 ? x : index == 1 ? y : throw new IndexOutOfRangeException(); }
-            set { if (index == 0) x = value; else if (index == 1) y = value; else throw new IndexOutOfRangeException(); }
-        }
-
         public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
 
@@ -240,44 +221,18 @@ namespace UnityEngine
         }
 
         public void Normalize() { this = normalized; }
-        public void Set(float newX, float newY) { x = newX; y = newY; }
 
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-        {
-            Vector2 d = target - current;
-            float m = d.magnitude;
-            if (m <= maxDistanceDelta || m == 0f) return target;
-            return current + d / m * maxDistanceDelta;
-        }
 
         public static Vector2 ClampMagnitude(Vector2 v, float maxLength)
         {
             return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
         }
 
-        public static float Angle(Vector2 from, Vector2 to)
-        {
-            float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (d < 1e-15f) return 0f;
-            return Mathf.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
-        }
-
-        public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
         public static Vector2 operator /(Vector2 a, Vector2 b) { return new Vector2(a.x / b.x, a.y / b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
@@ -340,7 +295,6 @@ namespace UnityEngine
         public Vector3 normalized { get { return Normalize(this); } }
 
         public void Normalize() { this = Normalize(this); }
-        public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 
         public static Vector3 Normalize(Vector3 v)
         {
@@ -356,7 +310,6 @@ namespace UnityEngine
         }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-        public static float Magnitude(Vector3 v) { return v.magnitude; }
         public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
@@ -368,16 +321,6 @@ namespace UnityEngine
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
         {
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
-
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float ma = a.magnitude, mb = b.magnitude;
-            Vector3 axis = Cross(a, b);
-            if (ma < 1e-6f || mb < 1e-6f || axis.sqrMagnitude < 1e-12f) return LerpUnclamped(a, b, t);
-            Vector3 dir = Quaternion.AngleAxis(Angle(a, b) * t, axis) * (a / ma);
-            return dir * Mathf.LerpUnclamped(ma, mb, t);
         }
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
@@ -402,28 +345,6 @@ namespace UnityEngine
             return Quaternion.AngleAxis(step * Mathf.Rad2Deg, axis) * from * m;
         }
 
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime,
-            float maxSpeed, float deltaTime)
-        {
-            float vx = currentVelocity.x, vy = currentVelocity.y, vz = currentVelocity.z;
-            Vector3 r = new Vector3(
-                Mathf.SmoothDamp(current.x, target.x, ref vx, smoothTime, maxSpeed, deltaTime),
-                Mathf.SmoothDamp(current.y, target.y, ref vy, smoothTime, maxSpeed, deltaTime),
-                Mathf.SmoothDamp(current.z, target.z, ref vz, smoothTime, maxSpeed, deltaTime));
-            currentVelocity = new Vector3(vx, vy, vz);
-            return r;
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-
         public static Vector3 ClampMagnitude(Vector3 v, float maxLength)
         {
             return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
@@ -436,19 +357,11 @@ namespace UnityEngine
             return Mathf.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
         }
 
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-        {
-            float angle = Angle(from, to);
-            return Dot(axis, Cross(from, to)) < 0f ? -angle : angle;
-        }
-
         public static Vector3 Project(Vector3 v, Vector3 onNormal)
         {
             float sqr = onNormal.sqrMagnitude;
             return sqr < float.Epsilon ? zero : onNormal * (Dot(v, onNormal) / sqr);
         }
-
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) { return v - Project(v, planeNormal); }
 
         public static Vector3 Reflect(Vector3 direction, Vector3 normal)
         {
@@ -468,7 +381,6 @@ namespace UnityEngine
         public override bool Equals(object other) { return other is Vector3 v && Equals(v); }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
         public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
-        public string ToString(string format) { return "(" + x.ToString(format) + ", " + y.ToString(format) + ", " + z.ToString(format) + ")"; }
     }
 
     public partial struct Vector4 : IEquatable<Vector4>
@@ -479,9 +391,7 @@ namespace UnityEngine
         public float w;
 
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-        public Vector4(float x, float y, float z) { this.x = x; this.y = y; this.z = z; w = 0f; }
 
-        public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
         public static Vector4 one { get { return new Vector4(1f, 1f, 1f, 1f); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z + w * w; } }
@@ -499,7 +409,6 @@ namespace UnityEngine
         public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
         public static Vector4 operator *(Vector4 a, float d) { return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d); }
         public static Vector4 operator *(float d, Vector4 a) { return a * d; }
-        public static Vector4 operator /(Vector4 a, float d) { return new Vector4(a.x / d, a.y / d, a.z / d, a.w / d); }
         public static bool operator ==(Vector4 a, Vector4 b) { Vector4 d = a - b; return d.x * d.x + d.y * d.y + d.z * d.z + d.w * d.w < 9.99999944E-11f; }
         public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
         public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0f); }
@@ -797,13 +706,6 @@ namespace UnityEngine
                 m20 * p.x + m21 * p.y + m22 * p.z + m23);
         }
 
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            Vector3 v = MultiplyPoint3x4(p);
-            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-            return w != 0f && w != 1f ? v / w : v;
-        }
-
         public Vector3 MultiplyVector(Vector3 v)
         {
             return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
@@ -838,10 +740,7 @@ namespace UnityEngine
         public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
         public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
         public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-        public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
 
         public static Color Lerp(Color a, Color b, float t)
         {
@@ -854,7 +753,6 @@ namespace UnityEngine
         public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
         public static Color operator *(Color a, float d) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
         public static Color operator *(float d, Color a) { return a * d; }
-        public static Color operator /(Color a, float d) { return new Color(a.r / d, a.g / d, a.b / d, a.a / d); }
         public static bool operator ==(Color a, Color b) { return (Vector4)a == (Vector4)b; }
         public static bool operator !=(Color a, Color b) { return !(a == b); }
         public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
@@ -903,7 +801,6 @@ namespace UnityEngine
         public float yMax { get { return y + height; } set { height = value - y; } }
         public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
         public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } set { x = value.x - width / 2f; y = value.y - height / 2f; } }
 
         public bool Contains(Vector2 point)
         {
@@ -911,11 +808,6 @@ namespace UnityEngine
         }
 
         public bool Contains(Vector3 point) { return Contains((Vector2)point); }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-        }
 
         public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
     }
@@ -929,7 +821,6 @@ namespace UnityEngine
 
         public Vector3 center { get { return m_center; } set { m_center = value; } }
         public Vector3 size { get { return m_extents * 2f; } set { m_extents = value * 0.5f; } }
-        public Vector3 extents { get { return m_extents; } set { m_extents = value; } }
         public Vector3 min { get { return m_center - m_extents; } set { SetMinMax(value, max); } }
         public Vector3 max { get { return m_center + m_extents; } set { SetMinMax(min, value); } }
 
@@ -951,12 +842,6 @@ namespace UnityEngine
         {
             Vector3 lo = min, hi = max;
             return p.x >= lo.x && p.y >= lo.y && p.z >= lo.z && p.x <= hi.x && p.y <= hi.y && p.z <= hi.z;
-        }
-
-        public bool Intersects(Bounds b)
-        {
-            Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
-            return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
         }
 
         public Vector3 ClosestPoint(Vector3 p) { return Vector3.Max(min, Vector3.Min(max, p)); }
@@ -989,11 +874,6 @@ namespace UnityEngine
         }
 
         public Plane(Vector3 inNormal, float d) { m_normal = inNormal.normalized; m_distance = d; }
-
-        public Vector3 normal { get { return m_normal; } set { m_normal = value; } }
-        public float distance { get { return m_distance; } set { m_distance = value; } }
-
-        public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(m_normal, point) + m_distance; }
 
         public bool Raycast(Ray ray, out float enter)
         {

@@ -20,12 +20,9 @@ namespace UnityEngine.SceneManagement
 
         internal SceneManager.Data Data { get { return SceneManager.Get(m_handle); } }
 
-        public int handle { get { return m_handle; } }
         public string name { get { return Data?.m_name; } }
         public string path { get { return Data == null ? "" : Data.m_name; } }
         public bool isLoaded { get { return Data != null && Data.m_loaded; } }
-        public int buildIndex { get { return -1; } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
 
         public bool IsValid() { return Data != null; }
 
@@ -62,8 +59,6 @@ namespace UnityEngine.SceneManagement
         static Data s_dontDestroy;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         internal static Data Get(int handle)
         {
@@ -100,9 +95,7 @@ namespace UnityEngine.SceneManagement
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.isLoaded || scene.m_handle == s_dontDestroy?.m_handle) return false;
-            Scene old = GetActiveScene();
             s_active = scene;
-            if (old != scene) activeSceneChanged?.Invoke(old, scene);
             return true;
         }
 
@@ -127,7 +120,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
         // Single unloads every loaded scene first; the new scene becomes active when it is the only one.
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -164,7 +156,6 @@ namespace UnityEngine.SceneManagement
             d.m_loaded = false;
             s_scenes.Remove(d);
             if (s_active == scene && s_scenes.Count > 0) SetActiveScene(new Scene(s_scenes[0].m_handle));
-            sceneUnloaded?.Invoke(scene);
         }
     }
 }

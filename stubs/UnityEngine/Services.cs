@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine services: Debug (to the console), Application, PlayerPrefs (kept in a file),
 // Random, Screen, SystemInfo, Input and KeyCode (no device: nothing is pressed), Cursor, Resources (no asset
-// files), LayerMask (the built-in layers), AnimationCurve/Keyframe and Gradient (evaluated), JsonUtility.
+// files), LayerMask (built-in layers, then the project's by first use), AnimationCurve/Keyframe and Gradient (evaluated), JsonUtility.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,11 +22,9 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void LogErrorFormat(Object context, string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
         public static void LogException(Exception exception, Object context) { LogException(exception); }
 
@@ -58,17 +56,13 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+        Chinese = 6, English = 10, French = 14, German = 15, Hungarian = 18, Italian = 21, Japanese = 22, Korean = 23,
+        Polish = 27, Portuguese = 28, Russian = 30, Spanish = 34, Ukrainian = 38, ChineseSimplified = 40, Unknown = 42
     }
 
     public enum ThreadPriority
     {
-        Low = 0,
         BelowNormal = 1,
-        Normal = 2,
         High = 4
     }
 
@@ -77,7 +71,6 @@ namespace UnityEngine
         static string s_persistentDataPath;
 
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
@@ -99,7 +92,6 @@ namespace UnityEngine
                 CultureInfo culture = CultureInfo.CurrentUICulture;
                 while (culture.Parent != null && culture.Parent != CultureInfo.InvariantCulture) culture = culture.Parent;
                 if (culture.Name == "zh-Hans") return SystemLanguage.ChineseSimplified;
-                if (culture.Name == "zh-Hant") return SystemLanguage.ChineseTraditional;
                 string english = culture.EnglishName;
                 foreach (SystemLanguage language in Enum.GetValues(typeof(SystemLanguage)))
                     if (language.ToString() == english) return language;
@@ -153,7 +145,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
         public static void SetInt(string key, int value) { Values[key] = JsonValue.Create(value); }
         public static void SetFloat(string key, float value) { Values[key] = JsonValue.Create(value); }
         public static void SetString(string key, string value) { Values[key] = JsonValue.Create(value); }
@@ -185,8 +176,6 @@ namespace UnityEngine
     {
         static System.Random s_random = new System.Random();
 
-        public static void InitState(int seed) { s_random = new System.Random(seed); }
-
         // From min (inclusive) to max (exclusive); min when the range is empty.
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
 
@@ -205,15 +194,6 @@ namespace UnityEngine
             }
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                Vector2 v;
-                do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
 
         public static Quaternion rotation
         {
@@ -276,17 +256,14 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Plus = 43,
+
         Minus = 45,
+        Plus = 43,
         Alpha1 = 49,
         M = 109,
         KeypadPlus = 270,
@@ -300,32 +277,28 @@ namespace UnityEngine
 
     public enum CursorLockMode
     {
-        None,
-        Locked,
-        Confined
+        None = 0,
+        Confined = 2
     }
 
     public static partial class Cursor
     {
         public static CursorLockMode lockState { get; set; }
-        public static bool visible { get; set; } = true;
     }
 
     // No asset files: Load answers null; the Objects alive are found.
     public static partial class Resources
     {
         public static T Load<T>(string path) where T : Object { return null; }
-        public static Object Load(string path) { return null; }
-        public static Object Load(string path, Type type) { return null; }
         public static Object[] FindObjectsOfTypeAll(Type type) { return Object.Find(type, true).ToArray(); }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Array.ConvertAll(FindObjectsOfTypeAll(typeof(T)), o => (T)o); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(null); }
     }
 
     public partial struct LayerMask
     {
-        // The engine's built-in layers; a project's own layers are not known here.
-        static readonly string[] s_layers = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+        // The engine's built-in layers; the project's own layers (its settings are not here) take the user
+        // layers 8 to 31 in the order they are first named.
+        static readonly List<string> s_layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null };
 
         int m_mask;
 
@@ -334,19 +307,13 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) { return mask.m_mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_mask = intVal }; }
 
-        public static int NameToLayer(string layerName) { return Array.IndexOf(s_layers, layerName); }
-
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_layers.Length ? s_layers[layer] ?? "" : ""; }
-
-        public static int GetMask(params string[] layerNames)
+        public static int NameToLayer(string layerName)
         {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
+            if (string.IsNullOrEmpty(layerName)) return -1;
+            int layer = s_layers.IndexOf(layerName);
+            if (layer >= 0 || s_layers.Count >= 32) return layer;
+            s_layers.Add(layerName);
+            return s_layers.Count - 1;
         }
     }
 
@@ -371,12 +338,10 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Once = 1,
+        Default = 0,
         Loop = 2,
         PingPong = 4,
-        Default = 0,
-        ClampForever = 8,
-        Clamp = 1
+        ClampForever = 8
     }
 
     // Keys sorted by time, evaluated as cubic Hermite segments from their tangents; clamped outside the keys.
@@ -394,12 +359,6 @@ namespace UnityEngine
             set { m_keys = new List<Keyframe>(value); m_keys.Sort((a, b) => a.time.CompareTo(b.time)); }
         }
 
-        public int length { get { return m_keys.Count; } }
-        public Keyframe this[int index] { get { return m_keys[index]; } }
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
 
         public int AddKey(Keyframe key)
         {

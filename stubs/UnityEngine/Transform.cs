@@ -19,11 +19,9 @@ namespace UnityEngine
         Quaternion m_localRotation = Quaternion.identity;
         Vector3 m_localScale = Vector3.one;
 
-        public bool hasChanged { get; set; }
-
-        public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; hasChanged = true; } }
-        public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value.normalized; hasChanged = true; } }
-        public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; hasChanged = true; } }
+        public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
+        public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value.normalized; } }
+        public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
         public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 position
@@ -43,8 +41,8 @@ namespace UnityEngine
         public Vector3 lossyScale { get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-        public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
-        public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+        public Vector3 up { get { return rotation * Vector3.up; } }
+        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Matrix4x4 localToWorldMatrix
         {
@@ -63,8 +61,6 @@ namespace UnityEngine
             return m_parent == null ? v : m_parent.TransformPoint(v);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 v = m_parent == null ? p : m_parent.InverseTransformPoint(p);
@@ -73,18 +69,6 @@ namespace UnityEngine
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            Vector3 r = m_localRotation * Vector3.Scale(m_localScale, v);
-            return m_parent == null ? r : m_parent.TransformVector(r);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            Vector3 r = m_parent == null ? v : m_parent.InverseTransformVector(v);
-            return Divide(Quaternion.Inverse(m_localRotation) * r, m_localScale);
-        }
 
         static Vector3 Divide(Vector3 v, Vector3 s)
         {
@@ -123,13 +107,6 @@ namespace UnityEngine
         {
             if (relativeTo == Space.Self) localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
@@ -180,14 +157,11 @@ namespace UnityEngine
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 localScale = Divide(scale, ps);
             }
-            hasChanged = true;
             if (!wasActive && gameObject.activeInHierarchy) gameObject.Activate();
             else if (wasActive && !gameObject.activeInHierarchy) gameObject.Deactivate(enabled);
         }
 
         public Transform GetChild(int index) { return m_children[index]; }
-
-        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
         {
@@ -197,19 +171,11 @@ namespace UnityEngine
             siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
         }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
         public bool IsChildOf(Transform p)
         {
             for (Transform t = this; t != null; t = t.m_parent)
                 if (t == p) return true;
             return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_children.ToArray()) child.SetParent(null, true);
         }
 
         // A child by name, or a path of names split by '/'.
