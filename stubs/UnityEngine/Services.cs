@@ -256,6 +256,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
     }
 
