@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         static int s_nextId;
         // Every Object alive, for the Find* queries.
-        internal static readonly List<Object> s_live = new List<Object>();
+        internal static readonly HashSet<Object> s_live = new HashSet<Object>(ReferenceEqualityComparer.Instance);
 
         string m_name = "";
         int m_id;
@@ -234,14 +234,14 @@ namespace UnityEngine
         internal static List<Object> Find(Type type, bool includeInactive)
         {
             List<Object> found = new List<Object>();
-            foreach (Object o in s_live.ToArray())
+            foreach (Object o in new List<Object>(s_live))
             {
                 if (o.m_destroyed || !type.IsInstanceOfType(o)) continue;
+                if (o is Component c && c.m_gameObject == null) continue;
                 if (!includeInactive)
                 {
                     GameObject go = o as GameObject ?? (o as Component)?.m_gameObject;
                     if (go != null && !go.activeInHierarchy) continue;
-                    if (o is Behaviour b && !(o is Transform) && !b.enabled) continue;
                 }
                 found.Add(o);
             }

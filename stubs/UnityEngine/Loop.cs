@@ -21,7 +21,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
         internal static readonly List<AsyncOperation> s_operations = new List<AsyncOperation>();
-        static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         // Set by Application.Quit: the start ends its loop.
         public static bool QuitRequested { get; private set; }
@@ -111,7 +111,7 @@ namespace UnityEngine
         // The instance method of that name (public or not, declared on the type or a base) taking args parameters.
         internal static MethodInfo FindMethod(Type type, string name, int args = 0)
         {
-            string key = type.AssemblyQualifiedName + ":" + name + ":" + args;
+            (Type, string, int) key = (type, name, args);
             if (s_methods.TryGetValue(key, out MethodInfo found)) return found;
             MethodInfo zero = null, one = null;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
