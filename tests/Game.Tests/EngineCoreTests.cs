@@ -1,12 +1,14 @@
 using UnityEngine;
 using Xunit;
 
+// The engine is one per process (its objects, scenes, time and frame loop are static): tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     // The game's components on the engine's frame loop: Awake when they come alive, Start before the first Update,
     // coroutines resumed frame by frame, Invoke after its delay, Instantiate copying a tree with its references
     // pointed into the copy, Destroy at the end of the frame.
-    [Collection("EngineLoop")]
     public class EngineCoreTests
     {
         // Awake finds no image effects (no graphics device) and switches the fade off; the fade's coroutine switches
