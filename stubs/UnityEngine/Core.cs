@@ -478,6 +478,7 @@ namespace UnityEngine
             }
             foreach (Transform child in transform.m_children)
             {
+                if (child.m_destroyed) continue;
                 GameObject childCopy = child.gameObject.CopyTree(map);
                 childCopy.transform.m_parent = copy.transform;
                 copy.transform.m_children.Add(childCopy.transform);

@@ -138,7 +138,7 @@ namespace UnityEngine
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == m_parent) return;
+            if (p == m_parent || m_destroyed) return;
             for (Transform t = p; t != null; t = t.m_parent)
                 if (t == this) { Debug.LogError("Cannot make a Transform a child of itself."); return; }
             Vector3 pos = position, scale = lossyScale;
