@@ -229,7 +229,15 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 
-        public static Object[] FindObjectsOfType(Type type) { return Find(type, false).ToArray(); }
+        public static Object[] FindObjectsOfType(Type type) { return Typed(Find(type, false), type); }
+
+        // An array of the asked type, as the engine answers (callers cast it to that type's array).
+        internal static Object[] Typed(List<Object> found, Type type)
+        {
+            Object[] array = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
+            found.CopyTo(array);
+            return array;
+        }
 
         internal static List<Object> Find(Type type, bool includeInactive)
         {

@@ -291,7 +291,7 @@ namespace UnityEngine
     public static partial class Resources
     {
         public static T Load<T>(string path) where T : Object { return null; }
-        public static Object[] FindObjectsOfTypeAll(Type type) { return Object.Find(type, true).ToArray(); }
+        public static Object[] FindObjectsOfTypeAll(Type type) { return Object.Typed(Object.Find(type, true), type); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(null); }
     }
 
