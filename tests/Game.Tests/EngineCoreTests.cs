@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine is one per process (its objects, scenes, time and frame loop are static): tests run one at a time.
@@ -82,6 +83,26 @@ namespace Game.Tests
             EngineLoop.Step(0.1f);
             Assert.True(copy == null);
             Assert.True(copyChild == null);
+        }
+
+        // A scene load completes at the next frame; it unloads every object but those (and their children) that
+        // DontDestroyOnLoad moved out of the scenes.
+        [Fact]
+        public void LoadingASceneKeepsWhatDontDestroyOnLoadMoved()
+        {
+            GameObject keeper = new GameObject("keeper");
+            keeper.AddComponent<DontDestroyOnLoad>();
+            GameObject child = new GameObject("child");
+            child.transform.SetParent(keeper.transform);
+            GameObject other = new GameObject("other");
+
+            SceneManager.LoadScene("Map");
+            Assert.True(other != null);
+            EngineLoop.Step(0.1f);
+            Assert.True(other == null);
+            Assert.True(child != null);
+            Assert.Equal("Map", SceneManager.GetActiveScene().name);
+            Assert.Equal("DontDestroyOnLoad", child.scene.name);
         }
     }
 }
