@@ -122,22 +122,34 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
     }
 
-    // Preferences by key, written to PlayerPrefs.json in Application.persistentDataPath on Save.
+    // Preferences by key (an int, a float or a string each), written to PlayerPrefs.json in
+    // Application.persistentDataPath on Save. A key read as another type than it holds answers the default.
     public static partial class PlayerPrefs
     {
-        static Dictionary<string, JsonNode> s_values;
+        static Dictionary<string, object> s_values;
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
-        static Dictionary<string, JsonNode> Values
+        static Dictionary<string, object> Values
         {
             get
             {
                 if (s_values == null)
                 {
-                    s_values = new Dictionary<string, JsonNode>();
+                    s_values = new Dictionary<string, object>();
                     if (File.Exists(FilePath) && JsonNode.Parse(File.ReadAllText(FilePath)) is JsonObject saved)
-                        foreach (KeyValuePair<string, JsonNode> pair in saved) s_values[pair.Key] = pair.Value?.DeepClone();
+                    {
+                        foreach (KeyValuePair<string, JsonNode> pair in saved)
+                        {
+                            JsonNode value = pair.Value["value"];
+                            switch ((string)pair.Value["type"])
+                            {
+                                case "int": s_values[pair.Key] = (int)value; break;
+                                case "float": s_values[pair.Key] = (float)value; break;
+                                case "string": s_values[pair.Key] = (string)value; break;
+                            }
+                        }
+                    }
                 }
                 return s_values;
             }
@@ -145,29 +157,33 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void SetInt(string key, int value) { Values[key] = JsonValue.Create(value); }
-        public static void SetFloat(string key, float value) { Values[key] = JsonValue.Create(value); }
-        public static void SetString(string key, string value) { Values[key] = JsonValue.Create(value); }
+        public static void SetInt(string key, int value) { Values[key] = value; }
+        public static void SetFloat(string key, float value) { Values[key] = value; }
+        public static void SetString(string key, string value) { Values[key] = value; }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            return Values.TryGetValue(key, out JsonNode v) && v is JsonValue j && j.TryGetValue(out int i) ? i : defaultValue;
+            return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         }
 
         public static float GetFloat(string key, float defaultValue = 0f)
         {
-            return Values.TryGetValue(key, out JsonNode v) && v is JsonValue j && j.TryGetValue(out float f) ? f : defaultValue;
+            return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
         {
-            return Values.TryGetValue(key, out JsonNode v) && v is JsonValue j && j.TryGetValue(out string s) ? s : defaultValue;
+            return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         }
 
         public static void Save()
         {
             JsonObject all = new JsonObject();
-            foreach (KeyValuePair<string, JsonNode> pair in Values) all[pair.Key] = pair.Value?.DeepClone();
+            foreach (KeyValuePair<string, object> pair in Values)
+            {
+                string type = pair.Value is int ? "int" : pair.Value is float ? "float" : "string";
+                all[pair.Key] = new JsonObject { ["type"] = type, ["value"] = JsonValue.Create(pair.Value) };
+            }
             File.WriteAllText(FilePath, all.ToJsonString());
         }
     }
