@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class BetterList<T> : IEnumerable<T>
 {
-    public T[] buffer = new T[0];
+    T[] buffer = new T[0];
     public int size;
 
     // Compares items for Remove; the default comparer when null.
