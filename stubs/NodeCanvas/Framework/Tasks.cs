@@ -93,6 +93,9 @@ namespace NodeCanvas.Framework
 
         public virtual IEnumerable<string> IconNames { get { return Enumerable.Empty<string>(); } }
 
+        // The type the task's agent must be; null when any agent does.
+        public virtual Type agentType { get { return null; } }
+
         public void SetOwnerSystem(ITaskSystem a_ownerSystem)
         {
             m_ownerSystem = a_ownerSystem;
@@ -230,6 +233,8 @@ namespace NodeCanvas.Framework
     [Serializable]
     public abstract class ActionTask<T> : ActionTask where T : class
     {
+        public override Type agentType { get { return typeof(T); } }
+
         // The agent as a T: the object itself or a component it carries.
         public T agentObject { get { return agent.GetComponent<T>(); } }
     }
@@ -249,11 +254,16 @@ namespace NodeCanvas.Framework
         }
 
         protected virtual bool OnCheck() { return true; }
+
+        // Whether the condition could hold at all; a condition may tell.
+        protected virtual bool OnCheckPossibility() { return true; }
     }
 
     [Serializable]
     public abstract class ConditionTask<T> : ConditionTask where T : class
     {
+        public override Type agentType { get { return typeof(T); } }
+
         public T agentObject { get { return agent.GetComponent<T>(); } }
     }
 
