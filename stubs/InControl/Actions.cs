@@ -1,0 +1,293 @@
+// Stand-in for InControl's player actions, action sets and binding sources. Written from the game's calls.
+// An action is pressed while one of its bindings reads non-zero: a device binding reads the active device
+// (InputDevice.Null, so nothing, when no device is attached); keys and mouse buttons read nothing, as no
+// keyboard or mouse is wired to this stand-in. Bindings are kept and listed as set, compare by what they
+// bind, and an action set saves them to a string and loads them back.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace InControl
+{
+    public abstract class BindingSource : IEquatable<BindingSource>
+    {
+        public abstract BindingSourceType BindingSourceType { get; }
+        public abstract string Name { get; }
+        internal abstract int Code { get; }
+
+        internal virtual float GetValue(InputDevice a_device) { return 0f; }
+
+        public bool Equals(BindingSource a_other)
+        {
+            return !ReferenceEquals(a_other, null) && a_other.BindingSourceType == BindingSourceType && a_other.Code == Code;
+        }
+
+        public override bool Equals(object a_other) { return Equals(a_other as BindingSource); }
+        public override int GetHashCode() { return ((int)BindingSourceType << 16) ^ Code; }
+
+        public static bool operator ==(BindingSource a_a, BindingSource a_b)
+        {
+            return ReferenceEquals(a_a, null) ? ReferenceEquals(a_b, null) : a_a.Equals(a_b);
+        }
+
+        public static bool operator !=(BindingSource a_a, BindingSource a_b) { return !(a_a == a_b); }
+
+        // "Kind:Name", as written by PlayerActionSet.Save.
+        internal static BindingSource Parse(string a_text)
+        {
+            string[] parts = a_text.Split(':');
+            switch ((BindingSourceType)Enum.Parse(typeof(BindingSourceType), parts[0]))
+            {
+                case BindingSourceType.DeviceBindingSource: return new DeviceBindingSource((InputControlType)Enum.Parse(typeof(InputControlType), parts[1]));
+                case BindingSourceType.KeyBindingSource: return new KeyBindingSource((Key)Enum.Parse(typeof(Key), parts[1]));
+                case BindingSourceType.MouseBindingSource: return new MouseBindingSource((Mouse)Enum.Parse(typeof(Mouse), parts[1]));
+            }
+            throw new FormatException("Unknown binding: " + a_text);
+        }
+    }
+
+    public class DeviceBindingSource : BindingSource
+    {
+        public DeviceBindingSource(InputControlType a_control) { Control = a_control; }
+
+        public InputControlType Control { get; private set; }
+        public override BindingSourceType BindingSourceType { get { return BindingSourceType.DeviceBindingSource; } }
+        public override string Name { get { return Control.ToString(); } }
+        internal override int Code { get { return (int)Control; } }
+        internal override float GetValue(InputDevice a_device) { return a_device.GetControl(Control).Value; }
+    }
+
+    public class KeyBindingSource : BindingSource
+    {
+        public KeyBindingSource(Key a_key) { Control = a_key; }
+
+        public Key Control { get; private set; }
+        public override BindingSourceType BindingSourceType { get { return BindingSourceType.KeyBindingSource; } }
+        public override string Name { get { return Control.ToString(); } }
+        internal override int Code { get { return (int)Control; } }
+    }
+
+    public class MouseBindingSource : BindingSource
+    {
+        public MouseBindingSource(Mouse a_button) { Control = a_button; }
+
+        public Mouse Control { get; private set; }
+        public override BindingSourceType BindingSourceType { get { return BindingSourceType.MouseBindingSource; } }
+        public override string Name { get { return Control.ToString(); } }
+        internal override int Code { get { return (int)Control; } }
+    }
+
+    public class BindingListenOptions
+    {
+        public bool IncludeControllers = true;
+        public bool IncludeUnknownControllers;
+        public bool IncludeKeys = true;
+        public bool IncludeMouseButtons = true;
+        public int MaxAllowedBindingsPerType;
+        public Func<PlayerAction, BindingSource, bool> OnBindingFound;
+        public Action<PlayerAction, BindingSource> OnBindingAdded;
+        public Action<PlayerAction, BindingSource, BindingSourceRejectionType> OnBindingRejected;
+    }
+
+    public class PlayerAction
+    {
+        private readonly List<BindingSource> m_bindings = new List<BindingSource>();
+        private readonly List<BindingSource> m_defaultBindings = new List<BindingSource>();
+
+        public PlayerAction(string a_name, PlayerActionSet a_owner)
+        {
+            Name = a_name;
+            Owner = a_owner;
+        }
+
+        public string Name { get; private set; }
+        public PlayerActionSet Owner { get; private set; }
+
+        // The label the game gave the action (one of its localised strings), kept as given.
+        public object DisplayName { get; internal set; }
+
+        public ReadOnlyCollection<BindingSource> Bindings { get { return m_bindings.AsReadOnly(); } }
+
+        public BindingSourceType LastInputType { get; set; }
+        public InputDeviceClass LastDeviceClass { get; set; }
+
+        public float Value
+        {
+            get
+            {
+                InputDevice device = InputManager.ActiveDevice;
+                float value = 0f;
+                foreach (BindingSource binding in m_bindings)
+                {
+                    float bound = binding.GetValue(device);
+                    if (Math.Abs(bound) > Math.Abs(value))
+                    {
+                        value = bound;
+                    }
+                }
+                return value;
+            }
+        }
+
+        public bool IsPressed { get { return Value != 0f; } }
+
+        public bool IsListeningForBinding { get { return Owner.listenWithAction == this; } }
+
+        public void AddDefaultBinding(InputControlType a_control) { AddDefaultBinding(new DeviceBindingSource(a_control)); }
+        public void AddDefaultBinding(Key a_key) { AddDefaultBinding(new KeyBindingSource(a_key)); }
+        public void AddDefaultBinding(Mouse a_button) { AddDefaultBinding(new MouseBindingSource(a_button)); }
+
+        private void AddDefaultBinding(BindingSource a_binding)
+        {
+            if (!m_defaultBindings.Contains(a_binding))
+            {
+                m_defaultBindings.Add(a_binding);
+            }
+            AddBinding(a_binding);
+        }
+
+        public bool AddBinding(BindingSource a_binding)
+        {
+            if (a_binding == null || m_bindings.Contains(a_binding))
+            {
+                return false;
+            }
+            m_bindings.Add(a_binding);
+            return true;
+        }
+
+        public bool FindAndRemoveBinding(BindingSource a_binding)
+        {
+            return m_bindings.Remove(a_binding);
+        }
+
+        public void RemoveFirstBindingOfType(BindingSourceType a_type)
+        {
+            int index = m_bindings.FindIndex(b => b.BindingSourceType == a_type);
+            if (index >= 0)
+            {
+                m_bindings.RemoveAt(index);
+            }
+        }
+
+        internal void ClearBindings() { m_bindings.Clear(); }
+
+        // Waits for the player to press what should be bound; this stand-in has no input to offer, so it
+        // listens until the game stops it.
+        public void ListenForBinding() { Owner.listenWithAction = this; }
+
+        public void StopListeningForBinding()
+        {
+            if (IsListeningForBinding)
+            {
+                Owner.listenWithAction = null;
+            }
+        }
+    }
+
+    public class PlayerOneAxisAction
+    {
+        private readonly PlayerAction m_negative;
+        private readonly PlayerAction m_positive;
+
+        internal PlayerOneAxisAction(PlayerAction a_negative, PlayerAction a_positive)
+        {
+            m_negative = a_negative;
+            m_positive = a_positive;
+        }
+
+        public float Value { get { return m_positive.Value - m_negative.Value; } }
+        public BindingSourceType LastInputType { get; set; }
+        public InputDeviceClass LastDeviceClass { get; set; }
+
+        public static implicit operator float(PlayerOneAxisAction a_action) { return a_action.Value; }
+    }
+
+    public class PlayerTwoAxisAction
+    {
+        private readonly PlayerOneAxisAction m_x;
+        private readonly PlayerOneAxisAction m_y;
+
+        internal PlayerTwoAxisAction(PlayerAction a_left, PlayerAction a_right, PlayerAction a_down, PlayerAction a_up)
+        {
+            m_x = new PlayerOneAxisAction(a_left, a_right);
+            m_y = new PlayerOneAxisAction(a_down, a_up);
+        }
+
+        public Vector2 Value { get { return new Vector2 { x = m_x.Value, y = m_y.Value }; } }
+        public BindingSourceType LastInputType { get; set; }
+        public InputDeviceClass LastDeviceClass { get; set; }
+
+        public static implicit operator Vector2(PlayerTwoAxisAction a_action) { return a_action.Value; }
+    }
+
+    public abstract class PlayerActionSet
+    {
+        private readonly List<PlayerAction> m_actions = new List<PlayerAction>();
+
+        public PlayerAction listenWithAction;
+
+        public BindingListenOptions ListenOptions { get; } = new BindingListenOptions();
+
+        public ReadOnlyCollection<PlayerAction> Actions { get { return m_actions.AsReadOnly(); } }
+
+        protected PlayerAction CreatePlayerAction(string a_name)
+        {
+            PlayerAction action = new PlayerAction(a_name, this);
+            m_actions.Add(action);
+            return action;
+        }
+
+        protected PlayerAction CreatePlayerAction(string a_name, object a_displayName)
+        {
+            PlayerAction action = CreatePlayerAction(a_name);
+            action.DisplayName = a_displayName;
+            return action;
+        }
+
+        protected PlayerOneAxisAction CreateOneAxisPlayerAction(PlayerAction a_negative, PlayerAction a_positive)
+        {
+            return new PlayerOneAxisAction(a_negative, a_positive);
+        }
+
+        protected PlayerTwoAxisAction CreateTwoAxisPlayerAction(PlayerAction a_left, PlayerAction a_right, PlayerAction a_down, PlayerAction a_up)
+        {
+            return new PlayerTwoAxisAction(a_left, a_right, a_down, a_up);
+        }
+
+        // One line per action: "Name=Kind:Control,Kind:Control".
+        public string Save()
+        {
+            StringBuilder text = new StringBuilder();
+            foreach (PlayerAction action in m_actions)
+            {
+                text.Append(action.Name).Append('=');
+                text.Append(string.Join(",", action.Bindings.Select(b => b.BindingSourceType + ":" + b.Name)));
+                text.Append('\n');
+            }
+            return text.ToString();
+        }
+
+        public void Load(string a_data)
+        {
+            foreach (string line in a_data.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int split = line.IndexOf('=');
+                string name = line.Substring(0, split);
+                PlayerAction action = m_actions.Find(a => a.Name == name);
+                if (action == null)
+                {
+                    continue;
+                }
+                action.ClearBindings();
+                foreach (string binding in line.Substring(split + 1).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    action.AddBinding(BindingSource.Parse(binding));
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,124 @@
+// Stand-in for InControl (Gallant Games' input library): devices, controls, player actions and their
+// bindings. Written from the game's calls. No device is attached unless one is given: the active device is
+// InputDevice.Null, whose controls read zero, so with no device nothing is pressed. Bindings are kept,
+// compared by what they bind, listed as set, and saved to and loaded from a string.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Text;
+using UnityEngine;
+
+namespace InControl
+{
+    public enum InputDeviceClass { Unknown, Controller, Keyboard, Mouse }
+
+    public enum InputDeviceStyle { Unknown }
+
+    public enum InputControlType
+    {
+        None, LeftStickUp, LeftStickDown, LeftStickLeft, LeftStickRight,
+        RightStickUp, RightStickDown, RightStickLeft, RightStickRight, RightStickButton, RightStickX, RightStickY,
+        DPadUp, DPadDown, DPadLeft, DPadRight, Action1, Action2, Action3, Action4,
+        LeftBumper, RightBumper, LeftTrigger, RightTrigger, Back, Start, Menu, Options, View, Plus, Minus,
+        TouchPadButton, LeftSL, LeftSR, RightSL, RightSR
+    }
+
+    public enum Key
+    {
+        None, A, D, E, F, I, J, K, L, Q, R, S, W, F1, F2, F3, Space, Return, Tab, Escape, Equals, Minus,
+        LeftBracket, RightBracket, LeftShift, LeftControl, UpArrow, DownArrow, LeftArrow, RightArrow
+    }
+
+    public enum Mouse { None, LeftButton, RightButton, MiddleButton, NegativeScrollWheel, PositiveScrollWheel }
+
+    public enum BindingSourceType { None, DeviceBindingSource, KeyBindingSource, MouseBindingSource }
+
+    public enum BindingSourceRejectionType { None, DuplicateBindingOnAction, DuplicateBindingOnActionSet }
+
+    // One control of a device: a button, trigger or stick direction, reading the value the device holds.
+    public class InputControl
+    {
+        public float Value { get; internal set; }
+        public bool IsPressed { get { return Value != 0f; } }
+
+        public static implicit operator bool(InputControl a_control) { return a_control.IsPressed; }
+        public static implicit operator float(InputControl a_control) { return a_control.Value; }
+    }
+
+    public class TwoAxisInputControl
+    {
+        private readonly InputControl m_x;
+        private readonly InputControl m_y;
+
+        internal TwoAxisInputControl(InputControl a_x, InputControl a_y) { m_x = a_x; m_y = a_y; }
+
+        public float X { get { return m_x.Value; } }
+        public float Y { get { return m_y.Value; } }
+    }
+
+    public class InputDevice
+    {
+        public static readonly InputDevice Null = new InputDevice("None", InputDeviceClass.Unknown, InputDeviceStyle.Unknown);
+
+        private readonly Dictionary<InputControlType, InputControl> m_controls = new Dictionary<InputControlType, InputControl>();
+
+        public InputDevice(string a_name, InputDeviceClass a_class, InputDeviceStyle a_style)
+        {
+            Name = a_name;
+            DeviceClass = a_class;
+            DeviceStyle = a_style;
+        }
+
+        public string Name { get; private set; }
+        public InputDeviceClass DeviceClass { get; private set; }
+        public InputDeviceStyle DeviceStyle { get; private set; }
+
+        public InputControl GetControl(InputControlType a_type)
+        {
+            InputControl control;
+            if (!m_controls.TryGetValue(a_type, out control))
+            {
+                control = new InputControl();
+                m_controls.Add(a_type, control);
+            }
+            return control;
+        }
+
+        public InputControl RightStickButton { get { return GetControl(InputControlType.RightStickButton); } }
+        public InputControl RightStickX { get { return GetControl(InputControlType.RightStickX); } }
+        public InputControl RightStickY { get { return GetControl(InputControlType.RightStickY); } }
+        public TwoAxisInputControl RightStick { get { return new TwoAxisInputControl(RightStickX, RightStickY); } }
+
+        // Motors: nothing to drive.
+        public void Vibrate(float a_intensity) { }
+        public void StopVibration() { }
+
+        public override string ToString() { return Name; }
+    }
+
+    // The device list. Nothing attaches a device here, so the list stays empty and the events stay quiet.
+    public static class InputManager
+    {
+        private static readonly ReadOnlyCollection<InputDevice> s_devices = new List<InputDevice>().AsReadOnly();
+
+#pragma warning disable CS0067 // kept for the game's handlers; nothing attaches a device to raise them
+        public static event Action<InputDevice> OnDeviceAttached;
+        public static event Action<InputDevice> OnDeviceDetached;
+        public static event Action<InputDevice> OnActiveDeviceChanged;
+#pragma warning restore CS0067
+
+        public static ReadOnlyCollection<InputDevice> Devices { get { return s_devices; } }
+
+        public static InputDevice ActiveDevice { get { return InputDevice.Null; } }
+    }
+
+    // The scene component that runs InControl; the game waits for it to be up.
+    public class InControlManager : MonoBehaviour
+    {
+        public static InControlManager Instance { get; private set; }
+
+        void Awake() { Instance = this; }
+
+        void OnDestroy() { if (Instance == this) Instance = null; }
+    }
+}
