@@ -1,5 +1,5 @@
 using Fentera;
-using Defiant.Actions;
+using Fentera.Actions;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

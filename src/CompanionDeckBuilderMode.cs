@@ -1,5 +1,5 @@
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

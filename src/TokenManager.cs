@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Defiant.Data;
+using Fentera.Data;
 
 public class TokenManager : MonoBehaviour
 {

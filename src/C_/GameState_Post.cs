@@ -3,21 +3,21 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using Defiant.Battle;
-using Defiant.Combat;
-using Defiant.Util;
-using Defiant.Data;
+using Fentera.Battle;
+using Fentera.Combat;
+using Fentera.Util;
+using Fentera.Data;
 using Fentera.Platform;
 using Spine.Unity;
 using Fentera;
-using Defiant.Addons;
-using Defiant.Analytics;
-using Defiant.Addons.Data;
-using Defiant.Attacks;
-using Defiant.EA.Data;
+using Fentera.Addons;
+using Fentera.Analytics;
+using Fentera.Addons.Data;
+using Fentera.Attacks;
+using Fentera.EA.Data;
 using Fentera.UI;
-using Defiant.ApprenticeMode;
-using Defiant.Modding;
+using Fentera.ApprenticeMode;
+using Fentera.Modding;
 
 /// <summary>
 /// Controls the end screen of the game, showing whether you survived and what your scores were

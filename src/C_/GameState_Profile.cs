@@ -4,19 +4,19 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using UnityEngine.SceneManagement;
-using Defiant.Battle;
-using Defiant.Combat;
+using Fentera.Battle;
+using Fentera.Combat;
 using Fentera.Platform;
-using Defiant.Util;
+using Fentera.Util;
 using Fentera;
 
 using Fentera.EnvironmentalStates;
-using Defiant.Randomization.Data;
-using Defiant.Data;
-using Defiant.Addons;
-using Defiant.EA.Data;
+using Fentera.Randomization.Data;
+using Fentera.Data;
+using Fentera.Addons;
+using Fentera.EA.Data;
 using Fentera.UI;
-using Defiant.Modding;
+using Fentera.Modding;
 
 // manages the loading of the encounter scene (not actually starting the encounter)
 public class GameState_Profile : GameState {

@@ -3,15 +3,15 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Fentera;
-using Defiant.Generics;
-using Defiant.Serialization;
+using Fentera.Generics;
+using Fentera.Serialization;
 using Fentera.Platform;
-using Defiant.Data;
-using Defiant.Util;
+using Fentera.Data;
+using Fentera.Util;
 
 using UnityEngine;
 
-using Defiant.Analytics;
+using Fentera.Analytics;
 using Fentera.EnvironmentalStates;
 
 /// <summary>

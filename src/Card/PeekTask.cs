@@ -1,4 +1,4 @@
-using Defiant.Trackers;
+using Fentera.Trackers;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using System;

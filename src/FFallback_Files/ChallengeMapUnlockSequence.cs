@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Defiant.Data;
+using Fentera.Data;
 
 public class ChallengeMapUnlockSequence : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 
 public class UIChallengeMapSection_Customisation : UIChallengeMapSection

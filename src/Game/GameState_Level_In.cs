@@ -1,18 +1,18 @@
 using System.Collections;
-using Defiant.Annotations;
+using Fentera.Annotations;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Fentera.EnvironmentalStates;
 using System;
 using System.Collections.Generic;
-using Defiant.Cameras;
-using Defiant.Console;
-using Defiant.Data;
+using Fentera.Cameras;
+using Fentera.Console;
+using Fentera.Data;
 using Fentera.Graphics;
 using Fentera.PostProcess;
-using Defiant.ScreenFade;
+using Fentera.ScreenFade;
 using Fentera.Environment;
-using Defiant.Steam;
+using Fentera.Steam;
 
 public class GameState_Level_In : GameState, ITransition, IUISelectionObject, ISpawnDelay
 {

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 
 public class UIChallengeMapMenu : MonoBehaviour
 {

@@ -1,4 +1,4 @@
-using Defiant.Data;
+using Fentera.Data;
 using Steamworks;
 using System;
 using System.Linq;

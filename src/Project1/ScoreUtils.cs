@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 

@@ -1,5 +1,5 @@
 using Fentera;
-using Defiant.AI;
+using Fentera.AI;
 using System;
 using System.Collections;
 using System.Collections.Generic;

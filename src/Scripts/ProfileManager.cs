@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using Fentera.Platform;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using NodeCanvas.Framework;
-using Defiant.Menus;
-using Defiant.Menus.FocusUI;
+using Fentera.Menus;
+using Fentera.Menus.FocusUI;
 using Fentera.Platform.Models;
 
 public class ProfileManager : MonoBehaviour, IGlobalSingleton

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using UnityEngine;
 

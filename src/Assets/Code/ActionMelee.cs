@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.AI;
 using Fentera;
-using Defiant.Collections;
+using Fentera.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections;

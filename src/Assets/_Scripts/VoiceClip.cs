@@ -1,5 +1,5 @@
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using Fentera.Settings.Models;
 using System;
 using System.Collections;

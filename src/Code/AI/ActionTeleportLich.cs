@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using Fentera;
-using Defiant.Actors;
-using Defiant.Actors.Modules;
-using Defiant.Cameras;
+using Fentera.Actors;
+using Fentera.Actors.Modules;
+using Fentera.Cameras;
 
 public class ActionTeleportLich : Action, IActionCondition, IActionEvade
 {

@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.AI;
 using Fentera;
-using Defiant.Actors;
-using Defiant.Actors.Modules;
+using Fentera.Actors;
+using Fentera.Actors.Modules;
 
 public class ActionTeleportMage : Action, IActionCondition
 {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using  Fentera;
-using  Defiant.Data;
+using  Fentera.Data;
 
 using NodeCanvas.Framework;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Defiant.Cameras;
+using Fentera.Cameras;
 using System.Collections.Generic;
 using System.Linq;
 

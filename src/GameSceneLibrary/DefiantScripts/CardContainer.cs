@@ -1,4 +1,4 @@
-using Defiant.Transition;
+using Fentera.Transition;
 using Fentera.UI;
 using System.Linq;
 using System;

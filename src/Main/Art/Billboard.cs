@@ -1,4 +1,4 @@
-using Defiant.Cameras;
+using Fentera.Cameras;
 using UnityEngine;
 
 public class Billboard : MonoBehaviour

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera;
-using Defiant.Utils;
+using Fentera.Utils;
 
 using UnityStandardAssets.ImageEffects;
 using UnityEngine;

@@ -4,8 +4,8 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
-using Defiant.Attributes;
-using Defiant.Components;
+using Fentera.Attributes;
+using Fentera.Components;
 using Fentera.UI;
 
 public class ActionMeleeInteractiveComboAI : Fentera.Action, IActionParry, IActionTarget, IActionAICombat, IActionCondition, IActionCooldown, ICombatEffectContainer

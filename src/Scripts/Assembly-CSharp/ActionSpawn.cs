@@ -1,8 +1,8 @@
 using UnityEngine;
 using System;
 using Fentera;
-using Defiant.Animation;
-using Defiant.Effects;
+using Fentera.Animation;
+using Fentera.Effects;
 using Rewired;
 
 public class ActionSpawn : Fentera.Action

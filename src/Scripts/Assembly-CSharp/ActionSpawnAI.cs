@@ -1,9 +1,9 @@
 using UnityEngine;
 using System;
 using Fentera;
-using Defiant.Animation;
-using Defiant.Effects;
-using Defiant.Tweens;
+using Fentera.Animation;
+using Fentera.Effects;
+using Fentera.Tweens;
 
 public class ActionSpawnAI : Fentera.Action
 {

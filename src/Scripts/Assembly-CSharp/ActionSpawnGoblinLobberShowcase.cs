@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using Fentera;
-using Defiant.Animation;
+using Fentera.Animation;
 
 public class ActionSpawnGoblinLobberShowcase : Fentera.Action, IActionCondition
 {

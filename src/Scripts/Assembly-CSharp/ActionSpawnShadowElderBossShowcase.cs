@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Linq;
 using Fentera;
-using Defiant.Animation;
+using Fentera.Animation;
 
 public class ActionSpawnShadowElderBossShowcase : Fentera.Action, IActionCondition
 {

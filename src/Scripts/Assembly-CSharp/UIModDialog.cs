@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 
 public class UIModDialog : MonoBehaviour {

@@ -4,7 +4,7 @@ using UnityEngine.Audio;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Cameras;
+using Fentera.Cameras;
 
 
 public class SoundManager : MonoBehaviour, IGlobalSingleton

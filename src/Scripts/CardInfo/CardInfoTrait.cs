@@ -1,4 +1,4 @@
-using Defiant.Extensions;
+using Fentera.Extensions;
 using NodeCanvas.Framework;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using Fentera;
-using Defiant.EventSystem;
+using Fentera.EventSystem;
 using NodeCanvas.Framework;
 using System;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using ParadoxNotion.Design;
 using System.Collections;
-using Defiant.Pooling;
+using Fentera.Pooling;
 using System.Collections.Generic;
 using UnityEngine;
 using NodeCanvas.Framework;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
-using Defiant.Pooling;
+using Fentera.Pooling;
 using UnityEngine;
 
 [Name("Create Disposable Card")]

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Defiant.Data;
+using Fentera.Data;
 
 public class CompanionHand : HideableHand
 {

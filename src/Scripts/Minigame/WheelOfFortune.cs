@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using DarkTonic.MasterAudio;
 

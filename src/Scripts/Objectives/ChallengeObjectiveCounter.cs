@@ -1,5 +1,5 @@
 using UnityEngine;
-using Defiant.EventSystem;
+using Fentera.EventSystem;
 
 public class ChallengeObjectiveCounter : MonoBehaviour
 {

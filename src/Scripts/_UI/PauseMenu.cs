@@ -3,7 +3,7 @@ using System.Collections;
 using System.Linq;
 using Fentera.Platform;
 using System.Collections.Generic;
-using Defiant.Actions;
+using Fentera.Actions;
 
 public class PauseMenu : MonoBehaviour
 {

@@ -3,19 +3,19 @@ using FullSerializer;
 
 using TileTool;
 
-using Defiant.Actors;
-using Defiant.BT;
-using Defiant.CharacterCreation;
-using Defiant.Combat;
-using Defiant.Economy;
-using Defiant.Events;
-using Defiant.Town;
-using Defiant.Items;
-using Defiant.Items.IPs;
-using Defiant.QuestSystem;
-using Defiant.Scenes;
-using Defiant.Sims;
-using Defiant.Stats;
+using Fentera.Actors;
+using Fentera.BT;
+using Fentera.CharacterCreation;
+using Fentera.Combat;
+using Fentera.Economy;
+using Fentera.Events;
+using Fentera.Town;
+using Fentera.Items;
+using Fentera.Items.IPs;
+using Fentera.QuestSystem;
+using Fentera.Scenes;
+using Fentera.Sims;
+using Fentera.Stats;
 
 
 public class WidgetSizeTween : IMenuTween

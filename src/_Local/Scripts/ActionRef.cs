@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Text = TMPro.TextMeshProUGUI;
 using Image = UnityEngine.UI.Image;
-using Defiant.Rules;
+using Fentera.Rules;
 
 public class ActionRef : MonoBehaviour 
 {

@@ -1,5 +1,5 @@
-using Defiant.Data;
-using Defiant.Authoring;
+using Fentera.Data;
+using Fentera.Authoring;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +10,7 @@ public class EncounterCard : Card, IEncounterSource
 {
     public static readonly int MaxFameRating = 3;
 
-    [SerializeField] private Defiant.Data.EncounterCardData m_cardData;
+    [SerializeField] private Fentera.Data.EncounterCardData m_cardData;
     [SerializeField][AssetBundleLink(typeof(Encounter), "encounters", true)] private string m_encounter;
     [SerializeField] private DesignData m_designData;
     [SerializeField] RepeatableStateType m_repeatable = RepeatableStateType.CantRepeat;
@@ -53,7 +53,7 @@ public class EncounterCard : Card, IEncounterSource
     public override CardData CardData
     {
         get { return m_cardData; }
-        protected set { m_cardData = value as Defiant.Data.EncounterCardData; }
+        protected set { m_cardData = value as Fentera.Data.EncounterCardData; }
     }
 
     public override CardType CardType
@@ -269,7 +269,7 @@ public class EncounterCard : Card, IEncounterSource
 
     public override CardData Save()
     {
-        var saveData = new Defiant.Data.EncounterCardData( base . Save() );
+        var saveData = new Fentera.Data.EncounterCardData( base . Save() );
         saveData . ActivationCount = ActivationCount;
         saveData . Revealed = Revealed;
         saveData . Repeatable = ( int )m_repeatable;
@@ -284,7 +284,7 @@ public class EncounterCard : Card, IEncounterSource
     {
         base . Load( a_data );
 
-        var cardData = a_data as Defiant.Data.EncounterCardData;
+        var cardData = a_data as Fentera.Data.EncounterCardData;
         if ( cardData != null )
         {
             m_activationCount = cardData . ActivationCount;
@@ -299,9 +299,9 @@ public class EncounterCard : Card, IEncounterSource
         }
     }    
 
-    public override Defiant.Data.CardData CloneCardData( Defiant.Data.CardData a_data )
+    public override Fentera.Data.CardData CloneCardData( Fentera.Data.CardData a_data )
     {
-        return new Defiant.Data.EncounterCardData( a_data );
+        return new Fentera.Data.EncounterCardData( a_data );
     }
 
     [Serializable]

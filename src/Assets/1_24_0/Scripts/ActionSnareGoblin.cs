@@ -1,6 +1,6 @@
 using System.Linq;
 using Fentera;
-using Defiant.Cameras;
+using Fentera.Cameras;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -1,4 +1,4 @@
-using Defiant.Data;
+using Fentera.Data;
 using System.Collections;
 using System.Linq;
 using UnityEngine;

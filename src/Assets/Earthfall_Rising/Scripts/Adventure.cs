@@ -1,6 +1,6 @@
 using Fentera;
-using Defiant.Data;
-using Defiant.Instance;
+using Fentera.Data;
+using Fentera.Instance;
 using Fentera.UI;
 using NCMS.Utils;
 using NodeCanvas.Framework;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Fentera;
-using Defiant.Cameras;
+using Fentera.Cameras;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,5 @@
 using Fentera;
-using Defiant.Cameras;
+using Fentera.Cameras;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Fentera;
-using Defiant.Actions;
+using Fentera.Actions;
 
 
 public class ActionSelfLizardmanKing : Fentera.Action, IActionCondition, IActionTarget, ICombatEffectContainer

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Fentera;
-using Defiant.Actions;
+using Fentera.Actions;
 
 public class ActionSelfSkeletonJack : Fentera.Action, IActionCondition
 {

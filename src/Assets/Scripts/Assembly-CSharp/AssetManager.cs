@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Defiant.Data;
+using Fentera.Data;
 
 public class AssetManager : MonoBehaviour, IGlobalSingleton
 {

@@ -1,5 +1,5 @@
 using Fentera;
-using Defiant.Analytics;
+using Fentera.Analytics;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using System;

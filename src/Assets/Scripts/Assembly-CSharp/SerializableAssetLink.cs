@@ -1,5 +1,5 @@
 using System;
-using Defiant.Annotations;
+using Fentera.Annotations;
 
 [Serializable]
 public class SerializableAssetLink

@@ -1,5 +1,5 @@
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using Fentera.Environment;
 using Fentera.EnvironmentalStates;
 using NodeCanvas.Framework;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 
 public class CustomisationValues
 {

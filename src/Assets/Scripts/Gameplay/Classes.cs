@@ -1,13 +1,13 @@
 using Fentera;
-using Defiant.Animation;
-using Defiant.Conditions;
-using Defiant.Modifiers;
+using Fentera.Animation;
+using Fentera.Conditions;
+using Fentera.Modifiers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using UnityEngine;
-using Action = Defiant.Action;
+using Action = Fentera.Action;
 
 #region ActionCombatEffects
     /// <summary>

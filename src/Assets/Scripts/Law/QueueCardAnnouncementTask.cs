@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;
 using UnityEngine.Assertions;
-using IIcon = Defiant.IIcon;
+using IIcon = Fentera.IIcon;
 
 [Category("Encounter")]
 [Name("Queue Card Announcement")]

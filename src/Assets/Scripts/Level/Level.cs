@@ -1,6 +1,6 @@
 using Fentera;
-using Defiant.Gameplay;
-using Defiant.Cameras;
+using Fentera.Gameplay;
+using Fentera.Cameras;
 using System;
 using System.Collections.Generic;
 using TeamUtility.IO;

@@ -1,4 +1,4 @@
-using Defiant.Cameras;
+using Fentera.Cameras;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using Defiant.Data;
-using Defiant.Frontend.ScreenStates;
+using Fentera.Data;
+using Fentera.Frontend.ScreenStates;
 using Fentera.Platform.Models;
 using Fentera.Settings.Models;
 using UnityEngine;

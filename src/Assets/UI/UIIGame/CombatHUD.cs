@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Ability;
-using Defiant.Destroyables;
+using Fentera.Ability;
+using Fentera.Destroyables;
 
 public class CombatHUD : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
-using Defiant.Ability;
-using Defiant.InputHelpers;
+using Fentera.Ability;
+using Fentera.InputHelpers;
 
 public class CombatHUDControl : MonoBehaviour
 {

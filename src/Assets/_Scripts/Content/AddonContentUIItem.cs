@@ -1,4 +1,4 @@
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 
 public class AddonContentUIItem : MonoBehaviour

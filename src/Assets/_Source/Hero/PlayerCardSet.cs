@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 
 public class PlayerCardSet : MonoBehaviour

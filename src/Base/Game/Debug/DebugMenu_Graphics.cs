@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Fentera;
-using Defiant.Cameras;
+using Fentera.Cameras;
 using Fentera.Graphics;
 
 public static class DebugMenu_Graphics

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Fentera;
-using Defiant.BugReporter;
+using Fentera.BugReporter;
 using InControl;
 using UnityEngine;
 

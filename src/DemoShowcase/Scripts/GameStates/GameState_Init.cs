@@ -1,7 +1,7 @@
 using System.Collections;
 using Fentera;
-using Defiant.Account;
-using Defiant.Attributes;
+using Fentera.Account;
+using Fentera.Attributes;
 using Fentera.EnvironmentalStates;
 using Fentera.Platform;
 using Fentera.Settings;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using Random = System.Random;
 using System.Collections;
 using ParadoxNotion.Serialization;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Defiant.Data;
+using Fentera.Data;
 
 public abstract class StatCard : Card
 {

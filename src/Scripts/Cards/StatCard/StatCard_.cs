@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Defiant.Data;
+using Fentera.Data;
 
 public abstract class StatCard<T> : StatCard
 {

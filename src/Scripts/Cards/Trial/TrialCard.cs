@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Defiant.Data;
+using Fentera.Data;
 using ParadoxNotion.Serialization;
 using NodeCanvas.Framework;
 using ParadoxNotion;

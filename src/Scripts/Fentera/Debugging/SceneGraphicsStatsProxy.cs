@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Defiant.Cameras;
+using Fentera.Cameras;
 using UnityEngine;
 
 /// <summary>

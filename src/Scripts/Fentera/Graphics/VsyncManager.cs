@@ -1,4 +1,4 @@
-using Defiant.Debugging;
+using Fentera.Debugging;
 using UnityEngine;
 
 namespace Fentera.Graphics

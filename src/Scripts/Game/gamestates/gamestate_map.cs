@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using Defiant.Cameras;
+using Fentera.Cameras;
 using InControl;
 using Fentera.Graphics;
 

@@ -1,4 +1,4 @@
-using Defiant.Events;
+using Fentera.Events;
 using InControl;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using Defiant.Data;
+using Fentera.Data;
 
 public class ConditionVoiceEncounterTokens : Condition {
   public override bool Check() {

@@ -1,4 +1,4 @@
-using Defiant.Modifiers;
+using Fentera.Modifiers;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using Defiant.Challenges;
+using Fentera.Challenges;
 using UnityEngine;
 
 public class Achievement_Ninja : Achievement_TransientCount

@@ -1,6 +1,6 @@
 using Fentera;
-using Defiant.Challenges;
-using Defiant.Data;
+using Fentera.Challenges;
+using Fentera.Data;
 using UnityEngine;
 
 public class Achievement_OptionalTrialsCompleted : Achievement

@@ -1,5 +1,5 @@
 using Fentera;
-using Defiant.Challenges;
+using Fentera.Challenges;
 using UnityEngine;
 
 public class Achievement_ShopPointsTransaction : Achievement

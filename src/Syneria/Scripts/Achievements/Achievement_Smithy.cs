@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Defiant.Data;
+using Fentera.Data;
 using Fentera;
 
 public class Achievement_Smithy : Achievement

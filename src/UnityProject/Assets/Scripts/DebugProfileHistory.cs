@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using Defiant.Data;
+using Fentera.Data;
 
 
 public static class DebugProfileHistory

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 
 public class UICustomisation : MonoBehaviour, ICardSetHolder

@@ -1,4 +1,4 @@
-using Defiant.Cameras;
+using Fentera.Cameras;
 using System;
 using UnityEngine;
 using UnityEngine.AI;

@@ -1,5 +1,5 @@
 using System.Collections;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 
 public class PlayerCounter : MonoBehaviour

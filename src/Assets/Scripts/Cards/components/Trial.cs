@@ -1,6 +1,6 @@
 using Fentera;
-using Defiant.Attributes;
-using Defiant.Data;
+using Fentera.Attributes;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using System;
 using System.Collections;

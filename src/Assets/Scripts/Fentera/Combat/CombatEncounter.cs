@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Cameras;
+using Fentera.Cameras;
 using Fentera.EnvironmentalStates;
 using UnityEngine;
 using Object = UnityEngine.Object;

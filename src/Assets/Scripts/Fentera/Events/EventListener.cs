@@ -1,5 +1,5 @@
 using NodeCanvas.Framework;
-using Defiant.StringLibrary;
+using Fentera.StringLibrary;
 using ParadoxNotion;
 using ParadoxNotion.Serialization;
 using System;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using BugReporterUtils = Defiant.BugReporter.BugReporterUtils;
+using BugReporterUtils = Fentera.BugReporter.BugReporterUtils;
 
 namespace Fentera
 {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
-using Defiant.VoiceOvers;
+using Fentera.VoiceOvers;
 
 /// <summary>
 ///   Companion card type for friendly monster cards.

@@ -1,5 +1,5 @@
 using System;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 
 /// <summary>

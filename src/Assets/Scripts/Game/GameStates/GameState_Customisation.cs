@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using Fentera;
-using Defiant.Utils;
+using Fentera.Utils;
 using Fentera.UI;
-using Defiant.Cameras;
+using Fentera.Cameras;
 
 public class GameState_Customisation : GameState
 {

@@ -1,11 +1,11 @@
 using Fentera;
-using Defiant.Cameras;
+using Fentera.Cameras;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Utils;
+using Fentera.Utils;
 using UnityEngine;
-using Defiant.Data;
+using Fentera.Data;
 using Fentera.Graphics;
 using UICustomisation = Fentera.UI.UICustomisation;
 

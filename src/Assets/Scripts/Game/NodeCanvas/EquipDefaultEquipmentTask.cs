@@ -3,7 +3,7 @@ using ParadoxNotion.Design;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Defiant.Data;
+using Fentera.Data;
 
 #pragma warning disable 0649
 

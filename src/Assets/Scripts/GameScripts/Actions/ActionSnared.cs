@@ -1,6 +1,6 @@
 using UnityEngine;
 using Fentera;
-using Defiant.Cameras;
+using Fentera.Cameras;
 using Fentera.Settings;
 using Fentera.Settings.Models;
 

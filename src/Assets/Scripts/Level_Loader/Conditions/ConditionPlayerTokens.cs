@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Defiant.Data;
+using Fentera.Data;
 
 public class ConditionPlayerTokens : Condition
 {

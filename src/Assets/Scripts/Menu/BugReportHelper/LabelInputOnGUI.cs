@@ -1,7 +1,7 @@
 using UnityEngine;
 
 #if USING_BUG_REPORT && !DISABLE_BUG_REPORTS
-using Defiant.BugReporter;
+using Fentera.BugReporter;
 #endif // USING_BUG_REPORT && !DISABLE_BUG_REPORTS
 
 [RequireComponent(typeof(LabelInput))]

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 #if USING_BUG_REPORT && !DISABLE_BUG_REPORTS
-using Defiant.BugReporter;
+using Fentera.BugReporter;
 #endif // USING_BUG_REPORT && !DISABLE_BUG_REPORTS
 
 using System.Linq;

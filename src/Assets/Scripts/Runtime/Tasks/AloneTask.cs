@@ -6,7 +6,7 @@ using UnityEngine;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 
-using IMinigameEvent = Defiant.IMinigameEvent;
+using IMinigameEvent = Fentera.IMinigameEvent;
 
 [Serializable]
 [Name("Alone")]

@@ -7,7 +7,7 @@ using UnityEngine;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 
-using Defiant.Data;
+using Fentera.Data;
 
 [Name("Ariadne")]
 [Category("Bespoke")]

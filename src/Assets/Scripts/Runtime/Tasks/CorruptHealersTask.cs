@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 

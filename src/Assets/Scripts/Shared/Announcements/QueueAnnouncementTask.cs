@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using UnityEngine;
 using UnityEngine.Assertions;
-using IIcon = Defiant.IIcon;
+using IIcon = Fentera.IIcon;
 
 public abstract class QueueAnnouncementTask : ActionTask
 {

@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Data;
-using Defiant.Rendering;
+using Fentera.Data;
+using Fentera.Rendering;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;

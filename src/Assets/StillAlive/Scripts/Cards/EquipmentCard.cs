@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using UnityEngine;
 using ParadoxNotion.Serialization;

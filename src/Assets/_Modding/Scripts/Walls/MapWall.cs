@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Security;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using System;
 
 public class MapWall : MonoBehaviour, IAsset, ISerializationCallbackReceiver

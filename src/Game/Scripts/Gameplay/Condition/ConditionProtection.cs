@@ -1,4 +1,4 @@
-using Defiant.Actions.Combat;
+using Fentera.Actions.Combat;
 using UnityEngine;
 
 [TaxonomyDescription("Checks To See If A Protection Has A Certain Value.")]

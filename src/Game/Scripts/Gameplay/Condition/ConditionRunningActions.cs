@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Space = Defiant.Action.Category;
+using Space = Fentera.Action.Category;
 
 [TaxonomyDescription("Checks For If An Any Of Set Actions Are Running")]
 public class ConditionRunningActions : Condition

@@ -1,4 +1,4 @@
-using Defiant.Actions.Combat;
+using Fentera.Actions.Combat;
 using UnityEngine;
 
 [TaxonomyDescription("Checks to see if the running action is using a Move State. See also Locomotion Move States")]

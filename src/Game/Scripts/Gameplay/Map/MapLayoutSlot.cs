@@ -1,13 +1,13 @@
-using Defiant.Loading;
-using Defiant.Quests;
+using Fentera.Loading;
+using Fentera.Quests;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using Fentera;
-using Defiant.Anticipation;
-using Defiant.Cards;
-using Defiant.Data;
-using Defiant.Path;
+using Fentera.Anticipation;
+using Fentera.Cards;
+using Fentera.Data;
+using Fentera.Path;
 using UnityEngine;
 public class MapLayoutSlot : CardContainer
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 
 public class MapSlotDataWrapper : ScriptableObject

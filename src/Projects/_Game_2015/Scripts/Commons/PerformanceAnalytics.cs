@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 using UnityEngine.Profiling;
 

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using Defiant.Data;
+using Fentera.Data;
 
 /// <summary>
 /// This game state represents when the attract screen is active

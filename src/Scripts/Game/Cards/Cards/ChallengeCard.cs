@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 
-using Defiant.Data;
+using Fentera.Data;
 using Fentera.Platform.Models;
 
 public class ChallengeCard : Card

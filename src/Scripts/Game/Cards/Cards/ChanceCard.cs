@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Defiant.Data;
+using Fentera.Data;
 
 public class ChanceCard : Card
 {

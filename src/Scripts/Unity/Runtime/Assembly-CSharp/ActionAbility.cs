@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.AI;
 
 using Fentera;
-using Defiant.Cameras;
+using Fentera.Cameras;
 
 public class ActionAbility : Fentera.Action, IActionMove, IActionTransition, IActionResult, IActionTarget, IActionRepel
 {

@@ -1,5 +1,5 @@
 using System.Linq;
-using Defiant.Cameras;
+using Fentera.Cameras;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -1,6 +1,6 @@
 using InControl;
 using UnityEngine;
-using InputManager = Defiant.InputManager;
+using InputManager = Fentera.InputManager;
 
 public class InputHintButton : MonoBehaviour
 {

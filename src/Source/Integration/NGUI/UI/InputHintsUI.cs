@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Fentera;
 using InControl;
 using UnityEngine;
-using InputManager = Defiant.InputManager;
+using InputManager = Fentera.InputManager;
 
 public class InputHintsUI : MonoBehaviour
 {

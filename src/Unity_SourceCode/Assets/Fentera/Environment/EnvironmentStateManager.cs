@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-using Defiant.Cameras;
+using Fentera.Cameras;
 using Fentera.Environment;
 
 namespace Fentera.EnvironmentalStates

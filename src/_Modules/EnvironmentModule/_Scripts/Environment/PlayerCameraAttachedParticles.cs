@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Defiant.Cameras;
+using Fentera.Cameras;
 
 namespace Fentera.Environment
 {

@@ -1,9 +1,9 @@
 using UnityEngine;
-using Defiant.AI;
-using Defiant.Animations;
+using Fentera.AI;
+using Fentera.Animations;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.FX;
+using Fentera.FX;
 
 namespace Fentera.ABC
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
-using Defiant.Animations;
-using Defiant.FX;
+using Fentera.Animations;
+using Fentera.FX;
 using System.Linq;
 
 namespace Fentera.ABC

@@ -1,4 +1,4 @@
-using Defiant.FX;
+using Fentera.FX;
 
 namespace Fentera.ABC
 {

@@ -1,9 +1,9 @@
-using Defiant.DataStructures;
+using Fentera.DataStructures;
 using System;
 
 namespace Fentera.ABC
 {
-    using Defiant.Combat;
+    using Fentera.Combat;
     using FX;
     using Gameplay;
     using Pathfinding;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Dungeon;
-using Defiant.Data;
+using Fentera.Data;
 
 public class DeckRarityLimit : IDeckRequirement
 {

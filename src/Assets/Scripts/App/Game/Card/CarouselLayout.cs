@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Defiant.Config;
-using Defiant.Data;
+using Fentera.Config;
+using Fentera.Data;
 
 public class CarouselLayout : CardContainerLayout
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Defiant.Storage;
+using Fentera.Storage;
 
 public class CompanionDeckBuilderCardContainerLayout : CardContainerLayout
 {

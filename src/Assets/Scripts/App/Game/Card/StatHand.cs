@@ -1,7 +1,7 @@
 using UnityEngine;
 using Fentera;
-using Defiant.Config;
-using Defiant.Data;
+using Fentera.Config;
+using Fentera.Data;
 
 public class StatHand : HideableHand
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Defiant.Config;
-using Defiant.Data;
+using Fentera.Config;
+using Fentera.Data;
 
 public class UIInventoryExpandLayout : CardContainerLayout
 {

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion;
 

@@ -7,7 +7,7 @@ using ParadoxNotion;
 using ParadoxNotion.Design;
 using NodeCanvas.Framework;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 
 [Serializable]
 [Category("Chance Cards")]

@@ -1,9 +1,9 @@
 using Fentera;
-using Defiant.BT;
-using Defiant.FSM;
-using Defiant.Logging;
-using Defiant.Rewards;
-using Defiant.SaveData;
+using Fentera.BT;
+using Fentera.FSM;
+using Fentera.Logging;
+using Fentera.Rewards;
+using Fentera.SaveData;
 using DungeonBuilder;
 
 using NodeCanvas.Framework;

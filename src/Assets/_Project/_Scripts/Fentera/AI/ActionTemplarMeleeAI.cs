@@ -1,6 +1,6 @@
 using Fentera;
-using Defiant.Animations;
-using Defiant.Cameras;
+using Fentera.Animations;
+using Fentera.Cameras;
 using System.Collections;
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using BeauRoutine;
-using Defiant.Types;
+using Fentera.Types;
 using UnityEngine;
 using VectorGraphics;
 

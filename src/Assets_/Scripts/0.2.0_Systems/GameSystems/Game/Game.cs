@@ -1,6 +1,6 @@
 using Fentera;
-using Defiant.BugReporter;
-using Defiant.Data;
+using Fentera.BugReporter;
+using Fentera.Data;
 using Fentera.Platform;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Defiant.Config;
+using Fentera.Config;
 
 public class ChallengeInitDeckGenerator<T> : DeckGenerator<T> where T : Card
 {

@@ -5,8 +5,8 @@ using NodeCanvas.Framework;
 using NodeCanvas.Tasks.Actions;
 using System.Collections.Generic;
 using ParadoxNotion.Serialization.FullSerializer.Speedup;
-using Defiant.Minigames.Pendulum.Task;
-using Defiant.Gameplay;
+using Fentera.Minigames.Pendulum.Task;
+using Fentera.Gameplay;
 
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {

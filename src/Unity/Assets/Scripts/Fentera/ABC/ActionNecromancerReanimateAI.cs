@@ -1,6 +1,6 @@
 using UnityEngine;
-using Defiant.Animations;
-using Defiant.AI;
+using Fentera.Animations;
+using Fentera.AI;
 using System.Collections.Generic;
 
 namespace Fentera.ABC

@@ -7,7 +7,7 @@ using UnityEngine;
 using InControl;
 using Fentera;
 using System.Linq;
-using InputManager = Defiant.InputManager;
+using InputManager = Fentera.InputManager;
 
 
 public class PauseMenuSettingsContents : PauseMenuContents

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using InControl;
 using Fentera;
-using Defiant.Localization;
+using Fentera.Localization;
 using UnityEngine;
 
 using Fentera.Platform;

@@ -3,7 +3,7 @@ using Spine;
 using Spine.Unity;
 using GoKit;
 using Fentera;
-using Defiant.FSM;
+using Fentera.FSM;
 
 public class Die : AnimatedProp
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 
 using Debug = UnityEngine.Debug;

@@ -1,4 +1,4 @@
-using Defiant.Util;
+using Fentera.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;

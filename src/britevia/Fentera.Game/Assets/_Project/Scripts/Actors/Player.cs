@@ -8,8 +8,8 @@ using ParadoxNotion.Design;
 using UnityEngine;
 using UnityEngine.Events;
 using Fentera;
-using Defiant.Data;
-using Defiant.Cameras;
+using Fentera.Data;
+using Fentera.Cameras;
 
 public class Player : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Defiant.Language;
+using Fentera.Language;
 
 [CreateAssetMenu(fileName = "ContentFeedData", menuName = "Defiant/ContentFeed")]
 public class ContentFeedData : ScriptableObject

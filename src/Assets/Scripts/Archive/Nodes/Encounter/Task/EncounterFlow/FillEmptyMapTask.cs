@@ -2,7 +2,7 @@ using UnityEngine;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using System.Collections.Generic;
 
 [Name("Fill Empty Map")]

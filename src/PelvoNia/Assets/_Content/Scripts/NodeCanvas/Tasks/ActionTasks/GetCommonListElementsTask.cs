@@ -1,4 +1,4 @@
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;

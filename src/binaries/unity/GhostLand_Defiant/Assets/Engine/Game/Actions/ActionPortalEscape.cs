@@ -1,8 +1,8 @@
 #pragma warning disable 108
 using Fentera;
-using Defiant.AI;
-using Defiant.Animations;
-using Defiant.Objectives;
+using Fentera.AI;
+using Fentera.Animations;
+using Fentera.Objectives;
 using System;
 using UnityEngine;
 using UnityEngine.AI;

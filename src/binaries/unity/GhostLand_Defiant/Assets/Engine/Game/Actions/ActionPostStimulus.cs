@@ -1,7 +1,7 @@
 #pragma warning disable 108
 using Fentera;
-using Defiant.AI;
-using Defiant.Animations;
+using Fentera.AI;
+using Fentera.Animations;
 using System;
 using System.Linq;
 using System.Diagnostics;

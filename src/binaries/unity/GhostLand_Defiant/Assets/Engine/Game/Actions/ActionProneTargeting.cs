@@ -1,6 +1,6 @@
 using Fentera;
-using Defiant.AI;
-using Defiant.Animations;
+using Fentera.AI;
+using Fentera.Animations;
 using System;
 using System.Diagnostics;
 using UnityEngine;

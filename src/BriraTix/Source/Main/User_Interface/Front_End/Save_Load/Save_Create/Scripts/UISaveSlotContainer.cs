@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 
 #if UNITY_EDITOR
 using UnityEditor;
