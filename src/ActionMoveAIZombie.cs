@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Actions;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -3,11 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Fentera.Environment;
 using Fentera.EnvironmentalStates;
-using Fentera.EventLog.Transactions;
-using Fentera.MapEvents;
-using Fentera.MapEvents.DialogueMapEvents.Config;
 using Fentera.PostProcess;
-using Fentera.Scripting;
 using UnityEngine;
 
 public class EndlessIntroCutscene : IntroCutscene

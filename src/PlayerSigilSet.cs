@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using CW.Common;
 using Fentera;
 using System;
 

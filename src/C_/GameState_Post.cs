@@ -3,21 +3,10 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using Fentera.Battle;
-using Fentera.Combat;
-using Fentera.Util;
 using Fentera.Data;
 using Fentera.Platform;
-using Spine.Unity;
 using Fentera;
-using Fentera.Addons;
-using Fentera.Analytics;
-using Fentera.Addons.Data;
-using Fentera.Attacks;
-using Fentera.EA.Data;
 using Fentera.UI;
-using Fentera.ApprenticeMode;
-using Fentera.Modding;
 
 /// <summary>
 /// Controls the end screen of the game, showing whether you survived and what your scores were

@@ -4,19 +4,12 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using UnityEngine.SceneManagement;
-using Fentera.Battle;
-using Fentera.Combat;
 using Fentera.Platform;
-using Fentera.Util;
 using Fentera;
 
 using Fentera.EnvironmentalStates;
-using Fentera.Randomization.Data;
 using Fentera.Data;
-using Fentera.Addons;
-using Fentera.EA.Data;
 using Fentera.UI;
-using Fentera.Modding;
 
 // manages the loading of the encounter scene (not actually starting the encounter)
 public class GameState_Profile : GameState {

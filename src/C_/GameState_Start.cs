@@ -3,15 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Fentera;
-using Fentera.Generics;
-using Fentera.Serialization;
 using Fentera.Platform;
 using Fentera.Data;
-using Fentera.Util;
 
 using UnityEngine;
 
-using Fentera.Analytics;
 using Fentera.EnvironmentalStates;
 
 /// <summary>

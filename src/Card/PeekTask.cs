@@ -1,4 +1,3 @@
-using Fentera.Trackers;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using System;

@@ -1,18 +1,13 @@
 using System.Collections;
-using Fentera.Annotations;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Fentera.EnvironmentalStates;
 using System;
 using System.Collections.Generic;
-using Fentera.Cameras;
-using Fentera.Console;
 using Fentera.Data;
 using Fentera.Graphics;
 using Fentera.PostProcess;
-using Fentera.ScreenFade;
 using Fentera.Environment;
-using Fentera.Steam;
 
 public class GameState_Level_In : GameState, ITransition, IUISelectionObject, ISpawnDelay
 {

@@ -7,8 +7,6 @@ using Fentera.Platform;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using NodeCanvas.Framework;
-using Fentera.Menus;
-using Fentera.Menus.FocusUI;
 using Fentera.Platform.Models;
 
 public class ProfileManager : MonoBehaviour, IGlobalSingleton

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
 using Fentera;
-using Fentera.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections;

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using Fentera;
-using Fentera.Actors;
-using Fentera.Actors.Modules;
-using Fentera.Cameras;
 
 public class ActionTeleportLich : Action, IActionCondition, IActionEvade
 {

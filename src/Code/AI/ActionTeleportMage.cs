@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
 using Fentera;
-using Fentera.Actors;
-using Fentera.Actors.Modules;
 
 public class ActionTeleportMage : Action, IActionCondition
 {

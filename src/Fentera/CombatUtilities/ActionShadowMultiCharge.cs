@@ -1,5 +1,4 @@
 using UnityEngine;
-using Fentera.Cameras;
 using System.Collections.Generic;
 using System.Linq;
 

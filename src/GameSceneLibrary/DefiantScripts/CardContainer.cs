@@ -1,4 +1,3 @@
-using Fentera.Transition;
 using Fentera.UI;
 using System.Linq;
 using System;

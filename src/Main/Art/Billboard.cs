@@ -1,4 +1,3 @@
-using Fentera.Cameras;
 using UnityEngine;
 
 public class Billboard : MonoBehaviour

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera;
-using Fentera.Utils;
 
-using UnityStandardAssets.ImageEffects;
 using UnityEngine;
-using Core;
 using InControl;
 
 public class PauseMenuControlRebind

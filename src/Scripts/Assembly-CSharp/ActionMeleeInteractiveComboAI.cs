@@ -4,8 +4,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
-using Fentera.Attributes;
-using Fentera.Components;
 using Fentera.UI;
 
 public class ActionMeleeInteractiveComboAI : Fentera.Action, IActionParry, IActionTarget, IActionAICombat, IActionCondition, IActionCooldown, ICombatEffectContainer

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using Fentera;
-using Fentera.Animation;
-using Fentera.Effects;
-using Rewired;
 
 public class ActionSpawn : Fentera.Action
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Fentera;
-using Fentera.Animation;
 
 public class ActionSpawnGoblinLobberShowcase : Fentera.Action, IActionCondition
 {

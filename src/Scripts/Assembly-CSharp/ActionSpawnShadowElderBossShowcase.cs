@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 using Fentera;
-using Fentera.Animation;
 
 public class ActionSpawnShadowElderBossShowcase : Fentera.Action, IActionCondition
 {

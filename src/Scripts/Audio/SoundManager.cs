@@ -4,7 +4,6 @@ using UnityEngine.Audio;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Fentera.Cameras;
 
 
 public class SoundManager : MonoBehaviour, IGlobalSingleton

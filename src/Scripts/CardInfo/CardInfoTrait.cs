@@ -1,4 +1,3 @@
-using Fentera.Extensions;
 using NodeCanvas.Framework;
 using UnityEngine;
 

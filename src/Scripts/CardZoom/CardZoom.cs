@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.EventSystem;
 using NodeCanvas.Framework;
 using System;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using ParadoxNotion.Design;
 using System.Collections;
-using Fentera.Pooling;
 using System.Collections.Generic;
 using UnityEngine;
 using NodeCanvas.Framework;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
-using Fentera.Pooling;
 using UnityEngine;
 
 [Name("Create Disposable Card")]

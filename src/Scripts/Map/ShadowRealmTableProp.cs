@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using NodeCanvas.Framework;
-using DarkTonic.MasterAudio;
 
 public class ShadowRealmTableProp : MonoBehaviour
 {

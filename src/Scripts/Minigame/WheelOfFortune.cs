@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using Fentera.Data;
 using NodeCanvas.Framework;
-using DarkTonic.MasterAudio;
 
 public class WheelOfFortune : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Fentera.EventSystem;
 
 public class ChallengeObjectiveCounter : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Fentera;
-using Fentera.ValueTypes;
 using NodeCanvas.Framework;
 using UnityEngine;
 

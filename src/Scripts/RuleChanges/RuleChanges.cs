@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Fentera;
-using Fentera.ValueTypes;
 using NodeCanvas.Framework;
 using UnityEngine;
 

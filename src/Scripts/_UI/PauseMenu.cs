@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using Fentera.Platform;
 using System.Collections.Generic;
-using Fentera.Actions;
 
 public class PauseMenu : MonoBehaviour
 {

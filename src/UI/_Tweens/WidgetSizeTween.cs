@@ -3,19 +3,6 @@ using FullSerializer;
 
 using TileTool;
 
-using Fentera.Actors;
-using Fentera.BT;
-using Fentera.CharacterCreation;
-using Fentera.Combat;
-using Fentera.Economy;
-using Fentera.Events;
-using Fentera.Town;
-using Fentera.Items;
-using Fentera.Items.IPs;
-using Fentera.QuestSystem;
-using Fentera.Scenes;
-using Fentera.Sims;
-using Fentera.Stats;
 
 
 public class WidgetSizeTween : IMenuTween

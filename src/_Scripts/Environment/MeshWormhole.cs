@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Fentera;
-using Fentera.Cameras;
-using Fentera.GC;
 using Fentera.PostProcess;
 using UnityEngine;
 using UnityEngine.Rendering;

@@ -1,5 +1,4 @@
 using Fentera.Data;
-using Fentera.Authoring;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using System.Linq;
 using Fentera;
-using Fentera.Cameras;
 using UnityEngine;
 using UnityEngine.AI;
 

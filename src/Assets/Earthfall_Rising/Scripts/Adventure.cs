@@ -1,8 +1,6 @@
 using Fentera;
 using Fentera.Data;
-using Fentera.Instance;
 using Fentera.UI;
-using NCMS.Utils;
 using NodeCanvas.Framework;
 using System.Collections;
 using System.Collections.Generic;

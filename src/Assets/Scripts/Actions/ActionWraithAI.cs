@@ -1,6 +1,5 @@
 using UnityEngine;
 using Fentera;
-using Fentera.Cameras;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Cameras;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;

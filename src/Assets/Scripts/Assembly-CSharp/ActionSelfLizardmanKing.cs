@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Fentera;
-using Fentera.Actions;
 
 
 public class ActionSelfLizardmanKing : Fentera.Action, IActionCondition, IActionTarget, ICombatEffectContainer

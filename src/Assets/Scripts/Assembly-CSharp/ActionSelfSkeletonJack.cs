@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Fentera;
-using Fentera.Actions;
 
 public class ActionSelfSkeletonJack : Fentera.Action, IActionCondition
 {

@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Analytics;
 using DefiantDataSerializer.Analytics;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;

@@ -1,5 +1,4 @@
 using System;
-using Fentera.Annotations;
 
 [Serializable]
 public class SerializableAssetLink

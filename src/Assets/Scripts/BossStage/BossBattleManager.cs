@@ -5,20 +5,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera;
-using Fentera.Cameras;
-using Fentera.Animation;
-using Fentera.CommandConsole;
 using Fentera.EnvironmentalStates;
-using Fentera.Challenges;
 using Fentera.Data;
-using Fentera.Level;
-using Fentera.Level.Triggerable;
-using Fentera.Player;
 using Fentera.PostProcess;
-using Fentera.Random;
-using Fentera.Sound;
 using Fentera.UI;
-using Sapphire.PostProcess;
 
 public class BossBattleManager : LevelTriggerable, ITransition
 {

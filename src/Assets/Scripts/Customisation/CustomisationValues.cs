@@ -1,6 +1,5 @@
 using UnityEngine;
 using Fentera;
-using Fentera.Data;
 
 public class CustomisationValues
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Fentera;
 using Fentera.Data;
-using Fentera.Serialization;
 using FullSerializer;
 using NodeCanvas.Framework;
 using UnityEngine;

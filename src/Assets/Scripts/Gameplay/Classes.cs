@@ -1,7 +1,4 @@
 using Fentera;
-using Fentera.Animation;
-using Fentera.Conditions;
-using Fentera.Modifiers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,9 +1,6 @@
 using Fentera;
-using Fentera.Gameplay;
-using Fentera.Cameras;
 using System;
 using System.Collections.Generic;
-using TeamUtility.IO;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;

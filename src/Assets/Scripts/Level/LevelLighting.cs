@@ -1,4 +1,3 @@
-using Fentera.Cameras;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Fentera.Data;
-using Fentera.Frontend.ScreenStates;
 using Fentera.Platform.Models;
 using Fentera.Settings.Models;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using FullInspector;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using NodeCanvas.Framework;

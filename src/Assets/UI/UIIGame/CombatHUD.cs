@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera.Ability;
-using Fentera.Destroyables;
 
 public class CombatHUD : MonoBehaviour
 {

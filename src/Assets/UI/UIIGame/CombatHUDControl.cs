@@ -1,6 +1,5 @@
 using UnityEngine;
 using Fentera.Ability;
-using Fentera.InputHelpers;
 
 public class CombatHUDControl : MonoBehaviour
 {

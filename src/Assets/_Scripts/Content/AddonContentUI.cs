@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
 
 public class AddonContentUI : MonoBehaviour

@@ -1,11 +1,8 @@
-using BeauRoutine;
 using DefiantDataSerializer;
-using I2.Loc;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using VectorGraphics;
 
 [Serializable]
 public class LeaderboardMapping

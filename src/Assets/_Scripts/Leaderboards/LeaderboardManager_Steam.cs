@@ -1,10 +1,7 @@
-using BeauRoutine;
 using DefiantDataSerializer;
-using I2.Loc;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
-using VectorGraphics;
 using Steamworks;
 
 /// <summary>

@@ -1,9 +1,6 @@
-using BeauRoutine;
 using DefiantDataSerializer;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
-using VectorGraphics;
 
 /// <summary>
 /// Component that allows us to report scores to an XboxOne leaderboard system.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Fentera;
-using Fentera.Cameras;
 using Fentera.Graphics;
 
 public static class DebugMenu_Graphics

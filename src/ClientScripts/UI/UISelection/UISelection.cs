@@ -2,7 +2,6 @@ using System;
 using Fentera;
 using InControl;
 using UnityEngine;
-using XInputDotNetPure;
 
 public class UISelection : MonoBehaviour
 {

@@ -1,5 +1,3 @@
-using RootMotion.FinalIK;
-using RootMotion.Dynamics;
 using System;
 using UnityEngine;
 

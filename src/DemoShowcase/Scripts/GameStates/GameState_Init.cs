@@ -1,7 +1,5 @@
 using System.Collections;
 using Fentera;
-using Fentera.Account;
-using Fentera.Attributes;
 using Fentera.EnvironmentalStates;
 using Fentera.Platform;
 using Fentera.Settings;

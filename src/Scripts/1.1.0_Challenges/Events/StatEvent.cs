@@ -1,4 +1,3 @@
-using Fentera.Data;
 using NodeCanvas.Framework;
 using UnityEngine;
 

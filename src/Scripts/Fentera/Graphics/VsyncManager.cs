@@ -1,4 +1,3 @@
-using Fentera.Debugging;
 using UnityEngine;
 
 namespace Fentera.Graphics

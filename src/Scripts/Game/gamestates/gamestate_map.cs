@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Fentera.Cameras;
 using InControl;
 using Fentera.Graphics;
 

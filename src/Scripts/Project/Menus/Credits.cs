@@ -1,4 +1,3 @@
-using Fentera.Events;
 using InControl;
 using UnityEngine;
 

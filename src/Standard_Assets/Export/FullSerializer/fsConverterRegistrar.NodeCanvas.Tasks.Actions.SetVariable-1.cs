@@ -11,8 +11,6 @@ using NodeCanvas.BehaviourTrees;
 using NodeCanvas.DialogueTrees;
 using NodeCanvas.StateMachines;
 using ParadoxNotion.Design;
-using PlayMaker;
-using Pathfinding;
 
 
 namespace FullSerializer {

@@ -1,4 +1,3 @@
-using Fentera.Modifiers;
 using System.Collections.Generic;
 using UnityEngine;
 

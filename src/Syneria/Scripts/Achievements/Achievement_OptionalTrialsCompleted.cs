@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Challenges;
 using Fentera.Data;
 using UnityEngine;
 

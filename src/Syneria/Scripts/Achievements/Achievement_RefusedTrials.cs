@@ -1,4 +1,3 @@
-using Fentera.Challenges;
 using UnityEngine;
 
 public class Achievement_RefusedTrials : Achievement {

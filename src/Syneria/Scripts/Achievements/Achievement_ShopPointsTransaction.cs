@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Challenges;
 using UnityEngine;
 
 public class Achievement_ShopPointsTransaction : Achievement

@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using Fentera.Settings.Events;
 using Fentera.Settings.Models;
 using UnityEngine;
 

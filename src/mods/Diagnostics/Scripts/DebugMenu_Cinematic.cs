@@ -1,13 +1,6 @@
 using UnityEngine;
 using Fentera;
-using Fentera.AssetLoading;
-using Fentera.ConditionData;
-using Fentera.Coop;
-using Fentera.CustomActions;
-using Fentera.Debugging;
-using Fentera.Progression;
 using Fentera.UI;
-using Fentera.Utility;
 
 public static class DebugMenu_Cinematic
 {

@@ -1,10 +1,7 @@
 using UnityEngine;
 using Fentera;
-using Fentera.Debugging;
-using Fentera.Progression;
 using Fentera.UI;
 using System;
-using Fentera.Utility;
 
 public static class DebugMenu_Combat
 {

@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Debugging;
 
 public static class DebugMenu_Customisation
 {

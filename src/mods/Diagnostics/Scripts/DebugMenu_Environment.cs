@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Debugging;
 using Fentera.EnvironmentalStates;
 
 public static class DebugMenu_Environment

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Fentera.Cameras;
 
 public class CombatEffectShake : CombatEffect
 {

@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Cameras;
 using System;
 using System.Collections;
 using System.Collections.Generic;

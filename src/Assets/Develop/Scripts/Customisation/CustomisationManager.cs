@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Cameras;
 using Fentera.EnvironmentalStates;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Fentera.Cameras;
 using System;
 using UnityEngine;
 using UnityEngine.AI;

@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Cameras;
 using InControl;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Attributes;
 using Fentera.Data;
 using NodeCanvas.Framework;
 using System;

@@ -1,5 +1,4 @@
 using NodeCanvas.Framework;
-using Fentera.StringLibrary;
 using ParadoxNotion;
 using ParadoxNotion.Serialization;
 using System;

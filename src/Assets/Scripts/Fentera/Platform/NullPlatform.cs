@@ -1,7 +1,6 @@
 using UnityEngine;
 using Fentera.Platform.Models;
 using Fentera.Data;
-using Fentera.Network.Data;
 using Fentera.Settings.Models;
 
 namespace Fentera.Platform

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using Fentera.Data;
 using UnityEngine;
-using Fentera.VoiceOvers;
 
 /// <summary>
 ///   Companion card type for friendly monster cards.

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Fentera;
-using Fentera.Utils;
 using Fentera.UI;
-using Fentera.Cameras;
 
 public class GameState_Customisation : GameState
 {

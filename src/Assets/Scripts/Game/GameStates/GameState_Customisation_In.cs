@@ -1,11 +1,8 @@
 using Fentera;
-using Fentera.Cameras;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Fentera.Utils;
 using UnityEngine;
-using Fentera.Data;
 using Fentera.Graphics;
 using UICustomisation = Fentera.UI.UICustomisation;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Fentera;
-using Fentera.Cameras;
 using Fentera.Settings;
 using Fentera.Settings.Models;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Fentera.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 

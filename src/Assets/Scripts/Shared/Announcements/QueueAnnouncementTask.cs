@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Fentera.Data;
 using NodeCanvas.Framework;
 using UnityEngine;
 using UnityEngine.Assertions;

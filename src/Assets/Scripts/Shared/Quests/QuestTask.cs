@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera.Data;
-using Fentera.Rendering;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;

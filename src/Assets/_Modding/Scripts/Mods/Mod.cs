@@ -1,7 +1,4 @@
-using Fentera.Data;
-using SimpleJSON;
 using UnityEngine;
-using LitJson;
 
 public class Mod : MonoBehaviour, IStringLibraryOwner, IAsset, AssetManager.IAssetLoadContext
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using Fentera;
 using System.Collections;
-using SimpleJSON;
 
 public class ModLauncher : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Security;
 using Fentera;
-using Fentera.Data;
 using System;
 
 public class MapWall : MonoBehaviour, IAsset, ISerializationCallbackReceiver

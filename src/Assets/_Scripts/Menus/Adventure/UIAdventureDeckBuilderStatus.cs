@@ -1,5 +1,4 @@
 using UnityEngine;
-using Com.LuisPedroFonseca.ProCamera2D;
 
 public abstract class UIAdventureDeckBuilderStatus : MonoBehaviour {
 	[SerializeField] Transition m_transition = null;

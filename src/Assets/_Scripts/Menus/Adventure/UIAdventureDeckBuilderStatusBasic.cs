@@ -1,5 +1,4 @@
 using UnityEngine;
-using Com.LuisPedroFonseca.ProCamera2D;
 
 public class UIAdventureDeckBuilderStatusBasic : UIAdventureDeckBuilderStatus {
 	[SerializeField] UILabel m_counter = null;

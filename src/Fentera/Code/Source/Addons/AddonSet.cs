@@ -1,5 +1,4 @@
 using Fentera;
-using Fentera.Data;
 using Fentera.Platform.Models;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Fentera.Actions.Combat;
 using UnityEngine;
 
 [TaxonomyDescription("Checks To See If A Protection Has A Certain Value.")]

@@ -1,4 +1,3 @@
-using Fentera.Actions.Combat;
 using UnityEngine;
 
 [TaxonomyDescription("Checks to see if the running action is using a Move State. See also Locomotion Move States")]

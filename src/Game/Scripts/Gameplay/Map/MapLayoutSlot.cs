@@ -1,13 +1,8 @@
-using Fentera.Loading;
-using Fentera.Quests;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using Fentera;
-using Fentera.Anticipation;
-using Fentera.Cards;
 using Fentera.Data;
-using Fentera.Path;
 using UnityEngine;
 public class MapLayoutSlot : CardContainer
 {

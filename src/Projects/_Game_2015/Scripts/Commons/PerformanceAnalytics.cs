@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Fentera.Data;
 using UnityEngine;
 using UnityEngine.Profiling;
 

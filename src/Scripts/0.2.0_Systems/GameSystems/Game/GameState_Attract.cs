@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using Fentera.Data;
 
 /// <summary>
 /// This game state represents when the attract screen is active

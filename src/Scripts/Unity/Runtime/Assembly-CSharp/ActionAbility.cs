@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.AI;
 
 using Fentera;
-using Fentera.Cameras;
 
 public class ActionAbility : Fentera.Action, IActionMove, IActionTransition, IActionResult, IActionTarget, IActionRepel
 {

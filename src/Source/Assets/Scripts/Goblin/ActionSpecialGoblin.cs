@@ -1,5 +1,4 @@
 using System.Linq;
-using Fentera.Cameras;
 using UnityEngine;
 using UnityEngine.AI;
 

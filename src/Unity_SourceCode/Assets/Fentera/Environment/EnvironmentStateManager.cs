@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-using Fentera.Cameras;
 using Fentera.Environment;
 
 namespace Fentera.EnvironmentalStates

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Fentera.Cameras;
 
 namespace Fentera.Environment
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
-using Fentera.AI;
-using Fentera.Animations;
 using System.Collections.Generic;
 using System.Linq;
-using Fentera.FX;
 
 namespace Fentera.ABC
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Fentera.Animations;
-using Fentera.FX;
 using System.Linq;
 
 namespace Fentera.ABC

@@ -1,4 +1,3 @@
-using Fentera.FX;
 
 namespace Fentera.ABC
 {

@@ -1,12 +1,7 @@
-using Fentera.DataStructures;
 using System;
 
 namespace Fentera.ABC
 {
-    using Fentera.Combat;
-    using FX;
-    using Gameplay;
-    using Pathfinding;
     using UnityEngine;
 
     public class ActionPlanRatmanKing : Action

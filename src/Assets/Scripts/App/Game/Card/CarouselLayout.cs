@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Fentera.Config;
-using Fentera.Data;
 
 public class CarouselLayout : CardContainerLayout
 {

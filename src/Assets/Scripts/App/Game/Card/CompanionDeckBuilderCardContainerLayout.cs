@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Fentera.Storage;
 
 public class CompanionDeckBuilderCardContainerLayout : CardContainerLayout
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Fentera;
-using Fentera.Config;
-using Fentera.Data;
 
 public class StatHand : HideableHand
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Fentera.Config;
-using Fentera.Data;
 
 public class UIInventoryExpandLayout : CardContainerLayout
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using Fentera;
-using Fentera.Cameras;
 
 public class ActionMeleeAI : Fentera.Action, IActionParry, IActionResult, IActionCondition, IActionTarget, IActionAICombat, IActionCooldown, ICombatEffectContainer
 {

@@ -1,9 +1,4 @@
 using Fentera;
-using Fentera.BT;
-using Fentera.FSM;
-using Fentera.Logging;
-using Fentera.Rewards;
-using Fentera.SaveData;
 using DungeonBuilder;
 
 using NodeCanvas.Framework;

@@ -1,6 +1,4 @@
 using Fentera;
-using Fentera.Animations;
-using Fentera.Cameras;
 using System.Collections;
 using System.Linq;
 using UnityEngine;

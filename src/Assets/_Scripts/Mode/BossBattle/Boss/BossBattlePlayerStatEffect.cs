@@ -1,4 +1,3 @@
-using BeauRoutine;
 using System;
 using UnityEngine;
 

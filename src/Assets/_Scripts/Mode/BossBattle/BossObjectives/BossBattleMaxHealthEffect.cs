@@ -1,7 +1,4 @@
-using BeauRoutine;
-using Fentera.Types;
 using UnityEngine;
-using VectorGraphics;
 
 /// <summary>
 /// Modifies player max health by the given amount

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Fentera.Config;
 
 public class ChallengeInitDeckGenerator<T> : DeckGenerator<T> where T : Card
 {

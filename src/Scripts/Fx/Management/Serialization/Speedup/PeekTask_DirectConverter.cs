@@ -5,8 +5,6 @@ using NodeCanvas.Framework;
 using NodeCanvas.Tasks.Actions;
 using System.Collections.Generic;
 using ParadoxNotion.Serialization.FullSerializer.Speedup;
-using Fentera.Gameplay;
-using Fentera.Gameplay.Cards;
 using NodeCanvas.DialogueTrees;
 using NodeCanvas.Framework.Internal;
 using NodeCanvas.Tasks.Conditions;

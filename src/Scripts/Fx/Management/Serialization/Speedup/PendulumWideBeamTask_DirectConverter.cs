@@ -5,8 +5,6 @@ using NodeCanvas.Framework;
 using NodeCanvas.Tasks.Actions;
 using System.Collections.Generic;
 using ParadoxNotion.Serialization.FullSerializer.Speedup;
-using Fentera.Minigames.Pendulum.Task;
-using Fentera.Gameplay;
 
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {

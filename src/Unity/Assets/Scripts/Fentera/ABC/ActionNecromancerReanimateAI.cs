@@ -1,6 +1,4 @@
 using UnityEngine;
-using Fentera.Animations;
-using Fentera.AI;
 using System.Collections.Generic;
 
 namespace Fentera.ABC

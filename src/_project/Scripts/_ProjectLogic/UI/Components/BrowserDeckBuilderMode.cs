@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using WELDAVIK;
 
 public abstract class BrowserDeckBuilderMode<T> : DeckBuilderMode<T> where T : Card
 {

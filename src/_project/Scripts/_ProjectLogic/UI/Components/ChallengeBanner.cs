@@ -1,5 +1,4 @@
 using UnityEngine;
-using WELDAVIK.ChallengeMode;
 
 public class ChallengeBanner : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using InControl;
 using Fentera;
-using Fentera.Localization;
 using UnityEngine;
 
 using Fentera.Platform;

@@ -1,9 +1,6 @@
 using UnityEngine;
-using Spine;
-using Spine.Unity;
 using GoKit;
 using Fentera;
-using Fentera.FSM;
 
 public class Die : AnimatedProp
 {

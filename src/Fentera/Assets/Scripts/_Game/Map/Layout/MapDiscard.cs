@@ -1,4 +1,3 @@
-using Fentera.Util;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

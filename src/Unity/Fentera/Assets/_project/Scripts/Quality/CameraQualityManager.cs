@@ -8,7 +8,7 @@ using UnityEngine;
 
 using UnityStandardAssets.CinematicEffects;
 
-using Sapphire.PostProcess;
+using Fentera.PostProcess;
 
 namespace Fentera.Quality {
     [RequireComponent(typeof(Camera))]

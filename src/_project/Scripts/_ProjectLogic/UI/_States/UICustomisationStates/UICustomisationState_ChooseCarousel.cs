@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using WELDAVIK.ChallengeMode;
 using System.Collections.Generic;
 using System;
-using WELDAVIK;
 
 public class UICustomisationState_ChooseCarousel : UICustomisationState
 {

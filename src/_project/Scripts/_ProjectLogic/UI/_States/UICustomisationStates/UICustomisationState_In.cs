@@ -1,5 +1,4 @@
 using UnityEngine;
-using WELDAVIK;
 
 public class UICustomisationState_In : UICustomisationState
 {

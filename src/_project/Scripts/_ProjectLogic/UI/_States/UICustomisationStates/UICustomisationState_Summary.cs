@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using WELDAVIK;
 
 public class UICustomisationState_Summary : UICustomisationState
 {

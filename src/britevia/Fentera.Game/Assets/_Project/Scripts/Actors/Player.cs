@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using Fentera;
 using Fentera.Data;
-using Fentera.Cameras;
 
 public class Player : MonoBehaviour
 {

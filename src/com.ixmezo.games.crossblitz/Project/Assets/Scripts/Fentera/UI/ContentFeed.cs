@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Fentera.Language;
 
 [CreateAssetMenu(fileName = "ContentFeedData", menuName = "Defiant/ContentFeed")]
 public class ContentFeedData : ScriptableObject

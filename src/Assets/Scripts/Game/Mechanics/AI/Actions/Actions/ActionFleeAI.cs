@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Fentera;
-using Fentera.Cameras;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -1,8 +1,5 @@
 #pragma warning disable 108
 using Fentera;
-using Fentera.AI;
-using Fentera.Animations;
-using Fentera.Objectives;
 using System;
 using System.Linq;
 using UnityEngine;

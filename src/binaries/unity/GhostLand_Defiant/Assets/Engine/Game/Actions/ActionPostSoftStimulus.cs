@@ -1,7 +1,5 @@
 #pragma warning disable 108
 using Fentera;
-using Fentera.AI;
-using Fentera.Animations;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Serialization;

@@ -1,6 +1,4 @@
 using Fentera;
-using Fentera.AI;
-using Fentera.Animations;
 using System;
 using System.Diagnostics;
 using UnityEngine;
