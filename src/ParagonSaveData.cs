@@ -5,7 +5,7 @@ using ParadoxNotion;
 using ParadoxNotion.Design;
 using Fentera;
 using Fentera.EnvironmentalStates;
-using Equipment;
+using static Equipment;
 using UnityEngine;
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Fentera;
+using Action = System.Action;
 using Fentera.Data;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using Fentera;
+using Action = System.Action;
 using Fentera.Particles;
 using Fentera.Particles.Forces;
 using System.Collections;

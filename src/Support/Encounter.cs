@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections;
 using NodeCanvas.Framework;
 using Fentera;
+using Action = System.Action;
 using System.Collections.Generic;
 using UnityEngine;
 using Random = System.Random;

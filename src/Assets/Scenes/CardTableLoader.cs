@@ -1,4 +1,3 @@
-using DefiantDataSerializer.ModelObjects;
 using System;
 using UnityEngine;
 using System.Collections;

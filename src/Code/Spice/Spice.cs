@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using  Fentera;
+using Action = System.Action;
 using  Fentera.Data;
 
 using NodeCanvas.Framework;

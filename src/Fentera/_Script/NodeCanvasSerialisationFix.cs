@@ -2,7 +2,7 @@ using System;
 using NodeCanvas.Tasks.Actions;
 using Fentera.EnvironmentalStates;
 using System.Collections.Generic;
-using Equipment;
+using static Equipment;
 using ParadoxNotion.Serialization.FullSerializer;
 using ParadoxNotion.Serialization.FullSerializer.Internal;
 using ParadoxNotion.Serialization.FullSerializer.Speedup;

@@ -35,7 +35,7 @@ public class DecalBlended : Decal
     }
 
     [SerializeField]
-    private Fentera.Decals.Decal m_decal;
+    private Decal m_decal;
     [SerializeField]
     private Orientation m_orientation;
     [SerializeField]

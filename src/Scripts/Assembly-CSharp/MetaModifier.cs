@@ -6,7 +6,7 @@ using NodeCanvas;
 using NodeCanvas.Framework;
 using ParadoxNotion.Serialization;
 using Fentera;
-using Fentera.EventListener;
+using static Fentera.EventListener;
 
 public abstract class MetaModifier : MonoBehaviour, ITaskSystem, ITaskHolder, ISerializationCallbackReceiver, ICardTaskSystem
 {

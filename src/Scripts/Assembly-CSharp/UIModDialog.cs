@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera;
+using Action = System.Action;
 using Fentera.Data;
 using UnityEngine;
 

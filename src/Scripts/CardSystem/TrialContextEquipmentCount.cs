@@ -1,4 +1,4 @@
-using Equipment;
+using static Equipment;
 using NodeCanvas.Framework;
 using ParadoxNotion.Serialization;
 using UnityEngine;

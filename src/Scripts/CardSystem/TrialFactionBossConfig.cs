@@ -1,5 +1,4 @@
 using System;
-using CustomInspectors;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "TrialFactionBossConfig")]

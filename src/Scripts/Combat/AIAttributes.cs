@@ -1,4 +1,3 @@
-using CustomInspectors;
 using System.Linq;
 using UnityEngine;
 

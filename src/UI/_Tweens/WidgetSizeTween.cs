@@ -1,7 +1,6 @@
 using UnityEngine;
 using FullSerializer;
 
-using TileTool;
 
 
 

@@ -1,5 +1,4 @@
 using Fentera;
-using DefiantDataSerializer.Analytics;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using System.Collections;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Fentera.Ability;
 
 public class CombatHUDControl : MonoBehaviour
 {
@@ -9,7 +8,7 @@ public class CombatHUDControl : MonoBehaviour
 
     private bool m_enabled;
     private GoTween m_alphaTween;
-    private Fentera.Ability.Ability m_ability;
+    private Ability m_ability;
 
     private int m_height;
 
@@ -71,11 +70,11 @@ public class CombatHUDControl : MonoBehaviour
                     m_sprite.enabled = inventory.Shield != null;
                     break;
                 case InputButton.Weapon:
-                    m_ability = inventory.Weapon.GetComponent<Fentera.Ability.Ability>();
+                    m_ability = inventory.Weapon.GetComponent<Ability>();
                     m_sprite.enabled = m_ability != null;
                     break;
                 case InputButton.Artifact:
-                    if (inventory.Artifact != null) m_ability = inventory.Artifact.GetComponent<Fentera.Ability.Ability>();
+                    if (inventory.Artifact != null) m_ability = inventory.Artifact.GetComponent<Ability>();
                     m_sprite.enabled = m_ability != null;
                     break;
                 case InputButton.Prone:

@@ -1,5 +1,4 @@
 using Fentera;
-using DefiantDataSerializer;
 using System;
 using System.Collections;
 using System.Collections.Generic;

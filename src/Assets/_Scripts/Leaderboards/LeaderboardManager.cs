@@ -1,4 +1,3 @@
-using DefiantDataSerializer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using DefiantDataSerializer;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using DefiantDataSerializer;
 using UnityEngine;
 using UnityEngine.UI;
 

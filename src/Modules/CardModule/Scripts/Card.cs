@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Fentera;
+using Action = System.Action;
 using Fentera.Data;
 using Random = System.Random;
 using System.Collections;

@@ -1,4 +1,5 @@
 using Fentera;
+using Action = System.Action;
 using NodeCanvas.Framework;
 using System;
 using System.Collections;

@@ -1,7 +1,6 @@
 //------------------------------------------------------------------------
 
 using System;
-using DefiantDataSerializer.Interfaces;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;

@@ -1,6 +1,5 @@
 //------------------------------------------------------------------------
 using System;
-using DefiantDataSerializer.Interfaces;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;

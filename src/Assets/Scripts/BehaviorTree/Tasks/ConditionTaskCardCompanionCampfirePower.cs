@@ -1,5 +1,4 @@
 //------------------------------------------------------------------------
-using DefiantDataSerializer.Interfaces;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;

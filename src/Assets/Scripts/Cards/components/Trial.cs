@@ -1,4 +1,5 @@
 using Fentera;
+using Action = System.Action;
 using Fentera.Data;
 using NodeCanvas.Framework;
 using System;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Fentera.Graphics;
-using UICustomisation = Fentera.UI.UICustomisation;
 
 public enum SelectionCategory
 {

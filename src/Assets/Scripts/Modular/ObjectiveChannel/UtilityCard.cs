@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Fentera.Data;
-using BackgroundLoader;
 using Fentera;
 
 public class UtilityCard : Card, IMetaModifierOwner, IModifierOwner, IEquippableCard

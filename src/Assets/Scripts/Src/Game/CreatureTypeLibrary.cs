@@ -1,4 +1,3 @@
-using DefiantDataSerializer.ModelObjects;
 using UnityEngine;
 
 [RequireComponent(typeof(LocalStringLibrary))]

@@ -3,7 +3,7 @@ using NodeCanvas.Tasks.Conditions;
 using ParadoxNotion.Serialization;
 using System;
 using System.Collections.Generic;
-using Equipment;
+using static Equipment;
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
 	public class NodeCanvas_Tasks_Conditions_CheckVariable_Equipment_EquipmentType__DirectConverter : fsDirectConverter<NodeCanvas.Tasks.Conditions.CheckVariable<Equipment.EquipmentType>>, fsIAotConverter {

@@ -3,7 +3,7 @@ using NodeCanvas.Tasks.Conditions;
 using ParadoxNotion.Serialization;
 using System;
 using System.Collections.Generic;
-using Spice;
+using static Spice;
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
 	public class NodeCanvas_Tasks_Conditions_CheckVariable_Spice_Direction__DirectConverter : fsDirectConverter<NodeCanvas.Tasks.Conditions.CheckVariable<Spice.Direction>>, fsIAotConverter {

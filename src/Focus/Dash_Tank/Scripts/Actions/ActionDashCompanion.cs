@@ -1,4 +1,5 @@
 using Fentera;
+using Action = Fentera.Action;
 using System;
 using System.Collections;
 using System.Collections.Generic;

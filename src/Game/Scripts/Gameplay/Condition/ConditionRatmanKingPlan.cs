@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fentera.ABC;
 
 [TaxonomyDescription("Checks the current state of the Ratman King's action plan")]
 public class ConditionRatmanKingPlan : Condition

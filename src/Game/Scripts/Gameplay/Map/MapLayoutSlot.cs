@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Fentera;
+using Action = System.Action;
 using Fentera.Data;
 using UnityEngine;
 public class MapLayoutSlot : CardContainer

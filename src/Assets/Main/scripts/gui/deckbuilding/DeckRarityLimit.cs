@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Dungeon;
+using static Dungeon;
 using Fentera.Data;
 
 public class DeckRarityLimit : IDeckRequirement

@@ -1,6 +1,6 @@
 using Fentera.Data;
 using System.Collections.Generic;
-using Dungeon;
+using static Dungeon;
 
 public class EncounterDeckBuilderMode : BrowserDeckBuilderMode<EncounterCard>
 {

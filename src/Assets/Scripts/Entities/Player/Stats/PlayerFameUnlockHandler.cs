@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Fentera;
+using Action = System.Action;
 using NodeCanvas.Framework;
 
 public class PlayerFameUnlockHandler : MonoBehaviour, ICardProcessorOwner

@@ -1,5 +1,5 @@
 using Fentera;
-using DungeonBuilder;
+using Action = System.Action;
 
 using NodeCanvas.Framework;
 using System;

@@ -3,7 +3,6 @@ using ParadoxNotion.Design;
 using System.Linq;
 
 // Local imports.
-using Cards.Cloth.Blessings;
 
 [Category("Bespoke")]
 [Name("Arcane Affliction")]

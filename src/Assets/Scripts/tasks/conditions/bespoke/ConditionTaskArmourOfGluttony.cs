@@ -3,7 +3,6 @@ using ParadoxNotion.Design;
 using UnityEngine;
 
 // Local imports.
-using Cards.Cloth.Blessings;
 
 [Category( "Bespoke" )]
 [Name( "Armour of Gluttony" )]

@@ -2,7 +2,6 @@ using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;
 
-using Cards.Golden.Equipment;
 
 [Category( "Bespoke" )]
 [Name( "Harvest Blade" )]

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 
 // Local imports.
-using Cards.Blue.Companions;
 
 [Category( "Bespoke" )]
 [Name( "Heroic Sacrifice" )]

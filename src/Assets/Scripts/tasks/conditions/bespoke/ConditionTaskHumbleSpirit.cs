@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 // Local imports.
-using Modifiers;
 
 [Category( "Bespoke" )]
 [Name( "Humble Spirit" )]

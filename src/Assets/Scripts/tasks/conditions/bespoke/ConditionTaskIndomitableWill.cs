@@ -3,8 +3,6 @@ using ParadoxNotion.Design;
 using UnityEngine;
 
 // Local imports.
-using Cards.Cloth.Pains;
-using Cards.Red.Fortunes;
 
 [Category("Bespoke")]
 [Name("Indomitable Will")]

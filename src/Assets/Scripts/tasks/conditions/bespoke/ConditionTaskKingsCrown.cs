@@ -5,9 +5,6 @@ using System.Linq;
 using UnityEngine;
 
 // Local imports.
-using Cards.Blue.Pains;
-using Cards.Blue.Fortunes;
-using Modifiers;
 
 [Category( "Bespoke" )]
 [Name( "King's Crown" )]

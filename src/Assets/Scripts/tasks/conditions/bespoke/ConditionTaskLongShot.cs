@@ -2,7 +2,6 @@ using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;
 
-using Cards.Cloth.Equipment;
 
 [Category("Bespoke")]
 [Name("Long Shot")]

@@ -3,7 +3,6 @@ using ParadoxNotion.Design;
 using System.Collections.Generic;
 
 // Local imports.
-using Cards.Platinum.Equipment;
 
 [Category("Bespoke")]
 [Name("Ring of Precaution")]

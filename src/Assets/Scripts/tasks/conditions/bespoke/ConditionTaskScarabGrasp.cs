@@ -2,7 +2,6 @@ using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;
 
-using Cards.Gold.Blessings;
 
 [Category( "Bespoke" )]
 [Name( "Scarab Grasp" )]

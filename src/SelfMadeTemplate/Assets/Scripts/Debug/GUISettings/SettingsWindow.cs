@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Reflection;
 using Fentera;
+using Action = System.Action;
 using Fentera.Settings;
 using Fentera.Quality;
 using Fentera.UI;

@@ -6,6 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using InControl;
 using Fentera;
+using Action = System.Action;
 using System.Linq;
 using InputManager = Fentera.InputManager;
 

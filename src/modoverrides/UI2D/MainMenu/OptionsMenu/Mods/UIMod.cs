@@ -6,7 +6,6 @@ using Fentera;
 using UnityEngine;
 
 using Fentera.Platform;
-using TileTool;
 
 
 public class UIMod : MonoBehaviour

@@ -8,6 +8,7 @@ using ParadoxNotion.Design;
 using UnityEngine;
 using UnityEngine.Events;
 using Fentera;
+using Action = System.Action;
 using Fentera.Data;
 
 public class Player : MonoBehaviour

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ParadoxNotion.Design;
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup
 {
