@@ -252,9 +252,9 @@ namespace Fentera
             }
         }
 
-        public StringLibrary.StringLibrary StringLibrary
+        public StringLibrary StringLibrary
         {
-            get { return GetComponent<Fentera.StringLibrary.LocalStringLibrary>(); }
+            get { return GetComponent<LocalStringLibrary>(); }
         }
 
         public CardProcessor CardProcessor
