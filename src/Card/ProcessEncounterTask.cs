@@ -3,7 +3,6 @@ using ParadoxNotion.Design;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Assertions;
 
 [Name("Process Encounter"), Category("Card")]
 public class ProcessEncounterTask : ActionTaskCard

@@ -4,7 +4,6 @@ using UnityEngine;
 using NodeCanvas.Framework;
 using ParadoxNotion.Serialization;
 using ParadoxNotion.Serialization.FullSerializer;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 using ParadoxNotion.Serialization.FullSerializer.Speedup;
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Fentera.Data;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 public static class ScoreUtils
 {

@@ -5,7 +5,6 @@ using Fentera;
 using Fentera.Data;
 using Fentera.Platform;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using NodeCanvas.Framework;
 using Fentera.Platform.Models;
 

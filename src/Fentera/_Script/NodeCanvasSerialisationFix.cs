@@ -4,7 +4,6 @@ using Fentera.EnvironmentalStates;
 using System.Collections.Generic;
 using static Equipment;
 using ParadoxNotion.Serialization.FullSerializer;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 using ParadoxNotion.Serialization.FullSerializer.Speedup;
 using NodeCanvas.Framework;
 

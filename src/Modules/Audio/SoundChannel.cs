@@ -1,7 +1,6 @@
 using Fentera.Settings;
 using System;
 using UnityEngine;
-using UnityEngine.Audio;
 
 /// <summary>
 /// Logical abstraction of an AudioMixerGroup.

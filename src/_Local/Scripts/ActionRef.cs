@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Image = UnityEngine.UI.Image;
 
 public class ActionRef : MonoBehaviour 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Fentera;
 using Fentera.PostProcess;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 public class MeshWormhole : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
-using NodeCanvas.StateMachines;
 
 using Random = UnityEngine.Random;
 

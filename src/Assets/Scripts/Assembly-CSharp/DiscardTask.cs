@@ -4,7 +4,6 @@ using ParadoxNotion.Design;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 [Name("Discard Card")]
 [Category("Card")]

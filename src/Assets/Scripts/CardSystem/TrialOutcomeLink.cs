@@ -2,7 +2,6 @@ using System;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 [Serializable]
 public class TrialOutcomeLink : AssetLink<TrialOutcome>

@@ -5,7 +5,6 @@ using Fentera.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;
-using UnityEngine.Assertions;
 using IIcon = Fentera.IIcon;
 
 [Category("Encounter")]

@@ -1,5 +1,4 @@
 using NodeCanvas.Framework;
-using NodeCanvas.Tasks.Conditions;
 using ParadoxNotion.Design;
 using UnityEngine;
 

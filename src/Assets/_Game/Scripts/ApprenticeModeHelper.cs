@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Fentera;
 using Fentera.Settings;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Component that allows us to report scores to an XboxOne leaderboard system.

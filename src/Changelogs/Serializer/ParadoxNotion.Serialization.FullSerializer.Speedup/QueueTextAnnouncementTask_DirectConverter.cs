@@ -1,5 +1,4 @@
 using ParadoxNotion.Serialization.FullSerializer;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 using System.Collections.Generic;
 using System;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ParadoxNotion.Serialization.FullSerializer;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 using NodeCanvas.Tasks.Actions;
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {

@@ -1,11 +1,8 @@
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
-using NodeCanvas.StateMachines;
 using ParadoxNotion;
 using ParadoxNotion.Design;
 using ParadoxNotion.Serialization;
 using ParadoxNotion.Serialization.FullSerializer;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 using System;
 using System.Collections.Generic;
 

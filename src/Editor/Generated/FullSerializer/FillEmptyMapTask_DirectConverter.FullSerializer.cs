@@ -3,7 +3,6 @@ using NodeCanvas.Tasks.Actions;
 using ParadoxNotion;
 using ParadoxNotion.Serialization;
 using ParadoxNotion.Serialization.FullSerializer;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 using System;
 using System.Collections.Generic;
 

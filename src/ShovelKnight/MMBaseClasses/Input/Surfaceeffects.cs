@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.Animations;
 using System.Collections.Generic;
 using System.Linq;
 

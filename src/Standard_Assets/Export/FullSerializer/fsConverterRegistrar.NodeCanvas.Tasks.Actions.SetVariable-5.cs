@@ -3,13 +3,7 @@ using System.Collections.Generic;
 using FullSerializer;
 using UnityEngine;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
-using NodeCanvas.Variables;
 using NodeCanvas.Tasks.Actions;
-using NodeCanvas.Tasks.Conditions;
-using NodeCanvas.BehaviourTrees;
-using NodeCanvas.DialogueTrees;
-using NodeCanvas.StateMachines;
 using ParadoxNotion.Design;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ParadoxNotion.Serialization.FullSerializer;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
     // Template for automatically generating the direct converter for

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Audio;
 using NodeCanvas.Tasks.Actions;
 
 [RequireComponent(typeof(AudioSource))]

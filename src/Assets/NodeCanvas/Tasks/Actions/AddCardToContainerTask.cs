@@ -1,6 +1,5 @@
 using UnityEngine;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
 using ParadoxNotion.Design;
 using System.Collections.Generic;
 using ParadoxNotion;

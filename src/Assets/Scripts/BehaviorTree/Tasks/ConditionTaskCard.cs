@@ -2,7 +2,6 @@
 
 using System.Collections.Generic;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
 
 public abstract class ConditionTaskCard : ConditionTask<CardLink>
 {

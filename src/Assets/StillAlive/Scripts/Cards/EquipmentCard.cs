@@ -6,8 +6,6 @@ using Fentera.Data;
 using NodeCanvas.Framework;
 using UnityEngine;
 using ParadoxNotion.Serialization;
-using UnityEngine.Assertions;
-using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
 public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseable, IEquippableCard

@@ -5,7 +5,6 @@ using System.Linq;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;
-using UnityEngine.Events;
 
 [System.Serializable, Name("Wheel Spin"), Category("Wheel")]
 public class WheelSpinTask : ObservableTask, IMinigameTask, ITaskHolder, IKeywordOwner

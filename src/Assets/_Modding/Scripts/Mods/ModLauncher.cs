@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.EventSystems;
 using Fentera;
 using System.Collections;
 

@@ -2,7 +2,6 @@ using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Scripting;
 
 [Name("Debug Log")]
 public class DebugLogTask : ActionTask {

@@ -4,7 +4,6 @@ using ParadoxNotion.Design;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Scripting;
 
 [Name("Tamper with Deck (CardSets)")]
 [Category("Card")]

@@ -5,7 +5,6 @@ using ParadoxNotion.Design;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Scripting;
 
 [Category("Card")]
 [Name("Destroy Cards By Prefab")]

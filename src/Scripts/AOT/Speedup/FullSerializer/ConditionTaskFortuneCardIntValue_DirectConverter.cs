@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
-using NodeCanvas.Framework.Task;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
     public class ConditionTaskFortuneCardIntValue_DirectConverter : fsDirectConverter<ConditionTaskFortuneCardIntValue>, fsIAotConverter {
         fsAotVersionInfo fsIAotConverter.VersionInfo {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using UnityEngine.Serialization;
 
 namespace Fentera.EnvironmentalStates
 {

@@ -1,6 +1,5 @@
 using ParadoxNotion.Serialization;
 using ParadoxNotion.Serialization.FullSerializer;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 using System;
 using System.Collections.Generic;
 

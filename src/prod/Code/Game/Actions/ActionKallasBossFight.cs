@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Fentera;
 using UnityEngine;
-using UnityEngine.AI;
 
 public class ActionKallasBossFight : Action
 {

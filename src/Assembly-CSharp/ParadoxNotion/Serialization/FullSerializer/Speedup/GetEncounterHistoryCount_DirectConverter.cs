@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 using NodeCanvas.Framework;
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {

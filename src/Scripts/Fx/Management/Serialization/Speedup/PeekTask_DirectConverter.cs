@@ -1,15 +1,10 @@
 using System;
 using ParadoxNotion.Serialization.FullSerializer;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 using NodeCanvas.Framework;
 using NodeCanvas.Tasks.Actions;
 using System.Collections.Generic;
 using ParadoxNotion.Serialization.FullSerializer.Speedup;
-using NodeCanvas.DialogueTrees;
-using NodeCanvas.Framework.Internal;
-using NodeCanvas.Tasks.Conditions;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {

@@ -6,7 +6,6 @@ using Fentera;
 using Fentera.Platform;
 using Steamworks;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 
 
 

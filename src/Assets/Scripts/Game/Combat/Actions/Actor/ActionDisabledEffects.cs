@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.AI;
 
 public class ActionDisabledEffects : Fentera.Action
 {

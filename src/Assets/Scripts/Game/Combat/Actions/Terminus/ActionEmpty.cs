@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
 using Fentera;
 
 public class ActionEmpty : Action

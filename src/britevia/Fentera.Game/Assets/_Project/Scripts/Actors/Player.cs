@@ -6,7 +6,6 @@ using NodeCanvas.Framework;
 using ParadoxNotion;
 using ParadoxNotion.Design;
 using UnityEngine;
-using UnityEngine.Events;
 using Fentera;
 using Action = System.Action;
 using Fentera.Data;

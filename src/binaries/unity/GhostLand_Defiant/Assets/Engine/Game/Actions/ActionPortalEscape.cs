@@ -3,7 +3,6 @@ using Fentera;
 using System;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Play a portal out animation

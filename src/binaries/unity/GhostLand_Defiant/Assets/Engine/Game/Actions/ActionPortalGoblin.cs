@@ -2,8 +2,6 @@
 using Fentera;
 using System;
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.Serialization;
 
 public class ActionPortalGoblin : Fentera.Action
 {

@@ -3,7 +3,6 @@ using Fentera;
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.AI;
 
 public class ActionPortalSummonGoblin : Fentera.Action, IActionCondition
 {

@@ -1,8 +1,6 @@
 #pragma warning disable 108
 using Fentera;
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.Serialization;
 
 public class ActionPostSoftStimulus : ActionPostStimulus
 {

@@ -4,8 +4,6 @@ using System;
 using System.Linq;
 using System.Diagnostics;
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.Serialization;
 
 public abstract class ActionPostStimulus : Fentera.Action
 {

@@ -3,7 +3,6 @@ using System;
 using System.Diagnostics;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.Serialization;
 
 public class ActionProneRoll : Fentera.Action
 {

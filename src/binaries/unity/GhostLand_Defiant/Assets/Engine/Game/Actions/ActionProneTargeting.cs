@@ -2,8 +2,6 @@ using Fentera;
 using System;
 using System.Diagnostics;
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.Serialization;
 
 public class ActionProneTargeting : Fentera.Action
 {
