@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using fsDirect=FullSerializer.fsDirectConverter;
 
                                 
                 ////This file was auto generated with the full serializer speedup tool
