@@ -257,7 +257,7 @@ public class EncounterCard : Card, IEncounterSource
 
     private static void OnRevealReposition( List< Card > a_revealedCards, Action< IEnumerable< Card > > a_callback )
     {
-        Defiant . EventManager . Trigger< Defiant . CardEventOnEncounterCardRevealed >( NodeCanvas.Framework.Agent.Null, ( a ) => OnRevealRepositionComplete( a_revealedCards, a_callback ) );
+        Fentera . EventManager . Trigger< Fentera . CardEventOnEncounterCardRevealed >( NodeCanvas.Framework.Agent.Null, ( a ) => OnRevealRepositionComplete( a_revealedCards, a_callback ) );
     }
 
     private static void OnRevealRepositionComplete( List< Card > a_revealedCards, Action< IEnumerable< Card > > a_callback )
@@ -396,12 +396,12 @@ public class EncounterCard : Card, IEncounterSource
 
     void OnActivate_PostEncounter( Action<Card> a_callback )
     {
-        Defiant . EventManager . Trigger< Defiant . SimpleEventPostEncounter >( NodeCanvas . Framework . Agent . Make( this ), ( a ) => OnActivate_PostEncounterCardEvent( a_callback ) );
+        Fentera . EventManager . Trigger< Fentera . SimpleEventPostEncounter >( NodeCanvas . Framework . Agent . Make( this ), ( a ) => OnActivate_PostEncounterCardEvent( a_callback ) );
     }
 
     void OnActivate_PostEncounterCardEvent( Action< Card > a_callback )
     {
-        Defiant . EventManager . Trigger< Defiant . CardEventPostEncounter >( NodeCanvas . Framework . Agent . Make( this ), ( a ) => OnActivate_End( a_callback ) );
+        Fentera . EventManager . Trigger< Fentera . CardEventPostEncounter >( NodeCanvas . Framework . Agent . Make( this ), ( a ) => OnActivate_End( a_callback ) );
     }
 
     void OnActivate_End( Action< Card > a_callback )
