@@ -9,6 +9,7 @@ using Fentera.EnvironmentalStates;
 using Fentera.Data;
 using Fentera.PostProcess;
 using Fentera.UI;
+using Sapphire.PostProcess;
 
 public class BossBattleManager : LevelTriggerable, ITransition
 {

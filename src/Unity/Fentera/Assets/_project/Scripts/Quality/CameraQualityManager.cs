@@ -8,7 +8,7 @@ using UnityEngine;
 
 using UnityStandardAssets.CinematicEffects;
 
-using Fentera.PostProcess;
+using Sapphire.PostProcess;
 
 namespace Fentera.Quality {
     [RequireComponent(typeof(Camera))]
