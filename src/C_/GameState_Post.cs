@@ -3,21 +3,10 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using Defiant.Battle;
-using Defiant.Combat;
-using Defiant.Util;
-using Defiant.Data;
+using Fentera.Data;
 using Fentera.Platform;
-using Spine.Unity;
 using Fentera;
-using Defiant.Addons;
-using Defiant.Analytics;
-using Defiant.Addons.Data;
-using Defiant.Attacks;
-using Defiant.EA.Data;
 using Fentera.UI;
-using Defiant.ApprenticeMode;
-using Defiant.Modding;
 
 /// <summary>
 /// Controls the end screen of the game, showing whether you survived and what your scores were

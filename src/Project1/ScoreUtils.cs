@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 public static class ScoreUtils
 {

@@ -5,7 +5,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using  Fentera;
-using  Defiant.Data;
+using Action = System.Action;
+using  Fentera.Data;
 
 using NodeCanvas.Framework;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Fentera;
-using Defiant.Cameras;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,6 +1,4 @@
 using Fentera;
-using Defiant.Analytics;
-using DefiantDataSerializer.Analytics;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using System;

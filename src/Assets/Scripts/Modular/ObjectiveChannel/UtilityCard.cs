@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Defiant.Data;
-using BackgroundLoader;
+using Fentera.Data;
 using Fentera;
 
 public class UtilityCard : Card, IMetaModifierOwner, IModifierOwner, IEquippableCard

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.EventSystems;
 using Fentera;
 using System.Collections;
-using SimpleJSON;
 
 public class ModLauncher : MonoBehaviour
 {

@@ -1,10 +1,9 @@
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Scripting;
 
 [Name("Tamper with Deck (CardSets)")]
 [Category("Card")]

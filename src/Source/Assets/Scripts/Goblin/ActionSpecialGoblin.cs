@@ -1,5 +1,4 @@
 using System.Linq;
-using Defiant.Cameras;
 using UnityEngine;
 using UnityEngine.AI;
 

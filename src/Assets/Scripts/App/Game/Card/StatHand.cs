@@ -1,7 +1,5 @@
 using UnityEngine;
 using Fentera;
-using Defiant.Config;
-using Defiant.Data;
 
 public class StatHand : HideableHand
 {

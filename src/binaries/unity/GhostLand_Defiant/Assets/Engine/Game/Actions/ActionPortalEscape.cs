@@ -1,12 +1,8 @@
 #pragma warning disable 108
 using Fentera;
-using Defiant.AI;
-using Defiant.Animations;
-using Defiant.Objectives;
 using System;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Play a portal out animation

@@ -1,10 +1,6 @@
 #pragma warning disable 108
 using Fentera;
-using Defiant.AI;
-using Defiant.Animations;
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.Serialization;
 
 public class ActionPostSoftStimulus : ActionPostStimulus
 {
