@@ -1,0 +1,4 @@
+// Something cards can be looked up from.
+public interface ICardQuery
+{
+}

@@ -1,0 +1,4 @@
+// A card that the player equips (equipment, companions, modifiers, utilities, trials).
+public interface IEquippableCard
+{
+}

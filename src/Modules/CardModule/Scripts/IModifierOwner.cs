@@ -1,0 +1,4 @@
+// Anything that owns modifiers (a modifier card, a utility card, a rule change).
+public interface IModifierOwner
+{
+}

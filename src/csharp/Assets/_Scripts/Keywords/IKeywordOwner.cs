@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Anything that carries keywords (cards, tasks, encounters).
+/// </summary>
+public interface IKeywordOwner
+{
+	IEnumerable<Keyword> Keywords { get; }
+}
