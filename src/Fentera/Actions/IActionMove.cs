@@ -1,0 +1,7 @@
+/// <summary>
+/// An action that moves its actor.
+/// </summary>
+public interface IActionMove
+{
+    bool Moving { get; }
+}

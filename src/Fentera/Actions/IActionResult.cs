@@ -1,0 +1,7 @@
+/// <summary>
+/// An action that ends with a result that conditions can read.
+/// </summary>
+public interface IActionResult
+{
+    bool Result { get; }
+}

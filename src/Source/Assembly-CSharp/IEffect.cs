@@ -1,0 +1,6 @@
+/// <summary>
+/// An effect that an EffectSet can trigger.
+/// </summary>
+public interface IEffect
+{
+}
