@@ -1,8 +1,6 @@
 using Fentera;
-using Defiant.Data;
-using Defiant.Instance;
+using Fentera.Data;
 using Fentera.UI;
-using NCMS.Utils;
 using NodeCanvas.Framework;
 using System.Collections;
 using System.Collections.Generic;

@@ -5,20 +5,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera;
-using Defiant.Cameras;
-using Defiant.Animation;
-using Defiant.CommandConsole;
 using Fentera.EnvironmentalStates;
-using Defiant.Challenges;
-using Defiant.Data;
-using Defiant.Level;
-using Defiant.Level.Triggerable;
-using Defiant.Player;
+using Fentera.Data;
 using Fentera.PostProcess;
-using Defiant.Random;
-using Defiant.Sound;
 using Fentera.UI;
-using Sapphire.PostProcess;
 
 public class BossBattleManager : LevelTriggerable, ITransition
 {

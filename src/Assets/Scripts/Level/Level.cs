@@ -1,9 +1,6 @@
 using Fentera;
-using Defiant.Gameplay;
-using Defiant.Cameras;
 using System;
 using System.Collections.Generic;
-using TeamUtility.IO;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,3 @@
-using Defiant.Cameras;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

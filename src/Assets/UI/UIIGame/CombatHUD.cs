@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Ability;
-using Defiant.Destroyables;
 
 public class CombatHUD : MonoBehaviour
 {

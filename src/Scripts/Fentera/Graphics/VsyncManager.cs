@@ -1,4 +1,3 @@
-using Defiant.Debugging;
 using UnityEngine;
 
 namespace Fentera.Graphics

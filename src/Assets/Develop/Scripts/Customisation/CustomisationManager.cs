@@ -1,5 +1,4 @@
 using Fentera;
-using Defiant.Cameras;
 using Fentera.EnvironmentalStates;
 using System;
 using System.Collections.Generic;

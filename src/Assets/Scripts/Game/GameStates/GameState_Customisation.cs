@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Fentera;
-using Defiant.Utils;
 using Fentera.UI;
-using Defiant.Cameras;
 
 public class GameState_Customisation : GameState
 {

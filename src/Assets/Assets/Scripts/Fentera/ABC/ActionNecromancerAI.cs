@@ -1,9 +1,6 @@
 using UnityEngine;
-using Defiant.AI;
-using Defiant.Animations;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.FX;
 
 namespace Fentera.ABC
 {

@@ -1,4 +1,3 @@
-using Defiant.FX;
 
 namespace Fentera.ABC
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Defiant.Config;
-using Defiant.Data;
 
 public class CarouselLayout : CardContainerLayout
 {

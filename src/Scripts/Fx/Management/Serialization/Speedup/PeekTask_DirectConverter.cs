@@ -5,8 +5,6 @@ using NodeCanvas.Framework;
 using NodeCanvas.Tasks.Actions;
 using System.Collections.Generic;
 using ParadoxNotion.Serialization.FullSerializer.Speedup;
-using Defiant.Gameplay;
-using Defiant.Gameplay.Cards;
 using NodeCanvas.DialogueTrees;
 using NodeCanvas.Framework.Internal;
 using NodeCanvas.Tasks.Conditions;

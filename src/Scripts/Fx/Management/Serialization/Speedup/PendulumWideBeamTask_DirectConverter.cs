@@ -5,8 +5,6 @@ using NodeCanvas.Framework;
 using NodeCanvas.Tasks.Actions;
 using System.Collections.Generic;
 using ParadoxNotion.Serialization.FullSerializer.Speedup;
-using Defiant.Minigames.Pendulum.Task;
-using Defiant.Gameplay;
 
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {

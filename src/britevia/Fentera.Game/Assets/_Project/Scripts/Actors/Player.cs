@@ -8,8 +8,8 @@ using ParadoxNotion.Design;
 using UnityEngine;
 using UnityEngine.Events;
 using Fentera;
-using Defiant.Data;
-using Defiant.Cameras;
+using Action = System.Action;
+using Fentera.Data;
 
 public class Player : MonoBehaviour
 {

@@ -1,8 +1,5 @@
 #pragma warning disable 108
 using Fentera;
-using Defiant.AI;
-using Defiant.Animations;
-using Defiant.Objectives;
 using System;
 using UnityEngine;
 using UnityEngine.AI;

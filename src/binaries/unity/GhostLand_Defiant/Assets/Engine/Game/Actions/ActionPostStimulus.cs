@@ -1,7 +1,5 @@
 #pragma warning disable 108
 using Fentera;
-using Defiant.AI;
-using Defiant.Animations;
 using System;
 using System.Linq;
 using System.Diagnostics;

@@ -1,6 +1,4 @@
 using Fentera;
-using Defiant.AI;
-using Defiant.Animations;
 using System;
 using System.Diagnostics;
 using UnityEngine;
