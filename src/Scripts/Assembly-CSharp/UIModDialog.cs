@@ -3,7 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera;
-using Defiant.Data;
+using Action = System.Action;
+using Fentera.Data;
 using UnityEngine;
 
 public class UIModDialog : MonoBehaviour {

@@ -1,21 +1,7 @@
 using UnityEngine;
 using FullSerializer;
 
-using TileTool;
 
-using Defiant.Actors;
-using Defiant.BT;
-using Defiant.CharacterCreation;
-using Defiant.Combat;
-using Defiant.Economy;
-using Defiant.Events;
-using Defiant.Town;
-using Defiant.Items;
-using Defiant.Items.IPs;
-using Defiant.QuestSystem;
-using Defiant.Scenes;
-using Defiant.Sims;
-using Defiant.Stats;
 
 
 public class WidgetSizeTween : IMenuTween

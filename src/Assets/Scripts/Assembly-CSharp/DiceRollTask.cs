@@ -1,5 +1,4 @@
 using Fentera;
-using Defiant.Analytics;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using System;

@@ -1,7 +1,5 @@
 using System.Collections;
 using Fentera;
-using Defiant.Account;
-using Defiant.Attributes;
 using Fentera.EnvironmentalStates;
 using Fentera.Platform;
 using Fentera.Settings;

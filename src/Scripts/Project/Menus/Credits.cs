@@ -1,4 +1,3 @@
-using Defiant.Events;
 using InControl;
 using UnityEngine;
 

@@ -1,10 +1,8 @@
 using Fentera;
-using Defiant.Cameras;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 public class CustomisationHelper : MonoBehaviour
 {

@@ -1,12 +1,9 @@
 using System;
 using ParadoxNotion.Serialization.FullSerializer;
-using ParadoxNotion.Serialization.FullSerializer.Internal;
 using NodeCanvas.Framework;
 using NodeCanvas.Tasks.Actions;
 using System.Collections.Generic;
 using ParadoxNotion.Serialization.FullSerializer.Speedup;
-using Defiant.Minigames.Pendulum.Task;
-using Defiant.Gameplay;
 
 
 namespace ParadoxNotion.Serialization.FullSerializer.Speedup {

@@ -1,4 +1,3 @@
-using Defiant.Util;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

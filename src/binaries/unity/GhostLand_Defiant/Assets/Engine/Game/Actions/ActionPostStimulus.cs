@@ -1,13 +1,9 @@
 #pragma warning disable 108
 using Fentera;
-using Defiant.AI;
-using Defiant.Animations;
 using System;
 using System.Linq;
 using System.Diagnostics;
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.Serialization;
 
 public abstract class ActionPostStimulus : Fentera.Action
 {
