@@ -275,6 +275,12 @@ public class GoTweenConfig
         return this;
     }
 
+    public GoTweenConfig clearProperties()
+    {
+        Properties.Clear();
+        return this;
+    }
+
     public GoTweenConfig localPosition(Vector3 a_end, bool a_isRelative = false)
     {
         return addTweenProperty(new GoValueProperty<Vector3>(a_end, a_isRelative, GoValueProperty<Vector3>.OfTransform(t => t.localPosition, (t, v) => t.localPosition = v), (a, b) => a + b, (a, b, p) => a + (b - a) * p));
@@ -313,6 +319,11 @@ public class GoTweenConfig
     public GoTweenConfig vector2Prop(string a_name, Vector2 a_end, bool a_isRelative = false)
     {
         return addTweenProperty(new GoValueProperty<Vector2>(a_end, a_isRelative, GoValueProperty<Vector2>.OfMember(a_name), (a, b) => a + b, (a, b, p) => a + (b - a) * p));
+    }
+
+    public GoTweenConfig vector4Prop(string a_name, Vector4 a_end, bool a_isRelative = false)
+    {
+        return addTweenProperty(new GoValueProperty<Vector4>(a_end, a_isRelative, GoValueProperty<Vector4>.OfMember(a_name), (a, b) => a + b, (a, b, p) => a + (b - a) * p));
     }
 
     public GoTweenConfig colorProp(string a_name, Color a_end, bool a_isRelative = false)
@@ -441,6 +452,15 @@ internal static class GoEase
             case GoEaseType.ElasticPunch: return (float)(Math.Sin(t * Math.PI * 3) * (1 - t));
             default: return t;
         }
+    }
+}
+
+public static class GoTweenUtils
+{
+    // The ease as (time, start value, change, duration) -> value.
+    public static Func<float, float, float, float, float> easeFunctionForType(GoEaseType a_easeType)
+    {
+        return (t, b, c, d) => b + c * GoEase.Apply(a_easeType, d > 0f ? t / d : 1f);
     }
 }
 

@@ -106,8 +106,8 @@ namespace InControl
         public string Name { get; private set; }
         public PlayerActionSet Owner { get; private set; }
 
-        // The label the game gave the action (one of its localised strings), kept as given.
-        public object DisplayName { get; internal set; }
+        // The label the game gave the action (its StringLink, a type of the game's own), kept as given.
+        public object StringLink { get; internal set; }
 
         public ReadOnlyCollection<BindingSource> Bindings { get { return m_bindings.AsReadOnly(); } }
 
@@ -241,10 +241,10 @@ namespace InControl
             return action;
         }
 
-        protected PlayerAction CreatePlayerAction(string a_name, object a_displayName)
+        protected PlayerAction CreatePlayerAction(string a_name, object a_stringLink)
         {
             PlayerAction action = CreatePlayerAction(a_name);
-            action.DisplayName = a_displayName;
+            action.StringLink = a_stringLink;
             return action;
         }
 

@@ -3,10 +3,11 @@
 // user who owns the base game and nothing more: no DLC is installed and no workshop item is subscribed, and
 // only a test's call (SteamApps.GrantDlcForTest) changes that. Stats, achievements, leaderboard scores and
 // cloud files are kept in memory. Results go to the handlers the game registers (Callback<T>, CallResult<T>)
-// as soon as the call that produces them returns; the overlay and the store page open nothing.
+// on the frame after the call that produces them; the overlay and the store page open nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 
 namespace Steamworks
 {
@@ -36,7 +37,15 @@ namespace Steamworks
 
     public struct SteamAPICall_t { internal ulong m_SteamAPICall; }
     public struct SteamLeaderboard_t { internal ulong m_SteamLeaderboard; }
-    public struct UGCQueryHandle_t { internal ulong m_UGCQueryHandle; }
+    public struct UGCQueryHandle_t : IEquatable<UGCQueryHandle_t>
+    {
+        internal ulong m_UGCQueryHandle;
+        public bool Equals(UGCQueryHandle_t a_other) { return m_UGCQueryHandle == a_other.m_UGCQueryHandle; }
+        public override bool Equals(object a_other) { return a_other is UGCQueryHandle_t && Equals((UGCQueryHandle_t)a_other); }
+        public override int GetHashCode() { return m_UGCQueryHandle.GetHashCode(); }
+        public static bool operator ==(UGCQueryHandle_t a_a, UGCQueryHandle_t a_b) { return a_a.Equals(a_b); }
+        public static bool operator !=(UGCQueryHandle_t a_a, UGCQueryHandle_t a_b) { return !a_a.Equals(a_b); }
+    }
     public struct PublishedFileId_t { public ulong m_PublishedFileId; }
 
     public struct LeaderboardFindResult_t { public SteamLeaderboard_t m_hSteamLeaderboard; public byte m_bLeaderboardFound; }
@@ -66,12 +75,16 @@ namespace Steamworks
 
         public void Unregister() { s_registered.Remove(this); }
 
+        // Broadcast on the next frame, as Steam does when the game's frame runs its callbacks.
         internal static void Post(T a_result)
         {
-            foreach (Callback<T> callback in s_registered.ToArray())
+            SteamCalls.NextFrame(() =>
             {
-                callback.m_func(a_result);
-            }
+                foreach (Callback<T> callback in s_registered.ToArray())
+                {
+                    callback.m_func(a_result);
+                }
+            });
         }
     }
 
@@ -84,21 +97,46 @@ namespace Steamworks
 
         public static CallResult<T> Create(Action<T, bool> a_func) { return new CallResult<T>(a_func); }
 
+        // The answer comes on the next frame.
         public void Set(SteamAPICall_t a_call)
         {
             object result;
             if (SteamCalls.Take(a_call, out result))
             {
-                m_func((T)result, false);
+                SteamCalls.NextFrame(() => m_func((T)result, false));
             }
         }
     }
 
-    // The answers of asynchronous calls, waiting for the game's CallResult to collect them.
+    // The answers of asynchronous calls, waiting for the game's CallResult to collect them, and the
+    // deliveries due on the next frame.
     internal static class SteamCalls
     {
         private static readonly Dictionary<ulong, object> s_pending = new Dictionary<ulong, object>();
+        private static readonly List<Action> s_due = new List<Action>();
+        private static SteamCallbackRunner s_runner;
         private static ulong s_next;
+
+        internal static void NextFrame(Action a_delivery)
+        {
+            if (s_runner == null)
+            {
+                GameObject runner = new GameObject("Steamworks");
+                UnityEngine.Object.DontDestroyOnLoad(runner);
+                s_runner = runner.AddComponent<SteamCallbackRunner>();
+            }
+            s_due.Add(a_delivery);
+        }
+
+        internal static void RunDue()
+        {
+            Action[] due = s_due.ToArray();
+            s_due.Clear();
+            foreach (Action delivery in due)
+            {
+                delivery();
+            }
+        }
 
         internal static SteamAPICall_t Answer(object a_result)
         {
@@ -111,6 +149,12 @@ namespace Steamworks
         {
             return s_pending.TryGetValue(a_call.m_SteamAPICall, out a_result) && s_pending.Remove(a_call.m_SteamAPICall);
         }
+    }
+
+    // Runs the due deliveries each frame.
+    internal class SteamCallbackRunner : MonoBehaviour
+    {
+        private void Update() { SteamCalls.RunDue(); }
     }
 
     public static class SteamUtils

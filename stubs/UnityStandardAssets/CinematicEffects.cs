@@ -8,7 +8,7 @@ namespace UnityStandardAssets.CinematicEffects
 {
     public class AmbientOcclusion : MonoBehaviour
     {
-        public enum SampleCount { High }
+        public enum SampleCount { Medium, High }
 
         public class Settings
         {

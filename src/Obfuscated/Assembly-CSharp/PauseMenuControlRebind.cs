@@ -42,7 +42,7 @@ public class PauseMenuControlRebind
 
 	public void SaveControls()
 	{
-		InputManager.Instance.SaveBindings();
+		Fentera.InputManager.Instance.SaveBindings();
 		REQUIRES_SAVE = true;
 	}
 
@@ -52,9 +52,9 @@ public class PauseMenuControlRebind
 		Debug.Log("Starting Rebind Listeners");
 		m_isListening = true;
 
-		InputManager.Instance.CombatActionSet.ListenOptions.OnBindingFound = OnBindFound;
-		InputManager.Instance.CombatActionSet.ListenOptions.OnBindingAdded = OnBindAdded;
-		InputManager.Instance.CombatActionSet.ListenOptions.OnBindingRejected = OnBindRejected;
+		Fentera.InputManager.Instance.CombatActionSet.ListenOptions.OnBindingFound = OnBindFound;
+		Fentera.InputManager.Instance.CombatActionSet.ListenOptions.OnBindingAdded = OnBindAdded;
+		Fentera.InputManager.Instance.CombatActionSet.ListenOptions.OnBindingRejected = OnBindRejected;
 	}
 
 	public void DeregisterEvents()
@@ -62,9 +62,9 @@ public class PauseMenuControlRebind
 		if (m_isListening)
 		{
 			Debug.Log("Stopping Rebind Listeners");
-			InputManager.Instance.CombatActionSet.ListenOptions.OnBindingFound = null;
-			InputManager.Instance.CombatActionSet.ListenOptions.OnBindingAdded = null;
-			InputManager.Instance.CombatActionSet.ListenOptions.OnBindingRejected = null;
+			Fentera.InputManager.Instance.CombatActionSet.ListenOptions.OnBindingFound = null;
+			Fentera.InputManager.Instance.CombatActionSet.ListenOptions.OnBindingAdded = null;
+			Fentera.InputManager.Instance.CombatActionSet.ListenOptions.OnBindingRejected = null;
 
 			ClearActionList();
 
@@ -93,16 +93,16 @@ public class PauseMenuControlRebind
 
 	public void StopBinding()
 	{
-		InputManager.Instance.ClearCurrentButtonPress();
+		Fentera.InputManager.Instance.ClearCurrentButtonPress();
 	}
 
 	private void SetBindType(UserInputControl a_control)
 	{
 		bool useControllerControl = (a_control.Method == UserInputControl.ControlMethod.Controller);
 
-		InputManager.Instance.CombatActionSet.ListenOptions.IncludeControllers = useControllerControl;
-		InputManager.Instance.CombatActionSet.ListenOptions.IncludeKeys = !useControllerControl;
-		InputManager.Instance.CombatActionSet.ListenOptions.IncludeMouseButtons = !useControllerControl;
+		Fentera.InputManager.Instance.CombatActionSet.ListenOptions.IncludeControllers = useControllerControl;
+		Fentera.InputManager.Instance.CombatActionSet.ListenOptions.IncludeKeys = !useControllerControl;
+		Fentera.InputManager.Instance.CombatActionSet.ListenOptions.IncludeMouseButtons = !useControllerControl;
 	}
 
 	private void HandleOnStartRebind(UserInputControl a_control)

@@ -37,7 +37,7 @@ public class UIModInfo : MonoBehaviour {
 	#region MonoBehaviour Functions
 
 	private void Update() {
-		InputDevice inputDevice = InputManager.ActiveDevice;
+		InputDevice inputDevice = InControl.InputManager.ActiveDevice;
 		if(inputDevice != null) {
 			float stick = inputDevice.RightStick.Y;
 			if(stick != 0) {

@@ -91,12 +91,12 @@ public class UISelection : MonoBehaviour
 
 	public virtual void RegisterInputEvents()
 	{
-		InputManager.OnInputDeviceClassChanged += OnInputDeviceClassChanged;
+		Fentera.InputManager.OnInputDeviceClassChanged += OnInputDeviceClassChanged;
 	}
 
 	public virtual void DeregisterInputEvents()
 	{
-		InputManager.OnInputDeviceClassChanged -= OnInputDeviceClassChanged;
+		Fentera.InputManager.OnInputDeviceClassChanged -= OnInputDeviceClassChanged;
 	}
 
 	private static bool CheckGroup(UISelection a_selection, UISelectable a_selectable)
@@ -188,7 +188,7 @@ public class UISelection : MonoBehaviour
 	{
 		UISelection selection = a_group.Selection;
 
-		bool updateHover = a_tryHover || InputManager.ActiveDeviceClass != InputDeviceClass.Mouse;
+		bool updateHover = a_tryHover || Fentera.InputManager.ActiveDeviceClass != InputDeviceClass.Mouse;
 
 		return selection.TrySetGroupInternal(a_group, a_hoverSelectable, updateHover);
 	}
@@ -627,7 +627,7 @@ public class UISelection : MonoBehaviour
 			{
 				UISelection selection = UISelectionManager.Selections[i];
 
-				if (InputManager.ActiveDeviceClass != InputDeviceClass.Mouse)
+				if (Fentera.InputManager.ActiveDeviceClass != InputDeviceClass.Mouse)
 				{
 					if (selection.HoveredObject == null && selection.ControllerNavObject != null)
 					{

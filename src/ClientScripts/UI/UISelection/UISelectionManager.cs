@@ -239,7 +239,7 @@ public class UISelectionManager : MonoBehaviour
 		{
 			if (a_button == InputButton.Select)
 			{
-				InputDeviceClass deviceClass = InputManager.ActiveDeviceClass;
+				InputDeviceClass deviceClass = Fentera.InputManager.ActiveDeviceClass;
 
 				if (deviceClass == InputDeviceClass.Mouse)
 				{

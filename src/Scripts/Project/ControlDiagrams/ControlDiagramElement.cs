@@ -80,7 +80,7 @@ public class ControlDiagramElement : MonoBehaviour
 	{
         m_currentAction = a_action;
 
-		UIUtils.SetLabelText(m_buttonLabel, a_action.StringLink);
+		UIUtils.SetLabelText(m_buttonLabel, (StringLink)a_action.StringLink);
         gameObject.SetActive(true);
     }
 

@@ -62,10 +62,10 @@ public class PlayerCombatAimHelper : PlayerCombatHelper
     /// <returns>True to continue, false to cancel.</returns>
     protected override bool OnProcess(float a_dt)
     {
-        if (InputManager.ActiveDeviceClass == InputDeviceClass.Controller)
+        if (Fentera.InputManager.ActiveDeviceClass == InputDeviceClass.Controller)
         {
             // find the best direction from the input
-            Vector2 rightStickDir = InputManager.Instance.GetRelativeAxis(InputAxis.Move);
+            Vector2 rightStickDir = Fentera.InputManager.Instance.GetRelativeAxis(InputAxis.Move);
             if (rightStickDir.sqrMagnitude > 0.01f)
             {
                 Vector2 rightStickNormalized = rightStickDir.normalized;

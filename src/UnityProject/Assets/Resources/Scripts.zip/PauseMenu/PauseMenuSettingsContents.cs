@@ -344,7 +344,7 @@ public class PauseMenuSettingsContents : PauseMenuContents
 	private UserInputControl DrawUserInputField(PlayerAction a_playerAction, UserInputControl.ControlMethod a_controlMethod)
 	{
 		UserInputControl userInputControl = ObjectUtils.Instantiate(m_userInputControlPrefab, transform, true);
-		userInputControl.Init(a_playerAction, a_controlMethod, a_playerAction.StringLink);
+		userInputControl.Init(a_playerAction, a_controlMethod, (StringLink)a_playerAction.StringLink);
 		userInputControl.OnControlChanged = RefreshInput;
 		AddControl(userInputControl);
 
