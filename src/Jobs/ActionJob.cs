@@ -2,6 +2,7 @@ using System;
 
 namespace Fentera.Jobs
 {
+    using Action = System.Action;
     public class ActionJob : IJob
     {
         private Action m_action;

@@ -5,11 +5,11 @@ namespace Fentera
 {
     public abstract class EventSequencable<T> : ISequencable where T : Event
     {
-        private Action m_callback;
+        private System.Action m_callback;
 
         public abstract Agent GetAgent();
 
-        public void Begin(Action a_callback)
+        public void Begin(System.Action a_callback)
         {
             m_callback = a_callback;
             EventManager.Trigger<T>(GetAgent(), new Action<Agent>(OnEventComplete));

@@ -5,6 +5,7 @@ using Fentera.Quality;
 
 namespace Fentera.Settings
 {
+    using Action = System.Action;
     public class SettingsUI : MonoBehaviour
     {
         public bool EnableDebugUI;

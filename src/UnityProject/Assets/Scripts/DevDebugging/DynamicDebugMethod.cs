@@ -6,14 +6,14 @@ namespace Fentera
 {
     public class DynamicDebugMethod
     {
-        public DynamicDebugMethod(Action a_action, string a_name, string a_description = "")
+        public DynamicDebugMethod(System.Action a_action, string a_name, string a_description = "")
         {
             Action = a_action;
             Name = a_name;
             Description = a_description;
         }
 
-        public Action Action
+        public System.Action Action
         {
             get;
             private set;
