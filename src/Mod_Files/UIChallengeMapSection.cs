@@ -1,5 +1,6 @@
 using Fentera;
-using Defiant.Data;
+using Action = System.Action;
+using Fentera.Data;
 using InControl;
 using System;
 using UnityEngine;

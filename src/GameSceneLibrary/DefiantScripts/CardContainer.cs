@@ -1,4 +1,3 @@
-using Defiant.Transition;
 using Fentera.UI;
 using System.Linq;
 using System;

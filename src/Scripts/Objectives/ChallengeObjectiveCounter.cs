@@ -1,5 +1,4 @@
 using UnityEngine;
-using Defiant.EventSystem;
 
 public class ChallengeObjectiveCounter : MonoBehaviour
 {

@@ -1,8 +1,5 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
-using Text = TMPro.TextMeshProUGUI;
 using Image = UnityEngine.UI.Image;
-using Defiant.Rules;
 
 public class ActionRef : MonoBehaviour 
 {

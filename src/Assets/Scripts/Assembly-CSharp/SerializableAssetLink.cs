@@ -1,5 +1,4 @@
 using System;
-using Defiant.Annotations;
 
 [Serializable]
 public class SerializableAssetLink

@@ -1,4 +1,3 @@
-using Defiant.Modifiers;
 using System.Collections.Generic;
 using UnityEngine;
 

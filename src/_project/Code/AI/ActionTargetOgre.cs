@@ -1,5 +1,4 @@
 using Fentera;
-using Defiant.Cameras;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -1,11 +1,9 @@
 using Fentera;
-using Defiant.Cameras;
 using Fentera.EnvironmentalStates;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 public class CustomisationManager : MonoBehaviour
 {

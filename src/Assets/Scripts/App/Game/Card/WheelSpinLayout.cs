@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Defiant.Config;
-using Defiant.Data;
 
 public class WheelSpinLayout : CardContainerLayout
 {

@@ -1,6 +1,4 @@
 using Fentera;
-using Defiant.Animations;
-using Defiant.Cameras;
 using System.Collections;
 using System.Linq;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Defiant.Animations;
-using Defiant.FX;
 
 namespace Fentera.ABC
 {

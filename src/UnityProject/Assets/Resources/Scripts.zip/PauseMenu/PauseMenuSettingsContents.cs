@@ -6,8 +6,9 @@ using System.Reflection;
 using UnityEngine;
 using InControl;
 using Fentera;
+using Action = System.Action;
 using System.Linq;
-using InputManager = Defiant.InputManager;
+using InputManager = Fentera.InputManager;
 
 
 public class PauseMenuSettingsContents : PauseMenuContents

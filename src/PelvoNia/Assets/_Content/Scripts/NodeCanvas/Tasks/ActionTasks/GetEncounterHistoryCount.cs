@@ -1,4 +1,3 @@
-using Defiant.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion;
 using ParadoxNotion.Design;
