@@ -230,7 +230,7 @@ public class AloneTask : ActionTask
             return canTrigger;
         }
 
-        public void Trigger(Agent a_agent, IEventTriggerContext a_context, Action<bool> a_callback)
+        public void Trigger(Agent a_agent, Fentera.IEventTriggerContext a_context, Action<bool> a_callback)
         {
             a_callback(true);
         }
