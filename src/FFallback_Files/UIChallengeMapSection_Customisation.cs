@@ -1,7 +1,8 @@
 using System;
 using System.Collections;
 using Fentera;
-using Defiant.Data;
+using Action = System.Action;
+using Fentera.Data;
 using UnityEngine;
 
 public class UIChallengeMapSection_Customisation : UIChallengeMapSection

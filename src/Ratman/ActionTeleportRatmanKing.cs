@@ -1,5 +1,4 @@
 using Fentera;
-using Defiant.AI;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,8 +1,5 @@
 using UnityEngine;
-using UnityEngine.AI;
 using Fentera;
-using Defiant.Actors;
-using Defiant.Actors.Modules;
 
 public class ActionTeleportMage : Action, IActionCondition
 {

@@ -1,6 +1,5 @@
 using ParadoxNotion.Design;
 using System.Collections;
-using Defiant.Pooling;
 using System.Collections.Generic;
 using UnityEngine;
 using NodeCanvas.Framework;

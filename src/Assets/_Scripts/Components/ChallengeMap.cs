@@ -1,11 +1,9 @@
 using Fentera;
-using DefiantDataSerializer;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Zoo;
 
 public class ChallengeMap : MonoBehaviour
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using Fentera.Settings;
 using Fentera.EnvironmentalStates;
-using Defiant.Cameras;
 using Fentera.Graphics;
 
 public class GameState_Level_Out : GameState, ITransition, IEndRunGameState

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Defiant.Config;
 
 public class ChallengeInitDeckGenerator<T> : DeckGenerator<T> where T : Card
 {

@@ -1,12 +1,8 @@
 #pragma warning disable 108
 using Fentera;
-using Defiant.AI;
-using Defiant.Animations;
-using Defiant.Objectives;
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.AI;
 
 public class ActionPortalSummonGoblin : Fentera.Action, IActionCondition
 {
