@@ -13,7 +13,7 @@ public class AnimatorProxy
     private Animator m_animator;
     private float m_globalSpeed = 1.0f;
     private Dictionary<int, AnimationExitedDelegate> m_stateExitedDelegates = new Dictionary<int, AnimationExitedDelegate>();
-    private AnimatorStateInfo?[] m_lastStates;
+    private AnimatorStateInfo? m_lastState;
 
     public AnimatorProxy(Animator a_animator)
     {
@@ -110,26 +110,20 @@ public class AnimatorProxy
         return animatorEvents;
     }
 
+    /// <summary>
+    /// Notes the state of the base layer; when it has changed since the last call, the state left has exited.
+    /// </summary>
     public void LateUpdate()
     {
         if (m_animator == null)
             return;
 
-        int layerCount = m_animator.layerCount;
-        if (m_lastStates == null || m_lastStates.Length != layerCount)
-            m_lastStates = new AnimatorStateInfo?[layerCount];
+        AnimatorStateInfo current = m_animator.GetCurrentAnimatorStateInfo(0);
+        AnimatorStateInfo? last = m_lastState;
+        m_lastState = current;
 
-        for (int layer = 0; layer < layerCount; ++layer)
-        {
-            AnimatorStateInfo current = m_animator.GetCurrentAnimatorStateInfo(layer);
-            AnimatorStateInfo? last = m_lastStates[layer];
-            m_lastStates[layer] = current;
-
-            if (!last.HasValue || last.Value.fullPathHash == current.fullPathHash)
-                continue;
-
+        if (last.HasValue && last.Value.fullPathHash != current.fullPathHash)
             OnStateExited(last.Value);
-        }
     }
 
     private void OnStateExited(AnimatorStateInfo a_stateInfo)
