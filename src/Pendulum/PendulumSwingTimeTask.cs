@@ -1,4 +1,3 @@
-using Defiant.Trackers;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;

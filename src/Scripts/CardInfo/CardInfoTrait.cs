@@ -1,4 +1,3 @@
-using Defiant.Extensions;
 using NodeCanvas.Framework;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using Fentera;
-using Defiant.Cameras;
 using UnityEngine;
 using UnityEngine.AI;
 

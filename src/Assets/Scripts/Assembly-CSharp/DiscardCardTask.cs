@@ -1,13 +1,10 @@
 using Fentera;
-using Defiant.Analytics;
-using DefiantDataSerializer.Analytics;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 
 [Name("Discard Cards")]
 [Category("Card")]

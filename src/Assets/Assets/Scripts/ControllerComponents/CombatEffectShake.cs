@@ -1,5 +1,4 @@
 using UnityEngine;
-using Defiant.Cameras;
 
 public class CombatEffectShake : CombatEffect
 {

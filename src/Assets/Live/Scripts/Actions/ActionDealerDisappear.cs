@@ -1,4 +1,3 @@
-using Defiant.Cameras;
 using System;
 using UnityEngine;
 using UnityEngine.AI;

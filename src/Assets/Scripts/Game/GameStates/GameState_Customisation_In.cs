@@ -1,13 +1,9 @@
 using Fentera;
-using Defiant.Cameras;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Defiant.Utils;
 using UnityEngine;
-using Defiant.Data;
 using Fentera.Graphics;
-using UICustomisation = Fentera.UI.UICustomisation;
 
 public enum SelectionCategory
 {

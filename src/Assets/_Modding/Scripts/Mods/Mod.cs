@@ -1,7 +1,4 @@
-using Defiant.Data;
-using SimpleJSON;
 using UnityEngine;
-using LitJson;
 
 public class Mod : MonoBehaviour, IStringLibraryOwner, IAsset, AssetManager.IAssetLoadContext
 {

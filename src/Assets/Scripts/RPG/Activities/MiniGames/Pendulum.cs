@@ -1,10 +1,5 @@
 using Fentera;
-using Defiant.BT;
-using Defiant.FSM;
-using Defiant.Logging;
-using Defiant.Rewards;
-using Defiant.SaveData;
-using DungeonBuilder;
+using Action = System.Action;
 
 using NodeCanvas.Framework;
 using System;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Defiant.Animations;
-using Defiant.AI;
 using System.Collections.Generic;
 
 namespace Fentera.ABC

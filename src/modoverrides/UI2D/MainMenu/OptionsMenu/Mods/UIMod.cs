@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using InControl;
 using Fentera;
-using Defiant.Localization;
 using UnityEngine;
 
 using Fentera.Platform;
-using TileTool;
 
 
 public class UIMod : MonoBehaviour

@@ -6,10 +6,9 @@ using NodeCanvas.Framework;
 using ParadoxNotion;
 using ParadoxNotion.Design;
 using UnityEngine;
-using UnityEngine.Events;
 using Fentera;
-using Defiant.Data;
-using Defiant.Cameras;
+using Action = System.Action;
+using Fentera.Data;
 
 public class Player : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Defiant.Language;
 
 [CreateAssetMenu(fileName = "ContentFeedData", menuName = "Defiant/ContentFeed")]
 public class ContentFeedData : ScriptableObject

@@ -1,11 +1,7 @@
 using Fentera;
-using Defiant.AI;
-using Defiant.Animations;
 using System;
 using System.Diagnostics;
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.Serialization;
 
 public class ActionProneTargeting : Fentera.Action
 {
