@@ -85,7 +85,7 @@ namespace UnityEngine
         public void SetFloat(int id, float value) { Put(id, value); }
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime); }
 
-        // Damped: moves from the held value towards the target as a critically damped spring over dampTime.
+        // Damped: eases from the held value towards the target, closing the gap with dampTime as time constant.
         public void SetFloat(int id, float value, float dampTime, float deltaTime)
         {
             float current = GetFloat(id);

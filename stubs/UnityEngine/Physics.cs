@@ -47,7 +47,8 @@ namespace UnityEngine
             return true;
         }
 
-        // A ray from origin along a unit direction, swept with a radius: distance to the first contact.
+        // A ray from origin along a unit direction, swept with a radius: distance to the first contact. As in
+        // Unity, a shape that the ray (or swept sphere) starts inside is not hit.
         internal virtual bool CastAgainst(Vector3 origin, Vector3 direction, float radius, out float distance, out Vector3 normal)
         {
             distance = 0f;
@@ -64,7 +65,7 @@ namespace UnityEngine
             return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
         }
 
-        // Ray against a sphere: the distance at which it enters, or false.
+        // Ray against a sphere: the distance at which it enters, or false (also when it starts inside).
         internal static bool RaySphere(Vector3 origin, Vector3 direction, Vector3 centre, float radius, out float distance, out Vector3 normal)
         {
             Vector3 offset = origin - centre;
@@ -73,8 +74,8 @@ namespace UnityEngine
             float disc = b * b - c;
             distance = 0f;
             normal = Vector3.zero;
-            if (c > 0f && b > 0f || disc < 0f) { return false; }
-            distance = Mathf.Max(0f, -b - Mathf.Sqrt(disc));
+            if (c <= 0f || b > 0f || disc < 0f) { return false; }
+            distance = -b - Mathf.Sqrt(disc);
             normal = (origin + direction * distance - centre).normalized;
             return true;
         }
@@ -131,14 +132,12 @@ namespace UnityEngine
                 far = Mathf.Min(far, t2);
                 if (near > far) { return false; }
             }
+            if (axis < 0) { return false; }
             Vector3 localHit = o + d * near + center;
             distance = Vector3.Distance(origin, transform.TransformPoint(localHit));
-            if (axis >= 0)
-            {
-                Vector3 n = Vector3.zero;
-                n[axis] = d[axis] > 0f ? -1f : 1f;
-                normal = transform.TransformDirection(n).normalized;
-            }
+            Vector3 n = Vector3.zero;
+            n[axis] = d[axis] > 0f ? -1f : 1f;
+            normal = transform.TransformDirection(n).normalized;
             return true;
         }
 
@@ -192,6 +191,7 @@ namespace UnityEngine
             Segment(out Vector3 a, out Vector3 b, out float r);
             r += castRadius;
             bool found = false;
+            if ((origin - ClosestOnSegment(a, b, origin)).sqrMagnitude <= r * r) { distance = 0f; normal = Vector3.zero; return false; }
             distance = float.MaxValue;
             normal = Vector3.zero;
             foreach (Vector3 end in new[] { a, b })
@@ -210,7 +210,7 @@ namespace UnityEngine
                 float disc = qb * qb - qa * qc;
                 if (qa > 1e-12f && disc >= 0f)
                 {
-                    float t = qc <= 0f ? 0f : (-qb - Mathf.Sqrt(disc)) / qa;
+                    float t = (-qb - Mathf.Sqrt(disc)) / qa;
                     float along = Vector3.Dot(o + dir * t, axis);
                     if (t >= 0f && along >= 0f && along <= axisLength && t < distance)
                     {

@@ -46,7 +46,6 @@ namespace UnityEngine
         public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
-        public float depth;
 
         public int pixelWidth { get { return (int)pixelRect.width; } }
         public int pixelHeight { get { return (int)pixelRect.height; } }
@@ -544,18 +543,11 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) { return m_positions[index]; }
     }
 
-    public class TrailRenderer : Renderer
-    {
-        public float time = 5f;
-        public Color startColor = Color.white;
-        public Color endColor = Color.white;
-        public void Clear() { }
-    }
+    public class TrailRenderer : Renderer { }
 
     public class TextMesh : Component
     {
         public string text;
-        public Color color = Color.white;
     }
 
     public static class Graphics
