@@ -109,9 +109,11 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
+            // A name without its layer is one of the base layer's states (the only layer whose name is known).
             int dot = stateName.LastIndexOf('.');
             int shortHash = StringToHash(dot >= 0 ? stateName.Substring(dot + 1) : stateName);
-            Play(dot >= 0 ? StringToHash(stateName) : shortHash, shortHash, layer, normalizedTime);
+            int fullHash = dot >= 0 ? StringToHash(stateName) : layer <= 0 ? StringToHash("Base Layer." + stateName) : shortHash;
+            Play(fullHash, shortHash, layer, normalizedTime);
         }
 
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)

@@ -21,8 +21,6 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public Bounds bounds { get { return WorldBounds(); } }
 
-        public PhysicMaterial sharedMaterial { get { return m_material; } set { m_material = value; m_ownsMaterial = false; } }
-
         // As in Unity, reading the material gives this collider a copy of its own ("(Instance)").
         public PhysicMaterial material
         {
@@ -36,7 +34,6 @@ namespace UnityEngine
                 }
                 return m_material;
             }
-            set { m_material = value; m_ownsMaterial = true; }
         }
 
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -363,7 +360,6 @@ namespace UnityEngine
         public Vector3 point;
         public Vector3 normal;
         public float distance;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public class Cloth : Component
