@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         static int s_nextId;
         // Every Object alive, for the Find* queries.
-        internal static readonly List<Object> s_live = new List<Object>();
+        internal static readonly HashSet<Object> s_live = new HashSet<Object>(ReferenceEqualityComparer.Instance);
 
         string m_name = "";
         int m_id;
@@ -229,19 +229,27 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 
-        public static Object[] FindObjectsOfType(Type type) { return Find(type, false).ToArray(); }
+        public static Object[] FindObjectsOfType(Type type) { return Typed(Find(type, false), type); }
+
+        // An array of the asked type, as the engine answers (callers cast it to that type's array).
+        internal static Object[] Typed(List<Object> found, Type type)
+        {
+            Object[] array = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
+            found.CopyTo(array);
+            return array;
+        }
 
         internal static List<Object> Find(Type type, bool includeInactive)
         {
             List<Object> found = new List<Object>();
-            foreach (Object o in s_live.ToArray())
+            foreach (Object o in new List<Object>(s_live))
             {
                 if (o.m_destroyed || !type.IsInstanceOfType(o)) continue;
+                if (o is Component c && c.m_gameObject == null) continue;
                 if (!includeInactive)
                 {
                     GameObject go = o as GameObject ?? (o as Component)?.m_gameObject;
                     if (go != null && !go.activeInHierarchy) continue;
-                    if (o is Behaviour b && !(o is Transform) && !b.enabled) continue;
                 }
                 found.Add(o);
             }
@@ -478,6 +486,7 @@ namespace UnityEngine
             }
             foreach (Transform child in transform.m_children)
             {
+                if (child.m_destroyed) continue;
                 GameObject childCopy = child.gameObject.CopyTree(map);
                 childCopy.transform.m_parent = copy.transform;
                 copy.transform.m_children.Add(childCopy.transform);

@@ -256,6 +256,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
     }
 
@@ -290,7 +291,7 @@ namespace UnityEngine
     public static partial class Resources
     {
         public static T Load<T>(string path) where T : Object { return null; }
-        public static Object[] FindObjectsOfTypeAll(Type type) { return Object.Find(type, true).ToArray(); }
+        public static Object[] FindObjectsOfTypeAll(Type type) { return Object.Typed(Object.Find(type, true), type); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(null); }
     }
 
