@@ -1,5 +1,4 @@
 using Fentera;
-using Defiant.Actions;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

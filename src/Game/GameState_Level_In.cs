@@ -1,18 +1,13 @@
 using System.Collections;
-using Defiant.Annotations;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Fentera.EnvironmentalStates;
 using System;
 using System.Collections.Generic;
-using Defiant.Cameras;
-using Defiant.Console;
-using Defiant.Data;
+using Fentera.Data;
 using Fentera.Graphics;
 using Fentera.PostProcess;
-using Defiant.ScreenFade;
 using Fentera.Environment;
-using Defiant.Steam;
 
 public class GameState_Level_In : GameState, ITransition, IUISelectionObject, ISpawnDelay
 {

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using Fentera;
-using Defiant.Actors;
-using Defiant.Actors.Modules;
-using Defiant.Cameras;
 
 public class ActionTeleportLich : Action, IActionCondition, IActionEvade
 {

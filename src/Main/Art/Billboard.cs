@@ -1,4 +1,3 @@
-using Defiant.Cameras;
 using UnityEngine;
 
 public class Billboard : MonoBehaviour

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using Fentera;
-using Defiant.Animation;
-using Defiant.Effects;
-using Rewired;
 
 public class ActionSpawn : Fentera.Action
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using Fentera;
-using Defiant.Animation;
-using Defiant.Effects;
-using Defiant.Tweens;
 
 public class ActionSpawnAI : Fentera.Action
 {

@@ -1,12 +1,9 @@
 using Fentera;
-using Defiant.Analytics;
-using DefiantDataSerializer.Analytics;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 [Name("Discard Card")]
 [Category("Card")]

@@ -1,6 +1,5 @@
 using Fentera;
-using Defiant.Challenges;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
 
 public class Achievement_OptionalTrialsCompleted : Achievement

@@ -1,4 +1,3 @@
-using Defiant.Challenges;
 using UnityEngine;
 
 public class Achievement_RefusedTrials : Achievement {

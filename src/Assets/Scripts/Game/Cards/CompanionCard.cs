@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Defiant.Data;
+using Fentera.Data;
 using UnityEngine;
-using Defiant.VoiceOvers;
 
 /// <summary>
 ///   Companion card type for friendly monster cards.

@@ -1,11 +1,10 @@
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion;
 using ParadoxNotion.Design;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Scripting;
 
 [Category("Card")]
 [Name("Destroy Cards By Prefab")]

@@ -1,4 +1,3 @@
-using Defiant.Actions.Combat;
 using UnityEngine;
 
 [TaxonomyDescription("Checks to see if the running action is using a Move State. See also Locomotion Move States")]

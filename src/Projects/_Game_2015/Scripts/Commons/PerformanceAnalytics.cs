@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Defiant.Data;
 using UnityEngine;
 using UnityEngine.Profiling;
 

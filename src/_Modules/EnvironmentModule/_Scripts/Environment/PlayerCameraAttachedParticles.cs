@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Defiant.Cameras;
 
 namespace Fentera.Environment
 {

@@ -1,12 +1,7 @@
-using Defiant.DataStructures;
 using System;
 
 namespace Fentera.ABC
 {
-    using Defiant.Combat;
-    using FX;
-    using Gameplay;
-    using Pathfinding;
     using UnityEngine;
 
     public class ActionPlanRatmanKing : Action
