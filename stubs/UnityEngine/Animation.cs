@@ -85,7 +85,7 @@ namespace UnityEngine
         public void SetFloat(int id, float value) { Put(id, value); }
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime); }
 
-        // Damped: moves from the held value towards the target as a critically damped spring over dampTime.
+        // Damped: eases from the held value towards the target, closing the gap with dampTime as time constant.
         public void SetFloat(int id, float value, float dampTime, float deltaTime)
         {
             float current = GetFloat(id);
@@ -109,9 +109,11 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
+            // A name without its layer is one of the base layer's states (the only layer whose name is known).
             int dot = stateName.LastIndexOf('.');
             int shortHash = StringToHash(dot >= 0 ? stateName.Substring(dot + 1) : stateName);
-            Play(dot >= 0 ? StringToHash(stateName) : shortHash, shortHash, layer, normalizedTime);
+            int fullHash = dot >= 0 ? StringToHash(stateName) : layer <= 0 ? StringToHash("Base Layer." + stateName) : shortHash;
+            Play(fullHash, shortHash, layer, normalizedTime);
         }
 
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
