@@ -63,7 +63,6 @@ public class UICamera : MonoBehaviour
 
     static readonly List<UICamera> s_list = new List<UICamera>();
     static GameObject s_hovered;
-    static GameObject s_pressed;
 
     Camera mCamera;
 
@@ -83,7 +82,6 @@ public class UICamera : MonoBehaviour
         RayHitObject = null;
         ignoreHover = false;
         s_hovered = null;
-        s_pressed = null;
         s_list.Clear();
     }
 
@@ -97,35 +95,21 @@ public class UICamera : MonoBehaviour
         s_list.Remove(this);
     }
 
-    // The first camera sends OnHover to the objects the pointer leaves and enters, and OnPress and OnClick to
-    // the object under it as the stand-in's left mouse button goes down and up.
+    // The first camera sends OnHover to the objects the pointer leaves and enters.
     protected virtual void Update()
     {
         if (s_list.Count == 0 || s_list[0] != this) return;
         GameObject hit = RayHitObject;
-        if (hit != s_hovered)
+        if (hit == s_hovered) return;
+        GameObject last = s_hovered;
+        s_hovered = hit;
+        if (ignoreHover)
         {
-            GameObject last = s_hovered;
-            s_hovered = hit;
-            if (ignoreHover) ignoreHover = false;
-            else
-            {
-                if (last != null) Notify(last, false);
-                if (hit != null) Notify(hit, true);
-            }
+            ignoreHover = false;
+            return;
         }
-        if (Input.GetMouseButtonDown(0))
-        {
-            s_pressed = hit;
-            if (hit != null) hit.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-        }
-        if (Input.GetMouseButtonUp(0) && s_pressed != null)
-        {
-            GameObject pressed = s_pressed;
-            s_pressed = null;
-            pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-            if (pressed == hit) pressed.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-        }
+        if (last != null) Notify(last, false);
+        if (hit != null) Notify(hit, true);
     }
 
     static void Notify(GameObject a_go, bool a_over)

@@ -130,6 +130,23 @@ public static class NGUITools
 
 public static class NGUIMath
 {
+    // The point in a_relativeTo's space (world space when null) that a_uiCamera shows where a_worldCamera
+    // shows a_worldPos.
+    public static Vector3 WorldToLocalPoint(Vector3 a_worldPos, Camera a_worldCamera, Camera a_uiCamera, Transform a_relativeTo)
+    {
+        Vector3 world = a_uiCamera.ScreenToWorldPoint(a_worldCamera.WorldToScreenPoint(a_worldPos));
+        return a_relativeTo != null ? a_relativeTo.InverseTransformPoint(world) : world;
+    }
+
+    // Puts a_trans where a_myCamera shows what a_worldCamera shows at a_worldPos.
+    public static void OverlayPosition(Transform a_trans, Vector3 a_worldPos, Camera a_worldCamera, Camera a_myCamera)
+    {
+        Vector3 world = a_myCamera.ScreenToWorldPoint(a_worldCamera.WorldToScreenPoint(a_worldPos));
+        Vector3 local = a_trans.parent != null ? a_trans.parent.InverseTransformPoint(world) : world;
+        local.z = a_trans.localPosition.z;
+        a_trans.localPosition = local;
+    }
+
     // The bounds, in a_relativeTo's space, of the active widgets on a_content and below it.
     internal static Bounds CalculateRelativeWidgetBounds(Transform a_relativeTo, Transform a_content)
     {
