@@ -146,6 +146,11 @@ public class UIButtonColor : MonoBehaviour
         set { Init(); mDefaultColor = value; }
     }
 
+    protected virtual void Awake()
+    {
+        Init();
+    }
+
     void Init()
     {
         if (mInitDone) return;

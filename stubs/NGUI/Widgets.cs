@@ -105,26 +105,26 @@ public class UIWidget : UIRect
     // The stand-in's atlases and textures hold no pixel sizes: the widget keeps its size.
     public void MakePixelPerfect() { }
 
+    // An edge anchored on both sides sets the size and the centre; on one side, the centre at the size kept.
     protected override void OnAnchor()
     {
-        if (IsSet(leftAnchor) && IsSet(rightAnchor))
+        if (!IsSet(leftAnchor) && !IsSet(rightAnchor) && !IsSet(bottomAnchor) && !IsSet(topAnchor)) return;
+        Vector3 pos = transform.localPosition;
+        if (IsSet(leftAnchor) || IsSet(rightAnchor))
         {
-            float left = AnchorEdge(leftAnchor, true);
-            float right = AnchorEdge(rightAnchor, true);
-            Vector3 pos = transform.localPosition;
+            float left = IsSet(leftAnchor) ? AnchorEdge(leftAnchor, true) : AnchorEdge(rightAnchor, true) - mWidth;
+            float right = IsSet(rightAnchor) ? AnchorEdge(rightAnchor, true) : left + mWidth;
             pos.x = (left + right) * 0.5f;
-            transform.localPosition = pos;
             mWidth = Mathf.RoundToInt(right - left);
         }
-        if (IsSet(bottomAnchor) && IsSet(topAnchor))
+        if (IsSet(bottomAnchor) || IsSet(topAnchor))
         {
-            float bottom = AnchorEdge(bottomAnchor, false);
-            float top = AnchorEdge(topAnchor, false);
-            Vector3 pos = transform.localPosition;
+            float bottom = IsSet(bottomAnchor) ? AnchorEdge(bottomAnchor, false) : AnchorEdge(topAnchor, false) - mHeight;
+            float top = IsSet(topAnchor) ? AnchorEdge(topAnchor, false) : bottom + mHeight;
             pos.y = (bottom + top) * 0.5f;
-            transform.localPosition = pos;
             mHeight = Mathf.RoundToInt(top - bottom);
         }
+        transform.localPosition = pos;
     }
 }
 

@@ -45,7 +45,7 @@ namespace Game.Tests
             Assert.False(tween.enabled);
             Object.Destroy(go);
         }
-    
+
         [Fact]
         public void OverlayAnchorKeepsItsElementOverTheWorldPointInItsParentsSpace()
         {
