@@ -8,17 +8,17 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    Callback mCallback;
+    Callback m_callback;
 
     public EventDelegate(Callback a_callback)
     {
-        mCallback = a_callback;
+        m_callback = a_callback;
     }
 
     public bool Execute()
     {
-        if (mCallback == null) return false;
-        mCallback();
+        if (m_callback == null) return false;
+        m_callback();
         return true;
     }
 
@@ -36,7 +36,7 @@ public class EventDelegate
     {
         foreach (EventDelegate del in a_list)
         {
-            if (del.mCallback == a_callback) return del;
+            if (del.m_callback == a_callback) return del;
         }
         EventDelegate added = new EventDelegate(a_callback);
         a_list.Add(added);
@@ -45,7 +45,7 @@ public class EventDelegate
 
     public static bool Remove(List<EventDelegate> a_list, Callback a_callback)
     {
-        return a_list.RemoveAll(del => del.mCallback == a_callback) > 0;
+        return a_list.RemoveAll(del => del.m_callback == a_callback) > 0;
     }
 }
 
@@ -64,11 +64,11 @@ public class UICamera : MonoBehaviour
     static readonly List<UICamera> s_list = new List<UICamera>();
     static GameObject s_hovered;
 
-    Camera mCamera;
+    Camera m_camera;
 
     public Camera cachedCamera
     {
-        get { if (mCamera == null) mCamera = GetComponent<Camera>(); return mCamera; }
+        get { if (m_camera == null) m_camera = GetComponent<Camera>(); return m_camera; }
     }
 
     public static Camera mainCamera
@@ -125,25 +125,25 @@ public class UIButtonColor : MonoBehaviour
     public enum State { Normal, Hover, Pressed, Disabled }
 
     public GameObject tweenTarget;
-    public Color hover = new Color(0.88f, 1f, 1f, 1f);
-    public Color pressed = new Color(0.72f, 0.72f, 0.72f, 1f);
+    public Color hover = new Color(0.9f, 0.9f, 1f, 1f);
+    public Color pressed = new Color(0.7f, 0.7f, 0.7f, 1f);
     public Color disabledColor = Color.grey;
     public float duration = 0.2f;
 
-    State mState = State.Normal;
-    Color mDefaultColor;
-    bool mInitDone;
+    State m_state = State.Normal;
+    Color m_defaultColour;
+    bool m_initDone;
 
     public State state
     {
-        get { return mState; }
+        get { return m_state; }
         set { SetState(value, false); }
     }
 
     public Color defaultColor
     {
-        get { Init(); return mDefaultColor; }
-        set { Init(); mDefaultColor = value; }
+        get { Init(); return m_defaultColour; }
+        set { Init(); m_defaultColour = value; }
     }
 
     protected virtual void Awake()
@@ -153,34 +153,34 @@ public class UIButtonColor : MonoBehaviour
 
     void Init()
     {
-        if (mInitDone) return;
-        mInitDone = true;
+        if (m_initDone) return;
+        m_initDone = true;
         if (tweenTarget == null) tweenTarget = gameObject;
         UIWidget widget = tweenTarget.GetComponent<UIWidget>();
-        mDefaultColor = widget != null ? widget.color : Color.white;
+        m_defaultColour = widget != null ? widget.color : Color.white;
     }
 
     public void SetState(State a_state, bool a_instant)
     {
-        mState = a_state;
+        m_state = a_state;
         UpdateColor(a_instant);
     }
 
     public void UpdateColor(bool a_instant)
     {
         Init();
-        Color colour = mState == State.Hover ? hover : mState == State.Pressed ? pressed : mState == State.Disabled ? disabledColor : mDefaultColor;
+        Color colour = m_state == State.Hover ? hover : m_state == State.Pressed ? pressed : m_state == State.Disabled ? disabledColor : m_defaultColour;
         TweenColor.Begin(tweenTarget, a_instant ? 0f : duration, colour);
     }
 
     protected virtual void OnHover(bool a_isOver)
     {
-        if (mState != State.Disabled) SetState(a_isOver ? State.Hover : State.Normal, false);
+        if (m_state != State.Disabled) SetState(a_isOver ? State.Hover : State.Normal, false);
     }
 
     protected virtual void OnPress(bool a_isPressed)
     {
-        if (mState != State.Disabled) SetState(a_isPressed ? State.Pressed : State.Hover, false);
+        if (m_state != State.Disabled) SetState(a_isPressed ? State.Pressed : State.Hover, false);
     }
 }
 
@@ -209,17 +209,17 @@ public class UIProgressBar : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public System.Action onPressed;
 
-    [SerializeField] float mValue = 1f;
+    [SerializeField] float m_value = 1f;
 
     // 0..1; a change runs onChange.
     public float value
     {
-        get { return mValue; }
+        get { return m_value; }
         set
         {
             float clamped = Mathf.Clamp01(value);
-            if (clamped == mValue) return;
-            mValue = clamped;
+            if (clamped == m_value) return;
+            m_value = clamped;
             EventDelegate.Execute(onChange);
         }
     }
@@ -238,11 +238,11 @@ public class UISlider : UIProgressBar
         if (enabled) value += a_delta.x;
     }
 
-    // The arrow keys move the value an eighth of the way.
+    // The arrow keys move the value a tenth of the way.
     protected virtual void OnKey(KeyCode a_key)
     {
         if (!enabled) return;
-        if (a_key == KeyCode.LeftArrow) value -= 0.125f;
-        else if (a_key == KeyCode.RightArrow) value += 0.125f;
+        if (a_key == KeyCode.LeftArrow) value -= 0.1f;
+        else if (a_key == KeyCode.RightArrow) value += 0.1f;
     }
 }

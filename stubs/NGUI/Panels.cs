@@ -10,9 +10,9 @@ public class UIPanel : UIRect
     public Vector2 clipOffset;
     public Vector2 clipSoftness;
 
-    [SerializeField] float mAlpha = 1f;
+    [SerializeField] float m_alpha = 1f;
 
-    public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
+    public override float alpha { get { return m_alpha; } set { m_alpha = Mathf.Clamp01(value); } }
 
     // The clip region (centre x, y, size z, w) in the panel's space, moved by the clip offset.
     public Vector4 finalClipRegion
@@ -82,13 +82,13 @@ public class UIAnchor : MonoBehaviour
 public class UIScrollView : MonoBehaviour
 {
     public UIProgressBar verticalScrollBar;
-    public float scrollWheelFactor = 0.25f;
+    public float scrollWheelFactor = 0.2f;
 
-    UIPanel mPanel;
+    UIPanel m_panel;
 
     public UIPanel panel
     {
-        get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; }
+        get { if (m_panel == null) m_panel = GetComponent<UIPanel>(); return m_panel; }
     }
 
     // The children's widgets, in this object's space.

@@ -14,9 +14,9 @@ public abstract class UITweener : MonoBehaviour
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-    float mFactor;
-    float mDirection = 1f;
-    float mDelayLeft = -1f;
+    float m_factor;
+    float m_direction = 1f;
+    float m_delayLeft = -1f;
 
     public void PlayForward()
     {
@@ -30,16 +30,16 @@ public abstract class UITweener : MonoBehaviour
 
     public void Play(bool a_forward)
     {
-        mDirection = a_forward ? 1f : -1f;
-        if (mDelayLeft < 0f) mDelayLeft = delay;
+        m_direction = a_forward ? 1f : -1f;
+        if (m_delayLeft < 0f) m_delayLeft = delay;
         enabled = true;
     }
 
     public void ResetToBeginning()
     {
-        mFactor = mDirection < 0f ? 1f : 0f;
-        mDelayLeft = delay;
-        Sample(mFactor, false);
+        m_factor = m_direction < 0f ? 1f : 0f;
+        m_delayLeft = delay;
+        Sample(m_factor, false);
     }
 
     public void SetOnFinished(EventDelegate.Callback a_callback)
@@ -58,37 +58,37 @@ public abstract class UITweener : MonoBehaviour
     protected virtual void Update()
     {
         float delta = Time.deltaTime;
-        if (mDelayLeft < 0f) mDelayLeft = delay;
-        if (mDelayLeft > 0f)
+        if (m_delayLeft < 0f) m_delayLeft = delay;
+        if (m_delayLeft > 0f)
         {
-            mDelayLeft -= delta;
-            if (mDelayLeft > 0f) return;
-            delta = -mDelayLeft;
-            mDelayLeft = 0f;
+            m_delayLeft -= delta;
+            if (m_delayLeft > 0f) return;
+            delta = -m_delayLeft;
+            m_delayLeft = 0f;
         }
 
-        mFactor += (duration > 0f ? delta / duration : 1f) * mDirection;
+        m_factor += (duration > 0f ? delta / duration : 1f) * m_direction;
         if (style == Style.Loop)
         {
-            mFactor -= Mathf.Floor(mFactor);
+            m_factor -= Mathf.Floor(m_factor);
         }
-        else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
+        else if (style == Style.PingPong && (m_factor > 1f || m_factor < 0f))
         {
-            mFactor = mFactor > 1f ? 2f - mFactor : -mFactor;
-            mDirection = -mDirection;
+            m_factor = m_factor > 1f ? 2f - m_factor : -m_factor;
+            m_direction = -m_direction;
         }
 
-        if (style == Style.Once && (mFactor >= 1f || mFactor <= 0f))
+        if (style == Style.Once && (m_factor >= 1f || m_factor <= 0f))
         {
-            mFactor = Mathf.Clamp01(mFactor);
-            Sample(mFactor, true);
+            m_factor = Mathf.Clamp01(m_factor);
+            Sample(m_factor, true);
             enabled = false;
-            mDelayLeft = -1f;
+            m_delayLeft = -1f;
             EventDelegate.Execute(onFinished);
         }
         else
         {
-            Sample(mFactor, false);
+            Sample(m_factor, false);
         }
     }
 
@@ -100,9 +100,9 @@ public abstract class UITweener : MonoBehaviour
         tween.style = Style.Once;
         tween.duration = a_duration;
         tween.delay = 0f;
-        tween.mDirection = 1f;
-        tween.mFactor = 0f;
-        tween.mDelayLeft = 0f;
+        tween.m_direction = 1f;
+        tween.m_factor = 0f;
+        tween.m_delayLeft = 0f;
         tween.enabled = true;
         return tween;
     }
@@ -113,7 +113,7 @@ public class TweenColor : UITweener
     public Color from = Color.white;
     public Color to = Color.white;
 
-    UIWidget mWidget;
+    UIWidget m_widget;
 
     public Color value
     {
@@ -123,12 +123,12 @@ public class TweenColor : UITweener
 
     UIWidget Widget
     {
-        get { if (mWidget == null) mWidget = GetComponent<UIWidget>(); return mWidget; }
+        get { if (m_widget == null) m_widget = GetComponent<UIWidget>(); return m_widget; }
     }
 
     public void SetWidget(UIWidget a_widget)
     {
-        mWidget = a_widget;
+        m_widget = a_widget;
     }
 
     protected override void OnUpdate(float a_factor, bool a_isFinished)
@@ -155,16 +155,16 @@ public class TweenAlpha : UITweener
     public float from = 1f;
     public float to = 1f;
 
-    UIRect mRect;
+    UIRect m_rect;
 
     UIRect Rect
     {
-        get { if (mRect == null) mRect = GetComponent<UIRect>(); return mRect; }
+        get { if (m_rect == null) m_rect = GetComponent<UIRect>(); return m_rect; }
     }
 
     public void SetRect(UIRect a_rect)
     {
-        mRect = a_rect;
+        m_rect = a_rect;
     }
 
     protected override void OnUpdate(float a_factor, bool a_isFinished)

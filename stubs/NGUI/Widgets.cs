@@ -78,23 +78,23 @@ public class UIWidget : UIRect
     public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
     public int depth;
 
-    [SerializeField] protected Color mColor = Color.white;
-    [SerializeField] protected int mWidth = 100;
-    [SerializeField] protected int mHeight = 100;
-    [SerializeField] protected Material mMaterial;
+    [SerializeField] protected Color m_colour = Color.white;
+    [SerializeField] protected int m_width = 100;
+    [SerializeField] protected int m_height = 100;
+    [SerializeField] protected Material m_material;
 
-    public Color color { get { return mColor; } set { mColor = value; } }
-    public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
-    public int width { get { return mWidth; } set { mWidth = value; } }
-    public int height { get { return mHeight; } set { mHeight = value; } }
+    public Color color { get { return m_colour; } set { m_colour = value; } }
+    public override float alpha { get { return m_colour.a; } set { m_colour.a = value; } }
+    public int width { get { return m_width; } set { m_width = value; } }
+    public int height { get { return m_height; } set { m_height = value; } }
 
     public Vector2 size
     {
-        get { return new Vector2(mWidth, mHeight); }
-        set { mWidth = Mathf.RoundToInt(value.x); mHeight = Mathf.RoundToInt(value.y); }
+        get { return new Vector2(m_width, m_height); }
+        set { m_width = Mathf.RoundToInt(value.x); m_height = Mathf.RoundToInt(value.y); }
     }
 
-    public virtual Material material { get { return mMaterial; } set { mMaterial = value; } }
+    public virtual Material material { get { return m_material; } set { m_material = value; } }
 
     // Nothing is drawn, so no widget is ever given a draw call.
     public UIDrawCall drawCall { get { return null; } }
@@ -112,17 +112,17 @@ public class UIWidget : UIRect
         Vector3 pos = transform.localPosition;
         if (IsSet(leftAnchor) || IsSet(rightAnchor))
         {
-            float left = IsSet(leftAnchor) ? AnchorEdge(leftAnchor, true) : AnchorEdge(rightAnchor, true) - mWidth;
-            float right = IsSet(rightAnchor) ? AnchorEdge(rightAnchor, true) : left + mWidth;
+            float left = IsSet(leftAnchor) ? AnchorEdge(leftAnchor, true) : AnchorEdge(rightAnchor, true) - m_width;
+            float right = IsSet(rightAnchor) ? AnchorEdge(rightAnchor, true) : left + m_width;
             pos.x = (left + right) * 0.5f;
-            mWidth = Mathf.RoundToInt(right - left);
+            m_width = Mathf.RoundToInt(right - left);
         }
         if (IsSet(bottomAnchor) || IsSet(topAnchor))
         {
-            float bottom = IsSet(bottomAnchor) ? AnchorEdge(bottomAnchor, false) : AnchorEdge(topAnchor, false) - mHeight;
-            float top = IsSet(topAnchor) ? AnchorEdge(topAnchor, false) : bottom + mHeight;
+            float bottom = IsSet(bottomAnchor) ? AnchorEdge(bottomAnchor, false) : AnchorEdge(topAnchor, false) - m_height;
+            float top = IsSet(topAnchor) ? AnchorEdge(topAnchor, false) : bottom + m_height;
             pos.y = (bottom + top) * 0.5f;
-            mHeight = Mathf.RoundToInt(top - bottom);
+            m_height = Mathf.RoundToInt(top - bottom);
         }
         transform.localPosition = pos;
     }
@@ -137,9 +137,9 @@ public class UIBasicSprite : UIWidget
     public Color gradientTop = Color.white;
     public Color gradientBottom = Color.white;
 
-    [SerializeField] float mFillAmount = 1f;
+    [SerializeField] float m_fillAmount = 1f;
 
-    public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
+    public float fillAmount { get { return m_fillAmount; } set { m_fillAmount = Mathf.Clamp01(value); } }
 }
 
 public class UISprite : UIBasicSprite
@@ -163,12 +163,12 @@ public class UILabel : UIWidget
     public int fontSize = 16;
     public int spacingY;
 
-    [SerializeField] string mText = "";
+    [SerializeField] string m_text = "";
 
-    public string text { get { return mText; } set { mText = value ?? ""; } }
+    public string text { get { return m_text; } set { m_text = value ?? ""; } }
 
     // Lines are never wrapped, as no glyph is measured: the processed text is the text.
-    public string processedText { get { return mText; } }
+    public string processedText { get { return m_text; } }
 
     public string VisibleText { get { return StripInvisibleStrings(processedText); } }
 
