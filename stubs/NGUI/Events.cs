@@ -76,13 +76,13 @@ public class UICamera : MonoBehaviour
         get { return s_list.Count > 0 ? s_list[0].cachedCamera : null; }
     }
 
+    // Forgets the hover state and its listeners; the enabled cameras stay.
     public static void StaticReset()
     {
         onHover = null;
         RayHitObject = null;
         ignoreHover = false;
         s_hovered = null;
-        s_list.Clear();
     }
 
     protected virtual void OnEnable()
