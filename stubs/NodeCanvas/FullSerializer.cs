@@ -203,9 +203,11 @@ namespace ParadoxNotion.Serialization.FullSerializer
     }
 
     // A converter for exactly one type.
-    public abstract class fsDirectConverter : fsBaseConverter
+    public abstract class fsDirectConverter : fsConverter
     {
         public abstract Type ModelType { get; }
+
+        public override bool CanProcess(Type type) { return type == ModelType; }
     }
 
     // A direct converter that reads and writes its model's members as a JSON object.
