@@ -25,10 +25,10 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
         
-        private global::fsAotVersionInfo _versionInfo = new global::fsAotVersionInfo
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo
         {
             IsConstructorPublic = true,
-            Members = new global::fsAotVersionInfo.Member[]
+            Members = new fsAotVersionInfo.Member[]
             {                
                 new fsAotVersionInfo.Member
                 {
@@ -69,9 +69,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
 
-        protected override global::fsResult DoSerialize(global::KnightsHelmListenerTask model, global::System.Collections.Generic.Dictionary<string, global::fsData> serialized)
+        protected override fsResult DoSerialize(global::KnightsHelmListenerTask model, global::System.Collections.Generic.Dictionary<string, fsData> serialized)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             global::KnightsHelmListenerTask defaultInstance = defaultModel;
             
@@ -83,9 +83,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
 
-        protected override global::fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, global::fsData> data, ref global::KnightsHelmListenerTask model)
+        protected override fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, fsData> data, ref global::KnightsHelmListenerTask model)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             
             var tempm_mode = model.m_mode;
@@ -111,7 +111,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
         
-        public override object CreateInstance(global::fsData data, global::System.Type storageType) {
+        public override object CreateInstance(fsData data, global::System.Type storageType) {
             return new global::KnightsHelmListenerTask();
         }
     }
@@ -137,10 +137,10 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
         
-        private global::fsAotVersionInfo _versionInfo = new global::fsAotVersionInfo
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo
         {
             IsConstructorPublic = true,
-            Members = new global::fsAotVersionInfo.Member[]
+            Members = new fsAotVersionInfo.Member[]
             {                
                 new fsAotVersionInfo.Member
                 {
@@ -187,9 +187,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
 
-        protected override global::fsResult DoSerialize(global::KnightsHelmMetaModifierTask model, global::System.Collections.Generic.Dictionary<string, global::fsData> serialized)
+        protected override fsResult DoSerialize(global::KnightsHelmMetaModifierTask model, global::System.Collections.Generic.Dictionary<string, fsData> serialized)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             global::KnightsHelmMetaModifierTask defaultInstance = defaultModel;
             
@@ -202,9 +202,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
 
-        protected override global::fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, global::fsData> data, ref global::KnightsHelmMetaModifierTask model)
+        protected override fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, fsData> data, ref global::KnightsHelmMetaModifierTask model)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             
             var tempm_mode = model.m_mode;
@@ -234,7 +234,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
         
-        public override object CreateInstance(global::fsData data, global::System.Type storageType) {
+        public override object CreateInstance(fsData data, global::System.Type storageType) {
             return new global::KnightsHelmMetaModifierTask();
         }
     }
@@ -260,10 +260,10 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
         
-        private global::fsAotVersionInfo _versionInfo = new global::fsAotVersionInfo
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo
         {
             IsConstructorPublic = true,
-            Members = new global::fsAotVersionInfo.Member[]
+            Members = new fsAotVersionInfo.Member[]
             {                
                 new fsAotVersionInfo.Member
                 {
@@ -310,9 +310,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
 
-        protected override global::fsResult DoSerialize(global::ListAction<CardLink> model, global::System.Collections.Generic.Dictionary<string, global::fsData> serialized)
+        protected override fsResult DoSerialize(global::ListAction<CardLink> model, global::System.Collections.Generic.Dictionary<string, fsData> serialized)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             global::ListAction<CardLink> defaultInstance = defaultModel;
             
@@ -325,9 +325,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
 
-        protected override global::fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, global::fsData> data, ref global::ListAction<CardLink> model)
+        protected override fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, fsData> data, ref global::ListAction<CardLink> model)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             
             var tempm_items = model.m_items;
@@ -357,7 +357,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
         
-        public override object CreateInstance(global::fsData data, global::System.Type storageType) {
+        public override object CreateInstance(fsData data, global::System.Type storageType) {
             return new global::ListAction<CardLink>();
         }
     }
@@ -383,10 +383,10 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
         
-        private global::fsAotVersionInfo _versionInfo = new global::fsAotVersionInfo
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo
         {
             IsConstructorPublic = true,
-            Members = new global::fsAotVersionInfo.Member[]
+            Members = new fsAotVersionInfo.Member[]
             {                
                 new fsAotVersionInfo.Member
                 {
@@ -433,9 +433,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
 
-        protected override global::fsResult DoSerialize(global::ListAction<SpiceLink> model, global::System.Collections.Generic.Dictionary<string, global::fsData> serialized)
+        protected override fsResult DoSerialize(global::ListAction<SpiceLink> model, global::System.Collections.Generic.Dictionary<string, fsData> serialized)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             global::ListAction<SpiceLink> defaultInstance = defaultModel;
             
@@ -448,9 +448,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
 
-        protected override global::fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, global::fsData> data, ref global::ListAction<SpiceLink> model)
+        protected override fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, fsData> data, ref global::ListAction<SpiceLink> model)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             
             var tempm_items = model.m_items;
@@ -480,7 +480,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
         
-        public override object CreateInstance(global::fsData data, global::System.Type storageType) {
+        public override object CreateInstance(fsData data, global::System.Type storageType) {
             return new global::ListAction<SpiceLink>();
         }
     }
@@ -506,10 +506,10 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
         
-        private global::fsAotVersionInfo _versionInfo = new global::fsAotVersionInfo
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo
         {
             IsConstructorPublic = true,
-            Members = new global::fsAotVersionInfo.Member[]
+            Members = new fsAotVersionInfo.Member[]
             {                
                 new fsAotVersionInfo.Member
                 {
@@ -562,9 +562,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
 
-        protected override global::fsResult DoSerialize(global::ListCondition<CardLink> model, global::System.Collections.Generic.Dictionary<string, global::fsData> serialized)
+        protected override fsResult DoSerialize(global::ListCondition<CardLink> model, global::System.Collections.Generic.Dictionary<string, fsData> serialized)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             global::ListCondition<CardLink> defaultInstance = defaultModel;
             
@@ -578,9 +578,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
 
-        protected override global::fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, global::fsData> data, ref global::ListCondition<CardLink> model)
+        protected override fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, fsData> data, ref global::ListCondition<CardLink> model)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             
             var temptargetList = model.targetList;
@@ -614,7 +614,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
         
-        public override object CreateInstance(global::fsData data, global::System.Type storageType) {
+        public override object CreateInstance(fsData data, global::System.Type storageType) {
             return new global::ListCondition<CardLink>();
         }
     }
@@ -640,10 +640,10 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
         
-        private global::fsAotVersionInfo _versionInfo = new global::fsAotVersionInfo
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo
         {
             IsConstructorPublic = true,
-            Members = new global::fsAotVersionInfo.Member[]
+            Members = new fsAotVersionInfo.Member[]
             {                
                 new fsAotVersionInfo.Member
                 {
@@ -684,9 +684,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
 
-        protected override global::fsResult DoSerialize(global::ListContainsAgent<CardLink> model, global::System.Collections.Generic.Dictionary<string, global::fsData> serialized)
+        protected override fsResult DoSerialize(global::ListContainsAgent<CardLink> model, global::System.Collections.Generic.Dictionary<string, fsData> serialized)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             global::ListContainsAgent<CardLink> defaultInstance = defaultModel;
             
@@ -698,9 +698,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
 
-        protected override global::fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, global::fsData> data, ref global::ListContainsAgent<CardLink> model)
+        protected override fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, fsData> data, ref global::ListContainsAgent<CardLink> model)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             
             var tempm_targetList = model.m_targetList;
@@ -726,7 +726,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
         
-        public override object CreateInstance(global::fsData data, global::System.Type storageType) {
+        public override object CreateInstance(fsData data, global::System.Type storageType) {
             return new global::ListContainsAgent<CardLink>();
         }
     }
@@ -752,10 +752,10 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
         
-        private global::fsAotVersionInfo _versionInfo = new global::fsAotVersionInfo
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo
         {
             IsConstructorPublic = true,
-            Members = new global::fsAotVersionInfo.Member[]
+            Members = new fsAotVersionInfo.Member[]
             {                
                 new fsAotVersionInfo.Member
                 {
@@ -796,9 +796,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
 
-        protected override global::fsResult DoSerialize(global::ListContainsAgent<MapLayoutSlot> model, global::System.Collections.Generic.Dictionary<string, global::fsData> serialized)
+        protected override fsResult DoSerialize(global::ListContainsAgent<MapLayoutSlot> model, global::System.Collections.Generic.Dictionary<string, fsData> serialized)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             global::ListContainsAgent<MapLayoutSlot> defaultInstance = defaultModel;
             
@@ -810,9 +810,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
 
-        protected override global::fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, global::fsData> data, ref global::ListContainsAgent<MapLayoutSlot> model)
+        protected override fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, fsData> data, ref global::ListContainsAgent<MapLayoutSlot> model)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             
             var tempm_targetList = model.m_targetList;
@@ -838,7 +838,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
         
-        public override object CreateInstance(global::fsData data, global::System.Type storageType) {
+        public override object CreateInstance(fsData data, global::System.Type storageType) {
             return new global::ListContainsAgent<MapLayoutSlot>();
         }
     }
@@ -864,10 +864,10 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
         
-        private global::fsAotVersionInfo _versionInfo = new global::fsAotVersionInfo
+        private fsAotVersionInfo _versionInfo = new fsAotVersionInfo
         {
             IsConstructorPublic = true,
-            Members = new global::fsAotVersionInfo.Member[]
+            Members = new fsAotVersionInfo.Member[]
             {                
                 new fsAotVersionInfo.Member
                 {
@@ -908,9 +908,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             }
         }
 
-        protected override global::fsResult DoSerialize(global::MalaclypseTask model, global::System.Collections.Generic.Dictionary<string, global::fsData> serialized)
+        protected override fsResult DoSerialize(global::MalaclypseTask model, global::System.Collections.Generic.Dictionary<string, fsData> serialized)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             global::MalaclypseTask defaultInstance = defaultModel;
             
@@ -922,9 +922,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
 
-        protected override global::fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, global::fsData> data, ref global::MalaclypseTask model)
+        protected override fsResult DoDeserialize(global::System.Collections.Generic.Dictionary<string, fsData> data, ref global::MalaclypseTask model)
         {
-            global::fsResult fsResult = global::fsResult.Success;
+            fsResult fsResult = fsResult.Success;
             
             
             var tempm_amount = model.m_amount;
@@ -950,7 +950,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup
             return fsResult;
         }
         
-        public override object CreateInstance(global::fsData data, global::System.Type storageType) {
+        public override object CreateInstance(fsData data, global::System.Type storageType) {
             return new global::MalaclypseTask();
         }
     }

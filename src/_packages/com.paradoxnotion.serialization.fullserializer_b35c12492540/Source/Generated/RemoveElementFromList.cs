@@ -6,7 +6,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
         public NodeCanvas_Tasks_Actions_RemoveElementFromList_int__DirectConverter() {
 
         }
-        fsAotVersionInfo ParadoxNotion.Serialization.FullSerializer.Speedup.fsIAotConverter.VersionInfo {
+        fsAotVersionInfo fsIAotConverter.VersionInfo {
             get {
                 return _versionInfo;
             }
@@ -62,7 +62,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
         public NodeCanvas_Tasks_Actions_RemoveElementFromList_Keyword__DirectConverter() {
 
         }
-        fsAotVersionInfo ParadoxNotion.Serialization.FullSerializer.Speedup.fsIAotConverter.VersionInfo {
+        fsAotVersionInfo fsIAotConverter.VersionInfo {
             get {
                 return _versionInfo;
             }
@@ -118,7 +118,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
         public NodeCanvas_Tasks_Actions_RemoveElementFromList_RuleChangeLink__DirectConverter() {
 
         }
-        fsAotVersionInfo ParadoxNotion.Serialization.FullSerializer.Speedup.fsIAotConverter.VersionInfo {
+        fsAotVersionInfo fsIAotConverter.VersionInfo {
             get {
                 return _versionInfo;
             }
@@ -174,7 +174,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
         public NodeCanvas_Tasks_Actions_RemoveElementFromList_SpiceLink__DirectConverter() {
 
         }
-        fsAotVersionInfo ParadoxNotion.Serialization.FullSerializer.Speedup.fsIAotConverter.VersionInfo {
+        fsAotVersionInfo fsIAotConverter.VersionInfo {
             get {
                 return _versionInfo;
             }
@@ -230,7 +230,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
         public NodeCanvas_Tasks_Actions_RemoveElementFromList_string__DirectConverter() {
 
         }
-        fsAotVersionInfo ParadoxNotion.Serialization.FullSerializer.Speedup.fsIAotConverter.VersionInfo {
+        fsAotVersionInfo fsIAotConverter.VersionInfo {
             get {
                 return _versionInfo;
             }
@@ -286,7 +286,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
         public NodeCanvas_Tasks_Actions_RemoveElementFromList_StringLink__DirectConverter() {
 
         }
-        fsAotVersionInfo ParadoxNotion.Serialization.FullSerializer.Speedup.fsIAotConverter.VersionInfo {
+        fsAotVersionInfo fsIAotConverter.VersionInfo {
             get {
                 return _versionInfo;
             }
@@ -342,7 +342,7 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
         public NodeCanvas_Tasks_Actions_RemoveElementFromList_UnityEngine_Vector2__DirectConverter() {
 
         }
-        fsAotVersionInfo ParadoxNotion.Serialization.FullSerializer.Speedup.fsIAotConverter.VersionInfo {
+        fsAotVersionInfo fsIAotConverter.VersionInfo {
             get {
                 return _versionInfo;
             }
