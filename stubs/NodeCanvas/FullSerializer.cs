@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace ParadoxNotion.Serialization.FullSerializer
@@ -158,7 +159,7 @@ namespace ParadoxNotion.Serialization.FullSerializer
 
         public abstract fsResult TryDeserialize(fsData data, ref object instance, Type storageType);
 
-        protected fsResult SerializeMember<T>(Dictionary<string, fsData> data, Type overrideConverterType, string name, T value, T defaultValue, bool skipDefaultValue = true)
+        protected fsResult SerializeMember<T>(Dictionary<string, fsData> data, Type overrideConverterType, string name, T value, T defaultValue, bool skipDefaultValue = false)
         {
             if (skipDefaultValue && EqualityComparer<T>.Default.Equals(value, defaultValue))
             {
@@ -592,37 +593,54 @@ namespace ParadoxNotion.Serialization.FullSerializer
             }
         }
 
-        // Finds the converters and processors of every loaded assembly not yet scanned.
+        // Finds the converters and processors of the assemblies built on this one: those loaded, and those they
+        // reference in turn (the game's, which may not be loaded yet).
         private static void Scan()
         {
             lock (s_lock)
             {
-                foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                Assembly stubs = typeof(fsSerializer).Assembly;
+                string stubsName = stubs.GetName().Name;
+                var pending = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+                while (pending.Count > 0)
                 {
-                    if (!s_scanned.Add(assembly)) continue;
-                    Type[] types;
-                    try { types = assembly.GetTypes(); }
-                    catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, t => t != null); }
-                    bool stubs = assembly == typeof(fsSerializer).Assembly;
-                    foreach (Type type in types)
+                    Assembly assembly = pending.Dequeue();
+                    if (s_scanned.Contains(assembly)) continue;
+                    AssemblyName[] references = assembly.GetReferencedAssemblies();
+                    if (assembly != stubs && !references.Any(r => r.Name == stubsName)) continue;
+                    s_scanned.Add(assembly);
+                    foreach (AssemblyName reference in references)
                     {
-                        if (type.IsAbstract || type.ContainsGenericParameters || type.GetConstructor(Type.EmptyTypes) == null) continue;
-                        if (typeof(fsDirectConverter).IsAssignableFrom(type))
-                        {
-                            Type model;
-                            try { model = ((fsDirectConverter)Activator.CreateInstance(type)).ModelType; }
-                            catch (Exception) { continue; }
-                            if (model != null && !s_directConverters.ContainsKey(model)) s_directConverters.Add(model, type);
-                        }
-                        else if (typeof(fsConverter).IsAssignableFrom(type))
-                        {
-                            if (stubs) s_converters.Add(type); else s_converters.Insert(0, type);
-                        }
-                        else if (typeof(fsObjectProcessor).IsAssignableFrom(type))
-                        {
-                            s_processors.Add(type);
-                        }
+                        try { pending.Enqueue(Assembly.Load(reference)); }
+                        catch (Exception) { }
                     }
+                    ScanAssembly(assembly, assembly == stubs);
+                }
+            }
+        }
+
+        private static void ScanAssembly(Assembly a_assembly, bool a_stubs)
+        {
+            Type[] types;
+            try { types = a_assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, t => t != null); }
+            foreach (Type type in types)
+            {
+                if (type.IsAbstract || type.ContainsGenericParameters || type.GetConstructor(Type.EmptyTypes) == null) continue;
+                if (typeof(fsDirectConverter).IsAssignableFrom(type))
+                {
+                    Type model;
+                    try { model = ((fsDirectConverter)Activator.CreateInstance(type)).ModelType; }
+                    catch (Exception) { continue; }
+                    if (model != null && !s_directConverters.ContainsKey(model)) s_directConverters.Add(model, type);
+                }
+                else if (typeof(fsConverter).IsAssignableFrom(type))
+                {
+                    if (a_stubs) s_converters.Add(type); else s_converters.Insert(0, type);
+                }
+                else if (typeof(fsObjectProcessor).IsAssignableFrom(type))
+                {
+                    s_processors.Add(type);
                 }
             }
         }
