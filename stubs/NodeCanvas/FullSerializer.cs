@@ -26,7 +26,6 @@ namespace ParadoxNotion.Serialization.FullSerializer
 
         public static fsData Null { get { return new fsData(); } }
         public static fsData CreateDictionary() { return new fsData(new Dictionary<string, fsData>(StringComparer.Ordinal)); }
-        public static fsData CreateList() { return new fsData(new List<fsData>()); }
 
         public fsDataType Type
         {
@@ -43,8 +42,6 @@ namespace ParadoxNotion.Serialization.FullSerializer
         }
 
         public bool IsNull { get { return m_value == null; } }
-        public bool IsBool { get { return m_value is bool; } }
-        public bool IsDouble { get { return m_value is double; } }
         public bool IsInt64 { get { return m_value is long; } }
         public bool IsString { get { return m_value is string; } }
         public bool IsList { get { return m_value is List<fsData>; } }
@@ -79,14 +76,9 @@ namespace ParadoxNotion.Serialization.FullSerializer
             return new fsResult { m_failed = true, m_messages = new List<string> { a_message } };
         }
 
-        public static fsResult Warn(string a_message)
-        {
-            return new fsResult { m_messages = new List<string> { a_message } };
-        }
-
         public bool Succeeded { get { return !m_failed; } }
         public bool Failed { get { return m_failed; } }
-        public IEnumerable<string> RawMessages { get { return m_messages ?? new List<string>(); } }
+        private IEnumerable<string> RawMessages { get { return m_messages ?? new List<string>(); } }
 
         public static fsResult operator +(fsResult a_lhs, fsResult a_rhs)
         {

@@ -24,8 +24,6 @@ namespace NodeCanvas.Framework
         [NonSerialized] private IBlackboard m_blackboard;
         [NonSerialized] private List<IBlackboard> m_nestedBlackboards;
         [NonSerialized] private bool m_isRunning;
-        [NonSerialized] private bool m_isPaused;
-        [NonSerialized] private float m_timeStarted;
         [NonSerialized] private Action<bool> m_onFinish;
 
         public abstract Type baseNodeType { get; }
@@ -37,9 +35,6 @@ namespace NodeCanvas.Framework
         public IBlackboard blackboard { get { return m_blackboard; } set { m_blackboard = value; } }
         public List<IBlackboard> nestedBlackboards { get { return m_nestedBlackboards; } }
         public UnityEngine.Object baseObject { get { return this; } }
-        public float elapsedTime { get { return m_isRunning ? Time.time - m_timeStarted : 0f; } }
-        public bool isRunning { get { return m_isRunning; } }
-        public bool isPaused { get { return m_isPaused; } }
 
         public List<Node> allNodes { get { return m_nodes; } }
 
@@ -83,30 +78,6 @@ namespace NodeCanvas.Framework
             return m_nodes.OfType<T>().ToList();
         }
 
-        public T AddNode<T>() where T : Node, new()
-        {
-            var node = new T();
-            node.graph = this;
-            m_nodes.Add(node);
-            if (m_primeNode == null && node.allowAsPrime) m_primeNode = node;
-            UpdateNodeIDs(false);
-            return node;
-        }
-
-        // Joins a_source to a_target with a new connection of a_source's out-connection type.
-        public Connection ConnectNodes(Node a_source, Node a_target)
-        {
-            if (a_source.maxOutConnections >= 0 && a_source.outConnections.Count >= a_source.maxOutConnections) return null;
-            if (a_target.maxInConnections >= 0 && a_target.inConnections.Count >= a_target.maxInConnections) return null;
-            var connection = (Connection)Activator.CreateInstance(a_source.outConnectionType);
-            connection._sourceNode = a_source;
-            connection._targetNode = a_target;
-            a_source.outConnections.Add(connection);
-            a_target.inConnections.Add(connection);
-            a_source.OnChildConnected(a_source.outConnections.Count - 1);
-            return connection;
-        }
-
         // Numbers the nodes from 1, the prime node first when a_alsoReorderList puts it at the head of the list.
         public virtual void UpdateNodeIDs(bool alsoReorderList)
         {
@@ -131,23 +102,13 @@ namespace NodeCanvas.Framework
             m_nestedBlackboards = a_nestedBlackboards;
             m_onFinish = a_onFinish;
             m_isRunning = true;
-            m_isPaused = false;
-            m_timeStarted = Time.time;
             foreach (Task task in Tasks) task.SetOwnerSystem(this);
-        }
-
-        public void Pause()
-        {
-            if (!m_isRunning || m_isPaused) return;
-            m_isPaused = true;
-            foreach (Node node in m_nodes) node.OnGraphPaused();
         }
 
         public void Stop(bool a_success = true)
         {
             if (!m_isRunning) return;
             m_isRunning = false;
-            m_isPaused = false;
             foreach (Node node in m_nodes) node.Reset();
             Action<bool> onFinish = m_onFinish;
             m_onFinish = null;
@@ -168,7 +129,6 @@ namespace NodeCanvas.Framework
         [NonSerialized] private Graph m_graph;
         [NonSerialized] private int m_id;
         [NonSerialized] private Status m_status = Status.Resting;
-        [NonSerialized] private List<Connection> m_inConnections = new List<Connection>();
         [NonSerialized] private List<Connection> m_outConnections = new List<Connection>();
 
         public virtual int maxInConnections { get { return -1; } }
@@ -180,7 +140,6 @@ namespace NodeCanvas.Framework
         public Graph graph { get { return m_graph; } set { m_graph = value; } }
         public int ID { get { return m_id; } set { m_id = value; } }
         public string tag { get { return _tag; } set { _tag = value; } }
-        public List<Connection> inConnections { get { return m_inConnections; } }
         public List<Connection> outConnections { get { return m_outConnections; } }
 
         public string name
@@ -237,9 +196,7 @@ namespace NodeCanvas.Framework
         public bool _isActive = true;
         public bool _infoExpanded;
 
-        public Node sourceNode { get { return _sourceNode; } }
         public Node targetNode { get { return _targetNode; } }
-        public bool isActive { get { return _isActive; } set { _isActive = value; } }
     }
 
     // The component that owns a graph, runs it with itself as agent and its Blackboard, and stops it.
@@ -247,11 +204,17 @@ namespace NodeCanvas.Framework
     {
         public abstract Graph graph { get; set; }
 
+        [NonSerialized]
+        private IBlackboard m_blackboard;
+
         public virtual string DefaultPrefabDirectory { get { return null; } }
 
-        public IBlackboard blackboard { get { return GetComponent<IBlackboard>(); } }
-
-        public bool isRunning { get { return graph != null && graph.isRunning; } }
+        // The blackboard it was given, else the one on its game object.
+        public IBlackboard blackboard
+        {
+            get { return m_blackboard ?? GetComponent<IBlackboard>(); }
+            set { m_blackboard = value; }
+        }
 
         public void StartBehaviour(Action a_callback = null)
         {
@@ -268,11 +231,6 @@ namespace NodeCanvas.Framework
         public void StopBehaviour()
         {
             if (graph != null) graph.Stop();
-        }
-
-        public void PauseBehaviour()
-        {
-            if (graph != null) graph.Pause();
         }
 
         [NonSerialized]

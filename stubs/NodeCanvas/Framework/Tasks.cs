@@ -244,8 +244,6 @@ namespace NodeCanvas.Framework
     {
         public bool _invert;
 
-        public bool invert { get { return _invert; } set { _invert = value; } }
-
         public bool CheckCondition(Agent a_agent, IBlackboard a_blackboard, List<IBlackboard> a_nestedBlackboards)
         {
             if (!isActive) return false;

@@ -86,7 +86,7 @@ namespace NodeCanvas.Framework
 
         public bool isNull { get { return objectValue == null; } }
 
-        public IBlackboard bb { get { return m_bb; } set { m_bb = value; } }
+        protected IBlackboard bb { get { return m_bb; } }
 
         public abstract Type varType { get; }
 
@@ -106,7 +106,7 @@ namespace NodeCanvas.Framework
 
         // The variable this parameter names: "Board/Variable" on that global blackboard, else on its blackboard
         // or the first nested one that has it.
-        public Variable varRef
+        protected Variable varRef
         {
             get
             {
