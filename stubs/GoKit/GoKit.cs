@@ -392,32 +392,26 @@ internal sealed class GoValueProperty<T> : AbstractTweenProperty
         return new KeyValuePair<Getter, Setter>(t => a_get(TransformOf(t)), (t, v) => a_set(TransformOf(t), v));
     }
 
-    // A public or private property or field of the target, by name.
+    // A public or private property or field of the target, by name, the most derived first.
     internal static KeyValuePair<Getter, Setter> OfMember(string a_name)
     {
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
         return new KeyValuePair<Getter, Setter>(
-            t =>
-            {
-                PropertyInfo property = t.GetType().GetProperty(a_name, flags);
-                return (T)(property != null ? property.GetValue(t) : Field(t, a_name, flags).GetValue(t));
-            },
-            (t, v) =>
-            {
-                PropertyInfo property = t.GetType().GetProperty(a_name, flags);
-                if (property != null) property.SetValue(t, v);
-                else Field(t, a_name, flags).SetValue(t, v);
-            });
+            t => { MemberInfo m = Member(t, a_name); return (T)(m is PropertyInfo ? ((PropertyInfo)m).GetValue(t) : ((FieldInfo)m).GetValue(t)); },
+            (t, v) => { MemberInfo m = Member(t, a_name); if (m is PropertyInfo) ((PropertyInfo)m).SetValue(t, v); else ((FieldInfo)m).SetValue(t, v); });
     }
 
-    private static FieldInfo Field(object a_target, string a_name, BindingFlags a_flags)
+    private static MemberInfo Member(object a_target, string a_name)
     {
-        FieldInfo field = a_target.GetType().GetField(a_name, a_flags);
-        if (field == null)
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        for (Type type = a_target.GetType(); type != null; type = type.BaseType)
         {
-            throw new MissingMemberException(a_target.GetType().Name, a_name);
+            MemberInfo member = (MemberInfo)type.GetProperty(a_name, flags) ?? type.GetField(a_name, flags);
+            if (member != null)
+            {
+                return member;
+            }
         }
-        return field;
+        throw new MissingMemberException(a_target.GetType().Name, a_name);
     }
 
     // Material.GetColor / SetColor with the shader property's name.
