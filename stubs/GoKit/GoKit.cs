@@ -24,7 +24,7 @@ public abstract class AbstractTweenProperty
 {
     protected AbstractTweenProperty(bool a_isRelative) { IsRelative = a_isRelative; }
 
-    public bool IsRelative { get; private set; }
+    protected bool IsRelative { get; private set; }
 
     public abstract Action<float> Begin(object a_target);
 }
@@ -39,13 +39,13 @@ public abstract class AbstractGoTween
     public GoTweenState state { get; protected set; }
     public bool autoRemoveOnComplete = true;
     public float timeScale = 1f;
-    public GoUpdateType updateType = Go.defaultUpdateType;
-    public float delay { get; protected set; }
-    public Action<AbstractGoTween> onStartHandler;
-    public Action<AbstractGoTween> onCompleteHandler;
+    internal GoUpdateType updateType = Go.defaultUpdateType;
+    internal float delay { get; set; }
+    internal Action<AbstractGoTween> onStartHandler;
+    internal Action<AbstractGoTween> onCompleteHandler;
 
     // Length of one iteration.
-    public abstract float duration { get; }
+    internal abstract float duration { get; }
 
     // All iterations, without the delay; infinite when the tween loops forever.
     public float totalDuration { get { return m_iterations < 0 ? float.PositiveInfinity : duration * m_iterations; } }
@@ -154,9 +154,9 @@ public class GoTween : AbstractGoTween
         onCompleteHandler = a_config.OnComplete;
     }
 
-    public object target { get; private set; }
+    internal object target { get; private set; }
 
-    public override float duration { get { return m_duration; } }
+    internal override float duration { get { return m_duration; } }
 
     internal override bool TargetGone
     {
@@ -191,7 +191,7 @@ public class GoTweenChain : AbstractGoTween
     private int m_current;
     private int m_shownIteration;
 
-    public override float duration
+    internal override float duration
     {
         get
         {
@@ -488,7 +488,7 @@ public class Go : MonoBehaviour
         }
     }
 
-    public static bool removeTween(AbstractGoTween a_tween) { return s_tweens.Remove(a_tween); }
+    internal static bool removeTween(AbstractGoTween a_tween) { return s_tweens.Remove(a_tween); }
 
     public static void killAllTweensWithTarget(object a_target)
     {

@@ -53,7 +53,7 @@ namespace InControl
     {
         public DeviceBindingSource(InputControlType a_control) { Control = a_control; }
 
-        public InputControlType Control { get; private set; }
+        private InputControlType Control { get; set; }
         public override BindingSourceType BindingSourceType { get { return BindingSourceType.DeviceBindingSource; } }
         public override string Name { get { return Control.ToString(); } }
         internal override int Code { get { return (int)Control; } }
@@ -64,7 +64,7 @@ namespace InControl
     {
         public KeyBindingSource(Key a_key) { Control = a_key; }
 
-        public Key Control { get; private set; }
+        private Key Control { get; set; }
         public override BindingSourceType BindingSourceType { get { return BindingSourceType.KeyBindingSource; } }
         public override string Name { get { return Control.ToString(); } }
         internal override int Code { get { return (int)Control; } }
@@ -74,7 +74,7 @@ namespace InControl
     {
         public MouseBindingSource(Mouse a_button) { Control = a_button; }
 
-        public Mouse Control { get; private set; }
+        private Mouse Control { get; set; }
         public override BindingSourceType BindingSourceType { get { return BindingSourceType.MouseBindingSource; } }
         public override string Name { get { return Control.ToString(); } }
         internal override int Code { get { return (int)Control; } }
@@ -97,14 +97,14 @@ namespace InControl
         private readonly List<BindingSource> m_bindings = new List<BindingSource>();
         private readonly List<BindingSource> m_defaultBindings = new List<BindingSource>();
 
-        public PlayerAction(string a_name, PlayerActionSet a_owner)
+        internal PlayerAction(string a_name, PlayerActionSet a_owner)
         {
             Name = a_name;
             Owner = a_owner;
         }
 
         public string Name { get; private set; }
-        public PlayerActionSet Owner { get; private set; }
+        internal PlayerActionSet Owner { get; private set; }
 
         // The label the game gave the action (its StringLink, a type of the game's own), kept as given.
         public object StringLink { get; internal set; }
@@ -114,7 +114,7 @@ namespace InControl
         public BindingSourceType LastInputType { get; set; }
         public InputDeviceClass LastDeviceClass { get; set; }
 
-        public float Value
+        internal float Value
         {
             get
             {
@@ -199,7 +199,7 @@ namespace InControl
             m_positive = a_positive;
         }
 
-        public float Value { get { return m_positive.Value - m_negative.Value; } }
+        internal float Value { get { return m_positive.Value - m_negative.Value; } }
         public BindingSourceType LastInputType { get; set; }
         public InputDeviceClass LastDeviceClass { get; set; }
 
@@ -217,7 +217,7 @@ namespace InControl
             m_y = new PlayerOneAxisAction(a_down, a_up);
         }
 
-        public Vector2 Value { get { return new Vector2 { x = m_x.Value, y = m_y.Value }; } }
+        internal Vector2 Value { get { return new Vector2(m_x.Value, m_y.Value); } }
         public BindingSourceType LastInputType { get; set; }
         public InputDeviceClass LastDeviceClass { get; set; }
 

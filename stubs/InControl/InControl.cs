@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Text;
 using UnityEngine;
 
 namespace InControl
@@ -38,7 +37,7 @@ namespace InControl
     // One control of a device: a button, trigger or stick direction, reading the value the device holds.
     public class InputControl
     {
-        public float Value { get; internal set; }
+        internal float Value { get; set; }
         public bool IsPressed { get { return Value != 0f; } }
 
         public static implicit operator bool(InputControl a_control) { return a_control.IsPressed; }
@@ -52,7 +51,6 @@ namespace InControl
 
         internal TwoAxisInputControl(InputControl a_x, InputControl a_y) { m_x = a_x; m_y = a_y; }
 
-        public float X { get { return m_x.Value; } }
         public float Y { get { return m_y.Value; } }
     }
 
@@ -62,7 +60,7 @@ namespace InControl
 
         private readonly Dictionary<InputControlType, InputControl> m_controls = new Dictionary<InputControlType, InputControl>();
 
-        public InputDevice(string a_name, InputDeviceClass a_class, InputDeviceStyle a_style)
+        private InputDevice(string a_name, InputDeviceClass a_class, InputDeviceStyle a_style)
         {
             Name = a_name;
             DeviceClass = a_class;
@@ -73,7 +71,7 @@ namespace InControl
         public InputDeviceClass DeviceClass { get; private set; }
         public InputDeviceStyle DeviceStyle { get; private set; }
 
-        public InputControl GetControl(InputControlType a_type)
+        internal InputControl GetControl(InputControlType a_type)
         {
             InputControl control;
             if (!m_controls.TryGetValue(a_type, out control))

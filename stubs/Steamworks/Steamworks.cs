@@ -11,16 +11,16 @@ using UnityEngine;
 
 namespace Steamworks
 {
-    public enum EResult { k_EResultOK = 1, k_EResultFail = 2, k_EResultInvalidParam = 8 }
+    public enum EResult { k_EResultOK = 1, k_EResultInvalidParam = 8 }
 
-    public enum ELeaderboardUploadScoreMethod { k_ELeaderboardUploadScoreMethodNone, k_ELeaderboardUploadScoreMethodKeepBest, k_ELeaderboardUploadScoreMethodForceUpdate }
+    public enum ELeaderboardUploadScoreMethod { k_ELeaderboardUploadScoreMethodKeepBest }
 
-    public enum EUGCQuery { k_EUGCQuery_RankedByVote, k_EUGCQuery_RankedByPublicationDate }
+    public enum EUGCQuery { k_EUGCQuery_RankedByPublicationDate }
 
     public enum EUGCMatchingUGCType { k_EUGCMatchingUGCType_Items }
 
     [Flags]
-    public enum EItemState { k_EItemStateNone = 0, k_EItemStateSubscribed = 1, k_EItemStateInstalled = 4 }
+    public enum EItemState { k_EItemStateNone = 0, k_EItemStateInstalled = 4 }
 
     public struct AppId_t
     {
@@ -49,7 +49,7 @@ namespace Steamworks
     public struct PublishedFileId_t { public ulong m_PublishedFileId; }
 
     public struct LeaderboardFindResult_t { public SteamLeaderboard_t m_hSteamLeaderboard; public byte m_bLeaderboardFound; }
-    public struct LeaderboardScoreUploaded_t { public byte m_bSuccess; public int m_nScore; public int m_nGlobalRankNew; }
+    public struct LeaderboardScoreUploaded_t { public byte m_bSuccess; public int m_nGlobalRankNew; }
     public struct UserStatsReceived_t { public ulong m_nGameID; public EResult m_eResult; }
     public struct UserStatsStored_t { public ulong m_nGameID; public EResult m_eResult; }
     public struct UserAchievementStored_t { public ulong m_nGameID; public string m_rgchAchievementName; public uint m_nCurProgress; public uint m_nMaxProgress; }
@@ -256,17 +256,16 @@ namespace Steamworks
             });
         }
 
-        // The user is the only entry of each board, so the rank is 1 once a score is held.
+        // The board keeps the user's best score; the user is its only entry, so ranks first.
         public static SteamAPICall_t UploadLeaderboardScore(SteamLeaderboard_t a_board, ELeaderboardUploadScoreMethod a_method, int a_score, int[] a_details, int a_detailCount)
         {
             ulong board = a_board.m_SteamLeaderboard;
             int best;
-            bool known = s_bestScores.TryGetValue(board, out best);
-            if (!known || a_method != ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest || a_score > best)
+            if (!s_bestScores.TryGetValue(board, out best) || a_score > best)
             {
                 s_bestScores[board] = a_score;
             }
-            return SteamCalls.Answer(new LeaderboardScoreUploaded_t { m_bSuccess = 1, m_nScore = a_score, m_nGlobalRankNew = 1 });
+            return SteamCalls.Answer(new LeaderboardScoreUploaded_t { m_bSuccess = 1, m_nGlobalRankNew = 1 });
         }
     }
 
