@@ -1,4 +1,5 @@
 using System.Collections;
+using JetBrains.Annotations;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Fentera.EnvironmentalStates;
