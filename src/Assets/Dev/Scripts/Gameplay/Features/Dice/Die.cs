@@ -1,5 +1,4 @@
 using UnityEngine;
-using GoKit;
 using Fentera;
 
 public class Die : AnimatedProp
