@@ -24,7 +24,7 @@ public abstract class AbstractTweenProperty
 {
     protected AbstractTweenProperty(bool a_isRelative) { IsRelative = a_isRelative; }
 
-    public bool IsRelative { get; private set; }
+    protected bool IsRelative { get; private set; }
 
     public abstract Action<float> Begin(object a_target);
 }
@@ -39,13 +39,13 @@ public abstract class AbstractGoTween
     public GoTweenState state { get; protected set; }
     public bool autoRemoveOnComplete = true;
     public float timeScale = 1f;
-    public GoUpdateType updateType = Go.defaultUpdateType;
-    public float delay { get; protected set; }
-    public Action<AbstractGoTween> onStartHandler;
-    public Action<AbstractGoTween> onCompleteHandler;
+    internal GoUpdateType updateType = Go.defaultUpdateType;
+    internal float delay { get; set; }
+    internal Action<AbstractGoTween> onStartHandler;
+    internal Action<AbstractGoTween> onCompleteHandler;
 
     // Length of one iteration.
-    public abstract float duration { get; }
+    internal abstract float duration { get; }
 
     // All iterations, without the delay; infinite when the tween loops forever.
     public float totalDuration { get { return m_iterations < 0 ? float.PositiveInfinity : duration * m_iterations; } }
@@ -154,9 +154,9 @@ public class GoTween : AbstractGoTween
         onCompleteHandler = a_config.OnComplete;
     }
 
-    public object target { get; private set; }
+    internal object target { get; private set; }
 
-    public override float duration { get { return m_duration; } }
+    internal override float duration { get { return m_duration; } }
 
     internal override bool TargetGone
     {
@@ -191,7 +191,7 @@ public class GoTweenChain : AbstractGoTween
     private int m_current;
     private int m_shownIteration;
 
-    public override float duration
+    internal override float duration
     {
         get
         {
@@ -392,32 +392,26 @@ internal sealed class GoValueProperty<T> : AbstractTweenProperty
         return new KeyValuePair<Getter, Setter>(t => a_get(TransformOf(t)), (t, v) => a_set(TransformOf(t), v));
     }
 
-    // A public or private property or field of the target, by name.
+    // A public or private property or field of the target, by name, the most derived first.
     internal static KeyValuePair<Getter, Setter> OfMember(string a_name)
     {
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
         return new KeyValuePair<Getter, Setter>(
-            t =>
-            {
-                PropertyInfo property = t.GetType().GetProperty(a_name, flags);
-                return (T)(property != null ? property.GetValue(t) : Field(t, a_name, flags).GetValue(t));
-            },
-            (t, v) =>
-            {
-                PropertyInfo property = t.GetType().GetProperty(a_name, flags);
-                if (property != null) property.SetValue(t, v);
-                else Field(t, a_name, flags).SetValue(t, v);
-            });
+            t => { MemberInfo m = Member(t, a_name); return (T)(m is PropertyInfo ? ((PropertyInfo)m).GetValue(t) : ((FieldInfo)m).GetValue(t)); },
+            (t, v) => { MemberInfo m = Member(t, a_name); if (m is PropertyInfo) ((PropertyInfo)m).SetValue(t, v); else ((FieldInfo)m).SetValue(t, v); });
     }
 
-    private static FieldInfo Field(object a_target, string a_name, BindingFlags a_flags)
+    private static MemberInfo Member(object a_target, string a_name)
     {
-        FieldInfo field = a_target.GetType().GetField(a_name, a_flags);
-        if (field == null)
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        for (Type type = a_target.GetType(); type != null; type = type.BaseType)
         {
-            throw new MissingMemberException(a_target.GetType().Name, a_name);
+            MemberInfo member = (MemberInfo)type.GetProperty(a_name, flags) ?? type.GetField(a_name, flags);
+            if (member != null)
+            {
+                return member;
+            }
         }
-        return field;
+        throw new MissingMemberException(a_target.GetType().Name, a_name);
     }
 
     // Material.GetColor / SetColor with the shader property's name.
@@ -494,7 +488,7 @@ public class Go : MonoBehaviour
         }
     }
 
-    public static bool removeTween(AbstractGoTween a_tween) { return s_tweens.Remove(a_tween); }
+    internal static bool removeTween(AbstractGoTween a_tween) { return s_tweens.Remove(a_tween); }
 
     public static void killAllTweensWithTarget(object a_target)
     {
