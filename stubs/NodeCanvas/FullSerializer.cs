@@ -42,6 +42,7 @@ namespace ParadoxNotion.Serialization.FullSerializer
         }
 
         public bool IsNull { get { return m_value == null; } }
+        public bool IsBool { get { return m_value is bool; } }
         public bool IsInt64 { get { return m_value is long; } }
         public bool IsString { get { return m_value is string; } }
         public bool IsList { get { return m_value is List<fsData>; } }
@@ -241,9 +242,9 @@ namespace ParadoxNotion.Serialization.FullSerializer
         public virtual void OnBeforeDeserialize(Type storageType, ref fsData data) { }
     }
 
-    // Walks objects to and from fsData: the converters of every loaded assembly first (direct ones by type,
-    // the others by CanProcess, the game's before the stand-in's), then primitives, enums, lists,
-    // dictionaries, and any other object by its serialized fields. "$type" names the class of a value
+    // Walks objects to and from fsData: the converters of the game first (direct ones by type, a hand-written
+    // one before a generated one; the others by CanProcess, the game's before the stand-in's), then primitives,
+    // enums, lists, dictionaries, and any other object by its serialized fields. "$type" names the class of a value
     // whose class is not the declared one.
     public class fsSerializer
     {
@@ -263,7 +264,7 @@ namespace ParadoxNotion.Serialization.FullSerializer
 
         public fsResult TrySerialize(Type storageType, object instance, out fsData data)
         {
-            if (instance == null || (instance is UnityEngine.Object && ((UnityEngine.Object)instance) == null && !(GetConverter(instance.GetType()) is fsConverter)))
+            if (instance == null)
             {
                 data = fsData.Null;
                 return fsResult.Success;
@@ -407,6 +408,12 @@ namespace ParadoxNotion.Serialization.FullSerializer
             {
                 if (a_type == typeof(string)) { a_result = a_data.AsString; return fsResult.Success; }
                 if (a_type == typeof(bool)) { a_result = a_data.AsBool; return fsResult.Success; }
+                if (a_type == typeof(object) && !a_data.IsDictionary && !a_data.IsList)
+                {
+                    a_result = a_data.IsBool ? (object)a_data.AsBool : a_data.IsInt64 ? (object)a_data.AsInt64
+                        : a_data.IsString ? (object)a_data.AsString : a_data.AsDouble;
+                    return fsResult.Success;
+                }
                 if (a_type.IsEnum)
                 {
                     a_result = a_data.IsString ? Enum.Parse(a_type, a_data.AsString) : Enum.ToObject(a_type, a_data.AsInt64);
@@ -624,7 +631,13 @@ namespace ParadoxNotion.Serialization.FullSerializer
                     Type model;
                     try { model = ((fsDirectConverter)Activator.CreateInstance(type)).ModelType; }
                     catch (Exception) { continue; }
-                    if (model != null && !s_directConverters.ContainsKey(model)) s_directConverters.Add(model, type);
+                    // A converter written by hand wins over one generated for the same type.
+                    Type existing;
+                    if (model != null && (!s_directConverters.TryGetValue(model, out existing)
+                        || (typeof(fsIAotConverter).IsAssignableFrom(existing) && !typeof(fsIAotConverter).IsAssignableFrom(type))))
+                    {
+                        s_directConverters[model] = type;
+                    }
                 }
                 else if (typeof(fsConverter).IsAssignableFrom(type))
                 {
