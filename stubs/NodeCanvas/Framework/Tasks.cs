@@ -159,10 +159,18 @@ namespace NodeCanvas.Framework
 
         public float elapsedTime { get { return isRunning ? Time.time - m_startTime : 0f; } }
 
-        // Runs the action; it answers Running until it ends, then Success or Failure.
+        // Runs the action; it answers Running until it ends, then Success or Failure. An inactive action counts as
+        // done at once (Optional).
         public Status ExecuteAction(Agent a_agent, IBlackboard a_blackboard, List<IBlackboard> a_nestedBlackboards)
         {
-            if (!isActive) return Status.Optional;
+            if (!isActive)
+            {
+                Action<bool> done = m_callback;
+                m_callback = null;
+                if (OnEndAction != null) OnEndAction(true);
+                if (done != null) done(true);
+                return Status.Optional;
+            }
             if (isRunning)
             {
                 m_paused = false;
@@ -179,11 +187,6 @@ namespace NodeCanvas.Framework
         // Runs the action and calls a_callback with its success when it ends.
         public void ExecuteAction(Agent a_agent, IBlackboard a_blackboard, List<IBlackboard> a_nestedBlackboards, Action<bool> a_callback)
         {
-            if (!isActive)
-            {
-                if (a_callback != null) a_callback(true);
-                return;
-            }
             if (isRunning) EndAction(null);
             m_callback = a_callback;
             ExecuteAction(a_agent, a_blackboard, a_nestedBlackboards);
