@@ -3,15 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Fentera;
-using Defiant.Generics;
-using Defiant.Serialization;
 using Fentera.Platform;
-using Defiant.Data;
-using Defiant.Util;
+using Fentera.Data;
 
 using UnityEngine;
 
-using Defiant.Analytics;
 using Fentera.EnvironmentalStates;
 
 /// <summary>

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Fentera;
-using Defiant.Data;
+using Action = System.Action;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using UnityEngine;
 

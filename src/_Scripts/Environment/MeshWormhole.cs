@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Fentera;
-using Defiant.Cameras;
-using Defiant.GC;
 using Fentera.PostProcess;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 public class MeshWormhole : MonoBehaviour
 {

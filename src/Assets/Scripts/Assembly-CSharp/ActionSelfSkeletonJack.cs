@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Fentera;
-using Defiant.Actions;
 
 public class ActionSelfSkeletonJack : Fentera.Action, IActionCondition
 {

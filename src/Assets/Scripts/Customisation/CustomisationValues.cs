@@ -1,6 +1,5 @@
 using UnityEngine;
 using Fentera;
-using Defiant.Data;
 
 public class CustomisationValues
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Defiant.Cameras;
 using InControl;
 using Fentera.Graphics;
 

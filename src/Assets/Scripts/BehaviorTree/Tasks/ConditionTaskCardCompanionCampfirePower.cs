@@ -1,9 +1,7 @@
 //------------------------------------------------------------------------
-using DefiantDataSerializer.Interfaces;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 public class ConditionTaskCardCompanionCampfirePower : ConditionTaskCard
 {

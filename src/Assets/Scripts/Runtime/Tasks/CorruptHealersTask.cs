@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Defiant.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 

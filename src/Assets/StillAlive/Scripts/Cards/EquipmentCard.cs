@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera;
-using Defiant.Data;
+using Fentera.Data;
 using NodeCanvas.Framework;
 using UnityEngine;
 using ParadoxNotion.Serialization;
-using UnityEngine.Assertions;
-using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
 public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseable, IEquippableCard

@@ -1,13 +1,9 @@
-using Defiant.Loading;
-using Defiant.Quests;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using Fentera;
-using Defiant.Anticipation;
-using Defiant.Cards;
-using Defiant.Data;
-using Defiant.Path;
+using Action = System.Action;
+using Fentera.Data;
 using UnityEngine;
 public class MapLayoutSlot : CardContainer
 {
