@@ -59,5 +59,17 @@ namespace Game.Tests
             Assert.Equal(0.75f, widget.alpha, 3);
             Object.Destroy(go);
         }
+
+        [Fact]
+        public void TitleSafeFrameHidesWithNoControllerAttached()
+        {
+            GameObject go = new GameObject("screen safe");
+            ScreenSafe screenSafe = go.AddComponent<ScreenSafe>();
+            Wire(screenSafe, "m_show", true);
+
+            EngineLoop.Step(0.1f);
+            Assert.False((bool)screenSafe.GetType().GetField("m_show", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screenSafe));
+            Object.Destroy(go);
+        }
     }
 }
