@@ -95,7 +95,6 @@ namespace InControl
     public class PlayerAction
     {
         private readonly List<BindingSource> m_bindings = new List<BindingSource>();
-        private readonly List<BindingSource> m_defaultBindings = new List<BindingSource>();
 
         internal PlayerAction(string a_name, PlayerActionSet a_owner)
         {
@@ -136,18 +135,9 @@ namespace InControl
 
         public bool IsListeningForBinding { get { return Owner.listenWithAction == this; } }
 
-        public void AddDefaultBinding(InputControlType a_control) { AddDefaultBinding(new DeviceBindingSource(a_control)); }
-        public void AddDefaultBinding(Key a_key) { AddDefaultBinding(new KeyBindingSource(a_key)); }
-        public void AddDefaultBinding(Mouse a_button) { AddDefaultBinding(new MouseBindingSource(a_button)); }
-
-        private void AddDefaultBinding(BindingSource a_binding)
-        {
-            if (!m_defaultBindings.Contains(a_binding))
-            {
-                m_defaultBindings.Add(a_binding);
-            }
-            AddBinding(a_binding);
-        }
+        public void AddDefaultBinding(InputControlType a_control) { AddBinding(new DeviceBindingSource(a_control)); }
+        public void AddDefaultBinding(Key a_key) { AddBinding(new KeyBindingSource(a_key)); }
+        public void AddDefaultBinding(Mouse a_button) { AddBinding(new MouseBindingSource(a_button)); }
 
         public bool AddBinding(BindingSource a_binding)
         {

@@ -196,6 +196,7 @@ namespace Steamworks
             return true;
         }
 
+        // A stat the game has never stored is unknown here, so the game keeps its own count.
         public static bool GetStat(string a_name, out int a_value) { return s_stats.TryGetValue(a_name, out a_value); }
 
         public static bool SetStat(string a_name, int a_value)
@@ -204,7 +205,12 @@ namespace Steamworks
             return true;
         }
 
-        public static bool GetAchievement(string a_name, out bool a_achieved) { return s_achievements.TryGetValue(a_name, out a_achieved); }
+        // Every achievement the game names exists; the user has only those set since.
+        public static bool GetAchievement(string a_name, out bool a_achieved)
+        {
+            s_achievements.TryGetValue(a_name, out a_achieved);
+            return true;
+        }
 
         public static bool SetAchievement(string a_name)
         {
