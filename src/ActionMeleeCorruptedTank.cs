@@ -25,7 +25,7 @@ public class ActionMeleeCorruptedTank : Fentera.Action, IActionParry, IActionRes
     [SerializeField]
     private bool m_isInterceptable = true;
     [SerializeField]
-    private CombatSource m_combatSource = null;
+    private CombatSource m_combatSource;
     [SerializeField]
     private Transform m_effects = null;
     [SerializeField]

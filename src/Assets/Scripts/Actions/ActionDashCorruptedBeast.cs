@@ -10,7 +10,7 @@ public class ActionDashCorruptedBeast : Action, IActionCondition, IActionParry, 
     [SerializeField] protected float m_anticSpeed = 1.0f;
     [SerializeField] protected string m_animationIn = "DashIn";
     [SerializeField] protected string m_animationEnd = "DashEnd";
-    [SerializeField] protected CombatSource m_combatSource = null;
+    [SerializeField] protected CombatSource m_combatSource;
     [SerializeField] protected bool m_isBlockable = true;
     [SerializeField] protected bool m_isInterceptable = true;
     [SerializeField] protected float m_collisionSizeMultiplier = 1.0f;

@@ -9,7 +9,7 @@ public class ActionDashMinotaur : Action, IActionCondition, IActionParry, IActio
 {
     [SerializeField] protected float m_anticSpeed = 0.15f;
     [SerializeField] protected string m_animation = "Dash";
-    [SerializeField] protected CombatSource m_combatSource = null;
+    [SerializeField] protected CombatSource m_combatSource;
     [SerializeField] protected float m_distance = 5.0f;
     [SerializeField] protected AnimationCurve m_moveCurve = AnimationCurve.EaseInOut(0.0f, 0.0f, 1.0f, 1.0f);
     [SerializeField] protected int m_moveStartFrame = 0;

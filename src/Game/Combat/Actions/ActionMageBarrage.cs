@@ -18,7 +18,7 @@ public class ActionMageBarrage : Fentera.Action, IActionTargetScore, ICombatEffe
     [SerializeField] private float m_maxTimer = 20f;
     [SerializeField] private Transform m_hitEffects = null;
     [SerializeField] private Transform m_selfEffects = null;
-    [SerializeField] protected CombatSource m_combatSource = null;
+    [SerializeField] protected CombatSource m_combatSource;
     [SerializeField] private string m_overheadIndicatorEffectEvent = "mage_barrage_overhead_indicator";
     [SerializeField] private string m_offscreenIndicatorEffectEvent = "mage_barrage_offscreen_indicator";
     [SerializeField] private float m_parryOffset = 0f;

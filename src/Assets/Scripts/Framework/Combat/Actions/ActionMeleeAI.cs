@@ -16,7 +16,7 @@ public class ActionMeleeAI : Fentera.Action, IActionParry, IActionResult, IActio
     [SerializeField] private float m_animTurnAngle = 90f;
     [SerializeField] private float m_rotationRate = 90f;
     [SerializeField] private AnimationCurve m_moveCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
-    [SerializeField] private CombatSource m_combatSource = null;
+    [SerializeField] private CombatSource m_combatSource;
     [SerializeField] private ActionMeleeAI m_previousMelee = null;
     [SerializeField] private float m_cooldown = default;
     [SerializeField] private float m_distance = default;

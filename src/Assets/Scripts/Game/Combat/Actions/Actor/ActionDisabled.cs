@@ -5,7 +5,7 @@ using Fentera;
 
 public abstract class ActionDisabled : Action, IActionTransition, ICombatEffectContainer
 {
-	[SerializeField] private CombatSource m_combatSource = null;
+	[SerializeField] private CombatSource m_combatSource;
 	[SerializeField] private ConditionAND m_disabledCondition = null;
 	[SerializeField] private string m_startAnimation = null;
 	[SerializeField] private string m_stopAnimation = null;
