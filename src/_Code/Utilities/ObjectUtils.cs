@@ -53,9 +53,19 @@ public static class ObjectUtils
         return instance;
     }
 
-    public static T Instantiate<T>(T a_prefab, Transform a_parent, Vector3 a_position, Quaternion a_rotation) where T : Object
+    /// <summary>
+    /// Instantiates a prefab under a parent at a position and rotation; with a_resetScale, its local scale is reset.
+    /// </summary>
+    public static T Instantiate<T>(T a_prefab, Transform a_parent, Vector3 a_position, Quaternion a_rotation, bool a_resetScale = false) where T : Object
     {
-        return Object.Instantiate(a_prefab, a_position, a_rotation, a_parent);
+        T instance = Object.Instantiate(a_prefab, a_position, a_rotation, a_parent);
+        if (a_resetScale)
+        {
+            Transform instanceTransform = GetTransform(instance);
+            if (instanceTransform != null)
+                instanceTransform.localScale = Vector3.one;
+        }
+        return instance;
     }
 
     public static void Destroy(Object a_object)
@@ -101,7 +111,7 @@ public static class ObjectUtils
     /// <summary>
     /// The first component of a type on a direct child of a transform.
     /// </summary>
-    public static T GetChild<T>(Transform a_transform) where T : class
+    public static T GetChild<T>(this Transform a_transform) where T : class
     {
         foreach (Transform child in a_transform)
         {
