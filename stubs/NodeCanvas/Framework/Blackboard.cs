@@ -160,9 +160,14 @@ namespace NodeCanvas.Framework
             if (m_defaults == null) m_defaults = Save();
         }
 
+        // A copy made by Instantiate shares the variables of its original: on waking it takes its own copy of
+        // them, which are also the values it starts with.
         protected void Awake()
         {
-            TakeDefaults();
+            BlackboardData own = Save();
+            _blackboard = new Internal.BlackboardSource { _name = _blackboard._name };
+            Load(own);
+            m_defaults = own;
         }
     }
 
@@ -173,6 +178,15 @@ namespace NodeCanvas.Framework
         public static GlobalBlackboard Find(string a_name)
         {
             return s_all.FirstOrDefault(b => b != null && b.name == a_name);
+        }
+
+        // A global blackboard is known by its name.
+        public string AssetId { get { return name; } }
+
+        // Makes an asset's blackboard one of the scene before it is copied in: here assets and scene objects are
+        // the same objects, so there is nothing to change.
+        public void ForceSceneBB()
+        {
         }
 
         protected void OnEnable()
