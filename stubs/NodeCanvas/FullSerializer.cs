@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace ParadoxNotion.Serialization.FullSerializer
@@ -25,7 +26,6 @@ namespace ParadoxNotion.Serialization.FullSerializer
 
         public static fsData Null { get { return new fsData(); } }
         public static fsData CreateDictionary() { return new fsData(new Dictionary<string, fsData>(StringComparer.Ordinal)); }
-        public static fsData CreateList() { return new fsData(new List<fsData>()); }
 
         public fsDataType Type
         {
@@ -43,7 +43,6 @@ namespace ParadoxNotion.Serialization.FullSerializer
 
         public bool IsNull { get { return m_value == null; } }
         public bool IsBool { get { return m_value is bool; } }
-        public bool IsDouble { get { return m_value is double; } }
         public bool IsInt64 { get { return m_value is long; } }
         public bool IsString { get { return m_value is string; } }
         public bool IsList { get { return m_value is List<fsData>; } }
@@ -78,14 +77,9 @@ namespace ParadoxNotion.Serialization.FullSerializer
             return new fsResult { m_failed = true, m_messages = new List<string> { a_message } };
         }
 
-        public static fsResult Warn(string a_message)
-        {
-            return new fsResult { m_messages = new List<string> { a_message } };
-        }
-
         public bool Succeeded { get { return !m_failed; } }
         public bool Failed { get { return m_failed; } }
-        public IEnumerable<string> RawMessages { get { return m_messages ?? new List<string>(); } }
+        private IEnumerable<string> RawMessages { get { return m_messages ?? new List<string>(); } }
 
         public static fsResult operator +(fsResult a_lhs, fsResult a_rhs)
         {
@@ -158,7 +152,7 @@ namespace ParadoxNotion.Serialization.FullSerializer
 
         public abstract fsResult TryDeserialize(fsData data, ref object instance, Type storageType);
 
-        protected fsResult SerializeMember<T>(Dictionary<string, fsData> data, Type overrideConverterType, string name, T value, T defaultValue, bool skipDefaultValue = true)
+        protected fsResult SerializeMember<T>(Dictionary<string, fsData> data, Type overrideConverterType, string name, T value, T defaultValue, bool skipDefaultValue = false)
         {
             if (skipDefaultValue && EqualityComparer<T>.Default.Equals(value, defaultValue))
             {
@@ -203,9 +197,11 @@ namespace ParadoxNotion.Serialization.FullSerializer
     }
 
     // A converter for exactly one type.
-    public abstract class fsDirectConverter : fsBaseConverter
+    public abstract class fsDirectConverter : fsConverter
     {
         public abstract Type ModelType { get; }
+
+        public override bool CanProcess(Type type) { return type == ModelType; }
     }
 
     // A direct converter that reads and writes its model's members as a JSON object.
@@ -246,9 +242,9 @@ namespace ParadoxNotion.Serialization.FullSerializer
         public virtual void OnBeforeDeserialize(Type storageType, ref fsData data) { }
     }
 
-    // Walks objects to and from fsData: the converters of every loaded assembly first (direct ones by type,
-    // the others by CanProcess, the game's before the stand-in's), then primitives, enums, lists,
-    // dictionaries, and any other object by its serialized fields. "$type" names the class of a value
+    // Walks objects to and from fsData: the converters of the game first (direct ones by type, a hand-written
+    // one before a generated one; the others by CanProcess, the game's before the stand-in's), then primitives,
+    // enums, lists, dictionaries, and any other object by its serialized fields. "$type" names the class of a value
     // whose class is not the declared one.
     public class fsSerializer
     {
@@ -268,7 +264,7 @@ namespace ParadoxNotion.Serialization.FullSerializer
 
         public fsResult TrySerialize(Type storageType, object instance, out fsData data)
         {
-            if (instance == null || (instance is UnityEngine.Object && ((UnityEngine.Object)instance) == null && !(GetConverter(instance.GetType()) is fsConverter)))
+            if (instance == null)
             {
                 data = fsData.Null;
                 return fsResult.Success;
@@ -412,6 +408,12 @@ namespace ParadoxNotion.Serialization.FullSerializer
             {
                 if (a_type == typeof(string)) { a_result = a_data.AsString; return fsResult.Success; }
                 if (a_type == typeof(bool)) { a_result = a_data.AsBool; return fsResult.Success; }
+                if (a_type == typeof(object) && !a_data.IsDictionary && !a_data.IsList)
+                {
+                    a_result = a_data.IsBool ? (object)a_data.AsBool : a_data.IsInt64 ? (object)a_data.AsInt64
+                        : a_data.IsString ? (object)a_data.AsString : a_data.AsDouble;
+                    return fsResult.Success;
+                }
                 if (a_type.IsEnum)
                 {
                     a_result = a_data.IsString ? Enum.Parse(a_type, a_data.AsString) : Enum.ToObject(a_type, a_data.AsInt64);
@@ -590,37 +592,60 @@ namespace ParadoxNotion.Serialization.FullSerializer
             }
         }
 
-        // Finds the converters and processors of every loaded assembly not yet scanned.
+        // Finds the converters and processors of the assemblies built on this one: those loaded, and those they
+        // reference in turn (the game's, which may not be loaded yet).
         private static void Scan()
         {
             lock (s_lock)
             {
-                foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                Assembly stubs = typeof(fsSerializer).Assembly;
+                string stubsName = stubs.GetName().Name;
+                var pending = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+                while (pending.Count > 0)
                 {
-                    if (!s_scanned.Add(assembly)) continue;
-                    Type[] types;
-                    try { types = assembly.GetTypes(); }
-                    catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, t => t != null); }
-                    bool stubs = assembly == typeof(fsSerializer).Assembly;
-                    foreach (Type type in types)
+                    Assembly assembly = pending.Dequeue();
+                    if (s_scanned.Contains(assembly)) continue;
+                    AssemblyName[] references = assembly.GetReferencedAssemblies();
+                    if (assembly != stubs && !references.Any(r => r.Name == stubsName)) continue;
+                    s_scanned.Add(assembly);
+                    foreach (AssemblyName reference in references)
                     {
-                        if (type.IsAbstract || type.ContainsGenericParameters || type.GetConstructor(Type.EmptyTypes) == null) continue;
-                        if (typeof(fsDirectConverter).IsAssignableFrom(type))
-                        {
-                            Type model;
-                            try { model = ((fsDirectConverter)Activator.CreateInstance(type)).ModelType; }
-                            catch (Exception) { continue; }
-                            if (model != null && !s_directConverters.ContainsKey(model)) s_directConverters.Add(model, type);
-                        }
-                        else if (typeof(fsConverter).IsAssignableFrom(type))
-                        {
-                            if (stubs) s_converters.Add(type); else s_converters.Insert(0, type);
-                        }
-                        else if (typeof(fsObjectProcessor).IsAssignableFrom(type))
-                        {
-                            s_processors.Add(type);
-                        }
+                        try { pending.Enqueue(Assembly.Load(reference)); }
+                        catch (Exception) { }
                     }
+                    ScanAssembly(assembly, assembly == stubs);
+                }
+            }
+        }
+
+        private static void ScanAssembly(Assembly a_assembly, bool a_stubs)
+        {
+            Type[] types;
+            try { types = a_assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, t => t != null); }
+            foreach (Type type in types)
+            {
+                if (type.IsAbstract || type.ContainsGenericParameters || type.GetConstructor(Type.EmptyTypes) == null) continue;
+                if (typeof(fsDirectConverter).IsAssignableFrom(type))
+                {
+                    Type model;
+                    try { model = ((fsDirectConverter)Activator.CreateInstance(type)).ModelType; }
+                    catch (Exception) { continue; }
+                    // A converter written by hand wins over one generated for the same type.
+                    Type existing;
+                    if (model != null && (!s_directConverters.TryGetValue(model, out existing)
+                        || (typeof(fsIAotConverter).IsAssignableFrom(existing) && !typeof(fsIAotConverter).IsAssignableFrom(type))))
+                    {
+                        s_directConverters[model] = type;
+                    }
+                }
+                else if (typeof(fsConverter).IsAssignableFrom(type))
+                {
+                    if (a_stubs) s_converters.Add(type); else s_converters.Insert(0, type);
+                }
+                else if (typeof(fsObjectProcessor).IsAssignableFrom(type))
+                {
+                    s_processors.Add(type);
                 }
             }
         }
