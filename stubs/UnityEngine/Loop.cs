@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop, Time, coroutines and their yield instructions (Coroutine, WaitForSeconds,
-// WaitForSecondsRealtime, WaitForEndOfFrame, WaitForFixedUpdate, WaitUntil, WaitWhile, CustomYieldInstruction,
-// AsyncOperation). The engine runs EngineLoop; here the start and the tests call EngineLoop.Step to run frames.
+// WaitForSecondsRealtime, WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, AsyncOperation).
+// Unity runs the loop itself; here the start and the tests call EngineLoop.Step to run each frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,8 +31,7 @@ namespace UnityEngine
             Time.BeginFrame(deltaTime);
             foreach (AsyncOperation op in s_operations.ToArray()) op.Tick();
 
-            MonoBehaviour[] all = Alive();
-            foreach (MonoBehaviour mb in all)
+            foreach (MonoBehaviour mb in Alive())
             {
                 if (mb.m_started || !mb.isActiveAndEnabled) continue;
                 mb.m_started = true;
