@@ -36,7 +36,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool playOnAwake = true;
         public float spatialBlend;
         public AudioMixerGroup outputAudioMixerGroup;
 

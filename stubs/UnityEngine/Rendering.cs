@@ -37,7 +37,7 @@ namespace UnityEngine
         }
 
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
+        private const float NearClipPlane = 0.3f;
         public bool orthographic;
         public float orthographicSize = 5f;
         public Color backgroundColor;
@@ -116,7 +116,7 @@ namespace UnityEngine
             Vector3 viewport = ScreenToViewportPoint(position);
             if (orthographic)
             {
-                return new Ray(ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, nearClipPlane)), transform.forward);
+                return new Ray(ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, NearClipPlane)), transform.forward);
             }
             Vector3 far = ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, 1f));
             return new Ray(transform.position, far - transform.position);
