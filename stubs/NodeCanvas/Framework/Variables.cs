@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine;
 
 namespace NodeCanvas.Framework
 {
@@ -57,7 +56,7 @@ namespace NodeCanvas.Framework
         protected override object objectValue
         {
             get { return _value; }
-            set { this.value = (T)value; }
+            set { this.value = value == null ? default(T) : (T)value; }
         }
     }
 
@@ -159,7 +158,7 @@ namespace NodeCanvas.Framework
 
         public override Type varType { get { return typeof(T); } }
 
-        protected override object objectValue { get { return value; } set { this.value = (T)value; } }
+        protected override object objectValue { get { return value; } set { this.value = value == null ? default(T) : (T)value; } }
 
         // Read from the bound variable when there is one, else the parameter's own value.
         public new T value

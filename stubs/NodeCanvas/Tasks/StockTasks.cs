@@ -3,7 +3,6 @@
 // values as its name says, then ends with success (or fails when its input is missing).
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using NodeCanvas.Framework;
 using NodeCanvas.Framework.Internal;
 using ParadoxNotion;
