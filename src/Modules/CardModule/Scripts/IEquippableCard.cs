@@ -1,4 +1,8 @@
-// A card that the player equips (equipment, companions, modifiers, utilities, trials).
+// A card that the player equips (equipment, companions, modifiers, utilities, trials): whether it is equipped,
+// or held in reserve.
 public interface IEquippableCard
 {
+    bool IsEquipped { get; }
+
+    bool IsReserved { get; }
 }

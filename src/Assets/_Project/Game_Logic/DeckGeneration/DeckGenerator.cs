@@ -357,7 +357,7 @@ public abstract class DeckGenerator<T> where T : Card
 			CardData cardData = m_data.DeckData[i];
 			if (m_data.Owner.IsHardModeCard(cardData))
 			{
-				Card.OverrideRarity(cardData, CardRarity.Mythic, false);
+				Card.OverrideRarity(cardData, (int)CardRarity.Mythic, false);
 			}
 		}
 
