@@ -263,7 +263,7 @@ public class ActionHitByCount : Action, IActionCondition
           if (((Object) component1 == (Object) null || component1.PoliteCombat) && (Object) component1.GetComponent<Actor>().GetRunningAction<ActionRangedAI>() != (Object) null)
             return false;
         }
-        if (m_aiController.Mode == AIController.CombatMode.Melee)
+        if (m_aiController.Mode == AIMode.Melee)
         {
           component.RangedAttacker = (AIController) null;
           component.MeleeAttacker = m_aiController;
