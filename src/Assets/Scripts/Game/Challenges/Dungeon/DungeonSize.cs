@@ -1,3 +1,4 @@
+using Fentera.Data;
 using UnityEngine;
 
 using System.Collections.Generic;

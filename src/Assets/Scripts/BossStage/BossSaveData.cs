@@ -1,0 +1,10 @@
+using System;
+
+namespace Fentera.Data
+{
+    // What BossNames saves with a run in progress (BossNames.Save / Load).
+    [Serializable]
+    public class BossSaveData
+    {
+    }
+}

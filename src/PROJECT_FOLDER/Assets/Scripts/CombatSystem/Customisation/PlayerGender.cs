@@ -1,0 +1,6 @@
+// The player's gender, chosen at customisation (saved as an int in the customisation values).
+public enum PlayerGender
+{
+    Male,
+    Female,
+}
