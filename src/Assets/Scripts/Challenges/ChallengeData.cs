@@ -3,7 +3,8 @@ using System;
 namespace Fentera.Data
 {
     // What the profile keeps of one challenge (the challenge prefab holds the first copy): how often it was
-    // tried and won, the best adventure progress, and the decks the player built for it.
+    // tried and won, the best adventure progress, whether it is a story challenge, and the decks the player
+    // built for it.
     [Serializable]
     public class ChallengeData
     {
@@ -11,6 +12,8 @@ namespace Fentera.Data
         public int TimesAttempted;
         public int TimesCompleted;
         public int BestAdventureProgress;
+        // Whether the challenge belongs to the story.
+        public bool Story;
         public PlayerDeckData PlayerDeckData = new PlayerDeckData();
 
         public ChallengeData()
@@ -28,6 +31,7 @@ namespace Fentera.Data
             TimesAttempted = a_data.TimesAttempted;
             TimesCompleted = a_data.TimesCompleted;
             BestAdventureProgress = a_data.BestAdventureProgress;
+            Story = a_data.Story;
             PlayerDeckData = new PlayerDeckData(a_data.PlayerDeckData);
         }
     }

@@ -21,7 +21,6 @@ namespace Fentera.Data
         public const int DefaultGridWidth = 7;
         public const int DefaultGridHeight = 7;
 
-        public string Id;
         public OrderMethodType OrderMethod;
         public int GridWidth = DefaultGridWidth;
         public int GridHeight = DefaultGridHeight;
@@ -55,30 +54,36 @@ namespace Fentera.Data
             Clone(a_data);
         }
 
-        // The number of slots that take a card from the deck: slots of the grid that are not the entry and
-        // have no card set on them by the layout.
+        // The number of encounter slots: the slots of the grid other than the entry.
+        public int BasicEncounterSlotCount
+        {
+            get { return CountSlots(false); }
+        }
+
+        // The number of slots that take a card from the deck: encounter slots that the layout sets no card on.
         public int UnreservedSlotDataCount
         {
-            get
+            get { return CountSlots(true); }
+        }
+
+        private int CountSlots(bool a_unreservedOnly)
+        {
+            int count = 0;
+            for (int i = 0; i < SlotData.Length; i++)
             {
-                int count = 0;
-                for (int i = 0; i < SlotData.Length; i++)
+                MapSlotData slot = SlotData[i];
+                if (slot != null && slot.AllowedCategories != CardCategories.None && !slot.Entry
+                    && !(a_unreservedOnly && slot.CardData.Exists(c => c != null && !string.IsNullOrEmpty(c.Id))))
                 {
-                    MapSlotData slot = SlotData[i];
-                    if (slot != null && slot.AllowedCategories != CardCategories.None && !slot.Entry
-                        && !slot.CardData.Exists(c => c != null && !string.IsNullOrEmpty(c.Id)))
-                    {
-                        count++;
-                    }
+                    count++;
                 }
-                return count;
             }
+            return count;
         }
 
         // Makes this layout a copy of the given one, with slot and wall data of its own.
         public void Clone(MapLayoutData a_data)
         {
-            Id = a_data.Id;
             OrderMethod = a_data.OrderMethod;
             GridWidth = a_data.GridWidth;
             GridHeight = a_data.GridHeight;
