@@ -26,7 +26,6 @@ namespace ParadoxNotion.Serialization.FullSerializer
 
         public static fsData Null { get { return new fsData(); } }
         public static fsData CreateDictionary() { return new fsData(new Dictionary<string, fsData>(StringComparer.Ordinal)); }
-        public static fsData CreateList() { return new fsData(new List<fsData>()); }
 
         public fsDataType Type
         {
@@ -44,7 +43,6 @@ namespace ParadoxNotion.Serialization.FullSerializer
 
         public bool IsNull { get { return m_value == null; } }
         public bool IsBool { get { return m_value is bool; } }
-        public bool IsDouble { get { return m_value is double; } }
         public bool IsInt64 { get { return m_value is long; } }
         public bool IsString { get { return m_value is string; } }
         public bool IsList { get { return m_value is List<fsData>; } }
@@ -79,14 +77,9 @@ namespace ParadoxNotion.Serialization.FullSerializer
             return new fsResult { m_failed = true, m_messages = new List<string> { a_message } };
         }
 
-        public static fsResult Warn(string a_message)
-        {
-            return new fsResult { m_messages = new List<string> { a_message } };
-        }
-
         public bool Succeeded { get { return !m_failed; } }
         public bool Failed { get { return m_failed; } }
-        public IEnumerable<string> RawMessages { get { return m_messages ?? new List<string>(); } }
+        private IEnumerable<string> RawMessages { get { return m_messages ?? new List<string>(); } }
 
         public static fsResult operator +(fsResult a_lhs, fsResult a_rhs)
         {
@@ -249,9 +242,9 @@ namespace ParadoxNotion.Serialization.FullSerializer
         public virtual void OnBeforeDeserialize(Type storageType, ref fsData data) { }
     }
 
-    // Walks objects to and from fsData: the converters of every loaded assembly first (direct ones by type,
-    // the others by CanProcess, the game's before the stand-in's), then primitives, enums, lists,
-    // dictionaries, and any other object by its serialized fields. "$type" names the class of a value
+    // Walks objects to and from fsData: the converters of the game first (direct ones by type, a hand-written
+    // one before a generated one; the others by CanProcess, the game's before the stand-in's), then primitives,
+    // enums, lists, dictionaries, and any other object by its serialized fields. "$type" names the class of a value
     // whose class is not the declared one.
     public class fsSerializer
     {
@@ -271,7 +264,7 @@ namespace ParadoxNotion.Serialization.FullSerializer
 
         public fsResult TrySerialize(Type storageType, object instance, out fsData data)
         {
-            if (instance == null || (instance is UnityEngine.Object && ((UnityEngine.Object)instance) == null && !(GetConverter(instance.GetType()) is fsConverter)))
+            if (instance == null)
             {
                 data = fsData.Null;
                 return fsResult.Success;
@@ -415,6 +408,12 @@ namespace ParadoxNotion.Serialization.FullSerializer
             {
                 if (a_type == typeof(string)) { a_result = a_data.AsString; return fsResult.Success; }
                 if (a_type == typeof(bool)) { a_result = a_data.AsBool; return fsResult.Success; }
+                if (a_type == typeof(object) && !a_data.IsDictionary && !a_data.IsList)
+                {
+                    a_result = a_data.IsBool ? (object)a_data.AsBool : a_data.IsInt64 ? (object)a_data.AsInt64
+                        : a_data.IsString ? (object)a_data.AsString : a_data.AsDouble;
+                    return fsResult.Success;
+                }
                 if (a_type.IsEnum)
                 {
                     a_result = a_data.IsString ? Enum.Parse(a_type, a_data.AsString) : Enum.ToObject(a_type, a_data.AsInt64);
@@ -632,7 +631,13 @@ namespace ParadoxNotion.Serialization.FullSerializer
                     Type model;
                     try { model = ((fsDirectConverter)Activator.CreateInstance(type)).ModelType; }
                     catch (Exception) { continue; }
-                    if (model != null && !s_directConverters.ContainsKey(model)) s_directConverters.Add(model, type);
+                    // A converter written by hand wins over one generated for the same type.
+                    Type existing;
+                    if (model != null && (!s_directConverters.TryGetValue(model, out existing)
+                        || (typeof(fsIAotConverter).IsAssignableFrom(existing) && !typeof(fsIAotConverter).IsAssignableFrom(type))))
+                    {
+                        s_directConverters[model] = type;
+                    }
                 }
                 else if (typeof(fsConverter).IsAssignableFrom(type))
                 {
