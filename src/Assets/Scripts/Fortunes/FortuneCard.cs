@@ -323,7 +323,7 @@ public class FortuneCard : Card, IPurchasable
         CardZoom.ZoomData zoom = new CardZoom.ZoomData
         {
             Card = this,
-            EventType = typeof(CardEventAddCardToEncounter),
+            EventType = typeof(Fentera.CardEventAddCardToEncounter),
             Sting = Sting
         };
 

@@ -181,7 +181,7 @@ public class ModifierCard : Card, IPurchasable, IMetaModifierOwner, IModifierOwn
         CardZoom.ZoomData zoom = new CardZoom.ZoomData
         {
             Card = this,
-            EventType = typeof(CardEventAddCardToEncounter),
+            EventType = typeof(Fentera.CardEventAddCardToEncounter),
             ConfirmAction = (c) => OnConfirmActivate(c as ModifierCard, a_callback),
             ConfirmText = UIStrings.Instance.Continue,
             InfoPanel = UI2D.Instance.NewCardInfoPanel,

@@ -54,7 +54,7 @@ public class FortuneBorderCardTemplateComponent : CardTemplateComponent
         FortuneCard fortuneCard = a_card as FortuneCard;
         if (fortuneCard != null)
         {
-            if (fortuneCard.Type == FortuneCardType.Gain)
+            if (fortuneCard.Type == FortuneCard.FortuneType.Gain)
             {
                 m_topSprite.spriteName = m_topSpriteNameGain;
                 m_centreSprite.spriteName = m_centreSpriteNameGain;
