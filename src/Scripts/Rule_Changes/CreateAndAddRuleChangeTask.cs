@@ -32,7 +32,7 @@ public class CreateAndAddRuleChangeTask : ActionTask<RuleChangeLink>
         RuleChange ruleChange = null;
         RuleChange ruleChangePrefab = this.RuleChangePrefab;
         if (ruleChangePrefab != null) {
-            ruleChange = RuleChange.Create(ruleChangePrefab);
+            ruleChange = RuleChange.Create(ruleChangePrefab, null);
             PlayerRuleChanges.Equip(ruleChange);
         }
         m_target.value = new RuleChangeLink(ruleChange);

@@ -5,6 +5,8 @@ using Fentera.Data;
 // asked which cards count as hard mode.
 public interface IPlayerDeckDataOwner
 {
+    PlayerDeckData PlayerDeckData { get; }
+
     bool IsHardModeCard(CardData a_cardData);
 
     void OnCardDataAddedToDeck(CardData a_cardData, List<CardData> a_cardDataList);

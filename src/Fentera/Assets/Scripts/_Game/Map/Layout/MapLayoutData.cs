@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Fentera.Data
@@ -66,19 +67,25 @@ namespace Fentera.Data
             get { return CountSlots(true); }
         }
 
+        // The encounter slots that the layout sets a card on.
+        public List<MapSlotData> FilledSlotData
+        {
+            get { return Array.FindAll(SlotData, s => IsEncounterSlot(s) && IsFilled(s)).ToList(); }
+        }
+
         private int CountSlots(bool a_unreservedOnly)
         {
-            int count = 0;
-            for (int i = 0; i < SlotData.Length; i++)
-            {
-                MapSlotData slot = SlotData[i];
-                if (slot != null && slot.AllowedCategories != CardCategories.None && !slot.Entry
-                    && !(a_unreservedOnly && slot.CardData.Exists(c => c != null && !string.IsNullOrEmpty(c.Id))))
-                {
-                    count++;
-                }
-            }
-            return count;
+            return Array.FindAll(SlotData, s => IsEncounterSlot(s) && !(a_unreservedOnly && IsFilled(s))).Length;
+        }
+
+        private static bool IsEncounterSlot(MapSlotData a_slot)
+        {
+            return a_slot != null && a_slot.AllowedCategories != CardCategories.None && !a_slot.Entry;
+        }
+
+        private static bool IsFilled(MapSlotData a_slot)
+        {
+            return a_slot.CardData.Exists(c => c != null && !string.IsNullOrEmpty(c.Id));
         }
 
         // Makes this layout a copy of the given one, with slot and wall data of its own.
