@@ -45,7 +45,8 @@ namespace Fentera.Data
         public Dictionary<string, VoiceClipData> VoiceClipData = new Dictionary<string, VoiceClipData>();
 
         public int AdventuresComplete;
-        public int CaravanEnvironmentIndex;
+        // The place in the caravan environment cycle, -1 before the first.
+        public int CaravanEnvironmentIndex = -1;
         // An EnvironmentStateCaravanType as an int.
         public int CaravanEnvironmentState;
 
