@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Fentera.Data
 {
     // Named values saved with a profile, a profile collection or a card, in the manner of PlayerPrefs: ints,
-    // floats and strings, each kind under keys of its own.
+    // floats and strings, each kind under keys of its own; a key not set reads as 0 or the empty string.
     [Serializable]
     public class KeyData
     {
@@ -24,7 +24,7 @@ namespace Fentera.Data
             return Floats.TryGetValue(a_key, out value) ? value : a_defaultValue;
         }
 
-        public string GetString(string a_key, string a_defaultValue = null)
+        public string GetString(string a_key, string a_defaultValue = "")
         {
             string value;
             return Strings.TryGetValue(a_key, out value) ? value : a_defaultValue;
