@@ -1,0 +1,5 @@
+// The one-axis inputs of the action sets
+public enum InputFloat
+{
+    Scroll
+}

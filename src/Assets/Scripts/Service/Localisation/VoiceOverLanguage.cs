@@ -1,0 +1,6 @@
+// The languages the voice over is recorded in
+public enum VoiceOverLanguage
+{
+	English,
+	ChineseSimplified
+}

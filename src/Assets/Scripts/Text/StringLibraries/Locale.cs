@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The values of a string library's entries in one language, by entry index.
+/// </summary>
+[Serializable]
+public class Locale
+{
+    [UnityEngine.SerializeField]
+    private string m_id;
+    [UnityEngine.SerializeField]
+    private List<string> m_values;
+
+    public Locale(string a_id, List<string> a_values)
+    {
+        m_id = a_id;
+        m_values = a_values;
+    }
+
+    // The language code of the locale ("en", "fr", ...)
+    public string Id { get { return m_id; } }
+    public string LanguageCode { get { return m_id; } }
+
+    public List<string> Values { get { return m_values; } }
+
+    public override string ToString()
+    {
+        return m_id;
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+/// <summary>
+/// Marks a string field that names an asset of the given type in an asset bundle.
+/// The bundle name may hold a {0} for a part of the asset path.
+/// </summary>
+[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+public class AssetBundleLinkAttribute : Attribute
+{
+    public Type Type;
+    public string BundleName;
+    public bool IncludeDependencies;
+
+    public AssetBundleLinkAttribute(Type a_type, string a_bundleName, bool a_includeDependencies = false)
+    {
+        this.Type = a_type;
+        this.BundleName = a_bundleName;
+        this.IncludeDependencies = a_includeDependencies;
+    }
+}
