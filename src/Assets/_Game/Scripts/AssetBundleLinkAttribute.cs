@@ -17,4 +17,18 @@ public class AssetBundleLinkAttribute : Attribute
         this.BundleName = a_bundleName;
         this.IncludeDependencies = a_includeDependencies;
     }
+
+    // True when a link names no asset
+    public static bool IsNull(string a_link)
+    {
+        return string.IsNullOrEmpty(a_link);
+    }
+
+    // The asset a link names, from the asset bundle manager
+    public static T Resolve<T>(string a_link) where T : UnityEngine.Object
+    {
+        if (IsNull(a_link) || AssetBundleManager.Instance == null)
+            return null;
+        return AssetBundleManager.Instance.LoadAsset<T>(a_link);
+    }
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Told by the language manager when the language changes.
+/// </summary>
+public interface ILanguageObserver
+{
+	void OnLanguageChanged(string a_language);
+}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-/// <summary>
-/// Something that holds voice clips.
-/// </summary>
-public interface IVoiceClipOwner
-{
-    IEnumerable<IVoiceClip> VoiceClips { get; }
-}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A scene an encounter loads ahead of its use.
+/// </summary>
+public interface IPreloadScene
+{
+}
