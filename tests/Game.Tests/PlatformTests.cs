@@ -1,0 +1,95 @@
+using System.Reflection;
+using Fentera;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The debug menu's values are settings kept in the player prefs: the game's DebugValue saves what is set and reads it
+    // back when the value is made again, within the DebugRange it is given, unless it is marked DebugDontSaveOrLoad.
+    // A Transition shows and hides a UI element over its duration, as the game's TransitionCounter drives it.
+    public class PlatformTests
+    {
+        [Debug("Platform test level", "")]
+        [DebugRange(0.0f, 10.0f, 4.0f)]
+        private static int s_level;
+
+        [Debug("Platform test unsaved", "")]
+        [DebugDontSaveOrLoad]
+        private static bool s_unsaved;
+
+        private static DebugValue Make(string a_field)
+        {
+            FieldInfo field = typeof(PlatformTests).GetField(a_field, BindingFlags.Static | BindingFlags.NonPublic);
+            return new DebugValue(a_field, string.Empty, null, field);
+        }
+
+        [Fact]
+        public void DebugValueIsKeptAndReadBackAfterReload()
+        {
+            PlayerPrefs.DeleteKey("PlatformTests.s_level");
+            s_level = 0;
+
+            Make("s_level").Value = 4;
+            PlayerPrefs.Save();
+            s_level = 0;
+
+            Make("s_level");
+            Assert.Equal(4, s_level);
+            PlayerPrefs.DeleteKey("PlatformTests.s_level");
+        }
+
+        [Fact]
+        public void DebugRangeStepsAndClampsTheValue()
+        {
+            s_level = 0;
+            DebugValue value = Make("s_level");
+
+            value.StepUp();
+            value.StepUp();
+            Assert.Equal(8, s_level);
+            value.StepUp();
+            Assert.Equal(10, s_level);
+            value.Value = -3;
+            Assert.Equal(0, s_level);
+            PlayerPrefs.DeleteKey("PlatformTests.s_level");
+        }
+
+        [Fact]
+        public void DebugDontSaveOrLoadValueIsNotSaved()
+        {
+            PlayerPrefs.DeleteKey("PlatformTests.s_unsaved");
+            Make("s_unsaved").Invert();
+
+            Assert.True(s_unsaved);
+            Assert.False(PlayerPrefs.HasKey("PlatformTests.s_unsaved"));
+            s_unsaved = false;
+        }
+
+        [Fact]
+        public void TransitionCounterHidesOnlyAfterItsLastShowIsReleased()
+        {
+            GameObject go = new GameObject("transition");
+            Transition transition = go.AddComponent<Transition>();
+            transition.DeactivateOnHide = true;
+            TransitionCounter counter = go.AddComponent<TransitionCounter>();
+            typeof(TransitionCounter).GetField("m_transition", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(counter, transition);
+            EngineLoop.Step(0.1f);
+
+            counter.Show(true);
+            counter.Show(true);
+            Assert.Equal(0.0f, counter.Show(false));
+            Assert.True(transition.IsShowing);
+
+            float hideTime = counter.Show(false);
+            Assert.True(hideTime > 0.0f);
+            Assert.False(transition.IsShowing);
+            Assert.True(transition.IsTransitioning);
+
+            EngineLoop.Step(hideTime + 0.1f);
+            Assert.False(transition.IsTransitioning);
+            Assert.False(go.activeSelf);
+            Object.Destroy(go);
+        }
+    }
+}
