@@ -1,7 +1,12 @@
+using System;
+using System.IO;
 using System.Reflection;
 using Fentera.Particles.Forces;
+using InControl;
+using Steamworks;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -9,10 +14,12 @@ namespace Game.Tests
     [Collection("EngineLoop")]
     public class LibsTests
     {
-        static void Wire(object a_target, string a_field, object a_value)
+        static FieldInfo Field(object a_target, string a_field)
         {
-            a_target.GetType().GetField(a_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(a_target, a_value);
+            return a_target.GetType().GetField(a_field, BindingFlags.Instance | BindingFlags.NonPublic);
         }
+
+        static void Wire(object a_target, string a_field, object a_value) { Field(a_target, a_field).SetValue(a_target, a_value); }
 
         [Fact]
         public void DealSequenceTweensTheNamedOrbitPropertyWithItsEase()
@@ -68,7 +75,49 @@ namespace Game.Tests
             Wire(screenSafe, "m_show", true);
 
             EngineLoop.Step(0.1f);
-            Assert.False((bool)screenSafe.GetType().GetField("m_show", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screenSafe));
+            Assert.False((bool)Field(screenSafe, "m_show").GetValue(screenSafe));
+            Object.Destroy(go);
+        }
+
+        [Fact]
+        public void MenuActionsKeepTheirBindingsAndReadNothingWithoutADevice()
+        {
+            UIActionSet actions = UIActionSet.CreateWithDefaultBindings();
+            Assert.Equal(new BindingSource[] { new MouseBindingSource(Mouse.LeftButton), new KeyBindingSource(Key.Return), new DeviceBindingSource(InputControlType.Action1), new KeyBindingSource(Key.Space) },
+                actions.Select.Bindings);
+            Assert.False(actions.Select.IsPressed);
+            Assert.Equal(Vector2.zero, (Vector2)actions.Navigate);
+
+            actions.Select.FindAndRemoveBinding(new KeyBindingSource(Key.Space));
+            UIActionSet restored = UIActionSet.CreateWithDefaultBindings();
+            restored.Load(actions.Save());
+            Assert.Equal(actions.Select.Bindings, restored.Select.Bindings);
+            Assert.Equal(actions.Pause.Bindings, restored.Pause.Bindings);
+        }
+
+        [Fact]
+        public void SteamLeaderboardIsFoundAndTheScoreUploadedOnTheFramesAfterTheReport()
+        {
+            GameObject go = new GameObject("leaderboards");
+            LeaderboardManager_Steam leaderboards = go.AddComponent<LeaderboardManager_Steam>();
+            EngineLoop.Step(0.1f);
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                leaderboards.ReportScore(LeaderboardType.Endless, 120);
+                Assert.Equal(default(SteamLeaderboard_t), Field(leaderboards, "m_currentLeaderboard").GetValue(leaderboards));
+
+                EngineLoop.Step(0.1f);
+                Assert.NotEqual(default(SteamLeaderboard_t), Field(leaderboards, "m_currentLeaderboard").GetValue(leaderboards));
+                EngineLoop.Step(0.1f);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("New leaderboard ranking is: 1", log.ToString());
             Object.Destroy(go);
         }
     }
