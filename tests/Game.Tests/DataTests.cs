@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     // The profile's save data goes through the game's DataUtils (protobuf), as ProfileUtils writes a profile
-    // into its save slot and reads it back.
+    // into its save slot and reads it back; the run's score is kept by the game's ScoreUtils.
     public class DataTests
     {
         private static byte[] Write<T>(T a_data) where T : class, new()
@@ -37,6 +37,10 @@ namespace Game.Tests
             profile.TokenOwners.Add("challenge_jack");
             profile.ShardTypeData["wolf"] = new List<string> { "encounter_bandits", "encounter_wolves" };
             profile.KeyData.SetInt("TwitchGift", 1);
+            ScoreData run = new ScoreData { ChallengeCard = "challenge_jack", CompanionCard = "companion_colbjorn" };
+            run.Scores[0] = new List<ScoreItemData> { new ScoreItemData { CardId = "encounter_bandits", Score = 250 } };
+            ScoreUtils.SaveRun(profile, run);
+            ScoreUtils.TrySetHighScore(profile, run);
             profile.SaveData = new SaveData { ChallengeCardData = new CardData { Id = "challenge_jack", OverrideRarity = 0 } };
             profile.SaveData.DeckData.EncounterDeck.Add(new EncounterCardData { Id = "encounter_camp", ActivationCount = -1 });
             MapLayoutData layout = new MapLayoutData();
@@ -54,6 +58,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "challenge_jack" }, loaded.TokenOwners);
             Assert.Equal(new[] { "encounter_bandits", "encounter_wolves" }, loaded.ShardTypeData["wolf"]);
             Assert.Equal(1, loaded.KeyData.GetInt("TwitchGift"));
+            Assert.Equal(1, ScoreUtils.GetHistory(loaded, "challenge_jack", "companion_colbjorn", 0));
+            Assert.Equal(250, ScoreUtils.CalculateTotal(Assert.Single(loaded.TopScores)));
             Assert.Equal(0, loaded.SaveData.ChallengeCardData.OverrideRarity);
             Assert.Equal(-1, Assert.IsType<EncounterCardData>(loaded.SaveData.DeckData.EncounterDeck[0]).ActivationCount);
             MapLayoutData loadedLayout = loaded.SaveData.ChallengeSaveData.DungeonData.DungeonLevelData[0].MapLayoutData;
