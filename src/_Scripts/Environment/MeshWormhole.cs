@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Fentera;
 using Fentera.PostProcess;
+using Fentera.GC;
 using UnityEngine;
 
 public class MeshWormhole : MonoBehaviour
