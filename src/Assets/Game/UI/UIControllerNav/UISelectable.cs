@@ -4,15 +4,17 @@ using UnityEngine;
 
 public interface IUISelectionObject
 {
-	void OnInput(string a_input);
-	
-	void Hover(bool a_isOver);
-	
-	void Select(bool a_selected);
-	
-	bool OnInputButton(InputButton a_inputButton);
+	SelectionCategory SelectionCategory { get { return SelectionCategory.Main; } }
 
-	bool Navigate(InputButton a_inputButton);
+	void OnInput(string a_input) { }
+	
+	void Hover(bool a_isOver) { }
+	
+	void Select(bool a_selected) { }
+	
+	bool OnInputButton(InputButton a_inputButton) { return false; }
+
+	bool Navigate(InputButton a_inputButton) { return false; }
 }
 
 public class UISelectable : MonoBehaviour, IUISelectionObject 

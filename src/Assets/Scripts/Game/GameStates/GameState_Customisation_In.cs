@@ -9,7 +9,11 @@ public enum SelectionCategory
 {
     NONE = -1,
     Main = 0,
-    Exit
+    Exit,
+    Default,
+    Dialogue,
+    Menu,
+    Navigation
 }
 
 public class GameState_Customisation_In : GameState, ITransition, IUISelectionObject
