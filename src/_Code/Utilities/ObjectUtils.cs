@@ -100,7 +100,7 @@ public static class ObjectUtils
     /// <summary>
     /// The components of a type on the direct children of a transform, in order.
     /// </summary>
-    public static List<T> GetChildren<T>(Transform a_transform)
+    public static List<T> GetChildren<T>(this Transform a_transform)
     {
         List<T> children = new List<T>();
         foreach (Transform child in a_transform)
@@ -125,7 +125,7 @@ public static class ObjectUtils
     /// <summary>
     /// The first component of a type on a transform or above it.
     /// </summary>
-    public static T GetParent<T>(Transform a_transform) where T : class
+    public static T GetParent<T>(this Transform a_transform) where T : class
     {
         for (Transform current = a_transform; current != null; current = current.parent)
         {
@@ -134,6 +134,19 @@ public static class ObjectUtils
                 return component;
         }
         return null;
+    }
+
+    /// <summary>
+    /// Whether a transform is another one or stands above it, so that the other belongs to it.
+    /// </summary>
+    public static bool HasParent(this Transform a_transform, Transform a_child)
+    {
+        for (Transform current = a_child; current != null; current = current.parent)
+        {
+            if (current == a_transform)
+                return true;
+        }
+        return false;
     }
 
     /// <summary>
