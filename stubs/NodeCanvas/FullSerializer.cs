@@ -118,6 +118,8 @@ namespace ParadoxNotion.Serialization.FullSerializer
     // The layout a generated converter was written for.
     public class fsAotVersionInfo
     {
+        public int Version;
+        public bool IsDefaultVersion;
         public bool IsConstructorPublic;
         public Member[] Members;
 
@@ -125,6 +127,7 @@ namespace ParadoxNotion.Serialization.FullSerializer
         {
             public string MemberName;
             public string JsonName;
+            public System.Reflection.MemberInfo MemberInfo;
             public string StorageType;
             public string OverrideConverterType;
         }
@@ -152,9 +155,9 @@ namespace ParadoxNotion.Serialization.FullSerializer
 
         public abstract fsResult TryDeserialize(fsData data, ref object instance, Type storageType);
 
-        protected fsResult SerializeMember<T>(Dictionary<string, fsData> data, Type overrideConverterType, string name, T value, T defaultValue, bool skipDefaultValue = false)
+        protected fsResult SerializeMember<T>(Dictionary<string, fsData> data, Type overrideConverterType, string name, T value, T defaultValue, bool omitDefaultValue = false)
         {
-            if (skipDefaultValue && EqualityComparer<T>.Default.Equals(value, defaultValue))
+            if (omitDefaultValue && EqualityComparer<T>.Default.Equals(value, defaultValue))
             {
                 return fsResult.Success;
             }

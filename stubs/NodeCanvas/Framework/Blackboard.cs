@@ -66,6 +66,7 @@ namespace NodeCanvas.Framework
             TakeDefaults();
             variable = (Variable)Activator.CreateInstance(typeof(Variable<>).MakeGenericType(type));
             variable.name = varName;
+            variable.m_owner = gameObject;
             variables[varName] = variable;
             return variable;
         }
@@ -171,7 +172,7 @@ namespace NodeCanvas.Framework
         }
     }
 
-    public class GlobalBlackboard : Blackboard
+    public class GlobalBlackboard : Blackboard, IAsset
     {
         private static readonly List<GlobalBlackboard> s_all = new List<GlobalBlackboard>();
 
@@ -182,6 +183,10 @@ namespace NodeCanvas.Framework
 
         // A global blackboard is known by its name.
         public string AssetId { get { return name; } }
+
+        [SerializeField] private string m_assetGuid;
+
+        public string AssetGuid { get { return m_assetGuid; } }
 
         // Makes an asset's blackboard one of the scene before it is copied in: here assets and scene objects are
         // the same objects, so there is nothing to change.

@@ -125,6 +125,10 @@ namespace NodeCanvas.Framework
         public bool _isBreakpoint;
         public bool _collapsed;
         public Vector2 _position;
+        public bool isChecked;
+
+        // While above zero, the node's checked mark is not to be heeded.
+        [NonSerialized] protected int ignoreChecked;
 
         [NonSerialized] private Graph m_graph;
         [NonSerialized] private int m_id;
@@ -231,6 +235,11 @@ namespace NodeCanvas.Framework
         public void StopBehaviour()
         {
             if (graph != null) graph.Stop();
+        }
+
+        // Sends a named event with a value to the graph's tasks; no stand-in task listens for events, so none is moved.
+        public void SendEvent<T>(string a_eventName, T a_value)
+        {
         }
 
         [NonSerialized]

@@ -1,7 +1,7 @@
 // Stand-in for NodeCanvas.Framework.Internal and the graph's editor data: a parameter of a type chosen at
 // edit time (BBObjectParameter), the placeholders for tasks whose type is gone (MissingAction,
 // MissingCondition), a graph's serialized form (GraphSerializationData) and its canvas groups. They hold what
-// the game's converters read and write.
+// the game's converters read and write; and the reflected calls (ReflectedAction, ReflectedFunction).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,6 +18,12 @@ namespace NodeCanvas.Framework
 
 namespace NodeCanvas.Framework.Internal
 {
+    // A reflected method call with an argument or a return value of type T; the game only names them in its list of
+    // generic types to compile ahead of time, and calls nothing on them.
+    public class ReflectedAction<T> { }
+
+    public class ReflectedFunction<T> { }
+
     [Serializable]
     public class BBObjectParameter : BBParameter<object>
     {

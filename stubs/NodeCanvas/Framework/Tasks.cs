@@ -3,6 +3,7 @@
 // ConditionTask (checks, optionally inverted), their typed-agent forms, ActionList and ConditionList, and the
 // task system that owns them.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -60,6 +61,9 @@ namespace NodeCanvas.Framework
 
         public ITaskSystem ownerSystem { get { return m_ownerSystem; } }
 
+        // The node the task is on; null when it is on none.
+        public Node node { get { return _node; } set { _node = value; } }
+
         public Agent agent { get { return m_agent; } }
 
         public IBlackboard blackboard { get { return m_blackboard; } }
@@ -86,6 +90,8 @@ namespace NodeCanvas.Framework
             get { return overrideAgent != null; }
             set { overrideAgent = value ? (overrideAgent ?? new TaskAgent()) : null; }
         }
+
+        public bool agentIsOverride { get { return AgentIsOverride; } set { AgentIsOverride = value; } }
 
         public TaskAgent OverrideAgent { get { return overrideAgent; } set { overrideAgent = value; } }
 
@@ -136,6 +142,22 @@ namespace NodeCanvas.Framework
             if (a_ownerSystem == null) return null;
             return a_ownerSystem as T ?? a_ownerSystem.agent.GetComponent<T>();
         }
+
+        // A task is no behaviour of its own: its coroutines run on one behaviour that all tasks share.
+        protected Coroutine StartCoroutine(IEnumerator a_routine)
+        {
+            if (s_routines == null)
+            {
+                var runner = new GameObject("Task Coroutines");
+                UnityEngine.Object.DontDestroyOnLoad(runner);
+                s_routines = runner.AddComponent<TaskCoroutines>();
+            }
+            return s_routines.StartCoroutine(a_routine);
+        }
+
+        private static TaskCoroutines s_routines;
+
+        private sealed class TaskCoroutines : MonoBehaviour { }
 
         public override string ToString() { return info; }
     }
@@ -247,10 +269,10 @@ namespace NodeCanvas.Framework
     {
         public bool _invert;
 
-        public bool CheckCondition(Agent a_agent, IBlackboard a_blackboard, List<IBlackboard> a_nestedBlackboards)
+        public bool CheckCondition(Agent agent, IBlackboard blackboard, List<IBlackboard> nestedBlackboards)
         {
             if (!isActive) return false;
-            Set(a_agent, a_blackboard, a_nestedBlackboards);
+            Set(agent, blackboard, nestedBlackboards);
             return OnCheck() != _invert;
         }
 
@@ -279,6 +301,10 @@ namespace NodeCanvas.Framework
 
         [NonSerialized] private int m_current;
         [NonSerialized] private int m_finished;
+        [NonSerialized] private int m_currentIndex = -1;
+
+        // The index in actions of the action the sequence runs now, or ran last.
+        public int CurrentActionIndex { get { return m_currentIndex; } }
 
         protected override string info
         {
@@ -315,6 +341,7 @@ namespace NodeCanvas.Framework
                 return;
             }
             ActionTask action = a_active[m_current++];
+            m_currentIndex = actions.IndexOf(action);
             action.ExecuteAction(agent, blackboard, nestedBlackboards, s =>
             {
                 if (s) RunNext(a_active);

@@ -27,6 +27,25 @@ namespace NodeCanvas.Framework
 
         public bool isNull { get { return objectValue == null; } }
 
+        [NonSerialized] internal UnityEngine.GameObject m_owner;
+        [NonSerialized] private PropertyInfo m_property;
+
+        // Binds the variable to a property of the component of the property's type on its blackboard's game object:
+        // the variable then reads (and, where it can, writes) that property.
+        public void BindProperty(PropertyInfo a_property)
+        {
+            m_property = a_property;
+            _propertyPath = a_property != null ? a_property.DeclaringType.FullName + "." + a_property.Name : null;
+        }
+
+        // The property the variable is bound to and the component that holds it; null when it is not bound.
+        protected PropertyInfo boundProperty { get { return boundComponent != null ? m_property : null; } }
+
+        protected UnityEngine.Component boundComponent
+        {
+            get { return m_property != null && m_owner != null ? m_owner.GetComponent(m_property.DeclaringType) : null; }
+        }
+
         protected void OnValueChanged(object a_value)
         {
             if (onValueChanged != null) onValueChanged(_name, a_value);
@@ -44,11 +63,12 @@ namespace NodeCanvas.Framework
 
         public new T value
         {
-            get { return _value; }
+            get { return boundProperty != null ? (T)boundProperty.GetValue(boundComponent) : _value; }
             set
             {
-                bool changed = !EqualityComparer<T>.Default.Equals(_value, value);
-                _value = value;
+                bool changed = !EqualityComparer<T>.Default.Equals(this.value, value);
+                if (boundProperty != null && boundProperty.CanWrite) boundProperty.SetValue(boundComponent, value);
+                else _value = value;
                 if (changed) OnValueChanged(value);
             }
         }
@@ -127,6 +147,15 @@ namespace NodeCanvas.Framework
                 }
                 return variable;
             }
+        }
+
+        // A parameter of the given type bound to the blackboards.
+        public static BBParameter CreateInstance(Type a_type, IBlackboard a_bb, List<IBlackboard> a_nestedBlackboards)
+        {
+            var parameter = (BBParameter)Activator.CreateInstance(typeof(BBParameter<>).MakeGenericType(a_type));
+            parameter.m_bb = a_bb;
+            parameter.m_nestedBlackboards = a_nestedBlackboards;
+            return parameter;
         }
 
         // Binds every BBParameter of a_target (its fields and the lists it holds) to the blackboards.

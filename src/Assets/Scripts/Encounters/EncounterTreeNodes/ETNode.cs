@@ -37,6 +37,12 @@ public class ETNode : Node, IStringLibraryOwner
         OnInit();
     }
 
+    // What is wrong with this node in the given encounter prefab; empty when nothing is. Nodes add their own checks.
+    public virtual string DebugValidate(Encounter a_encounterPrefab)
+    {
+        return string.Empty;
+    }
+
     protected sealed override Status OnExecute(Agent a_agent, IBlackboard a_blackboard, List<IBlackboard> a_nestedBlackboards)
     {
         OnEnter(a_agent, a_blackboard, a_nestedBlackboards);

@@ -454,7 +454,7 @@ public class Game : MonoBehaviour
 			dict.Add("Active Encounter", encounter.name);
 
 			var graph = encounter.graph;
-			var activeNode = graph.allNodes.FirstOrDefault(n => n.status == NodeCanvas.Status.Running);
+			var activeNode = graph.allNodes.FirstOrDefault(n => n.status == NodeCanvas.Framework.Status.Running);
 			if (activeNode != null)
 			{
 				dict.Add("Active Node", activeNode.name + " (" + activeNode.ID + ")");
