@@ -143,6 +143,10 @@ namespace NodeCanvas.Framework
             return a_ownerSystem as T ?? a_ownerSystem.agent.GetComponent<T>();
         }
 
+        // Lets go of what the task holds (the events it listens to) when it is done with for good; the fork calls it
+        // as a graph is torn down, which the stand-in's graphs never are.
+        public virtual void Dispose() { }
+
         // A task is no behaviour of its own: its coroutines run on one behaviour that all tasks share.
         protected Coroutine StartCoroutine(IEnumerator a_routine)
         {
