@@ -1,0 +1,12 @@
+/// <summary>
+/// Something that the showcase can present: title, description and their string libraries, id and theme.
+/// </summary>
+public interface IShowcaseable
+{
+    IStringLibraryReader ShowcaseTitle { get; }
+    StringLibrary ShowcaseTitleStringLibrary { get; }
+    IStringLibraryReader ShowcaseDescription { get; }
+    StringLibrary ShowcaseDescriptionStringLibrary { get; }
+    string ShowcaseId { get; }
+    ShowcaseTheme ShowcaseTheme { get; }
+}
