@@ -9,7 +9,7 @@ using UnityEngine;
 using Random = System.Random;
 
 [Serializable]
-public class Encounter : GraphOwner<EncounterTree>, ISerializationCallbackReceiver, IStringLibraryOwner, ICardProcessorOwner, IKeywordOwner, IStringLibraryProxy, ICardHolderProxy, ICardTaskSystem, IValidatable
+public class Encounter : GraphOwner<EncounterTree>, ISerializationCallbackReceiver, IStringLibraryOwner, ICardProcessorOwner, IKeywordOwner, IStringLibraryProxy, ICardHolderProxy, ICardTaskSystem, IValidatable, ITaskHolderProxy
 {
     public class PrefabLoad
     {
@@ -569,7 +569,7 @@ public class Encounter : GraphOwner<EncounterTree>, ISerializationCallbackReceiv
         Blackboard blackboard = this.blackboard as Blackboard;
         if (blackboard != null)
         {
-            yield return blackboard;
+            yield return new BlackboardCardHolder(blackboard);
         }
         foreach (var node in graph.allNodes)
         {
@@ -584,6 +584,30 @@ public class Encounter : GraphOwner<EncounterTree>, ISerializationCallbackReceiv
     public IEnumerable<ICardHolderProxy> GetCardHolderProxies()
     {
         yield break;
+    }
+
+    public IEnumerable<ITaskHolder> GetTaskHolders()
+    {
+        foreach (var node in graph.allNodes)
+        {
+            ITaskHolder nodeHolder = node as ITaskHolder;
+            if (nodeHolder != null)
+            {
+                yield return nodeHolder;
+            }
+        }
+    }
+
+    public IEnumerable<ITaskHolderProxy> GetTaskHolderProxies()
+    {
+        foreach (var node in graph.allNodes)
+        {
+            ITaskHolderProxy nodeProxy = node as ITaskHolderProxy;
+            if (nodeProxy != null)
+            {
+                yield return nodeProxy;
+            }
+        }
     }
     
     public Card Card

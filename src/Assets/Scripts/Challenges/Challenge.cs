@@ -1553,7 +1553,7 @@ public class Challenge
 	{
 		if (m_blackboard != null)
 		{
-			yield return m_blackboard;
+			yield return new BlackboardCardHolder(m_blackboard);
 		}
 
 		if (m_dungeonPrefab != null)

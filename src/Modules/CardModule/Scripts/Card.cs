@@ -1578,7 +1578,7 @@ public abstract class Card : MonoBehaviour
 
         if (m_blackboard != null)
         {
-            yield return m_blackboard;
+            yield return new BlackboardCardHolder(m_blackboard);
         }
     }
     
@@ -1656,7 +1656,7 @@ public abstract class Card : MonoBehaviour
     {
         if (m_blackboard != null)
         {
-            yield return m_blackboard;
+            yield return new BlackboardCardHolder(m_blackboard);
         }
     }
     
