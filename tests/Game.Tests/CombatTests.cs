@@ -3,10 +3,70 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Combat: the animator proxy tells an action when its animation state is left.
+    // Combat: effects dealt through an effect container reach a Targetable's Destroyable; teams decide who may
+    // attack whom; the animator proxy tells an action when its animation state is left.
     [Collection("EngineLoop")]
     public class CombatTests
     {
+        private static T AddChild<T>(Transform a_parent, string a_name) where T : Component
+        {
+            GameObject go = new GameObject(a_name);
+            go.transform.SetParent(a_parent);
+            return go.AddComponent<T>();
+        }
+
+        private static Targetable MakeTargetable(string a_name, TeamType a_team)
+        {
+            GameObject go = new GameObject(a_name);
+            Targetable targetable = go.AddComponent<Targetable>();
+            targetable.Team = a_team;
+            go.AddComponent<Destroyable>();
+            return targetable;
+        }
+
+        [Fact]
+        public void HitThroughEffectContainerLowersHealthAndKillsAtZero()
+        {
+            Targetable source = MakeTargetable("source", TeamType.Player);
+            Targetable target = MakeTargetable("target", TeamType.Enemy);
+            CombatEffectContainer container = AddChild<CombatEffectContainer>(source.transform, "attack");
+            CombatEffectDamage damage = AddChild<CombatEffectDamage>(container.transform, "damage");
+            JsonUtility.FromJsonOverwrite("{\"m_amount\": 60}", damage);
+            EngineLoop.Step(0.1f);
+            CombatEffect.CanProcess = true;
+
+            Destroyable health = target.Destroyable;
+            container.Apply(new CombatTarget(target), container.transform);
+            Assert.Equal(40.0f, health.CurrentHealth);
+            Assert.False(health.IsDead);
+
+            container.Apply(new CombatTarget(target), container.transform);
+            Assert.Equal(0.0f, health.CurrentHealth);
+            Assert.True(health.IsDead);
+        }
+
+        [Fact]
+        public void OnlyLivingVisibleEnemiesCanBeAttacked()
+        {
+            Targetable player = MakeTargetable("player", TeamType.Player);
+            Targetable ally = MakeTargetable("ally", TeamType.Player);
+            Targetable enemy = MakeTargetable("enemy", TeamType.Enemy);
+            EngineLoop.Step(0.1f);
+
+            Assert.Equal(RelationshipType.Self, player.GetRelationship(player));
+            Assert.Equal(RelationshipType.Ally, player.GetRelationship(ally));
+            Assert.Equal(RelationshipType.Enemy, player.GetRelationship(enemy));
+            Assert.True(player.CanAttack(enemy));
+            Assert.False(player.CanAttack(ally));
+
+            enemy.Hidden = true;
+            Assert.False(player.CanAttack(enemy));
+            enemy.Hidden = false;
+
+            enemy.Destroyable.CurrentHealth = 0.0f;
+            Assert.False(player.CanAttack(enemy));
+        }
+
         [Fact]
         public void AnimatorProxyCallsTheExitDelegateOnceWhenItsStateIsLeft()
         {

@@ -1,0 +1,6 @@
+/// <summary>
+/// An ability that the player uses on themself.
+/// </summary>
+public class AbilitySelf : Ability
+{
+}
