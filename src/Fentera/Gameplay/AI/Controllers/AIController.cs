@@ -11,14 +11,6 @@ public class AIController : Controller
 {
     #region Types
 
-    public enum PowerLevel
-    {
-        Weak,
-        Normal,
-        Strong,
-        Boss,
-    }
-
     public delegate void TargetChangedDelegate(AIController a_controller, Targetable a_currentTarget, Targetable a_previousTarget);
     public delegate void AttackerClearedDelegate();
     public delegate void ModifyChanceDelegate(ICombatEffectContainer a_container, Targetable a_target, ref float a_chance);
@@ -35,7 +27,7 @@ public class AIController : Controller
     private AIMode m_mode = AIMode.Melee;
 
     [SerializeField]
-    private PowerLevel m_power = PowerLevel.Normal;
+    private int m_power = 1;
 
     [SerializeField]
     private float m_aiPower = 1.0f;
@@ -86,7 +78,7 @@ public class AIController : Controller
 
     public override CreatureType CreatureType { get { return m_creatureType; } }
     public AIMode Mode { get { return m_mode; } set { m_mode = value; } }
-    public PowerLevel Power { get { return m_power; } }
+    public int Power { get { return m_power; } }
     public float AIPower { get { return m_aiPower; } }
     public float AIScale { get { return m_aiScale; } }
     public float SightRange { get { return m_sightRange; } }
