@@ -9,7 +9,7 @@ public static class EffectUtils
     /// The effect set of the controller, prop or equipment that a component belongs to, else the nearest EffectSet
     /// at or above it.
     /// </summary>
-    public static EffectSet GetEffectSet(Component a_component)
+    public static EffectSet GetEffectSet<T>(T a_component) where T : Component
     {
         Transform transform = a_component.transform;
 

@@ -206,6 +206,14 @@ public class Targetable : MonoBehaviour
     }
 
     /// <summary>
+    /// Angle in degrees between a direction and the way from this to the other.
+    /// </summary>
+    public float Angle(Targetable a_other, Vector3 a_direction)
+    {
+        return Angle(a_other, AimTransform.position, a_direction);
+    }
+
+    /// <summary>
     /// Squared ground distance from a position to the other's edge.
     /// </summary>
     public static float DistanceSq(Targetable a_other, Vector3 a_position)

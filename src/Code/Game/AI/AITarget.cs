@@ -116,7 +116,7 @@ public class AITarget : MonoBehaviour
         return m_meleeInner.size < m_aiAllowedInInnerCircle;
     }
 
-    public bool IsTargetRepellent(int a_level)
+    public bool IsTargetRepellent(int a_level = 0)
     {
         return RepellentLevel > a_level;
     }
