@@ -20,7 +20,8 @@ namespace Game.Tests
             GameObject go = new GameObject(a_name);
             Targetable targetable = go.AddComponent<Targetable>();
             targetable.Team = a_team;
-            go.AddComponent<Destroyable>();
+            Destroyable destroyable = go.AddComponent<Destroyable>();
+            JsonUtility.FromJsonOverwrite("{\"m_onDestroyActivate\": [], \"m_onDestroyDeactivate\": []}", destroyable);
             return targetable;
         }
 
