@@ -53,10 +53,10 @@ public class Targetable : MonoBehaviour
     public bool Hidden { get { return m_hidden; } set { m_hidden = value; } }
     public bool IgnoreTargeting { get { return m_ignoreTargeting; } set { m_ignoreTargeting = value; } }
 
-    public Controller Controller { get { return m_controller; } }
-    public AIController AIController { get { return m_aiController; } }
-    public AITarget AITarget { get { return m_aiTarget; } }
-    public Destroyable Destroyable { get { return m_destroyable; } }
+    public Controller Controller { get { return m_controller != null ? m_controller : (m_controller = GetComponent<Controller>()); } }
+    public AIController AIController { get { return m_aiController != null ? m_aiController : (m_aiController = GetComponent<AIController>()); } }
+    public AITarget AITarget { get { return m_aiTarget != null ? m_aiTarget : (m_aiTarget = GetComponent<AITarget>()); } }
+    public Destroyable Destroyable { get { return m_destroyable != null ? m_destroyable : (m_destroyable = GetComponent<Destroyable>()); } }
     public Protection Protection { get { return GetComponent<Protection>(); } }
 
     /// <summary>
@@ -71,10 +71,6 @@ public class Targetable : MonoBehaviour
     private void Awake()
     {
         m_initialTeam = m_team;
-        m_controller = GetComponent<Controller>();
-        m_aiController = GetComponent<AIController>();
-        m_aiTarget = GetComponent<AITarget>();
-        m_destroyable = GetComponent<Destroyable>();
     }
 
     private void OnEnable()
