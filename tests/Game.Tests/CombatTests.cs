@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     // Combat: effects dealt through an effect container reach a Targetable's Destroyable; teams decide who may
-    // attack whom; the animator proxy tells an action when its animation state is left.
+    // attack whom and whom a search finds; the animator proxy tells an action when its animation state is left.
     [Collection("EngineLoop")]
     public class CombatTests
     {
@@ -66,6 +66,27 @@ namespace Game.Tests
 
             enemy.Destroyable.CurrentHealth = 0.0f;
             Assert.False(player.CanAttack(enemy));
+        }
+
+        [Fact]
+        public void RadiusSearchFindsOnlyTheTeamsAskedForWithinReach()
+        {
+            CombatManager manager = new GameObject("combat").AddComponent<CombatManager>();
+            Targetable player = MakeTargetable("player", TeamType.Player);
+            Targetable ally = MakeTargetable("ally", TeamType.Player);
+            Targetable near = MakeTargetable("near", TeamType.Enemy);
+            Targetable far = MakeTargetable("far", TeamType.Enemy);
+            ally.transform.position = new Vector3(1.0f, 0.0f, 0.0f);
+            near.transform.position = new Vector3(3.0f, 0.0f, 4.0f);
+            far.transform.position = new Vector3(30.0f, 0.0f, 0.0f);
+            EngineLoop.Step(0.1f);
+
+            BetterList<Targetable> found = player.EnumerateWithinRadius(10.0f, player.GetEnemyTeams());
+            Assert.Equal(1, found.size);
+            Assert.Same(near, found[0]);
+
+            Object.Destroy(manager.gameObject);
+            EngineLoop.Step(0.1f);
         }
 
         [Fact]
