@@ -252,7 +252,10 @@ public class Targetable : MonoBehaviour
     {
         int obstacleLayer = LayerMask.NameToLayer("Obstacle");
         int layerMask = obstacleLayer >= 0 ? 1 << obstacleLayer : 0;
-        return !Physics.Linecast(AimTransform.position, a_other.AimTransform.position, layerMask);
+        Vector3 from = AimTransform.position;
+        Vector3 delta = a_other.AimTransform.position - from;
+        RaycastHit hit;
+        return !Physics.Raycast(from, delta.normalized, out hit, delta.magnitude, layerMask);
     }
 
     #endregion // Line Of Sight
