@@ -56,13 +56,13 @@ public class UIManager : MonoBehaviour
 
     public static PlayerAction GetPlayerAction(InputButton a_button)
     {
-        return InputManager.Instance != null ? InputManager.Instance.GetPlayerAction(a_button) : null;
+        return Fentera.InputManager.Instance != null ? Fentera.InputManager.Instance.GetPlayerAction(a_button) : null;
     }
 
     // The binding of the button on the device class in use
     public UIInputBinding.BindingData GetInputBinding(InputButton a_button)
     {
-        return InputManager.ActiveDeviceClass == InputDeviceClass.Controller ? GetControllerBinding(a_button) : GetKMBinding(a_button);
+        return Fentera.InputManager.ActiveDeviceClass == InputDeviceClass.Controller ? GetControllerBinding(a_button) : GetKMBinding(a_button);
     }
 
     public UIInputBinding.BindingData GetControllerBinding(InputButton a_button)
