@@ -45,8 +45,8 @@ namespace Host
             // The singletons GameState_Init instantiates: global ones (IGlobalSingleton) persist across scenes.
             Type[] singletons =
             {
-                typeof(AssetManager), typeof(ProfileManager), typeof(SettingsManager),
-                typeof(Fentera.Quality.QualitySettingsManager), typeof(InputManager), typeof(MenuManager),
+                typeof(AssetManager), typeof(ProfileManager), typeof(Fentera.Settings.SettingsManager),
+                typeof(Fentera.Quality.QualitySettingsManager), typeof(Fentera.InputManager), typeof(MenuManager),
                 typeof(SoundManager), typeof(UIManager), typeof(StartScreenController), typeof(UIModels),
             };
             List<GameObject> local = new List<GameObject>(), global = new List<GameObject>();
@@ -75,7 +75,7 @@ namespace Host
             Set(game, "m_globalSingletonPrefabs", global.ToArray());
             game.m_globalPlatformSingletonPrefabs = new[]
             {
-                new Game.PlatformDescriptor { platform = Game.Platform.Steam, singletons = new[] { Prefab(typeof(SteamPlatform)).gameObject } },
+                new Game.PlatformDescriptor { platform = Game.Platform.Steam, singletons = new[] { Prefab(typeof(Fentera.Platform.SteamPlatform)).gameObject } },
             };
             root.SetActive(true);
             return game;
