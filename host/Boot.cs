@@ -71,6 +71,7 @@ namespace Host
             EditorDefaults(game);
             Set(game, "m_gameStates", states.ToArray());
             Set(game, "m_initialGameState", init);
+            Set(game, "m_playerPrefab", Prefab(typeof(Player)));
             Set(game, "m_singletonPrefabs", local.ToArray());
             Set(game, "m_globalSingletonPrefabs", global.ToArray());
             game.m_globalPlatformSingletonPrefabs = new[]
