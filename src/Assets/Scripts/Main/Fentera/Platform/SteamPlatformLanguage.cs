@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Fentera.Platform
 {
     /// <summary>
@@ -5,32 +7,38 @@ namespace Fentera.Platform
     /// </summary>
     public static class SteamPlatformLanguage
     {
-        private static readonly string[] s_steamLanguages =
+        private static readonly Dictionary<TextLanguage, string> s_steamLanguages = new Dictionary<TextLanguage, string>
         {
-            "english",      // English
-            "french",       // French
-            "german",       // German
-            "spanish",      // Spanish
-            "russian",      // Russian
-            "japanese",     // Japanese
-            "koreana",      // Korean
-            "italian",      // Italian
-            "brazilian",    // PortugueseBrazil
-            "schinese",     // ChineseSimplified
-            "polish",       // Polish
-            "latam",        // SpanishLatinAmerica
+            { TextLanguage.English, "english" },
+            { TextLanguage.French, "french" },
+            { TextLanguage.German, "german" },
+            { TextLanguage.Spanish, "spanish" },
+            { TextLanguage.Russian, "russian" },
+            { TextLanguage.Japanese, "japanese" },
+            { TextLanguage.Korean, "koreana" },
+            { TextLanguage.Italian, "italian" },
+            { TextLanguage.PortugueseBrazil, "brazilian" },
+            { TextLanguage.ChineseSimplified, "schinese" },
+            { TextLanguage.Polish, "polish" },
+            { TextLanguage.SpanishLatinAmerica, "latam" },
         };
 
         // The text language of a Steam language code; English for a language the game has no text in
         public static TextLanguage GetTextLanguage(string a_steamLanguage)
         {
-            int index = System.Array.IndexOf(s_steamLanguages, a_steamLanguage);
-            return index < 0 ? TextLanguage.English : (TextLanguage)index;
+            foreach (KeyValuePair<TextLanguage, string> pair in s_steamLanguages)
+            {
+                if (pair.Value == a_steamLanguage)
+                {
+                    return pair.Key;
+                }
+            }
+            return TextLanguage.English;
         }
 
         public static string GetSteamLanguage(TextLanguage a_language)
         {
-            return s_steamLanguages[(int)a_language];
+            return s_steamLanguages[a_language];
         }
     }
 }
