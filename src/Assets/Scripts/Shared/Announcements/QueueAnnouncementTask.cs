@@ -46,6 +46,11 @@ public abstract class QueueAnnouncementTask : ActionTask
 
     protected abstract IEnumerable<Announcement> GetAnnoucements();
 
+    public virtual string StringBBValidate(Encounter a_encounterPrefab)
+    {
+        return TaskValidation.ValidateStringBBParameters(this, a_encounterPrefab);
+    }
+
     protected override void OnExecute()
     {
         AnnouncementQueue queue = Queue;
