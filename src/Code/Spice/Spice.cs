@@ -103,7 +103,8 @@ public class Spice : MonoBehaviour, ITaskSystem, ICardProcessorOwner, ISerializa
     Up,
     Left,
     Down,
-    Right
+    Right,
+    None
   }
 
   public enum StateType

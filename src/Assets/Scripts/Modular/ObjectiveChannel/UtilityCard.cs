@@ -181,7 +181,7 @@ public class UtilityCard : Card, IMetaModifierOwner, IModifierOwner, IEquippable
 	}
     #endregion
     
-    public bool		IsEquipped		{ get { return Player.Instance.UtilitiesData.Contains(this); } }
+    public bool		IsEquipped		{ get { return Utilities.Contains(Player.Instance.UtilitiesData, this); } }
 	public bool		IsReserved		{ get { return false; } }
 
 	public List<MetaModifier> MetaModifiers

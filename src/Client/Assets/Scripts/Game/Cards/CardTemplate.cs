@@ -15,7 +15,8 @@ public class CardTemplate : MonoBehaviour
 		Idle,
 		Float,
 		Float_zoom,
-		Float_encounter
+		Float_encounter,
+		None = -1
 	}
 
 	[Serializable]
