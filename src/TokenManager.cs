@@ -542,7 +542,7 @@ public bool AnyPendingActivations {
             a_callback();
         }
     }
-    public IEnumerator PlayLoseBetAnimation( Card a_card, System.Action a_callback )
+    public IEnumerator PlayLoseBetAnimation( Card a_card, System.Action a_callback = null )
     {
         List<Token> tokenList = GetTokenInstances(a_card);
         yield return PlayLoseBetAnimation( tokenList, a_card, a_callback );

@@ -66,7 +66,11 @@ public class Dealer : AnimatedProp
         DealLandCards,
         DealDisplayToken,
         DealEnd,
-        EndlessIntro
+        EndlessIntro,
+        HighlightChallengeGold,
+        UnhighlightChallengeGold,
+        HighlightChallengeSilver,
+        UnhighlightChallengeSilver
     }
 
     [Serializable]

@@ -180,7 +180,7 @@ public class PeekTask : ActionTask, IKeywordOwner
             // Don't play the animation
             for (int i = 0; i < m_peekCard.Count; i++)
             {
-                m_peekCard[i].Back(null, true);
+                m_peekCard[i].Back(null, true, null);
             }
         }
 

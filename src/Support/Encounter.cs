@@ -359,7 +359,7 @@ public class Encounter : GraphOwner<EncounterTree>, ISerializationCallbackReceiv
     {
         //  announcements
         AnnouncementQueue announcementQueue = a_encounter.behaviour.Announcements.End;
-        if (Player.Instance.DeathType == DeathTypeEnum.Alive && announcementQueue.Any)
+        if (Player.Instance.DeathType == PlayerDeathType.Alive && announcementQueue.Any)
         {
             Page page = new Page();
             page.OnExecuteOption = (i) => { a_callback(); };

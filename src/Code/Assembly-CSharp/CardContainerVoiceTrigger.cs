@@ -3,7 +3,7 @@ using UnityEngine;
 [RequireComponent(typeof(CardContainer))]
 public class CardContainerVoiceTrigger : MonoBehaviour
 {
-	[SerializeField] private Voice.Trigger m_arrivedTrigger = null;
+	[SerializeField] private Voice.Trigger m_arrivedTrigger = Voice.Trigger.None;
 
 	//-------------------------------------------------------
 	private void Awake()

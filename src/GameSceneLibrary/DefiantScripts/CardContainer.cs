@@ -1076,7 +1076,7 @@ public class CardContainer : MonoBehaviour {
         }
     }
 
-    public CardBatchDeal DiscardAll(System.Action a_callback) {
+    public CardBatchDeal DiscardAll(System.Action a_callback = null) {
         Action<CardBatchDeal.Data> callback = null;
         if(a_callback != null) {
             callback = (d) => {

@@ -443,7 +443,7 @@ public class DiceRollTask : ObservableTask, IMinigameTask, IKeywordOwner
 		}
 		m_cards.Clear();
 		bool reachedTarget = ReachedTarget;
-		Voice.Instance.PostTrigger(reachedTarget ? Voice.Trigger.DiceSuccess : Voice.Trigger.DiceFail);
+		Voice.Instance.PostTrigger(reachedTarget ? Voice.Trigger.DiceWin : Voice.Trigger.DiceLose);
 		TriggerEffect("dice_end");
 		TriggerEffect(reachedTarget ? "dice_win" : "dice_lose");
 		Result = a_result;

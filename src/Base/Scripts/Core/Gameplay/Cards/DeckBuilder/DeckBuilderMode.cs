@@ -371,7 +371,7 @@ public abstract class DeckBuilderMode : MonoBehaviour
         Challenge.UpdateDifficulties(Challenge.Instance, a_card, Source);
     }
 
-    public void ReturnCards(Action<CardBatchDeal.Data> a_callback)
+    public void ReturnCards(Action<CardBatchDeal.Data> a_callback = null)
     {
         CardBatchDeal.Data data = new CardBatchDeal.Data()
         {
