@@ -66,11 +66,7 @@ public class Dealer : AnimatedProp
         DealLandCards,
         DealDisplayToken,
         DealEnd,
-        EndlessIntro,
-        HighlightChallengeGold,
-        UnhighlightChallengeGold,
-        HighlightChallengeSilver,
-        UnhighlightChallengeSilver
+        EndlessIntro
     }
 
     [Serializable]

@@ -209,6 +209,5 @@ public class ChallengeManager : MonoBehaviour
         ChallengeSet_Mod,
         ChallengeSet_Endless,
         ChallengeSet_Customisation,
-        None,
     }
 }

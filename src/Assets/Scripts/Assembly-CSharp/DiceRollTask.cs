@@ -557,6 +557,11 @@ public class DiceRollTask : ObservableTask, IMinigameTask, IKeywordOwner
 		UpdateDiceRollerMarkings(a_diceRoller, BeginReroll);
 	}
 
+	public void UpdateDiceRollerMarkings(DiceRoller a_diceRoller)
+	{
+		UpdateDiceRollerMarkings(a_diceRoller, BeginReroll);
+	}
+
 	public void UpdateDiceRollerMarkings(DiceRoller a_diceRoller, System.Action a_rerollAction)
 	{
 		bool flag = false;

@@ -2455,7 +2455,7 @@ public abstract class Card : MonoBehaviour
     
     public static List<CardBatchDeal> BatchDeals = new List<CardBatchDeal>();
     
-    public void UpdateRarityAppearance(bool a_triggerString)
+    public void UpdateRarityAppearance(bool a_triggerString = false)
     {
         CardAppearance appearance = AppearanceLink.Resolve();
         if (m_appearance != appearance)

@@ -40,7 +40,7 @@ namespace Fentera
             private SerializableSystemType m_serializableType;
             public int Order;
 
-            public EventBinding(Type a_eventType, int a_order)
+            public EventBinding(Type a_eventType, int a_order = 0)
             {
                 EventType = a_eventType;
                 Order = a_order;

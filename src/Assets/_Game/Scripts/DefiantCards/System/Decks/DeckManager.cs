@@ -410,7 +410,7 @@ public class DeckManager : MonoBehaviour
         return false;
     }
 
-    public void ShowPlayerHand(bool a_snap, bool a_silent = false)
+    public void ShowPlayerHand(bool a_snap = false, bool a_silent = false)
     {
         if (a_snap)
         {
@@ -424,7 +424,7 @@ public class DeckManager : MonoBehaviour
         }
     }
 
-    public void HidePlayerHand(bool a_snap, bool a_silent = false)
+    public void HidePlayerHand(bool a_snap = false, bool a_silent = false)
     {
         if (a_snap)
         {
