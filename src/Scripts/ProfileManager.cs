@@ -701,7 +701,7 @@ public class ProfileManager : MonoBehaviour, IGlobalSingleton
 
     public void SetCurrentGamePresence()
     {
-        if (Challenge.Instance != null && Challenge.Instance.Status == Challenge.ChallengeStatus.Setup)
+        if (Challenge.Instance != null && Challenge.Instance.Status == Challenge.StatusType.InProgress)
         {
             ChallengeCard challengeCard = Challenge.Instance.ChallengeCard;
             StringLibrary library = challengeCard.StringLibrary;

@@ -415,7 +415,7 @@ public class Dungeon : MonoBehaviour, ICardHolder, ICardHolderProxy, ITaskHolder
     {
         get
         {
-            return m_mapLayoutSetLinks.Resolve();
+            return m_mapLayoutSetLinks.Resolve<MapLayoutSetLink, MapLayoutSet>();
         }
     }
 
@@ -653,7 +653,7 @@ public class Dungeon : MonoBehaviour, ICardHolder, ICardHolderProxy, ITaskHolder
             return null;
         }
 
-        if (challenge.Status != Challenge.ChallengeStatus.Active)
+        if (challenge.Status != Challenge.StatusType.InProgress)
         {
             return null;
         }

@@ -56,7 +56,7 @@ public class ChooseAdventureTask : ActionTask
 
     private AdventureCard GetCheatCard(List<Card> a_cards)
     {
-        return GetCardSource.GetCard(GetCardSources.Instance.DefaultAndDiscard, CardType.Adventure, delegate(Card c) { return CheckCheatCard(a_cards, c); }) as AdventureCard;
+        return GetCardSource.GetCard(GetCardSources.Instance.DefaultAndDiscard, CardType.Adventure, delegate(Card c) { return CheckCheatCard(a_cards, c); }, false) as AdventureCard;
     }
 
     private bool CheckCheatCard(List<Card> a_cards, Card a_card)

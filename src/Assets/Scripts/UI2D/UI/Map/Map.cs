@@ -535,7 +535,7 @@ public class Map : MonoBehaviour
 		{
 			MapLayoutSlot slot = a_remainingSlots[i];
 
-			CardReference reference = DeckManager.Instance.EncounterDeck.GetCard(
+			DrawCardInfo reference = CardContainer.GetCard( DeckManager.Instance.EncounterDeck,
 				c => CanUseEncounterCard( c, usedCards, slot, a_dungeon ), true, true, false );
 
 			EncounterCard card = reference.Card as EncounterCard;

@@ -123,7 +123,7 @@ public class GetAdventureMapSizesTask : ActionTask
             }
 
             // Calculate optimal/closest dungeon sizes
-            List<DungeonSizeFit.Combo> combos = DungeonSizeFit.GetCombos(originalSizeSet, numEncounterCards);
+            List<DungeonSizeFit.Combo> combos = DungeonSizeFit.GetCombos(originalSizeSet, numEncounterCards, 0);
             int comboIndex = UnityEngine.Random.Range(0, combos.Count);
             m_target.value = new List<int>(combos[comboIndex].MapSizes);
 
