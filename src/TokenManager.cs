@@ -1192,7 +1192,7 @@ public void ApplyPendingData( Challenge a_challenge, ChallengeResultData a_chall
     {
         if ( a_card is ChallengeCard )
         {
-            if ( a_isLose && Challenge.Instance.Status == Challenge.StatusType.NotAttempted )
+            if ( a_isLose && Challenge.Instance.Status == Challenge.StatusType.InProgress )
             {
                 return m_challengeLoseGoldContainer ? m_challengeLoseGoldContainer : m_challengeCardContainer;
             }

@@ -209,5 +209,6 @@ public class ChallengeManager : MonoBehaviour
         ChallengeSet_Mod,
         ChallengeSet_Endless,
         ChallengeSet_Customisation,
+        None,
     }
 }

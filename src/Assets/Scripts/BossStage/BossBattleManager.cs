@@ -993,7 +993,7 @@ public class BossBattleManager : LevelTriggerable, ITransition
 		Challenge.SaveToProfile(challenge);
 		if (a_challengeStatus == Challenge.StatusType.Success || a_challengeStatus == Challenge.StatusType.SuccessToken)
 		{
-			TokenManager.Instance.InitialiseRunInProgress(challenge.ChallengeCard);
+			TokenManager.Instance.InitialiseRunInProgress(challenge.ChallengeCard, false);
 		}
 		EquipmentStats.Instance.AddCombatStats(Player.Instance.InventoryData.EquippedCards);
 		List<TokenOwner> unlockedTokens = new List<TokenOwner>();

@@ -752,7 +752,7 @@ public class Dungeon : MonoBehaviour, ICardHolder, ICardHolderProxy, ITaskHolder
         }
     }
 
-    public void BeginLevel(Action a_callback)
+    public void BeginLevel(Action a_callback = null)
     {
         Debug.Log("Beginning Dungeon Level " + this.LevelIndex);
 

@@ -63,7 +63,7 @@ public static class ApprenticeModeHelper
         Debug.LogFormat("[ApprenticeMode] Calculating fail type for {0}", a_challenge.Status.ToString());
 
         //plays died during a fail challenge?
-        if ((a_challenge.Status == Challenge.StatusType.Fail || a_challenge.Status == Challenge.StatusType.Started)
+        if ((a_challenge.Status == Challenge.StatusType.Fail || a_challenge.Status == Challenge.StatusType.InProgress)
             && !a_challenge.IsScored)
         {
             //check for died in combat

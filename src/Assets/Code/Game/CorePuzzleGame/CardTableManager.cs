@@ -123,7 +123,7 @@ public class CardTableManager : MonoBehaviour
 	/// <summary>
 	/// Instantly generate the next dungeon without any animation. This includes no cards being dealt onto the board. Used for reconnecting back into a dungeon without breaking the illusion.
 	/// </summary>
-	public IEnumerator SilentDungeonSetup ( ITransition a_transition )
+	public IEnumerator SilentDungeonSetup ( ITransition a_transition = null )
     {
         DungeonSetupData setupData = new DungeonSetupData();
         setupData.Transition = a_transition;

@@ -100,7 +100,7 @@ public class GameState_ChallengeSetup : GameState
             DeckManager.Instance.ShowPlayerHand(false, false);
             DeckManager.Instance.StatHand.RefreshStatHand();
 
-            DeckManager.Instance.HideDecksAndSpreads();
+            DeckManager.Instance.HideDecksAndSpreads(true);
         }
         else
         {

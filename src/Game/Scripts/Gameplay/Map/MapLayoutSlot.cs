@@ -621,7 +621,7 @@ public class MapLayoutSlot : CardContainer
             }
             if (w_cardsToHide.Count > 0)
             {
-                RepositionCards(null);
+                RepositionCards();
                 HideSlotCards(w_cardsToHide, a_quick);
                 w_scheduleUpdate = true;
             }

@@ -98,7 +98,7 @@ public class ConditionTaskDungeonProgress : ConditionTask
 			case DungeonProgress.Last:
 			{
 				DungeonSize size = dungeon.Size;
-				return size != null && size.IsOnLastLevel( dungeon: dungeon, currentTotalMapSlots: dungeon.MapSlotRunningTotal );
+				return size != null && size.IsOnLastLevel( a_dungeon: dungeon, a_mapSlotRunningTotal: dungeon.MapSlotRunningTotal );
 			}
 
 			// if we end up here then throw an exception

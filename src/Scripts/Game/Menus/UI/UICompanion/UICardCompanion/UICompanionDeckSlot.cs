@@ -37,7 +37,7 @@ public class UICompanionDeckSlot : MonoBehaviour
 
 		ChallengeSet challengeSet = ChallengeManager.Instance.CampaignChallengeSet();
 		ChallengeCard challengeCard = a_companionCardPrefab.GetNextSource() as ChallengeCard;
-		if (challengeCard != null && Challenge.CheckRequirements(challengeSet, challengeCard.ChallengePrefab, ProfileManager.Instance.Profile.ChallengeData) == Challenge.Reason.SUCCESS)
+		if (challengeCard != null && Challenge.CheckRequirements(challengeSet, challengeCard.ChallengePrefab, ProfileManager.Instance.Profile.ChallengeData) == null)
 		{
 			a_companionCardPrefab.UpdateBBFields();
 			CompanionUnlockUIAttachment uiAttachment = companionDeckSlot.CreateAttachment();
@@ -133,7 +133,7 @@ public class UICompanionDeckSlot : MonoBehaviour
 
 		ChallengeSet challengeSet = ChallengeManager.Instance.CampaignChallengeSet();
 		ChallengeCard challengeCard = card.GetNextSource() as ChallengeCard;
-		if (challengeCard != null && Challenge.CheckRequirements(challengeSet, challengeCard.ChallengePrefab, ProfileManager.Instance.Profile.ChallengeData) == Challenge.Reason.SUCCESS)
+		if (challengeCard != null && Challenge.CheckRequirements(challengeSet, challengeCard.ChallengePrefab, ProfileManager.Instance.Profile.ChallengeData) == null)
 		{
 			CompanionUnlockUIAttachment uiAttachment = a_slot.CreateAttachment();
 			UIUtils.SetLabelText(uiAttachment.RequirementLabel, a_slot.m_requirementString, UIManager.StringLibrary, new StringReaderParam(challengeCard.Title, challengeCard.StringLibrary));
