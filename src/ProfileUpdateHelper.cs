@@ -1110,14 +1110,14 @@ public static class ProfileUpdateHelper
     private static void UpdateEncounterCardData(EncounterCardData a_encounterCardData, ProcessContext a_processContext)
     {
         EncounterCard.RepeatableStateType repeatable = (EncounterCard.RepeatableStateType)a_encounterCardData.Repeatable;
-        if (repeatable == EncounterCard.RepeatableStateType.CanRepeat || repeatable == EncounterCard.RepeatableStateType.CannotRepeat)
+        if (repeatable == EncounterCard.RepeatableStateType.CanRepeat || repeatable == EncounterCard.RepeatableStateType.CantRepeat)
         {
             EncounterCard encounterCard = a_processContext.CardQuery.GetById(a_encounterCardData.Id) as EncounterCard;
             if (encounterCard != null)
             {
                 EncounterCard.RepeatableStateType state = encounterCard.CanRepeat
                     ? EncounterCard.RepeatableStateType.CanRepeat
-                    : EncounterCard.RepeatableStateType.CannotRepeat;
+                    : EncounterCard.RepeatableStateType.CantRepeat;
                 a_encounterCardData.Repeatable = (int)state;
             }
         }

@@ -504,7 +504,7 @@ public class Adventure : MonoBehaviour, IMapLayoutDataSource, IEncounterSource, 
     private void Setup_DealerCards(Encounter a_setupEncounter, System.Action a_callback)
     {
         AdventureDeckBuilder deckBuilder = UI3D.Instance.AdventureDeckBuilder;
-        MusicManager.Instance.Push(deckBuilder.DealMusic, over: false);
+        MusicManager.Instance.Push(deckBuilder.DealMusic, false);
         
         // Add the dungeon filler cards
         List<Card> cardsInstances = new List<Card>();

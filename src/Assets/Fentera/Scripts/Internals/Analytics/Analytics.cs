@@ -426,7 +426,7 @@ public static class Analytics
 	{
 		string value = "challengemap";
 
-		if(GameState_Customisation_In.Origin == GameState_Customisation_In.OriginValue.ChallengeMap)
+		if(GameState_Customisation_In.Origin == GameState_Customisation_In.CustomisationOrigin.ChallengeMap)
 		{
 			Challenge challenge = Challenge.Instance;
 			if(challenge != null)

@@ -941,7 +941,7 @@ public class Map : MonoBehaviour
 			{
 				MapLayoutSlot slot = selectableSlots[i];
 				Vector3 direction = ( slot.transform.position - PlayerCounter.transform.position ).normalized;
-				float angle = MathUtils.QuickAngle( PlayerCounter.Facing * Vector3.right, direction );
+				float angle = ( PlayerCounter.Facing * Vector3.right ).QuickAngle( direction );
 				if( slotToSelect == null || angle < shortestAngle )
 				{
 					slotToSelect = slot;

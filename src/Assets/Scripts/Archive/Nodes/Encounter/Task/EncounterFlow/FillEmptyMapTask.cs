@@ -86,7 +86,7 @@ public class FillEmptyMapTask : ActionTask, ICardHolder
                     {
                         // Create missing slot
                         MapSlotData slotData = new MapSlotData();
-                        slotData.AllowedCategories = SlotCategoryType.Encounter;
+                        slotData.AllowedCategories = (int)MapLayoutSlot.Category.Default;
                         slot = dungeonLayout.CreateSlot(x, y, slotData);
                         emptySlots.Add(slot);
                     }
