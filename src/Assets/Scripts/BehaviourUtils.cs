@@ -4,6 +4,7 @@ public static class BehaviourUtils
     {
         Self,
         Target,
+        Owner = Self,
     }
 
     public static Actor GetActor( Condition a_condition )

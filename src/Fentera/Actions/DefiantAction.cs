@@ -15,8 +15,11 @@ namespace Fentera
         #region Public Data
         public enum Category
         {
+            None      = 0,
             UpperBody = 1 << 0,
-            LowerBody = 1 << 1
+            LowerBody = 1 << 1,
+            Movement  = 1 << 2,
+            Locomotion= 1 << 3
         }
 
         public struct TriggeredEffect

@@ -2,5 +2,6 @@ public enum EffectEventType
 {
 	Unknown,
 	Start,
-	Stop
+	Stop,
+	Default = Unknown
 }

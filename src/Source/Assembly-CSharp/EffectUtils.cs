@@ -9,7 +9,7 @@ public static class EffectUtils
     /// The effect set of the controller, prop or equipment that a component belongs to, else the nearest EffectSet
     /// at or above it.
     /// </summary>
-    public static EffectSet GetEffectSet<T>(T a_component) where T : Component
+    public static EffectSet GetEffectSet<T>(this T a_component) where T : Component
     {
         Transform transform = a_component.transform;
 
@@ -56,7 +56,7 @@ public static class EffectUtils
     /// Stops the effects beneath a component: particle systems stop emitting (what was emitted lives on),
     /// trails are cut loose.
     /// </summary>
-    public static void Stop<T>(T a_component) where T : Component
+    public static void Stop<T>(this T a_component) where T : Component
     {
         foreach (ParticleSystem particleSystem in a_component.GetComponentsInChildren<ParticleSystem>())
             particleSystem.Stop(false);
@@ -68,7 +68,7 @@ public static class EffectUtils
     /// <summary>
     /// Whether a particle system beneath a component is still playing.
     /// </summary>
-    public static bool IsAlive<T>(T a_component) where T : Component
+    public static bool IsAlive<T>(this T a_component) where T : Component
     {
         foreach (ParticleSystem particleSystem in a_component.GetComponentsInChildren<ParticleSystem>())
         {
@@ -81,7 +81,7 @@ public static class EffectUtils
     /// <summary>
     /// Whether an audio source beneath a component is still playing.
     /// </summary>
-    public static bool IsAudioAlive<T>(T a_component) where T : Component
+    public static bool IsAudioAlive<T>(this T a_component) where T : Component
     {
         foreach (AudioSource audioSource in a_component.GetComponentsInChildren<AudioSource>())
         {

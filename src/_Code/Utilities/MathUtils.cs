@@ -8,7 +8,7 @@ public static class MathUtils
     /// <summary>
     /// The angle in degrees (0 to 180) between two directions.
     /// </summary>
-    public static float QuickAngle(Vector3 a_from, Vector3 a_to)
+    public static float QuickAngle(this Vector3 a_from, Vector3 a_to)
     {
         float lengths = Mathf.Sqrt(a_from.sqrMagnitude * a_to.sqrMagnitude);
         if (lengths < 1e-6f)

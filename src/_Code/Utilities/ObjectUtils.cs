@@ -74,12 +74,12 @@ public static class ObjectUtils
             Object.Destroy(a_object);
     }
 
-    public static void SetParent(Transform a_child, Transform a_parent)
+    public static void SetParent<T>(this T a_child, Transform a_parent) where T : Component
     {
-        a_child.SetParent(a_parent, false);
+        a_child.transform.SetParent(a_parent, false);
     }
 
-    public static void SetLayerRecursively(GameObject a_gameObject, int a_layer)
+    public static void SetLayerRecursively(this GameObject a_gameObject, int a_layer)
     {
         a_gameObject.layer = a_layer;
         foreach (Transform child in a_gameObject.transform)
@@ -89,7 +89,7 @@ public static class ObjectUtils
     /// <summary>
     /// Moves the objects of a hierarchy that are on one layer to another.
     /// </summary>
-    public static void SetLayerRecursively(GameObject a_gameObject, int a_fromLayer, int a_toLayer)
+    public static void SetLayerRecursively(this GameObject a_gameObject, int a_fromLayer, int a_toLayer)
     {
         if (a_gameObject.layer == a_fromLayer)
             a_gameObject.layer = a_toLayer;
@@ -106,6 +106,14 @@ public static class ObjectUtils
         foreach (Transform child in a_transform)
             children.AddRange(child.GetComponents<T>());
         return children;
+    }
+
+    /// <summary>
+    /// The components of a type on a transform and everything beneath it, inactive ones included.
+    /// </summary>
+    public static IEnumerable<T> GetChildrenRecursive<T>(this Transform a_transform)
+    {
+        return a_transform.GetComponentsInChildren<T>(true);
     }
 
     /// <summary>

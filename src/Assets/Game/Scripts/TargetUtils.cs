@@ -175,7 +175,7 @@ public static class TargetUtils
 	}
 	
 	//------------------------------------------------------------------------
-	public static Targetable GetTargetable(Collider a_collider)
+	public static Targetable GetTargetable(this Collider a_collider)
 	{
 		Targetable targetable = null;
 

@@ -8,7 +8,7 @@ public static class ModelUtils
     /// <summary>
     /// The Model at or above a component, else the model of the model owner (controller, prop) at or above it.
     /// </summary>
-    public static Model GetModel<T>(T a_component) where T : Component
+    public static Model GetModel<T>(this T a_component) where T : Component
     {
         Transform transform = a_component.transform;
 

@@ -27,7 +27,7 @@ public class ActionMageBarrage : Fentera.Action, IActionTargetScore, ICombatEffe
     private const int COUNTER_DELTA = 1;
     private float? m_parryTime = null;
 
-    private static int AttackSpeedId = Animator.StringToHash("AttackSpeed");
+    private static int AttackSpeedId = UnityEngine.Animator.StringToHash("AttackSpeed");
 
     private enum State
     {

@@ -140,16 +140,16 @@ public class ActionMoveAI : Fentera.Action
 	[SerializeField] private Vector2 m_relaxCheckInterval = new Vector2(4.0f, 8.0f);
 	[SerializeField] private bool m_approachWhenAttacker = false;
 
-	private static int AlliesPresentId = Animator.StringToHash("AlliesPresent");
-	private static int TurnId = Animator.StringToHash("Turn");
-	private static int TurnDirectionId = Animator.StringToHash("TurnDirection");
-	private static int TurnAngleBlendId = Animator.StringToHash("TurnAngleBlend");
-	private static int MoveSpeedId = Animator.StringToHash("MoveSpeed");
-	private static int MoveSpeedTransitionId = Animator.StringToHash("MoveSpeedTransition");
-	private static int MoveSpeedMultiplierId = Animator.StringToHash("MoveSpeedMultiplier");
-	private static int MoveDirectionId = Animator.StringToHash("MoveDirection");
-	private static int FootId = Animator.StringToHash("Foot");
-	private static int AttackMoveId = Animator.StringToHash("AttackMove");
+	private static int AlliesPresentId = UnityEngine.Animator.StringToHash("AlliesPresent");
+	private static int TurnId = UnityEngine.Animator.StringToHash("Turn");
+	private static int TurnDirectionId = UnityEngine.Animator.StringToHash("TurnDirection");
+	private static int TurnAngleBlendId = UnityEngine.Animator.StringToHash("TurnAngleBlend");
+	private static int MoveSpeedId = UnityEngine.Animator.StringToHash("MoveSpeed");
+	private static int MoveSpeedTransitionId = UnityEngine.Animator.StringToHash("MoveSpeedTransition");
+	private static int MoveSpeedMultiplierId = UnityEngine.Animator.StringToHash("MoveSpeedMultiplier");
+	private static int MoveDirectionId = UnityEngine.Animator.StringToHash("MoveDirection");
+	private static int FootId = UnityEngine.Animator.StringToHash("Foot");
+	private static int AttackMoveId = UnityEngine.Animator.StringToHash("AttackMove");
 	private const float COWARD_DISTANCE = 8.0f;
 
 	private AIController m_controller = null;

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 
 public class ActionMoveHubieAI : Fentera.Action {
 	#region Static Members
-	private static int MoveSpeedId = Animator.StringToHash("MoveSpeed");
-	private static int MoveSpeedMultiplierId = Animator.StringToHash("MoveSpeedMultiplier");
-	private static int MoveDirectionId = Animator.StringToHash("MoveDirection");
-	private static int FootId = Animator.StringToHash("Foot");
+	private static int MoveSpeedId = UnityEngine.Animator.StringToHash("MoveSpeed");
+	private static int MoveSpeedMultiplierId = UnityEngine.Animator.StringToHash("MoveSpeedMultiplier");
+	private static int MoveDirectionId = UnityEngine.Animator.StringToHash("MoveDirection");
+	private static int FootId = UnityEngine.Animator.StringToHash("Foot");
 
 	private static float FleeSpeed = 1f;
 	#endregion

@@ -5,7 +5,7 @@ using Fentera.Settings.Models;
 
 public class ActionSnared : ActionDisabled
 {
-	private static int SnareWiggleDirId = Animator.StringToHash("SnareWiggleDir");
+	private static int SnareWiggleDirId = UnityEngine.Animator.StringToHash("SnareWiggleDir");
 
 	[SerializeField]
 	private float						m_minDuration			= 3.0f;

@@ -47,11 +47,11 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         set { m_equipment = value; }
     }
 
-    public Equipment.EquipmentType EquipmentCategory
+    public global::Equipment.EquipmentType EquipmentCategory
     {
         get
         {
-            return m_equipment != null ? m_equipment.Type : Equipment.EquipmentType.Weapon;
+            return m_equipment != null ? m_equipment.Type : global::Equipment.EquipmentType.Weapon;
         }
     }
 
@@ -121,17 +121,17 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         {
             switch(EquipmentCategory)
             {
-                case Equipment.EquipmentType.Weapon:
+                case global::Equipment.EquipmentType.Weapon:
                     return GlobalStrings.Instance.WeaponType;
-                case Equipment.EquipmentType.Shield:
+                case global::Equipment.EquipmentType.Shield:
                     return GlobalStrings.Instance.Shield;
-                case Equipment.EquipmentType.Armour:
+                case global::Equipment.EquipmentType.Armour:
                     return GlobalStrings.Instance.Armour;
-                case Equipment.EquipmentType.Helm:
+                case global::Equipment.EquipmentType.Helm:
                     return GlobalStrings.Instance.Helm;
-                case Equipment.EquipmentType.Artifact:
+                case global::Equipment.EquipmentType.Artifact:
                     return GlobalStrings.Instance.Artifact;
-                case Equipment.EquipmentType.Ring:
+                case global::Equipment.EquipmentType.Ring:
                     return GlobalStrings.Instance.Ring;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -174,7 +174,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
     {
         get
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Weapon)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Weapon)
             {
                 var weapon = Equipment as WeaponRef;
                 float defaultDamage = weapon != null ? weapon.Damage : 0f;
@@ -184,7 +184,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         }
         set
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Weapon)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Weapon)
             {
                 CardData.KeyData.SetFloat("WeaponDamage", value / Player.Instance.WeaponDamageMultiplier);
             }
@@ -195,7 +195,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
     {
         get
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Weapon)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Weapon)
             {
                 var weapon = Equipment as WeaponRef;
                 float defaultDamage = weapon != null ? weapon.Damage : 0f;
@@ -209,7 +209,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
     {
         get
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Weapon)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Weapon)
             {
                 var weapon = Equipment as WeaponRef;
                 float defaultSpeed = weapon != null ? weapon.Speed : 0f;
@@ -219,7 +219,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         }
         set
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Weapon)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Weapon)
             {
                 CardData.KeyData.SetFloat("WeaponSpeed", value);
             }
@@ -261,7 +261,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
     {
         get
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Artifact)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Artifact)
             {
                 var artifact = Equipment as ArtifactRef;
                 int defaultQuantity = artifact != null ? artifact.Quantity : 1;
@@ -271,7 +271,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         }
         set
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Artifact)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Artifact)
             {
                 CardData.KeyData.SetInt("ArtifactQuantity", value);
             }
@@ -282,7 +282,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
     {
         get
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Artifact)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Artifact)
             {
                 var artifact = Equipment as ArtifactRef;
                 return artifact != null && artifact.QuantityAppliesPerCombat;
@@ -296,7 +296,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
     {
         get
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Armour)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Armour)
             {
                 var armour = Equipment as ArmourRef;
                 int defaultQuantity = armour != null ? armour.CountersForChargedBash : 0;
@@ -306,7 +306,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         }
         set
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Armour)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Armour)
             {
                 CardData.KeyData.SetInt("BashCounter", value);
             }
@@ -317,7 +317,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
     {
         get
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Weapon)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Weapon)
             {
                 var ability = Equipment.GetComponent<AbilityRef>();
                 int defaultCounter = ability != null ? ability.AttackCounterTarget : 0;
@@ -327,7 +327,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         }
         set
         {
-            if (EquipmentCategory == Equipment.EquipmentType.Weapon)
+            if (EquipmentCategory == global::Equipment.EquipmentType.Weapon)
             {
                 CardData.KeyData.SetInt("AbilityAttackCounter", value);
             }
@@ -423,16 +423,16 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         return aOrder.CompareTo(bOrder);
     }
 
-    public static int GetEquipmentOrder(Equipment.EquipmentType a_equipmentType)
+    public static int GetEquipmentOrder(global::Equipment.EquipmentType a_equipmentType)
     {
         switch (a_equipmentType)
         {
-            case Equipment.EquipmentType.Weapon: return 0;
-            case Equipment.EquipmentType.Shield: return 1;
-            case Equipment.EquipmentType.Artifact: return 2;
-            case Equipment.EquipmentType.Armour: return 3;
-            case Equipment.EquipmentType.Helm: return 4;
-            case Equipment.EquipmentType.Ring: return 5;
+            case global::Equipment.EquipmentType.Weapon: return 0;
+            case global::Equipment.EquipmentType.Shield: return 1;
+            case global::Equipment.EquipmentType.Artifact: return 2;
+            case global::Equipment.EquipmentType.Armour: return 3;
+            case global::Equipment.EquipmentType.Helm: return 4;
+            case global::Equipment.EquipmentType.Ring: return 5;
             default: throw new ArgumentOutOfRangeException("a_equipmentType", a_equipmentType, null);
         }
     }
@@ -487,7 +487,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         {
             PlayerEquipment.Reserve(this, DeckManager.Instance.ReserveDeck);
         }
-        else if (EquipmentCategory == Equipment.EquipmentType.Shield && Player.Instance.InventoryData.Weapon != null && Player.Instance.InventoryData.Weapon.Prefab.Handedness != Handedness.OneHanded)
+        else if (EquipmentCategory == global::Equipment.EquipmentType.Shield && Player.Instance.InventoryData.Weapon != null && Player.Instance.InventoryData.Weapon.Prefab.Handedness != Handedness.OneHanded)
         {
             PlayerEquipment.Reserve(this, DeckManager.Instance.ReserveDeck);
             Inventory.SetLastShield(Player.Instance.InventoryData, Equipment as ShieldRef, this);
@@ -798,7 +798,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         switch (a_currency)
         {
             case ShopState.ShopCurrency.Gold:
-                if (EquipmentCategory == Equipment.EquipmentType.Artifact && ArtifactQuantity == 0)
+                if (EquipmentCategory == global::Equipment.EquipmentType.Artifact && ArtifactQuantity == 0)
                 {
                     return m_consumedValue;
                 }
@@ -810,7 +810,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
                 return ScoreValue;
         }
 
-        if (EquipmentCategory == Equipment.EquipmentType.Artifact && ArtifactQuantity == 0)
+        if (EquipmentCategory == global::Equipment.EquipmentType.Artifact && ArtifactQuantity == 0)
         {
             return m_consumedValue;
         }

@@ -668,17 +668,17 @@ public abstract class Controller : MonoBehaviour, IModelOwner
 
     // -------------------------------------------------------------------
     
-    public bool IsStunned(float a_lookAhead)
+    public bool IsStunned(float a_lookAhead = 0.0f)
     {
         return m_stunned.HasValue && (m_stunned.Value.Locked || Time.time < m_stunned.Value.Time + m_stunned.Value.Duration - a_lookAhead);
     }
     
-    public bool IsProne(float a_lookAhead)
+    public bool IsProne(float a_lookAhead = 0.0f)
     {
         return m_prone.HasValue && (m_prone.Value.Locked || Time.time < m_prone.Value.Time + m_prone.Value.Duration - a_lookAhead);
     }
 
-    public bool IsFrozen(float a_lookAhead)
+    public bool IsFrozen(float a_lookAhead = 0.0f)
     {
         return m_frozen.HasValue && (m_frozen.Value.Locked || Time.time < m_frozen.Value.Time + m_frozen.Value.Duration - a_lookAhead);
     }
@@ -688,7 +688,7 @@ public abstract class Controller : MonoBehaviour, IModelOwner
         return m_exhausted.HasValue && (m_exhausted.Value.Locked || Time.time < m_exhausted.Value.Time + m_exhausted.Value.Duration - a_lookAhead);
     }
 
-    public bool IsSnared(float a_lookAhead)
+    public bool IsSnared(float a_lookAhead = 0.0f)
     {
         return m_snared.HasValue && (m_snared.Value.Locked || Time.time < m_snared.Value.Time + m_snared.Value.Duration - a_lookAhead);
     }
