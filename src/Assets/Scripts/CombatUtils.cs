@@ -48,14 +48,14 @@ public static class CombatUtils
         return a_effects.Where( ( CombatEffect e ) => !( e is CombatEffectShake ) );
     }
 
-    public static void StartMeleeEffect( EffectSet a_effectSet, Model a_model, bool a_blockable )
+    public static void StartMeleeEffect( EffectSet a_effectSet, Model a_model, bool a_blockable = true )
     {
         InputHintsUI.StartIndicating( a_blockable ? InputHintsUI.HintType.Counterable : InputHintsUI.HintType.Uncounterable );
 
         a_effectSet.Trigger( a_blockable ? "melee_counterable_start" : "melee_uncounterable_start", a_model );
     }
 
-    public static void StopMeleeEffect( EffectSet a_effectSet, Model a_model, bool a_blockable )
+    public static void StopMeleeEffect( EffectSet a_effectSet, Model a_model, bool a_blockable = true )
     {
         InputHintsUI.StopIndicating( a_blockable ? InputHintsUI.HintType.Counterable : InputHintsUI.HintType.Uncounterable );
 

@@ -14,6 +14,9 @@ public enum HitDirectionVertical
 	Normal,
 	Up,
 	Down,
+	Gut,
+	Upward = Up,
+	Downward = Down,
 }
 
 [Serializable]

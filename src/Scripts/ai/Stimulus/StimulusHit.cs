@@ -17,7 +17,7 @@ public class StimulusHit : Stimulus {
     m_blockBreaker = a_blockBreaker;
   }
 
-  public StimulusHit(CombatEffectHit a_effect, Vector3 a_direction, bool a_blocked, bool a_blockBreaker) {
+  public StimulusHit(CombatEffectHit a_effect, Vector3 a_direction, bool a_blocked = false, bool a_blockBreaker = false) {
     m_id = a_effect.HitId;
     m_effect = a_effect;
     m_direction = a_direction;

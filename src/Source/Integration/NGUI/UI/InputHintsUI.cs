@@ -396,6 +396,8 @@ public class InputHintsUI : MonoBehaviour
 		ArtifactThrow,
 		CompanionRevive,
 		CompanionSpecialAbility,
-		Struggle
+		Struggle,
+		Counterable,
+		Uncounterable
 	}
 }
