@@ -5,7 +5,7 @@ using System.Linq;
 using Fentera;
 using UnityEngine.AI;
 
-public class ActionDashCorruptedBeast : Action, IActionCondition, IActionParry, IActionTarget, IActionAICombat
+public class ActionDashCorruptedBeast : Action, IActionCondition, IActionParry, IActionTarget, IActionAICombat, ICombatEffectContainer
 {
     [SerializeField] protected float m_anticSpeed = 1.0f;
     [SerializeField] protected string m_animationIn = "DashIn";

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.AI;
 
-public class ActionDashMinotaur : Action, IActionCondition, IActionParry, IActionTarget, IActionAICombat
+public class ActionDashMinotaur : Action, IActionCondition, IActionParry, IActionTarget, IActionAICombat, ICombatEffectContainer
 {
     [SerializeField] protected float m_anticSpeed = 0.15f;
     [SerializeField] protected string m_animation = "Dash";

@@ -240,7 +240,7 @@ public class ActionMeleeThrall : Fentera.Action, IActionAICombat, ICombatEffectC
 		m_targetable.Hidden = true;
 		m_navBaseOffset = m_navMeshAgent.baseOffset;
 		m_navMeshAgent.baseOffset = -1000f;
-		m_controller.SetIndicatorsVisible(visible: false);
+		m_controller.SetIndicatorsVisible(a_visible: false);
 	}
 
 	private void OnReappear()
@@ -250,7 +250,7 @@ public class ActionMeleeThrall : Fentera.Action, IActionAICombat, ICombatEffectC
 			m_hasDisappeared = false;
 			m_controller.Targetable.Hidden = false;
 			m_navMeshAgent.baseOffset = m_navBaseOffset;
-			m_controller.SetIndicatorsVisible(visible: true);
+			m_controller.SetIndicatorsVisible(a_visible: true);
 			string effect = (((Object)m_target == (Object)null) ? m_reappearEffect : m_reappearAttackEffect);
 			if (!string.IsNullOrEmpty(effect))
 			{

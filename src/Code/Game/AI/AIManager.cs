@@ -246,7 +246,7 @@ public class AIManager : MonoBehaviour
         aiTarget.TargetEvaded();
     }
 
-    public void TriggerNextAttackTime(Targetable a_target, AIController a_ai, bool a_ignoreTrigger)
+    public void TriggerNextAttackTime(Targetable a_target, AIController a_ai, bool a_ignoreTrigger = false)
     {
         if (a_ignoreTrigger || a_ai == null || !a_ai.PoliteCombat || !(a_target != null))
             return;

@@ -301,7 +301,7 @@ public class ActionRangedAI : Fentera.Action, ICombatProxyObserver, ICombatProje
 
 	private void OnAttackerCleared()
 	{
-		AIManager.Instance.OnCombatantRangedAttack(m_target, m_controller, hasHit: true);
+		AIManager.Instance.OnCombatantRangedAttack(m_target, m_controller, a_resetTime: true);
 		m_attackerCleared = true;
 	}
 
@@ -357,7 +357,7 @@ public class ActionRangedAI : Fentera.Action, ICombatProxyObserver, ICombatProje
 			{
 				AIManager.Instance.OnCombatantRangedAttack(m_target, m_controller, m_hasHit);
 			}
-			AIManager.Instance.TriggerNextAttackTime(m_target, m_controller, bulletTime: false);
+			AIManager.Instance.TriggerNextAttackTime(m_target, m_controller, a_ignoreTrigger: false);
 		}
 
 		OnParryWindowClose();

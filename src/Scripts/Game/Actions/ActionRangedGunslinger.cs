@@ -108,7 +108,7 @@ public class ActionRangedGunslinger : Fentera.Action, IActionTarget, IActionAICo
 			{
 				AIManager.Instance.OnCombatantRangedAttack(m_target, m_controller, m_hasHit);
 			}
-			AIManager.Instance.TriggerNextAttackTime(m_target, m_controller, bulletTime: false);
+			AIManager.Instance.TriggerNextAttackTime(m_target, m_controller, a_ignoreTrigger: false);
 		}
 
 		m_target = null;
@@ -203,7 +203,7 @@ public class ActionRangedGunslinger : Fentera.Action, IActionTarget, IActionAICo
 
 	void OnAttackerCleared()
 	{
-		AIManager.Instance.OnCombatantRangedAttack(m_target, m_controller, hasHit: true);
+		AIManager.Instance.OnCombatantRangedAttack(m_target, m_controller, a_resetTime: true);
 		m_attackerCleared = true;
 	}
 
