@@ -5,6 +5,7 @@ using UnityEngine.AI;
 using Fentera;
 
 public class ActionTeleportLich : Action, IActionCondition, IActionEvade
+using Fentera.Cameras;
 {
 	#region Editor Variables
 	[SerializeField]

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fentera.Cameras;
 using System.Collections.Generic;
 using System.Linq;
 

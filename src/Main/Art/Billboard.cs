@@ -1,3 +1,4 @@
+using Fentera.Cameras;
 using UnityEngine;
 
 public class Billboard : MonoBehaviour

@@ -4,6 +4,7 @@ using UnityEngine.Audio;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Fentera.Cameras;
 
 
 public class SoundManager : MonoBehaviour, IGlobalSingleton

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Fentera;
+using Fentera.Cameras;
 using Fentera.PostProcess;
 using Fentera.GC;
 using UnityEngine;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Fentera;
+using Fentera.Cameras;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,4 +1,5 @@
 using Fentera;
+using Fentera.Cameras;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;

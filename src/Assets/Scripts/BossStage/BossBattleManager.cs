@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Fentera;
+using Fentera.Cameras;
 using Fentera.EnvironmentalStates;
 using Fentera.Data;
 using Fentera.PostProcess;

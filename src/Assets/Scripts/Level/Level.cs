@@ -1,5 +1,6 @@
 using Fentera;
 using System;
+using Fentera.Cameras;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Fentera;
+using Fentera.Cameras;
 using Fentera.Graphics;
 
 public static class DebugMenu_Graphics

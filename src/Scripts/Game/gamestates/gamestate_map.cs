@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using Fentera.Cameras;
 using InControl;
 using Fentera.Graphics;
 

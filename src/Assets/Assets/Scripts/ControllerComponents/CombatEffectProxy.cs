@@ -1,5 +1,6 @@
 using System.Linq;
 using Fentera;
+using Fentera.Cameras;
 using UnityEngine;
 
 public class CombatEffectProxy : CombatEffect, ICombatEffectContainer

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fentera.Cameras;
 
 public class CombatEffectShake : CombatEffect
 {

@@ -1,4 +1,5 @@
 using Fentera;
+using Fentera.Cameras;
 using System;
 using System.Collections;
 using System.Collections.Generic;

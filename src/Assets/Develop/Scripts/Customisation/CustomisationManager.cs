@@ -1,4 +1,5 @@
 using Fentera;
+using Fentera.Cameras;
 using Fentera.EnvironmentalStates;
 using System;
 using System.Collections.Generic;

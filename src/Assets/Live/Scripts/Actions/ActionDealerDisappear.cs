@@ -1,3 +1,4 @@
+using Fentera.Cameras;
 using System;
 using UnityEngine;
 using UnityEngine.AI;

@@ -1,3 +1,4 @@
+using Fentera.Cameras;
 using System.Collections;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using Fentera;
+using Fentera.Cameras;
 using InControl;
 using UnityEngine;
 

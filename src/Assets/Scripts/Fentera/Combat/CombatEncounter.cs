@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Fentera.Cameras;
 using Fentera.EnvironmentalStates;
 using UnityEngine;
 using Object = UnityEngine.Object;

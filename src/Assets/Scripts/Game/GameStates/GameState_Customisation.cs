@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Fentera;
 using Fentera.UI;
+using Fentera.Cameras;
 
 public class GameState_Customisation : GameState
 {

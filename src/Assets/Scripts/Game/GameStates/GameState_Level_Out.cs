@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Fentera.Settings;
 using Fentera.EnvironmentalStates;
+using Fentera.Cameras;
 using Fentera.Graphics;
 
 public class GameState_Level_Out : GameState, ITransition, IEndRunGameState

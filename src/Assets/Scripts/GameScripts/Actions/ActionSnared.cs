@@ -1,5 +1,6 @@
 using UnityEngine;
 using Fentera;
+using Fentera.Cameras;
 using Fentera.Settings;
 using Fentera.Settings.Models;
 

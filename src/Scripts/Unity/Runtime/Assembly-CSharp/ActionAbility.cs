@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.AI;
 
 using Fentera;
+using Fentera.Cameras;
 
 public class ActionAbility : Fentera.Action, IActionMove, IActionTransition, IActionResult, IActionTarget, IActionRepel
 {

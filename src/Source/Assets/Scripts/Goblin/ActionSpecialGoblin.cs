@@ -1,4 +1,5 @@
 using System.Linq;
+using Fentera.Cameras;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
+using Fentera.Cameras;
 using Fentera.Environment;
 
 namespace Fentera.EnvironmentalStates

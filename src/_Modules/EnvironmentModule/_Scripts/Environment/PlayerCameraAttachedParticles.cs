@@ -1,5 +1,6 @@
 using UnityEngine;
 
+using Fentera.Cameras;
 
 namespace Fentera.Environment
 {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using Fentera;
+using Fentera.Cameras;
 
 public class ActionMeleeAI : Fentera.Action, IActionParry, IActionResult, IActionCondition, IActionTarget, IActionAICombat, IActionCooldown, ICombatEffectContainer
 {

@@ -1,5 +1,6 @@
 using Fentera;
 using System.Collections;
+using Fentera.Cameras;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;

@@ -9,6 +9,7 @@ using UnityEngine;
 using Fentera;
 using Action = System.Action;
 using Fentera.Data;
+using Fentera.Cameras;
 
 public class Player : MonoBehaviour
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Fentera;
+using Fentera.Cameras;
 using UnityEngine;
 using UnityEngine.AI;
 
