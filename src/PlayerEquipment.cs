@@ -25,6 +25,9 @@ public class PlayerEquipment
             Inventory.Unreserve( InventoryData, a_card );
         }
         Inventory.Equip( InventoryData, a_card );
+        a_card.SubscribeEventListeners();
+        a_card.SubscribeInventoryEventListeners();
+        MetaModifier.Subscribe( a_card );
 
         if ( a_card.Container != a_container )
         {
@@ -77,6 +80,9 @@ public class PlayerEquipment
     private static void OnUnequipped( EquipmentCard a_card, CardContainer a_targetContainer, bool a_equipReplacement, Action<Card, CardContainer> a_callback, float a_duration )
     {
         Inventory.Unequip( InventoryData, a_card );
+        a_card.UnsubscribeEventListeners();
+        a_card.UnsubscribeInventoryEventListeners();
+        MetaModifier.Unsubscribe( a_card );
 
         Action<Card, CardContainer> onMoved = a_callback;
         EquipmentCard replacement = a_equipReplacement ? Inventory.GetBestReplacement( InventoryData, a_card.EquipmentCategory ) : null;
