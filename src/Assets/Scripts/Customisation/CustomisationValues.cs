@@ -14,7 +14,7 @@ public class CustomisationValues
   {
     if (m_values == null)
     {
-      m_values = new int[(int)CustomisationCard.CustomisationType.Length];
+      m_values = new int[(int)CustomisationCard.CustomisationType.Count];
     }
 
     m_values[(int)CustomisationCard.CustomisationType.Gender] = a_gender;
@@ -27,13 +27,13 @@ public class CustomisationValues
   {
     if (m_values == null)
     {
-      m_values = new int[(int)CustomisationCard.CustomisationType.Length];
+      m_values = new int[(int)CustomisationCard.CustomisationType.Count];
     }
 
     m_values[(int)CustomisationCard.CustomisationType.Gender] = (int)Player.Instance.Customisation.Gender;
     m_values[(int)CustomisationCard.CustomisationType.Origin] = (int)Player.Instance.Customisation.Ethnicity;
     m_values[(int)CustomisationCard.CustomisationType.Style] = Player.Instance.Customisation.Style;
-    m_values[(int)CustomisationCard.CustomisationType.SkinColour] = Player.Instance.Customisation.Colour;
+    m_values[(int)CustomisationCard.CustomisationType.Colour] = Player.Instance.Customisation.Colour;
     m_values[(int)CustomisationCard.CustomisationType.HairColour] = Player.Instance.Customisation.HairColour;
     m_values[(int)CustomisationCard.CustomisationType.Sigil] = Player.Instance.Customisation.Sigil;
     m_values[(int)CustomisationCard.CustomisationType.Warpaint] = Player.Instance.Customisation.Warpaint;
@@ -70,7 +70,7 @@ public class CustomisationValues
   public void MarkAsDirty()
   {
     m_values[(int)CustomisationCard.CustomisationType.Style] = -1;
-    m_values[(int)CustomisationCard.CustomisationType.SkinColour] = -1;
+    m_values[(int)CustomisationCard.CustomisationType.Colour] = -1;
     m_values[(int)CustomisationCard.CustomisationType.HairColour] = -1;
     m_values[(int)CustomisationCard.CustomisationType.Sigil] = -1;
     m_values[(int)CustomisationCard.CustomisationType.Warpaint] = -1;

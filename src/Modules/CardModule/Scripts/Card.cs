@@ -308,13 +308,13 @@ public abstract class Card : MonoBehaviour
         BatchDeals.Clear();
 	}
 
-    public static Card Create(CardData a_cardData, CardContainer a_targetContainer, bool a_addToContainer)
+    public static Card Create(CardData a_cardData, CardContainer a_targetContainer, bool a_addToContainer = true)
     {
         Card cardPrefab = CardManager.Instance.GetCardById(a_cardData.Id);
         return CreateInternal(cardPrefab, a_targetContainer, a_addToContainer, a_cardData);
     }
 
-	public static Card Create(Card a_cardPrefab, CardContainer a_targetContainer, bool a_addToContainer, CardData a_cardData = null)
+	public static Card Create(Card a_cardPrefab, CardContainer a_targetContainer, bool a_addToContainer = true, CardData a_cardData = null)
 	{
         Card cardPrefab = CardManager.Instance.GetCardById(a_cardPrefab.CardData.Id);
         return CreateInternal(cardPrefab, a_targetContainer, a_addToContainer, a_cardData);

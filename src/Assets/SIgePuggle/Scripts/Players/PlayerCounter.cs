@@ -103,7 +103,7 @@ public class PlayerCounter : MonoBehaviour
 
   private void OnEnable()
   {
-    Fentera.Inventory.OnEquip += OnEquip;
+    global::Inventory.OnEquip += OnEquip;
     Map.Instance.SelectableGroup.OnChildHoveredEvent += OnMapSelect;
 
     InitHandedness();
@@ -111,7 +111,7 @@ public class PlayerCounter : MonoBehaviour
 
   private void OnDisable()
   {
-    Fentera.Inventory.OnEquip -= OnEquip;
+    global::Inventory.OnEquip -= OnEquip;
     Map.Instance.SelectableGroup.OnChildHoveredEvent -= OnMapSelect;
   }
 

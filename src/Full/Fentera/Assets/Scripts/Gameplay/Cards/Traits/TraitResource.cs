@@ -10,7 +10,7 @@ public abstract class TraitResource : MonoBehaviour, IStringLibraryOwner
 
 	public Blackboard Blackboard => GetComponent<Blackboard>();
 
-	public void UpdateBBFields(IBlackboard a_blackboard, List<IBlackboard> a_nestedBlackboards)
+	public void UpdateBBFields(IBlackboard a_blackboard, List<IBlackboard> a_nestedBlackboards = null)
 	{
 		BBParameter.SetBBFields(this, a_blackboard, a_nestedBlackboards);
 	}

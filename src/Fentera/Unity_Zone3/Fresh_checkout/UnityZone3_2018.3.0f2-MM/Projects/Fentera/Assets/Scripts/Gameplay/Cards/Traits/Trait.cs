@@ -77,7 +77,7 @@ public class Trait : MonoBehaviour, IKeywordOwner, IStringLibraryOwner, IStringL
         return true;
     }
     
-    public void UpdateBBFields(IBlackboard a_blackboard, List<IBlackboard> a_nestedBlackboards)
+    public void UpdateBBFields(IBlackboard a_blackboard = null, List<IBlackboard> a_nestedBlackboards = null)
     {
         BBParameter.SetBBFields(this, a_blackboard, a_nestedBlackboards);
     }
