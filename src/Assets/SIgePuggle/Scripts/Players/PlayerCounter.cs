@@ -165,7 +165,7 @@ public class PlayerCounter : MonoBehaviour
   {
     if (Player.Instance != null && Player.Instance.InventoryData != null)
     {
-      EquipmentCard _equippedWeapon = Fentera.Inventory.GetEquippedCard(Player.Instance.InventoryData, Equipment.EquipmentType.Weapon);
+      EquipmentCard _equippedWeapon = global::Inventory.GetEquippedCard(Player.Instance.InventoryData, Equipment.EquipmentType.Weapon);
 
       if (_equippedWeapon != null)
       {
