@@ -80,7 +80,7 @@ public class CreateDisposableCard : ActionTask, IKeywordOwner, ICardHolder
 
         Card prefab = m_cardPrefab.Resolve();
         CardContainer toDeck = DeckManager.Instance.GetDefaultContainer(prefab.CardType);
-        Card card = Card.Create(prefab, toDeck, instantiatedOnDemand: true);
+        Card card = Card.Create(prefab, toDeck);
         card.CardData.InstantiatedOnDemand = true;
         DrawCardInfo dri = new DrawCardInfo(card, toDeck, toDeck);
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class PlayerModifiers
 {
-    public static void Equip(ModifierCard a_card, Action<Card, CardContainer> a_callback)
+    public static void Equip(ModifierCard a_card, Action<Card, CardContainer> a_callback = null)
     {
         Debug.Log("Equipping Modifier" + a_card.name, a_card);
         a_card.SubscribeEventListeners();

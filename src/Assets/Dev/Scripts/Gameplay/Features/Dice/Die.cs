@@ -149,7 +149,7 @@ public class Die : AnimatedProp
         m_rigidbody.AddTorque(a_torque, ForceMode.Impulse);
     }
 
-    public void TweenTo(Vector3 a_localPos, Quaternion a_localRot, float a_duration)
+    public void TweenTo(Vector3 a_localPos, Quaternion a_localRot, float a_duration = 0.5f)
     {
         if (m_currentTween != null)
             m_currentTween.destroy();
