@@ -17,7 +17,7 @@ public class Achievement_CardSharp : Achievement_GlobalCount
     private void OnChanceCompleted(ChanceCardTask a_task)
     {
         ChanceCard chanceCard = a_task.Result as ChanceCard;
-        if (!((Object)chanceCard != (Object)null) || chanceCard.ChanceType != ChanceCard.ChanceCardType.Critical)
+        if (!((Object)chanceCard != (Object)null) || chanceCard.ChanceType != ChanceType.HugeSuccess)
             return;
         ++Count;
     }

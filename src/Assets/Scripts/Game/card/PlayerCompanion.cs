@@ -14,7 +14,7 @@ public class PlayerCompanion
     /// </summary>
     /// <param name="a_card"></param>
     /// <param name="a_callback">OnArrived callback</param>
-    public static void Equip(CompanionCard a_card, Action<Card, CardContainer> a_callback, float a_duration=0.5f)
+    public static void Equip(CompanionCard a_card, Action<Card, CardContainer> a_callback = null, float a_duration=0.5f)
     {
         Debug.Log("Equipping Companion" + a_card.name, a_card);
         a_card.SubscribeEventListeners();
