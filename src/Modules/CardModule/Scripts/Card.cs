@@ -774,7 +774,7 @@ public abstract class Card : MonoBehaviour
         a_owner.CardProcessor.AddProcess(a_card, (c, cb) => {c.BeginActivate(a_config, a_owner, cb);}, a_callback);
     }
 
-    public static string LocaliseCard(object a_obj, StringLibrary a_lib)
+    public static string LocaliseCard(object a_obj, StringLibrary a_lib = null)
     {
         Card card = a_obj as Card;
         if (card == null)
