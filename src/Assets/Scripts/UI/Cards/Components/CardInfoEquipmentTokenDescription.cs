@@ -32,7 +32,7 @@ public class CardInfoEquipmentTokenDescription : CardInfoComponent
                 int goalProgress = EquipmentStats.GetGoalProgress(equipmentCard, data);
 
                 // if this equipment's goal is just a description then show that instead of a progress counter
-                TokenCardSetting<EquipmentCard.EquipmentStatType> goal = equipmentCard.TokenUnlockGoal;
+                EquipmentCard.CombatUnlockGoal goal = equipmentCard.TokenUnlockGoal;
                 if (goal.GoalTime == EquipmentCard.EquipmentStatType.None)
                 {
                     m_requirementsLabel.text = string.Empty;
