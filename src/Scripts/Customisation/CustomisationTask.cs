@@ -190,8 +190,7 @@ public class CustomisationTask : ObservableTask
             Card.Discard(armor);
 
             Card card = Card.Create(CustomisationHelper.Instance.DefaultArmor.CardData,
-                                    DeckManager.Instance.InventoryContainer,
-                                    instantiatedOnDemand: false);
+                                    DeckManager.Instance.InventoryContainer);
             EquipmentCard equipmentCard = card as EquipmentCard;
             PlayerEquipment.Equip(equipmentCard, null, 0.5f);
         }

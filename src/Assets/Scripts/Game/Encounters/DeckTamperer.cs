@@ -45,7 +45,7 @@ public class DeckTamperer : MonoBehaviour
 		m_tamperQueue.Enqueue( a_tamperData );
 	}
 
-	public IEnumerator Tamper( bool a_waitOnEndAnimation, TamperType a_tamperType, Action a_callback = null )
+	public IEnumerator Tamper( bool a_waitOnEndAnimation, TamperType a_tamperType = TamperType.Default, Action a_callback = null )
 	{
 		Transform changesDeckTransform = m_deckChangesDeck.transform;
 		Transform changesDeckParent = changesDeckTransform.parent;

@@ -60,7 +60,7 @@ public class CardChoice : MonoBehaviour {
 
     #endregion Unity Functions
 
-    public void SetupChoice(ChoiceData a_data, System.Action a_callback)
+    public void SetupChoice(ChoiceData a_data, System.Action a_callback = null)
     {
         CardContainerLayout layout = m_defaultLayoutPrefab;
         if (a_data.layoutPrefab != null)

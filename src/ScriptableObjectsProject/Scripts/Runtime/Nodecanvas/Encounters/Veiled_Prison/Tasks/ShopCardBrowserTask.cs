@@ -263,7 +263,7 @@ public class ShopCardBrowserTask : ActionTask
 
         UISelection.BlockSelection(m_cardChoice.SelectableGroup);
 
-        List<Card> cards = m_cardChoice.EndChoice(cancelCards: true);
+        List<Card> cards = m_cardChoice.EndChoice(true);
 
         if (m_remainingCards.value != null)
         {
