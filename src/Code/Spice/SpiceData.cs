@@ -17,5 +17,27 @@ namespace Fentera.Data
         public int OverrideRarity = -1;
         public int HideCounter;
         public BlackboardData BlackboardData;
+
+        public SpiceData()
+        {
+        }
+
+        public SpiceData(SpiceData a_data)
+        {
+            if (a_data == null)
+            {
+                return;
+            }
+
+            Id = a_data.Id;
+            InstanceId = a_data.InstanceId;
+            LocalRotX = a_data.LocalRotX;
+            LocalRotY = a_data.LocalRotY;
+            LocalRotZ = a_data.LocalRotZ;
+            LocalRotW = a_data.LocalRotW;
+            OverrideRarity = a_data.OverrideRarity;
+            HideCounter = a_data.HideCounter;
+            BlackboardData = a_data.BlackboardData;
+        }
     }
 }
