@@ -44,6 +44,16 @@ public class BetterList<T> : IEnumerable<T>
         ++size;
     }
 
+    public bool Contains(T a_item)
+    {
+        IEqualityComparer<T> eq = comparer ?? EqualityComparer<T>.Default;
+        for (int i = 0; i < size; ++i)
+        {
+            if (eq.Equals(buffer[i], a_item)) return true;
+        }
+        return false;
+    }
+
     public bool Remove(T a_item)
     {
         IEqualityComparer<T> eq = comparer ?? EqualityComparer<T>.Default;

@@ -254,4 +254,14 @@ namespace UnityEngine.Playables
         public void Stop() { m_playing = false; }
         public void Destroy() { m_valid = false; m_playing = false; }
     }
+
+    public static class AnimationPlayableUtilities
+    {
+        // A new graph playing the clip on the animator; no pose is computed.
+        public static void PlayClip(Animator animator, AnimationClip clip, out PlayableGraph graph)
+        {
+            graph = PlayableGraph.Create();
+            graph.Play();
+        }
+    }
 }

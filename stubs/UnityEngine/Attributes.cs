@@ -5,7 +5,7 @@ using System;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)]
+    // Unity sets no target on it: the files put it on other declarations too.
     public sealed class SerializeField : Attribute
     {
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin), the editor Gizmos and the
+// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUILayoutUtility, GUIUtility, GUIStyle, GUISkin, Event), the editor Gizmos and the
 // UnityEngine.UI image. Nothing is drawn and no input reaches them: buttons are not pressed and every control
 // hands back the value it was given; colours, matrices and style settings keep what is set.
 namespace UnityEngine
@@ -58,12 +58,40 @@ namespace UnityEngine
 
     public sealed class GUILayoutOption { }
 
+    public enum EventType { KeyDown = 4, Repaint = 7, Layout = 8 }
+
+    // The GUI event being handled; null outside a GUI pass, and no GUI pass runs here.
+    public class Event
+    {
+        public static Event current;
+        public EventType type;
+        public EventType rawType { get { return type; } }
+    }
+
+    public static class GUIUtility
+    {
+        // Turns what is drawn next by the angle (degrees) about the pivot.
+        public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
+        {
+            Vector3 pivot = new Vector3(pivotPoint.x, pivotPoint.y, 0f);
+            GUI.matrix = Matrix4x4.TRS(pivot, Quaternion.Euler(0f, 0f, angle), Vector3.one)
+                * Matrix4x4.TRS(-pivot, Quaternion.identity, Vector3.one) * GUI.matrix;
+        }
+    }
+
+    // No layout is computed: the last control's rect is empty.
+    public static class GUILayoutUtility
+    {
+        public static Rect GetLastRect() { return new Rect(0, 0, 0, 0); }
+    }
+
     public static class GUI
     {
         public static GUISkin skin = new GUISkin();
         public static Color color = Color.white;
         public static Color backgroundColor = Color.white;
         public static bool enabled = true;
+        public static Matrix4x4 matrix = Matrix4x4.identity;
 
         public static bool Button(Rect position, string text) { return false; }
         public static void Label(Rect position, string text) { }

@@ -157,8 +157,14 @@ namespace UnityEngine
 
         public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
         {
+            return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+        }
+
+        public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime,
+            float maxSpeed, float deltaTime)
+        {
             target = current + DeltaAngle(current, target);
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
         }
 
         // Gradient noise on a lattice: smooth, repeatable, in [0, 1].

@@ -556,6 +556,25 @@ namespace UnityEngine
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
     }
 
+    // Immediate-mode drawing: nothing is drawn, the calls are accepted.
+    public static class GL
+    {
+        public const int LINES = 1;
+
+        public static void PushMatrix() { }
+        public static void PopMatrix() { }
+        public static void LoadPixelMatrix() { }
+        public static void Begin(int mode) { }
+        public static void Vertex(Vector3 v) { }
+        public static void End() { }
+    }
+
+    // No frame is rendered, so there is no screenshot to write.
+    public static class ScreenCapture
+    {
+        public static void CaptureScreenshot(string filename) { }
+    }
+
     public static class QualitySettings
     {
         public static int vSyncCount = 1;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine services: Debug (to the console), Application, PlayerPrefs (kept in a file),
 // Random, Screen, SystemInfo, Input and KeyCode (no device: nothing is pressed), Cursor, Resources (no asset
-// files), LayerMask (built-in layers, then the project's by first use), AnimationCurve/Keyframe and Gradient (evaluated), JsonUtility.
+// files), TextAsset, LayerMask (built-in layers, then the project's by first use), AnimationCurve/Keyframe and Gradient (evaluated), JsonUtility.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -309,6 +309,13 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return null; }
         public static Object[] FindObjectsOfTypeAll(Type type) { return Object.Typed(Object.Find(type, true), type); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(null); }
+    }
+
+    // A text asset: the text it was made with.
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
     }
 
     public partial struct LayerMask

@@ -3,6 +3,7 @@ using UnityEngine;
 
 namespace Fentera.PostProcess
 {
+    using Graphics = UnityEngine.Graphics;
 
     [ExecuteInEditMode]
     [RequireComponent(typeof(Camera))]

@@ -2,7 +2,7 @@ using Fentera;
 using NodeCanvas.Framework;
 using UnityEngine;
 
-public abstract class TriggerEventIntTask<T> : TriggerEventTask<T> where T : Event
+public abstract class TriggerEventIntTask<T> : TriggerEventTask<T> where T : Fentera.Event
 {
 	protected TriggerEventIntTask()
 	{

@@ -5,6 +5,7 @@ using Sapphire.PostProcess;
 
 namespace Fentera.PostProcess
 {
+    using Graphics = UnityEngine.Graphics;
     [ExecuteInEditMode]
     [RequireComponent(typeof(Camera))]
     public class Wormhole : MonoBehaviour

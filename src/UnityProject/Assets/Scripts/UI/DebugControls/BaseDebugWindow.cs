@@ -91,7 +91,7 @@ namespace Fentera.UI
                 {
                     m_controls[i].Draw(CurrentlySelectedControlIndex == i + ToolbarControls.Count ? a_isSelected : false);
 
-                    if (Event.current.type == EventType.Repaint)
+                    if (UnityEngine.Event.current.type == EventType.Repaint)
                     {
                         curHeight += GUILayoutUtility.GetLastRect().height;
 
@@ -107,7 +107,7 @@ namespace Fentera.UI
                 }
                 GUILayout.EndScrollView();
 
-                if (Event.current.type == EventType.Repaint)
+                if (UnityEngine.Event.current.type == EventType.Repaint)
                 {
                     m_scrollViewHeight = GUILayoutUtility.GetLastRect().height;
                 }

@@ -6,6 +6,7 @@ using Fentera.Settings;
 using UnityEngine;
 
 namespace Fentera.PostProcess {
+    using Graphics = UnityEngine.Graphics;
     [ExecuteInEditMode]
     [RequireComponent(typeof(Camera))]
     public class WraithVoid : MonoBehaviour {
