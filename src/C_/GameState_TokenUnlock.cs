@@ -69,7 +69,7 @@ public class GameState_TokenUnlock : GameState {
 
         UnityEngine.Debug.Log("[TOKENUNLOCK] Return Token");
         if(tokenManager.HasUnclaimedChallengeTokens && SHOW_CHALLENGE_CARD && challenge.Card != null) {
-            yield return StartCoroutine(tokenManager.PlayLoseBetAnimation(challenge.Card, null));
+            yield return StartCoroutine(tokenManager.PlayLoseBetAnimation(challenge.Card));
         }
 
         tokenManager.OnChallengeComplete();
