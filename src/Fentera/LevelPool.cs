@@ -72,7 +72,7 @@ public class LevelPool : MonoBehaviour
     return null;
   }
 
-  public IEnumerator CacheAndBuild(Action a_callback, bool a_doPreload=false)
+  public IEnumerator CacheAndBuild(Action a_callback=null, bool a_doPreload=false)
   {
     List<AISpawner> spawners = new List<AISpawner>();
 
