@@ -8,7 +8,7 @@ public class CombatEffectRiposteStun : CombatEffectStun
 		Actor value;
 		if (a_context.Target.Targetable != null && ActorManager.Instance.TargetsByTargetable.TryGetValue(a_context.Target.Targetable, out value))
 		{
-			Fentera.Action[] runningActions = value.RunningActions;
+			System.Collections.Generic.List<Fentera.Action> runningActions = value.RunningActions;
 			foreach (Fentera.Action action in runningActions)
 			{
 				IActionTarget actionTarget = action as IActionTarget;

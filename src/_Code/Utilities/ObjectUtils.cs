@@ -37,7 +37,7 @@ public static class ObjectUtils
     /// <summary>
     /// Instantiates a prefab under a parent; with a_resetTransform, its local position, rotation and scale are reset.
     /// </summary>
-    public static T Instantiate<T>(T a_prefab, Transform a_parent, bool a_resetTransform = false) where T : Object
+    public static T Instantiate<T>(this T a_prefab, Transform a_parent, bool a_resetTransform = false) where T : Object
     {
         T instance = Object.Instantiate(a_prefab, a_parent, false);
         if (a_resetTransform)
@@ -68,7 +68,7 @@ public static class ObjectUtils
         return instance;
     }
 
-    public static void Destroy(Object a_object)
+    public static void Destroy(this Object a_object)
     {
         if (a_object != null)
             Object.Destroy(a_object);

@@ -17,7 +17,7 @@ public class ActionExhausted : ActionDisabled
 	{
 		Controller.SetIndicatorsVisible(false);
 		
-		Controller.Exhaust();
+		Controller.Exhaust(null, 0.0f);
 		Controller.Exhausted = new Disabled() {
 			Duration = 0f,
 			Locked = true,

@@ -4,7 +4,7 @@ public class StimulusSpawn : Stimulus {
 
   private Transform m_destination = null;
 
-  public StimulusSpawn(Transform a_destination) {
+  public StimulusSpawn(Transform a_destination = null) {
     m_destination = a_destination;
   }
 

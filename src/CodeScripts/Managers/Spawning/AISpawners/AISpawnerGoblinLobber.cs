@@ -79,7 +79,7 @@ public class AISpawnerGoblinLobber : AISpawner
             AI ai = m_destroyedGnomes[0];
             ai.transform.SetPositionAndRotation(a_position, a_rotation);
             Destroyable destroyable = ai.GetComponent<Destroyable>();
-            destroyable.Reanimate();
+            destroyable.Reanimate(0.0f);
 
             if (!m_destroyedGnomes.Contains(ai))
             {

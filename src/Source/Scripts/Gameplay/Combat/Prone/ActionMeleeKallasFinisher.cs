@@ -114,7 +114,7 @@ public class ActionMeleeKallasFinisher : Action, IActionMove, IActionCondition, 
             additionalAngle = 360.0f;
         }
 
-        m_target = TargetUtils.FindTarget(m_targetable, this.m_direction, combat.Prone.Range, combat.Prone.Angle + additionalAngle);
+        m_target = TargetUtils.FindTarget(m_targetable, this.m_direction, combat.Prone.Range, combat.Prone.Angle + additionalAngle, true);
         this.m_direction = m_target.AimTransform.position - this.m_targetable.AimTransform.position;
         this.m_direction.y = 0;
         this.m_direction.Normalize();

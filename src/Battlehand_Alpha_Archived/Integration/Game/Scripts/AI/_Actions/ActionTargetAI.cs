@@ -72,7 +72,7 @@ public class ActionTargetAI : Action
             }
         }
 
-        System.Collections.Generic.List<Fentera.Action> actions = actor.AllActions;
+        System.Collections.Generic.List<Fentera.Action> actions = new System.Collections.Generic.List<Fentera.Action>(actor.AllActions);
         for (int i = 0; i < actions.Count; ++i)
         {
             Action action = actions[i];
@@ -133,7 +133,7 @@ public class ActionTargetAI : Action
         Actor actor = Actor;
         if (actor)
         {
-            System.Collections.Generic.List<Fentera.Action> actions = actor.AllActions;
+            System.Collections.Generic.List<Fentera.Action> actions = new System.Collections.Generic.List<Fentera.Action>(actor.AllActions);
             for (int i = 0; i < actions.Count; ++i)
             {
                 Action action = actions[i];
