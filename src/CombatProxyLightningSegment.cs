@@ -20,8 +20,8 @@ public class CombatProxyLightningSegment : MonoBehaviour
 		if (m_modelPrefab)
 		{
 			m_model = Model.Create(
-				a_modelPrefab: m_modelPrefab,
-				a_modelParent: transform);
+				a_prefab: m_modelPrefab,
+				a_parent: transform);
 		}
 
 		if (m_effectSet)

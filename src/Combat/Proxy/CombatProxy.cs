@@ -10,7 +10,7 @@ public abstract class CombatProxy : MonoBehaviour {
 
     protected Model m_model     = null;
 	private CombatEffectProxy	m_effect	= null;
-	private CombatTarget		m_target	= null;
+	private CombatTarget		m_target	= default;
 	private Transform			m_origin	= null;
 	private int					m_index		= 0;
     private bool                m_hasTriggeredStopEffect = false;	

@@ -795,7 +795,7 @@ public class MeshWormhole : MonoBehaviour
 
 			m_featuredCardProp.TriggerEffect("FeatureCardIn");
 
-			AnimatedProp.AnimationMecanimHelper animation = m_featuredCardProp.PlayAnimation( "FeatureCardIn" );
+			AnimatedProp.AnimationMecanimHelper animation = m_featuredCardProp.PlayAnimation( "FeatureCardIn", null );
 
 			while( animation.Completed == false )
 			{

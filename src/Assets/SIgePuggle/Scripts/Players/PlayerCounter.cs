@@ -103,7 +103,7 @@ public class PlayerCounter : MonoBehaviour
 
   private void OnEnable()
   {
-    Fentera.Inventory.OnEquip += OnEquip;
+    Inventory.OnEquip += OnEquip;
     Map.Instance.SelectableGroup.OnChildHoveredEvent += OnMapSelect;
 
     InitHandedness();
@@ -111,7 +111,7 @@ public class PlayerCounter : MonoBehaviour
 
   private void OnDisable()
   {
-    Fentera.Inventory.OnEquip -= OnEquip;
+    Inventory.OnEquip -= OnEquip;
     Map.Instance.SelectableGroup.OnChildHoveredEvent -= OnMapSelect;
   }
 
@@ -165,7 +165,7 @@ public class PlayerCounter : MonoBehaviour
   {
     if (Player.Instance != null && Player.Instance.InventoryData != null)
     {
-      EquipmentCard _equippedWeapon = Fentera.Inventory.GetEquippedCard(Player.Instance.InventoryData, Equipment.EquipmentType.Weapon);
+      EquipmentCard _equippedWeapon = Inventory.GetEquippedCard(Player.Instance.InventoryData, Equipment.EquipmentType.Weapon);
 
       if (_equippedWeapon != null)
       {

@@ -24,7 +24,7 @@ public class SilentEquipTask : ActionTaskCard
     protected override void OnExecute()
     {
         EquipmentCard equipCard = Card as EquipmentCard;
-        if (equipCard != null && !Player.Instance.InventoryData.IsEquipped(equipCard))
+        if (equipCard != null && !Inventory.IsEquipped(Player.Instance.InventoryData, equipCard))
         {
             SilentEquip(equipCard);
         }
@@ -36,19 +36,19 @@ public class SilentEquipTask : ActionTaskCard
 
     void SilentEquip(EquipmentCard a_card)
     {
-        if (Player.Instance.InventoryData.IsReserved(a_card))
+        if (Inventory.IsReserved(Player.Instance.InventoryData, a_card))
         {
             Unreserve(a_card);
             return;
         }
 
-        if (!Player.Instance.InventoryData.CanEquip(a_card))
+        if (!Inventory.CanEquip(Player.Instance.InventoryData, a_card))
         {
             Reserve(a_card, OnSilentEquipComplete);
             return;
         }
 
-        EquipmentCard existingCard = Player.Instance.InventoryData.GetEquippedCard(a_card.EquipmentCategory);
+        EquipmentCard existingCard = Inventory.GetEquippedCard(Player.Instance.InventoryData, a_card.EquipmentCategory);
         if (existingCard == null)
         {
             Equip(a_card);
