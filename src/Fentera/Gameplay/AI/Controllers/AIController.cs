@@ -18,6 +18,17 @@ public class AIController : Controller
 
     #endregion // Types
 
+    /// <summary>
+    /// The values of Power that callers name: 0 weak, 1 normal (the default), 2 strong, 3 a boss.
+    /// </summary>
+    public static class PowerLevel
+    {
+        public const int Weak = 0;
+        public const int Normal = 1;
+        public const int Strong = 2;
+        public const int Boss = 3;
+    }
+
     #region Exposed Fields
 
     [SerializeField]

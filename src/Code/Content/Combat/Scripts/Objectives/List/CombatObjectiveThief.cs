@@ -144,7 +144,7 @@ public class CombatObjectiveThief : CombatObjectiveKillAll
         if (!m_onlyStealEquipped.value)
         {
             //Add reserved weapon cards.
-            List<EquipmentCard> weapons = Inventory.GetReservedCards(inventory, Equipment.EquipmentType.Weapon);
+            IEnumerable<EquipmentCard> weapons = Inventory.GetReservedCards(inventory, Equipment.EquipmentType.Weapon);
             foreach (EquipmentCard weapon in weapons)
             {
                 if (!weapon.CardData.Default && !weapon.CardData.Locked)
@@ -154,7 +154,7 @@ public class CombatObjectiveThief : CombatObjectiveKillAll
             }
 
             //Add reserved shield cards.
-            List<EquipmentCard> shields = Inventory.GetReservedCards(inventory, Equipment.EquipmentType.Shield);
+            IEnumerable<EquipmentCard> shields = Inventory.GetReservedCards(inventory, Equipment.EquipmentType.Shield);
             foreach (EquipmentCard shield in shields)
             {
                 if (!shield.CardData.Default && !shield.CardData.Locked)
