@@ -8,12 +8,12 @@ public class AbilityMelee : Ability
     [SerializeField]
     private PlayerCombatAttack m_attack;
 
-    private string m_hitId;
+    private int m_hitId;
 
     public PlayerCombatAttack Attack { get { return m_attack; } }
 
     /// <summary>
-    /// The id of the hit that the attack last dealt.
+    /// The id of the animation hit event that the attack last dealt.
     /// </summary>
-    public string HitId { get { return m_hitId; } set { m_hitId = value; } }
+    public int HitId { get { return m_hitId; } set { m_hitId = value; } }
 }
