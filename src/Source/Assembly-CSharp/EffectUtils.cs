@@ -101,6 +101,11 @@ public static class EffectUtils
         return a_decal.IsVisible;
     }
 
+    public static bool IsCameraShakeAlive(CameraShake a_cameraShake)
+    {
+        return a_cameraShake.IsAlive;
+    }
+
     public static bool IsTimeDilationAlive(TimeDilation a_timeDilation)
     {
         return a_timeDilation.IsActive;
