@@ -5,6 +5,7 @@ using UnityStandardAssets.ImageEffects;
 using Fentera.EnvironmentalStates;
 using System;
 using System.Collections.Generic;
+using Fentera.Cameras;
 using Fentera.Data;
 using Fentera.Graphics;
 using Fentera.PostProcess;

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using Fentera;
+using Fentera.Cameras;
 
 public class ActionTeleportLich : Action, IActionCondition, IActionEvade
-using Fentera.Cameras;
 {
 	#region Editor Variables
 	[SerializeField]

@@ -63,4 +63,16 @@ namespace Fentera.Settings
         public Fentera.Quality.Platform[] Platforms;
         public SettingPlatformOnlyAttribute(params Fentera.Quality.Platform[] a_platforms) { Platforms = a_platforms; }
     }
+
+    // A setting that is not offered on any platform
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Class)]
+    public class SettingDisabledAttribute : Attribute
+    {
+    }
+
+    // An int setting that holds an index into the display's resolutions
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SettingResolutionAttribute : Attribute
+    {
+    }
 }

@@ -7,6 +7,14 @@ namespace Fentera.Cameras
 	{
 		[SerializeField] private float m_priority = 1.0f;
 		[SerializeField] private bool m_isPrimaryTarget;
+		[SerializeField] private float m_radius = 1.0f;
+
+		// how far about the target the camera keeps in view
+		public float Radius
+		{
+			get { return m_radius; }
+			set { m_radius = value; }
+		}
 
 		public float Priority
 		{

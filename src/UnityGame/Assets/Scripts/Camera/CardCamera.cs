@@ -20,9 +20,9 @@ public class CardCamera : MonoBehaviour
 	[SerializeField] private FixedCamera m_diceCardZoomCamera;
 	[SerializeField] private FixedCamera m_deckBuilderCamera;
 	[SerializeField] private FixedCamera m_deckBuilderBuildCamera;
-	[SerializeField] private FixedCamera m_enterCombatCamera;
+	[SerializeField] private EnterCombatCamera m_enterCombatCamera;
 	[SerializeField] private FixedCamera m_exitCombatCamera;
-	[SerializeField] private FixedCamera m_enterCustomisationMapCamera;
+	[SerializeField] private EnterCombatCamera m_enterCustomisationMapCamera;
 	[SerializeField] private FixedCamera m_exitCustomisationMapCamera;
 	[SerializeField] private FixedCamera m_attractCamera;
 	[SerializeField] private GenericAnimatedCamera m_introCamera;
@@ -48,9 +48,9 @@ public class CardCamera : MonoBehaviour
 	public FixedCamera DiceCardZoomCamera { get { return m_diceCardZoomCamera; } }
 	public FixedCamera DeckBuilderCamera { get { return m_deckBuilderCamera; } }
 	public FixedCamera DeckBuilderBuildCamera { get { return m_deckBuilderBuildCamera; } }
-	public FixedCamera EnterCombatCamera { get { return m_enterCombatCamera; } }
+	public EnterCombatCamera EnterCombatCamera { get { return m_enterCombatCamera; } }
 	public FixedCamera ExitCombatCamera { get { return m_exitCombatCamera; } }
-	public FixedCamera EnterCustomisationMapCamera { get { return m_enterCustomisationMapCamera; } }
+	public EnterCombatCamera EnterCustomisationMapCamera { get { return m_enterCustomisationMapCamera; } }
 	public FixedCamera ExitCustomisationMapCamera { get { return m_exitCustomisationMapCamera; } }
 	public FixedCamera AttractCamera { get { return m_attractCamera; } }
 	public GenericAnimatedCamera IntroCamera { get { return m_introCamera; } }
