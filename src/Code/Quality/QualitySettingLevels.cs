@@ -35,7 +35,9 @@ namespace Fentera.Quality
     {
         Off,
         FXAA,
-        SMAA,
+        SMAA_4x,
+        SMAA_8x,
+        SMAA_16x,
         TAA
     }
 }

@@ -75,4 +75,66 @@ namespace Fentera.Settings
     public class SettingResolutionAttribute : Attribute
     {
     }
+
+    // A setting that is neither saved nor loaded: it keeps its default
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SettingDontSaveOrLoadAttribute : Attribute
+    {
+    }
+
+    // The key a setting is saved under, in place of "<settings type>.<field>"
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SettingSerializeAsAttribute : Attribute
+    {
+        private string m_key;
+        public SettingSerializeAsAttribute(string a_key) { m_key = a_key; }
+        public string GetKey() { return m_key; }
+    }
+
+    // A setting the GPU must support the shader model of (41 for 4.1, 50 for 5.0, …)
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SettingRequiresShaderModelAttribute : Attribute
+    {
+        private int m_shaderModel;
+        public SettingRequiresShaderModelAttribute(int a_shaderModel) { m_shaderModel = a_shaderModel; }
+        public int GetShaderModel() { return m_shaderModel; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SettingIntRangeAttribute : Attribute
+    {
+        private int m_min;
+        private int m_max;
+        public SettingIntRangeAttribute(int a_min, int a_max) { m_min = a_min; m_max = a_max; }
+        public int GetMin() { return m_min; }
+        public int GetMax() { return m_max; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SettingFloatRangeAttribute : Attribute
+    {
+        private float m_min;
+        private float m_max;
+        public SettingFloatRangeAttribute(float a_min, float a_max) { m_min = a_min; m_max = a_max; }
+        public float GetMin() { return m_min; }
+        public float GetMax() { return m_max; }
+    }
+
+    // An int setting that holds an index into the display's refresh rates
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SettingRerfeshRateAttribute : Attribute
+    {
+    }
+
+    // A setting that holds the controller binding of an action
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SettingControllerBindingAttribute : Attribute
+    {
+    }
+
+    // A setting that holds the keyboard and mouse binding of an action
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SettingKBMBindingAttribute : Attribute
+    {
+    }
 }
