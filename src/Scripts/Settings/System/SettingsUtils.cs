@@ -5,6 +5,7 @@ using Fentera.Quality;
 
 namespace Fentera.Settings
 {
+    using Platform = Fentera.Quality.Platform;
     public static class SettingsUtils
     {
         [Debug("Show all options on console", "Shows all options on console"), DebugCategory("Options")]
