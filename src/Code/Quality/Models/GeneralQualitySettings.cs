@@ -122,7 +122,7 @@ namespace Fentera.Quality.Models
 			}
 
 			DecalManager.EnableDecals = this.Decals;
-			Fentera.Effect.DisableNonEssentialEffects = !this.EnableExtraEffects;
+			Effect.DisableNonEssentialEffects = !this.EnableExtraEffects;
 			EnvironmentEffectController.EnableEnvironmentEffect = this.EnableExtraEffects;
 
             UnityEngine.QualitySettings.blendWeights = UnityEngine.BlendWeights.FourBones;
