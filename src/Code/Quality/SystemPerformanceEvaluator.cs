@@ -36,7 +36,7 @@ namespace Fentera.Quality
             for (int index = 0; index < 15; ++index)
             {
                 benchmarkTime.Start();
-                Graphics.Blit(target, result, benchmarkMaterial);
+                UnityEngine.Graphics.Blit(target, result, benchmarkMaterial);
                 benchmarkTime.Stop();
 
                 if (benchmarkTime.ElapsedTicks < fastestResult)

@@ -205,17 +205,17 @@ namespace Fentera.PostProcess
         {
             if(!CheckResources())
             {
-                Graphics.Blit(source, destination);
+                UnityEngine.Graphics.Blit(source, destination);
                 return;
             }
 
             if(Mathf.Approximately(m_fadeIntensity, 1f))
             {
-                Graphics.Blit(source, destination);
+                UnityEngine.Graphics.Blit(source, destination);
                 return;
             }
 
-            Graphics.Blit(source, destination, m_material);
+            UnityEngine.Graphics.Blit(source, destination, m_material);
         }
 
         /*====================================================================*/

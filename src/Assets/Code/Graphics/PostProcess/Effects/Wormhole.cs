@@ -278,7 +278,7 @@ namespace Fentera.PostProcess
             // Fallback if resources are missing
             if (!CheckResources())
             {
-                Graphics.Blit(source, destination); // no effect, just blit as is...
+                UnityEngine.Graphics.Blit(source, destination); // no effect, just blit as is...
                 return;
             }
             
@@ -302,7 +302,7 @@ namespace Fentera.PostProcess
             {
                 m_startCache = new RenderTexture(source.width, source.height, 0, source.format);
                 m_startCache.wrapMode = source.wrapMode;
-                Graphics.Blit(source, m_startCache);
+                UnityEngine.Graphics.Blit(source, m_startCache);
                 m_copyMainTextureToStartCache = false;
             }
 
@@ -311,7 +311,7 @@ namespace Fentera.PostProcess
             {
                 m_endCache = new RenderTexture(source.width, source.height, 0, source.format);
                 m_endCache.wrapMode = source.wrapMode;
-                Graphics.Blit(source, m_endCache);
+                UnityEngine.Graphics.Blit(source, m_endCache);
                 m_copyMainTextureToEndCache = false;
             }
 
@@ -350,7 +350,7 @@ namespace Fentera.PostProcess
             }
             
 
-            Graphics.Blit(source, destination, m_material);
+            UnityEngine.Graphics.Blit(source, destination, m_material);
         }
 
         private void CreateSoundEffects()

@@ -158,7 +158,7 @@ public class PauseMenuSettingsContents : PauseMenuContents
 		{
 			ClearAllChanges();
 
-			QualitySettingsManager.Instance.SetQualityLevelDefaultSettings(QualitySettingsManager.Instance.DefaultQualityLevels[presetSettingsControl.GetValue()], a_checkSupport: false);
+			QualitySettingsManager.Instance.SetQualityLevelDefaultSettings(QualitySettingsManager.Instance.DefaultQualityLevels[presetSettingsControl.GetValue()]);
 
 			if (a_onPresetChanged != null)
 			{

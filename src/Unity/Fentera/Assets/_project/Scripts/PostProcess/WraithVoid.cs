@@ -121,7 +121,7 @@ namespace Fentera.PostProcess {
 
         private void OnRenderImage(RenderTexture source, RenderTexture destination) {
             if (!CheckResources()) {
-                Graphics.Blit(source, destination);
+                UnityEngine.Graphics.Blit(source, destination);
                 return;
             }
 
@@ -146,7 +146,7 @@ namespace Fentera.PostProcess {
 
             {
                 int pass = Mathf.Min(m_lights.Count, k_maxLights);
-                Graphics.Blit(source, destination, m_material, pass);
+                UnityEngine.Graphics.Blit(source, destination, m_material, pass);
             }
         }
 
