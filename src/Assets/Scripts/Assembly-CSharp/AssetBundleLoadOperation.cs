@@ -20,6 +20,9 @@ public abstract class AssetBundleLoadOperation : IEnumerator
     }
 
     public abstract bool IsDone();
+
+    // Whether a loaded scene is let become active; only scene loads have one
+    public virtual bool AllowSceneActivation { get { return true; } set { } }
 }
 
 /// <summary>
@@ -86,7 +89,7 @@ public class AssetBundleLoadLevelOperation : AssetBundleLoadOperation
 
     public AsyncOperation Request { get { return m_request; } }
 
-    public bool AllowSceneActivation
+    public override bool AllowSceneActivation
     {
         get { return m_request != null && m_request.allowSceneActivation; }
         set

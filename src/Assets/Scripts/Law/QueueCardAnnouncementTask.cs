@@ -5,7 +5,6 @@ using Fentera.Data;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;
-using IIcon = Fentera.IIcon;
 
 [Category("Encounter")]
 [Name("Queue Card Announcement")]

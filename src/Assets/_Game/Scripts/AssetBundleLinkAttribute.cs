@@ -11,7 +11,7 @@ public class AssetBundleLinkAttribute : Attribute
     public string BundleName;
     public bool IncludeDependencies;
 
-    public AssetBundleLinkAttribute(Type a_type, string a_bundleName, bool a_includeDependencies = false)
+    public AssetBundleLinkAttribute(Type a_type, string a_bundleName = null, bool a_includeDependencies = false)
     {
         this.Type = a_type;
         this.BundleName = a_bundleName;

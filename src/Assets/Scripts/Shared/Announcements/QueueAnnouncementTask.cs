@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NodeCanvas.Framework;
 using UnityEngine;
-using IIcon = Fentera.IIcon;
 
 public abstract class QueueAnnouncementTask : ActionTask
 {

@@ -396,6 +396,7 @@ public class InputHintsUI : MonoBehaviour
 		ArtifactThrow,
 		CompanionRevive,
 		CompanionSpecialAbility,
-		Struggle
+		Struggle,
+		Counterable, Uncounterable
 	}
 }
