@@ -142,7 +142,7 @@ public class GameResetHelper : MonoBehaviour
 		int sceneCount = SceneManager.sceneCount;
 		for (int sceneIter = 0; sceneIter < sceneCount; sceneIter++)
 		{
-			Scene scene = SceneManager.GetSceneAt(sceneIter);
+			UnityEngine.SceneManagement.Scene scene = SceneManager.GetSceneAt(sceneIter);
 			Debug.Log("  SCENE : " + scene.name);
 			GameObject[] objs = scene.GetRootGameObjects();
 			foreach (GameObject o in objs)

@@ -102,7 +102,7 @@ public class GameState_Profile : GameState {
         yield return null;
 
         {
-            Scene cardScene = SceneManager.GetSceneByName(CardTableLoader.Instance.CardTableScene.SceneName);
+            UnityEngine.SceneManagement.Scene cardScene = SceneManager.GetSceneByName(CardTableLoader.Instance.CardTableScene.SceneName);
 
             if(!cardScene.IsValid() || !cardScene.isLoaded ) {
                 Debug.Log("[GameState_Profile] Load Card Table: " + CardTableLoader.Instance.CardTableScene.SceneName);

@@ -72,9 +72,9 @@ public class GlobalBlackboardManager : MonoBehaviour, IGlobalSingleton
 
     public static void Init()
     {
-        Scene oldScene = SceneManager.GetActiveScene();
+        UnityEngine.SceneManagement.Scene oldScene = SceneManager.GetActiveScene();
 
-        Scene globals = SceneManager.GetSceneByName( SceneName );
+        UnityEngine.SceneManagement.Scene globals = SceneManager.GetSceneByName( SceneName );
         if( globals.IsValid() )
         {
             if( !globals.isLoaded )
