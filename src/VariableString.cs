@@ -304,7 +304,7 @@ public class VariableString : IStringLibraryReader, IValidatable
 		return value.ToString();
 	}
 
-	public void SetKey(string a_key, StringLibrary a_stringLibrary)
+	public void SetKey(string a_key, StringLibrary a_stringLibrary = null)
 	{
 		if (m_key != a_key)
 		{
@@ -316,7 +316,7 @@ public class VariableString : IStringLibraryReader, IValidatable
 		}
 	}
 
-	public void SetKey(IStringLibraryReader a_reader, StringLibrary a_stringLibrary)
+	public void SetKey(IStringLibraryReader a_reader, StringLibrary a_stringLibrary = null)
 	{
 		string a_key = string.Empty;
 		if (a_reader != null)

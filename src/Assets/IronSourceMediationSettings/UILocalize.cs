@@ -80,13 +80,13 @@ public class UILocalize : MonoBehaviour, ILanguageObserver
     }
     #endregion
 
-    public void Set(IStringLibraryReader a_reader, StringLibrary a_stringLibrary, string a_colourSchemeKey, params object[] a_params)
+    public void Set(IStringLibraryReader a_reader, StringLibrary a_stringLibrary, string a_colourSchemeKey = null, params object[] a_params)
     {
         Clear ();
         Append (a_reader, a_stringLibrary, a_colourSchemeKey, a_params);
     }
     
-    public void Append(IStringLibraryReader a_reader, StringLibrary a_stringLibrary, string a_colourSchemeKey, params object[] a_params)
+    public void Append(IStringLibraryReader a_reader, StringLibrary a_stringLibrary, string a_colourSchemeKey = null, params object[] a_params)
     {
         m_localizeData.Add (new LocalizeData (a_reader, a_stringLibrary, a_colourSchemeKey, a_params));
         Localize ();

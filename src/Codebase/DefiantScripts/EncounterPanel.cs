@@ -437,7 +437,7 @@ public class EncounterPanel : MonoBehaviour
         m_listenForKeys = true;
 
         UISelection.UnlockGroup( SelectableGroup );
-        if( UISelection.TrySetGroup( SelectableGroup, retainHover: false ) )
+        if( UISelection.TrySetGroup( SelectableGroup ) )
         {
             UISelection.LockGroup( SelectableGroup, null );
         }

@@ -143,7 +143,7 @@ public class PoolManager : MonoBehaviour, IGlobalSingleton
 	}
 
 	//When the scene changes, destroy any pools not marked to be KeepAliveOnSceneChange
-	void OnSceneLoaded(Scene m_scene, LoadSceneMode m_mode)
+	void OnSceneLoaded(UnityEngine.SceneManagement.Scene m_scene, LoadSceneMode m_mode)
 	{
 		Debug.Log("PoolManager.OnLevelWasLoaded before " + m_poolsByPrefab.Count);
 		foreach (var pool in m_poolsByPrefab.Where(p => !p.Value.KeepAliveOnSceneChange).ToArray())

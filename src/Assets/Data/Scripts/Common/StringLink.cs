@@ -26,7 +26,7 @@ public class StringLink : IStringLibraryReader
     public string Key => m_key;
     public bool HasKey => !string.IsNullOrEmpty( Key );
 
-    public void SetKey( string a_key, StringLibrary a_stringLibrary )
+    public void SetKey( string a_key, StringLibrary a_stringLibrary = null )
     {
         m_key = a_key;
     }

@@ -5,7 +5,7 @@ using System;
 /// </summary>
 public class VariableRef<T>
 {
-    public VariableRef( Func<T> a_getter, Action<T> a_setter )
+    public VariableRef( Func<T> a_getter, Action<T> a_setter = null )
     {
         Get = a_getter;
         Set = a_setter;

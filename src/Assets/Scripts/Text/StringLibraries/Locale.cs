@@ -7,6 +7,9 @@ using System.Collections.Generic;
 [Serializable]
 public class Locale
 {
+    // The ids of the game's text languages, in the order of TextLanguage
+    public static readonly string[] LocaleIds = { "en", "fr", "de", "es", "ru", "ja", "ko", "it", "pt-br", "zh", "pl", "es-lat" };
+
     [UnityEngine.SerializeField]
     private string m_id;
     [UnityEngine.SerializeField]

@@ -468,7 +468,7 @@ public class PauseMenuSettingsContents : PauseMenuContents
 		return enumControl;
 	}
 
-	public void RefreshControls(PauseMenuControl a_trigger)
+	public void RefreshControls(PauseMenuControl a_trigger = null)
 	{
 		foreach (var control in m_controls)
 		{

@@ -16,7 +16,7 @@ public class UIManager : MonoBehaviour
     private EffectSet m_effectSet;
 
     [SerializeField]
-    private StringLibrary m_stringLibrary;
+    private LocalStringLibrary m_stringLibrary;
 
     [SerializeField]
     private UIInputBinding m_inputBinding;
@@ -30,7 +30,7 @@ public class UIManager : MonoBehaviour
     public static UIManager Instance { get { return m_instance; } }
 
     // The string library of the UI's own texts
-    public static StringLibrary StringLibrary { get { return m_instance != null ? m_instance.m_stringLibrary : null; } }
+    public static LocalStringLibrary StringLibrary { get { return m_instance != null ? m_instance.m_stringLibrary : null; } }
 
     public bool ShowSubs { get { return m_showSubs; } set { m_showSubs = value; } }
 
@@ -73,7 +73,12 @@ public class UIManager : MonoBehaviour
     public UIInputBinding.BindingData GetControllerBindingData(InputButton a_button)
     {
         PlayerAction action = GetPlayerAction(a_button);
-        return action != null ? FirstData<DeviceBindingSource>(action) : null;
+        return action != null ? GetControllerBindingData(action) : null;
+    }
+
+    public UIInputBinding.BindingData GetControllerBindingData(PlayerAction a_action)
+    {
+        return FirstData<DeviceBindingSource>(a_action);
     }
 
     public UIInputBinding.Binding GetControllerBinding(PlayerAction a_action)
@@ -86,7 +91,12 @@ public class UIManager : MonoBehaviour
     public UIInputBinding.BindingData GetKMBinding(InputButton a_button)
     {
         PlayerAction action = GetPlayerAction(a_button);
-        return action != null ? GetMouseBinding(action) ?? GetKeyBinding(action) : null;
+        return action != null ? GetKMBinding(action) : null;
+    }
+
+    public UIInputBinding.BindingData GetKMBinding(PlayerAction a_action)
+    {
+        return GetMouseBinding(a_action) ?? GetKeyBinding(a_action);
     }
 
     public IEnumerable<UIInputBinding.BindingData> GetAllKMBinding(InputButton a_button)
@@ -96,6 +106,12 @@ public class UIManager : MonoBehaviour
         {
             return Enumerable.Empty<UIInputBinding.BindingData>();
         }
+        return GetAllKMBinding(action);
+    }
+
+    public IEnumerable<UIInputBinding.BindingData> GetAllKMBinding(PlayerAction a_action)
+    {
+        PlayerAction action = a_action;
         return action.Bindings.Where(b => b is KeyBindingSource || b is MouseBindingSource)
                               .Select(b => m_inputBinding.GetBindingData(b)).Where(d => d != null).ToList();
     }

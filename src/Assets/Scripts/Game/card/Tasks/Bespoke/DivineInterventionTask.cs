@@ -41,7 +41,7 @@ public class DivineInterventionTask : ActionTask
 
 		diceRoller.SetWaiting();
 		UISelection.UnlockGroup(diceRoller.SelectableGroup);
-		if (UISelection.TrySetGroup(diceRoller.SelectableGroup, createFallback: true))
+		if (UISelection.TrySetGroup(diceRoller.SelectableGroup))
 		{
 			UISelection.LockGroup(diceRoller.SelectableGroup);
 			UISelection.LockHoveredObject(diceRoller.SelectableGroup);

@@ -63,7 +63,7 @@ public class FelvinsFavourTask : ActionTask
 		m_selectable.CancelAction = OnCancelled;
 
 		UISelection.UnlockGroup(wheel.SelectableGroup);
-		if (UISelection.TrySetGroup(wheel.SelectableGroup, createFallback: true))
+		if (UISelection.TrySetGroup(wheel.SelectableGroup))
 		{
 			UISelection.LockGroup(wheel.SelectableGroup);
 			UISelection.LockHoveredObject(wheel.SelectableGroup);

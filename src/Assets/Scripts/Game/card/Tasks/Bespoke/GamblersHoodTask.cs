@@ -38,7 +38,7 @@ public class GamblersHoodTask : ActionTask
 
 		diceRollTask.UpdateDiceRollerMarkings(diceRoller, BeginReroll);
 		UISelection.UnlockGroup(diceRoller.SelectableGroup);
-		if (UISelection.TrySetGroup(diceRoller.SelectableGroup, createFallback: true))
+		if (UISelection.TrySetGroup(diceRoller.SelectableGroup))
 		{
 			UISelection.LockGroup(diceRoller.SelectableGroup);
 			UISelection.LockHoveredObject(diceRoller.SelectableGroup);

@@ -33,7 +33,7 @@ public class MortonsMagicDoorTask : ActionTask, ITaskHolder
 		selectableGroup.DefaultSelectable = m_selectable;
 
 		UISelection.UnlockGroup(selectableGroup);
-		if (UISelection.TrySetGroup(selectableGroup, createFallback: true))
+		if (UISelection.TrySetGroup(selectableGroup))
 		{
 			UISelection.LockGroup(selectableGroup);
 			UISelection.LockHoveredObject(selectableGroup);
