@@ -542,7 +542,7 @@ public bool AnyPendingActivations {
             a_callback();
         }
     }
-    public IEnumerator PlayLoseBetAnimation( Card a_card, System.Action a_callback )
+    public IEnumerator PlayLoseBetAnimation( Card a_card, System.Action a_callback = null )
     {
         List<Token> tokenList = GetTokenInstances(a_card);
         yield return PlayLoseBetAnimation( tokenList, a_card, a_callback );
@@ -1192,7 +1192,7 @@ public void ApplyPendingData( Challenge a_challenge, ChallengeResultData a_chall
     {
         if ( a_card is ChallengeCard )
         {
-            if ( a_isLose && Challenge.Instance.Status == Challenge.StatusType.NotAttempted )
+            if ( a_isLose && Challenge.Instance.Status == Challenge.StatusType.InProgress )
             {
                 return m_challengeLoseGoldContainer ? m_challengeLoseGoldContainer : m_challengeCardContainer;
             }

@@ -1,46 +1,43 @@
-using System;
 using UnityEngine;
 
-// Makes floating texts from the prefab of their category.
+/// <summary>
+/// Makes the floating texts of the game, one prefab per category, at a position in the world.
+/// </summary>
 public class FloatingTextManager : MonoBehaviour
 {
-	[Serializable]
-	public class CategoryPrefab
-	{
-		public FloatingText.Category Category;
-		public FloatingText Prefab;
-	}
+    [System.Serializable]
+    public class CategoryPrefab
+    {
+        public FloatingText.Category Category;
+        public FloatingText Prefab;
+    }
 
-	public static FloatingTextManager Instance { get; private set; }
+    [SerializeField] private CategoryPrefab[] m_prefabs = new CategoryPrefab[0];
 
-	[SerializeField]
-	private CategoryPrefab[] m_prefabs = new CategoryPrefab[0];
+    public static FloatingTextManager Instance { get; private set; }
 
-	private void Awake()
-	{
-		Instance = this;
-	}
+    private void Awake()
+    {
+        Instance = this;
+    }
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
+    private void OnDestroy()
+    {
+        if (Instance == this)
+            Instance = null;
+    }
 
-	// A text of the category at the position, null when the category has no prefab
-	public FloatingText Create(FloatingText.Category a_category, Vector3 a_position, bool a_animate = true)
-	{
-		for (int i = 0; i < m_prefabs.Length; i++)
-		{
-			if (m_prefabs[i].Category == a_category && m_prefabs[i].Prefab != null)
-			{
-				FloatingText text = Instantiate(m_prefabs[i].Prefab, transform);
-				text.Begin(a_position, a_animate);
-				return text;
-			}
-		}
-		return null;
-	}
+    /// <summary>
+    /// A new text of a category at a position, or null when the category has no prefab.
+    /// a_inCombat is false for texts over the cards of the table rather than over combatants.
+    /// </summary>
+    public FloatingText Create(FloatingText.Category a_category, Vector3 a_position, bool a_inCombat = true)
+    {
+        foreach (CategoryPrefab categoryPrefab in m_prefabs)
+        {
+            if (categoryPrefab.Category == a_category && categoryPrefab.Prefab != null)
+                return ObjectUtils.Instantiate(categoryPrefab.Prefab, transform, a_position, Quaternion.identity);
+        }
+        return null;
+    }
 }

@@ -308,13 +308,13 @@ public abstract class Card : MonoBehaviour
         BatchDeals.Clear();
 	}
 
-    public static Card Create(CardData a_cardData, CardContainer a_targetContainer, bool a_addToContainer)
+    public static Card Create(CardData a_cardData, CardContainer a_targetContainer, bool a_addToContainer = true)
     {
         Card cardPrefab = CardManager.Instance.GetCardById(a_cardData.Id);
         return CreateInternal(cardPrefab, a_targetContainer, a_addToContainer, a_cardData);
     }
 
-	public static Card Create(Card a_cardPrefab, CardContainer a_targetContainer, bool a_addToContainer, CardData a_cardData = null)
+	public static Card Create(Card a_cardPrefab, CardContainer a_targetContainer, bool a_addToContainer = true, CardData a_cardData = null)
 	{
         Card cardPrefab = CardManager.Instance.GetCardById(a_cardPrefab.CardData.Id);
         return CreateInternal(cardPrefab, a_targetContainer, a_addToContainer, a_cardData);
@@ -774,7 +774,7 @@ public abstract class Card : MonoBehaviour
         a_owner.CardProcessor.AddProcess(a_card, (c, cb) => {c.BeginActivate(a_config, a_owner, cb);}, a_callback);
     }
 
-    public static string LocaliseCard(object a_obj, StringLibrary a_lib)
+    public static string LocaliseCard(object a_obj, StringLibrary a_lib = null)
     {
         Card card = a_obj as Card;
         if (card == null)
@@ -2455,7 +2455,7 @@ public abstract class Card : MonoBehaviour
     
     public static List<CardBatchDeal> BatchDeals = new List<CardBatchDeal>();
     
-    public void UpdateRarityAppearance(bool a_triggerString)
+    public void UpdateRarityAppearance(bool a_triggerString = false)
     {
         CardAppearance appearance = AppearanceLink.Resolve();
         if (m_appearance != appearance)

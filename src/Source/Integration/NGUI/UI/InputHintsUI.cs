@@ -397,6 +397,7 @@ public class InputHintsUI : MonoBehaviour
 		CompanionRevive,
 		CompanionSpecialAbility,
 		Struggle,
-		Counterable, Uncounterable
+		Counterable,
+		Uncounterable
 	}
 }
