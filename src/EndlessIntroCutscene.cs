@@ -72,7 +72,7 @@ public class EndlessIntroCutscene : IntroCutscene
         cardCamera.Add(introCamera);
 
         Debug.Log("[EIntro] Start Animations");
-        UI3D.Instance.UICameraFade.FadeOut();
+        UI3D.Instance.UICameraFade.FadeOut(2.0f);
         StartCoroutine(introCamera.Play(this));
 
         yield return Dealer.Instance.PlayAnimationAndWait(Dealer.Animation.EndlessIntro, OnAnimationEvent);

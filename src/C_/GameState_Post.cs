@@ -65,7 +65,7 @@ public class GameState_Post : GameState, IUISelectionObject, IEndRunGameState {
 
     protected override void OnExit() {
         Debug.Log("GameState_Post.OnExit");
-        MenuManager.Instance.PopAll();
+        MenuManager.Instance.PopAll(MenuManager.StackPriority.Primary);
     }
 
     private IEnumerator Startup() {
@@ -267,7 +267,7 @@ public class GameState_Post : GameState, IUISelectionObject, IEndRunGameState {
         TokenManager.Instance.OnChallengeComplete();
 
         if(!m_repeatChallenge) {
-            yield return StartCoroutine(CardTableLoader.Instance.SetScene());
+            yield return StartCoroutine(CardTableLoader.Instance.SetScene(CardTableLoader.CardTableSceneType.Default));
         }
 
         //Unequip any "powers" for New Game +

@@ -619,7 +619,7 @@ public class GameState_Level_In : GameState, ITransition, IUISelectionObject, IS
         {
             yield return StartCoroutine(AnimateCardsIntoWormhole());
             
-            var sceneLoadOperation = LevelManager.Instance.PreLoadLevelAsync(m_sceneData.Scene);
+            var sceneLoadOperation = LevelManager.Instance.PreLoadLevelAsync(m_sceneData.Scene, true, false);
             var uiModels = UIModels.Instance;
             if (uiModels)
             {
@@ -1157,7 +1157,7 @@ public class GameState_Level_In : GameState, ITransition, IUISelectionObject, IS
 
             if (WorldDarken.Instance)
             {
-                WorldDarken.Instance.StartCoroutine(WorldDarken.Instance.FadeOut());
+                WorldDarken.Instance.StartCoroutine(WorldDarken.Instance.FadeOut(1.5f));
             }
         }
 

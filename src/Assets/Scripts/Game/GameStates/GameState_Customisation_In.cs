@@ -354,7 +354,7 @@ public class GameState_Customisation_In : GameState, ITransition, IUISelectionOb
 		}
 
         //Begin loading in background
-        StartCoroutine(GenericSceneLoader.Instance.Load(TargetScene));
+        StartCoroutine(GenericSceneLoader.Instance.Load(TargetScene, true, true));
 
         //Wait for these background events to finish before we cross-fade
         yield return StartCoroutine(UI3D.Instance.FadeMeshWormholeIn());

@@ -11,9 +11,9 @@ public class GloryCamera : FixedCamera
 	// how long the last Play held the camera
 	public float LastDuration { get; private set; }
 
-	public IEnumerator Play(Transform a_target, float a_durationOverride, bool a_destroyWhenDone)
+	public IEnumerator Play(Transform a_target, float? a_durationOverride, bool a_destroyWhenDone)
 	{
-		LastDuration = a_durationOverride > 0.0f ? a_durationOverride : m_duration;
+		LastDuration = a_durationOverride ?? m_duration;
 		if (a_target != null)
 		{
 			transform.position = a_target.position;

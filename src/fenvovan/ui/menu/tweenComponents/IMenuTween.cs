@@ -13,7 +13,7 @@ public abstract class IMenuTween : MonoBehaviour
     public abstract float ShowDelay { get; set; }
     public abstract float HideDelay { get; set; }
 
-    public abstract float Show(float a_delay);
+    public abstract float Show(float a_delay = 0f);
     public abstract float Hide();
     public abstract void  SnapShow();
     public abstract void  SnapHide();

@@ -152,7 +152,7 @@ public class UI2D : UI
      * param NavBarControl.NavElementTag
      * param bool, to light up the nav bar or not
      **/
-    public void HighlightNavBarElement(NavBarControl.NavElementTag a_navBarId, bool a_show)
+    public void HighlightNavBarElement(NavBarControl.NavElementTag a_navBarId, bool a_show = true)
     {
         var data = ProfileManager.Instance.Profile.KeyData;
         data.SetInt(a_navBarId.ToString(), a_show == true ? 1 : 0);
