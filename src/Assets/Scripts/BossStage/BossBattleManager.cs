@@ -1058,7 +1058,7 @@ public class BossBattleManager : LevelTriggerable, ITransition
 	{
 		EndingPlacements endingPlacements = ((!m_goodEnding) ? m_placements.badEnding : m_placements.goodEnding);
 		MusicManager.Instance.Replace(m_goodEnding ? m_goodEndMusic : m_badEndMusic);
-		Voice.Instance.PostTrigger(m_goodEnding ? Voice.Trigger.Outro_GoodEnd : Voice.Trigger.Outro_BadEnd);
+		Voice.Instance.PostTrigger(m_goodEnding ? Voice.Trigger.DealerCompanionGoodEnd : Voice.Trigger.DealerCompanionBadEnd);
 		StartCoroutine(PlayEnding(a_previousCamera, endingPlacements));
 	}
 

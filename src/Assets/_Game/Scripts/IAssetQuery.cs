@@ -10,4 +10,7 @@ public interface IAssetQuery<T> where T : UnityEngine.Object, IAsset
     T GetById(string a_key);
     T GetByGuid(string a_key);
     T Get(string a_id, string a_guid);
+
+    // Whether the asset was in the library when it was last bookmarked (before mods were loaded)
+    bool IsBookmarked(IAsset a_asset);
 }

@@ -217,7 +217,7 @@ public class Mod : MonoBehaviour, IStringLibraryOwner, IAsset, AssetManager.IAss
   {
     switch (a_warningType)
     {
-      case AssetManager.AssetLoadWarningType.EmptyKey:
+      case AssetManager.AssetLoadWarningType.Error:
       {
         Debug.LogError("Asset added to library without a key : " + (a_asset as UnityEngine.Object), a_asset as UnityEngine.Object);
         m_error = true;

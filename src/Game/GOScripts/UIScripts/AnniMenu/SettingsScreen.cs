@@ -119,7 +119,7 @@ public class SettingsScreen : PauseMenuController
 	 *************/
     private void OnMenuItemClicked( PauseMenuButton a_button )
     {
-        if ( a_button.TargetStateName == PauseMenuManager.State.StateName.Invalid )
+        if ( a_button.TargetStateName == PauseMenuManager.State.StateName.None )
         {
             OnMenuItemCanceled( a_button );
         }
@@ -139,7 +139,7 @@ public class SettingsScreen : PauseMenuController
         PauseMenuButton it = a_selectable.GetComponent<PauseMenuButton>();
         if ( it == null ) Debug.LogError( "Button " + a_selectable.name + " doesn't have a SettingsScreenButton", a_selectable );
 
-        if ( a_selected && it.TargetStateName != m_stateName && it.TargetStateName != PauseMenuManager.State.StateName.Invalid )
+        if ( a_selected && it.TargetStateName != m_stateName && it.TargetStateName != PauseMenuManager.State.StateName.None )
         {
             MenuManager.Instance.PauseMenuManager.SetState( it.TargetStateName );
         }

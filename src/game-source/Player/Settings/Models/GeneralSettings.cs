@@ -110,7 +110,7 @@ namespace Fentera.Settings.Models
                 }
             }
 
-            FloatingHealthBar.BarMode = this.HealthBars ? FloatingHealthBar.HealthBarMode.EnemySecondary : FloatingHealthBar.HealthBarMode.Off;
+            FloatingHealthBar.BarMode = this.HealthBars ? FloatingHealthBar.HealthBarMode.Fade_Out_Most : FloatingHealthBar.HealthBarMode.Off;
 
             if (LanguageManager.Instance)
             {

@@ -247,7 +247,7 @@ public class ContentFeed : MonoBehaviour
             case ContentFeedData.ContentType.AddonSet:
                 AddonSet addonSet = AssetManager.Instance.AddonSets.GetById(data.ID);
                 if (addonSet != null && !addonSet.IsUnlocked 
-                    && addonSet.AddonSetType == AddonContentType.Free) {
+                    && addonSet.AddonSetType == AddonSet.AddonType.Free) {
                     if (AddonManager.Instance.ActivateFreeAddon(addonSet)) {
                         data.State = ContentFeedData.ContentState.Claimed;
                         m_contentData[m_currentCycleIndex] = data;

@@ -56,7 +56,7 @@ public class ContentFeedData : ScriptableObject
         if (a_set.IsUnlocked) {
             data.State = ContentState.Claimed;
         } else {
-            data.State = AddonContentType.Free == a_set.AddonSetType ? ContentState.Free :
+            data.State = AddonSet.AddonType.Free == a_set.AddonSetType ? ContentState.Free :
                 ContentState.Available;
         }
 
