@@ -105,4 +105,9 @@ public static class EffectUtils
     {
         return a_timeDilation.IsActive;
     }
+
+    public static bool IsCameraShakeAlive(CameraShake a_cameraShake)
+    {
+        return a_cameraShake.IsAlive;
+    }
 }
