@@ -210,7 +210,7 @@ public class PauseMenuManager : MonoBehaviour
 			SaveOnClose();
 			UIManager.Instance.TriggerEffect("pause_close");
 			UIInputManager.DisableCursor = m_previousDisabledCursor;
-			MusicManager.Instance.Pop();
+			MusicManager.Instance.Pop(null);
 			MenuManager.Instance.PopAll(m_pauseMenu.Menu.Priority);
 		}
 		else if (a_state == StateType.Pause || a_state == StateType.Settings)
@@ -227,7 +227,7 @@ public class PauseMenuManager : MonoBehaviour
 			UIManager.Instance.TriggerEffect("pause_open");
 			m_previousDisabledCursor = UIInputManager.DisableCursor;
 			UIInputManager.DisableCursor = false;
-			MusicManager.Instance.Push();
+			MusicManager.Instance.Push(null);
 
 			if (Game.Instance.ActiveGameState is GameState_Level_Play)
 			{
