@@ -5,6 +5,7 @@ using UnityStandardAssets.ImageEffects;
 using Fentera.EnvironmentalStates;
 using System;
 using System.Collections.Generic;
+using Fentera.Cameras;
 using Fentera.Data;
 using Fentera.Graphics;
 using Fentera.PostProcess;
@@ -618,7 +619,7 @@ public class GameState_Level_In : GameState, ITransition, IUISelectionObject, IS
         {
             yield return StartCoroutine(AnimateCardsIntoWormhole());
             
-            var sceneLoadOperation = LevelManager.Instance.PreLoadLevelAsync(m_sceneData.Scene);
+            var sceneLoadOperation = LevelManager.Instance.PreLoadLevelAsync(m_sceneData.Scene, true, false);
             var uiModels = UIModels.Instance;
             if (uiModels)
             {
@@ -1156,7 +1157,7 @@ public class GameState_Level_In : GameState, ITransition, IUISelectionObject, IS
 
             if (WorldDarken.Instance)
             {
-                WorldDarken.Instance.StartCoroutine(WorldDarken.Instance.FadeOut());
+                WorldDarken.Instance.StartCoroutine(WorldDarken.Instance.FadeOut(1.5f));
             }
         }
 

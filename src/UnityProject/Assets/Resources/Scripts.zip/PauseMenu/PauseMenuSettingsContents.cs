@@ -158,7 +158,7 @@ public class PauseMenuSettingsContents : PauseMenuContents
 		{
 			ClearAllChanges();
 
-			QualitySettingsManager.Instance.SetQualityLevelDefaultSettings(QualitySettingsManager.Instance.DefaultQualityLevels[presetSettingsControl.GetValue()], a_checkSupport: false);
+			QualitySettingsManager.Instance.SetQualityLevelDefaultSettings(QualitySettingsManager.Instance.DefaultQualityLevels[presetSettingsControl.GetValue()]);
 
 			if (a_onPresetChanged != null)
 			{
@@ -468,7 +468,7 @@ public class PauseMenuSettingsContents : PauseMenuContents
 		return enumControl;
 	}
 
-	public void RefreshControls(PauseMenuControl a_trigger)
+	public void RefreshControls(PauseMenuControl a_trigger = null)
 	{
 		foreach (var control in m_controls)
 		{
