@@ -110,9 +110,4 @@ public static class EffectUtils
     {
         return a_timeDilation.IsActive;
     }
-
-    public static bool IsCameraShakeAlive(CameraShake a_cameraShake)
-    {
-        return a_cameraShake.IsAlive;
-    }
 }
