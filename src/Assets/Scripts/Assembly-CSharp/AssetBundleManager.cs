@@ -76,6 +76,20 @@ public class AssetBundleManager : MonoBehaviour, IGlobalSingleton
         bundle[a_assetName] = a_asset;
     }
 
+    // The bundle with the assets registered to it, or null (and why) when it holds none
+    public LoadedAssetBundle GetLoadedAssetBundle(string a_bundleName, out string a_error)
+    {
+        Dictionary<string, UnityEngine.Object> bundle;
+        if (!m_bundles.TryGetValue(a_bundleName, out bundle))
+        {
+            a_error = "Asset bundle " + a_bundleName + " holds no assets";
+            return null;
+        }
+
+        a_error = null;
+        return new LoadedAssetBundle(new AssetBundle(a_bundleName, bundle.Keys.ToArray()));
+    }
+
     // A bundle holds its assets from their registration on: there is nothing to load or unload
     public void LoadAssetBundle(string a_bundleName, bool a_isLoadingAssetBundleManifest)
     {
