@@ -65,6 +65,12 @@ public partial class Torus : MonoBehaviour
 		a_rotation = rotation;
 	}
 
+	private static void CalculateTorus(float a_time, float a_P, float a_Q, float a_scale, out UnityEngine.Vector3 a_point, out UnityEngine.Vector3 a_tangent)
+	{
+		a_point = CalculateTorusPoint(a_time, a_P, a_Q, a_scale);
+		a_tangent = CalculateTorusTangent(a_time, a_P, a_Q, a_scale).normalized;
+	}
+
 	private static UnityEngine.Vector3 CalculateTorusPoint(float a_time, float a_P, float a_Q, float a_scale)
 	{
 		float v = 0.5f * (2.0f + UnityEngine.Mathf.Sin(a_P * a_time)) * a_scale;

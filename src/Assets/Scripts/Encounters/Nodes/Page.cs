@@ -39,19 +39,19 @@ public class Page
 	}
 
 	[SerializeField]
-	private List<VariableString> m_contentList = new List<VariableString>();
+	public List<VariableString> m_contentList = new List<VariableString>();
 
 	[SerializeField]
-	private TextVariationMode m_textMode;
+	public TextVariationMode m_textMode;
 
 	[SerializeField]
-	private bool m_useAllContent;
+	public bool m_useAllContent;
 
 	[SerializeField]
-	private List<Option> m_options = new List<Option>();
+	public List<Option> m_options = new List<Option>();
 
 	[SerializeField]
-	private bool m_canShowInventory;
+	public bool m_canShowInventory;
 
 	// The content entries not shown yet since the page was entered.
 	private List<int> m_remainingContent = new List<int>();
