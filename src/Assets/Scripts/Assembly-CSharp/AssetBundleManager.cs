@@ -143,6 +143,19 @@ public class AssetBundleManager : MonoBehaviour, IGlobalSingleton
         SceneManager.LoadScene(Path.GetFileNameWithoutExtension(asset), a_isAdditive ? LoadSceneMode.Additive : LoadSceneMode.Single);
     }
 
+    // A bundle that holds registered assets, else null; a_error stays empty when it is found
+    public LoadedAssetBundle GetLoadedAssetBundle(string a_bundleName, out string a_error)
+    {
+        Dictionary<string, UnityEngine.Object> bundle;
+        if (a_bundleName == null || !m_bundles.TryGetValue(a_bundleName, out bundle))
+        {
+            a_error = "Asset bundle " + a_bundleName + " is not loaded";
+            return null;
+        }
+        a_error = null;
+        return new LoadedAssetBundle(bundle.Keys);
+    }
+
     public void LogInProgressOperations()
     {
         m_inProgressOperations.RemoveAll(o => o.IsDone());
