@@ -33,8 +33,19 @@ public abstract class AssetBundleLinkDefinition : AssetBundleLinkContainer
         get { return AssetBundleLink.IndexOf(':') < 0 ? LinkDefaultBundle + ":" + AssetBundleLink : AssetBundleLink; }
     }
 
+    // The asset of the link's type, from the asset bundle manager
+    public new T Resolve<T>() where T : UnityEngine.Object
+    {
+        return Load() as T;
+    }
+
     public AssetBundleLoadAssetOperation ResolveAsync()
     {
-        return new AssetBundleLoadAssetOperation(IsNull || AssetBundleManager.Instance == null ? null : AssetBundleManager.Instance.LoadAsset<UnityEngine.Object>(FullLink));
+        return new AssetBundleLoadAssetOperation(Load());
+    }
+
+    private UnityEngine.Object Load()
+    {
+        return IsNull || AssetBundleManager.Instance == null ? null : AssetBundleManager.Instance.LoadAsset(FullLink, LinkType);
     }
 }

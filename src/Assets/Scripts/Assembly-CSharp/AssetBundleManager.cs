@@ -101,6 +101,14 @@ public class AssetBundleManager : MonoBehaviour, IGlobalSingleton
         return FindAsset(a_bundleName, a_assetName, typeof(T)) as T;
     }
 
+    // The asset of the reference as the given type (a component of a registered game object), else null
+    public UnityEngine.Object LoadAsset(string a_ref, Type a_type)
+    {
+        string bundle, asset;
+        RefToBundleAndAsset(a_ref, out bundle, out asset);
+        return FindAsset(bundle, asset, a_type);
+    }
+
     public AssetBundleLoadAssetOperation LoadAssetAsync<T>(string a_ref) where T : UnityEngine.Object
     {
         return new AssetBundleLoadAssetOperation(LoadAsset<T>(a_ref));
