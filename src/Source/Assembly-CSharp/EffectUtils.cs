@@ -101,13 +101,13 @@ public static class EffectUtils
         return a_decal.IsVisible;
     }
 
-    public static bool IsTimeDilationAlive(TimeDilation a_timeDilation)
-    {
-        return a_timeDilation.IsActive;
-    }
-
     public static bool IsCameraShakeAlive(CameraShake a_cameraShake)
     {
         return a_cameraShake.IsAlive;
+    }
+
+    public static bool IsTimeDilationAlive(TimeDilation a_timeDilation)
+    {
+        return a_timeDilation.IsActive;
     }
 }

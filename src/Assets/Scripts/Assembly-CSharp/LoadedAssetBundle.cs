@@ -1,30 +1,14 @@
-using System.Collections.Generic;
-using System.Linq;
+using UnityEngine;
 
 /// <summary>
-/// A loaded asset bundle: here, the names of the assets registered to it.
+/// A loaded asset bundle, as the asset bundle manager hands it out.
 /// </summary>
 public class LoadedAssetBundle
 {
-    public class Bundle
+    public AssetBundle m_AssetBundle;
+
+    public LoadedAssetBundle(AssetBundle a_assetBundle)
     {
-        private readonly string[] m_assetNames;
-
-        public Bundle(IEnumerable<string> a_assetNames)
-        {
-            m_assetNames = a_assetNames.ToArray();
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            return (string[])m_assetNames.Clone();
-        }
-    }
-
-    public Bundle m_AssetBundle;
-
-    public LoadedAssetBundle(IEnumerable<string> a_assetNames)
-    {
-        m_AssetBundle = new Bundle(a_assetNames);
+        m_AssetBundle = a_assetBundle;
     }
 }
