@@ -103,7 +103,7 @@ public class ActionRangedAI : Fentera.Action, ICombatProxyObserver, ICombatProje
 			if (proxy.ProxyPrefab is CombatProxyProjectile proxyPrefab)
 			{
 				proxy.GetProxyInfo(new CombatTarget(m_target), transform, out var position, out var rotation, out _);
-				var estimate = proxyPrefab.TestForFutureHit(a_target, proxy, position, rotation * Vector3.forward, a_reflectOnly, interceptable: true);
+				var estimate = proxyPrefab.TestForFutureHit(a_target, proxy, position, rotation * Vector3.forward, a_reflectOnly, a_ignoreDodge: true);
 				if (estimate.HasValue && (!bestEstimate.HasValue || estimate.Value < bestEstimate.Value))
 				{
 					bestEstimate = estimate;
