@@ -71,6 +71,10 @@ namespace Game.Tests
         [Fact]
         public void RadiusSearchFindsOnlyTheTeamsAskedForWithinReach()
         {
+            foreach (Targetable left in Object.FindObjectsOfType<Targetable>())
+                Object.Destroy(left.gameObject);
+            EngineLoop.Step(0.1f);
+
             CombatManager manager = new GameObject("combat").AddComponent<CombatManager>();
             Targetable player = MakeTargetable("player", TeamType.Player);
             Targetable ally = MakeTargetable("ally", TeamType.Player);
