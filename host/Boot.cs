@@ -48,11 +48,13 @@ namespace Host
                 typeof(AssetManager), typeof(ProfileManager), typeof(Fentera.Settings.SettingsManager),
                 typeof(Fentera.Quality.QualitySettingsManager), typeof(Fentera.InputManager), typeof(MenuManager),
                 typeof(SoundManager), typeof(UIManager), typeof(StartScreenController), typeof(UIModels),
+                typeof(ModManager), typeof(AssetBundleManager),
             };
             List<GameObject> local = new List<GameObject>(), global = new List<GameObject>();
             foreach (Type type in singletons)
                 (typeof(IGlobalSingleton).IsAssignableFrom(type) ? global : local).Add(Prefab(type).gameObject);
             local.Add(UI3DPrefab());
+            Wire(global.Concat(local));
 
             GameObject root = new GameObject("Game");
             root.SetActive(false);
@@ -64,6 +66,15 @@ namespace Host
                 child.transform.SetParent(root.transform);
                 states.Add((GameState)EditorDefaults(child.AddComponent(type)));
             }
+            GameState map = states.First(s => s is GameState_Map);
+            Set(map, "m_skipSelectable", Child<UISelectable>(map, "Skip"));
+            GameState start = states.First(s => s is GameState_StartScreen);
+            foreach (string menu in new[] { "m_idleMenu", "m_readyMenu", "m_outMenu" })
+                Set(start, menu, MenuObject("StartScreen" + char.ToUpper(menu[2]) + menu.Substring(3, menu.Length - 7)));
+            Set(start, "m_selectableGroup", Child<UISelectableGroup>(start, "Selectables"));
+            AnimatedProp sequence = Child<AnimatedProp>(start, "StartSequence");
+            Animated(sequence);
+            Set(start, "m_startSequence", sequence);
             GameState init = states.First(s => s is GameState_Init);
             Set(init, "m_startScreenInitMenu", MenuObject("StartScreenInit"));
             Set(init, "m_startScreenLoadingMenu", MenuObject("StartScreenLoading"));
@@ -71,7 +82,9 @@ namespace Host
             EditorDefaults(game);
             Set(game, "m_gameStates", states.ToArray());
             Set(game, "m_initialGameState", init);
-            Set(game, "m_playerPrefab", Prefab(typeof(Player)));
+            Component player = Prefab(typeof(Player));
+            OwnChildren(player);
+            Set(game, "m_playerPrefab", player);
             Set(game, "m_singletonPrefabs", local.ToArray());
             Set(game, "m_globalSingletonPrefabs", global.ToArray());
             game.m_globalPlatformSingletonPrefabs = new[]
@@ -99,9 +112,93 @@ namespace Host
             return ui.gameObject;
         }
 
+        // The serialized references inside the singleton prefabs, to their own children.
+        static void Wire(IEnumerable<GameObject> prefabs)
+        {
+            foreach (GameObject go in prefabs)
+            {
+                StartScreenController start = go.GetComponent<StartScreenController>();
+                if (start != null)
+                {
+                    OwnChildren(start);
+                    Animated((AnimatedProp)typeof(StartScreenController).GetField("m_sequence", Fields).GetValue(start));
+                    foreach (string logo in new[] { "m_defaultLogo", "m_chineseLogo" })
+                    {
+                        FieldInfo f = typeof(StartScreenController).GetField(logo, Fields);
+                        object value = f.GetValue(start);
+                        GameObject container = new GameObject(logo);
+                        container.transform.SetParent(go.transform);
+                        value.GetType().GetField("LogoContainer").SetValue(value, container);
+                        f.SetValue(start, value);
+                    }
+                }
+                SoundManager sound = go.GetComponent<SoundManager>();
+                if (sound != null)
+                {
+                    SoundChannel[] channels = ((SoundChannel.Type[])Enum.GetValues(typeof(SoundChannel.Type))).Select(t =>
+                    {
+                        SoundChannel channel = (SoundChannel)Defaults(new SoundChannel());
+                        Set(channel, "m_type", t);
+                        return channel;
+                    }).ToArray();
+                    Set(sound, "m_channels", channels);
+                    Set(sound, "m_mixer", new UnityEngine.Audio.AudioMixer { name = "Master" });
+                }
+                MenuManager menus = go.GetComponent<MenuManager>();
+                if (menus != null)
+                {
+                    foreach (MenuManager.StackPriority priority in Enum.GetValues(typeof(MenuManager.StackPriority)))
+                    {
+                        MenuStack stack = Child<MenuStack>(menus, priority + "Stack");
+                        Set(stack, "m_priority", priority);
+                        ((List<MenuStack>)typeof(MenuManager).GetField("m_menuStacks", Fields).GetValue(menus)).Add(stack);
+                    }
+                }
+            }
+        }
+
+        // A prefab's references to its own parts: each empty serialized GameObject or component field gets a child.
+        static void OwnChildren(Component c)
+        {
+            foreach (FieldInfo f in c.GetType().GetFields(Fields | BindingFlags.DeclaredOnly))
+            {
+                if (f.GetCustomAttribute<SerializeField>() == null && !f.IsPublic || f.GetValue(c) as UnityEngine.Object != null) continue;
+                if (f.FieldType == typeof(GameObject)) f.SetValue(c, ChildObject(c, f.Name));
+                else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                {
+                    GameObject go = ChildObject(c, f.Name);
+                    f.SetValue(c, f.FieldType == typeof(Transform) ? go.transform : EditorDefaults(go.AddComponent(f.FieldType)));
+                }
+            }
+        }
+
+        static GameObject ChildObject(Component parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go;
+        }
+
+        // An animated prop's model with its animator, which reports its events.
+        static void Animated(AnimatedProp prop)
+        {
+            Model model = prop.gameObject.AddComponent<Model>();
+            EditorDefaults(model);
+            model.Animator = ChildObject(prop, "Animator").AddComponent<Animator>();
+            model.Animator.gameObject.AddComponent<AnimatorEvents>();
+        }
+
+        static T Child<T>(Component parent, string name) where T : Component
+        {
+            GameObject go = ChildObject(parent, name);
+            return (T)EditorDefaults(go.AddComponent<T>());
+        }
+
+        // Menus are saved inactive (they deactivate on hide); the menu stack wakes them when pushed.
         static Menu MenuObject(string name)
         {
             GameObject go = new GameObject(name);
+            go.SetActive(false);
             return (Menu)EditorDefaults(go.AddComponent<Menu>());
         }
 
@@ -120,6 +217,11 @@ namespace Host
         // As the editor serializes a new component: arrays and lists empty, strings empty, serializable classes built.
         static Component EditorDefaults(Component c)
         {
+            return (Component)Defaults(c);
+        }
+
+        static object Defaults(object c)
+        {
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
@@ -131,7 +233,7 @@ namespace Host
                     else if (ft == typeof(string)) f.SetValue(c, "");
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
                     else if (ft.IsClass && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
-                        f.SetValue(c, Activator.CreateInstance(ft));
+                        f.SetValue(c, Defaults(Activator.CreateInstance(ft)));
                 }
             }
             return c;
