@@ -1,12 +1,31 @@
+using System;
+using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Fentera;
+using Fentera.Platform;
+using Fentera.Platform.Models;
+using Fentera.Settings;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
+    internal static class TempPersistentData
+    {
+        // The player prefs and profiles of the tests go to a folder of their own, not the user's.
+        [ModuleInitializer]
+        internal static void PointAtTempFolder()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+        }
+    }
+
     // The debug menu's values are settings kept in the player prefs: the game's DebugValue saves what is set and reads it
     // back when the value is made again, within the DebugRange it is given, unless it is marked DebugDontSaveOrLoad.
+    // A setting changed through the settings manager is applied, saved and read back by the next run's settings manager.
+    // On Steam the platform locator hands out the SteamPlatform, and a user who bought only the base game owns no DLC.
     // A Transition shows and hides a UI element over its duration, as the game's TransitionCounter drives it.
     public class PlatformTests
     {
@@ -64,6 +83,47 @@ namespace Game.Tests
             Assert.True(s_unsaved);
             Assert.False(PlayerPrefs.HasKey("PlatformTests.s_unsaved"));
             s_unsaved = false;
+        }
+
+        private static SettingsManager StartSettings()
+        {
+            SettingsManager settings = new GameObject("settings").AddComponent<SettingsManager>();
+            settings.Initialize();
+            return settings;
+        }
+
+        [Fact]
+        public void SettingIsSavedAndReadBackAfterReload()
+        {
+            SettingsManager settings = StartSettings();
+            settings.AudioSettings.MusicVolume = 35;
+            settings.ApplyCurrentSettings(true);
+            SettingsUtils.SaveSettings();
+            Object.DestroyImmediate(settings.gameObject);
+
+            // the next run reads the prefs from their file
+            typeof(PlayerPrefs).GetField("s_values", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            settings = StartSettings();
+            Assert.Equal(35, settings.AudioSettings.MusicVolume);
+
+            settings.AudioSettings.MusicVolume = 80;
+            settings.RevertToRecordedSettings();
+            Assert.Equal(35, settings.AudioSettings.MusicVolume);
+            settings.RestoreSettingsToDefault(settings.AudioSettings);
+            Assert.Equal(100, settings.AudioSettings.MusicVolume);
+            Object.DestroyImmediate(settings.gameObject);
+        }
+
+        [Fact]
+        public void SteamUserOwnsNoAdditionalContent()
+        {
+            GameObject go = new GameObject("platform");
+            go.AddComponent<SteamPlatform>();
+
+            IPlatform platform = PlatformLocator.GetCurrentPlatform();
+            Assert.IsType<SteamPlatform>(platform);
+            Assert.False(platform.IsAdditionalContentAvailable(new PlatformAdditionalContent { SteamDLCAppID = 1 }));
+            Object.DestroyImmediate(go);
         }
 
         [Fact]
