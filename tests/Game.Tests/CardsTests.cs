@@ -1,3 +1,4 @@
+using System.Reflection;
 using NodeCanvas.Framework;
 using ParadoxNotion.Serialization;
 using UnityEngine;
@@ -30,6 +31,29 @@ namespace Game.Tests
             loss.Init(-7, null);
             task.ExecuteAction(Agent.Make(loss), board, null);
             Assert.Equal(-3, loss.Diff);
+        }
+
+        // A card's Set Gold task, its amount bound to a blackboard variable, changes the player's gold through the
+        // gold stat, which fires its change event with the difference (gold never falls below 0), and ends.
+        [Fact]
+        public void SetGoldTaskChangesThePlayersGoldAndFiresItsEvent()
+        {
+            ActionTask task = ReadTask("{\"$type\":\"SetGoldTask\",\"Operation\":\"Subtract\",\"valueB\":{\"_name\":\"price\"}}");
+            Blackboard board = new GameObject("board").AddComponent<Blackboard>();
+            board.AddVariable("price", typeof(int)).value = 15;
+
+            GameObject playerObject = new GameObject("player");
+            Player player = playerObject.AddComponent<Player>();
+            PlayerGoldStat gold = playerObject.AddComponent<PlayerGoldStat>();
+            typeof(Player).GetField("m_gold", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player, gold);
+            gold.Init(10);
+            int changed = 0;
+            gold.OnUpdated += (a_mod, a_diff) => changed += a_diff;
+
+            Assert.Equal(Status.Success, task.ExecuteAction(Agent.Null, board, null));
+            Assert.Equal(0, Player.Instance.Gold.Get());
+            Assert.Equal(-10, changed);
+            Object.Destroy(playerObject);
         }
     }
 }
