@@ -36,6 +36,13 @@ namespace Host
             return entered;
         }
 
+        // Closes the game as the engine does on quit: every object of the run destroyed, singletons with them.
+        public static void Stop()
+        {
+            foreach (Transform root in Resources.FindObjectsOfTypeAll(typeof(Transform)).Cast<Transform>().Where(t => t != null && t.parent == null).ToList())
+                UnityEngine.Object.DestroyImmediate(root.gameObject);
+        }
+
         static Game BuildScene()
         {
             SceneManager.SetActiveScene(SceneManager.CreateScene("UI"));

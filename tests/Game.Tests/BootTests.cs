@@ -17,9 +17,11 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
 
             List<string> entered = Host.Boot.Run(3000, "GameState_StartScreen");
+            bool profileLoaded = ProfileManager.Instance.IsProfileLoaded;
+            Host.Boot.Stop();
 
             Assert.Equal(new[] { "GameState_Init", "GameState_StartScreen" }, entered);
-            Assert.True(ProfileManager.Instance.IsProfileLoaded);
+            Assert.True(profileLoaded);
         }
     }
 }
