@@ -239,7 +239,7 @@ namespace Host
                     if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft == typeof(string)) f.SetValue(c, "");
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-                    else if (ft.IsClass && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
+                    else if (ft.IsClass && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
                         f.SetValue(c, Defaults(Activator.CreateInstance(ft)));
                 }
             }
