@@ -1,24 +1,7 @@
 // The combat HUD's radial of the weapon's ability: full when it is ready, filling back up while it cools down.
-public class PlayerWeaponUI : PlayerRadialStatUI
+public class PlayerWeaponUI : PlayerEquipmentCooldownUI
 {
 	public static PlayerWeaponUI Instance { get; private set; }
-
-	private EquipmentCard m_card;
-
-	protected override bool CanUpdate
-	{
-		get { return m_card != null && m_card.Ability != null; }
-	}
-
-	protected override string CurrentString
-	{
-		get { return string.Empty; }
-	}
-
-	protected override string TotalString
-	{
-		get { return string.Empty; }
-	}
 
 	private void Awake()
 	{
@@ -33,25 +16,8 @@ public class PlayerWeaponUI : PlayerRadialStatUI
 		}
 	}
 
-	protected override float CalculateRatio()
+	protected override EquipmentCard GetCard(Player a_player)
 	{
-		return 1f - m_card.Ability.CooldownPercent;
-	}
-
-	public override void Init()
-	{
-		Player player = Player.Instance;
-		m_card = player != null && player.InventoryData.Weapon != null ? player.InventoryData.Weapon.Card : null;
-	}
-
-	public override void PostCombatCleanup()
-	{
-		m_card = null;
-	}
-
-	// The boss fight makes the player's equipment anew between its waves
-	public void BossInit()
-	{
-		Init();
+		return a_player.InventoryData.Weapon != null ? a_player.InventoryData.Weapon.Card : null;
 	}
 }
