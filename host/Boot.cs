@@ -14,7 +14,8 @@ namespace Host
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        // The prefabs sit under an inactive root, as assets do: they never wake; their copies do.
+        // The prefabs sit under an inactive root, as assets do: they never wake; their copies do. The helpers below
+        // that do the editor's part are public: the tests build the other scenes' objects with them.
         static GameObject s_prefabs;
 
         // Builds the scene and steps frames of deltaTime until the state named stopState is entered or
@@ -102,7 +103,7 @@ namespace Host
             return game;
         }
 
-        static Component Prefab(Type type)
+        public static Component Prefab(Type type)
         {
             GameObject go = new GameObject(type.Name);
             go.transform.SetParent(s_prefabs.transform);
@@ -165,7 +166,7 @@ namespace Host
         }
 
         // A prefab's references to its own parts: each empty serialized GameObject or component field gets a child.
-        static void OwnChildren(Component c)
+        public static void OwnChildren(Component c)
         {
             foreach (FieldInfo f in c.GetType().GetFields(Fields | BindingFlags.DeclaredOnly))
             {
@@ -179,7 +180,7 @@ namespace Host
             }
         }
 
-        static GameObject ChildObject(Component parent, string name)
+        public static GameObject ChildObject(Component parent, string name)
         {
             GameObject go = new GameObject(name);
             go.transform.SetParent(parent.transform);
@@ -187,7 +188,7 @@ namespace Host
         }
 
         // An animated prop's model with its animator, which reports its events.
-        static void Animated(AnimatedProp prop)
+        public static void Animated(AnimatedProp prop)
         {
             Model model = prop.gameObject.AddComponent<Model>();
             EditorDefaults(model);
@@ -195,21 +196,21 @@ namespace Host
             model.Animator.gameObject.AddComponent<AnimatorEvents>();
         }
 
-        static T Child<T>(Component parent, string name) where T : Component
+        public static T Child<T>(Component parent, string name) where T : Component
         {
             GameObject go = ChildObject(parent, name);
             return (T)EditorDefaults(go.AddComponent<T>());
         }
 
         // Menus are saved inactive (they deactivate on hide); the menu stack wakes them when pushed.
-        static Menu MenuObject(string name)
+        public static Menu MenuObject(string name)
         {
             GameObject go = new GameObject(name);
             go.SetActive(false);
             return (Menu)EditorDefaults(go.AddComponent<Menu>());
         }
 
-        static void Set(object target, string field, object value)
+        public static void Set(object target, string field, object value)
         {
             for (Type t = target.GetType(); t != null; t = t.BaseType)
             {
@@ -222,12 +223,12 @@ namespace Host
         }
 
         // As the editor serializes a new component: arrays and lists empty, strings empty, serializable classes built.
-        static Component EditorDefaults(Component c)
+        public static Component EditorDefaults(Component c)
         {
             return (Component)Defaults(c);
         }
 
-        static object Defaults(object c)
+        public static object Defaults(object c)
         {
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {

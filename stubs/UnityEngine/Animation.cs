@@ -1,10 +1,12 @@
 // Stand-in for Unity's animation: the Animator with its parameters and states, animator controllers, clips,
 // animation events, the legacy Animation component and the Playables graph. No pose is computed: an Animator's
-// parameters read back what was set, its state is the one last played, and a legacy animation plays for its
-// clip's length on the game clock.
+// parameters read back what was set; with a controller its base layer plays the controller's states on the frame
+// loop's clock (a trigger takes its state, a clip's end goes on to the next) and sends the clips' events; a legacy
+// animation plays for its clip's length on the game clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -31,23 +33,53 @@ namespace UnityEngine
     {
         public float length;
         public WrapMode wrapMode;
+        public AnimationEvent[] events = new AnimationEvent[0];
+
+        public void AddEvent(AnimationEvent evt) { events = events.Append(evt).ToArray(); }
 
         // No pose is computed: sampling the clip leaves the object as it is.
         public void SampleAnimation(GameObject go, float time) { }
     }
 
+    // The controller asset, with the states the editor gives it. A state is named after its clip; it is entered from
+    // any state when its trigger is set, and when its clip ends the animator goes on to its next state (none: it
+    // holds its last frame; its own name: it loops). The first state is the default one.
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips = new AnimationClip[0];
+        public class State
+        {
+            public AnimationClip clip;
+            public string trigger;
+            public string next;
+        }
+
+        public List<State> states = new List<State>();
+
+        public AnimationClip[] animationClips { get { return states.Select(s => s.clip).ToArray(); } }
+
+        public State AddState(AnimationClip clip, string trigger = null, string next = null)
+        {
+            State state = new State { clip = clip, trigger = trigger, next = next };
+            states.Add(state);
+            return state;
+        }
+
+        internal State Find(int hash)
+        {
+            return states.Find(s => Animator.StringToHash(s.clip.name) == hash || Animator.StringToHash("Base Layer." + s.clip.name) == hash);
+        }
     }
 
     public class AnimationEvent
     {
+        public string functionName = string.Empty;
         public string stringParameter = string.Empty;
         public float floatParameter;
         public int intParameter;
         public float time;
         public AnimatorStateInfo animatorStateInfo;
+
+        internal object MemberwiseCopy() { return MemberwiseClone(); }
     }
 
     public class Animator : Behaviour
@@ -156,6 +188,65 @@ namespace UnityEngine
         // Back to the default state of each layer, with the parameters as they are.
         public void Rebind() { Own(); m_states.Clear(); }
         public void StopPlayback() { }
+
+        // One frame of the base layer: a set trigger takes its state (and is used up), the state's clip runs on by
+        // deltaTime at the animator's speed sending the events it passes, and at its end the next state follows.
+        internal void Tick(float deltaTime)
+        {
+            RuntimeAnimatorController controller = runtimeAnimatorController;
+            if (controller == null || controller.states.Count == 0 || !isActiveAndEnabled) { return; }
+            Own();
+            RuntimeAnimatorController.State triggered = controller.states.Find(s => !string.IsNullOrEmpty(s.trigger) && GetBool(s.trigger));
+            if (triggered != null)
+            {
+                SetBool(triggered.trigger, false);
+                Enter(triggered);
+            }
+            else if (!m_states.ContainsKey(0) || controller.Find(m_states[0].shortNameHash) == null)
+            {
+                Enter(controller.states[0]);
+            }
+            float time = deltaTime * speed;
+            for (int guard = 0; guard < 16 && time >= 0f; guard++)
+            {
+                AnimatorStateInfo info = m_states[0];
+                RuntimeAnimatorController.State state = controller.Find(info.shortNameHash);
+                float length = state.clip.length;
+                float from = info.normalizedTime * length, to = from + time;
+                bool ends = to >= length && info.normalizedTime < 1f;
+                foreach (AnimationEvent e in state.clip.events)
+                {
+                    if (e.time >= from && (e.time < to || ends && e.time <= length)) { Send(e, info); }
+                    if (m_states[0].fullPathHash != info.fullPathHash) { return; }
+                }
+                RuntimeAnimatorController.State next = ends && !string.IsNullOrEmpty(state.next) ? controller.states.Find(s => s.clip.name == state.next) : null;
+                if (next == null)
+                {
+                    info.normalizedTime = length > 0f ? to / length : 1f;
+                    m_states[0] = info;
+                    return;
+                }
+                Enter(next);
+                time = to - length;
+            }
+        }
+
+        private void Enter(RuntimeAnimatorController.State state)
+        {
+            Play(state.clip.name, 0, 0f);
+            AnimatorStateInfo info = m_states[0];
+            info.length = state.clip.length;
+            info.loop = state.next == state.clip.name;
+            m_states[0] = info;
+        }
+
+        // Unity calls the event's function on the animator's object with a copy of the event that names the state.
+        private void Send(AnimationEvent e, AnimatorStateInfo info)
+        {
+            AnimationEvent sent = (AnimationEvent)e.MemberwiseCopy();
+            sent.animatorStateInfo = info;
+            gameObject.SendMessage(e.functionName, sent, SendMessageOptions.DontRequireReceiver);
+        }
     }
 
     public class AnimationState

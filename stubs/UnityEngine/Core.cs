@@ -152,7 +152,10 @@ namespace UnityEngine
         static bool CopyValue(object v, Dictionary<Object, Object> map, int depth, out object copy)
         {
             copy = v;
-            if (v == null || v is string || v.GetType().IsValueType) return true;
+            // Value types are copied as they are, but for the game's [Serializable] structs, whose references are remapped.
+            if (v == null || v is string) return true;
+            Type t = v.GetType();
+            if (t.IsValueType && (t.IsPrimitive || t.IsEnum || t.Assembly == typeof(object).Assembly || t.Assembly == typeof(Object).Assembly || !t.IsDefined(typeof(SerializableAttribute), false))) return true;
             if (v is Object o)
             {
                 if (map.TryGetValue(o, out Object mapped)) copy = mapped;

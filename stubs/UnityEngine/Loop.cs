@@ -4,12 +4,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
 {
     // One frame per Step: pending scene loads, Start, FixedUpdate (fixed steps), Update, Invoke, coroutines,
-    // LateUpdate, end-of-frame coroutines, then the Objects whose Destroy is due.
+    // the animators, LateUpdate, end-of-frame coroutines, then the Objects whose Destroy is due.
     public static class EngineLoop
     {
         internal class Invocation
@@ -46,6 +47,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Alive()) if (mb.m_started && mb.isActiveAndEnabled) mb.Call("Update");
             foreach (MonoBehaviour mb in Alive()) RunInvokes(mb);
             foreach (MonoBehaviour mb in Alive()) RunCoroutines(mb, false);
+            foreach (Animator animator in new List<Object>(Object.s_live).OfType<Animator>()) if (!animator.m_destroyed) animator.Tick(Time.deltaTime);
             foreach (MonoBehaviour mb in Alive()) if (mb.m_started && mb.isActiveAndEnabled) mb.Call("LateUpdate");
             foreach (MonoBehaviour mb in Alive()) RunCoroutines(mb, true);
 
