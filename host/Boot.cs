@@ -62,6 +62,17 @@ namespace Host
             foreach (Type type in singletons)
                 (typeof(IGlobalSingleton).IsAssignableFrom(type) ? global : local).Add(Prefab(type).gameObject);
             local.Add(UI3DPrefab());
+
+            // Options and meta: the global strings (the controls' names), the voice, the achievements with their loader
+            // and stat manager prefabs (no achievements listed), and the debug menu.
+            local.Add(Prefab(typeof(GlobalStrings)).gameObject);
+            local.Add(Prefab(typeof(Voice)).gameObject);
+            Component achievements = Prefab(typeof(AchievementManager));
+            Set(achievements, "m_achivementLoaderPrefab", Prefab(typeof(AchievementLoader)));
+            Set(achievements, "m_statManagerPrefab", Prefab(typeof(StatManager)));
+            global.Add(achievements.gameObject);
+            local.Add(Prefab(typeof(Fentera.UI.DebugMenu)).gameObject);
+
             Wire(global.Concat(local));
 
             GameObject root = new GameObject("Game");

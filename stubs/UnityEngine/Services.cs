@@ -279,6 +279,7 @@ namespace UnityEngine
     public enum KeyCode
     {
 
+        BackQuote = 96, Return = 13, PageUp = 280, PageDown = 281,
         Minus = 45,
         Plus = 43,
         Alpha1 = 49,

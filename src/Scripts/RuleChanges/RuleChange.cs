@@ -57,6 +57,7 @@ public class RuleChange : MonoBehaviour, IModifierOwner, IAsset, ISerializationC
     {
         RuleChangeData data = new RuleChangeData();
         data.Id = AssetId;
+        data.InstanceId = m_instanceId;
         return data;
     }
 

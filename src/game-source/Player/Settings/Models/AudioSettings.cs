@@ -20,5 +20,19 @@ namespace Fentera.Settings.Models
 
         [SettingName("Settings_Audio_UI")]
         public int UIVolume = 100;
+
+        // The sound channels read the volumes once, at SoundManager's Awake, before the settings are loaded: hand them on
+        public override void OnApply()
+        {
+            if (SoundManager.Instance == null)
+                return;
+
+            foreach (SoundChannel.Type type in Enum.GetValues(typeof(SoundChannel.Type)))
+            {
+                SoundChannel channel = SoundManager.Instance.GetChannelByType(type);
+                if (channel != null)
+                    channel.Init();
+            }
+        }
     }
 }

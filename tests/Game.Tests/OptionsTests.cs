@@ -1,0 +1,192 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Fentera;
+using Fentera.Settings;
+using Fentera.UI;
+using InControl;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    // Options and meta on the host's first scene: settings, control bindings and language kept and put into effect,
+    // achievements and stats recorded, the debug menu, rule changes saved with their instance.
+    public class OptionsTests : IDisposable
+    {
+        const float k_frame = 1f / 30f;
+
+        // Each test runs on a fresh machine (its own persistent data folder) for a new user (an empty Steam cloud), and
+        // leaves the cloud empty and the scene closed for the next one.
+        public OptionsTests()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "options-" + Guid.NewGuid().ToString("N")));
+            typeof(Application).GetField("s_persistentDataPath", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            Dispose();
+        }
+
+        public void Dispose()
+        {
+            Close();
+            ((System.Collections.IDictionary)typeof(SteamRemoteStorage).GetField("s_files", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        }
+
+        // The game closed, and its scene with it, so that a new start builds it again
+        private static void Close()
+        {
+            Host.Boot.Stop();
+            UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync("UI");
+            EngineLoop.Step(k_frame);
+        }
+
+        // A start of the game: the prefs read from their file, the first scene built and run to the start screen.
+        private static void Start()
+        {
+            typeof(PlayerPrefs).GetField("s_values", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            // The start screen's InControlManager and LanguageManager, while the host does not build them
+            if (InControlManager.Instance == null) new GameObject("InControl").AddComponent<InControlManager>();
+            if (LanguageManager.Instance == null) new GameObject("LanguageManager").AddComponent<LanguageManager>();
+            Assert.Contains("GameState_StartScreen", Host.Boot.Run(3000, "GameState_StartScreen"));
+        }
+
+        private static void Restart()
+        {
+            for (int i = 0; i < 10; i++) EngineLoop.Step(k_frame); // the profile's save reaches the cloud
+            Close();
+            Start();
+        }
+
+        private static void AssertMixerVolumes()
+        {
+            UnityEngine.Audio.AudioMixer mixer = SoundManager.Instance.Mixer;
+            mixer.GetFloat("MusicVolume", out float music);
+            mixer.GetFloat("SFXVolume", out float effects);
+            mixer.GetFloat("UIVolume", out float ui);
+            Assert.Equal(10f * Mathf.Log10(0.35f), music, 3);
+            Assert.Equal(-80f, effects, 3); // silenced: the mixer's floor, not minus infinity
+            Assert.Equal(0f, ui, 3);
+        }
+
+        [Fact]
+        public void AudioVolumesKeptReachTheMixerWhenAppliedAndAtStart()
+        {
+            Start();
+            SettingsManager settings = SettingsManager.Instance;
+            settings.AudioSettings.MusicVolume = 35;
+            settings.AudioSettings.EffectVolume = 0;
+            settings.ApplyCurrentSettings(true);
+            SettingsUtils.SaveSettings();
+            AssertMixerVolumes();
+
+            Restart();
+            Assert.Equal(35, SettingsManager.Instance.AudioSettings.MusicVolume);
+            AssertMixerVolumes();
+        }
+
+        [Fact]
+        public void ControlsRebindingIsKeptAcrossARestart()
+        {
+            Start();
+            CombatActionSet actions = Fentera.InputManager.Instance.CombatActionSet;
+            PauseMenuControlRebind rebind = new PauseMenuControlRebind();
+            Assert.False(rebind.IsAllowedSource(new KeyBindingSource(Key.Escape))); // the pause key is never bound
+            actions.Attack.FindAndRemoveBinding(new MouseBindingSource(Mouse.LeftButton));
+            actions.Attack.AddBinding(new KeyBindingSource(Key.F));
+            actions.Dodge.AddBinding(new KeyBindingSource(Key.Space));
+            rebind.SaveControls();
+            typeof(PauseMenuManager).GetMethod("SaveOnClose", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            Assert.True(ProfileManager.Instance.ProfileCollection.GlobalKeyData.HasKey("CombatBindings"));
+
+            Restart();
+            actions = Fentera.InputManager.Instance.CombatActionSet;
+            Assert.Contains(new KeyBindingSource(Key.F), actions.Attack.Bindings);
+            Assert.DoesNotContain(new MouseBindingSource(Mouse.LeftButton), actions.Attack.Bindings);
+            Assert.Contains(new KeyBindingSource(Key.Space), actions.Dodge.Bindings);
+        }
+
+        [Fact]
+        public void LanguageChosenReachesTheLanguageManagerAndIsKept()
+        {
+            Start();
+            Fentera.Settings.Models.GeneralSettings general = SettingsManager.Instance.GeneralSettings;
+            general.TextLanguage = TextLanguage.French;
+            general.Subtitles = false;
+            SettingsManager.Instance.ApplyCurrentSettings(true);
+            SettingsUtils.SaveSettings();
+            Assert.Equal("fr", LanguageManager.Instance.CurrentLanguage);
+            Assert.True(general.Subtitles); // French text has no French voice: subtitles come on
+
+            Restart();
+            Assert.Equal(TextLanguage.French, SettingsManager.Instance.GeneralSettings.TextLanguage);
+            Assert.Equal("fr", LanguageManager.Instance.CurrentLanguage);
+        }
+
+        private static Achievement MakeAchievement(string a_id)
+        {
+            Achievement achievement = (Achievement)Host.Boot.EditorDefaults(new GameObject(a_id).AddComponent<Achievement>());
+            Host.Boot.Set(achievement, "m_baseId", a_id);
+            Host.Boot.Set(achievement, "m_steamId", a_id);
+            return achievement;
+        }
+
+        [Fact]
+        public void AchievementUnlockedIsRecordedOnSteamAndInTheProfile()
+        {
+            Start();
+            Achievement won = MakeAchievement("OPTIONS_WON"), other = MakeAchievement("OPTIONS_OTHER");
+            AchievementManager.Instance.UnlockAchievement(won);
+            AchievementManager.Instance.UnlockAchievement(won); // unlocked twice: told to Steam again, no second voice line
+            EngineLoop.Step(k_frame);
+
+            Assert.True(SteamUserStats.GetAchievement("OPTIONS_WON", out bool achieved) && achieved);
+            Assert.True(ProfileManager.Instance.ProfileCollection.GlobalKeyData.GetInt("OPTIONS_WON_complete") == 1);
+            Assert.Equal("OPTIONS_WON", AchievementManager.Instance.LastUnlockedId);
+            Assert.False(other.IsUnlocked);
+
+            StatManager.Instance.AddStat(new Stat("OPTIONS_KILLS", 3));
+            StatManager.Instance.SetStatValue("OPTIONS_KILLS", 5);
+            StatManager.Instance.SetStatValue("OPTIONS_UNKNOWN", 1);
+            Assert.Equal(5, ProfileManager.Instance.Profile.KeyData.GetInt("OPTIONS_KILLS"));
+            Assert.False(ProfileManager.Instance.Profile.KeyData.HasKey("OPTIONS_UNKNOWN"));
+        }
+
+        [Fact]
+        public void DebugMethodRunFromTheDebugMenu()
+        {
+            Start();
+            SettingsManager.Instance.ControlSettings.Vibration = false;
+            DebugMenu menu = Object.FindObjectOfType<DebugMenu>();
+            menu.IsOpen = true;
+
+            // On the categories' toolbar: to "Options", then down its methods to "Default Control Bindings", and run it
+            DebugManager manager = DebugManager.Instance;
+            menu.HandleInput(DebugGUIInputAction.Up); // already at the top: stays on the toolbar
+            for (int i = manager.GetCategoriesWithActiveDebugOptions().IndexOf("Options"); i > 0; i--) menu.HandleInput(DebugGUIInputAction.Right);
+            for (int i = manager.DebugMethods["Options"].FindIndex(m => m.Name == "Default Control Bindings"); i >= 0; i--) menu.HandleInput(DebugGUIInputAction.Down);
+            menu.HandleInput(DebugGUIInputAction.Activate);
+            EngineLoop.Step(k_frame);
+
+            Assert.True(SettingsManager.Instance.ControlSettings.Vibration);
+        }
+
+        [Fact]
+        public void RuleChangeIsKeptWithItsInstance()
+        {
+            RuleChange prefab = new GameObject("RuleChange_Options").AddComponent<RuleChange>();
+            Host.Boot.Set(prefab, "m_id", "RuleChange_Options");
+            RuleChange first = RuleChange.Create(prefab, null), second = RuleChange.Create(prefab, null);
+            RuleChangeLink link = new RuleChangeLink(second);
+            RuleChangeData[] saved = { first.Save(), second.Save() };
+            Object.DestroyImmediate(first.gameObject);
+            Object.DestroyImmediate(second.gameObject);
+            Assert.Null(link.Resolve()); // its instance gone, the link finds nothing
+
+            RuleChange loadedFirst = RuleChange.Create(prefab, saved[0]), loadedSecond = RuleChange.Create(prefab, saved[1]);
+            Assert.Same(loadedSecond, link.Resolve());
+            Assert.NotEqual(loadedFirst.InstanceId, loadedSecond.InstanceId);
+            Assert.Equal("RuleChange_Options", saved[1].Id);
+        }
+    }
+}
