@@ -1,6 +1,7 @@
 // Stand-in for InControl (Gallant Games' input library): devices, controls, player actions and their
 // bindings. Written from the game's calls. No device is attached unless one is given: the active device is
-// InputDevice.Null, whose controls read zero, so with no device nothing is pressed. Bindings are kept,
+// InputDevice.Null, whose controls read zero, so with no device nothing is pressed. The start or a test may attach
+// a device (InputManager.AttachDevice) and set its controls' values: the last attached one is the active device. Bindings are kept,
 // compared by what they bind, listed as set, and saved to and loaded from a string.
 using System;
 using System.Collections.Generic;
@@ -37,7 +38,7 @@ namespace InControl
     // One control of a device: a button, trigger or stick direction, reading the value the device holds.
     public class InputControl
     {
-        internal float Value { get; set; }
+        public float Value { get; set; }
         public bool IsPressed { get { return Value != 0f; } }
 
         public static implicit operator bool(InputControl a_control) { return a_control.IsPressed; }
@@ -60,6 +61,8 @@ namespace InControl
 
         private readonly Dictionary<InputControlType, InputControl> m_controls = new Dictionary<InputControlType, InputControl>();
 
+        public InputDevice(string a_name) : this(a_name, InputDeviceClass.Controller, InputDeviceStyle.Unknown) { }
+
         private InputDevice(string a_name, InputDeviceClass a_class, InputDeviceStyle a_style)
         {
             Name = a_name;
@@ -71,7 +74,7 @@ namespace InControl
         public InputDeviceClass DeviceClass { get; private set; }
         public InputDeviceStyle DeviceStyle { get; private set; }
 
-        internal InputControl GetControl(InputControlType a_type)
+        public InputControl GetControl(InputControlType a_type)
         {
             InputControl control;
             if (!m_controls.TryGetValue(a_type, out control))
@@ -94,20 +97,32 @@ namespace InControl
         public override string ToString() { return Name; }
     }
 
-    // The device list. Nothing attaches a device here, so the list stays empty and the events stay quiet.
+    // The device list: empty until the start or a test attaches a device; the last attached one is active.
     public static class InputManager
     {
-        private static readonly ReadOnlyCollection<InputDevice> s_devices = new List<InputDevice>().AsReadOnly();
+        private static readonly List<InputDevice> s_attached = new List<InputDevice>();
+        private static readonly ReadOnlyCollection<InputDevice> s_devices = s_attached.AsReadOnly();
 
-#pragma warning disable CS0067 // kept for the game's handlers; nothing attaches a device to raise them
         public static event Action<InputDevice> OnDeviceAttached;
         public static event Action<InputDevice> OnDeviceDetached;
+#pragma warning disable CS0067 // kept for the game's handlers; the active device changes only by attaching
         public static event Action<InputDevice> OnActiveDeviceChanged;
 #pragma warning restore CS0067
 
         public static ReadOnlyCollection<InputDevice> Devices { get { return s_devices; } }
 
-        public static InputDevice ActiveDevice { get { return InputDevice.Null; } }
+        public static InputDevice ActiveDevice { get { return s_attached.Count > 0 ? s_attached[s_attached.Count - 1] : InputDevice.Null; } }
+
+        public static void AttachDevice(InputDevice a_device)
+        {
+            s_attached.Add(a_device);
+            OnDeviceAttached?.Invoke(a_device);
+        }
+
+        public static void DetachDevice(InputDevice a_device)
+        {
+            if (s_attached.Remove(a_device)) OnDeviceDetached?.Invoke(a_device);
+        }
     }
 
     // The scene component that runs InControl; the game waits for it to be up.

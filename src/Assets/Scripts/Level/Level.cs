@@ -179,7 +179,9 @@ public class Level : MonoBehaviour
 		{
 			LevelManager.Instance.OnLevelLoaded(this);
 		}
-		else if (SpawnSetCount > 0)
+
+		// Without a pre-load (a dev run opens the level itself) LevelManager chose no spawn set: the level picks one.
+		if (m_playerSpawn == null && SpawnSetCount > 0)
 		{
 			SpawnSet = UnityEngine.Random.Range(0, SpawnSetCount);
 		}
