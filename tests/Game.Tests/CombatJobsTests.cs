@@ -74,6 +74,7 @@ namespace Game.Tests
             new GameObject("InControl").AddComponent<InControlManager>();
             new GameObject("Strings").AddComponent<GlobalStrings>();
             Live<Fentera.InputManager>("Input");
+            Live<Fentera.Settings.SettingsManager>("Settings");
 
             GameObject root = new GameObject("Game");
             root.SetActive(false);
@@ -126,6 +127,7 @@ namespace Game.Tests
             Set(customisation, "m_animatorController", controller);
             player.MaxHealth.Init(100f);
             player.Health.Init(100f);
+            player.DefenceTotal.Init(0f);
             player.InventoryData.Weapon = new Weapon.Data { Prefab = Make<WeaponRef>(null, "Sword") };
 
             BehaviourTree tree = MakeTree(a_actions);
@@ -143,6 +145,7 @@ namespace Game.Tests
             Add<Targetable>(go.transform).Team = TeamType.Player;
             Add<Destroyable>(go.transform);
             Add<NavMeshAgent>(go.transform);
+            Add<AITarget>(go.transform);
             Actor actor = Add<Actor>(go.transform);
             Set(actor, "m_behaviourTreePrefab", tree);
             Set(actor, "m_canConsumeInput", true);
@@ -186,7 +189,10 @@ namespace Game.Tests
             Add<Destroyable>(go.transform);
             Add<NavMeshAgent>(go.transform);
             Set(Add<Actor>(go.transform), "m_behaviourTreePrefab", MakeTree(a_actions));
-            Set(Add<AIController>(go.transform), "m_modelPrefab", MakeModel(a_animations ?? new RuntimeAnimatorController()));
+            AIController ai = Add<AIController>(go.transform);
+            Set(ai, "m_modelPrefab", MakeModel(a_animations ?? new RuntimeAnimatorController()));
+            Set(ai, "m_effectSet", Make<EffectSet>(go.transform, "Effects"));
+            Make<Fentera.Cameras.CameraTarget>(go.transform, "CameraTarget");
             GameObject enemy = UnityEngine.Object.Instantiate(go, a_position, Quaternion.identity);
             enemy.transform.SetParent(null);
             return enemy.GetComponent<Destroyable>();
@@ -245,6 +251,45 @@ namespace Game.Tests
             Assert.Equal(40f, enemy.CurrentHealth);
 
             InControl.InputManager.DetachDevice(pad);
+            s_game.GetField("IsDevRun").SetValue(null, false);
+            Stop();
+        }
+
+        // Two enemies target the player and swing (their "Melee" clip's "hit" event): the one within reach lands
+        // its 25 damage a swing (about one a second), the one out of reach (8 m) misses; once the near one is dead, no more hits land.
+        [Fact]
+        public void EnemiesTargetThePlayerAndOnlyTheOneInReachHitsHim()
+        {
+            BuildGame();
+            Frames(3);
+            BuildLevel();
+            Destroyable player = BuildPlayer().GetComponent<Destroyable>();
+            RuntimeAnimatorController animations = new RuntimeAnimatorController();
+            animations.AddState(Clip("Idle", 1f), null, "Idle");
+            animations.AddState(Clip("Melee", 1f, (0.3f, "hit")), "Melee", "Idle");
+            Fentera.Action[] Brain()
+            {
+                ActionTargetAI target = Make<ActionTargetAI>(null, "Target");
+                Add<ActionRef>(target);
+                ActionMeleeAI melee = Make<ActionMeleeAI>(null, "Melee");
+                Add<ActionRef>(melee);
+                melee.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+                Set(Make<CombatEffectDamage>(melee.transform, "Damage"), "m_amount", 25f);
+                return new Fentera.Action[] { target, melee };
+            }
+            Destroyable near = MakeEnemy("Near", new Vector3(0f, 0f, 2f), animations, Brain());
+            MakeEnemy("Far", new Vector3(8f, 0f, 0f), animations, Brain());
+
+            Frames(30);
+            Assert.Equal(75f, player.CurrentHealth);
+            Frames(30);
+            Assert.Equal(25f, player.CurrentHealth);
+
+            // A dead enemy swings no more: the far one alone is left, and it cannot reach.
+            near.CurrentHealth = 0f;
+            Frames(60);
+            Assert.Equal(25f, player.CurrentHealth);
+
             s_game.GetField("IsDevRun").SetValue(null, false);
             Stop();
         }
