@@ -179,9 +179,11 @@ namespace UnityEngine
             }
             if (depth > 10 || !type.IsDefined(typeof(SerializableAttribute), false) || type.Assembly == typeof(object).Assembly || typeof(Delegate).IsAssignableFrom(type)) return false;
             if (type.Assembly == typeof(Object).Assembly) return true;
-            // Started from a shallow copy: the fields the serializer leaves alone keep their initial values (a
-            // ModifiableFloat's multiplier of 1), as a deserialized object's field initializers would give them.
-            copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+            // Built by its parameterless constructor, as Unity does; a class without one starts from a shallow copy, so
+            // that the fields the serializer leaves alone keep their initial values (a ModifiableFloat's multiplier of 1).
+            copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true)
+                : typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
             CopySerialized(v, copy, map, depth + 1);
             return true;
         }
