@@ -112,7 +112,11 @@ namespace Game.Tests
 
             RuntimeAnimatorController controller = new RuntimeAnimatorController();
             controller.AddState(Clip("Idle", 1f), null, "Idle");
-            foreach (string attack in new[] { "Attack1", "Attack2", "Attack3" })
+            controller.AddState(Clip("Block", 1f), "Block", null);
+            controller.AddState(Clip("BlockEnd", 0.2f), "BlockEnd", "Idle");
+            controller.AddState(Clip("Dodge", 1f), "Dodge", "Dodge_Out");
+            controller.AddState(Clip("Dodge_Out", 0.3f), null, "Idle");
+            foreach (string attack in new[] { "Attack1", "Attack2", "Attack3", "Bash", "Ability" })
             {
                 controller.AddState(Clip(attack, 0.5f, (0.2f, "hit")), attack, attack + "_Out");
                 controller.AddState(Clip(attack + "_Out", 0.3f), null, "Idle");
@@ -129,6 +133,18 @@ namespace Game.Tests
             player.Health.Init(100f);
             player.DefenceTotal.Init(0f);
             player.InventoryData.Weapon = new Weapon.Data { Prefab = Make<WeaponRef>(null, "Sword") };
+            player.InventoryData.Shield = new Shield.Data { Prefab = Make<ShieldRef>(null, "Buckler") };
+            player.InventoryData.Armour = new Armour.Data { Prefab = Make<ArmourRef>(null, "Mail") };
+
+            // The equipment as cached: a sword whose ability is a 60 damage strike with a 5 s cooldown, a shield, armour.
+            Weapon weapon = Make<Weapon>(null, "Weapon");
+            AbilityMelee ability = Add<AbilityMelee>(weapon);
+            Set(ability, "m_cooldown", 5f);
+            Set(ability, "m_attack", MakeAttack(ability.transform, "Ability", 0f));
+            Set(Make<CombatEffectDamage>(ability.transform, "Damage"), "m_amount", 60f);
+            Set(customisation, "m_weapon", weapon);
+            Set(customisation, "m_shield", Make<Shield>(null, "Shield"));
+            Set(customisation, "m_armour", Make<Armour>(null, "Armour"));
 
             BehaviourTree tree = MakeTree(a_actions);
 
@@ -136,9 +152,12 @@ namespace Game.Tests
             PlayerCombat combat = Make<PlayerCombat>(null, "Combat");
             PlayerCombatTier first = Make<PlayerCombatTier>(combat.transform, "Tier0"), final = Make<PlayerCombatTier>(combat.transform, "Tier1");
             final.HitCount = 2;
-            Set(combat, "m_initialAttack", MakeAttack(first, "Attack1", 30f));
-            MakeAttack(first, "Attack2", 30f);
-            MakeAttack(final, "Attack3", 50f);
+            Set(combat, "m_initialAttack", MakeAttack(first.transform, "Attack1", 30f));
+            MakeAttack(first.transform, "Attack2", 30f);
+            MakeAttack(final.transform, "Attack3", 50f);
+            Make<PlayerCombatProne>(combat.transform, "Prone");
+            Set(combat, "m_stunAttack", MakeAttack(combat.transform, "Bash", 10f));
+            Set(combat, "m_noTargetStunAttack", MakeAttack(combat.transform, "Bash", 10f));
 
             GameObject go = new GameObject("PlayerController");
             go.transform.SetParent(m_assets.transform);
@@ -150,17 +169,23 @@ namespace Game.Tests
             Set(actor, "m_behaviourTreePrefab", tree);
             Set(actor, "m_canConsumeInput", true);
             PlayerController prefab = Add<PlayerController>(go.transform);
+            prefab.BlockedDamageMultiplier = 0.2f;
             Set(prefab, "m_combatPrefab", combat);
             Set(prefab, "m_delayedInitModel", true);
             OwnChildren(prefab);
 
             player.InstantiatePlayerController(prefab);
+            // As GameState_Level_In equips the player.
+            Inventory inventory = PlayerController.Instance.Inventory;
+            inventory.CreateArmour();
+            inventory.CreateShield();
+            inventory.CreateWeapon();
             return PlayerController.Instance;
         }
 
-        private PlayerCombatAttack MakeAttack(PlayerCombatTier a_tier, string a_animation, float a_damage)
+        private PlayerCombatAttack MakeAttack(Transform a_parent, string a_animation, float a_damage)
         {
-            PlayerCombatAttack attack = Make<PlayerCombatAttack>(a_tier.transform, a_animation);
+            PlayerCombatAttack attack = Make<PlayerCombatAttack>(a_parent, a_animation);
             Set(attack, "m_animation", a_animation);
             Set(Make<CombatEffectDamage>(attack.transform, "Damage"), "m_amount", a_damage);
             return attack;
@@ -198,6 +223,21 @@ namespace Game.Tests
             return enemy.GetComponent<Destroyable>();
         }
 
+        // An enemy that targets the player and swings at him (its "Melee" clip's "hit" event lands 25 from within reach).
+        private Destroyable MakeSwinger(string a_name, Vector3 a_position)
+        {
+            RuntimeAnimatorController animations = new RuntimeAnimatorController();
+            animations.AddState(Clip("Idle", 1f), null, "Idle");
+            animations.AddState(Clip("Melee", 1f, (0.3f, "hit")), "Melee", "Idle");
+            ActionTargetAI target = Make<ActionTargetAI>(null, "Target");
+            Add<ActionRef>(target);
+            ActionMeleeAI melee = Make<ActionMeleeAI>(null, "Melee");
+            Add<ActionRef>(melee);
+            melee.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            Set(Make<CombatEffectDamage>(melee.transform, "Damage"), "m_amount", 25f);
+            return MakeEnemy(a_name, a_position, animations, target, melee);
+        }
+
         private BehaviourTree MakeTree(Fentera.Action[] a_actions)
         {
             BehaviourTree tree = Make<BehaviourTree>(null, "Tree");
@@ -219,11 +259,7 @@ namespace Game.Tests
         [Fact]
         public void AttackStartsOnlyOnAPressAndHitsOnItsClipsHitEvent()
         {
-            BuildGame();
-            InputDevice pad = new InputDevice("pad");
-            InControl.InputManager.AttachDevice(pad);
-            Frames(3);
-            BuildLevel();
+            InputDevice pad = StartLevel();
             Actor actor = BuildPlayer(MakeAction<ActionMelee>("Melee", InputButton.Attack)).GetComponent<Actor>();
             Destroyable enemy = MakeEnemy("Enemy", new Vector3(0f, 0f, 2f), null);
             InputControl attack = pad.GetControl(InputControlType.Action3);
@@ -249,10 +285,7 @@ namespace Game.Tests
             Frames(20);
             Assert.Empty(actor.RunningActions);
             Assert.Equal(40f, enemy.CurrentHealth);
-
-            InControl.InputManager.DetachDevice(pad);
-            s_game.GetField("IsDevRun").SetValue(null, false);
-            Stop();
+            EndLevel(pad);
         }
 
         // Two enemies target the player and swing (their "Melee" clip's "hit" event): the one within reach lands
@@ -264,21 +297,8 @@ namespace Game.Tests
             Frames(3);
             BuildLevel();
             Destroyable player = BuildPlayer().GetComponent<Destroyable>();
-            RuntimeAnimatorController animations = new RuntimeAnimatorController();
-            animations.AddState(Clip("Idle", 1f), null, "Idle");
-            animations.AddState(Clip("Melee", 1f, (0.3f, "hit")), "Melee", "Idle");
-            Fentera.Action[] Brain()
-            {
-                ActionTargetAI target = Make<ActionTargetAI>(null, "Target");
-                Add<ActionRef>(target);
-                ActionMeleeAI melee = Make<ActionMeleeAI>(null, "Melee");
-                Add<ActionRef>(melee);
-                melee.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
-                Set(Make<CombatEffectDamage>(melee.transform, "Damage"), "m_amount", 25f);
-                return new Fentera.Action[] { target, melee };
-            }
-            Destroyable near = MakeEnemy("Near", new Vector3(0f, 0f, 2f), animations, Brain());
-            MakeEnemy("Far", new Vector3(8f, 0f, 0f), animations, Brain());
+            Destroyable near = MakeSwinger("Near", new Vector3(0f, 0f, 2f));
+            MakeSwinger("Far", new Vector3(8f, 0f, 0f));
 
             Frames(30);
             Assert.Equal(75f, player.CurrentHealth);
@@ -292,6 +312,138 @@ namespace Game.Tests
 
             s_game.GetField("IsDevRun").SetValue(null, false);
             Stop();
+        }
+
+        // A dev run's level with a pad attached.
+        private InputDevice StartLevel()
+        {
+            BuildGame();
+            InputDevice pad = new InputDevice("pad");
+            InControl.InputManager.AttachDevice(pad);
+            Frames(3);
+            BuildLevel();
+            return pad;
+        }
+
+        private void EndLevel(InputDevice a_pad)
+        {
+            InControl.InputManager.DetachDevice(a_pad);
+            s_game.GetField("IsDevRun").SetValue(null, false);
+            Stop();
+        }
+
+        // Counter (the pad's Action4) pressed and held raises the shield: the enemy's swings land a fifth (the player's
+        // blocked damage multiplier); let go, the block ends through its "BlockEnd" state and the next swing lands.
+        [Fact]
+        public void BlockHeldStopsTheEnemysHitsUntilReleased()
+        {
+            InputDevice pad = StartLevel();
+            ActionBlock block = MakeAction<ActionBlock>("Block", InputButton.Counter);
+            ConditionAND held = Make<ConditionAND>(block.transform, "Held");
+            ConditionInputButton released = Make<ConditionInputButton>(Make<ConditionNOT>(held.transform, "Not").transform, "Released");
+            Set(released, "m_button", InputButton.Counter);
+            Set(released, "m_state", ConditionInputButton.ButtonState.Released);
+            Set(block, "m_blockCondition", held);
+            Actor actor = BuildPlayer(block).GetComponent<Actor>();
+            Destroyable player = actor.GetComponent<Destroyable>();
+            MakeSwinger("Enemy", new Vector3(0f, 0f, 2f));
+            InputControl counter = pad.GetControl(InputControlType.Action4);
+
+            counter.Value = 1f;
+            Frames(45); // two swings, one a second
+            Assert.NotNull(actor.GetRunningAction<ActionBlock>());
+            Assert.Equal(90f, player.CurrentHealth);
+
+            counter.Value = 0f;
+            Frames(20);
+            Assert.Null(actor.GetRunningAction<ActionBlock>());
+            Assert.Equal(65f, player.CurrentHealth);
+            EndLevel(pad);
+        }
+
+        // Dodge (Action1) rolls the player 5 m ahead through "Dodge" and "Dodge_Out", out of reach of the enemy
+        // behind him; a second press rolls him on again.
+        [Fact]
+        public void DodgeRollsThePlayerOutOfTheEnemysReach()
+        {
+            InputDevice pad = StartLevel();
+            Actor actor = BuildPlayer(MakeAction<ActionDodge>("Dodge", InputButton.Dodge)).GetComponent<Actor>();
+            MakeSwinger("Enemy", new Vector3(0f, 0f, -2f));
+            InputControl dodge = pad.GetControl(InputControlType.Action1);
+
+            dodge.Value = 1f;
+            Frames(40);
+            Assert.Equal(5f, actor.transform.position.z, 2);
+            Assert.Empty(actor.RunningActions);
+            dodge.Value = 0f;
+            Frames(2);
+            dodge.Value = 1f;
+            Frames(40);
+            Assert.Equal(10f, actor.transform.position.z, 2);
+            Assert.Equal(100f, actor.GetComponent<Destroyable>().CurrentHealth);
+            EndLevel(pad);
+        }
+
+        // The weapon's ability (RightTrigger) strikes for 60 on its clip's "hit"; pressed again during its 5 s cooldown it
+        // is refused; after it, it strikes again and kills.
+        [Fact]
+        public void WeaponAbilityStrikesAndWaitsForItsCooldown()
+        {
+            InputDevice pad = StartLevel();
+            ActionMelee melee = MakeAction<ActionMelee>("Ability", InputButton.Weapon);
+            Set(melee, "m_mode", ActionMelee.Mode.Ability);
+            Set(melee, "m_abilitySource", AbilitySource.Weapon);
+            Set(Make<ConditionAbility>(melee.EntryCondition.transform, "CanUse"), "m_category", ConditionAbility.Category.Melee);
+            Actor actor = BuildPlayer(melee).GetComponent<Actor>();
+            Destroyable enemy = MakeEnemy("Enemy", new Vector3(0f, 0f, 2f), null);
+            InputControl trigger = pad.GetControl(InputControlType.RightTrigger);
+            Frames(2);
+
+            trigger.Value = 1f;
+            Frames(20);
+            Assert.Equal(40f, enemy.CurrentHealth);
+            trigger.Value = 0f;
+            Frames(2);
+            trigger.Value = 1f;
+            Frames(20);
+            Assert.Empty(actor.RunningActions);
+            Assert.Equal(40f, enemy.CurrentHealth);
+
+            trigger.Value = 0f;
+            Frames(60);
+            trigger.Value = 1f;
+            Frames(20);
+            Assert.True(enemy.IsDead);
+            EndLevel(pad);
+        }
+
+        // Stun (Action2) bashes with the shield: 10 on the enemy in front, reported to the combat's bash event; with no
+        // one in reach the bash is the no-target one and lands nothing.
+        [Fact]
+        public void ShieldBashHitsTheEnemyInFrontAndWhiffsWithNoneInReach()
+        {
+            InputDevice pad = StartLevel();
+            ActionMelee bash = MakeAction<ActionMelee>("Bash", InputButton.Stun);
+            Set(bash, "m_mode", ActionMelee.Mode.Stun);
+            PlayerController player = BuildPlayer(bash);
+            Targetable bashed = null;
+            player.Combat.OnBashEvent = (a_attack, a_target, a_blocked, a_charged) => bashed = a_target;
+            Destroyable enemy = MakeEnemy("Enemy", new Vector3(0f, 0f, 2f), null);
+            InputControl stun = pad.GetControl(InputControlType.Action2);
+            Frames(2);
+
+            stun.Value = 1f;
+            Frames(20);
+            Assert.Equal(90f, enemy.CurrentHealth);
+            Assert.Equal(enemy.gameObject, bashed.gameObject);
+
+            enemy.transform.position = new Vector3(0f, 0f, 30f);
+            stun.Value = 0f;
+            Frames(2);
+            stun.Value = 1f;
+            Frames(20);
+            Assert.Equal(90f, enemy.CurrentHealth);
+            EndLevel(pad);
         }
     }
 }

@@ -248,15 +248,12 @@ public abstract class Ability : MonoBehaviour, ICombatEffectContainer
     }
 
     /// <summary>
-    /// The ability reached its target: its effects are applied to it.
+    /// The ability reached its target (its callers, ActionMelee and ActionAbility, have applied its effects).
     /// </summary>
     public virtual void Hit(Targetable a_target)
     {
         if (m_useCondition == AbilityUseCondition.Hit)
             CooldownTime = m_cooldown;
-
-        CombatTarget target = (a_target != null) ? new CombatTarget(a_target) : new CombatTarget(transform.position);
-        CombatEffect.Apply(this, target, transform);
     }
 
     public virtual void Complete(Targetable a_target)
