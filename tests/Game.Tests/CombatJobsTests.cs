@@ -64,6 +64,11 @@ namespace Game.Tests
             s_game.GetMethod("SetActiveGameState").MakeGenericMethod(typeof(T)).Invoke(m_game, null);
         }
 
+        private GameState Active()
+        {
+            return (GameState)s_game.GetProperty("ActiveGameState").GetValue(m_game);
+        }
+
         // The first scene's part that combat looks up: the game with its level states, input, strings.
         private void BuildGame()
         {
@@ -79,12 +84,13 @@ namespace Game.Tests
             GameObject root = new GameObject("Game");
             root.SetActive(false);
             m_game = root.AddComponent(s_game);
-            GameState[] states = { Make<GameState_Level_Play>(root.transform, "Play"), Make<GameState_Level_Pause>(root.transform, "Pause") };
+            GameState[] states = { Make<GameState_Level_Play>(root.transform, "Play"), Make<GameState_Level_Pause>(root.transform, "Pause"), Make<GameState_Level_In>(root.transform, "In") };
             Set(m_game, "m_gameStates", states);
             Set(m_game, "m_initialGameState", states[0]);
             root.SetActive(true);
             new GameObject("Actors").AddComponent<ActorManager>();
             new GameObject("Combat").AddComponent<CombatManager>();
+            Live<AssetBundleManager>("Bundles");
             new GameObject("PlayerCamera", typeof(Camera)).AddComponent<Fentera.Cameras.PlayerCamera>();
         }
 
@@ -97,13 +103,29 @@ namespace Game.Tests
             GameObject go = new GameObject("Level");
             go.SetActive(false);
             SpawnSet spawns = new SpawnSet { PlayerSpawn = new GameObject("PlayerSpawn").transform, EnemyAISpawns = new Transform[0], FriendlyAISpawns = new Transform[0] };
-            Set(EditorDefaults(go.AddComponent<Level>()), "m_spawnSets", new[] { spawns });
+            Level level = (Level)EditorDefaults(go.AddComponent<Level>());
+            Set(level, "m_spawnSets", new[] { spawns });
+            Set(level, "m_levelSettings", Make<LevelSettings>(null, "Settings"));
+            go.AddComponent<CombatEncounterDescriptor>();
             go.SetActive(true);
         }
 
-        // The player: its customisation as cached (gender set with the model, ethnicity, style, animator controller),
-        // its controller's prefab (actor and behaviour tree, inventory, combat with one attack), made by Player.
+        // The player as the level opens with him: his controller made by Player, equipped as GameState_Level_In does.
         private PlayerController BuildPlayer(params Fentera.Action[] a_actions)
+        {
+            PlayerController prefab = MakePlayer(a_actions);
+            Player.Instance.InstantiatePlayerController(prefab);
+            Inventory inventory = PlayerController.Instance.Inventory;
+            inventory.CreateArmour();
+            inventory.CreateShield();
+            inventory.CreateWeapon();
+            return PlayerController.Instance;
+        }
+
+        // The player: his customisation as cached (gender set with the model, ethnicity, style, animator controller,
+        // equipment), his camera's prefab and his controller's (actor and behaviour tree, inventory, combat with its
+        // attacks), the latter in the "player" bundle as the game loads it.
+        private PlayerController MakePlayer(Fentera.Action[] a_actions)
         {
             Player player = Make<Player>(null, "Player");
             OwnChildren(player);
@@ -174,13 +196,10 @@ namespace Game.Tests
             Set(prefab, "m_delayedInitModel", true);
             OwnChildren(prefab);
 
-            player.InstantiatePlayerController(prefab);
-            // As GameState_Level_In equips the player.
-            Inventory inventory = PlayerController.Instance.Inventory;
-            inventory.CreateArmour();
-            inventory.CreateShield();
-            inventory.CreateWeapon();
-            return PlayerController.Instance;
+            AssetBundleManager.Instance.RegisterAsset("player", "PlayerController", go);
+            Set(player, "m_playerControllerPrefab", "player:PlayerController");
+            Set(player, "m_playerCameraPrefab", Make<Fentera.Cameras.PlayerCamera>(null, "PlayerCamera"));
+            return prefab;
         }
 
         private PlayerCombatAttack MakeAttack(Transform a_parent, string a_animation, float a_damage)
@@ -443,6 +462,38 @@ namespace Game.Tests
             stun.Value = 1f;
             Frames(20);
             Assert.Equal(90f, enemy.CurrentHealth);
+            EndLevel(pad);
+        }
+
+        // A dev run enters the level through GameState_Level_In: the player's controller loaded from its bundle and
+        // made at the spawn, equipped, the encounter made from the level's descriptor, then GameState_Level_Play; an
+        // attack pressed while it enters is refused, one pressed in play runs.
+        [Fact]
+        public void LevelInOfADevRunSpawnsTheEquippedPlayerAndGoesToPlay()
+        {
+            InputDevice pad = StartLevel();
+            MakePlayer(new Fentera.Action[] { MakeAction<ActionMelee>("Melee", InputButton.Attack) });
+            LevelManager.Instance.CurrentLevel.PlayerSpawn.position = new Vector3(3f, 0f, 4f);
+            InputControl attack = pad.GetControl(InputControlType.Action3);
+            UnityEngine.Object.DestroyImmediate(Fentera.Cameras.PlayerCamera.Instance.gameObject); // GameState_Level_In makes it
+            Enter<GameState_Level_In>();
+            attack.Value = 1f;
+            Frames(20);
+            PlayerController player = PlayerController.Instance;
+            Assert.IsType<GameState_Level_In>(Active());
+            Assert.Empty(player.GetComponent<Actor>().RunningActions);
+
+            Frames(60);
+            Assert.IsType<GameState_Level_Play>(Active());
+            Assert.Equal(new Vector3(3f, 0f, 4f), player.transform.position);
+            Assert.NotNull(player.Inventory.Weapon);
+            Assert.NotNull(player.Inventory.Shield);
+            Assert.NotNull(CombatEncounter.Instance);
+            attack.Value = 0f;
+            Frames(2);
+            attack.Value = 1f;
+            Frames(2);
+            Assert.NotNull(player.GetComponent<Actor>().GetRunningAction<ActionMelee>());
             EndLevel(pad);
         }
     }
