@@ -91,6 +91,7 @@ namespace Game.Tests
             new GameObject("Actors").AddComponent<ActorManager>();
             new GameObject("Combat").AddComponent<CombatManager>();
             Live<AssetBundleManager>("Bundles");
+            Live<ProfileManager>("Profiles").Reset(); // none saved
             new GameObject("PlayerCamera", typeof(Camera)).AddComponent<Fentera.Cameras.PlayerCamera>();
         }
 
@@ -114,6 +115,7 @@ namespace Game.Tests
         private PlayerController BuildPlayer(params Fentera.Action[] a_actions)
         {
             PlayerController prefab = MakePlayer(a_actions);
+            Frames(10); // the customisation's cache loads, a frame a load
             Player.Instance.InstantiatePlayerController(prefab);
             Inventory inventory = PlayerController.Instance.Inventory;
             inventory.CreateArmour();
@@ -130,8 +132,7 @@ namespace Game.Tests
             Player player = Make<Player>(null, "Player");
             OwnChildren(player);
             player.transform.SetParent(null);
-            PlayerCustomisation customisation = (PlayerCustomisation)typeof(Player).GetField("m_customisation", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(player);
-
+            PlayerCustomisation customisation = player.Customisation;
             RuntimeAnimatorController controller = new RuntimeAnimatorController();
             controller.AddState(Clip("Idle", 1f), null, "Idle");
             controller.AddState(Clip("Block", 1f), "Block", null);
@@ -143,30 +144,40 @@ namespace Game.Tests
                 controller.AddState(Clip(attack, 0.5f, (0.2f, "hit")), attack, attack + "_Out");
                 controller.AddState(Clip(attack + "_Out", 0.3f), null, "Idle");
             }
+
+            // The customisation's assets, in the bundles its cache loads them from (the profile's defaults: male,
+            // first ethnicity, style and colour): the gender set with the model and the one-handed animations.
             PlayerGenderSet gender = Make<PlayerGenderSet>(null, "Gender");
             Model model = MakeModel(controller);
             Add<PlayerSkin>(model);
             Set(gender, "m_modelPrefab", model);
-            Set(customisation, "m_genderSet", gender);
-            Set(customisation, "m_ethnicitySet", Make<PlayerEthnicitySet>(null, "Ethnicity"));
-            Set(customisation, "m_styleSet", Make<PlayerStyleSet>(null, "Style"));
-            Set(customisation, "m_animatorController", controller);
+            Set(gender, "m_caucasianEthnicitySet", Bundle("Ethnicity", Make<PlayerEthnicitySet>(null, "Ethnicity").gameObject));
+            Set(gender, "m_styleSets", new[] { Bundle("Style", Make<PlayerStyleSet>(null, "Style").gameObject) });
+            Set(gender, "m_colourSets", new[] { Bundle("Colour", Make<PlayerColourSet>(null, "Colour").gameObject) });
+            Set(gender, "m_oneHandedAnimatorController", Bundle("Animations", controller));
+            Set(customisation, "m_maleGenderSet", Bundle("Gender", gender.gameObject));
             player.MaxHealth.Init(100f);
             player.Health.Init(100f);
             player.DefenceTotal.Init(0f);
-            player.InventoryData.Weapon = new Weapon.Data { Prefab = Make<WeaponRef>(null, "Sword") };
-            player.InventoryData.Shield = new Shield.Data { Prefab = Make<ShieldRef>(null, "Buckler") };
-            player.InventoryData.Armour = new Armour.Data { Prefab = Make<ArmourRef>(null, "Mail") };
 
-            // The equipment as cached: a sword whose ability is a 60 damage strike with a 5 s cooldown, a shield, armour.
+            // The equipment: a sword whose ability is a 60 damage strike with a 5 s cooldown, a shield, armour.
             Weapon weapon = Make<Weapon>(null, "Weapon");
             AbilityMelee ability = Add<AbilityMelee>(weapon);
             Set(ability, "m_cooldown", 5f);
             Set(ability, "m_attack", MakeAttack(ability.transform, "Ability", 0f));
             Set(Make<CombatEffectDamage>(ability.transform, "Damage"), "m_amount", 60f);
-            Set(customisation, "m_weapon", weapon);
-            Set(customisation, "m_shield", Make<Shield>(null, "Shield"));
-            Set(customisation, "m_armour", Make<Armour>(null, "Armour"));
+            Armour armour = Make<Armour>(null, "Armour");
+            Set(armour, "m_maleModelPrefab", Bundle("MailModel", Make<Model>(null, "MailModel").gameObject));
+            WeaponRef sword = Make<WeaponRef>(null, "Sword");
+            ShieldRef buckler = Make<ShieldRef>(null, "Buckler");
+            ArmourRef mail = Make<ArmourRef>(null, "Mail");
+            Set(sword, "m_weapon", Bundle("Sword", weapon.gameObject));
+            Set(buckler, "m_shield", Bundle("Buckler", Make<Shield>(null, "Shield").gameObject));
+            Set(mail, "m_armour", Bundle("Mail", armour.gameObject));
+            player.InventoryData.Weapon = new Weapon.Data { Prefab = sword };
+            player.InventoryData.Shield = new Shield.Data { Prefab = buckler };
+            player.InventoryData.Armour = new Armour.Data { Prefab = mail };
+            player.Init(); // as GameState_Init does: the customisation's cache loads them
 
             BehaviourTree tree = MakeTree(a_actions);
 
@@ -196,8 +207,7 @@ namespace Game.Tests
             Set(prefab, "m_delayedInitModel", true);
             OwnChildren(prefab);
 
-            AssetBundleManager.Instance.RegisterAsset("player", "PlayerController", go);
-            Set(player, "m_playerControllerPrefab", "player:PlayerController");
+            Set(player, "m_playerControllerPrefab", Bundle("PlayerController", go));
             Set(player, "m_playerCameraPrefab", Make<Fentera.Cameras.PlayerCamera>(null, "PlayerCamera"));
             return prefab;
         }
@@ -255,6 +265,12 @@ namespace Game.Tests
             melee.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
             Set(Make<CombatEffectDamage>(melee.transform, "Damage"), "m_amount", 25f);
             return MakeEnemy(a_name, a_position, animations, target, melee);
+        }
+
+        private static string Bundle(string a_name, UnityEngine.Object a_asset)
+        {
+            AssetBundleManager.Instance.RegisterAsset("player", a_name, a_asset);
+            return "player:" + a_name;
         }
 
         private BehaviourTree MakeTree(Fentera.Action[] a_actions)

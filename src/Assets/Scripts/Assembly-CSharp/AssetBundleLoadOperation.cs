@@ -26,20 +26,23 @@ public abstract class AssetBundleLoadOperation : IEnumerator
 }
 
 /// <summary>
-/// The load of one asset; answers the asset once done (null if no bundle holds it).
+/// The load of one asset; answers the asset once done (null if no bundle holds it). Like a bundle's load it is done
+/// on a later frame: its waiters (the player's customisation cache) are written for a load that yields.
 /// </summary>
 public class AssetBundleLoadAssetOperation : AssetBundleLoadOperation
 {
     private Object m_asset;
+    private int m_frame;
 
     public AssetBundleLoadAssetOperation(Object a_asset)
     {
         m_asset = a_asset;
+        m_frame = Time.frameCount;
     }
 
     public override bool IsDone()
     {
-        return true;
+        return Time.frameCount > m_frame;
     }
 
     public T GetAsset<T>() where T : Object
