@@ -84,7 +84,7 @@ namespace Game.Tests
             GameObject root = new GameObject("Game");
             root.SetActive(false);
             m_game = root.AddComponent(s_game);
-            GameState[] states = { Make<GameState_Level_Play>(root.transform, "Play"), Make<GameState_Level_Pause>(root.transform, "Pause"), Make<GameState_Level_In>(root.transform, "In") };
+            GameState[] states = { Make<GameState_Level_Play>(root.transform, "Play"), Make<GameState_Level_Pause>(root.transform, "Pause"), Make<GameState_Level_In>(root.transform, "In"), Make<GameState_Level_Out>(root.transform, "Out") };
             Set(m_game, "m_gameStates", states);
             Set(m_game, "m_initialGameState", states[0]);
             root.SetActive(true);
@@ -481,6 +481,16 @@ namespace Game.Tests
             EndLevel(pad);
         }
 
+        // A dev run's entry into the level as GameState_Init makes it: GameState_Level_In until GameState_Level_Play.
+        private PlayerController EnterLevel(params Fentera.Action[] a_actions)
+        {
+            MakePlayer(a_actions);
+            UnityEngine.Object.DestroyImmediate(Fentera.Cameras.PlayerCamera.Instance.gameObject); // GameState_Level_In makes it
+            Enter<GameState_Level_In>();
+            Frames(80);
+            return PlayerController.Instance;
+        }
+
         // A dev run enters the level through GameState_Level_In: the player's controller loaded from its bundle and
         // made at the spawn, equipped, the encounter made from the level's descriptor, then GameState_Level_Play; an
         // attack pressed while it enters is refused, one pressed in play runs.
@@ -488,28 +498,42 @@ namespace Game.Tests
         public void LevelInOfADevRunSpawnsTheEquippedPlayerAndGoesToPlay()
         {
             InputDevice pad = StartLevel();
-            MakePlayer(new Fentera.Action[] { MakeAction<ActionMelee>("Melee", InputButton.Attack) });
             LevelManager.Instance.CurrentLevel.PlayerSpawn.position = new Vector3(3f, 0f, 4f);
             InputControl attack = pad.GetControl(InputControlType.Action3);
-            UnityEngine.Object.DestroyImmediate(Fentera.Cameras.PlayerCamera.Instance.gameObject); // GameState_Level_In makes it
-            Enter<GameState_Level_In>();
             attack.Value = 1f;
-            Frames(20);
-            PlayerController player = PlayerController.Instance;
-            Assert.IsType<GameState_Level_In>(Active());
-            Assert.Empty(player.GetComponent<Actor>().RunningActions);
-
-            Frames(60);
+            PlayerController player = EnterLevel(MakeAction<ActionMelee>("Melee", InputButton.Attack));
             Assert.IsType<GameState_Level_Play>(Active());
+            Assert.Empty(player.GetComponent<Actor>().RunningActions);
             Assert.Equal(new Vector3(3f, 0f, 4f), player.transform.position);
             Assert.NotNull(player.Inventory.Weapon);
             Assert.NotNull(player.Inventory.Shield);
             Assert.NotNull(CombatEncounter.Instance);
+
             attack.Value = 0f;
             Frames(2);
             attack.Value = 1f;
             Frames(2);
             Assert.NotNull(player.GetComponent<Actor>().GetRunningAction<ActionMelee>());
+            EndLevel(pad);
+        }
+
+        // Lost: the enemy's swings bring the player's Destroyable to zero; the encounter fails with the player's pending
+        // death (a combat death) and the dev run goes to GameState_Level_Out.
+        [Fact]
+        public void LostWhenThePlayersHealthReachesZero()
+        {
+            InputDevice pad = StartLevel();
+            Destroyable player = EnterLevel().GetComponent<Destroyable>();
+            MakeSwinger("Enemy", new Vector3(0f, 0f, 2f));
+            Frames(60);
+            Assert.Equal(25f, player.CurrentHealth);
+            Assert.IsType<GameState_Level_Play>(Active());
+
+            Frames(20);
+            Assert.True(player.IsDead);
+            Assert.Equal(PlayerDeathType.Combat, Player.Instance.DeathType);
+            Assert.False(CombatEncounter.Instance.EncounterCompleteContext.Success);
+            Assert.IsType<GameState_Level_Out>(Active());
             EndLevel(pad);
         }
     }
