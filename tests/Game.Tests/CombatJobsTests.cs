@@ -92,6 +92,8 @@ namespace Game.Tests
             new GameObject("Combat").AddComponent<CombatManager>();
             Live<AssetBundleManager>("Bundles");
             Live<ProfileManager>("Profiles").Reset(); // none saved
+            Live<ModManager>("Mods");
+            Live<AssetManager>("AssetLibraries");
             new GameObject("PlayerCamera", typeof(Camera)).AddComponent<Fentera.Cameras.PlayerCamera>();
         }
 
@@ -237,6 +239,13 @@ namespace Game.Tests
         // an AI controller with a model whose animator plays the given states.
         private Destroyable MakeEnemy(string a_name, Vector3 a_position, RuntimeAnimatorController a_animations, params Fentera.Action[] a_actions)
         {
+            GameObject enemy = UnityEngine.Object.Instantiate(EnemyPrefab(a_name, a_animations, a_actions), a_position, Quaternion.identity);
+            enemy.transform.SetParent(null);
+            return enemy.GetComponent<Destroyable>();
+        }
+
+        private GameObject EnemyPrefab(string a_name, RuntimeAnimatorController a_animations, params Fentera.Action[] a_actions)
+        {
             GameObject go = new GameObject(a_name);
             go.transform.SetParent(m_assets.transform);
             Add<Targetable>(go.transform).Team = TeamType.Enemy;
@@ -247,9 +256,38 @@ namespace Game.Tests
             Set(ai, "m_modelPrefab", MakeModel(a_animations ?? new RuntimeAnimatorController()));
             Set(ai, "m_effectSet", Make<EffectSet>(go.transform, "Effects"));
             Make<Fentera.Cameras.CameraTarget>(go.transform, "CameraTarget");
-            GameObject enemy = UnityEngine.Object.Instantiate(go, a_position, Quaternion.identity);
-            enemy.transform.SetParent(null);
-            return enemy.GetComponent<Destroyable>();
+            return go;
+        }
+
+        // The level's encounter as its descriptor holds it: a card whose spawner brings the AI of the given AIRef (in the
+        // asset library, its prefab in a bundle) at the level's spawn point.
+        private void AddSpawnerCard(TeamType a_team, string a_id, GameObject a_aiPrefab, Vector3 a_spawn)
+        {
+            Add<AI>(a_aiPrefab.transform);
+            AIRef aiRef = Make<AIRef>(null, a_id);
+            aiRef.AssetId = a_id;
+            Set(aiRef, "m_assetGuid", a_id);
+            Set(aiRef, "m_ai", Bundle(a_id, a_aiPrefab));
+            AssetManager.Instance.AIRefs.Add(aiRef);
+            AIRefLink link = new AIRefLink();
+            link.Set(aiRef);
+            AISpawner.Template template = new AISpawner.Template();
+            Set(template, "m_refLink", link);
+            AISpawnerSimple spawner = Make<AISpawnerSimple>(null, a_id + "Spawner");
+            template.Source = new GameObject("Source").transform;
+            template.Source.SetParent(spawner.transform, false);
+            Set(spawner, "m_templates", new[] { template });
+            SpawnerCard card = Make<MonsterCard>(null, a_id + "Card");
+            card.AISpawnerPrefab = spawner;
+            card.Team = a_team;
+            CombatEncounterDescriptor.Instance.CombatEncounterData.SpawnerCards.Add(card);
+            Level level = LevelManager.Instance.CurrentLevel;
+            Transform point = new GameObject(a_id + "Spawn").transform;
+            point.position = a_spawn;
+            SpawnSet spawns = level.SpawnSets[0];
+            if (a_team == TeamType.Enemy) spawns.EnemyAISpawns = new[] { point };
+            else spawns.FriendlyAISpawns = new[] { point };
+            level.SpawnSet = 0;
         }
 
         // An enemy that targets the player and swings at him (its "Melee" clip's "hit" event lands 25 from within reach).
@@ -534,6 +572,31 @@ namespace Game.Tests
             Assert.Equal(PlayerDeathType.Combat, Player.Instance.DeathType);
             Assert.False(CombatEncounter.Instance.EncounterCompleteContext.Success);
             Assert.IsType<GameState_Level_Out>(Active());
+            EndLevel(pad);
+        }
+
+        // Won objective: the encounter's spawner brings its enemy at the spawn point; four attacks of 30 kill it,
+        // the spawner completes and with it the encounter's kill-all objective (success). A dev run has no map encounter
+        // to end (CombatEncounter.IsComplete is false without one): it stays in play.
+        [Fact]
+        public void KillAllObjectiveIsWonWhenTheSpawnersEnemyDies()
+        {
+            InputDevice pad = StartLevel();
+            AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f));
+            PlayerController player = EnterLevel(MakeAction<ActionMelee>("Melee", InputButton.Attack));
+            Destroyable enemy = UnityEngine.Object.FindObjectOfType<AI>().GetComponent<Destroyable>();
+            Assert.Equal(new Vector3(0f, 0f, 2f), enemy.transform.position);
+            InputControl attack = pad.GetControl(InputControlType.Action3);
+            for (int i = 0; i < 4; i++)
+            {
+                attack.Value = 1f;
+                Frames(22);
+                attack.Value = 0f;
+                Frames(2);
+            }
+            Assert.True(enemy.IsDead);
+            Assert.True(CombatEncounter.Instance.GetObjective<CombatObjectiveKillAll>().CompleteContext.Success);
+            Assert.IsType<GameState_Level_Play>(Active());
             EndLevel(pad);
         }
     }
