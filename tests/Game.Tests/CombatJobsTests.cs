@@ -248,9 +248,10 @@ namespace Game.Tests
         {
             GameObject go = new GameObject(a_name);
             go.transform.SetParent(m_assets.transform);
-            Add<Targetable>(go.transform).Team = TeamType.Enemy;
+            Add<Targetable>(go.transform).Team = TeamType.Enemy; // a companion's prefab is on the player's
             Add<Destroyable>(go.transform);
             Add<NavMeshAgent>(go.transform);
+            Add<AITarget>(go.transform); // the other side's AI target it
             Set(Add<Actor>(go.transform), "m_behaviourTreePrefab", MakeTree(a_actions));
             AIController ai = Add<AIController>(go.transform);
             Set(ai, "m_modelPrefab", MakeModel(a_animations ?? new RuntimeAnimatorController()));
@@ -293,6 +294,13 @@ namespace Game.Tests
         // An enemy that targets the player and swings at him (its "Melee" clip's "hit" event lands 25 from within reach).
         private Destroyable MakeSwinger(string a_name, Vector3 a_position)
         {
+            GameObject enemy = UnityEngine.Object.Instantiate(SwingerPrefab(a_name), a_position, Quaternion.identity);
+            enemy.transform.SetParent(null);
+            return enemy.GetComponent<Destroyable>();
+        }
+
+        private GameObject SwingerPrefab(string a_name)
+        {
             RuntimeAnimatorController animations = new RuntimeAnimatorController();
             animations.AddState(Clip("Idle", 1f), null, "Idle");
             animations.AddState(Clip("Melee", 1f, (0.3f, "hit")), "Melee", "Idle");
@@ -302,7 +310,7 @@ namespace Game.Tests
             Add<ActionRef>(melee);
             melee.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
             Set(Make<CombatEffectDamage>(melee.transform, "Damage"), "m_amount", 25f);
-            return MakeEnemy(a_name, a_position, animations, target, melee);
+            return EnemyPrefab(a_name, animations, target, melee);
         }
 
         private static string Bundle(string a_name, UnityEngine.Object a_asset)
@@ -597,6 +605,24 @@ namespace Game.Tests
             Assert.True(enemy.IsDead);
             Assert.True(CombatEncounter.Instance.GetObjective<CombatObjectiveKillAll>().CompleteContext.Success);
             Assert.IsType<GameState_Level_Play>(Active());
+            EndLevel(pad);
+        }
+
+        // A companion: the encounter's friendly spawner brings an ally on the player's side beside the enemy; it targets
+        // the enemy, not the player, and its swings (25 each) kill it.
+        [Fact]
+        public void CompanionFromAFriendlySpawnerFightsTheEnemy()
+        {
+            InputDevice pad = StartLevel();
+            AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f));
+            GameObject ally = SwingerPrefab("Ally");
+            ally.GetComponent<Targetable>().Team = TeamType.Player;
+            AddSpawnerCard(TeamType.Player, "Ally", ally, new Vector3(1f, 0f, 2f));
+            Destroyable player = EnterLevel().GetComponent<Destroyable>();
+            Destroyable enemy = System.Linq.Enumerable.Single(UnityEngine.Object.FindObjectsOfType<AI>(), a => a.name.StartsWith("Skeleton")).GetComponent<Destroyable>();
+            Frames(100);
+            Assert.True(enemy.IsDead);
+            Assert.Equal(100f, player.CurrentHealth);
             EndLevel(pad);
         }
     }
