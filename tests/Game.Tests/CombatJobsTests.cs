@@ -69,7 +69,8 @@ namespace Game.Tests
             return (GameState)s_game.GetProperty("ActiveGameState").GetValue(m_game);
         }
 
-        // The first scene's part that combat looks up: the game with its level states, input, strings.
+        // The first scene's part that combat looks up: the game with its level states, input, strings, bundles, profile,
+        // asset libraries, the player's camera.
         private void BuildGame()
         {
             Stop(); // other tests' objects out of the scene
@@ -126,9 +127,8 @@ namespace Game.Tests
             return PlayerController.Instance;
         }
 
-        // The player: his customisation as cached (gender set with the model, ethnicity, style, animator controller,
-        // equipment), his camera's prefab and his controller's (actor and behaviour tree, inventory, combat with its
-        // attacks), the latter in the "player" bundle as the game loads it.
+        // The player: his customisation's assets in the bundles (cached by Player.Init), his camera's prefab and his
+        // controller's (actor and behaviour tree, inventory, combat with its attacks), the latter in the "player" bundle.
         private PlayerController MakePlayer(Fentera.Action[] a_actions)
         {
             Player player = Make<Player>(null, "Player");
