@@ -22,6 +22,13 @@ namespace Host
         // maxFrames have run; returns the names of the states entered, in order.
         public static List<string> Run(int maxFrames, string stopState, float deltaTime = 1f / 30f)
         {
+            return Run(maxFrames, stopState, new string[0], deltaTime);
+        }
+
+        // The same with the player's presses, delivered in order, each as soon as its button can take it; the run
+        // stops at stopState only once every press is delivered.
+        public static List<string> Run(int maxFrames, string stopState, IList<string> presses, float deltaTime = 1f / 30f)
+        {
             List<string> entered = new List<string>();
             Game game = BuildScene();
             game.OnGameStateEntered += a_state =>
@@ -29,12 +36,36 @@ namespace Host
                 entered.Add(a_state.GetType().Name);
                 Debug.Log("Game state entered: " + a_state.GetType().Name);
             };
+            int pressed = 0;
             for (int frame = 0; frame < maxFrames && !EngineLoop.QuitRequested; frame++)
             {
                 EngineLoop.Step(deltaTime);
-                if (entered.Count > 0 && entered[entered.Count - 1] == stopState) break;
+                if (pressed < presses.Count && Press(presses[pressed])) pressed++;
+                if (pressed == presses.Count && entered.Count > 0 && entered[entered.Count - 1] == stopState) break;
             }
             return entered;
+        }
+
+        // The player's pad, which the stand-ins lack: a press names a button (a UISelectable's object) and is taken
+        // once that button can be hovered (its menu up and done moving, its group open), then the pad moves the
+        // selection onto it and presses Select, as UISelection runs a pad's Select; "Cancel" presses Cancel on the
+        // hovered button.
+        static bool Press(string name)
+        {
+            if (MenuManager.Instance == null || MenuManager.Instance.IsTransitioning) return false;
+            if (name == "Cancel")
+            {
+                UISelection top = UISelectionManager.Selections.LastOrDefault(s => s.IsValid && s.HoveredObject != null);
+                if (top == null) return false;
+                Debug.Log("[Pad] Cancel on " + top.HoveredObject.name);
+                top.OnCancel();
+                return true;
+            }
+            UISelectable button = UnityEngine.Object.FindObjectsOfType<UISelectable>().FirstOrDefault(s => s.name == name && s.IsSelectable && s.IsValid);
+            if (button == null || !UISelection.TryHover(button)) return false;
+            Debug.Log("[Pad] Select " + name);
+            button.Selection.OnSelect();
+            return true;
         }
 
         // Closes the game as the engine does on quit: every object of the run destroyed, singletons with them.
@@ -56,7 +87,7 @@ namespace Host
                 typeof(AssetManager), typeof(ProfileManager), typeof(Fentera.Settings.SettingsManager),
                 typeof(Fentera.Quality.QualitySettingsManager), typeof(Fentera.InputManager), typeof(MenuManager),
                 typeof(SoundManager), typeof(UIManager), typeof(StartScreenController), typeof(UIModels),
-                typeof(ModManager), typeof(AssetBundleManager),
+                typeof(ModManager), typeof(AssetBundleManager), typeof(AddonManager),
             };
             List<GameObject> local = new List<GameObject>(), global = new List<GameObject>();
             foreach (Type type in singletons)
@@ -83,6 +114,7 @@ namespace Host
             AnimatedProp sequence = Child<AnimatedProp>(start, "StartSequence");
             Animated(sequence);
             Set(start, "m_startSequence", sequence);
+            StartScreenParts();
             GameState init = states.First(s => s is GameState_Init);
             Set(init, "m_startScreenInitMenu", MenuObject("StartScreenInit"));
             Set(init, "m_startScreenLoadingMenu", MenuObject("StartScreenLoading"));
@@ -99,8 +131,89 @@ namespace Host
             {
                 new Game.PlatformDescriptor { platform = Game.Platform.Steam, singletons = new[] { Prefab(typeof(Fentera.Platform.SteamPlatform)).gameObject } },
             };
+            foreach (GameObject part in s_sceneParts) part.SetActive(true);
             root.SetActive(true);
             return game;
+        }
+
+        // The first scene's parts outside the game's prefabs that its code looks up: saved inactive here and woken
+        // with the scene, their references set first.
+        static List<GameObject> s_sceneParts = new List<GameObject>();
+
+        static T ScenePart<T>(string name) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            s_sceneParts.Add(go);
+            return (T)EditorDefaults(go.AddComponent<T>());
+        }
+
+        static void StartScreenParts()
+        {
+            s_sceneParts.Clear();
+            ScenePart<InControl.InControlManager>("InControl");
+            ScenePart<LanguageManager>("LanguageManager");
+            ScenePart<GlobalStrings>("GlobalStrings");
+
+            // One selection per category (the order is their priority), each with its blocker group, and the nav bar's.
+            UISelectionManager selectionManager = ScenePart<UISelectionManager>("UISelectionManager");
+            UISelection Selection(Type type, SelectionCategory category)
+            {
+                UISelection selection = (UISelection)EditorDefaults(ChildObject(selectionManager, category.ToString()).AddComponent(type));
+                Set(selection, "m_category", category);
+                Set(selection, "m_selectionBlockerGroup", Group(selection, "Blocker", category));
+                return selection;
+            }
+            Set(selectionManager, "m_selections", Enum.GetValues(typeof(SelectionCategory)).Cast<SelectionCategory>()
+                .Where(c => c >= SelectionCategory.Main && c < SelectionCategory.Navigation).Select(c => Selection(typeof(UISelection), c)).ToArray());
+            Set(selectionManager, "m_navSelection", Selection(typeof(UINavSelection), SelectionCategory.Navigation));
+
+            // The start screen's menu: its buttons in one group, laid out by a grid.
+            StartScreenHelper helper = ScenePart<StartScreenHelper>("StartScreenHelper");
+            StartScreenUI ui = Child<StartScreenUI>(helper, "StartScreenUI");
+            Set(helper, "m_startScreenUI", ui);
+            // The buttons show with the ready menu; the store's is the goblin UI's (the content feed's is not).
+            Menu readyMenu = MenuObject("StartScreenReady");
+            Set(ui, "m_readyMenu", readyMenu);
+            Set(ui, "m_useGoblinUI", true);
+            UISelectableGroup buttons = Group(ui, "Buttons", SelectionCategory.Main);
+            Set(ui, "m_selectableGroup", buttons);
+            UIGrid grid = Child<UIGrid>(readyMenu, "Grid");
+            Set(ui, "m_buttonGrid", grid);
+            foreach (string button in new[] { "Continue", "NewGame", "LoadGame", "Settings", "EndlessMode", "Store", "Mods" })
+                Set(ui, "m_" + char.ToLower(button[0]) + button.Substring(1) + "Button", Button(buttons, grid, button));
+            Set(ui, "m_moddingContinueContainer", ChildObject(readyMenu, "ModdingContinue"));
+            Set(ui, "m_worldAnchor", Child<WorldToScreenAnchor>(readyMenu, "Anchor"));
+
+            // Add-on content: the store's list, one item a set, and its back button.
+            AddonContentUI addons = Child<AddonContentUI>(helper, "AddonContentUI");
+            Set(helper, "m_addonContentUI", addons);
+            Set(addons, "m_menu", MenuObject("AddonContent"));
+            UISelectableGroup addonGroup = Group(addons, "Selectables", SelectionCategory.Main);
+            Set(addons, "m_selectableGroup", addonGroup);
+            Set(addons, "m_backButtonSelectable", Button(addonGroup, addons, "AddonBack"));
+            Set(addons, "m_claimButtonSelectable", Button(null, addons, "Claim"));
+            AddonContentUIItem item = (AddonContentUIItem)Prefab(typeof(AddonContentUIItem));
+            OwnChildren(item);
+            Set(addons, "m_addonContentUIItemPrefab", item);
+            OwnChildren(addons);
+            OwnChildren((SimpleBrowser)typeof(AddonContentUI).GetField("m_browser", Fields).GetValue(addons));
+        }
+
+        static UISelectableGroup Group(Component parent, string name, SelectionCategory category)
+        {
+            UISelectableGroup group = Child<UISelectableGroup>(parent, name);
+            Set(group, "m_selectionCategory", category);
+            return group;
+        }
+
+        // A button as the editor makes it: a selectable of its group's category, listed in the group.
+        static UISelectable Button(UISelectableGroup group, Component parent, string name)
+        {
+            UISelectable button = Child<UISelectable>(parent, name);
+            button.SelectionCategory = SelectionCategory.Main;
+            if (group != null) group.Selectables.Add(button);
+            return button;
         }
 
         public static Component Prefab(Type type)
@@ -129,7 +242,9 @@ namespace Host
                 if (start != null)
                 {
                     OwnChildren(start);
-                    Animated((AnimatedProp)typeof(StartScreenController).GetField("m_sequence", Fields).GetValue(start));
+                    AnimatedProp sequence = (AnimatedProp)typeof(StartScreenController).GetField("m_sequence", Fields).GetValue(start);
+                    Animated(sequence);
+                    sequence.Animator.runtimeAnimatorController = StartSequenceController();
                     foreach (string logo in new[] { "m_defaultLogo", "m_chineseLogo" })
                     {
                         FieldInfo f = typeof(StartScreenController).GetField(logo, Fields);
@@ -137,6 +252,13 @@ namespace Host
                         GameObject container = new GameObject(logo);
                         container.transform.SetParent(go.transform);
                         value.GetType().GetField("LogoContainer").SetValue(value, container);
+                        // The logo's two shader fades and its colour fade, on the logo's renderer.
+                        container.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { name = logo };
+                        value.GetType().GetField("m_logoTween").SetValue(value, EditorDefaults(container.AddComponent<ShaderPropertyTween>()));
+                        value.GetType().GetField("m_logoTween2").SetValue(value, EditorDefaults(container.AddComponent<ShaderPropertyTween>()));
+                        MaterialColourTween colour = (MaterialColourTween)EditorDefaults(container.AddComponent<MaterialColourTween>());
+                        Set(colour, "m_materialInstanceRef", container.AddComponent<MaterialInstanceRef>());
+                        value.GetType().GetField("m_logoTween3").SetValue(value, colour);
                         f.SetValue(start, value);
                     }
                 }
@@ -161,8 +283,26 @@ namespace Host
                         Set(stack, "m_priority", priority);
                         ((List<MenuStack>)typeof(MenuManager).GetField("m_menuStacks", Fields).GetValue(menus)).Add(stack);
                     }
+                    Set(menus, "m_loadSpinner", Child<Transition>(menus, "LoadSpinner"));
                 }
             }
+        }
+
+        // The start sequence's controller: a state a StartScreenController.StartSequence, entered by its own trigger
+        // (AnimatedProp sets the state's name), holding at its end, with the one event that
+        // StartScreenController.OnAnimationEvent waits on in it; StartScreen_Loading, the default state, sends none.
+        static RuntimeAnimatorController StartSequenceController()
+        {
+            RuntimeAnimatorController controller = new RuntimeAnimatorController { name = "StartSequence" };
+            string[] events = { null, "ready", "done", "ready", "done", "display_load", "done", "ready", "done", "display_dlc" };
+            foreach (StartScreenController.StartSequence state in Enum.GetValues(typeof(StartScreenController.StartSequence)))
+            {
+                AnimationClip clip = new AnimationClip { name = state.ToString(), length = 1f };
+                if (events[(int)state] != null)
+                    clip.AddEvent(new AnimationEvent { functionName = "OnEvent", stringParameter = events[(int)state], time = clip.length });
+                controller.AddState(clip, clip.name);
+            }
+            return controller;
         }
 
         // A prefab's references to its own parts: each empty serialized GameObject or component field gets a child.
