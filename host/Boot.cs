@@ -30,6 +30,7 @@ namespace Host
         public static List<string> Run(int maxFrames, string stopState, IList<string> presses, float deltaTime = 1f / 30f)
         {
             List<string> entered = new List<string>();
+            s_content = false;
             Game game = BuildScene();
             game.OnGameStateEntered += a_state =>
             {
@@ -40,10 +41,51 @@ namespace Host
             for (int frame = 0; frame < maxFrames && !EngineLoop.QuitRequested; frame++)
             {
                 EngineLoop.Step(deltaTime);
+                if (!s_content && AssetManager.Instance != null) Content(AssetManager.Instance);
                 if (pressed < presses.Count && Press(presses[pressed])) pressed++;
                 if (pressed == presses.Count && entered.Count > 0 && entered[entered.Count - 1] == stopState) break;
             }
             return entered;
+        }
+
+        // The game data of the first scene, in its plainest working form, given to the asset libraries as AssetManager
+        // wakes (before its Start bookmarks them: LoadModAssets reverts to the bookmark): the campaign's challenge set
+        // with one tier holding one challenge card, whose challenge has its data id and setup (the home card table),
+        // and the player's initial deck and loadout, empty.
+        static bool s_content;
+
+        static void Content(AssetManager assets)
+        {
+            s_content = true;
+            Challenge challenge = (Challenge)Prefab(typeof(Challenge));
+            Identify(challenge, "m_data", "challenge_first");
+            ChallengeCard card = (ChallengeCard)Prefab(typeof(ChallengeCard));
+            card.name = "challenge_first";
+            Identify(card, "m_cardData", "challenge_first");
+            Set(card, "m_challengePrefab", challenge);
+            assets.Cards.Add(card);
+
+            Component set = Prefab(typeof(ChallengeSet));
+            set.name = ChallengeManager.ChallengeSetNames.ChallengeSet_Game.ToString();
+            Set(EditorDefaults(set.gameObject.AddComponent<ChallengeTier>()), "m_challengeCardLinks", new List<CardLink> { new CardLink(card) });
+            assets.ChallengeSets.Add((ChallengeSet)set);
+
+            foreach (string cards in new[] { "player_initial_deck", "player_initial_loadout" })
+            {
+                Component cardSet = Prefab(typeof(CardSet));
+                cardSet.name = cards;
+                Set(cardSet, "m_id", cards);
+                assets.CardSets.Add((CardSet)cardSet);
+            }
+        }
+
+        // A data object's id, in a field the editor has built.
+        static void Identify(object owner, string field, string id)
+        {
+            FieldInfo f = owner.GetType().GetField(field, Fields);
+            object data = f.GetValue(owner) ?? Activator.CreateInstance(f.FieldType);
+            data.GetType().GetField("Id").SetValue(data, id);
+            f.SetValue(owner, data);
         }
 
         // The player's pad, which the stand-ins lack: a press names a button (a UISelectable's object) and is taken
@@ -78,6 +120,8 @@ namespace Host
         static Game BuildScene()
         {
             SceneManager.SetActiveScene(SceneManager.CreateScene("UI"));
+            // The start screen's scene, loaded beside it; GameState_Profile unloads it once the card table is in.
+            SceneManager.CreateScene("start_scene");
             s_prefabs = new GameObject("Prefabs");
             s_prefabs.SetActive(false);
 
@@ -88,6 +132,8 @@ namespace Host
                 typeof(Fentera.Quality.QualitySettingsManager), typeof(Fentera.InputManager), typeof(MenuManager),
                 typeof(SoundManager), typeof(UIManager), typeof(StartScreenController), typeof(UIModels),
                 typeof(ModManager), typeof(AssetBundleManager), typeof(AddonManager),
+                typeof(ChallengeManager), typeof(ShardManager), typeof(CardManager), typeof(TokenManager), typeof(EquipmentStats),
+                typeof(CardTableLoader),
             };
             List<GameObject> local = new List<GameObject>(), global = new List<GameObject>();
             foreach (Type type in singletons)
@@ -124,6 +170,8 @@ namespace Host
             Set(game, "m_initialGameState", init);
             Component player = Prefab(typeof(Player));
             OwnChildren(player);
+            Set(player, "m_initialDeck", new CardSetLink { m_id = "player_initial_deck" });
+            Set(player, "m_initialLoadout", new CardSetLink { m_id = "player_initial_loadout" });
             Set(game, "m_playerPrefab", player);
             Set(game, "m_singletonPrefabs", local.ToArray());
             Set(game, "m_globalSingletonPrefabs", global.ToArray());
@@ -273,6 +321,21 @@ namespace Host
                     }).ToArray();
                     Set(sound, "m_channels", channels);
                     Set(sound, "m_mixer", new UnityEngine.Audio.AudioMixer { name = "Master" });
+                }
+                // The card table scene (the home one), loaded by name: the scene stand-in loads it empty.
+                CardTableLoader tables = go.GetComponent<CardTableLoader>();
+                if (tables != null)
+                {
+                    Scene table = ScriptableObject.CreateInstance<Scene>();
+                    table.name = "card_table";
+                    Set(table, "m_sceneReference", "scenes:card_table.unity");
+                    Set(tables, "m_cardTableScenes", new[] { new CardTableLoader.CardTableSceneDef { SceneType = CardTableLoader.CardTableSceneType.Default, Scene = table } });
+                }
+                // The card manager's templates, borders and effect sets sit beside it.
+                if (go.GetComponent<CardManager>() != null)
+                {
+                    foreach (Type part in new[] { typeof(CardManagerTemplates), typeof(CardManagerBorders), typeof(CardManagerEffectSets) })
+                        EditorDefaults(go.AddComponent(part));
                 }
                 MenuManager menus = go.GetComponent<MenuManager>();
                 if (menus != null)

@@ -169,8 +169,9 @@ namespace Steamworks
 
         public static bool BIsDlcInstalled(AppId_t a_appId) { return s_ownedDlc.Contains(a_appId.m_AppId); }
 
-        // Steam's default language, which the user has not changed.
-        public static string GetCurrentGameLanguage() { return "english"; }
+        // The language the user chose in the Steam client (STEAM_LANGUAGE, as Steam names it: "schinese"...);
+        // Steam's default, "english", when unset.
+        public static string GetCurrentGameLanguage() { return System.Environment.GetEnvironmentVariable("STEAM_LANGUAGE") ?? "english"; }
 
         // For tests only: the user buys and installs a DLC, and Steam says so.
         public static void GrantDlcForTest(AppId_t a_appId)
