@@ -61,12 +61,14 @@ namespace Host
             Identify(challenge, "m_data", "challenge_first");
             ChallengeCard card = (ChallengeCard)Prefab(typeof(ChallengeCard));
             card.name = "challenge_first";
+            Set(card, "m_assetGuid", card.name);
             Identify(card, "m_cardData", "challenge_first");
             Set(card, "m_challengePrefab", challenge);
             assets.Cards.Add(card);
 
             Component set = Prefab(typeof(ChallengeSet));
             set.name = ChallengeManager.ChallengeSetNames.ChallengeSet_Game.ToString();
+            Set(set, "m_assetGuid", set.name);
             Set(EditorDefaults(set.gameObject.AddComponent<ChallengeTier>()), "m_challengeCardLinks", new List<CardLink> { new CardLink(card) });
             assets.ChallengeSets.Add((ChallengeSet)set);
 
@@ -75,6 +77,7 @@ namespace Host
                 Component cardSet = Prefab(typeof(CardSet));
                 cardSet.name = cards;
                 Set(cardSet, "m_id", cards);
+                Set(cardSet, "m_assetGuid", cards);
                 assets.CardSets.Add((CardSet)cardSet);
             }
         }
@@ -115,6 +118,10 @@ namespace Host
         {
             foreach (Transform root in Resources.FindObjectsOfTypeAll(typeof(Transform)).Cast<Transform>().Where(t => t != null && t.parent == null).ToList())
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
+            // and its scenes closed, for the next run to open afresh.
+            List<UnityEngine.SceneManagement.Scene> scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(SceneManager.GetSceneAt).ToList();
+            foreach (UnityEngine.SceneManagement.Scene scene in scenes) SceneManager.UnloadSceneAsync(scene);
+            EngineLoop.Step(0f);
         }
 
         static Game BuildScene()
