@@ -41,7 +41,7 @@ namespace Host
             for (int frame = 0; frame < maxFrames && !EngineLoop.QuitRequested; frame++)
             {
                 EngineLoop.Step(deltaTime);
-                if (!s_content && AssetManager.Instance != null) Content(AssetManager.Instance);
+                if (!s_content && AssetManager.Instance != null && AssetBundleManager.Instance != null) Content(AssetManager.Instance);
                 if (pressed < presses.Count && Press(presses[pressed])) pressed++;
                 if (pressed == presses.Count && entered.Count > 0 && entered[entered.Count - 1] == stopState) break;
             }
@@ -51,12 +51,13 @@ namespace Host
         // The game data of the first scene, in its plainest working form, given to the asset libraries as AssetManager
         // wakes (before its Start bookmarks them: LoadModAssets reverts to the bookmark): the campaign's challenge set
         // with one tier holding one challenge card, whose challenge has its data id and setup (the home card table),
-        // and the player's initial deck and loadout, empty.
+        // the player's initial deck and loadout, empty, and one add-on.
         static bool s_content;
 
         static void Content(AssetManager assets)
         {
             s_content = true;
+            CustomisationArt();
             Challenge challenge = (Challenge)Prefab(typeof(Challenge));
             Identify(challenge, "m_data", "challenge_first");
             ChallengeCard card = (ChallengeCard)Prefab(typeof(ChallengeCard));
@@ -72,6 +73,16 @@ namespace Host
             Set(EditorDefaults(set.gameObject.AddComponent<ChallengeTier>()), "m_challengeCardLinks", new List<CardLink> { new CardLink(card) });
             assets.ChallengeSets.Add((ChallengeSet)set);
 
+            // One paid add-on on Steam (a DLC this user does not own), for the store's list.
+            Component addon = Prefab(typeof(AddonSet));
+            addon.name = "addonset_first";
+            Set(addon, "m_id", addon.name);
+            Set(addon, "m_assetGuid", addon.name);
+            Set(addon, "m_addonType", AddonSet.AddonType.Paid);
+            Set(addon, "m_availablePlatforms", new List<Game.Platform> { Game.Platform.Steam });
+            Set(addon, "m_platformAdditionalContent", new Fentera.Platform.Models.PlatformAdditionalContent { SteamDLCAppID = 1 });
+            assets.AddonSets.Add((AddonSet)addon);
+
             foreach (string cards in new[] { "player_initial_deck", "player_initial_loadout" })
             {
                 Component cardSet = Prefab(typeof(CardSet));
@@ -80,6 +91,34 @@ namespace Host
                 Set(cardSet, "m_assetGuid", cards);
                 assets.CardSets.Add((CardSet)cardSet);
             }
+        }
+
+        // Blank art that the start screen's customised player loads by reference: a gender set a gender (one ethnicity
+        // set each with its head, one style set, one colour set) and the default armour's model a gender, registered in its bundle under the references the prefabs carry.
+        static void CustomisationArt()
+        {
+            foreach (string gender in new[] { "male", "female" })
+            {
+                PlayerGenderSet set = Art<PlayerGenderSet>("player_gender_" + gender, gender);
+                foreach (string ethnicity in new[] { "caucasian", "hispanic", "asian", "african" })
+                {
+                    Set(Art<PlayerEthnicitySet>("player_ethnicity_" + ethnicity, gender), "m_headModelPrefab", Prefab(typeof(Model)));
+                    Set(set, "m_" + ethnicity + "EthnicitySet", "player_ethnicity_" + ethnicity + ":" + gender);
+                }
+                Art<PlayerStyleSet>("player_styles", gender);
+                Set(set, "m_styleSets", new[] { "player_styles:" + gender });
+                Art<Model>("player_armour", gender);
+                Art<PlayerColourSet>("player_colours", gender);
+                Set(set, "m_colourSets", new[] { "player_colours:" + gender });
+            }
+        }
+
+        static T Art<T>(string bundle, string asset) where T : Component
+        {
+            Component art = Prefab(typeof(T));
+            art.name = asset;
+            AssetBundleManager.Instance.RegisterAsset(bundle, asset, art.gameObject);
+            return (T)art;
         }
 
         // A data object's id, in a field the editor has built.
@@ -132,13 +171,16 @@ namespace Host
             s_prefabs = new GameObject("Prefabs");
             s_prefabs.SetActive(false);
 
+            // The loader's part, before the first scene wakes: its global singletons (the add-on manager).
+            Game.InstantiateSingletons(new[] { Prefab(typeof(AddonManager)).gameObject });
+
             // The singletons GameState_Init instantiates: global ones (IGlobalSingleton) persist across scenes.
             Type[] singletons =
             {
                 typeof(AssetManager), typeof(ProfileManager), typeof(Fentera.Settings.SettingsManager),
                 typeof(Fentera.Quality.QualitySettingsManager), typeof(Fentera.InputManager), typeof(MenuManager),
                 typeof(SoundManager), typeof(UIManager), typeof(StartScreenController), typeof(UIModels),
-                typeof(ModManager), typeof(AssetBundleManager), typeof(AddonManager),
+                typeof(ModManager), typeof(AssetBundleManager),
                 typeof(ChallengeManager), typeof(ShardManager), typeof(CardManager), typeof(TokenManager), typeof(EquipmentStats),
                 typeof(CardTableLoader),
             };
@@ -177,6 +219,9 @@ namespace Host
             Set(game, "m_initialGameState", init);
             Component player = Prefab(typeof(Player));
             OwnChildren(player);
+            Component customisation = (Component)typeof(Player).GetField("m_customisation", Fields).GetValue(player);
+            Set(customisation, "m_maleGenderSet", "player_gender_male:male");
+            Set(customisation, "m_femaleGenderSet", "player_gender_female:female");
             Set(player, "m_initialDeck", new CardSetLink { m_id = "player_initial_deck" });
             Set(player, "m_initialLoadout", new CardSetLink { m_id = "player_initial_loadout" });
             Set(game, "m_playerPrefab", player);
@@ -223,7 +268,10 @@ namespace Host
                 .Where(c => c >= SelectionCategory.Main && c < SelectionCategory.Navigation).Select(c => Selection(typeof(UISelection), c)).ToArray());
             Set(selectionManager, "m_navSelection", Selection(typeof(UINavSelection), SelectionCategory.Navigation));
 
-            // The start screen's menu: its buttons in one group, laid out by a grid.
+            // The start screen's menu: its buttons in one group, laid out by a grid. It is the start scene's, which the
+            // loader brings in before the first scene, so it wakes before ProfileManager is made.
+            UnityEngine.SceneManagement.Scene first = SceneManager.GetActiveScene();
+            SceneManager.SetActiveScene(SceneManager.GetSceneByName("start_scene"));
             StartScreenHelper helper = ScenePart<StartScreenHelper>("StartScreenHelper");
             StartScreenUI ui = Child<StartScreenUI>(helper, "StartScreenUI");
             Set(helper, "m_startScreenUI", ui);
@@ -249,10 +297,16 @@ namespace Host
             Set(addons, "m_backButtonSelectable", Button(addonGroup, addons, "AddonBack"));
             Set(addons, "m_claimButtonSelectable", Button(null, addons, "Claim"));
             AddonContentUIItem item = (AddonContentUIItem)Prefab(typeof(AddonContentUIItem));
+            // The item is a widget and its own button.
+            EditorDefaults(item.gameObject.AddComponent<UIWidget>());
+            UISelectable itemButton = (UISelectable)EditorDefaults(item.gameObject.AddComponent<UISelectable>());
+            itemButton.SelectionCategory = SelectionCategory.Main;
+            Set(item, "m_selectable", itemButton);
             OwnChildren(item);
             Set(addons, "m_addonContentUIItemPrefab", item);
             OwnChildren(addons);
             OwnChildren((SimpleBrowser)typeof(AddonContentUI).GetField("m_browser", Fields).GetValue(addons));
+            SceneManager.SetActiveScene(first);
         }
 
         static UISelectableGroup Group(Component parent, string name, SelectionCategory category)
@@ -297,6 +351,24 @@ namespace Host
                 if (start != null)
                 {
                     OwnChildren(start);
+                    // The customised player it shows: a model a gender, in the default armour.
+                    CustomisedModelDisplay display = (CustomisedModelDisplay)typeof(StartScreenController).GetField("m_customisedModelDisplay", Fields).GetValue(start);
+                    foreach (string gender in new[] { "male", "female" })
+                    {
+                        CustomisationModel model = Child<CustomisationModel>(display, gender);
+                        Model body = (Model)Prefab(typeof(Model));
+                        body.Animator = ChildObject(body, "Animator").AddComponent<Animator>();
+                        body.Animator.gameObject.AddComponent<AnimatorEvents>();
+                        EditorDefaults(body.gameObject.AddComponent<PlayerSkin>());
+                        Set(model, "m_modelPrefab", body);
+                        Set(display, "m_" + gender + "Model", model);
+                    }
+                    Component armour = Prefab(typeof(Armour));
+                    Set(armour, "m_maleModelPrefab", "player_armour:male");
+                    Set(armour, "m_femaleModelPrefab", "player_armour:female");
+                    Set(display, "m_defaultArmour", armour);
+                    Set(start, "m_maleGenderSet", "player_gender_male:male");
+                    Set(start, "m_femaleGenderSet", "player_gender_female:female");
                     AnimatedProp sequence = (AnimatedProp)typeof(StartScreenController).GetField("m_sequence", Fields).GetValue(start);
                     Animated(sequence);
                     sequence.Animator.runtimeAnimatorController = StartSequenceController();

@@ -31,15 +31,17 @@ public abstract class AssetBundleLoadOperation : IEnumerator
 public class AssetBundleLoadAssetOperation : AssetBundleLoadOperation
 {
     private Object m_asset;
+    private int m_frame = Time.frameCount;
 
     public AssetBundleLoadAssetOperation(Object a_asset)
     {
         m_asset = a_asset;
     }
 
+    // Done on a later frame, as a bundle's async load is: a coroutine that waits on it yields at least once
     public override bool IsDone()
     {
-        return true;
+        return Time.frameCount > m_frame;
     }
 
     public T GetAsset<T>() where T : Object
