@@ -307,6 +307,60 @@ namespace Host
             OwnChildren(addons);
             OwnChildren((SimpleBrowser)typeof(AddonContentUI).GetField("m_browser", Fields).GetValue(addons));
             SceneManager.SetActiveScene(first);
+            ModDialogParts();
+        }
+
+        // The mod dialog, awake from the start (the start screen opens it through its Instance), with its menu, its
+        // group (Cancel closes it, through the group's back button), and the 2D UI's nav bar that shows its actions.
+        static void ModDialogParts()
+        {
+            UI2D ui2D = ScenePart<UI2D>("UI2D");
+            GameObject camera = new GameObject("UICamera", typeof(Camera));
+            camera.transform.SetParent(ui2D.transform);
+            Set(ui2D, "m_uiCamera", EditorDefaults(camera.AddComponent<UICamera>()));
+            SelectionNavBar navBar = Child<SelectionNavBar>(ui2D, "PrimaryNavBar");
+            Set(navBar, "m_transition", Child<Transition>(navBar, "Transition"));
+            Set(ui2D, "m_primaryNavBar", navBar);
+
+            UIModDialog dialog = ScenePart<UIModDialog>("UIModDialog");
+            Set(dialog, "m_menu", MenuObject("ModDialog"));
+            UISelectableGroup group = (UISelectableGroup)EditorDefaults(dialog.gameObject.AddComponent<UISelectableGroup>());
+            Set(group, "m_selectionCategory", SelectionCategory.Main);
+            UISelectable back = Button(group, dialog, "ModsBack");
+            Set(group, "m_fallthroughSelectable", back);
+            Set(group, "m_defaultSelectable", back);
+            Set(dialog, "m_percentItemPrefab", Prefab(typeof(UISaveSlotPercentItem)));
+            Set(dialog, "m_modInfoScrollView", ScrollView(dialog, "ModInfo"));
+            OwnChildren(dialog);
+            PipMenu pips = (PipMenu)typeof(UIModDialog).GetField("m_pipMenu", Fields).GetValue(dialog);
+            Set(pips, "m_pipPrefab", Prefab(typeof(UISelectable)));
+            OwnChildren(pips);
+            UIModConfig config = (UIModConfig)typeof(UIModDialog).GetField("m_modConfig", Fields).GetValue(dialog);
+            Set(config, "m_modPrefab", Prefab(typeof(UIMod)));
+            Set(config, "m_modConflictPrefab", Prefab(typeof(UIModConflict)));
+            Set(config, "m_modContentsScrollView", ScrollView(config, "Contents"));
+            OwnChildren(config);
+            // The workshop's featured mod: a button, with its loading and loaded looks fading as panels.
+            Component features = (Component)typeof(UIModDialog).GetField("m_modFeaturePanel", Fields).GetValue(dialog);
+            UIModFeaturePanelItem featured = Child<UIModFeaturePanelItem>(features, "Featured");
+            EditorDefaults(featured.gameObject.AddComponent<UISelectable>());
+            foreach (string look in new[] { "m_loadingContainer", "m_loadedContainer", "m_textureLoadIcon" })
+            {
+                GameObject go = ChildObject(featured, look);
+                EditorDefaults(go.AddComponent<UIPanel>());
+                Set(featured, look, EditorDefaults(go.AddComponent<PanelAlphaTween>()));
+            }
+            OwnChildren(featured);
+            Set(features, "m_featuredItem", featured);
+            OwnChildren(features);
+        }
+
+        // A scroll view on its clipping panel.
+        static UIScrollView ScrollView(Component parent, string name)
+        {
+            GameObject go = ChildObject(parent, name);
+            EditorDefaults(go.AddComponent<UIPanel>());
+            return (UIScrollView)EditorDefaults(go.AddComponent<UIScrollView>());
         }
 
         static UISelectableGroup Group(Component parent, string name, SelectionCategory category)
@@ -516,9 +570,12 @@ namespace Host
             {
                 foreach (FieldInfo f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsStatic || f.GetValue(c) != null) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (f.IsStatic || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     Type ft = f.FieldType;
+                    // A serializable struct's own fields are built the same way.
+                    if (ft.IsValueType && ft.IsDefined(typeof(SerializableAttribute), false) && !ft.IsPrimitive && !ft.IsEnum && ft.Assembly != typeof(Vector3).Assembly)
+                        f.SetValue(c, Defaults(f.GetValue(c)));
+                    if (f.GetValue(c) != null) continue;
                     if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft == typeof(string)) f.SetValue(c, "");
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));

@@ -18,7 +18,6 @@ namespace Host
             List<string> presses = rest.Where(a => a != stop).ToList();
             if (stop == null && presses.Count == 0) stop = "GameState_StartScreen";
             List<string> entered = Boot.Run(frames, stop, presses);
-            foreach (var b in UnityEngine.Resources.FindObjectsOfTypeAll(typeof(UISelectable))) if (b.name == "Mods") Console.WriteLine("DBG Mods active=" + ((UISelectable)b).gameObject.activeSelf + " sel=" + ((UISelectable)b).IsSelectable + " valid=" + ((UISelectable)b).IsValid);
             Console.WriteLine("States entered: " + string.Join(" -> ", entered));
             return stop == null || entered.Contains(stop) ? 0 : 1;
         }
