@@ -130,13 +130,14 @@ namespace Host
             f.SetValue(owner, data);
         }
 
-        // The player's pad, which the stand-ins lack: a press names a button (a UISelectable's object) and is taken
-        // once that button can be hovered (its menu up and done moving, its group open), then the pad moves the
-        // selection onto it and presses Select, as UISelection runs a pad's Select; "Cancel" presses Cancel on the
-        // hovered button.
-        static bool Press(string name)
+        // The player's pad, which the stand-ins lack: a press names a button (a UISelectable's object, or a list's copy
+        // by its name without spaces and "(Clone)" up to its index: "LoadSlot(0)") and is taken once that button can be
+        // hovered (its menu up and done moving, its group open); then the pad moves the selection onto it and presses
+        // Select, as UISelection runs a pad's Select. "Cancel" presses Cancel on the hovered button.
+        public static bool Press(string name)
         {
-            if (MenuManager.Instance == null || MenuManager.Instance.IsTransitioning) return false;
+            // The player waits out the boot (GameState_Init) and menus in motion.
+            if (Game.Instance == null || Game.Instance.ActiveGameState is GameState_Init || MenuManager.Instance.IsTransitioning) return false;
             if (name == "Cancel")
             {
                 UISelection top = UISelectionManager.Selections.LastOrDefault(s => s.IsValid && s.HoveredObject != null);
@@ -145,7 +146,8 @@ namespace Host
                 top.OnCancel();
                 return true;
             }
-            UISelectable button = UnityEngine.Object.FindObjectsOfType<UISelectable>().FirstOrDefault(s => s.name == name && s.IsSelectable && s.IsValid);
+            UISelectable button = UnityEngine.Object.FindObjectsOfType<UISelectable>()
+                .FirstOrDefault(s => (s.name == name || s.name.Replace("(Clone)", "").Replace(" ", "").StartsWith(name) && name.EndsWith(")")) && s.IsSelectable && s.IsValid);
             if (button == null || !UISelection.TryHover(button)) return false;
             Debug.Log("[Pad] Select " + name);
             button.Selection.OnSelect();
@@ -165,6 +167,8 @@ namespace Host
 
         static Game BuildScene()
         {
+            // A run that stopped on an exception left its scene: close it first.
+            if (SceneManager.GetSceneByName("UI").isLoaded) Stop();
             SceneManager.SetActiveScene(SceneManager.CreateScene("UI"));
             // The start screen's scene, loaded beside it; GameState_Profile unloads it once the card table is in.
             SceneManager.CreateScene("start_scene");
@@ -308,6 +312,7 @@ namespace Host
             OwnChildren((SimpleBrowser)typeof(AddonContentUI).GetField("m_browser", Fields).GetValue(addons));
             SceneManager.SetActiveScene(first);
             ModDialogParts();
+            SaveSlotParts();
         }
 
         // The mod dialog, awake from the start (the start screen opens it through its Instance), with its menu, its
@@ -342,6 +347,7 @@ namespace Host
             OwnChildren(config);
             // The workshop's featured mod: a button, with its loading and loaded looks fading as panels.
             Component features = (Component)typeof(UIModDialog).GetField("m_modFeaturePanel", Fields).GetValue(dialog);
+            Set(EditorDefaults(features.gameObject.AddComponent<UISelectableGroup>()), "m_selectionCategory", SelectionCategory.Main);
             UIModFeaturePanelItem featured = Child<UIModFeaturePanelItem>(features, "Featured");
             EditorDefaults(featured.gameObject.AddComponent<UISelectable>());
             foreach (string look in new[] { "m_loadingContainer", "m_loadedContainer", "m_textureLoadIcon" })
@@ -353,6 +359,31 @@ namespace Host
             OwnChildren(featured);
             Set(features, "m_featuredItem", featured);
             OwnChildren(features);
+        }
+
+        // The save slot selector (Load game, and GameState_Profile when no profile is loaded): its menu holds the slots'
+        // container and the back button; a slot is its own group, its load button named "Load" (pressed as
+        // "LoadSlot(n)" once the selector has named it after its slot).
+        static void SaveSlotParts()
+        {
+            UISaveSlotSelector selector = ScenePart<UISaveSlotSelector>("UISaveSlotSelector");
+            Menu menu = MenuObject("SaveSlots");
+            Set(selector, "m_Menu", menu);
+            Set(selector, "m_SelectableGroup", Group(selector, "Slots", SelectionCategory.Main));
+            Set(selector, "m_ItemContainer", ChildObject(menu, "Items").transform);
+            Set(selector, "m_backButtonSelectable", Button(null, menu, "SlotsBack"));
+
+            UISaveSlotContainer slot = (UISaveSlotContainer)Prefab(typeof(UISaveSlotContainer));
+            slot.name = "Slot";
+            UISelectableGroup slotGroup = (UISelectableGroup)EditorDefaults(slot.gameObject.AddComponent<UISelectableGroup>());
+            Set(slotGroup, "m_selectionCategory", SelectionCategory.Main);
+            Set(slot, "m_selectableGroup", slotGroup);
+            Set(slot, "m_selectable", Button(null, slot, "Load"));
+            foreach (string button in new[] { "m_deleteButtonSelectable_Standalone", "m_deleteButtonSelectable_Other", "m_modButtonSelectable" })
+                Set(slot, button, Button(null, slot, button.Substring(2)));
+            Set(slot, "m_percentItemPrefab", Prefab(typeof(UISaveSlotPercentItem)));
+            OwnChildren(slot);
+            Set(selector, "m_SaveSlotSelectorPrefab", slot);
         }
 
         // A scroll view on its clipping panel.

@@ -9,30 +9,112 @@ namespace Game.Tests
     // The start screen's jobs, as the host runs them: the first scene built, the player's presses delivered by name.
     public class StartScreenTests
     {
+        // A machine where the game never ran: no profile in the Steam cloud or on disk, no player prefs.
         static void FreshMachine()
         {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")));
+            Steamworks.SteamRemoteStorage.FileDelete(ProfileUtils.PlayerProfileName + ".profile");
+            foreach (string file in Directory.GetFiles(Application.persistentDataPath)) File.Delete(file);
+            PlayerPrefs.DeleteAll();
         }
 
-        static List<string> Run(string stop, params string[] presses)
+        // A player who has played: New game's profile, saved in its slot as the game saves it.
+        static void SavedNewGame()
         {
-            return Host.Boot.Run(3000, stop, presses);
+            Host.Boot.Run(3000, "GameState_Start", new[] { "NewGame" });
+            ProfileManager.Instance.SaveAsync();
+            Steps(5);
+            Host.Boot.Stop();
         }
 
-        // On a fresh machine the menu offers New game alone; pressing it makes the profile in the first empty slot and
-        // goes on through the profile's loading to GameState_Start, which picks the intro for a first run.
+        static void Steps(int a_frames)
+        {
+            for (int i = 0; i < a_frames; i++) EngineLoop.Step(1f / 30f);
+        }
+
+        static string Menu()
+        {
+            return MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name;
+        }
+
+        // With one slot filled, New game makes the profile in the empty slot and goes on through the profile's
+        // loading to GameState_Start, which picks the intro for a first run.
         [Fact]
         public void NewGame()
         {
             FreshMachine();
-            List<string> entered = Run("GameState_Intro", "NewGame");
+            SavedNewGame();
+            List<string> entered = Host.Boot.Run(3000, "GameState_Intro", new[] { "NewGame" });
             int slot = ProfileManager.Instance.SaveSlot;
-            bool profile = ProfileManager.Instance.IsProfileLoaded;
+            bool firstKept = ProfileManager.Instance.ProfileCollection.Slots[0].ProfileData != null;
             Host.Boot.Stop();
 
             Assert.Equal(new[] { "GameState_Init", "GameState_StartScreen", "GameState_Profile", "GameState_Start", "GameState_Intro" }, entered);
+            Assert.Equal(1, slot);
+            Assert.True(firstKept);
+        }
+
+        // Load game lists the slots; backing out of the list returns to the menu, and the slot chosen is the one loaded
+        // (not the most recent, which the start screen had loaded).
+        [Fact]
+        public void LoadGame()
+        {
+            FreshMachine();
+            SavedNewGame();
+            SavedNewGame();
+            List<string> entered = Host.Boot.Run(3000, "GameState_Start", new[] { "LoadGame", "SlotsBack", "LoadGame", "LoadSlot(0)" });
+            int slot = ProfileManager.Instance.SaveSlot;
+            Host.Boot.Stop();
+
+            Assert.Equal(new[] { "GameState_Init", "GameState_StartScreen", "GameState_Profile", "GameState_Start" }, entered);
             Assert.Equal(0, slot);
-            Assert.True(profile);
+        }
+
+        [Fact]
+        public void Continue()
+        {
+            FreshMachine();
+            SavedNewGame();
+            List<string> entered = Host.Boot.Run(3000, "GameState_Start", new[] { "Continue" });
+            bool loaded = ProfileManager.Instance.IsProfileLoaded && ProfileManager.Instance.SaveSlot == 0;
+            Host.Boot.Stop();
+
+            Assert.Equal(new[] { "GameState_Init", "GameState_StartScreen", "GameState_Profile", "GameState_Start" }, entered);
+            Assert.True(loaded);
+        }
+
+        [Fact]
+        public void Mods()
+        {
+            FreshMachine();
+            SavedNewGame();
+            Host.Boot.Run(300, null, new[] { "Mods" });
+            string open = Menu();
+            while (!Host.Boot.Press("Cancel")) Steps(1);
+            Steps(90);
+            string back = Menu();
+            Host.Boot.Stop();
+
+            Assert.Equal("ModDialog", open);
+            Assert.Equal("StartScreenReady", back);
+        }
+
+        // Store opens the add-on content with the one add-on listed, and Cancel comes back to the menu.
+        [Fact]
+        public void Store()
+        {
+            FreshMachine();
+            SavedNewGame();
+            Host.Boot.Run(300, null, new[] { "Store" });
+            string open = Menu();
+            int listed = UnityEngine.Object.FindObjectsOfType<AddonContentUIItem>().Length;
+            while (!Host.Boot.Press("Cancel")) Steps(1);
+            Steps(90);
+            string back = Menu();
+            Host.Boot.Stop();
+
+            Assert.Equal("AddonContent", open);
+            Assert.Equal(1, listed);
+            Assert.Equal("StartScreenReady", back);
         }
 
         // With the Steam client's language Chinese, the settings take it as the text language and the start screen
@@ -44,8 +126,8 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("STEAM_LANGUAGE", "schinese");
             try
             {
-                Run("GameState_StartScreen");
-                for (int i = 0; i < 60; i++) EngineLoop.Step(1f / 30f);
+                Host.Boot.Run(3000, "GameState_StartScreen");
+                Steps(60);
                 Transform logos = StartScreenController.Instance.transform;
                 bool chinese = logos.Find("m_chineseLogo").gameObject.activeSelf, english = logos.Find("m_defaultLogo").gameObject.activeSelf;
                 Host.Boot.Stop();
