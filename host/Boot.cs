@@ -51,7 +51,8 @@ namespace Host
         // The game data of the first scene, in its plainest working form, given to the asset libraries as AssetManager
         // wakes (before its Start bookmarks them: LoadModAssets reverts to the bookmark): the campaign's challenge set
         // with one tier holding one challenge card, whose challenge has its data id and setup (the home card table),
-        // the player's initial deck and loadout, empty, and one add-on.
+        // the player's initial deck and loadout, empty, the card manager's two high score
+        // traits and one add-on.
         static bool s_content;
 
         static void Content(AssetManager assets)
@@ -72,6 +73,15 @@ namespace Host
             Set(set, "m_assetGuid", set.name);
             Set(EditorDefaults(set.gameObject.AddComponent<ChallengeTier>()), "m_challengeCardLinks", new List<CardLink> { new CardLink(card) });
             assets.ChallengeSets.Add((ChallengeSet)set);
+
+            // The card manager's high score traits.
+            foreach (string trait in new[] { "trait_high_score", "trait_high_score_short" })
+            {
+                Component t = Prefab(typeof(Trait));
+                t.name = trait;
+                Set(t, "m_assetGuid", trait);
+                assets.Traits.Add((Trait)t);
+            }
 
             // One paid add-on on Steam (a DLC this user does not own), for the store's list.
             Component addon = Prefab(typeof(AddonSet));
@@ -138,6 +148,15 @@ namespace Host
         {
             // The player waits out the boot (GameState_Init) and menus in motion.
             if (Game.Instance == null || Game.Instance.ActiveGameState is GameState_Init || MenuManager.Instance.IsTransitioning) return false;
+            // "Save" stands in for the rest of a first run, which the first scene does not hold (the intro's card table):
+            // once New game's profile is set up, it is saved in its slot as the game's first save would.
+            if (name == "Save")
+            {
+                if (!(Game.Instance.ActiveGameState is GameState_Start || Game.Instance.ActiveGameState is GameState_Intro)) return false;
+                Debug.Log("[Pad] Save");
+                ProfileManager.Instance.SaveAsync();
+                return true;
+            }
             if (name == "Cancel")
             {
                 UISelection top = UISelectionManager.Selections.LastOrDefault(s => s.IsValid && s.HoveredObject != null);
@@ -495,9 +514,12 @@ namespace Host
                     Set(table, "m_sceneReference", "scenes:card_table.unity");
                     Set(tables, "m_cardTableScenes", new[] { new CardTableLoader.CardTableSceneDef { SceneType = CardTableLoader.CardTableSceneType.Default, Scene = table } });
                 }
-                // The card manager's templates, borders and effect sets sit beside it.
+                // The card manager's templates, borders and effect sets sit beside it; its high score traits link to theirs.
                 if (go.GetComponent<CardManager>() != null)
                 {
+                    CardManager cards = go.GetComponent<CardManager>();
+                    cards.HighScoreCardTrait.TraitLink.m_id = "trait_high_score";
+                    cards.HighScoreShortCardTrait.TraitLink.m_id = "trait_high_score_short";
                     foreach (Type part in new[] { typeof(CardManagerTemplates), typeof(CardManagerBorders), typeof(CardManagerEffectSets) })
                         EditorDefaults(go.AddComponent(part));
                 }

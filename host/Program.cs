@@ -1,7 +1,7 @@
-// dotnet run --project host [-- [FRAMES] [STATE] [BUTTON...]]: boots the game on the stand-ins, from GameState_Init
-// to the start screen (or the state named), printing the game's log and the states entered; the buttons named are
-// pressed in order, standing in for the player's pad. It stops at the state (after the last press) or after FRAMES
-// frames (default 3000); without a state named it stops at the start screen, or with presses runs every frame.
+// dotnet run --project host [-- [FRAMES] [STATE] [BUTTON...]]: boots the game on the stand-ins from GameState_Init,
+// printing the game's log, the states entered and at the end the menu and logo shown; the buttons named are pressed
+// in order, standing in for the player's pad. It stops at the state named (once the last press is made) or after
+// FRAMES frames (default 3000); with no argument at all, at the start screen.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,13 +12,20 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            int frames = args.Length > 0 && int.TryParse(args[0], out int n) ? n : 3000;
-            List<string> rest = args.SkipWhile(a => int.TryParse(a, out _)).ToList();
+            bool framesGiven = args.Length > 0 && int.TryParse(args[0], out _);
+            int frames = framesGiven ? int.Parse(args[0]) : 3000;
+            List<string> rest = args.Skip(framesGiven ? 1 : 0).ToList();
             string stop = rest.FirstOrDefault(a => a.StartsWith("GameState_"));
             List<string> presses = rest.Where(a => a != stop).ToList();
-            if (stop == null && presses.Count == 0) stop = "GameState_StartScreen";
+            if (stop == null && presses.Count == 0 && !framesGiven) stop = "GameState_StartScreen";
             List<string> entered = Boot.Run(frames, stop, presses);
             Console.WriteLine("States entered: " + string.Join(" -> ", entered));
+            // What the screen shows at the end: the menu on top and, on the start screen, the logo (its language's).
+            if (MenuManager.Instance != null && MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary) != null)
+                Console.WriteLine("Menu shown: " + MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name);
+            if (StartScreenController.Instance != null)
+                foreach (UnityEngine.Transform logo in StartScreenController.Instance.transform)
+                    if (logo.name.EndsWith("Logo") && logo.gameObject.activeSelf) Console.WriteLine("Logo shown: " + logo.name);
             return stop == null || entered.Contains(stop) ? 0 : 1;
         }
     }

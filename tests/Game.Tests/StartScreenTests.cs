@@ -17,12 +17,10 @@ namespace Game.Tests
             PlayerPrefs.DeleteAll();
         }
 
-        // A player who has played: New game's profile, saved in its slot as the game saves it.
+        // A player who has played: New game's profile, saved in its slot.
         static void SavedNewGame()
         {
-            Host.Boot.Run(3000, "GameState_Start", new[] { "NewGame" });
-            ProfileManager.Instance.SaveAsync();
-            Steps(5);
+            Host.Boot.Run(3000, "GameState_Intro", new[] { "NewGame", "Save" });
             Host.Boot.Stop();
         }
 
