@@ -51,8 +51,8 @@ namespace Host
         // The game data of the first scene, in its plainest working form, given to the asset libraries as AssetManager
         // wakes (before its Start bookmarks them: LoadModAssets reverts to the bookmark): the campaign's challenge set
         // with one tier holding one challenge card, whose challenge has its data id and setup (the home card table),
-        // the player's initial deck and loadout, empty, the card manager's two high score
-        // traits and one add-on.
+        // the player's initial deck and loadout, empty, the card manager's two high score traits and one add-on; and
+        // the customised player's blank art.
         static bool s_content;
 
         static void Content(AssetManager assets)
@@ -104,7 +104,8 @@ namespace Host
         }
 
         // Blank art that the start screen's customised player loads by reference: a gender set a gender (one ethnicity
-        // set each with its head, one style set, one colour set) and the default armour's model a gender, registered in its bundle under the references the prefabs carry.
+        // set each with its head, one style set, one colour set) and the default armour's model a gender, each
+        // registered in its bundle under the reference the prefabs carry.
         static void CustomisationArt()
         {
             foreach (string gender in new[] { "male", "female" })
@@ -178,7 +179,7 @@ namespace Host
         {
             foreach (Transform root in Resources.FindObjectsOfTypeAll(typeof(Transform)).Cast<Transform>().Where(t => t != null && t.parent == null).ToList())
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
-            // and its scenes closed, for the next run to open afresh.
+            // Its scenes close too, for the next run to open afresh.
             List<UnityEngine.SceneManagement.Scene> scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(SceneManager.GetSceneAt).ToList();
             foreach (UnityEngine.SceneManagement.Scene scene in scenes) SceneManager.UnloadSceneAsync(scene);
             EngineLoop.Step(0f);
@@ -317,7 +318,7 @@ namespace Host
             Set(addons, "m_menu", MenuObject("AddonContent"));
             UISelectableGroup addonGroup = Group(addons, "Selectables", SelectionCategory.Main);
             Set(addons, "m_selectableGroup", addonGroup);
-            Set(addons, "m_backButtonSelectable", Button(addonGroup, addons, "AddonBack"));
+            Set(addons, "m_backButtonSelectable", Button(null, addons, "AddonBack"));
             Set(addons, "m_claimButtonSelectable", Button(null, addons, "Claim"));
             AddonContentUIItem item = (AddonContentUIItem)Prefab(typeof(AddonContentUIItem));
             // The item is a widget and its own button.
