@@ -213,9 +213,8 @@ namespace Host
                 (typeof(IGlobalSingleton).IsAssignableFrom(type) ? global : local).Add(Prefab(type).gameObject);
             local.Add(UI3DPrefab());
 
-            // Options and meta: the global strings (the controls' names), the voice, the achievements with their loader
-            // and stat manager prefabs (no achievements listed), and the debug menu.
-            local.Add(Prefab(typeof(GlobalStrings)).gameObject);
+            // Options and meta: the voice, the achievements with their loader and stat manager prefabs (no achievements
+            // listed), and the debug menu.
             local.Add(Prefab(typeof(Voice)).gameObject);
             Component achievements = Prefab(typeof(AchievementManager));
             Set(achievements, "m_achivementLoaderPrefab", Prefab(typeof(AchievementLoader)));

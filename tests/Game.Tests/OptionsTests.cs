@@ -45,9 +45,6 @@ namespace Game.Tests
         private static void Start()
         {
             typeof(PlayerPrefs).GetField("s_values", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-            // The start screen's InControlManager and LanguageManager, while the host does not build them
-            if (InControlManager.Instance == null) new GameObject("InControl").AddComponent<InControlManager>();
-            if (LanguageManager.Instance == null) new GameObject("LanguageManager").AddComponent<LanguageManager>();
             Assert.Contains("GameState_StartScreen", Host.Boot.Run(3000, "GameState_StartScreen"));
         }
 
