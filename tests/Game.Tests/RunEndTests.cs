@@ -60,6 +60,31 @@ namespace Game.Tests
             return Token.Build(look, null);
         }
 
+        // The card table's parts the states look up: its camera stack, the music channels, the token and shard managers.
+        private static TokenManager Table()
+        {
+            CardCamera camera = Manager<CardCamera>();
+            Boot.OwnChildren(camera);
+            GameObject music = new GameObject("MusicManager");
+            music.SetActive(false);
+            MusicManager manager = (MusicManager)Boot.EditorDefaults(music.AddComponent<MusicManager>());
+            SoundGroup Channel(string a_name)
+            {
+                SoundGroup channel = Boot.Child<SoundGroup>(manager, a_name);
+                Boot.Set(channel, "m_instances", new[] { Boot.Child<AudioSource>(channel, "Source") });
+                return channel;
+            }
+            Boot.Set(manager, "m_channels", new[] { Channel("A"), Channel("B") });
+            music.SetActive(true);
+            Manager<ShardManager>();
+            GameObject tokens = new GameObject("TokenManager");
+            tokens.SetActive(false);
+            TokenManager tokenManager = (TokenManager)Boot.EditorDefaults(tokens.AddComponent<TokenManager>());
+            Boot.Set(tokenManager, "m_activationMenu", Boot.MenuObject("TokenActivation"));
+            tokens.SetActive(true);
+            return tokenManager;
+        }
+
         private static T Manager<T>() where T : Component
         {
             return (T)Boot.EditorDefaults(new GameObject(typeof(T).Name).AddComponent<T>());
@@ -75,6 +100,46 @@ namespace Game.Tests
         {
             for (int i = 0; i < a_count; i++)
                 EngineLoop.Step(1f / 30f);
+        }
+
+        // The end credits: the attract camera and the credits menu come up, the music plays, and continue (only the
+        // credits' button answers, once) goes on to unlock the two tokens waiting to be activated.
+        [Fact]
+        public void EndCreditsContinueGoesOnToUnlockPendingTokens()
+        {
+            TokenManager tokens = Table();
+            tokens.AddToPendingActivation(MakeToken());
+            tokens.AddToPendingActivation(MakeToken());
+            GameState_EndCredits state = (GameState_EndCredits)TheGame.GetGameState<GameState_EndCredits>();
+            Menu menu = Boot.MenuObject("Credits");
+            Boot.Set(state, "m_creditsMenu", menu);
+            UISelectableGroup group = Group(menu, "Continue", SelectionCategory.Main, "Continue");
+            Boot.Set(state, "m_creditSelectGroup", group);
+            Boot.Set(state, "m_creditSelectable", group.DefaultSelectable);
+            CreditsControls controls = Boot.Child<CreditsControls>(menu, "Controls");
+            Boot.OwnChildren(controls);
+            Boot.Set(controls, "m_selectable", null);
+            Boot.Set(controls, "m_cardContainer", null);
+            UIScrollView scroll = Boot.Child<UIScrollView>(controls, "Scroll");
+            scroll.gameObject.AddComponent<UIPanel>();
+            Boot.Set(controls, "m_scrollView", scroll);
+            Boot.Set(state, "m_creditsControls", controls);
+            SoundSet music = Manager<SoundSet>();
+            Boot.Set(state, "m_music", music);
+            UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
+            Frames(1);
+
+            TheGame.SetActiveGameState<GameState_EndCredits>();
+            Frames(60);
+            Assert.True(menu.gameObject.activeSelf);
+            Assert.Equal(CardCamera.Instance.AttractCamera, CardCamera.Instance.TopCamera);
+            Assert.Equal(music, MusicManager.Instance.CurrentMusic);
+            Assert.False(UISelection.TrySelect(other));
+
+            Assert.True(UISelection.TrySelect(group.DefaultSelectable));
+            Assert.False(UISelection.TrySelect(group.DefaultSelectable));
+            Assert.IsType<GameState_TokenUnlock>(TheGame.ActiveGameState);
+            Assert.True(GameState_TokenUnlock.SHOW_CHALLENGE_CARD);
         }
 
         // The demo's end: its menu up, its continue button the only one that answers; continue drops the tokens
