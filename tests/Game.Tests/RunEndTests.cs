@@ -19,9 +19,12 @@ namespace Game.Tests
             Selections();
         }
 
+        // The next boot makes its "UI" scene again: this run's scene is replaced, as the game's own restart does.
         public void Dispose()
         {
             Boot.Stop();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("empty");
+            EngineLoop.Step(0f);
         }
 
         // The first scene's selection manager: one selection a category, each with its blocker group.
@@ -60,34 +63,51 @@ namespace Game.Tests
             return Token.Build(look, null);
         }
 
-        // The card table's parts the states look up: its camera stack, the music channels, the token and shard managers.
+        // The parts the states look up: the card table's camera stack, the music channels, the voice, the token and shard managers.
         private static TokenManager Table()
         {
-            CardCamera camera = Manager<CardCamera>();
-            Boot.OwnChildren(camera);
-            GameObject music = new GameObject("MusicManager");
-            music.SetActive(false);
-            MusicManager manager = (MusicManager)Boot.EditorDefaults(music.AddComponent<MusicManager>());
-            SoundGroup Channel(string a_name)
+            Manager<CardCamera>(Boot.OwnChildren);
+            Manager<MusicManager>(a_music =>
             {
-                SoundGroup channel = Boot.Child<SoundGroup>(manager, a_name);
-                Boot.Set(channel, "m_instances", new[] { Boot.Child<AudioSource>(channel, "Source") });
-                return channel;
-            }
-            Boot.Set(manager, "m_channels", new[] { Channel("A"), Channel("B") });
-            music.SetActive(true);
+                SoundGroup Channel(string a_name)
+                {
+                    SoundGroup channel = Boot.Child<SoundGroup>(a_music, a_name);
+                    Boot.Set(channel, "m_instances", new[] { Boot.Child<AudioSource>(channel, "Source") });
+                    return channel;
+                }
+                Boot.Set(a_music, "m_channels", new[] { Channel("A"), Channel("B") });
+            });
             Manager<ShardManager>();
-            GameObject tokens = new GameObject("TokenManager");
-            tokens.SetActive(false);
-            TokenManager tokenManager = (TokenManager)Boot.EditorDefaults(tokens.AddComponent<TokenManager>());
-            Boot.Set(tokenManager, "m_activationMenu", Boot.MenuObject("TokenActivation"));
-            tokens.SetActive(true);
-            return tokenManager;
+            Manager<Voice>(a_voice => a_voice.gameObject.AddComponent<AudioSource>());
+            return Manager<TokenManager>(a_tokens => Boot.Set(a_tokens, "m_activationMenu", Boot.MenuObject("TokenActivation")));
         }
 
-        private static T Manager<T>() where T : Component
+        // A dialogue prefab with two buttons (yes, no), as the prompts are made.
+        private static Dialogue Prompt()
         {
-            return (T)Boot.EditorDefaults(new GameObject(typeof(T).Name).AddComponent<T>());
+            Dialogue dialogue = (Dialogue)Boot.Prefab(typeof(Dialogue));
+            Boot.Set(dialogue, "m_priority", MenuManager.StackPriority.Dialogue);
+            UIDialogue ui = (UIDialogue)Boot.Prefab(typeof(UIDialogue));
+            UIDialogueButton button = (UIDialogueButton)Boot.Prefab(typeof(UIDialogueButton));
+            Boot.OwnChildren(button);
+            button.GetComponentInChildren<UILabel>(true).gameObject.AddComponent<UILocalize>();
+            Boot.Set(ui, "m_buttonPrefab", button);
+            Boot.Set(ui, "m_buttonParents", new[] { Boot.ChildObject(ui, "Yes").transform, Boot.ChildObject(ui, "No").transform });
+            Boot.Set(ui, "m_selectableGroup", Group(ui, "Buttons", SelectionCategory.Dialogue));
+            Boot.Set(dialogue, "m_uiPrefab", ui);
+            Boot.Set(dialogue, "m_optionData", new[] { "Yes", "No" }.Select(a_text => new Dialogue.OptionData { Text = Boot.Child<VariableStringComponent>(dialogue, a_text) }).ToArray());
+            return dialogue;
+        }
+
+        // A scene object, its fields set before it wakes.
+        private static T Manager<T>(Action<T> a_setup = null) where T : Component
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            T component = (T)Boot.EditorDefaults(go.AddComponent<T>());
+            a_setup?.Invoke(component);
+            go.SetActive(true);
+            return component;
         }
 
         // The game's Game class, which the tests' namespace hides.
@@ -140,6 +160,61 @@ namespace Game.Tests
             Assert.False(UISelection.TrySelect(group.DefaultSelectable));
             Assert.IsType<GameState_TokenUnlock>(TheGame.ActiveGameState);
             Assert.True(GameState_TokenUnlock.SHOW_CHALLENGE_CARD);
+        }
+
+        // Forfeit from the pause menu in a fight: pausing enters GameState_Level_Pause under the pause menu; forfeit
+        // asks first (no keeps the run), yes closes the menu and fails the fight as forfeited.
+        [Fact]
+        public void PauseForfeitAsksThenFailsTheFight()
+        {
+            Table();
+            Manager<UIInventory>(a_inventory => Boot.Set(a_inventory, "m_states", new UIInventoryState[] { Boot.Child<UIInventoryState_Closed>(a_inventory, "Closed") }))
+                .Push<UIInventoryState_Closed>();
+            ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
+            Menu menu = Boot.MenuObject("Pause");
+            Boot.Set(menu, "m_priority", MenuManager.StackPriority.Secondary);
+            Boot.Child<Transition>(menu, "Fade");
+            PauseMenu pause = (PauseMenu)Boot.EditorDefaults(menu.gameObject.AddComponent<PauseMenu>());
+            Boot.Set(pause, "m_menu", menu);
+            Boot.OwnChildren(pause);
+            UISelectableGroup buttons = (UISelectableGroup)typeof(PauseMenu).GetField("m_selectableGroup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pause);
+            foreach (UISelectable button in pause.GetComponentsInChildren<UISelectable>(true))
+            {
+                button.gameObject.AddComponent<UIButton>();
+                buttons.Selectables.Add(button);
+            }
+            Boot.Set(pause, "m_forfeitPromptDialoguePrefab", Prompt());
+            PauseMenuManager manager = Manager<PauseMenuManager>(a_manager => Boot.Set(a_manager, "m_pauseMenu", pause));
+            Boot.Set(MenuManager.Instance, "m_pauseMenuManager", manager);
+            Boot.Set(TheGame.GetGameState<GameState_Level_Play>(), "m_playMenu", Boot.MenuObject("Play"));
+            Boot.Set(TheGame.GetGameState<GameState_Level_Pause>(), "m_pauseMenu", Boot.MenuObject("Paused"));
+            CombatEncounter fight = new GameObject("Fight").AddComponent<CombatEncounter>();
+            fight.enabled = false; // its Start hooks the player's fighter, whom this run does not hold
+            CombatEncounter failed = null;
+            CombatEncounter.OnFailed += a_fight => failed = a_fight;
+            TheGame.SetActiveGameState<GameState_Level_Play>();
+            Frames(2);
+
+            MenuManager.Instance.PauseMenuManager.SetState(PauseMenuManager.StateType.Pause);
+            Frames(30);
+            Assert.IsType<GameState_Level_Pause>(TheGame.ActiveGameState);
+            Assert.True(menu.gameObject.activeSelf);
+            UISelectable forfeit = (UISelectable)typeof(PauseMenu).GetField("m_forfeitSelectable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pause);
+            UIDialogueButton[] Answer()
+            {
+                Assert.True(UISelection.TrySelect(forfeit));
+                Frames(2);
+                return MenuManager.Instance.GetStack(MenuManager.StackPriority.Dialogue).CurrentMenu().GetComponentsInChildren<UIDialogueButton>();
+            }
+            Assert.True(UISelection.TrySelect(Answer()[1].Selectable));
+            Frames(30);
+            Assert.Equal(PlayerDeathType.Alive, Player.Instance.DeathType);
+
+            Assert.True(UISelection.TrySelect(Answer()[0].Selectable));
+            Frames(30);
+            Assert.Equal(PlayerDeathType.Forfeit, Player.Instance.DeathType);
+            Assert.Equal(fight, failed);
+            Assert.False(menu.gameObject.activeSelf);
         }
 
         // The demo's end: its menu up, its continue button the only one that answers; continue drops the tokens
