@@ -15,14 +15,23 @@ namespace Game.Tests
         public RunEndTests()
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "ends-" + Guid.NewGuid().ToString("N")));
+            NewScene();
             Boot.Run(3000, "GameState_StartScreen");
             Selections();
         }
 
-        // The next boot makes its "UI" scene again: this run's scene is replaced, as the game's own restart does.
+        // The profile is deleted as the game's restart deletes it: the cloud files outlive the run.
         public void Dispose()
         {
+            Fentera.Platform.PlatformLocator.GetCurrentPlatform()?.DeleteProfileAsync(false);
             Boot.Stop();
+            NewScene();
+        }
+
+        // Each boot makes its "UI" scene anew, which Boot.Stop leaves loaded: the scene before is replaced, as the game's
+        // own restart does.
+        private static void NewScene()
+        {
             UnityEngine.SceneManagement.SceneManager.LoadScene("empty");
             EngineLoop.Step(0f);
         }
