@@ -23,7 +23,8 @@ namespace Game.Tests
         // The profile is deleted as the game's restart deletes it: the cloud files outlive the run.
         public void Dispose()
         {
-            Fentera.Platform.PlatformLocator.GetCurrentPlatform()?.DeleteProfileAsync(false);
+            if (TheGame != null)
+                Fentera.Platform.PlatformLocator.GetCurrentPlatform().DeleteProfileAsync(false);
             Boot.Stop();
             NewScene();
         }
@@ -108,6 +109,23 @@ namespace Game.Tests
             return dialogue;
         }
 
+        private static T Get<T>(object a_target, string a_field)
+        {
+            return (T)a_target.GetType().GetField(a_field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(a_target);
+        }
+
+        // A menu's buttons, each in the menu's selectable group.
+        private static UISelectableGroup Buttons(Component a_menu)
+        {
+            UISelectableGroup group = Get<UISelectableGroup>(a_menu, "m_selectableGroup");
+            foreach (UISelectable button in a_menu.GetComponentsInChildren<UISelectable>(true))
+            {
+                button.gameObject.AddComponent<UIButton>();
+                group.Selectables.Add(button);
+            }
+            return group;
+        }
+
         // A scene object, its fields set before it wakes.
         private static T Manager<T>(Action<T> a_setup = null) where T : Component
         {
@@ -186,12 +204,7 @@ namespace Game.Tests
             PauseMenu pause = (PauseMenu)Boot.EditorDefaults(menu.gameObject.AddComponent<PauseMenu>());
             Boot.Set(pause, "m_menu", menu);
             Boot.OwnChildren(pause);
-            UISelectableGroup buttons = (UISelectableGroup)typeof(PauseMenu).GetField("m_selectableGroup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pause);
-            foreach (UISelectable button in pause.GetComponentsInChildren<UISelectable>(true))
-            {
-                button.gameObject.AddComponent<UIButton>();
-                buttons.Selectables.Add(button);
-            }
+            Buttons(pause);
             Boot.Set(pause, "m_forfeitPromptDialoguePrefab", Prompt());
             PauseMenuManager manager = Manager<PauseMenuManager>(a_manager => Boot.Set(a_manager, "m_pauseMenu", pause));
             Boot.Set(MenuManager.Instance, "m_pauseMenuManager", manager);
@@ -208,7 +221,7 @@ namespace Game.Tests
             Frames(30);
             Assert.IsType<GameState_Level_Pause>(TheGame.ActiveGameState);
             Assert.True(menu.gameObject.activeSelf);
-            UISelectable forfeit = (UISelectable)typeof(PauseMenu).GetField("m_forfeitSelectable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pause);
+            UISelectable forfeit = Get<UISelectable>(pause, "m_forfeitSelectable");
             UIDialogueButton[] Answer()
             {
                 Assert.True(UISelection.TrySelect(forfeit));
@@ -224,6 +237,26 @@ namespace Game.Tests
             Assert.Equal(PlayerDeathType.Forfeit, Player.Instance.DeathType);
             Assert.Equal(fight, failed);
             Assert.False(menu.gameObject.activeSelf);
+        }
+
+        // The pause screen's exit restarts the game (the profile deleted, the scene cleared); its forfeit stays off
+        // with no run in progress.
+        [Fact]
+        public void PauseExitRestartsTheGame()
+        {
+            Boot.Set(MenuManager.Instance, "m_pauseMenuManager", Manager<PauseMenuManager>());
+            Menu menu = Boot.MenuObject("PauseScreen");
+            PauseScreen screen = Boot.Child<PauseScreen>(menu, "Screen");
+            Boot.OwnChildren(screen);
+            Buttons(screen);
+            Frames(1);
+
+            MenuManager.Instance.Push(menu);
+            Frames(2);
+            Assert.False(UISelection.TrySelect(Get<UISelectable>(screen, "m_forfeit")));
+            Assert.True(UISelection.TrySelect(Get<UISelectable>(screen, "m_exit")));
+            Frames(60);
+            Assert.Null(TheGame);
         }
 
         // The demo's end: its menu up, its continue button the only one that answers; continue drops the tokens
