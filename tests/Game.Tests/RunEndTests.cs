@@ -65,12 +65,18 @@ namespace Game.Tests
             return group;
         }
 
-        // A token as the game builds one, from an appearance with a blank model.
+        // A token as the game builds one for an add-on, from an appearance with a blank model.
         private static Token MakeToken()
         {
             TokenAppearance look = (TokenAppearance)Boot.Prefab(typeof(TokenAppearance));
-            Boot.Set(look, "m_modelPrefab", Boot.Prefab(typeof(Model)));
-            return Token.Build(look, null);
+            Model model = (Model)Boot.Prefab(typeof(Model));
+            model.Animator = Boot.ChildObject(model, "Animator").AddComponent<Animator>();
+            model.Animator.gameObject.AddComponent<AnimatorEvents>();
+            model.gameObject.AddComponent<MeshRenderer>();
+            model.gameObject.AddComponent<BoxCollider>();
+            Boot.Set(look, "m_modelPrefab", model);
+            Component addon = Boot.Prefab(typeof(TokenAddon));
+            return Token.Build(look, (TokenOwner)Boot.EditorDefaults(addon.gameObject.AddComponent<TokenOwner>()));
         }
 
         // The parts the states look up: the card table's camera stack, the music channels, the voice, the token and shard managers.
@@ -89,7 +95,21 @@ namespace Game.Tests
             });
             Manager<ShardManager>();
             Manager<Voice>(a_voice => a_voice.gameObject.AddComponent<AudioSource>());
-            return Manager<TokenManager>(a_tokens => Boot.Set(a_tokens, "m_activationMenu", Boot.MenuObject("TokenActivation")));
+            Manager<Dealer>(a_dealer =>
+            {
+                Boot.OwnChildren(a_dealer);
+                Boot.Animated(a_dealer);
+            });
+            return Manager<TokenManager>(a_tokens =>
+            {
+                Boot.Set(a_tokens, "m_activationMenu", Boot.MenuObject("TokenActivation"));
+                foreach (string node in new[] { "m_challengeGoldNode", "m_challengeSilverNode" })
+                {
+                    TokenNode tokenNode = Boot.Child<TokenNode>(a_tokens, node);
+                    Boot.Animated(tokenNode);
+                    Boot.Set(a_tokens, node, tokenNode);
+                }
+            });
         }
 
         // A dialogue prefab with two buttons (yes, no), as the prompts are made.
@@ -257,6 +277,55 @@ namespace Game.Tests
             Assert.True(UISelection.TrySelect(Get<UISelectable>(screen, "m_exit")));
             Frames(60);
             Assert.Null(TheGame);
+        }
+
+        // Token unlock, entered as the start and the credits enter it with tokens won and not yet activated: the tokens
+        // float up and are picked in turn (only the one offered answers), then the challenge map comes up.
+        [Fact]
+        public void TokenUnlockActivatesEachPendingTokenThenShowsTheChallengeMap()
+        {
+            TokenManager tokens = Table();
+            Boot.Set(TheGame.GetGameState<GameState_TokenUnlock>(), "m_menu", Boot.MenuObject("TokenUnlock"));
+            Boot.Set(UI3D.Instance, "m_tokenFocusPivot", Boot.ChildObject(UI3D.Instance, "TokenFocus").transform);
+            Manager<TokenPositions>(a_positions =>
+            {
+                TokenFloater floater = Boot.Child<TokenFloater>(a_positions, "Floater");
+                Boot.OwnChildren(floater);
+                Boot.Set(floater, "m_selectableGroup", Group(floater, "Tokens", SelectionCategory.Main));
+                Boot.Set(a_positions, "m_tokenFloater", floater);
+            });
+            Manager<DeckManager>(a_deck =>
+            {
+                CardSetModifierContainer rewards = Boot.Child<CardSetModifierContainer>(a_deck, "Rewards");
+                Boot.OwnChildren(rewards);
+                Boot.Set(rewards, "m_selectableGroup", Group(rewards, "Cards", SelectionCategory.Main));
+                Boot.Set(a_deck, "m_cardSetModifierContainer", rewards);
+            });
+            foreach (string cards in new[] { "m_initialDeck", "m_initialLoadout" })
+            {
+                CardSet set = (CardSet)Boot.Prefab(typeof(CardSet));
+                Boot.Set(set, "m_id", cards);
+                Boot.Set(set, "m_assetGuid", cards);
+                AssetManager.Instance.CardSets.Add(set);
+                Boot.Set(Player.Instance, cards, new CardSetLink(set));
+            }
+            Token[] pending = { MakeToken(), MakeToken() };
+            foreach (Token token in pending)
+                tokens.AddToPendingActivation(token);
+            Boot.Set(TheGame.GetGameState<GameState_ChallengeMap>(), "m_challengeMapMenu", Boot.MenuObject("ChallengeMap"));
+            Frames(1);
+
+            TheGame.SetActiveGameState<GameState_TokenUnlock>();
+            Frames(120);
+            Assert.IsType<GameState_TokenUnlock>(TheGame.ActiveGameState);
+            Assert.False(UISelection.TrySelect(pending[1].Selectable));
+            Assert.True(UISelection.TrySelect(pending[0].Selectable));
+            Frames(120);
+            Assert.True(pending[0] == null);
+            Assert.True(UISelection.TrySelect(pending[1].Selectable));
+            Frames(120);
+            Assert.True(pending[1] == null);
+            Assert.IsType<GameState_ChallengeMap>(TheGame.ActiveGameState);
         }
 
         // The demo's end: its menu up, its continue button the only one that answers; continue drops the tokens
