@@ -112,6 +112,19 @@ namespace Game.Tests
             });
         }
 
+        // The card table's decks and containers, each container a blank child.
+        private static DeckManager Deck()
+        {
+            return Manager<DeckManager>(a_deck =>
+            {
+                Boot.OwnChildren(a_deck);
+                CardSetModifierContainer rewards = a_deck.CardSetModifierContainer;
+                Boot.OwnChildren(rewards);
+                Boot.Set(rewards, "m_selectableGroup", Group(rewards, "Cards", SelectionCategory.Main));
+                Boot.OwnChildren(a_deck.DealSequenceController);
+            });
+        }
+
         // A dialogue prefab with two buttons (yes, no), as the prompts are made.
         private static Dialogue Prompt()
         {
@@ -279,6 +292,82 @@ namespace Game.Tests
             Assert.Null(TheGame);
         }
 
+        // A scored run lost on the map: the player's death ends the run in GameState_Post, which uploads the run's
+        // score, keeps the profile's best, clears the run and shows the scores; closing them goes back to the start.
+        [Fact]
+        public void PostScoresTheRunAndGoesBackToTheStart()
+        {
+            Table();
+            Boot.Set(MenuManager.Instance, "m_endRunMenuManager", Manager<EndRunMenuManager>());
+            GameState_Post post = (GameState_Post)TheGame.GetGameState<GameState_Post>();
+            Boot.Set(post, "m_defaultMenu", Boot.MenuObject("Post"));
+            Boot.OwnChildren(post);
+            Menu woundsMenu = Boot.MenuObject("DeathWounds");
+            EndRunMenu wounds = (EndRunMenu)Boot.EditorDefaults(woundsMenu.gameObject.AddComponent<EndRunMenu>());
+            Boot.Set(wounds, "m_menu", woundsMenu);
+            foreach (string label in new[] { "m_titleLabel", "m_subtitleLabel" })
+                Boot.Set(wounds, label, Boot.Child<UILocalize>(woundsMenu, label).gameObject.AddComponent<UILabel>());
+            Boot.Set(post, "m_deathWoundsMenu", wounds);
+            CardTableDiscard discard = Get<CardTableDiscard>(post, "m_cardTableDiscard");
+            Boot.OwnChildren(discard);
+            Boot.Set(discard, "m_collider", discard.gameObject.AddComponent<BoxCollider>());
+            foreach (string controller in new[] { "m_orbitController", "m_pointController" })
+                Boot.OwnChildren(Get<CardParticleContainerController>(discard, controller));
+            Manager<LanguageManager>();
+            Manager<Map>(a_map => Boot.EditorDefaults(a_map.gameObject.AddComponent<UISelectableGroup>()));
+            Manager<AddonManager>();
+            Manager<EquipmentStats>();
+            Manager<CardTableLoader>();
+            Deck();
+            // The campaign's challenge set, which the profile's progress is counted against (first-scene content the
+            // host's boot may already give).
+            string campaign = ChallengeManager.ChallengeSetNames.ChallengeSet_Game.ToString();
+            if (!AssetManager.Instance.ChallengeSets.Assets.Any(a_set => a_set.AssetId == campaign))
+            {
+                Component set = Boot.Prefab(typeof(ChallengeSet));
+                set.name = campaign;
+                Boot.Set(set, "m_assetGuid", campaign);
+                AssetManager.Instance.ChallengeSets.Add((ChallengeSet)set);
+            }
+            ChallengeCard card = Manager<ChallengeCard>(a_card =>
+            {
+                a_card.gameObject.AddComponent<LocalStringLibrary>();
+                Boot.Set(a_card, "m_isScored", true);
+                Boot.Set(a_card, "m_cardData", new Fentera.Data.CardData { Id = "challenge_first" });
+            });
+            Challenge challenge = Manager<Challenge>(a_challenge =>
+            {
+                Boot.Set(a_challenge, "m_card", card);
+                Boot.Set(a_challenge, "m_data", new Fentera.Data.ChallengeData { Id = "challenge_first" });
+            });
+            Menu scoreMenu = Boot.MenuObject("Scores");
+            UIScoreDisplay scores = Boot.Child<UIScoreDisplay>(scoreMenu, "Display");
+            Boot.OwnChildren(scores);
+            ScoreDisplayData display = ScriptableObject.CreateInstance<ScoreDisplayData>();
+            display.ScoreItemData = new ScoreDisplayData.ScoreDisplayItemData[0];
+            Boot.Set(scores, "m_displayData", display);
+            foreach (string total in new[] { "m_totalDiff", "m_bestTotalDiff" })
+                Boot.OwnChildren(Get<UIScoreDisplayDiff>(scores, total));
+            Boot.Set(MenuManager.Instance, "m_scoreMenu", scoreMenu);
+            ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
+            Player player = Player.Instance;
+            player.Init();
+            player.RunScore.ChallengeCard = "challenge_first";
+            player.RunScore.Scores[0] = new System.Collections.Generic.List<Fentera.Data.ScoreItemData>
+            {
+                new Fentera.Data.ScoreItemData { CardId = "a", Score = 300 }, new Fentera.Data.ScoreItemData { CardId = "b", Score = 200 },
+            };
+            Frames(1);
+
+            player.SetPendingDeath(PlayerDeathType.Wounds);
+            Assert.True(player.TryEndRun());
+            Frames(300);
+            Assert.True(scoreMenu.gameObject.activeSelf);
+            Assert.Equal(500, Get<UIScoreDisplayDiff>(scores, "m_totalDiff").Value);
+            Assert.Equal(500, ScoreUtils.GetHighScoreTotal(ProfileManager.Instance.Profile, player.RunScore));
+            Assert.Null(ProfileManager.Instance.Profile.SaveData);
+        }
+
         // Token unlock, entered as the start and the credits enter it with tokens won and not yet activated: the tokens
         // float up and are picked in turn (only the one offered answers), then the challenge map comes up.
         [Fact]
@@ -294,13 +383,7 @@ namespace Game.Tests
                 Boot.Set(floater, "m_selectableGroup", Group(floater, "Tokens", SelectionCategory.Main));
                 Boot.Set(a_positions, "m_tokenFloater", floater);
             });
-            Manager<DeckManager>(a_deck =>
-            {
-                CardSetModifierContainer rewards = Boot.Child<CardSetModifierContainer>(a_deck, "Rewards");
-                Boot.OwnChildren(rewards);
-                Boot.Set(rewards, "m_selectableGroup", Group(rewards, "Cards", SelectionCategory.Main));
-                Boot.Set(a_deck, "m_cardSetModifierContainer", rewards);
-            });
+            Deck();
             foreach (string cards in new[] { "m_initialDeck", "m_initialLoadout" })
             {
                 CardSet set = (CardSet)Boot.Prefab(typeof(CardSet));
