@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -122,7 +123,32 @@ namespace Game.Tests
                 Boot.OwnChildren(rewards);
                 Boot.Set(rewards, "m_selectableGroup", Group(rewards, "Cards", SelectionCategory.Main));
                 Boot.OwnChildren(a_deck.DealSequenceController);
+                foreach (HideableHand hand in a_deck.GetComponentsInChildren<HideableHand>(true))
+                    foreach (string container in new[] { "m_container", "m_hiddenContainer" })
+                        Boot.Set(hand, container, Boot.Child<CardContainer>(hand, container));
+                Layouts(a_deck);
             });
+        }
+
+        // Every card container under a_root laid out by a plain layout prefab.
+        private static void Layouts(Component a_root)
+        {
+            Component layout = Boot.Prefab(typeof(CardContainerLayout));
+            foreach (CardContainer container in a_root.GetComponentsInChildren<CardContainer>(true))
+                Boot.Set(container, "m_layoutPrefab", layout);
+        }
+
+        // The player's starting deck and loadout, which the profile's update reads (first-scene content).
+        private static void StartingSets()
+        {
+            foreach (string cards in new[] { "m_initialDeck", "m_initialLoadout" })
+            {
+                CardSet set = (CardSet)Boot.Prefab(typeof(CardSet));
+                Boot.Set(set, "m_id", cards);
+                Boot.Set(set, "m_assetGuid", cards);
+                AssetManager.Instance.CardSets.Add(set);
+                Boot.Set(Player.Instance, cards, new CardSetLink(set));
+            }
         }
 
         // A dialogue prefab with two buttons (yes, no), as the prompts are made.
@@ -293,9 +319,10 @@ namespace Game.Tests
         }
 
         // A scored run lost on the map: the player's death ends the run in GameState_Post, which uploads the run's
-        // score, keeps the profile's best, clears the run and shows the scores; closing them goes back to the start.
+        // score, keeps the profile's best, clears the run and shows the scores; closing them discards the map, deals
+        // the challenge card back to the challenge map and goes through the start to the challenge map.
         [Fact]
-        public void PostScoresTheRunAndGoesBackToTheStart()
+        public void PostScoresTheRunAndGoesBackToTheChallengeMap()
         {
             Table();
             Boot.Set(MenuManager.Instance, "m_endRunMenuManager", Manager<EndRunMenuManager>());
@@ -313,8 +340,35 @@ namespace Game.Tests
             Boot.Set(discard, "m_collider", discard.gameObject.AddComponent<BoxCollider>());
             foreach (string controller in new[] { "m_orbitController", "m_pointController" })
                 Boot.OwnChildren(Get<CardParticleContainerController>(discard, controller));
+            Layouts(discard);
             Manager<LanguageManager>();
-            Manager<Map>(a_map => Boot.EditorDefaults(a_map.gameObject.AddComponent<UISelectableGroup>()));
+            // The map of the run in progress: two empty slots, the player's counter on it.
+            Map map = Manager<Map>(a_map =>
+            {
+                Boot.EditorDefaults(a_map.gameObject.AddComponent<UISelectableGroup>());
+                Boot.Set(a_map, "m_playerCounterStartPos", Boot.ChildObject(a_map, "CounterStart").transform);
+                Boot.Set(a_map, "m_mapDiscard", Boot.Child<MapDiscard>(a_map, "Discard"));
+            });
+            Boot.Set(map, "m_playerCounter", Manager<PlayerCounter>(Boot.OwnChildren));
+            Boot.Set(map, "m_mapLayout", Manager<MapLayout>(a_layout =>
+            {
+                foreach (string slot in new[] { "A", "B" })
+                    a_layout.Slots.Add(Boot.Child<UISelectable>(a_layout, slot).gameObject.AddComponent<MapLayoutSlot>());
+                Layouts(a_layout);
+            }));
+            Manager<ChallengeMap>(a_map =>
+            {
+                Boot.Set(a_map, "m_selectableGroup", Group(a_map, "Challenges", SelectionCategory.Main));
+                Boot.Set(a_map, "m_challengeCardContainer", Boot.Child<CardContainer>(a_map, "ChallengeCards"));
+                Boot.Set(a_map, "m_unlockSequence", Boot.Child<ChallengeMapUnlockSequence>(a_map, "Unlock"));
+                Layouts(a_map);
+            });
+            Manager<CardTable>(a_table =>
+            {
+                AnimatedProp prop = Boot.Child<AnimatedProp>(a_table, "Prop");
+                Boot.Animated(prop);
+                Boot.Set(a_table, "m_prop", prop);
+            });
             Manager<AddonManager>();
             Manager<EquipmentStats>();
             Manager<CardTableLoader>();
@@ -329,11 +383,32 @@ namespace Game.Tests
                 Boot.Set(set, "m_assetGuid", campaign);
                 AssetManager.Instance.ChallengeSets.Add((ChallengeSet)set);
             }
+            Manager<PoolManager>();
+            Manager<CardManager>(a_cards =>
+            {
+                Boot.OwnChildren(a_cards);
+                CardManagerTemplates templates = (CardManagerTemplates)Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerTemplates>());
+                Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerBorders>());
+                Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerEffectSets>());
+                // The challenge cards' template: a blank model, its own animated prop.
+                Model model = (Model)Boot.Prefab(typeof(Model));
+                model.Animator = Boot.ChildObject(model, "Animator").AddComponent<Animator>();
+                model.Animator.gameObject.AddComponent<AnimatorEvents>();
+                model.gameObject.AddComponent<UIPanel>();
+                CardTemplate template = (CardTemplate)Boot.EditorDefaults(model.gameObject.AddComponent<CardTemplate>());
+                Boot.Set(template, "m_animatedProp", Boot.EditorDefaults(model.gameObject.AddComponent<AnimatedProp>()));
+                FieldInfo definition = typeof(CardManagerTemplates).GetField("m_challengeCardTemplateDef", BindingFlags.NonPublic | BindingFlags.Instance);
+                object value = definition.GetValue(templates);
+                value.GetType().GetField("Template").SetValue(value, template);
+                definition.SetValue(templates, value);
+                Boot.Set(a_cards, "m_containerEffectConfig", ScriptableObject.CreateInstance<CardContainerEffectConfig>());
+            });
             ChallengeCard card = Manager<ChallengeCard>(a_card =>
             {
                 a_card.gameObject.AddComponent<LocalStringLibrary>();
+                a_card.gameObject.AddComponent<MotionController>();
                 Boot.Set(a_card, "m_isScored", true);
-                Boot.Set(a_card, "m_cardData", new Fentera.Data.CardData { Id = "challenge_first" });
+                Boot.Set(a_card, "m_cardData", new Fentera.Data.CardData { Id = "challenge_first", InstanceId = "run" });
             });
             Challenge challenge = Manager<Challenge>(a_challenge =>
             {
@@ -350,6 +425,8 @@ namespace Game.Tests
                 Boot.OwnChildren(Get<UIScoreDisplayDiff>(scores, total));
             Boot.Set(MenuManager.Instance, "m_scoreMenu", scoreMenu);
             ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
+            StartingSets();
+            Boot.Set(TheGame.GetGameState<GameState_ChallengeMap>(), "m_challengeMapMenu", Boot.MenuObject("ChallengeMap"));
             Player player = Player.Instance;
             player.Init();
             player.RunScore.ChallengeCard = "challenge_first";
@@ -366,6 +443,12 @@ namespace Game.Tests
             Assert.Equal(500, Get<UIScoreDisplayDiff>(scores, "m_totalDiff").Value);
             Assert.Equal(500, ScoreUtils.GetHighScoreTotal(ProfileManager.Instance.Profile, player.RunScore));
             Assert.Null(ProfileManager.Instance.Profile.SaveData);
+
+            scores.Close(UIScoreDisplay.CloseAction.Close);
+            Frames(300);
+            Assert.Null(map.MapLayout);
+            Assert.Equal(challenge.ChallengeCard.Container, ChallengeMap.Instance.ChallengeCardContainer);
+            Assert.IsType<GameState_ChallengeMap>(TheGame.ActiveGameState);
         }
 
         // Token unlock, entered as the start and the credits enter it with tokens won and not yet activated: the tokens
@@ -384,14 +467,7 @@ namespace Game.Tests
                 Boot.Set(a_positions, "m_tokenFloater", floater);
             });
             Deck();
-            foreach (string cards in new[] { "m_initialDeck", "m_initialLoadout" })
-            {
-                CardSet set = (CardSet)Boot.Prefab(typeof(CardSet));
-                Boot.Set(set, "m_id", cards);
-                Boot.Set(set, "m_assetGuid", cards);
-                AssetManager.Instance.CardSets.Add(set);
-                Boot.Set(Player.Instance, cards, new CardSetLink(set));
-            }
+            StartingSets();
             Token[] pending = { MakeToken(), MakeToken() };
             foreach (Token token in pending)
                 tokens.AddToPendingActivation(token);
