@@ -16,16 +16,17 @@ namespace Game.Tests
         public RunEndTests()
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "ends-" + Guid.NewGuid().ToString("N")));
+            // A fresh machine, whatever ran before: no profile in the Steam cloud nor in the data folder.
+            string profile = ProfileUtils.PlayerProfileName + ".profile";
+            Steamworks.SteamRemoteStorage.FileDelete(profile);
+            File.Delete(Path.Combine(Application.persistentDataPath, profile));
             NewScene();
             Boot.Run(3000, "GameState_StartScreen");
             Selections();
         }
 
-        // The profile is deleted as the game's restart deletes it: the cloud files outlive the run.
         public void Dispose()
         {
-            if (TheGame != null)
-                Fentera.Platform.PlatformLocator.GetCurrentPlatform().DeleteProfileAsync(false);
             Boot.Stop();
             NewScene();
         }
@@ -436,9 +437,11 @@ namespace Game.Tests
             };
             Frames(1);
 
+            UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
             player.SetPendingDeath(PlayerDeathType.Wounds);
             Assert.True(player.TryEndRun());
             Frames(300);
+            Assert.False(UISelection.TrySelect(other));
             Assert.True(scoreMenu.gameObject.activeSelf);
             Assert.Equal(500, Get<UIScoreDisplayDiff>(scores, "m_totalDiff").Value);
             Assert.Equal(500, ScoreUtils.GetHighScoreTotal(ProfileManager.Instance.Profile, player.RunScore));
