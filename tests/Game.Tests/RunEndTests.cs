@@ -152,6 +152,64 @@ namespace Game.Tests
             }
         }
 
+        // The card manager and its parts, with a blank template for challenge cards (card art is an asset).
+        private static void Cards()
+        {
+            Manager<PoolManager>();
+            Manager<CardManager>(a_cards =>
+            {
+                Boot.OwnChildren(a_cards);
+                CardManagerTemplates templates = (CardManagerTemplates)Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerTemplates>());
+                Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerBorders>());
+                Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerEffectSets>());
+                // The challenge cards' template: a blank model, its own animated prop.
+                Model model = (Model)Boot.Prefab(typeof(Model));
+                model.Animator = Boot.ChildObject(model, "Animator").AddComponent<Animator>();
+                model.Animator.gameObject.AddComponent<AnimatorEvents>();
+                model.gameObject.AddComponent<UIPanel>();
+                CardTemplate template = (CardTemplate)Boot.EditorDefaults(model.gameObject.AddComponent<CardTemplate>());
+                Boot.Set(template, "m_animatedProp", Boot.EditorDefaults(model.gameObject.AddComponent<AnimatedProp>()));
+                FieldInfo definition = typeof(CardManagerTemplates).GetField("m_challengeCardTemplateDef", BindingFlags.NonPublic | BindingFlags.Instance);
+                object value = definition.GetValue(templates);
+                value.GetType().GetField("Template").SetValue(value, template);
+                definition.SetValue(templates, value);
+                Boot.Set(a_cards, "m_containerEffectConfig", ScriptableObject.CreateInstance<CardContainerEffectConfig>());
+            });
+        }
+
+        // A challenge card prefab, known to the asset libraries by its id.
+        private static ChallengeCard ChallengeCardPrefab(string a_id)
+        {
+            ChallengeCard card = (ChallengeCard)Boot.Prefab(typeof(ChallengeCard));
+            card.name = a_id;
+            card.gameObject.AddComponent<LocalStringLibrary>();
+            card.gameObject.AddComponent<MotionController>();
+            Boot.Set(card, "m_assetGuid", a_id);
+            Boot.Set(card, "m_cardData", new Fentera.Data.CardData { Id = a_id });
+            Challenge challenge = (Challenge)Boot.Prefab(typeof(Challenge));
+            Boot.Set(challenge, "m_data", new Fentera.Data.ChallengeData { Id = a_id });
+            card.ChallengePrefab = challenge;
+            AssetManager.Instance.Cards.Add(card);
+            return card;
+        }
+
+        // The campaign's challenge set (first-scene content the host's boot may already give), with a tier of a_cards.
+        private static ChallengeSet Campaign(params ChallengeCard[] a_cards)
+        {
+            string campaign = ChallengeManager.ChallengeSetNames.ChallengeSet_Game.ToString();
+            ChallengeSet set = AssetManager.Instance.ChallengeSets.Assets.FirstOrDefault(a_set => a_set.AssetId == campaign);
+            if (set == null)
+            {
+                set = (ChallengeSet)Boot.Prefab(typeof(ChallengeSet));
+                set.name = campaign;
+                Boot.Set(set, "m_assetGuid", campaign);
+                AssetManager.Instance.ChallengeSets.Add(set);
+            }
+            Boot.Set(Boot.EditorDefaults(set.gameObject.AddComponent<ChallengeTier>()), "m_challengeCardLinks", a_cards.Select(a_card => new CardLink(a_card)).ToList());
+            set.Init();
+            return set;
+        }
+
         // A dialogue prefab with two buttons (yes, no), as the prompts are made.
         private static Dialogue Prompt()
         {
@@ -374,36 +432,8 @@ namespace Game.Tests
             Manager<EquipmentStats>();
             Manager<CardTableLoader>();
             Deck();
-            // The campaign's challenge set, which the profile's progress is counted against (first-scene content the
-            // host's boot may already give).
-            string campaign = ChallengeManager.ChallengeSetNames.ChallengeSet_Game.ToString();
-            if (!AssetManager.Instance.ChallengeSets.Assets.Any(a_set => a_set.AssetId == campaign))
-            {
-                Component set = Boot.Prefab(typeof(ChallengeSet));
-                set.name = campaign;
-                Boot.Set(set, "m_assetGuid", campaign);
-                AssetManager.Instance.ChallengeSets.Add((ChallengeSet)set);
-            }
-            Manager<PoolManager>();
-            Manager<CardManager>(a_cards =>
-            {
-                Boot.OwnChildren(a_cards);
-                CardManagerTemplates templates = (CardManagerTemplates)Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerTemplates>());
-                Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerBorders>());
-                Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerEffectSets>());
-                // The challenge cards' template: a blank model, its own animated prop.
-                Model model = (Model)Boot.Prefab(typeof(Model));
-                model.Animator = Boot.ChildObject(model, "Animator").AddComponent<Animator>();
-                model.Animator.gameObject.AddComponent<AnimatorEvents>();
-                model.gameObject.AddComponent<UIPanel>();
-                CardTemplate template = (CardTemplate)Boot.EditorDefaults(model.gameObject.AddComponent<CardTemplate>());
-                Boot.Set(template, "m_animatedProp", Boot.EditorDefaults(model.gameObject.AddComponent<AnimatedProp>()));
-                FieldInfo definition = typeof(CardManagerTemplates).GetField("m_challengeCardTemplateDef", BindingFlags.NonPublic | BindingFlags.Instance);
-                object value = definition.GetValue(templates);
-                value.GetType().GetField("Template").SetValue(value, template);
-                definition.SetValue(templates, value);
-                Boot.Set(a_cards, "m_containerEffectConfig", ScriptableObject.CreateInstance<CardContainerEffectConfig>());
-            });
+            Campaign();
+            Cards();
             ChallengeCard card = Manager<ChallengeCard>(a_card =>
             {
                 a_card.gameObject.AddComponent<LocalStringLibrary>();
@@ -452,6 +482,57 @@ namespace Game.Tests
             Assert.Null(map.MapLayout);
             Assert.Equal(challenge.ChallengeCard.Container, ChallengeMap.Instance.ChallengeCardContainer);
             Assert.IsType<GameState_ChallengeMap>(TheGame.ActiveGameState);
+        }
+
+        // Back at the start with challenges played and no tokens waiting, the attract screen deals a card per
+        // campaign challenge (as many as its layout holds: two of three), the attract camera, music and menu come
+        // up, and its start button is the one that answers.
+        [Fact]
+        public void AttractDealsTheChallengeCardsFromTheStart()
+        {
+            Table();
+            Deck();
+            Cards();
+            Manager<EquipmentStats>();
+            Manager<AddonManager>();
+            StartingSets();
+            Campaign(ChallengeCardPrefab("first"), ChallengeCardPrefab("second"), ChallengeCardPrefab("third"));
+            Manager<ChallengeManager>();
+            ProfileManager.Instance.Profile.ChallengeData.Add(new Fentera.Data.ChallengeData { Id = "first", TimesAttempted = 1 });
+            GameState_Attract attract = (GameState_Attract)TheGame.GetGameState<GameState_Attract>();
+            Menu menu = Boot.MenuObject("Attract");
+            Boot.Set(attract, "m_attractMenu", menu);
+            SoundSet music = Manager<SoundSet>();
+            Boot.Set(attract, "m_music", music);
+            AttractCardContainerController cards = Boot.Child<AttractCardContainerController>(attract, "Cards");
+            CardContainer container = Boot.Child<CardContainer>(cards, "Container");
+            LimitCardContainerLayout layout = (LimitCardContainerLayout)Boot.Prefab(typeof(LimitCardContainerLayout));
+            Boot.Set(layout, "m_limit", 2);
+            CardContainerLayoutModel model = Boot.Child<CardContainerLayoutModel>(layout, "Model");
+            Boot.OwnChildren(model);
+            Boot.Set(layout, "m_layoutModel", model);
+            Boot.Set(container, "m_layoutPrefab", layout);
+            Boot.Set(cards, "m_container", container);
+            Boot.Set(cards, "m_cardParticleWorld", Boot.Child<Fentera.Particles.CardParticleWorld>(cards, "Particles"));
+            Boot.Set(attract, "m_cardController", cards);
+            AttractScreen screen = Boot.Child<AttractScreen>(menu, "Screen");
+            Boot.OwnChildren(screen);
+            UISelectableGroup group = (UISelectableGroup)Boot.EditorDefaults(screen.gameObject.AddComponent<UISelectableGroup>());
+            group.Selectables.Add(screen.Selectable);
+            Boot.Set(screen, "m_cardController", cards);
+            Boot.Set(attract, "m_attractScreen", screen);
+            UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
+            Frames(1);
+
+            TheGame.SetActiveGameState<GameState_Start>();
+            Frames(300);
+            Assert.IsType<GameState_Attract>(TheGame.ActiveGameState);
+            Assert.Equal(2, cards.Cards.Count);
+            Assert.Equal(CardCamera.Instance.AttractCamera, CardCamera.Instance.TopCamera);
+            Assert.Equal(music, MusicManager.Instance.CurrentMusic);
+            Assert.True(menu.gameObject.activeSelf);
+            Assert.False(UISelection.TrySelect(other));
+            Assert.True(screen.Selectable.IsSelectable);
         }
 
         // Token unlock, entered as the start and the credits enter it with tokens won and not yet activated: the tokens
