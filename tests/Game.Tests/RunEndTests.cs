@@ -23,6 +23,8 @@ namespace Game.Tests
             NewScene();
             Boot.Run(3000, "GameState_StartScreen");
             Selections();
+            // The start screen settles (its buttons take the selection) before the run's states are entered.
+            Frames(150);
         }
 
         public void Dispose()
@@ -177,9 +179,11 @@ namespace Game.Tests
             });
         }
 
-        // A challenge card prefab, known to the asset libraries by its id.
+        // A challenge card prefab, known to the asset libraries by its id (the one they know, if they do).
         private static ChallengeCard ChallengeCardPrefab(string a_id)
         {
+            if (AssetManager.Instance.Cards.GetById(a_id) is ChallengeCard known)
+                return known;
             ChallengeCard card = (ChallengeCard)Boot.Prefab(typeof(ChallengeCard));
             card.name = a_id;
             card.gameObject.AddComponent<LocalStringLibrary>();
@@ -207,6 +211,9 @@ namespace Game.Tests
             }
             Boot.Set(Boot.EditorDefaults(set.gameObject.AddComponent<ChallengeTier>()), "m_challengeCardLinks", a_cards.Select(a_card => new CardLink(a_card)).ToList());
             set.Init();
+            // Card prefabs move with a motion controller, which the host's plainest content may leave out.
+            foreach (ChallengeCard card in set.ChallengeCardPrefabs.Where(a_card => a_card.GetComponent<MotionController>() == null))
+                card.gameObject.AddComponent<MotionController>();
             return set;
         }
 
@@ -313,6 +320,10 @@ namespace Game.Tests
         public void PauseForfeitAsksThenFailsTheFight()
         {
             Table();
+            // Forfeit is offered once the first campaign challenge has been won.
+            Campaign(ChallengeCardPrefab("challenge_first"));
+            Manager<ChallengeManager>();
+            ProfileManager.Instance.Profile.ChallengeData.Add(new Fentera.Data.ChallengeData { Id = "challenge_first", TimesCompleted = 1 });
             Manager<UIInventory>(a_inventory => Boot.Set(a_inventory, "m_states", new UIInventoryState[] { Boot.Child<UIInventoryState_Closed>(a_inventory, "Closed") }))
                 .Push<UIInventoryState_Closed>();
             ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
