@@ -236,7 +236,7 @@ namespace Game.Tests
 
         private static T Get<T>(object a_target, string a_field)
         {
-            return (T)a_target.GetType().GetField(a_field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(a_target);
+            return (T)a_target.GetType().GetField(a_field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(a_target);
         }
 
         // A menu's buttons, each in the menu's selectable group.
