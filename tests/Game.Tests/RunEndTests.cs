@@ -1,0 +1,614 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The run's ends: each state entered on the host's first scene as its callers enter it, with what it looks up
+    // built as the editor would.
+    [Collection("EngineLoop")]
+    public class RunEndTests : IDisposable
+    {
+        public RunEndTests()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "ends-" + Guid.NewGuid().ToString("N")));
+            // A fresh machine, whatever ran before: no profile in the Steam cloud nor in the data folder.
+            string profile = ProfileUtils.PlayerProfileName + ".profile";
+            Steamworks.SteamRemoteStorage.FileDelete(profile);
+            File.Delete(Path.Combine(Application.persistentDataPath, profile));
+            NewScene();
+            Boot.Run(3000, "GameState_StartScreen");
+            Selections();
+            // The start screen settles (its buttons take the selection) before the run's states are entered.
+            Frames(150);
+        }
+
+        public void Dispose()
+        {
+            Boot.Stop();
+            NewScene();
+        }
+
+        // Each boot makes its "UI" scene anew, which Boot.Stop leaves loaded: the scene before is replaced, as the game's
+        // own restart does.
+        private static void NewScene()
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene("empty");
+            EngineLoop.Step(0f);
+        }
+
+        // The first scene's selection manager: one selection a category, each with its blocker group.
+        private static void Selections()
+        {
+            GameObject go = new GameObject("UISelectionManager");
+            go.SetActive(false);
+            UISelectionManager manager = (UISelectionManager)Boot.EditorDefaults(go.AddComponent<UISelectionManager>());
+            UISelection Selection(UISelection a_selection, SelectionCategory a_category)
+            {
+                Boot.Set(a_selection, "m_category", a_category);
+                Boot.Set(a_selection, "m_selectionBlockerGroup", Group(a_selection, "Blocker", a_category));
+                return a_selection;
+            }
+            Boot.Set(manager, "m_selections", Enumerable.Range(0, (int)SelectionCategory.Navigation)
+                .Select(c => Selection(Boot.Child<UISelection>(manager, ((SelectionCategory)c).ToString()), (SelectionCategory)c)).ToArray());
+            Boot.Set(manager, "m_navSelection", Selection(Boot.Child<UINavSelection>(manager, "Navigation"), SelectionCategory.Navigation));
+            go.SetActive(true);
+        }
+
+        private static UISelectableGroup Group(Component a_parent, string a_name, SelectionCategory a_category, params string[] a_selectables)
+        {
+            UISelectableGroup group = Boot.Child<UISelectableGroup>(a_parent, a_name);
+            Boot.Set(group, "m_selectionCategory", a_category);
+            foreach (string name in a_selectables)
+                group.Selectables.Add(Boot.Child<UISelectable>(group, name));
+            group.DefaultSelectable = group.Selectables.FirstOrDefault();
+            return group;
+        }
+
+        // A token as the game builds one for an add-on, from an appearance with a blank model.
+        private static Token MakeToken()
+        {
+            TokenAppearance look = (TokenAppearance)Boot.Prefab(typeof(TokenAppearance));
+            Model model = (Model)Boot.Prefab(typeof(Model));
+            model.Animator = Boot.ChildObject(model, "Animator").AddComponent<Animator>();
+            model.Animator.gameObject.AddComponent<AnimatorEvents>();
+            model.gameObject.AddComponent<MeshRenderer>();
+            model.gameObject.AddComponent<BoxCollider>();
+            Boot.Set(look, "m_modelPrefab", model);
+            Component addon = Boot.Prefab(typeof(TokenAddon));
+            return Token.Build(look, (TokenOwner)Boot.EditorDefaults(addon.gameObject.AddComponent<TokenOwner>()));
+        }
+
+        // The parts the states look up: the card table's camera stack, the music channels, the voice, the token and shard managers.
+        private static TokenManager Table()
+        {
+            Manager<CardCamera>(Boot.OwnChildren);
+            Manager<MusicManager>(a_music =>
+            {
+                SoundGroup Channel(string a_name)
+                {
+                    SoundGroup channel = Boot.Child<SoundGroup>(a_music, a_name);
+                    Boot.Set(channel, "m_instances", new[] { Boot.Child<AudioSource>(channel, "Source") });
+                    return channel;
+                }
+                Boot.Set(a_music, "m_channels", new[] { Channel("A"), Channel("B") });
+            });
+            Manager<ShardManager>();
+            Manager<Voice>(a_voice => a_voice.gameObject.AddComponent<AudioSource>());
+            Manager<Dealer>(a_dealer =>
+            {
+                Boot.OwnChildren(a_dealer);
+                Boot.Animated(a_dealer);
+            });
+            return Manager<TokenManager>(a_tokens =>
+            {
+                Boot.Set(a_tokens, "m_activationMenu", Boot.MenuObject("TokenActivation"));
+                foreach (string node in new[] { "m_challengeGoldNode", "m_challengeSilverNode" })
+                {
+                    TokenNode tokenNode = Boot.Child<TokenNode>(a_tokens, node);
+                    Boot.Animated(tokenNode);
+                    Boot.Set(a_tokens, node, tokenNode);
+                }
+            });
+        }
+
+        // The card table's decks and containers, each container a blank child.
+        private static DeckManager Deck()
+        {
+            return Manager<DeckManager>(a_deck =>
+            {
+                Boot.OwnChildren(a_deck);
+                CardSetModifierContainer rewards = a_deck.CardSetModifierContainer;
+                Boot.OwnChildren(rewards);
+                Boot.Set(rewards, "m_selectableGroup", Group(rewards, "Cards", SelectionCategory.Main));
+                Boot.OwnChildren(a_deck.DealSequenceController);
+                foreach (HideableHand hand in a_deck.GetComponentsInChildren<HideableHand>(true))
+                    foreach (string container in new[] { "m_container", "m_hiddenContainer" })
+                        Boot.Set(hand, container, Boot.Child<CardContainer>(hand, container));
+                Layouts(a_deck);
+            });
+        }
+
+        // Every card container under a_root laid out by a plain layout prefab.
+        private static void Layouts(Component a_root)
+        {
+            Component layout = Boot.Prefab(typeof(CardContainerLayout));
+            foreach (CardContainer container in a_root.GetComponentsInChildren<CardContainer>(true))
+                Boot.Set(container, "m_layoutPrefab", layout);
+        }
+
+        // The player's starting deck and loadout, which the profile's update reads (first-scene content).
+        private static void StartingSets()
+        {
+            foreach (string cards in new[] { "m_initialDeck", "m_initialLoadout" })
+            {
+                CardSet set = (CardSet)Boot.Prefab(typeof(CardSet));
+                Boot.Set(set, "m_id", cards);
+                Boot.Set(set, "m_assetGuid", cards);
+                AssetManager.Instance.CardSets.Add(set);
+                Boot.Set(Player.Instance, cards, new CardSetLink(set));
+            }
+        }
+
+        // The card manager and its parts, with a blank template for challenge cards (card art is an asset).
+        private static void Cards()
+        {
+            Manager<PoolManager>();
+            Manager<CardManager>(a_cards =>
+            {
+                Boot.OwnChildren(a_cards);
+                CardManagerTemplates templates = (CardManagerTemplates)Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerTemplates>());
+                Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerBorders>());
+                Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerEffectSets>());
+                // The challenge cards' template: a blank model, its own animated prop.
+                Model model = (Model)Boot.Prefab(typeof(Model));
+                model.Animator = Boot.ChildObject(model, "Animator").AddComponent<Animator>();
+                model.Animator.gameObject.AddComponent<AnimatorEvents>();
+                model.gameObject.AddComponent<UIPanel>();
+                CardTemplate template = (CardTemplate)Boot.EditorDefaults(model.gameObject.AddComponent<CardTemplate>());
+                Boot.Set(template, "m_animatedProp", Boot.EditorDefaults(model.gameObject.AddComponent<AnimatedProp>()));
+                FieldInfo definition = typeof(CardManagerTemplates).GetField("m_challengeCardTemplateDef", BindingFlags.NonPublic | BindingFlags.Instance);
+                object value = definition.GetValue(templates);
+                value.GetType().GetField("Template").SetValue(value, template);
+                definition.SetValue(templates, value);
+                Boot.Set(a_cards, "m_containerEffectConfig", ScriptableObject.CreateInstance<CardContainerEffectConfig>());
+            });
+        }
+
+        // A challenge card prefab, known to the asset libraries by its id (the one they know, if they do).
+        private static ChallengeCard ChallengeCardPrefab(string a_id)
+        {
+            if (AssetManager.Instance.Cards.GetById(a_id) is ChallengeCard known)
+                return known;
+            ChallengeCard card = (ChallengeCard)Boot.Prefab(typeof(ChallengeCard));
+            card.name = a_id;
+            card.gameObject.AddComponent<LocalStringLibrary>();
+            card.gameObject.AddComponent<MotionController>();
+            Boot.Set(card, "m_assetGuid", a_id);
+            Boot.Set(card, "m_cardData", new Fentera.Data.CardData { Id = a_id });
+            Challenge challenge = (Challenge)Boot.Prefab(typeof(Challenge));
+            Boot.Set(challenge, "m_data", new Fentera.Data.ChallengeData { Id = a_id });
+            card.ChallengePrefab = challenge;
+            AssetManager.Instance.Cards.Add(card);
+            return card;
+        }
+
+        // The campaign's challenge set (first-scene content the host's boot may already give), with a tier of a_cards.
+        private static ChallengeSet Campaign(params ChallengeCard[] a_cards)
+        {
+            string campaign = ChallengeManager.ChallengeSetNames.ChallengeSet_Game.ToString();
+            ChallengeSet set = AssetManager.Instance.ChallengeSets.Assets.FirstOrDefault(a_set => a_set.AssetId == campaign);
+            if (set == null)
+            {
+                set = (ChallengeSet)Boot.Prefab(typeof(ChallengeSet));
+                set.name = campaign;
+                Boot.Set(set, "m_assetGuid", campaign);
+                AssetManager.Instance.ChallengeSets.Add(set);
+            }
+            Boot.Set(Boot.EditorDefaults(set.gameObject.AddComponent<ChallengeTier>()), "m_challengeCardLinks", a_cards.Select(a_card => new CardLink(a_card)).ToList());
+            set.Init();
+            // Card prefabs move with a motion controller, which the host's plainest content may leave out.
+            foreach (ChallengeCard card in set.ChallengeCardPrefabs.Where(a_card => a_card.GetComponent<MotionController>() == null))
+                card.gameObject.AddComponent<MotionController>();
+            return set;
+        }
+
+        // A dialogue prefab with two buttons (yes, no), as the prompts are made.
+        private static Dialogue Prompt()
+        {
+            Dialogue dialogue = (Dialogue)Boot.Prefab(typeof(Dialogue));
+            Boot.Set(dialogue, "m_priority", MenuManager.StackPriority.Dialogue);
+            UIDialogue ui = (UIDialogue)Boot.Prefab(typeof(UIDialogue));
+            UIDialogueButton button = (UIDialogueButton)Boot.Prefab(typeof(UIDialogueButton));
+            Boot.OwnChildren(button);
+            button.GetComponentInChildren<UILabel>(true).gameObject.AddComponent<UILocalize>();
+            Boot.Set(ui, "m_buttonPrefab", button);
+            Boot.Set(ui, "m_buttonParents", new[] { Boot.ChildObject(ui, "Yes").transform, Boot.ChildObject(ui, "No").transform });
+            Boot.Set(ui, "m_selectableGroup", Group(ui, "Buttons", SelectionCategory.Dialogue));
+            Boot.Set(dialogue, "m_uiPrefab", ui);
+            Boot.Set(dialogue, "m_optionData", new[] { "Yes", "No" }.Select(a_text => new Dialogue.OptionData { Text = Boot.Child<VariableStringComponent>(dialogue, a_text) }).ToArray());
+            return dialogue;
+        }
+
+        private static T Get<T>(object a_target, string a_field)
+        {
+            return (T)a_target.GetType().GetField(a_field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(a_target);
+        }
+
+        // A menu's buttons, each in the menu's selectable group.
+        private static UISelectableGroup Buttons(Component a_menu)
+        {
+            UISelectableGroup group = Get<UISelectableGroup>(a_menu, "m_selectableGroup");
+            foreach (UISelectable button in a_menu.GetComponentsInChildren<UISelectable>(true))
+            {
+                button.gameObject.AddComponent<UIButton>();
+                group.Selectables.Add(button);
+            }
+            return group;
+        }
+
+        // A scene object, its fields set before it wakes.
+        private static T Manager<T>(Action<T> a_setup = null) where T : Component
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            T component = (T)Boot.EditorDefaults(go.AddComponent<T>());
+            a_setup?.Invoke(component);
+            go.SetActive(true);
+            return component;
+        }
+
+        // The game's Game class, which the tests' namespace hides.
+        private static dynamic TheGame
+        {
+            get { return typeof(GameState).Assembly.GetType("Game").GetProperty("Instance").GetValue(null); }
+        }
+
+        private static void Frames(int a_count)
+        {
+            for (int i = 0; i < a_count; i++)
+                EngineLoop.Step(1f / 30f);
+        }
+
+        // The end credits: the attract camera and the credits menu come up, the music plays, and continue (only the
+        // credits' button answers, once) goes on to unlock the two tokens waiting to be activated.
+        [Fact]
+        public void EndCreditsContinueGoesOnToUnlockPendingTokens()
+        {
+            TokenManager tokens = Table();
+            tokens.AddToPendingActivation(MakeToken());
+            tokens.AddToPendingActivation(MakeToken());
+            GameState_EndCredits state = (GameState_EndCredits)TheGame.GetGameState<GameState_EndCredits>();
+            Menu menu = Boot.MenuObject("Credits");
+            Boot.Set(state, "m_creditsMenu", menu);
+            UISelectableGroup group = Group(menu, "Continue", SelectionCategory.Main, "Continue");
+            Boot.Set(state, "m_creditSelectGroup", group);
+            Boot.Set(state, "m_creditSelectable", group.DefaultSelectable);
+            CreditsControls controls = Boot.Child<CreditsControls>(menu, "Controls");
+            Boot.OwnChildren(controls);
+            Boot.Set(controls, "m_selectable", null);
+            Boot.Set(controls, "m_cardContainer", null);
+            UIScrollView scroll = Boot.Child<UIScrollView>(controls, "Scroll");
+            scroll.gameObject.AddComponent<UIPanel>();
+            Boot.Set(controls, "m_scrollView", scroll);
+            Boot.Set(state, "m_creditsControls", controls);
+            SoundSet music = Manager<SoundSet>();
+            Boot.Set(state, "m_music", music);
+            UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
+            Frames(1);
+
+            TheGame.SetActiveGameState<GameState_EndCredits>();
+            Frames(60);
+            Assert.True(menu.gameObject.activeSelf);
+            Assert.Equal(CardCamera.Instance.AttractCamera, CardCamera.Instance.TopCamera);
+            Assert.Equal(music, MusicManager.Instance.CurrentMusic);
+            Assert.False(UISelection.TrySelect(other));
+
+            Assert.True(UISelection.TrySelect(group.DefaultSelectable));
+            Assert.False(UISelection.TrySelect(group.DefaultSelectable));
+            Assert.IsType<GameState_TokenUnlock>(TheGame.ActiveGameState);
+            Assert.True(GameState_TokenUnlock.SHOW_CHALLENGE_CARD);
+        }
+
+        // Forfeit from the pause menu in a fight: pausing enters GameState_Level_Pause under the pause menu; forfeit
+        // asks first (no keeps the run), yes closes the menu and fails the fight as forfeited.
+        [Fact]
+        public void PauseForfeitAsksThenFailsTheFight()
+        {
+            Table();
+            // Forfeit is offered once the first campaign challenge has been won.
+            Campaign(ChallengeCardPrefab("challenge_first"));
+            Manager<ChallengeManager>();
+            ProfileManager.Instance.Profile.ChallengeData.Add(new Fentera.Data.ChallengeData { Id = "challenge_first", TimesCompleted = 1 });
+            Manager<UIInventory>(a_inventory => Boot.Set(a_inventory, "m_states", new UIInventoryState[] { Boot.Child<UIInventoryState_Closed>(a_inventory, "Closed") }))
+                .Push<UIInventoryState_Closed>();
+            ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
+            Menu menu = Boot.MenuObject("Pause");
+            Boot.Set(menu, "m_priority", MenuManager.StackPriority.Secondary);
+            Boot.Child<Transition>(menu, "Fade");
+            PauseMenu pause = (PauseMenu)Boot.EditorDefaults(menu.gameObject.AddComponent<PauseMenu>());
+            Boot.Set(pause, "m_menu", menu);
+            Boot.OwnChildren(pause);
+            Buttons(pause);
+            Boot.Set(pause, "m_forfeitPromptDialoguePrefab", Prompt());
+            PauseMenuManager manager = Manager<PauseMenuManager>(a_manager => Boot.Set(a_manager, "m_pauseMenu", pause));
+            Boot.Set(MenuManager.Instance, "m_pauseMenuManager", manager);
+            Boot.Set(TheGame.GetGameState<GameState_Level_Play>(), "m_playMenu", Boot.MenuObject("Play"));
+            Boot.Set(TheGame.GetGameState<GameState_Level_Pause>(), "m_pauseMenu", Boot.MenuObject("Paused"));
+            CombatEncounter fight = new GameObject("Fight").AddComponent<CombatEncounter>();
+            fight.enabled = false; // its Start hooks the player's fighter, whom this run does not hold
+            CombatEncounter failed = null;
+            CombatEncounter.OnFailed += a_fight => failed = a_fight;
+            TheGame.SetActiveGameState<GameState_Level_Play>();
+            Frames(2);
+
+            MenuManager.Instance.PauseMenuManager.SetState(PauseMenuManager.StateType.Pause);
+            Frames(30);
+            Assert.IsType<GameState_Level_Pause>(TheGame.ActiveGameState);
+            Assert.True(menu.gameObject.activeSelf);
+            UISelectable forfeit = Get<UISelectable>(pause, "m_forfeitSelectable");
+            UIDialogueButton[] Answer()
+            {
+                Assert.True(UISelection.TrySelect(forfeit));
+                Frames(2);
+                return MenuManager.Instance.GetStack(MenuManager.StackPriority.Dialogue).CurrentMenu().GetComponentsInChildren<UIDialogueButton>();
+            }
+            Assert.True(UISelection.TrySelect(Answer()[1].Selectable));
+            Frames(30);
+            Assert.Equal(PlayerDeathType.Alive, Player.Instance.DeathType);
+
+            Assert.True(UISelection.TrySelect(Answer()[0].Selectable));
+            Frames(30);
+            Assert.Equal(PlayerDeathType.Forfeit, Player.Instance.DeathType);
+            Assert.Equal(fight, failed);
+            Assert.False(menu.gameObject.activeSelf);
+        }
+
+        // The pause screen's exit restarts the game (the profile deleted, the scene cleared); its forfeit stays off
+        // with no run in progress.
+        [Fact]
+        public void PauseExitRestartsTheGame()
+        {
+            Boot.Set(MenuManager.Instance, "m_pauseMenuManager", Manager<PauseMenuManager>());
+            Menu menu = Boot.MenuObject("PauseScreen");
+            PauseScreen screen = Boot.Child<PauseScreen>(menu, "Screen");
+            Boot.OwnChildren(screen);
+            Buttons(screen);
+            Frames(1);
+
+            MenuManager.Instance.Push(menu);
+            Frames(2);
+            Assert.False(UISelection.TrySelect(Get<UISelectable>(screen, "m_forfeit")));
+            Assert.True(UISelection.TrySelect(Get<UISelectable>(screen, "m_exit")));
+            Frames(60);
+            Assert.Null(TheGame);
+        }
+
+        // A scored run lost on the map: the player's death ends the run in GameState_Post, which uploads the run's
+        // score, keeps the profile's best, clears the run and shows the scores; closing them discards the map, deals
+        // the challenge card back to the challenge map and goes through the start to the challenge map.
+        [Fact]
+        public void PostScoresTheRunAndGoesBackToTheChallengeMap()
+        {
+            Table();
+            Boot.Set(MenuManager.Instance, "m_endRunMenuManager", Manager<EndRunMenuManager>());
+            GameState_Post post = (GameState_Post)TheGame.GetGameState<GameState_Post>();
+            Boot.Set(post, "m_defaultMenu", Boot.MenuObject("Post"));
+            Boot.OwnChildren(post);
+            Menu woundsMenu = Boot.MenuObject("DeathWounds");
+            EndRunMenu wounds = (EndRunMenu)Boot.EditorDefaults(woundsMenu.gameObject.AddComponent<EndRunMenu>());
+            Boot.Set(wounds, "m_menu", woundsMenu);
+            foreach (string label in new[] { "m_titleLabel", "m_subtitleLabel" })
+                Boot.Set(wounds, label, Boot.Child<UILocalize>(woundsMenu, label).gameObject.AddComponent<UILabel>());
+            Boot.Set(post, "m_deathWoundsMenu", wounds);
+            CardTableDiscard discard = Get<CardTableDiscard>(post, "m_cardTableDiscard");
+            Boot.OwnChildren(discard);
+            Boot.Set(discard, "m_collider", discard.gameObject.AddComponent<BoxCollider>());
+            foreach (string controller in new[] { "m_orbitController", "m_pointController" })
+                Boot.OwnChildren(Get<CardParticleContainerController>(discard, controller));
+            Layouts(discard);
+            Manager<LanguageManager>();
+            // The map of the run in progress: two empty slots, the player's counter on it.
+            Map map = Manager<Map>(a_map =>
+            {
+                Boot.EditorDefaults(a_map.gameObject.AddComponent<UISelectableGroup>());
+                Boot.Set(a_map, "m_playerCounterStartPos", Boot.ChildObject(a_map, "CounterStart").transform);
+                Boot.Set(a_map, "m_mapDiscard", Boot.Child<MapDiscard>(a_map, "Discard"));
+            });
+            Boot.Set(map, "m_playerCounter", Manager<PlayerCounter>(Boot.OwnChildren));
+            Boot.Set(map, "m_mapLayout", Manager<MapLayout>(a_layout =>
+            {
+                foreach (string slot in new[] { "A", "B" })
+                    a_layout.Slots.Add(Boot.Child<UISelectable>(a_layout, slot).gameObject.AddComponent<MapLayoutSlot>());
+                Layouts(a_layout);
+            }));
+            Manager<ChallengeMap>(a_map =>
+            {
+                Boot.Set(a_map, "m_selectableGroup", Group(a_map, "Challenges", SelectionCategory.Main));
+                Boot.Set(a_map, "m_challengeCardContainer", Boot.Child<CardContainer>(a_map, "ChallengeCards"));
+                Boot.Set(a_map, "m_unlockSequence", Boot.Child<ChallengeMapUnlockSequence>(a_map, "Unlock"));
+                Layouts(a_map);
+            });
+            Manager<CardTable>(a_table =>
+            {
+                AnimatedProp prop = Boot.Child<AnimatedProp>(a_table, "Prop");
+                Boot.Animated(prop);
+                Boot.Set(a_table, "m_prop", prop);
+            });
+            Manager<AddonManager>();
+            Manager<EquipmentStats>();
+            Manager<CardTableLoader>();
+            Deck();
+            Campaign();
+            Cards();
+            ChallengeCard card = Manager<ChallengeCard>(a_card =>
+            {
+                a_card.gameObject.AddComponent<LocalStringLibrary>();
+                a_card.gameObject.AddComponent<MotionController>();
+                Boot.Set(a_card, "m_isScored", true);
+                Boot.Set(a_card, "m_cardData", new Fentera.Data.CardData { Id = "challenge_first", InstanceId = "run" });
+            });
+            Challenge challenge = Manager<Challenge>(a_challenge =>
+            {
+                Boot.Set(a_challenge, "m_card", card);
+                Boot.Set(a_challenge, "m_data", new Fentera.Data.ChallengeData { Id = "challenge_first" });
+            });
+            Menu scoreMenu = Boot.MenuObject("Scores");
+            UIScoreDisplay scores = Boot.Child<UIScoreDisplay>(scoreMenu, "Display");
+            Boot.OwnChildren(scores);
+            ScoreDisplayData display = ScriptableObject.CreateInstance<ScoreDisplayData>();
+            display.ScoreItemData = new ScoreDisplayData.ScoreDisplayItemData[0];
+            Boot.Set(scores, "m_displayData", display);
+            foreach (string total in new[] { "m_totalDiff", "m_bestTotalDiff" })
+                Boot.OwnChildren(Get<UIScoreDisplayDiff>(scores, total));
+            Boot.Set(MenuManager.Instance, "m_scoreMenu", scoreMenu);
+            ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
+            StartingSets();
+            Boot.Set(TheGame.GetGameState<GameState_ChallengeMap>(), "m_challengeMapMenu", Boot.MenuObject("ChallengeMap"));
+            Player player = Player.Instance;
+            player.Init();
+            player.RunScore.ChallengeCard = "challenge_first";
+            player.RunScore.Scores[0] = new System.Collections.Generic.List<Fentera.Data.ScoreItemData>
+            {
+                new Fentera.Data.ScoreItemData { CardId = "a", Score = 300 }, new Fentera.Data.ScoreItemData { CardId = "b", Score = 200 },
+            };
+            Frames(1);
+
+            UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
+            player.SetPendingDeath(PlayerDeathType.Wounds);
+            Assert.True(player.TryEndRun());
+            Frames(300);
+            Assert.False(UISelection.TrySelect(other));
+            Assert.True(scoreMenu.gameObject.activeSelf);
+            Assert.Equal(500, Get<UIScoreDisplayDiff>(scores, "m_totalDiff").Value);
+            Assert.Equal(500, ScoreUtils.GetHighScoreTotal(ProfileManager.Instance.Profile, player.RunScore));
+            Assert.Null(ProfileManager.Instance.Profile.SaveData);
+
+            scores.Close(UIScoreDisplay.CloseAction.Close);
+            Frames(300);
+            Assert.Null(map.MapLayout);
+            Assert.Equal(challenge.ChallengeCard.Container, ChallengeMap.Instance.ChallengeCardContainer);
+            Assert.IsType<GameState_ChallengeMap>(TheGame.ActiveGameState);
+        }
+
+        // Back at the start with challenges played and no tokens waiting, the attract screen deals a card per
+        // campaign challenge (as many as its layout holds: two of three), the attract camera, music and menu come
+        // up, and its start button is the one that answers.
+        [Fact]
+        public void AttractDealsTheChallengeCardsFromTheStart()
+        {
+            Table();
+            Deck();
+            Cards();
+            Manager<EquipmentStats>();
+            Manager<AddonManager>();
+            StartingSets();
+            Campaign(ChallengeCardPrefab("first"), ChallengeCardPrefab("second"), ChallengeCardPrefab("third"));
+            Manager<ChallengeManager>();
+            ProfileManager.Instance.Profile.ChallengeData.Add(new Fentera.Data.ChallengeData { Id = "first", TimesAttempted = 1 });
+            GameState_Attract attract = (GameState_Attract)TheGame.GetGameState<GameState_Attract>();
+            Menu menu = Boot.MenuObject("Attract");
+            Boot.Set(attract, "m_attractMenu", menu);
+            SoundSet music = Manager<SoundSet>();
+            Boot.Set(attract, "m_music", music);
+            AttractCardContainerController cards = Boot.Child<AttractCardContainerController>(attract, "Cards");
+            CardContainer container = Boot.Child<CardContainer>(cards, "Container");
+            LimitCardContainerLayout layout = (LimitCardContainerLayout)Boot.Prefab(typeof(LimitCardContainerLayout));
+            Boot.Set(layout, "m_limit", 2);
+            CardContainerLayoutModel model = Boot.Child<CardContainerLayoutModel>(layout, "Model");
+            Boot.OwnChildren(model);
+            Boot.Set(layout, "m_layoutModel", model);
+            Boot.Set(container, "m_layoutPrefab", layout);
+            Boot.Set(cards, "m_container", container);
+            Boot.Set(cards, "m_cardParticleWorld", Boot.Child<Fentera.Particles.CardParticleWorld>(cards, "Particles"));
+            Boot.Set(attract, "m_cardController", cards);
+            AttractScreen screen = Boot.Child<AttractScreen>(menu, "Screen");
+            Boot.OwnChildren(screen);
+            UISelectableGroup group = (UISelectableGroup)Boot.EditorDefaults(screen.gameObject.AddComponent<UISelectableGroup>());
+            group.Selectables.Add(screen.Selectable);
+            Boot.Set(screen, "m_cardController", cards);
+            Boot.Set(attract, "m_attractScreen", screen);
+            UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
+            Frames(1);
+
+            TheGame.SetActiveGameState<GameState_Start>();
+            Frames(300);
+            Assert.IsType<GameState_Attract>(TheGame.ActiveGameState);
+            Assert.Equal(2, cards.Cards.Count);
+            Assert.Equal(CardCamera.Instance.AttractCamera, CardCamera.Instance.TopCamera);
+            Assert.Equal(music, MusicManager.Instance.CurrentMusic);
+            Assert.True(menu.gameObject.activeSelf);
+            Assert.False(UISelection.TrySelect(other));
+            Assert.True(screen.Selectable.IsSelectable);
+        }
+
+        // Token unlock, entered as the start and the credits enter it with tokens won and not yet activated: the tokens
+        // float up and are picked in turn (only the one offered answers), then the challenge map comes up.
+        [Fact]
+        public void TokenUnlockActivatesEachPendingTokenThenShowsTheChallengeMap()
+        {
+            TokenManager tokens = Table();
+            Boot.Set(TheGame.GetGameState<GameState_TokenUnlock>(), "m_menu", Boot.MenuObject("TokenUnlock"));
+            Boot.Set(UI3D.Instance, "m_tokenFocusPivot", Boot.ChildObject(UI3D.Instance, "TokenFocus").transform);
+            Manager<TokenPositions>(a_positions =>
+            {
+                TokenFloater floater = Boot.Child<TokenFloater>(a_positions, "Floater");
+                Boot.OwnChildren(floater);
+                Boot.Set(floater, "m_selectableGroup", Group(floater, "Tokens", SelectionCategory.Main));
+                Boot.Set(a_positions, "m_tokenFloater", floater);
+            });
+            Deck();
+            StartingSets();
+            Token[] pending = { MakeToken(), MakeToken() };
+            foreach (Token token in pending)
+                tokens.AddToPendingActivation(token);
+            Boot.Set(TheGame.GetGameState<GameState_ChallengeMap>(), "m_challengeMapMenu", Boot.MenuObject("ChallengeMap"));
+            Frames(1);
+
+            TheGame.SetActiveGameState<GameState_TokenUnlock>();
+            Frames(120);
+            Assert.IsType<GameState_TokenUnlock>(TheGame.ActiveGameState);
+            Assert.False(UISelection.TrySelect(pending[1].Selectable));
+            Assert.True(UISelection.TrySelect(pending[0].Selectable));
+            Frames(120);
+            Assert.True(pending[0] == null);
+            Assert.True(UISelection.TrySelect(pending[1].Selectable));
+            Frames(120);
+            Assert.True(pending[1] == null);
+            Assert.IsType<GameState_ChallengeMap>(TheGame.ActiveGameState);
+        }
+
+        // The demo's end: its menu up, its continue button the only one that answers; continue drops the tokens
+        // still pending and restarts the game (the profile deleted, the scene cleared).
+        [Fact]
+        public void DemoEndContinueDropsPendingTokensAndRestarts()
+        {
+            GameState_DemoEnd state = (GameState_DemoEnd)TheGame.GetGameState<GameState_DemoEnd>();
+            Menu menu = Boot.MenuObject("DemoEndMenu");
+            Boot.Set(state, "m_demoEndMenu", menu);
+            UISelectableGroup group = (UISelectableGroup)Boot.EditorDefaults(state.gameObject.AddComponent<UISelectableGroup>());
+            Boot.Set(group, "m_selectionCategory", SelectionCategory.Menu);
+            group.Selectables.Add(Boot.Child<UISelectable>(group, "Continue"));
+            group.DefaultSelectable = group.Selectables[0];
+            UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Menu, "Other").DefaultSelectable;
+            TokenManager tokens = Manager<TokenManager>();
+            Token[] pending = { MakeToken(), MakeToken() };
+            tokens.Pending.AddRange(pending);
+            Frames(1);
+
+            TheGame.SetActiveGameState<GameState_DemoEnd>();
+            Frames(2);
+            Assert.True(menu.gameObject.activeSelf);
+            Assert.False(UISelection.TrySelect(other));
+
+            Assert.True(UISelection.TrySelect(group.DefaultSelectable));
+            Frames(60);
+            Assert.All(pending, t => Assert.True(t == null));
+            Assert.Null(TheGame);
+        }
+    }
+}
