@@ -22,23 +22,19 @@ namespace Game.Tests
         // leaves the cloud empty and the scene closed for the next one.
         public OptionsTests()
         {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "options-" + Guid.NewGuid().ToString("N")));
-            typeof(Application).GetField("s_persistentDataPath", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-            Dispose();
+            Close();
+            StartScreenTests.FreshMachine();
         }
 
         public void Dispose()
         {
             Close();
-            ((System.Collections.IDictionary)typeof(SteamRemoteStorage).GetField("s_files", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         }
 
         // The game closed, and its scene with it, so that a new start builds it again
         private static void Close()
         {
             Host.Boot.Stop();
-            UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync("UI");
-            EngineLoop.Step(k_frame);
         }
 
         // A start of the game: the prefs read from their file, the first scene built and run to the start screen.

@@ -15,14 +15,8 @@ namespace Game.Tests
     {
         public RunEndTests()
         {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "ends-" + Guid.NewGuid().ToString("N")));
-            // A fresh machine, whatever ran before: no profile in the Steam cloud nor in the data folder.
-            string profile = ProfileUtils.PlayerProfileName + ".profile";
-            Steamworks.SteamRemoteStorage.FileDelete(profile);
-            File.Delete(Path.Combine(Application.persistentDataPath, profile));
-            NewScene();
+            StartScreenTests.FreshMachine();
             Boot.Run(3000, "GameState_StartScreen");
-            Selections();
             // The start screen settles (its buttons take the selection) before the run's states are entered.
             Frames(150);
         }
@@ -30,33 +24,6 @@ namespace Game.Tests
         public void Dispose()
         {
             Boot.Stop();
-            NewScene();
-        }
-
-        // Each boot makes its "UI" scene anew, which Boot.Stop leaves loaded: the scene before is replaced, as the game's
-        // own restart does.
-        private static void NewScene()
-        {
-            UnityEngine.SceneManagement.SceneManager.LoadScene("empty");
-            EngineLoop.Step(0f);
-        }
-
-        // The first scene's selection manager: one selection a category, each with its blocker group.
-        private static void Selections()
-        {
-            GameObject go = new GameObject("UISelectionManager");
-            go.SetActive(false);
-            UISelectionManager manager = (UISelectionManager)Boot.EditorDefaults(go.AddComponent<UISelectionManager>());
-            UISelection Selection(UISelection a_selection, SelectionCategory a_category)
-            {
-                Boot.Set(a_selection, "m_category", a_category);
-                Boot.Set(a_selection, "m_selectionBlockerGroup", Group(a_selection, "Blocker", a_category));
-                return a_selection;
-            }
-            Boot.Set(manager, "m_selections", Enumerable.Range(0, (int)SelectionCategory.Navigation)
-                .Select(c => Selection(Boot.Child<UISelection>(manager, ((SelectionCategory)c).ToString()), (SelectionCategory)c)).ToArray());
-            Boot.Set(manager, "m_navSelection", Selection(Boot.Child<UINavSelection>(manager, "Navigation"), SelectionCategory.Navigation));
-            go.SetActive(true);
         }
 
         private static UISelectableGroup Group(Component a_parent, string a_name, SelectionCategory a_category, params string[] a_selectables)

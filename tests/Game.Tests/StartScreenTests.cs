@@ -10,7 +10,7 @@ namespace Game.Tests
     public class StartScreenTests
     {
         // A machine where the game never ran: no profile in the Steam cloud or on disk, no player prefs.
-        static void FreshMachine()
+        internal static void FreshMachine()
         {
             Steamworks.SteamRemoteStorage.FileDelete(ProfileUtils.PlayerProfileName + ".profile");
             foreach (string file in Directory.GetFiles(Application.persistentDataPath)) File.Delete(file);
