@@ -22,19 +22,156 @@ namespace Host
         // maxFrames have run; returns the names of the states entered, in order.
         public static List<string> Run(int maxFrames, string stopState, float deltaTime = 1f / 30f)
         {
+            return Run(maxFrames, stopState, new string[0], deltaTime);
+        }
+
+        // The same with the player's presses, delivered in order, each as soon as its button can take it; the run
+        // stops at stopState only once every press is delivered.
+        public static List<string> Run(int maxFrames, string stopState, IList<string> presses, float deltaTime = 1f / 30f)
+        {
             List<string> entered = new List<string>();
+            s_content = false;
             Game game = BuildScene();
             game.OnGameStateEntered += a_state =>
             {
                 entered.Add(a_state.GetType().Name);
                 Debug.Log("Game state entered: " + a_state.GetType().Name);
             };
+            int pressed = 0;
             for (int frame = 0; frame < maxFrames && !EngineLoop.QuitRequested; frame++)
             {
                 EngineLoop.Step(deltaTime);
-                if (entered.Count > 0 && entered[entered.Count - 1] == stopState) break;
+                if (!s_content && AssetManager.Instance != null && AssetBundleManager.Instance != null) Content(AssetManager.Instance);
+                if (pressed < presses.Count && Press(presses[pressed])) pressed++;
+                if (pressed == presses.Count && entered.Count > 0 && entered[entered.Count - 1] == stopState) break;
             }
             return entered;
+        }
+
+        // The game data of the first scene, in its plainest working form, given to the asset libraries as AssetManager
+        // wakes (before its Start bookmarks them: LoadModAssets reverts to the bookmark): the campaign's challenge set
+        // with one tier holding one challenge card, whose challenge has its data id and setup (the home card table),
+        // the player's initial deck and loadout, empty, the card manager's two high score traits and one add-on; and
+        // the customised player's blank art.
+        static bool s_content;
+
+        static void Content(AssetManager assets)
+        {
+            s_content = true;
+            CustomisationArt();
+            Challenge challenge = (Challenge)Prefab(typeof(Challenge));
+            Identify(challenge, "m_data", "challenge_first");
+            ChallengeCard card = (ChallengeCard)Prefab(typeof(ChallengeCard));
+            card.name = "challenge_first";
+            Set(card, "m_assetGuid", card.name);
+            Identify(card, "m_cardData", "challenge_first");
+            Set(card, "m_challengePrefab", challenge);
+            assets.Cards.Add(card);
+
+            Component set = Prefab(typeof(ChallengeSet));
+            set.name = ChallengeManager.ChallengeSetNames.ChallengeSet_Game.ToString();
+            Set(set, "m_assetGuid", set.name);
+            Set(EditorDefaults(set.gameObject.AddComponent<ChallengeTier>()), "m_challengeCardLinks", new List<CardLink> { new CardLink(card) });
+            assets.ChallengeSets.Add((ChallengeSet)set);
+
+            // The card manager's high score traits.
+            foreach (string trait in new[] { "trait_high_score", "trait_high_score_short" })
+            {
+                Component t = Prefab(typeof(Trait));
+                t.name = trait;
+                Set(t, "m_assetGuid", trait);
+                assets.Traits.Add((Trait)t);
+            }
+
+            // One paid add-on on Steam (a DLC this user does not own), for the store's list.
+            Component addon = Prefab(typeof(AddonSet));
+            addon.name = "addonset_first";
+            Set(addon, "m_id", addon.name);
+            Set(addon, "m_assetGuid", addon.name);
+            Set(addon, "m_addonType", AddonSet.AddonType.Paid);
+            Set(addon, "m_availablePlatforms", new List<Game.Platform> { Game.Platform.Steam });
+            Set(addon, "m_platformAdditionalContent", new Fentera.Platform.Models.PlatformAdditionalContent { SteamDLCAppID = 1 });
+            assets.AddonSets.Add((AddonSet)addon);
+
+            foreach (string cards in new[] { "player_initial_deck", "player_initial_loadout" })
+            {
+                Component cardSet = Prefab(typeof(CardSet));
+                cardSet.name = cards;
+                Set(cardSet, "m_id", cards);
+                Set(cardSet, "m_assetGuid", cards);
+                assets.CardSets.Add((CardSet)cardSet);
+            }
+        }
+
+        // Blank art that the start screen's customised player loads by reference: a gender set a gender (one ethnicity
+        // set each with its head, one style set, one colour set) and the default armour's model a gender, each
+        // registered in its bundle under the reference the prefabs carry.
+        static void CustomisationArt()
+        {
+            foreach (string gender in new[] { "male", "female" })
+            {
+                PlayerGenderSet set = Art<PlayerGenderSet>("player_gender_" + gender, gender);
+                foreach (string ethnicity in new[] { "caucasian", "hispanic", "asian", "african" })
+                {
+                    Set(Art<PlayerEthnicitySet>("player_ethnicity_" + ethnicity, gender), "m_headModelPrefab", Prefab(typeof(Model)));
+                    Set(set, "m_" + ethnicity + "EthnicitySet", "player_ethnicity_" + ethnicity + ":" + gender);
+                }
+                Art<PlayerStyleSet>("player_styles", gender);
+                Set(set, "m_styleSets", new[] { "player_styles:" + gender });
+                Art<Model>("player_armour", gender);
+                Art<PlayerColourSet>("player_colours", gender);
+                Set(set, "m_colourSets", new[] { "player_colours:" + gender });
+            }
+        }
+
+        static T Art<T>(string bundle, string asset) where T : Component
+        {
+            Component art = Prefab(typeof(T));
+            art.name = asset;
+            AssetBundleManager.Instance.RegisterAsset(bundle, asset, art.gameObject);
+            return (T)art;
+        }
+
+        // A data object's id, in a field the editor has built.
+        static void Identify(object owner, string field, string id)
+        {
+            FieldInfo f = owner.GetType().GetField(field, Fields);
+            object data = f.GetValue(owner) ?? Activator.CreateInstance(f.FieldType);
+            data.GetType().GetField("Id").SetValue(data, id);
+            f.SetValue(owner, data);
+        }
+
+        // The player's pad, which the stand-ins lack: a press names a button (a UISelectable's object, or a list's copy
+        // by its name without spaces and "(Clone)" up to its index: "LoadSlot(0)") and is taken once that button can be
+        // hovered (its menu up and done moving, its group open); then the pad moves the selection onto it and presses
+        // Select, as UISelection runs a pad's Select. "Cancel" presses Cancel on the hovered button.
+        public static bool Press(string name)
+        {
+            // The player waits out the boot (GameState_Init) and menus in motion.
+            if (Game.Instance == null || Game.Instance.ActiveGameState is GameState_Init || MenuManager.Instance.IsTransitioning) return false;
+            // "Save" stands in for the rest of a first run, which the first scene does not hold (the intro's card table):
+            // once New game's profile is set up, it is saved in its slot as the game's first save would.
+            if (name == "Save")
+            {
+                if (!(Game.Instance.ActiveGameState is GameState_Start || Game.Instance.ActiveGameState is GameState_Intro)) return false;
+                Debug.Log("[Pad] Save");
+                ProfileManager.Instance.SaveAsync();
+                return true;
+            }
+            if (name == "Cancel")
+            {
+                UISelection top = UISelectionManager.Selections.LastOrDefault(s => s.IsValid && s.HoveredObject != null);
+                if (top == null) return false;
+                Debug.Log("[Pad] Cancel on " + top.HoveredObject.name);
+                top.OnCancel();
+                return true;
+            }
+            UISelectable button = UnityEngine.Object.FindObjectsOfType<UISelectable>()
+                .FirstOrDefault(s => (s.name == name || s.name.Replace("(Clone)", "").Replace(" ", "").StartsWith(name) && name.EndsWith(")")) && s.IsSelectable && s.IsValid);
+            if (button == null || !UISelection.TryHover(button)) return false;
+            Debug.Log("[Pad] Select " + name);
+            button.Selection.OnSelect();
+            return true;
         }
 
         // Closes the game as the engine does on quit: every object of the run destroyed, singletons with them.
@@ -42,13 +179,24 @@ namespace Host
         {
             foreach (Transform root in Resources.FindObjectsOfTypeAll(typeof(Transform)).Cast<Transform>().Where(t => t != null && t.parent == null).ToList())
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
+            // Its scenes close too, for the next run to open afresh.
+            List<UnityEngine.SceneManagement.Scene> scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(SceneManager.GetSceneAt).ToList();
+            foreach (UnityEngine.SceneManagement.Scene scene in scenes) SceneManager.UnloadSceneAsync(scene);
+            EngineLoop.Step(0f);
         }
 
         static Game BuildScene()
         {
+            // A run that stopped on an exception left its scene: close it first.
+            if (SceneManager.GetSceneByName("UI").isLoaded) Stop();
             SceneManager.SetActiveScene(SceneManager.CreateScene("UI"));
+            // The start screen's scene, loaded beside it; GameState_Profile unloads it once the card table is in.
+            SceneManager.CreateScene("start_scene");
             s_prefabs = new GameObject("Prefabs");
             s_prefabs.SetActive(false);
+
+            // The loader's part, before the first scene wakes: its global singletons (the add-on manager).
+            Game.InstantiateSingletons(new[] { Prefab(typeof(AddonManager)).gameObject });
 
             // The singletons GameState_Init instantiates: global ones (IGlobalSingleton) persist across scenes.
             Type[] singletons =
@@ -57,15 +205,16 @@ namespace Host
                 typeof(Fentera.Quality.QualitySettingsManager), typeof(Fentera.InputManager), typeof(MenuManager),
                 typeof(SoundManager), typeof(UIManager), typeof(StartScreenController), typeof(UIModels),
                 typeof(ModManager), typeof(AssetBundleManager),
+                typeof(ChallengeManager), typeof(ShardManager), typeof(CardManager), typeof(TokenManager), typeof(EquipmentStats),
+                typeof(CardTableLoader),
             };
             List<GameObject> local = new List<GameObject>(), global = new List<GameObject>();
             foreach (Type type in singletons)
                 (typeof(IGlobalSingleton).IsAssignableFrom(type) ? global : local).Add(Prefab(type).gameObject);
             local.Add(UI3DPrefab());
 
-            // Options and meta: the global strings (the controls' names), the voice, the achievements with their loader
-            // and stat manager prefabs (no achievements listed), and the debug menu.
-            local.Add(Prefab(typeof(GlobalStrings)).gameObject);
+            // Options and meta: the voice, the achievements with their loader and stat manager prefabs (no achievements
+            // listed), and the debug menu.
             local.Add(Prefab(typeof(Voice)).gameObject);
             Component achievements = Prefab(typeof(AchievementManager));
             Set(achievements, "m_achivementLoaderPrefab", Prefab(typeof(AchievementLoader)));
@@ -94,6 +243,7 @@ namespace Host
             AnimatedProp sequence = Child<AnimatedProp>(start, "StartSequence");
             Animated(sequence);
             Set(start, "m_startSequence", sequence);
+            StartScreenParts();
             GameState init = states.First(s => s is GameState_Init);
             Set(init, "m_startScreenInitMenu", MenuObject("StartScreenInit"));
             Set(init, "m_startScreenLoadingMenu", MenuObject("StartScreenLoading"));
@@ -103,6 +253,11 @@ namespace Host
             Set(game, "m_initialGameState", init);
             Component player = Prefab(typeof(Player));
             OwnChildren(player);
+            Component customisation = (Component)typeof(Player).GetField("m_customisation", Fields).GetValue(player);
+            Set(customisation, "m_maleGenderSet", "player_gender_male:male");
+            Set(customisation, "m_femaleGenderSet", "player_gender_female:female");
+            Set(player, "m_initialDeck", new CardSetLink { m_id = "player_initial_deck" });
+            Set(player, "m_initialLoadout", new CardSetLink { m_id = "player_initial_loadout" });
             Set(game, "m_playerPrefab", player);
             Set(game, "m_singletonPrefabs", local.ToArray());
             Set(game, "m_globalSingletonPrefabs", global.ToArray());
@@ -110,8 +265,179 @@ namespace Host
             {
                 new Game.PlatformDescriptor { platform = Game.Platform.Steam, singletons = new[] { Prefab(typeof(Fentera.Platform.SteamPlatform)).gameObject } },
             };
+            foreach (GameObject part in s_sceneParts) part.SetActive(true);
             root.SetActive(true);
             return game;
+        }
+
+        // The first scene's parts outside the game's prefabs that its code looks up: saved inactive here and woken
+        // with the scene, their references set first.
+        static List<GameObject> s_sceneParts = new List<GameObject>();
+
+        static T ScenePart<T>(string name) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            s_sceneParts.Add(go);
+            return (T)EditorDefaults(go.AddComponent<T>());
+        }
+
+        static void StartScreenParts()
+        {
+            s_sceneParts.Clear();
+            ScenePart<InControl.InControlManager>("InControl");
+            ScenePart<LanguageManager>("LanguageManager");
+            ScenePart<GlobalStrings>("GlobalStrings");
+
+            // One selection per category (the order is their priority), each with its blocker group, and the nav bar's.
+            UISelectionManager selectionManager = ScenePart<UISelectionManager>("UISelectionManager");
+            UISelection Selection(Type type, SelectionCategory category)
+            {
+                UISelection selection = (UISelection)EditorDefaults(ChildObject(selectionManager, category.ToString()).AddComponent(type));
+                Set(selection, "m_category", category);
+                Set(selection, "m_selectionBlockerGroup", Group(selection, "Blocker", category));
+                return selection;
+            }
+            Set(selectionManager, "m_selections", Enum.GetValues(typeof(SelectionCategory)).Cast<SelectionCategory>()
+                .Where(c => c >= SelectionCategory.Main && c < SelectionCategory.Navigation).Select(c => Selection(typeof(UISelection), c)).ToArray());
+            Set(selectionManager, "m_navSelection", Selection(typeof(UINavSelection), SelectionCategory.Navigation));
+
+            // The start screen's menu: its buttons in one group, laid out by a grid. It is the start scene's, which the
+            // loader brings in before the first scene, so it wakes before ProfileManager is made.
+            UnityEngine.SceneManagement.Scene first = SceneManager.GetActiveScene();
+            SceneManager.SetActiveScene(SceneManager.GetSceneByName("start_scene"));
+            StartScreenHelper helper = ScenePart<StartScreenHelper>("StartScreenHelper");
+            StartScreenUI ui = Child<StartScreenUI>(helper, "StartScreenUI");
+            Set(helper, "m_startScreenUI", ui);
+            // The buttons show with the ready menu; the store's is the goblin UI's (the content feed's is not).
+            Menu readyMenu = MenuObject("StartScreenReady");
+            Set(ui, "m_readyMenu", readyMenu);
+            Set(ui, "m_useGoblinUI", true);
+            UISelectableGroup buttons = Group(ui, "Buttons", SelectionCategory.Main);
+            Set(ui, "m_selectableGroup", buttons);
+            UIGrid grid = Child<UIGrid>(readyMenu, "Grid");
+            Set(ui, "m_buttonGrid", grid);
+            foreach (string button in new[] { "Continue", "NewGame", "LoadGame", "Settings", "EndlessMode", "Store", "Mods" })
+                Set(ui, "m_" + char.ToLower(button[0]) + button.Substring(1) + "Button", Button(buttons, grid, button));
+            Set(ui, "m_moddingContinueContainer", ChildObject(readyMenu, "ModdingContinue"));
+            Set(ui, "m_worldAnchor", Child<WorldToScreenAnchor>(readyMenu, "Anchor"));
+
+            // Add-on content: the store's list, one item a set, and its back button.
+            AddonContentUI addons = Child<AddonContentUI>(helper, "AddonContentUI");
+            Set(helper, "m_addonContentUI", addons);
+            Set(addons, "m_menu", MenuObject("AddonContent"));
+            UISelectableGroup addonGroup = Group(addons, "Selectables", SelectionCategory.Main);
+            Set(addons, "m_selectableGroup", addonGroup);
+            Set(addons, "m_backButtonSelectable", Button(null, addons, "AddonBack"));
+            Set(addons, "m_claimButtonSelectable", Button(null, addons, "Claim"));
+            AddonContentUIItem item = (AddonContentUIItem)Prefab(typeof(AddonContentUIItem));
+            // The item is a widget and its own button.
+            EditorDefaults(item.gameObject.AddComponent<UIWidget>());
+            UISelectable itemButton = (UISelectable)EditorDefaults(item.gameObject.AddComponent<UISelectable>());
+            itemButton.SelectionCategory = SelectionCategory.Main;
+            Set(item, "m_selectable", itemButton);
+            OwnChildren(item);
+            Set(addons, "m_addonContentUIItemPrefab", item);
+            OwnChildren(addons);
+            OwnChildren((SimpleBrowser)typeof(AddonContentUI).GetField("m_browser", Fields).GetValue(addons));
+            SceneManager.SetActiveScene(first);
+            ModDialogParts();
+            SaveSlotParts();
+        }
+
+        // The mod dialog, awake from the start (the start screen opens it through its Instance), with its menu, its
+        // group (Cancel closes it, through the group's back button), and the 2D UI's nav bar that shows its actions.
+        static void ModDialogParts()
+        {
+            UI2D ui2D = ScenePart<UI2D>("UI2D");
+            GameObject camera = new GameObject("UICamera", typeof(Camera));
+            camera.transform.SetParent(ui2D.transform);
+            Set(ui2D, "m_uiCamera", EditorDefaults(camera.AddComponent<UICamera>()));
+            SelectionNavBar navBar = Child<SelectionNavBar>(ui2D, "PrimaryNavBar");
+            Set(navBar, "m_transition", Child<Transition>(navBar, "Transition"));
+            Set(ui2D, "m_primaryNavBar", navBar);
+
+            UIModDialog dialog = ScenePart<UIModDialog>("UIModDialog");
+            Set(dialog, "m_menu", MenuObject("ModDialog"));
+            UISelectableGroup group = (UISelectableGroup)EditorDefaults(dialog.gameObject.AddComponent<UISelectableGroup>());
+            Set(group, "m_selectionCategory", SelectionCategory.Main);
+            UISelectable back = Button(group, dialog, "ModsBack");
+            Set(group, "m_fallthroughSelectable", back);
+            Set(group, "m_defaultSelectable", back);
+            Set(dialog, "m_percentItemPrefab", Prefab(typeof(UISaveSlotPercentItem)));
+            Set(dialog, "m_modInfoScrollView", ScrollView(dialog, "ModInfo"));
+            OwnChildren(dialog);
+            PipMenu pips = (PipMenu)typeof(UIModDialog).GetField("m_pipMenu", Fields).GetValue(dialog);
+            Set(pips, "m_pipPrefab", Prefab(typeof(UISelectable)));
+            OwnChildren(pips);
+            UIModConfig config = (UIModConfig)typeof(UIModDialog).GetField("m_modConfig", Fields).GetValue(dialog);
+            Set(config, "m_modPrefab", Prefab(typeof(UIMod)));
+            Set(config, "m_modConflictPrefab", Prefab(typeof(UIModConflict)));
+            Set(config, "m_modContentsScrollView", ScrollView(config, "Contents"));
+            OwnChildren(config);
+            // The workshop's featured mod: a button, with its loading and loaded looks fading as panels.
+            Component features = (Component)typeof(UIModDialog).GetField("m_modFeaturePanel", Fields).GetValue(dialog);
+            Set(EditorDefaults(features.gameObject.AddComponent<UISelectableGroup>()), "m_selectionCategory", SelectionCategory.Main);
+            UIModFeaturePanelItem featured = Child<UIModFeaturePanelItem>(features, "Featured");
+            EditorDefaults(featured.gameObject.AddComponent<UISelectable>());
+            foreach (string look in new[] { "m_loadingContainer", "m_loadedContainer", "m_textureLoadIcon" })
+            {
+                GameObject go = ChildObject(featured, look);
+                EditorDefaults(go.AddComponent<UIPanel>());
+                Set(featured, look, EditorDefaults(go.AddComponent<PanelAlphaTween>()));
+            }
+            OwnChildren(featured);
+            Set(features, "m_featuredItem", featured);
+            OwnChildren(features);
+        }
+
+        // The save slot selector (Load game, and GameState_Profile when no profile is loaded): its menu holds the slots'
+        // container and the back button; a slot is its own group, its load button named "Load" (pressed as
+        // "LoadSlot(n)" once the selector has named it after its slot).
+        static void SaveSlotParts()
+        {
+            UISaveSlotSelector selector = ScenePart<UISaveSlotSelector>("UISaveSlotSelector");
+            Menu menu = MenuObject("SaveSlots");
+            Set(selector, "m_Menu", menu);
+            Set(selector, "m_SelectableGroup", Group(selector, "Slots", SelectionCategory.Main));
+            Set(selector, "m_ItemContainer", ChildObject(menu, "Items").transform);
+            Set(selector, "m_backButtonSelectable", Button(null, menu, "SlotsBack"));
+
+            UISaveSlotContainer slot = (UISaveSlotContainer)Prefab(typeof(UISaveSlotContainer));
+            slot.name = "Slot";
+            UISelectableGroup slotGroup = (UISelectableGroup)EditorDefaults(slot.gameObject.AddComponent<UISelectableGroup>());
+            Set(slotGroup, "m_selectionCategory", SelectionCategory.Main);
+            Set(slot, "m_selectableGroup", slotGroup);
+            Set(slot, "m_selectable", Button(null, slot, "Load"));
+            foreach (string button in new[] { "m_deleteButtonSelectable_Standalone", "m_deleteButtonSelectable_Other", "m_modButtonSelectable" })
+                Set(slot, button, Button(null, slot, button.Substring(2)));
+            Set(slot, "m_percentItemPrefab", Prefab(typeof(UISaveSlotPercentItem)));
+            OwnChildren(slot);
+            Set(selector, "m_SaveSlotSelectorPrefab", slot);
+        }
+
+        // A scroll view on its clipping panel.
+        static UIScrollView ScrollView(Component parent, string name)
+        {
+            GameObject go = ChildObject(parent, name);
+            EditorDefaults(go.AddComponent<UIPanel>());
+            return (UIScrollView)EditorDefaults(go.AddComponent<UIScrollView>());
+        }
+
+        static UISelectableGroup Group(Component parent, string name, SelectionCategory category)
+        {
+            UISelectableGroup group = Child<UISelectableGroup>(parent, name);
+            Set(group, "m_selectionCategory", category);
+            return group;
+        }
+
+        // A button as the editor makes it: a selectable of its group's category, listed in the group.
+        static UISelectable Button(UISelectableGroup group, Component parent, string name)
+        {
+            UISelectable button = Child<UISelectable>(parent, name);
+            button.SelectionCategory = SelectionCategory.Main;
+            if (group != null) group.Selectables.Add(button);
+            return button;
         }
 
         public static Component Prefab(Type type)
@@ -140,7 +466,27 @@ namespace Host
                 if (start != null)
                 {
                     OwnChildren(start);
-                    Animated((AnimatedProp)typeof(StartScreenController).GetField("m_sequence", Fields).GetValue(start));
+                    // The customised player it shows: a model a gender, in the default armour.
+                    CustomisedModelDisplay display = (CustomisedModelDisplay)typeof(StartScreenController).GetField("m_customisedModelDisplay", Fields).GetValue(start);
+                    foreach (string gender in new[] { "male", "female" })
+                    {
+                        CustomisationModel model = Child<CustomisationModel>(display, gender);
+                        Model body = (Model)Prefab(typeof(Model));
+                        body.Animator = ChildObject(body, "Animator").AddComponent<Animator>();
+                        body.Animator.gameObject.AddComponent<AnimatorEvents>();
+                        EditorDefaults(body.gameObject.AddComponent<PlayerSkin>());
+                        Set(model, "m_modelPrefab", body);
+                        Set(display, "m_" + gender + "Model", model);
+                    }
+                    Component armour = Prefab(typeof(Armour));
+                    Set(armour, "m_maleModelPrefab", "player_armour:male");
+                    Set(armour, "m_femaleModelPrefab", "player_armour:female");
+                    Set(display, "m_defaultArmour", armour);
+                    Set(start, "m_maleGenderSet", "player_gender_male:male");
+                    Set(start, "m_femaleGenderSet", "player_gender_female:female");
+                    AnimatedProp sequence = (AnimatedProp)typeof(StartScreenController).GetField("m_sequence", Fields).GetValue(start);
+                    Animated(sequence);
+                    sequence.Animator.runtimeAnimatorController = StartSequenceController();
                     foreach (string logo in new[] { "m_defaultLogo", "m_chineseLogo" })
                     {
                         FieldInfo f = typeof(StartScreenController).GetField(logo, Fields);
@@ -148,6 +494,13 @@ namespace Host
                         GameObject container = new GameObject(logo);
                         container.transform.SetParent(go.transform);
                         value.GetType().GetField("LogoContainer").SetValue(value, container);
+                        // The logo's two shader fades and its colour fade, on the logo's renderer.
+                        container.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { name = logo };
+                        value.GetType().GetField("m_logoTween").SetValue(value, EditorDefaults(container.AddComponent<ShaderPropertyTween>()));
+                        value.GetType().GetField("m_logoTween2").SetValue(value, EditorDefaults(container.AddComponent<ShaderPropertyTween>()));
+                        MaterialColourTween colour = (MaterialColourTween)EditorDefaults(container.AddComponent<MaterialColourTween>());
+                        Set(colour, "m_materialInstanceRef", container.AddComponent<MaterialInstanceRef>());
+                        value.GetType().GetField("m_logoTween3").SetValue(value, colour);
                         f.SetValue(start, value);
                     }
                 }
@@ -163,6 +516,24 @@ namespace Host
                     Set(sound, "m_channels", channels);
                     Set(sound, "m_mixer", new UnityEngine.Audio.AudioMixer { name = "Master" });
                 }
+                // The card table scene (the home one), loaded by name: the scene stand-in loads it empty.
+                CardTableLoader tables = go.GetComponent<CardTableLoader>();
+                if (tables != null)
+                {
+                    Scene table = ScriptableObject.CreateInstance<Scene>();
+                    table.name = "card_table";
+                    Set(table, "m_sceneReference", "scenes:card_table.unity");
+                    Set(tables, "m_cardTableScenes", new[] { new CardTableLoader.CardTableSceneDef { SceneType = CardTableLoader.CardTableSceneType.Default, Scene = table } });
+                }
+                // The card manager's templates, borders and effect sets sit beside it; its high score traits link to theirs.
+                if (go.GetComponent<CardManager>() != null)
+                {
+                    CardManager cards = go.GetComponent<CardManager>();
+                    cards.HighScoreCardTrait.TraitLink.m_id = "trait_high_score";
+                    cards.HighScoreShortCardTrait.TraitLink.m_id = "trait_high_score_short";
+                    foreach (Type part in new[] { typeof(CardManagerTemplates), typeof(CardManagerBorders), typeof(CardManagerEffectSets) })
+                        EditorDefaults(go.AddComponent(part));
+                }
                 MenuManager menus = go.GetComponent<MenuManager>();
                 if (menus != null)
                 {
@@ -172,8 +543,26 @@ namespace Host
                         Set(stack, "m_priority", priority);
                         ((List<MenuStack>)typeof(MenuManager).GetField("m_menuStacks", Fields).GetValue(menus)).Add(stack);
                     }
+                    Set(menus, "m_loadSpinner", Child<Transition>(menus, "LoadSpinner"));
                 }
             }
+        }
+
+        // The start sequence's controller: a state a StartScreenController.StartSequence, entered by its own trigger
+        // (AnimatedProp sets the state's name), holding at its end, with the one event that
+        // StartScreenController.OnAnimationEvent waits on in it; StartScreen_Loading, the default state, sends none.
+        static RuntimeAnimatorController StartSequenceController()
+        {
+            RuntimeAnimatorController controller = new RuntimeAnimatorController { name = "StartSequence" };
+            string[] events = { null, "ready", "done", "ready", "done", "display_load", "done", "ready", "done", "display_dlc" };
+            foreach (StartScreenController.StartSequence state in Enum.GetValues(typeof(StartScreenController.StartSequence)))
+            {
+                AnimationClip clip = new AnimationClip { name = state.ToString(), length = 1f };
+                if (events[(int)state] != null)
+                    clip.AddEvent(new AnimationEvent { functionName = "OnEvent", stringParameter = events[(int)state], time = clip.length });
+                controller.AddState(clip, clip.name);
+            }
+            return controller;
         }
 
         // A prefab's references to its own parts: each empty serialized GameObject or component field gets a child.
@@ -245,9 +634,12 @@ namespace Host
             {
                 foreach (FieldInfo f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsStatic || f.GetValue(c) != null) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (f.IsStatic || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     Type ft = f.FieldType;
+                    // A serializable struct's own fields are built the same way.
+                    if (ft.IsValueType && ft.IsDefined(typeof(SerializableAttribute), false) && !ft.IsPrimitive && !ft.IsEnum && ft.Assembly != typeof(Vector3).Assembly)
+                        f.SetValue(c, Defaults(f.GetValue(c)));
+                    if (f.GetValue(c) != null) continue;
                     if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft == typeof(string)) f.SetValue(c, "");
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));

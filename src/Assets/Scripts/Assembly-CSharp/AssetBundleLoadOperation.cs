@@ -26,20 +26,19 @@ public abstract class AssetBundleLoadOperation : IEnumerator
 }
 
 /// <summary>
-/// The load of one asset; answers the asset once done (null if no bundle holds it). Like a bundle's load it is done
-/// on a later frame: its waiters (the player's customisation cache) are written for a load that yields.
+/// The load of one asset; answers the asset once done (null if no bundle holds it).
 /// </summary>
 public class AssetBundleLoadAssetOperation : AssetBundleLoadOperation
 {
     private Object m_asset;
-    private int m_frame;
+    private int m_frame = Time.frameCount;
 
     public AssetBundleLoadAssetOperation(Object a_asset)
     {
         m_asset = a_asset;
-        m_frame = Time.frameCount;
     }
 
+    // Done on a later frame, as a bundle's async load is: a coroutine that waits on it yields at least once
     public override bool IsDone()
     {
         return Time.frameCount > m_frame;
