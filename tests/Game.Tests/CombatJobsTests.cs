@@ -381,9 +381,9 @@ namespace Game.Tests
             Destroyable near = MakeSwinger("Near", new Vector3(0f, 0f, 2f));
             MakeSwinger("Far", new Vector3(8f, 0f, 0f));
 
-            Frames(30);
+            Frames(25); // they pick their target after 0.1 to 0.5 s: the first hit lands by frame 8 to 18
             Assert.Equal(75f, player.CurrentHealth);
-            Frames(30);
+            Frames(35); // the third hit by frame 58, the fourth swing not begun
             Assert.Equal(25f, player.CurrentHealth);
 
             // A dead enemy swings no more: the far one alone is left, and it cannot reach.
@@ -431,7 +431,7 @@ namespace Game.Tests
             InputControl counter = pad.GetControl(InputControlType.Action4);
 
             counter.Value = 1f;
-            Frames(45); // two swings, one a second
+            Frames(45); // two swings, one a second (the first by frame 8 to 18)
             Assert.NotNull(actor.GetRunningAction<ActionBlock>());
             Assert.Equal(90f, player.CurrentHealth);
 
