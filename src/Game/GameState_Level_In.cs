@@ -263,7 +263,8 @@ public class GameState_Level_In : GameState, ITransition, IUISelectionObject, IS
                 pool.AddComponent<LevelPool>();
             }
 
-            yield return StartCoroutine(LevelPool.Instance.CacheAndBuild());
+            // Preloaded here: a boss stage's spawners (BossBattleManager.AllSpawners) are loaded by no one else.
+            yield return StartCoroutine(LevelPool.Instance.CacheAndBuild(null, true));
 
             var enemySpawners = CombatEncounterDescriptor.Instance.CombatEncounterData.EnemySpawners;
             for (var i = 0; i < enemySpawners.Count; i++)

@@ -157,6 +157,7 @@ namespace Game.Tests
             Set(gender, "m_styleSets", new[] { Bundle("Style", Make<PlayerStyleSet>(null, "Style").gameObject) });
             Set(gender, "m_colourSets", new[] { Bundle("Colour", Make<PlayerColourSet>(null, "Colour").gameObject) });
             Set(gender, "m_oneHandedAnimatorController", Bundle("Animations", controller));
+            Set(gender, "m_dualWieldingAnimatorController", "player:Animations");
             Set(customisation, "m_maleGenderSet", Bundle("Gender", gender.gameObject));
             player.MaxHealth.Init(100f);
             player.Health.Init(100f);
@@ -206,6 +207,7 @@ namespace Game.Tests
             PlayerController prefab = Add<PlayerController>(go.transform);
             prefab.BlockedDamageMultiplier = 0.2f;
             Set(prefab, "m_combatPrefab", combat);
+            Set(prefab, "m_combatPrefabDualWielding", combat);
             Set(prefab, "m_delayedInitModel", true);
             OwnChildren(prefab);
 
@@ -264,6 +266,22 @@ namespace Game.Tests
         // asset library, its prefab in a bundle) at the level's spawn point.
         private void AddSpawnerCard(TeamType a_team, string a_id, GameObject a_aiPrefab, Vector3 a_spawn)
         {
+            SpawnerCard card = Make<MonsterCard>(null, a_id + "Card");
+            card.AISpawnerPrefab = MakeSpawner(a_id, a_aiPrefab);
+            card.Team = a_team;
+            CombatEncounterDescriptor.Instance.CombatEncounterData.SpawnerCards.Add(card);
+            Level level = LevelManager.Instance.CurrentLevel;
+            Transform point = new GameObject(a_id + "Spawn").transform;
+            point.position = a_spawn;
+            SpawnSet spawns = level.SpawnSets[0];
+            if (a_team == TeamType.Enemy) spawns.EnemyAISpawns = new[] { point };
+            else spawns.FriendlyAISpawns = new[] { point };
+            level.SpawnSet = 0;
+        }
+
+        // A spawner prefab bringing the AI of the given AIRef (in the asset library, its prefab in a bundle).
+        private AISpawner MakeSpawner(string a_id, GameObject a_aiPrefab)
+        {
             Add<AI>(a_aiPrefab.transform);
             AIRef aiRef = Make<AIRef>(null, a_id);
             aiRef.AssetId = a_id;
@@ -278,17 +296,7 @@ namespace Game.Tests
             template.Source = new GameObject("Source").transform;
             template.Source.SetParent(spawner.transform, false);
             Set(spawner, "m_templates", new[] { template });
-            SpawnerCard card = Make<MonsterCard>(null, a_id + "Card");
-            card.AISpawnerPrefab = spawner;
-            card.Team = a_team;
-            CombatEncounterDescriptor.Instance.CombatEncounterData.SpawnerCards.Add(card);
-            Level level = LevelManager.Instance.CurrentLevel;
-            Transform point = new GameObject(a_id + "Spawn").transform;
-            point.position = a_spawn;
-            SpawnSet spawns = level.SpawnSets[0];
-            if (a_team == TeamType.Enemy) spawns.EnemyAISpawns = new[] { point };
-            else spawns.FriendlyAISpawns = new[] { point };
-            level.SpawnSet = 0;
+            return spawner;
         }
 
         // An enemy that targets the player and swings at him (its "Melee" clip's "hit" event lands 25 from within reach).
@@ -623,6 +631,69 @@ namespace Game.Tests
             Frames(100);
             Assert.True(enemy.IsDead);
             Assert.Equal(100f, player.CurrentHealth);
+            EndLevel(pad);
+        }
+
+        // The boss's stage as the level holds it: its manager with the boss's and the dealer's spawners at their marks,
+        // one wave (no enemies, no companions), the companions' stair marks, the ending's card swarm (its manager off).
+        private void BuildBossStage(GameObject a_boss, GameObject a_dealer)
+        {
+            Live<BossBattleHelper>("BossBattleHelper");
+            GameObject go = new GameObject("BossBattle");
+            go.SetActive(false);
+            BossBattleManager boss = (BossBattleManager)EditorDefaults(go.AddComponent<BossBattleManager>());
+            Set(boss, "m_effectSet", Make<EffectSet>(go.transform, "Effects"));
+            Set(boss, "m_waves", new[] { (BossBattleManager.WaveSpawn)Defaults(new BossBattleManager.WaveSpawn()) });
+            foreach ((string field, GameObject ai, Vector3 at) in new[] { ("m_bossSpawner", a_boss, new Vector3(0f, 0f, 2f)), ("m_dealerSpawner", a_dealer, new Vector3(0f, 0f, 20f)) })
+            {
+                Transform mark = new GameObject(field).transform;
+                mark.position = at;
+                Set(boss, field, new BossBattleManager.SpawnData { spawner = MakeSpawner(ai.name, ai), transform = mark });
+            }
+            BossBattleManager.Placements placements = (BossBattleManager.Placements)Defaults(new BossBattleManager.Placements());
+            foreach (BossBattleManager.CompanionStairs stairs in new[] { placements.companionStairs, placements.companionStairsMissing })
+                foreach (string who in new[] { "ariadne", "colbjorn", "estrella", "malaclypse" })
+                    typeof(BossBattleManager.CompanionStairs).GetField(who).SetValue(stairs, new GameObject(who).transform);
+            Set(boss, "m_placements", placements);
+            BossBattleManager.CardSwarmData swarm = (BossBattleManager.CardSwarmData)Defaults(new BossBattleManager.CardSwarmData());
+            swarm.numCards = 2;
+            swarm.cardSwarmPool = new[] { new GameObject("Card") };
+            swarm.cardSwarmPool[0].transform.SetParent(m_assets.transform);
+            swarm.manager = Make<CardParticleManagerBossBattle>(go.transform, "Swarm");
+            swarm.manager.gameObject.SetActive(false);
+            swarm.manager.transform.SetParent(go.transform);
+            foreach (string orbit in new[] { "m_orbit", "m_structure" })
+            {
+                CardParticleObjectController controller = Make<CardParticleObjectController>(go.transform, orbit);
+                Set(controller, "m_cardParticleWorld", Add<Fentera.Particles.CardParticleWorld>(controller));
+                Set(swarm.manager, orbit, new CardParticleManagerBossBattle.CardParticleData { controller = controller });
+            }
+            Set(boss, "m_cardSwarmData", swarm);
+            go.SetActive(true);
+        }
+
+        // A boss fight entered as the dev run enters its level: GameState_Level_In starts BossBattleManager.Init, which
+        // brings the boss (Kallas) and the dealer at their marks (the dealer, on the player's side, does not swing); the
+        // boss swings at the player within reach and his fourth hit kills him: the fight is lost, GameState_Level_Out entered.
+        [Fact]
+        public void BossBattleInitSpawnsTheBossWhoseHitsLoseTheFight()
+        {
+            InputDevice pad = StartLevel();
+            GameObject dealer = EnemyPrefab("Dealer", null);
+            dealer.GetComponent<Targetable>().Team = TeamType.Player;
+            BuildBossStage(SwingerPrefab("Kallas"), dealer);
+            Destroyable player = EnterLevel().GetComponent<Destroyable>();
+            Frames(30); // the boss stage's own cache and build
+            Assert.IsType<GameState_Level_Play>(Active());
+            Assert.Equal(BossBattleManager.State.None, BossBattleManager.Instance.CurrentState);
+            AI[] ais = UnityEngine.Object.FindObjectsOfType<AI>();
+            Destroyable boss = System.Linq.Enumerable.Single(ais, a => a.name.StartsWith("Kallas")).GetComponent<Destroyable>();
+            Assert.Equal(new Vector3(0f, 0f, 2f), boss.transform.position);
+            Assert.NotNull(boss.GetComponent<Fentera.PostProcess.WorldDarkenLight>()); // the manager's OnBossSpawned
+            Assert.Equal(new Vector3(0f, 0f, 20f), System.Linq.Enumerable.Single(ais, a => a.name.StartsWith("Dealer")).transform.position);
+            Frames(100); // four swings, one a second
+            Assert.True(player.IsDead);
+            Assert.IsType<GameState_Level_Out>(Active());
             EndLevel(pad);
         }
     }
