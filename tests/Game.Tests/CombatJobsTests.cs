@@ -177,7 +177,9 @@ namespace Game.Tests
             Set(sword, "m_weapon", Bundle("Sword", weapon.gameObject));
             Set(buckler, "m_shield", Bundle("Buckler", Make<Shield>(null, "Shield").gameObject));
             Set(mail, "m_armour", Bundle("Mail", armour.gameObject));
-            player.InventoryData.Weapon = new Weapon.Data { Prefab = sword };
+            EquipmentCard swordCard = Make<EquipmentCard>(null, "SwordCard"); // the card the combat stats tally kills to
+            Set(swordCard, "m_cardData", new Fentera.Data.CardData { Id = "sword" });
+            player.InventoryData.Weapon = new Weapon.Data { Prefab = sword, Card = swordCard };
             player.InventoryData.Shield = new Shield.Data { Prefab = buckler };
             player.InventoryData.Armour = new Armour.Data { Prefab = mail };
             player.Init(); // as GameState_Init does: the customisation's cache loads them
@@ -192,6 +194,9 @@ namespace Game.Tests
             MakeAttack(first.transform, "Attack2", 30f);
             MakeAttack(final.transform, "Attack3", 50f);
             Make<PlayerCombatProne>(combat.transform, "Prone");
+            PlayerCombatFlurry flurry = Make<PlayerCombatFlurry>(combat.transform, "Flurry");
+            Set(flurry, "m_finisherAttack", MakeAttack(flurry.transform, "Attack3", 50f));
+            Set(flurry, "m_finisherAttackAlt", MakeAttack(flurry.transform, "Attack3", 50f));
             Set(combat, "m_stunAttack", MakeAttack(combat.transform, "Bash", 10f));
             Set(combat, "m_noTargetStunAttack", MakeAttack(combat.transform, "Bash", 10f));
 
@@ -288,6 +293,12 @@ namespace Game.Tests
             Set(aiRef, "m_assetGuid", a_id);
             Set(aiRef, "m_ai", Bundle(a_id, a_aiPrefab));
             AssetManager.Instance.AIRefs.Add(aiRef);
+            CreatureRef creature = Make<CreatureRef>(null, a_id + "Creature"); // what the combat stats count kills by
+            Set(creature, "m_assetGuid", creature.name);
+            AssetManager.Instance.CreatureRefs.Add(creature);
+            CreatureRefLink creatureLink = new CreatureRefLink();
+            creatureLink.Set(creature);
+            Set(aiRef, "m_creatureRefLink", creatureLink);
             AIRefLink link = new AIRefLink();
             link.Set(aiRef);
             AISpawner.Template template = new AISpawner.Template();
@@ -538,9 +549,14 @@ namespace Game.Tests
         // A dev run's entry into the level as GameState_Init makes it: GameState_Level_In until GameState_Level_Play.
         private PlayerController EnterLevel(params Fentera.Action[] a_actions)
         {
+            return EnterLevel(Enter<GameState_Level_In>, a_actions);
+        }
+
+        private PlayerController EnterLevel(System.Action a_enter, params Fentera.Action[] a_actions)
+        {
             MakePlayer(a_actions);
             UnityEngine.Object.DestroyImmediate(Fentera.Cameras.PlayerCamera.Instance.gameObject); // GameState_Level_In makes it
-            Enter<GameState_Level_In>();
+            a_enter();
             Frames(80);
             return PlayerController.Instance;
         }
@@ -694,6 +710,75 @@ namespace Game.Tests
             Frames(100); // four swings, one a second
             Assert.True(player.IsDead);
             Assert.IsType<GameState_Level_Out>(Active());
+            EndLevel(pad);
+        }
+
+        // What a combat task looks up on the map, without the card table: the map's encounter, the deck's containers
+        // (no companion), the card camera's map placement, the pre-combat events, the combat and equipment stats.
+        private void BuildMapForCombat()
+        {
+            Encounter.EncounterStack.Push(new GameObject("Encounter").AddComponent<Encounter>());
+            GameObject events = new GameObject("Events");
+            events.SetActive(false);
+            Add<CombatDataAgent>(Add<Fentera.EventManager>(events.transform));
+            Make<Fentera.CardEventPreCombat>(events.transform, "PreCombat");
+            Make<Fentera.SimpleEventPreCombat>(events.transform, "SimplePreCombat");
+            events.SetActive(true);
+            GameObject deck = new GameObject("Deck");
+            deck.SetActive(false);
+            DeckManager deckManager = (DeckManager)EditorDefaults(deck.AddComponent<DeckManager>());
+            foreach (string container in new[] { "m_enemyContainer", "m_friendlyContainer", "m_playerOutOfActionContainer" })
+                Set(deckManager, container, Make<CardContainer>(deck.transform, container));
+            CompanionHand hand = Make<CompanionHand>(deck.transform, "CompanionHand");
+            Set(hand, "m_container", Make<CardContainer>(hand.transform, "Container"));
+            Set(deckManager, "m_playerCompanionHand", hand);
+            deck.SetActive(true);
+            CardCamera camera = Live<CardCamera>("CardCamera");
+            Set(camera, "m_mapCamera", Make<FixedCamera>(camera.transform, "Map"));
+            Live<CombatStats>("CombatStats");
+            Live<EquipmentStats>("EquipmentStats");
+        }
+
+        // A combat won in full: the map's combat task (as its encounter runs it) sets up and enters GameState_Level_In;
+        // on its start-up it begins the level's encounter (its timer runs); four attacks kill the spawner's enemy, the
+        // kill-all objective completes, the encounter is complete (a map encounter is running) and GameState_Level_Out is entered.
+        [Fact]
+        public void CombatTaskBeginsTheEncounterAndKillingAllWinsIt()
+        {
+            InputDevice pad = StartLevel();
+            BuildMapForCombat();
+            AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f));
+            CombatTask task = new CombatTask(); // as saved: its parameters unbound, its level's scene (in the library) by day
+            foreach (System.Reflection.FieldInfo field in typeof(CombatTask).GetFields())
+                if (field.GetValue(task) == null && typeof(NodeCanvas.Framework.BBParameter).IsAssignableFrom(field.FieldType))
+                    field.SetValue(task, Activator.CreateInstance(field.FieldType));
+            Scene scene = ScriptableObject.CreateInstance<Scene>();
+            scene.name = "level";
+            Set(scene, "m_assetGuid", "level");
+            AssetManager.Instance.Scenes.Add(scene);
+            task.m_sceneLink.value = new SceneLink();
+            task.m_sceneLink.value.Set(scene);
+            task.m_environmentStateType.value = Fentera.EnvironmentalStates.EnvironmentStateType.Day;
+            PlayerController player = EnterLevel(() => task.ExecuteAction(NodeCanvas.Framework.Agent.Null, new GameObject("Board").AddComponent<NodeCanvas.Framework.Blackboard>(), null), MakeAction<ActionMelee>("Melee", InputButton.Attack));
+            Frames(20); // the task's set-up before GameState_Level_In
+            Assert.IsType<GameState_Level_Play>(Active());
+            Assert.Same(task, CombatTask.RunningTask);
+            CombatEncounter encounter = CombatEncounter.Instance;
+            Assert.True(encounter.TimeElapsed > 0f);
+            Assert.False(encounter.IsComplete);
+
+            InputControl attack = pad.GetControl(InputControlType.Action3);
+            for (int i = 0; i < 4; i++)
+            {
+                attack.Value = 1f;
+                Frames(22);
+                attack.Value = 0f;
+                Frames(2);
+            }
+            Assert.True(encounter.GetObjective<CombatObjectiveKillAll>().CompleteContext.Success);
+            Assert.True(encounter.IsComplete);
+            Assert.IsType<GameState_Level_Out>(Active());
+            Encounter.EncounterStack.Clear();
             EndLevel(pad);
         }
     }
