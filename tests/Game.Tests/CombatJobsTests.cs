@@ -781,5 +781,34 @@ namespace Game.Tests
             Encounter.EncounterStack.Clear();
             EndLevel(pad);
         }
+
+        // A trap in the level (no physics: its applicant's target is set): once the combat manager is up it runs its
+        // phases over and over, strike (20 to the barrel beside it) then wait a second; the level has traps while it runs.
+        [Fact]
+        public void TrapStrikesEachCycleAndTheLevelHasTraps()
+        {
+            InputDevice pad = StartLevel();
+            Destroyable barrel = Live<Destroyable>("Barrel");
+            Add<Targetable>(barrel);
+            GameObject go = new GameObject("Trap");
+            go.SetActive(false);
+            TrapPhaseCombatApplicant strike = Make<TrapPhaseCombatApplicant>(go.transform, "Strike");
+            TrapPhaseWaitForTime wait = Make<TrapPhaseWaitForTime>(go.transform, "Wait");
+            Set(EditorDefaults(go.AddComponent<Trap>()), "m_trapPhases", new TrapPhase[] { strike, wait });
+            Add<Targetable>(go.transform).Team = TeamType.Neutral;
+            CombatApplicantManual spikes = Make<CombatApplicantManual>(go.transform, "Spikes");
+            Set(spikes, "m_target", barrel.GetComponent<Targetable>());
+            Set(Make<CombatEffectDamage>(spikes.transform, "Damage"), "m_amount", 20f);
+            Set(strike, "m_combatApplicant", spikes);
+            Set(wait, "m_duration", 1f);
+            go.SetActive(true);
+
+            Frames(2);
+            Assert.True(Make<ConditionLevelTraps>(null, "Traps").Check());
+            Assert.Equal(80f, barrel.CurrentHealth);
+            Frames(60); // two more cycles (a second each, and the loop's frames): the strikes come every 24 frames
+            Assert.Equal(40f, barrel.CurrentHealth);
+            EndLevel(pad);
+        }
     }
 }
