@@ -448,12 +448,33 @@ namespace Host
         }
 
         // The 3D UI with its NGUI camera.
-        static GameObject UI3DPrefab()
+        public static GameObject UI3DPrefab()
         {
             Component ui = Prefab(typeof(UI3D));
             GameObject camera = new GameObject("UICamera", typeof(Camera));
             camera.transform.SetParent(ui.transform);
             Set(ui, "m_uiCamera", EditorDefaults(camera.AddComponent<UICamera>()));
+
+            // The wormhole between the card table and a level: its parts its own children (blank meshes), the camera's
+            // attachment with its scroller, the scrolling mesh and the final tween with their own materials; the combat
+            // camera (off) that the attachment goes on.
+            MeshWormhole wormhole = Child<MeshWormhole>(ui, "Wormhole");
+            OwnChildren(wormhole);
+            Component Part(string field) => (Component)typeof(MeshWormhole).GetField(field, Fields).GetValue(wormhole);
+            GameObject scroller = ChildObject(Part("m_cameraAttach"), "Scroller");
+            scroller.AddComponent<MeshRenderer>();
+            EditorDefaults(scroller.AddComponent<UVScroller>());
+            Part("m_whileScrollMesh").gameObject.AddComponent<MaterialInstanceRef>();
+            Component tween = Part("m_finalUVOffsetTween");
+            tween.gameObject.AddComponent<MeshRenderer>();
+            Set(tween, "m_materialInstanceRef", tween.gameObject.AddComponent<MaterialInstanceRef>());
+            foreach (Renderer mesh in wormhole.GetComponentsInChildren<Renderer>(true))
+                mesh.sharedMaterial = new Material((Shader)null);
+            Animated((AnimatedProp)Part("m_featuredCardProp"));
+            Set(ui, "m_wormhole", wormhole);
+            Camera combatCamera = ChildObject(ui, "CombatCamera").AddComponent<Camera>();
+            combatCamera.enabled = false;
+            Set(ui, "m_combatCamera", combatCamera);
             return ui.gameObject;
         }
 

@@ -723,6 +723,8 @@ namespace Game.Tests
             Add<CombatDataAgent>(Add<Fentera.EventManager>(events.transform));
             Make<Fentera.CardEventPreCombat>(events.transform, "PreCombat");
             Make<Fentera.SimpleEventPreCombat>(events.transform, "SimplePreCombat");
+            foreach (Type gold in new[] { typeof(Fentera.PlayerStatEventOnModifyGold), typeof(Fentera.PlayerStatEventOnModifiedGold), typeof(Fentera.SimpleEventOnModifiedGold) })
+                EditorDefaults(new GameObject(gold.Name) { transform = { parent = events.transform } }.AddComponent(gold));
             events.SetActive(true);
             GameObject deck = new GameObject("Deck");
             deck.SetActive(false);
@@ -747,8 +749,27 @@ namespace Game.Tests
         {
             InputDevice pad = StartLevel();
             BuildMapForCombat();
+            CombatTask task = EnterCombatTask();
+            Assert.IsType<GameState_Level_Play>(Active());
+            Assert.Same(task, CombatTask.RunningTask);
+            CombatEncounter encounter = CombatEncounter.Instance;
+            Assert.True(encounter.TimeElapsed > 0f);
+            Assert.False(encounter.IsComplete);
+
+            KillTheSkeleton(pad);
+            Assert.True(encounter.GetObjective<CombatObjectiveKillAll>().CompleteContext.Success);
+            Assert.True(encounter.IsComplete);
+            Assert.IsType<GameState_Level_Out>(Active());
+            Encounter.EncounterStack.Clear();
+            EndLevel(pad);
+        }
+
+        // The map's combat task (as saved: its parameters unbound, its level's scene, in the library, by day) run as its
+        // encounter runs it, against the spawner's skeleton, until the level is in play.
+        private CombatTask EnterCombatTask(bool a_loadScene = false)
+        {
             AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f));
-            CombatTask task = new CombatTask(); // as saved: its parameters unbound, its level's scene (in the library) by day
+            CombatTask task = new CombatTask();
             foreach (System.Reflection.FieldInfo field in typeof(CombatTask).GetFields())
                 if (field.GetValue(task) == null && typeof(NodeCanvas.Framework.BBParameter).IsAssignableFrom(field.FieldType))
                     field.SetValue(task, Activator.CreateInstance(field.FieldType));
@@ -756,18 +777,21 @@ namespace Game.Tests
             scene.name = "level";
             Set(scene, "m_assetGuid", "level");
             AssetManager.Instance.Scenes.Add(scene);
+            Set(scene, "m_sceneReference", "levels:level.unity");
+            if (a_loadScene) // as a map run's GameState_Level_In.LoadLevel opens it (the stand-in's scene empty)
+                LevelManager.Instance.PreLoadLevelAsync(scene, true, true);
             task.m_sceneLink.value = new SceneLink();
             task.m_sceneLink.value.Set(scene);
             task.m_environmentStateType.value = Fentera.EnvironmentalStates.EnvironmentStateType.Day;
-            PlayerController player = EnterLevel(() => task.ExecuteAction(NodeCanvas.Framework.Agent.Null, new GameObject("Board").AddComponent<NodeCanvas.Framework.Blackboard>(), null), MakeAction<ActionMelee>("Melee", InputButton.Attack));
+            EnterLevel(() => task.ExecuteAction(NodeCanvas.Framework.Agent.Null, new GameObject("Board").AddComponent<NodeCanvas.Framework.Blackboard>(), null), MakeAction<ActionMelee>("Melee", InputButton.Attack));
             Frames(20); // the task's set-up before GameState_Level_In
-            Assert.IsType<GameState_Level_Play>(Active());
-            Assert.Same(task, CombatTask.RunningTask);
-            CombatEncounter encounter = CombatEncounter.Instance;
-            Assert.True(encounter.TimeElapsed > 0f);
-            Assert.False(encounter.IsComplete);
+            return task;
+        }
 
-            InputControl attack = pad.GetControl(InputControlType.Action3);
+        // Four attacks of 30 kill the skeleton (100).
+        private static void KillTheSkeleton(InputDevice a_pad)
+        {
+            InputControl attack = a_pad.GetControl(InputControlType.Action3);
             for (int i = 0; i < 4; i++)
             {
                 attack.Value = 1f;
@@ -775,9 +799,83 @@ namespace Game.Tests
                 attack.Value = 0f;
                 Frames(2);
             }
-            Assert.True(encounter.GetObjective<CombatObjectiveKillAll>().CompleteContext.Success);
-            Assert.True(encounter.IsComplete);
+        }
+
+        private const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+
+        // What GameState_Level_Out looks up on the way back to the card table: the first scene's 3D UI (its wormhole),
+        // menus (the state's default one, the end-run menus) and card table loader as the host builds them, the level's
+        // environment manager, the table's decks and hands (laid out), map, tokens, dealer, and the encounter's card.
+        private void BuildCardTableForLevelOut()
+        {
+            typeof(Host.Boot).GetField("s_prefabs", Hidden).SetValue(null, m_assets); // the host's prefabs kept with the test's
+            UnityEngine.Object.Instantiate(UI3DPrefab());
+            Set(m_game.GetComponentInChildren<GameState_Level_Out>(true), "m_defaultMenu", MenuObject("Map"));
+            Set(Live<Fentera.EnvironmentalStates.EnvironmentStateManager>("Environment"), "m_environmentStateScenes", new[] // the level's: its day
+                { new Fentera.EnvironmentalStates.EnvironmentStateScene { Type = Fentera.EnvironmentalStates.EnvironmentStateType.Day, AdditiveScene = "levels:level_day.unity" } });
+            DeckManager deck = DeckManager.Instance; // the table's decks and hands, shown again
+            deck.gameObject.SetActive(false);
+            foreach (System.Reflection.FieldInfo field in typeof(DeckManager).GetFields(Hidden))
+                if (field.FieldType == typeof(CardContainer) && field.GetValue(deck) == null)
+                    field.SetValue(deck, Make<CardContainer>(deck.transform, field.Name));
+            Set(deck, "m_statHand", Make<StatHand>(deck.transform, "StatHand"));
+            foreach (HideableHand hand in new HideableHand[] { deck.StatHand, deck.PlayerCompanionHand })
+                foreach (string container in new[] { "m_container", "m_hiddenContainer" })
+                    if (typeof(HideableHand).GetField(container, Hidden).GetValue(hand) == null)
+                        Set(hand, container, Make<CardContainer>(hand.transform, container));
+            CardContainerLayout layout = (CardContainerLayout)Prefab(typeof(CardContainerLayout));
+            foreach (CardContainer container in deck.GetComponentsInChildren<CardContainer>(true))
+            {
+                Set(container, "m_layoutPrefab", layout);
+                container.SetLayout(layout);
+            }
+            deck.gameObject.SetActive(true);
+            Map map = Add<Map>(Live<UISelectableGroup>("Map")); // the map, its layout dealt with no slot
+            Set(map, "m_mapLayout", Make<MapLayout>(map.transform, "Layout"));
+            Live<TokenManager>("Tokens");
+            GameObject dealer = new GameObject("Dealer");
+            dealer.SetActive(false);
+            Dealer dealerProp = (Dealer)EditorDefaults(dealer.AddComponent<Dealer>());
+            OwnChildren(dealerProp);
+            Animated(dealerProp);
+            dealer.SetActive(true);
+            Set(Encounter.Instance, "m_card", Make<EncounterCard>(null, "EncounterCard")); // the card the encounter began with
+            foreach (Type singleton in new[] { typeof(MenuManager), typeof(CardTableLoader) })
+            {
+                GameObject prefab = Prefab(singleton).gameObject;
+                typeof(Host.Boot).GetMethod("Wire", Hidden).Invoke(null, new object[] { new[] { prefab } });
+                UnityEngine.Object.Instantiate(prefab);
+            }
+            Set(MenuManager.Instance, "m_endRunMenuManager", Live<EndRunMenuManager>("EndRunMenus"));
+        }
+
+        // Back to the card table after a combat won (the map's combat task, a dev run whose level scene LevelManager
+        // loaded): GameState_Level_Out leaves the level through the wormhole (which hides itself after), unloads the
+        // level's scene, loads the card table's, shows the decks, and applies the gold found in combat (queued till then).
+        [Fact]
+        public void LevelOutTakesTheWonCombatBackToTheCardTable()
+        {
+            InputDevice pad = StartLevel();
+            BuildMapForCombat();
+            BuildCardTableForLevelOut();
+            EnterCombatTask(true);
+            Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("level").isLoaded);
+            Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("level_day").isLoaded);
+            Player.Instance.Gold.Set(25); // found in combat
+            Assert.Equal(0, Player.Instance.Gold.Get());
+            KillTheSkeleton(pad);
             Assert.IsType<GameState_Level_Out>(Active());
+            Assert.True(UI3D.Instance.Wormhole.gameObject.activeSelf);
+
+            Frames(200);
+            Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("level").isLoaded);
+            Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("level_day").isLoaded);
+            Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("card_table").isLoaded);
+            Assert.False(UI3D.Instance.Wormhole.gameObject.activeSelf);
+            Assert.Null(Player.Instance.PlayerController);
+            Assert.False(CardCamera.Instance.UsePlayerCamera);
+            Assert.Equal(25, Player.Instance.Gold.Get());
+            Assert.IsType<GameState_Level_Out>(Active()); // a dev run: no task waits on its end to go on
             Encounter.EncounterStack.Clear();
             EndLevel(pad);
         }

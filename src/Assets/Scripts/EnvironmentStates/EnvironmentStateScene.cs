@@ -15,7 +15,18 @@ namespace Fentera.EnvironmentalStates
         // The name of the loaded scene: the scene asset's file name.
         public string SceneName
         {
-            get { return string.IsNullOrEmpty(AdditiveScene) ? null : System.IO.Path.GetFileNameWithoutExtension(AdditiveScene); }
+            get
+            {
+                if (string.IsNullOrEmpty(AdditiveScene))
+                {
+                    return null;
+                }
+                // as the manager loads it: the asset part of the reference
+                string bundleName;
+                string assetName;
+                AssetBundleManager.RefToBundleAndAsset(AdditiveScene, out bundleName, out assetName);
+                return System.IO.Path.GetFileNameWithoutExtension(assetName);
+            }
         }
     }
 }

@@ -120,9 +120,10 @@ public class UI3D : UI
         }
     }
 
-    // Fades from the current camera into the wormhole
+    // Fades from the current camera into the wormhole (which hides itself once woken and after each passage)
     public IEnumerator BeginWormholeTransition(MeshWormhole.Direction a_direction, CameraFade a_currentCameraFade)
     {
+        m_wormhole.gameObject.SetActive(true);
         yield return m_wormhole.TransitionUp(a_direction, a_currentCameraFade);
     }
 
