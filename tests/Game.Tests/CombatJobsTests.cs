@@ -859,6 +859,8 @@ namespace Game.Tests
             BuildMapForCombat();
             BuildCardTableForLevelOut();
             EnterCombatTask(true);
+            // the wormhole set up with the cards carried in, as a map run's Level_In does (a dev run skips it)
+            UI3D.Instance.Wormhole.Setup(new System.Collections.Generic.List<Card>(), null, MeshWormhole.WormholeDestination.Combat);
             Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("level").isLoaded);
             Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("level_day").isLoaded);
             Player.Instance.Gold.Set(25); // found in combat

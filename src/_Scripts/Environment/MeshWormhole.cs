@@ -641,8 +641,7 @@ public class MeshWormhole : MonoBehaviour
 
 		float height = m_initialHeightRange.y;
 
-		// no cards set up (going back, or a level opened on its own) leaves no targets, as InitWormholeCards has none to arrange
-		for( int became = 0; mCardList != null && became < mCardList.Count; became++ )
+		for( int became = 0; became < mCardList.Count; became++ )
 		{
 			Card card = mCardList[ became ];
 
