@@ -42,6 +42,10 @@ namespace Host
         {
             foreach (Transform root in Resources.FindObjectsOfTypeAll(typeof(Transform)).Cast<Transform>().Where(t => t != null && t.parent == null).ToList())
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
+            // Its scenes close too, for the next run to open afresh.
+            List<UnityEngine.SceneManagement.Scene> scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(SceneManager.GetSceneAt).ToList();
+            foreach (UnityEngine.SceneManagement.Scene scene in scenes) SceneManager.UnloadSceneAsync(scene);
+            EngineLoop.Step(0f);
         }
 
         static Game BuildScene()
@@ -62,6 +66,7 @@ namespace Host
             foreach (Type type in singletons)
                 (typeof(IGlobalSingleton).IsAssignableFrom(type) ? global : local).Add(Prefab(type).gameObject);
             local.Add(UI3DPrefab());
+            local.Add(EventManagerPrefab());
             Wire(global.Concat(local));
 
             GameObject root = new GameObject("Game");
@@ -92,6 +97,8 @@ namespace Host
             Set(game, "m_initialGameState", init);
             Component player = Prefab(typeof(Player));
             OwnChildren(player);
+            // The card table's: the player's default poison data (an asset), at its defaults.
+            Set(player, "m_defaultPoisonData", ScriptableObject.CreateInstance<PoisonData>());
             Set(game, "m_playerPrefab", player);
             Set(game, "m_singletonPrefabs", local.ToArray());
             Set(game, "m_globalSingletonPrefabs", global.ToArray());
@@ -118,6 +125,19 @@ namespace Host
             camera.transform.SetParent(ui.transform);
             Set(ui, "m_uiCamera", EditorDefaults(camera.AddComponent<UICamera>()));
             return ui.gameObject;
+        }
+
+        // The game's event hub, a scene singleton that nothing else creates: its value agents on it and, as its Awake
+        // reads them, one child per event type.
+        static GameObject EventManagerPrefab()
+        {
+            Component events = Prefab(typeof(Fentera.EventManager));
+            foreach (Type type in typeof(Fentera.EventManager).Assembly.GetTypes().Where(t => !t.IsAbstract && !t.ContainsGenericParameters))
+            {
+                if (type.IsSubclassOf(typeof(ValueTypeAgent))) EditorDefaults(events.gameObject.AddComponent(type));
+                else if (type.IsSubclassOf(typeof(Fentera.Event))) EditorDefaults(ChildObject(events, type.Name).AddComponent(type));
+            }
+            return events.gameObject;
         }
 
         // The serialized references inside the singleton prefabs, to their own children.

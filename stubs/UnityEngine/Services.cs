@@ -521,7 +521,8 @@ namespace UnityEngine
         internal static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             List<Type> chain = new List<Type>();
-            for (Type t = type; t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType) chain.Insert(0, t);
+            // the game's classes and the graph owners of NodeCanvas they derive from (whose graph Unity serializes too)
+            for (Type t = type; t != null && t != typeof(object) && (t.Assembly != typeof(Object).Assembly || t.Namespace == "NodeCanvas.Framework"); t = t.BaseType) chain.Insert(0, t);
             foreach (Type t in chain)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))

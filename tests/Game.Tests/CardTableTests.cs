@@ -1,0 +1,343 @@
+extern alias GameLib;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+using TheGame = GameLib::Game;
+
+namespace Game.Tests
+{
+    // The card table scene as the editor would have it: only the objects and content its jobs look up, built
+    // under an inactive root that wakes once every field is set.
+    public static class CardTableScene
+    {
+        static GameObject s_root;
+        static GameObject s_prefabs;
+        static List<Component> s_singletons = new List<Component>();
+
+        const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        public static T Add<T>(string a_name = null) where T : Component
+        {
+            T c = (T)Add(typeof(T), s_root.transform, a_name ?? typeof(T).Name, 4);
+            s_singletons.Add(c);
+            return c;
+        }
+
+        // A scene singleton: the one the first scene has, else the card table's own.
+        public static T Scene<T>() where T : Component
+        {
+            return UnityEngine.Object.FindObjectOfType<T>() ?? Add<T>();
+        }
+
+        // A part beside another on its object, as the parts found with GetComponent are.
+        public static T On<T>(Component a_host) where T : Component
+        {
+            T c = (T)Boot.EditorDefaults(a_host.gameObject.AddComponent<T>());
+            Fill(c, 3);
+            return c;
+        }
+
+        static Component Add(Type a_type, Transform a_parent, string a_name, int a_depth)
+        {
+            GameObject go = new GameObject(a_name);
+            go.transform.SetParent(a_parent);
+            Component c = Boot.EditorDefaults(go.AddComponent(a_type));
+            if (c is Animator) go.AddComponent<AnimatorEvents>();
+            if (c is UILabel) Boot.EditorDefaults(go.AddComponent<UILocalize>());
+            Fill(c, a_depth);
+            return c;
+        }
+
+        // The editor's references to a prefab's own parts, its base classes' too: each empty serialized GameObject
+        // or component field gets a child (a prefab field an inactive prefab), a scene singleton is referenced, a data
+        // asset is made at its defaults.
+        static void Fill(Component a_c, int a_depth)
+        {
+            for (Type t = a_c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    if (f.IsStatic || f.GetCustomAttribute<SerializeField>() == null && !f.IsPublic || f.GetValue(a_c) as UnityEngine.Object != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(GameObject)) f.SetValue(a_c, Boot.ChildObject(a_c, f.Name));
+                    else if (ft == typeof(Transform)) f.SetValue(a_c, Boot.ChildObject(a_c, f.Name).transform);
+                    else if (ft.IsSubclassOf(typeof(ScriptableObject)) && !ft.IsAbstract) f.SetValue(a_c, ScriptableObject.CreateInstance(ft));
+                    else if (a_depth > 0 && typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+                    {
+                        if (ft.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public) != null)
+                        {
+                            UnityEngine.Object single = UnityEngine.Object.FindObjectOfType(ft) ?? s_singletons.Find(ft.IsInstanceOfType);
+                            if (single != null) f.SetValue(a_c, single);
+                            continue;
+                        }
+                        bool prefab = f.Name.EndsWith("Prefab");
+                        f.SetValue(a_c, Add(ft, prefab ? s_prefabs.transform : a_c.transform, f.Name, a_depth - 1));
+                    }
+                }
+            }
+        }
+
+        public static T Prefab<T>(string a_name = null) where T : Component
+        {
+            GameObject go = new GameObject(a_name ?? typeof(T).Name);
+            go.transform.SetParent(s_prefabs.transform);
+            return (T)Boot.EditorDefaults(go.AddComponent<T>());
+        }
+
+        static Model AnimatedModel(string a_name, RuntimeAnimatorController a_controller)
+        {
+            Model model = Prefab<Model>(a_name);
+            model.Animator = Boot.ChildObject(model, "Animator").AddComponent<Animator>();
+            model.Animator.gameObject.AddComponent<AnimatorEvents>();
+            model.Animator.runtimeAnimatorController = a_controller;
+            return model;
+        }
+
+        static SoundGroup Music(string a_name)
+        {
+            SoundGroup group = Add<SoundGroup>(a_name);
+            Boot.Set(group, "m_instances", new[] { group.gameObject.AddComponent<AudioSource>() });
+            return group;
+        }
+
+        // A card asset: its data named by its id, its own string library, in the asset manager's card library.
+        public static T CardPrefab<T>(string a_id) where T : Card
+        {
+            T card = Prefab<T>(a_id);
+            Fentera.Data.CardData data = (Fentera.Data.CardData)Activator.CreateInstance(typeof(T).GetField("m_cardData", Fields).FieldType);
+            data.Id = a_id;
+            Boot.Set(card, "m_cardData", data);
+            Boot.Set(card, "m_assetGuid", a_id);
+            Boot.EditorDefaults(card.gameObject.AddComponent<LocalStringLibrary>());
+            Boot.EditorDefaults(card.gameObject.AddComponent<MotionController>());
+            AssetManager.Instance.Cards.Add(card);
+            return card;
+        }
+
+        // An encounter card whose encounter (in the encounters bundle) runs its tasks in one action node each, in order.
+        public static EncounterCard EncounterCardPrefab(string a_id, params NodeCanvas.Framework.ActionTask[] a_tasks)
+        {
+            EncounterCard card = CardPrefab<EncounterCard>(a_id);
+            Encounter encounter = Prefab<Encounter>(a_id);
+            EncounterTree tree = ScriptableObject.CreateInstance<EncounterTree>();
+            ActionNode last = null;
+            foreach (NodeCanvas.Framework.ActionTask task in a_tasks.DefaultIfEmpty(new NodeCanvas.Framework.ActionList()))
+            {
+                ActionNode node = new ActionNode { Action = task, graph = tree };
+                tree.allNodes.Add(node);
+                if (last == null) tree.primeNode = node;
+                else last.outConnections.Add(new NodeCanvas.Framework.Connection { _sourceNode = last, _targetNode = node });
+                last = node;
+            }
+            Boot.Set(encounter, "m_graph", tree);
+            AssetBundleManager.Instance.RegisterAsset("encounters", a_id, encounter.gameObject);
+            Boot.Set(card, "m_encounter", "encounters:" + a_id);
+            return card;
+        }
+
+        public static CardSet CardSetPrefab(string a_id, params Card[] a_cards)
+        {
+            CardSet set = Prefab<CardSet>(a_id);
+            Boot.Set(set, "m_id", a_id);
+            Boot.Set(set, "m_assetGuid", a_id);
+            Boot.Set(set, "m_cardLinks", a_cards.Select(c => new CardLink(c)).ToList());
+            AssetManager.Instance.CardSets.Add(set);
+            return set;
+        }
+
+        // Boots the first scene to the start screen, then builds the card table with one challenge of one dungeon.
+        public static void Build()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cards-" + Guid.NewGuid().ToString("N")));
+            Assert.Equal(new[] { "GameState_Init", "GameState_StartScreen" }, Boot.Run(3000, "GameState_StartScreen"));
+            s_singletons.Clear();
+            s_root = new GameObject("CardTable");
+            s_root.SetActive(false);
+            s_prefabs = new GameObject("CardTablePrefabs");
+            s_prefabs.SetActive(false);
+
+            // the first scene's parts that the start screen's helper adds there (until its branch is in)
+            if (LanguageManager.Instance == null) Add<LanguageManager>();
+            if (UISelectionManager.GetSelection(SelectionCategory.Main) == null)
+            {
+                UISelectionManager selections = Add<UISelectionManager>();
+                UISelection Selection(Type a_type, SelectionCategory a_category)
+                {
+                    UISelection selection = (UISelection)Boot.EditorDefaults(Boot.ChildObject(selections, a_category.ToString()).AddComponent(a_type));
+                    Boot.Set(selection, "m_category", a_category);
+                    UISelectableGroup blocker = Boot.Child<UISelectableGroup>(selection, "Blocker");
+                    blocker.SelectionCategory = a_category;
+                    Boot.Set(selection, "m_selectionBlockerGroup", blocker);
+                    return selection;
+                }
+                List<UISelection> all = new List<UISelection>();
+                foreach (SelectionCategory c in Enum.GetValues(typeof(SelectionCategory)))
+                    if (c >= SelectionCategory.Main && c < SelectionCategory.Navigation) all.Add(Selection(typeof(UISelection), c));
+                Boot.Set(selections, "m_selections", all.ToArray());
+                Boot.Set(selections, "m_navSelection", Selection(typeof(UINavSelection), SelectionCategory.Navigation));
+            }
+            Add<CardCamera>();
+            Add<DeckManager>();
+            Map map = Add<Map>();
+            On<UISelectableGroup>(map);
+            Scene<CardTableLoader>();
+            Add<ChallengeMap>();
+            Add<Voice>();
+            On<DeckTamperer>(Add<CardTableManager>());
+            // the dealer's model plays each of its animations once, then idles
+            RuntimeAnimatorController dealing = new RuntimeAnimatorController { name = "Dealer" };
+            foreach (string name in Enum.GetNames(typeof(Dealer.Animation)))
+                dealing.AddState(new AnimationClip { name = name, length = 0.5f }, name, "Idle");
+            Dealer dealer = Add<Dealer>();
+            Boot.Set(dealer, "m_model", null);
+            Boot.Set(dealer, "m_modelPrefab", AnimatedModel("DealerModel", dealing));
+            Scene<TokenManager>();
+            Scene<ShardManager>();
+            Scene<ChallengeManager>();
+            Scene<ChallengeStats>();
+            Scene<CombatStats>();
+            Scene<EquipmentStats>();
+            Scene<BossNames>();
+            Scene<UI2D>();
+            if (AssetManager.Instance.ChallengeSets.GetById("ChallengeSet_Game") == null)
+            {
+                ChallengeSet set = Prefab<ChallengeSet>("ChallengeSet_Game");
+                Boot.Set(set, "m_assetGuid", set.name);
+                AssetManager.Instance.ChallengeSets.Add(set);
+            }
+            Add<DeckBuilder>();
+            // every kind of card drawn with one template, an animated model
+            CardTemplate template = Prefab<CardTemplate>();
+            AnimatedProp prop = (AnimatedProp)Boot.EditorDefaults(template.gameObject.AddComponent<AnimatedProp>());
+            Boot.Animated(prop);
+            Boot.Set(template, "m_animatedProp", prop);
+            Boot.EditorDefaults(template.gameObject.AddComponent<UIPanel>());
+            template.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1.5f);
+            // the map's slot: a card container that a card template's size spaces on the grid
+            MapLayoutSlot slotPrefab = On<MapLayoutSlot>(Prefab<UISelectable>("Slot"));
+            Boot.Set(slotPrefab, "m_cardTemplatePrefab", template);
+            Boot.Set(map, "m_mapLayoutSlotPrefab", slotPrefab);
+            CardManager manager = Scene<CardManager>();
+            if (manager.GetComponent<CardManagerTemplates>() == null)
+            {
+                On<CardManagerBorders>(manager);
+                On<CardManagerEffectSets>(manager);
+                On<CardManagerTemplates>(manager);
+            }
+            CardManagerTemplates templates = manager.GetComponent<CardManagerTemplates>();
+            foreach (FieldInfo f in typeof(CardManagerTemplates).GetFields(Fields))
+            {
+                if (!f.FieldType.IsValueType || f.FieldType.IsPrimitive) continue;
+                object definition = f.GetValue(templates);
+                f.FieldType.GetField("Template").SetValue(definition, template);
+                f.SetValue(templates, definition);
+            }
+            if (PoolManager.Instance == null) Add<PoolManager>();
+            Add<GlobalBlackboardManager>();
+            if (MusicManager.Instance == null)
+                Boot.Set(Add<MusicManager>(), "m_channels", new[] { Music("Music A"), Music("Music B") });
+            Add<CardTable>();
+            // the card table's menus (map, encounter, minigames...) that the first scene's menu manager names
+            foreach (FieldInfo f in typeof(MenuManager).GetFields(Fields))
+                if (f.FieldType == typeof(Menu) && f.GetValue(MenuManager.Instance) as Menu == null)
+                    f.SetValue(MenuManager.Instance, Boot.MenuObject(f.Name.Substring(2)));
+            s_root.SetActive(true);
+
+            // a profile from an earlier run (the cloud keeps it) is chosen, as GameState_Init chooses it
+            if (ProfileManager.Instance.Profile == null)
+                ProfileManager.Instance.SetPlayerProfile(ProfileUtils.GetFirstFilledSlot(ProfileManager.Instance.ProfileCollection));
+            // a returning player, customised (no disguise is handed out); as GameState_Start does before a challenge
+            ProfileManager.Instance.Profile.CustomisationData.EthnicitySet = true;
+            Player.Instance.ClearInventory();
+            Player.Instance.Init();
+            // one layout of a row of slots: the entry, then the encounters
+            MapLayoutDefinition layout = ScriptableObject.CreateInstance<MapLayoutDefinition>();
+            Boot.Set(layout, "m_id", "row");
+            Boot.Set(layout, "m_assetGuid", "row");
+            for (int i = 0; i < 3; i++)
+            {
+                Fentera.Data.MapSlotData slot = layout.Data.SlotData[21 + i];
+                slot.AllowedCategories = (int)MapLayoutSlot.Category.Default;
+                slot.Entry = i == 0;
+            }
+            AssetManager.Instance.MapLayoutDefinitions.Add(layout);
+            MapLayoutSet layouts = Prefab<MapLayoutSet>("Rows");
+            layouts.Id = "rows";
+            Boot.Set(layouts, "m_assetGuid", "rows");
+            layouts.Entries.Add(new MapLayoutSet.Entry { Definition = layout });
+            AssetManager.Instance.MapLayoutSets.Add(layouts);
+
+            Dungeon dungeon = Prefab<Dungeon>();
+            Boot.Set(dungeon, "m_mapLayoutSetLinks", new List<MapLayoutSetLink> { new MapLayoutSetLink(layouts) });
+            Boot.Set(dungeon, "m_entranceCardLink", new CardLink(EncounterCardPrefab("entrance")));
+            Challenge challenge = Prefab<Challenge>();
+            Boot.Set(challenge, "m_dungeonPrefab", dungeon);
+            Boot.Set(challenge, "m_defaultEquipmentLink", new CardSetLink(CardSetPrefab("default_equipment")));
+            Boot.Set(challenge, "m_localDecks", new List<CardSet> { CardSetPrefab("encounters",
+                EncounterCardPrefab("food"), EncounterCardPrefab("gold"), EncounterCardPrefab("rest")) });
+            ChallengeCard card = CardPrefab<ChallengeCard>("challenge");
+            card.ChallengePrefab = challenge;
+            ((ChallengeCard)Card.Create(card, DeckManager.Instance.PlayerChallengeHand, true)).CreateChallenge();
+        }
+    }
+
+    [Collection("EngineLoop")]
+    public class CardTableTests
+    {
+        // Frames until the condition holds (at most a minute of play).
+        static void Until(Func<bool> a_condition)
+        {
+            for (int frame = 0; frame < 1800 && !a_condition(); frame++) EngineLoop.Step(1f / 30f);
+        }
+
+        static bool MapFocused()
+        {
+            return UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == Map.Instance.SelectableGroup;
+        }
+
+        // The player's press on a slot of the map: hovered, then Select, as UISelection runs a pad's Select.
+        static bool Press(UISelectable a_selectable)
+        {
+            if (!UISelection.TryHover(a_selectable)) return false;
+            a_selectable.Selection.OnSelect();
+            return true;
+        }
+
+        // Entering the map deals the dungeon: the challenge's encounter cards onto a row of slots, the entrance card
+        // under the token, which it resolves; the token then walks one slot at a time, never two.
+        [Fact]
+        public void EnteringTheMapDealsTheDungeonAndTheTokenWalksBetweenSlots()
+        {
+            CardTableScene.Build();
+            List<string> entered = new List<string>();
+            TheGame.Instance.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
+            TheGame.Instance.SetActiveGameState<GameState_Map>();
+            Until(() => Map.Instance.MapLayout != null && Map.Instance.PlayerCounter.CurrentSlot != null && Encounter.Instance == null && MapFocused());
+
+            MapLayout layout = Map.Instance.MapLayout;
+            PlayerCounter token = Map.Instance.PlayerCounter;
+            MapLayoutSlot entry = layout.Entry, next = layout.GetSlot(entry.GridPosition + Vector2.right), far = layout.GetSlot(entry.GridPosition + 2 * Vector2.right);
+            Assert.Equal(new[] { "GameState_Map" }, entered);
+            Assert.Equal(new[] { 1, 1, 1 }, layout.Slots.Select(s => s.Cards.Count));
+            Assert.Same(entry, token.CurrentSlot);
+            Assert.Equal(20, Player.Instance.Food.Get());
+
+            EncounterCard food = (EncounterCard)next.Cards[0], gold = (EncounterCard)far.Cards[0];
+            Assert.False(Press(far.Selectable));
+            Assert.True(Press(next.Selectable));
+            Until(() => food.Complete && MapFocused());
+            Assert.Same(next, token.CurrentSlot);
+            Assert.True(food.Complete);
+            Assert.Equal(19, Player.Instance.Food.Get());
+            Assert.True(Press(far.Selectable));
+            Until(() => gold.Complete && MapFocused());
+            Assert.Same(far, token.CurrentSlot);
+            Assert.Equal(18, Player.Instance.Food.Get());
+            Boot.Stop();
+        }
+    }
+}
