@@ -57,25 +57,34 @@ namespace Game.Tests
         // asset is made at its defaults.
         static void Fill(Component a_c, int a_depth)
         {
-            for (Type t = a_c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            Fill(a_c, a_c, a_depth);
+        }
+
+        // The fields of the part, or of a serializable class inside it (its children the part's).
+        public static void Fill(object a_target, Component a_c, int a_depth)
+        {
+            for (Type t = a_target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsStatic || f.GetCustomAttribute<SerializeField>() == null && !f.IsPublic || f.GetValue(a_c) as UnityEngine.Object != null) continue;
+                    if (f.IsStatic || f.GetCustomAttribute<SerializeField>() == null && !f.IsPublic) continue;
+                    object value = f.GetValue(a_target);
                     Type ft = f.FieldType;
-                    if (ft == typeof(GameObject)) f.SetValue(a_c, Boot.ChildObject(a_c, f.Name));
-                    else if (ft == typeof(Transform)) f.SetValue(a_c, Boot.ChildObject(a_c, f.Name).transform);
-                    else if (ft.IsSubclassOf(typeof(ScriptableObject)) && !ft.IsAbstract) f.SetValue(a_c, ScriptableObject.CreateInstance(ft));
+                    // a reference to another of its own kind (a proxy, a neighbour) is a link, not a part
+                    if (value as UnityEngine.Object != null || ft.IsAssignableFrom(t)) continue;
+                    if (ft == typeof(GameObject)) f.SetValue(a_target, Boot.ChildObject(a_c, f.Name));
+                    else if (ft == typeof(Transform)) f.SetValue(a_target, Boot.ChildObject(a_c, f.Name).transform);
+                    else if (ft.IsSubclassOf(typeof(ScriptableObject)) && !ft.IsAbstract) f.SetValue(a_target, ScriptableObject.CreateInstance(ft));
                     else if (a_depth > 0 && typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                     {
                         if (ft.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public) != null)
                         {
                             UnityEngine.Object single = UnityEngine.Object.FindObjectOfType(ft) ?? s_singletons.Find(ft.IsInstanceOfType);
-                            if (single != null) f.SetValue(a_c, single);
+                            if (single != null) f.SetValue(a_target, single);
                             continue;
                         }
                         bool prefab = f.Name.EndsWith("Prefab");
-                        f.SetValue(a_c, Add(ft, prefab ? s_prefabs.transform : a_c.transform, f.Name, a_depth - 1));
+                        f.SetValue(a_target, Add(ft, prefab ? s_prefabs.transform : a_c.transform, f.Name, a_depth - 1));
                     }
                 }
             }
@@ -137,6 +146,22 @@ namespace Game.Tests
             AssetBundleManager.Instance.RegisterAsset("encounters", a_id, encounter.gameObject);
             Boot.Set(card, "m_encounter", "encounters:" + a_id);
             return card;
+        }
+
+        // An encounter card whose one task is a minigame; its result goes to the encounter's blackboard variable "chance".
+        public static EncounterCard MinigameCard(string a_id, NodeCanvas.Framework.ActionTask a_task)
+        {
+            EncounterCard card = EncounterCardPrefab(a_id, a_task);
+            NodeCanvas.Framework.Blackboard board = Encounter(card).gameObject.AddComponent<NodeCanvas.Framework.Blackboard>();
+            board.AddVariable("chance", typeof(ChanceType));
+            FieldInfo result = a_task.GetType().GetField("m_chanceVar");
+            result.SetValue(a_task, new NodeCanvas.Framework.BBParameter<ChanceType> { name = "chance" });
+            return card;
+        }
+
+        static Encounter Encounter(EncounterCard a_card)
+        {
+            return AssetBundleManager.Instance.LoadAsset<GameObject>(a_card.EncounterAssetBundleLink).GetComponent<Encounter>();
         }
 
         public static CardSet CardSetPrefab(string a_id, params Card[] a_cards)
@@ -240,7 +265,21 @@ namespace Game.Tests
             Add<GlobalBlackboardManager>();
             if (MusicManager.Instance == null)
                 Boot.Set(Add<MusicManager>(), "m_channels", new[] { Music("Music A"), Music("Music B") });
-            Add<CardTable>();
+            // the table's props: the pendulum with its arm and its results' parts
+            CardTable table = Add<CardTable>();
+            foreach (string part in new[] { "m_pendulumArm", "m_results" })
+                Fill(typeof(Pendulum).GetField(part, Fields).GetValue(table.Pendulum), table.Pendulum, 1);
+            ((Pendulum.PendulumArm)typeof(Pendulum).GetField("m_pendulumArm", Fields).GetValue(table.Pendulum)).Mesh.sharedMaterial = new Material((Shader)null);
+            PendulumSwingDifficulty swing = Prefab<PendulumSwingDifficulty>("pendulum_easy");
+            swing.Id = swing.name;
+            Boot.Set(swing, "m_assetGuid", swing.name);
+            Boot.Set(swing, "m_time", 1f);
+            AssetManager.Instance.PendulumSwingDifficulties.Add(swing);
+            PendulumSwingDifficultyLink easy = new PendulumSwingDifficultyLink();
+            easy.Set(swing);
+            Boot.Set(table.Pendulum, "m_easyDifficultyLink", easy);
+            Boot.Set(table.Pendulum, "m_raycastSpacing", 0.1f);
+            Boot.Set(table.Pendulum.SelectableGroup, "m_selectables", new List<UISelectable> { table.Pendulum.SelectableGroup.DefaultSelectable });
             // the card table's menus (map, encounter, minigames...) that the first scene's menu manager names
             foreach (FieldInfo f in typeof(MenuManager).GetFields(Fields))
                 if (f.FieldType == typeof(Menu) && f.GetValue(MenuManager.Instance) as Menu == null)
@@ -254,6 +293,12 @@ namespace Game.Tests
             ProfileManager.Instance.Profile.CustomisationData.EthnicitySet = true;
             Player.Instance.ClearInventory();
             Player.Instance.Init();
+        }
+
+        // A challenge of one dungeon, one level: a row of three slots, the entry's card the entrance, the two others'
+        // drawn from the challenge's encounter cards.
+        public static void CreateChallenge(params EncounterCard[] a_encounters)
+        {
             // one layout of a row of slots: the entry, then the encounters
             MapLayoutDefinition layout = ScriptableObject.CreateInstance<MapLayoutDefinition>();
             Boot.Set(layout, "m_id", "row");
@@ -277,8 +322,7 @@ namespace Game.Tests
             Challenge challenge = Prefab<Challenge>();
             Boot.Set(challenge, "m_dungeonPrefab", dungeon);
             Boot.Set(challenge, "m_defaultEquipmentLink", new CardSetLink(CardSetPrefab("default_equipment")));
-            Boot.Set(challenge, "m_localDecks", new List<CardSet> { CardSetPrefab("encounters",
-                EncounterCardPrefab("food"), EncounterCardPrefab("gold"), EncounterCardPrefab("rest")) });
+            Boot.Set(challenge, "m_localDecks", new List<CardSet> { CardSetPrefab("encounters", a_encounters) });
             ChallengeCard card = CardPrefab<ChallengeCard>("challenge");
             card.ChallengePrefab = challenge;
             ((ChallengeCard)Card.Create(card, DeckManager.Instance.PlayerChallengeHand, true)).CreateChallenge();
@@ -288,6 +332,11 @@ namespace Game.Tests
     [Collection("EngineLoop")]
     public class CardTableTests
     {
+        static void Frames(float a_seconds)
+        {
+            for (float t = 0f; t < a_seconds; t += 1f / 30f) EngineLoop.Step(1f / 30f);
+        }
+
         // Frames until the condition holds (at most a minute of play).
         static void Until(Func<bool> a_condition)
         {
@@ -302,9 +351,19 @@ namespace Game.Tests
         // The player's press on a slot of the map: hovered, then Select, as UISelection runs a pad's Select.
         static bool Press(UISelectable a_selectable)
         {
-            if (!UISelection.TryHover(a_selectable)) return false;
+            if (!UISelection.TryHover(a_selectable) && a_selectable.Selection.HoveredObject != a_selectable) return false;
             a_selectable.Selection.OnSelect();
             return true;
+        }
+
+        // Enters the map as GameState_ChallengeSetup does, and waits for the deal to end with the map in focus.
+        static List<string> EnterMap()
+        {
+            List<string> entered = new List<string>();
+            TheGame.Instance.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
+            TheGame.Instance.SetActiveGameState<GameState_Map>();
+            Until(() => Map.Instance.MapLayout != null && Map.Instance.PlayerCounter.CurrentSlot != null && Encounter.Instance == null && MapFocused());
+            return entered;
         }
 
         // Entering the map deals the dungeon: the challenge's encounter cards onto a row of slots, the entrance card
@@ -313,10 +372,8 @@ namespace Game.Tests
         public void EnteringTheMapDealsTheDungeonAndTheTokenWalksBetweenSlots()
         {
             CardTableScene.Build();
-            List<string> entered = new List<string>();
-            TheGame.Instance.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
-            TheGame.Instance.SetActiveGameState<GameState_Map>();
-            Until(() => Map.Instance.MapLayout != null && Map.Instance.PlayerCounter.CurrentSlot != null && Encounter.Instance == null && MapFocused());
+            CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"), CardTableScene.EncounterCardPrefab("rest"));
+            List<string> entered = EnterMap();
 
             MapLayout layout = Map.Instance.MapLayout;
             PlayerCounter token = Map.Instance.PlayerCounter;
@@ -337,6 +394,31 @@ namespace Game.Tests
             Until(() => gold.Complete && MapFocused());
             Assert.Same(far, token.CurrentSlot);
             Assert.Equal(18, Player.Instance.Food.Get());
+            Boot.Stop();
+        }
+
+        // A pendulum encounter on the next slot: the arm swings until the player stops it, the result (the zone under
+        // the arm) goes to the encounter's blackboard variable, and the encounter ends with the map in focus again.
+        [Fact]
+        public void PendulumMinigameStopsTheArmAndGivesItsResult()
+        {
+            CardTableScene.Build();
+            CardTableScene.CreateChallenge(CardTableScene.MinigameCard("pendulum_a", new PendulumTask()), CardTableScene.MinigameCard("pendulum_b", new PendulumTask()));
+            EnterMap();
+            MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+            List<ChanceType> results = new List<ChanceType>();
+            PendulumTask.OnCompleted = a_task => results.Add(a_task.Result);
+
+            Assert.True(Press(next.Selectable));
+            Pendulum pendulum = CardTable.Instance.Pendulum;
+            Until(() => UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == pendulum.SelectableGroup);
+            Frames(0.5f);
+            Assert.True(Press(pendulum.SelectableGroup.DefaultSelectable));
+            Until(() => results.Count == 1 && MapFocused());
+            // no zone under the arm: a failure
+            Assert.Equal(new[] { ChanceType.Failure }, results);
+            Assert.False((bool)typeof(Pendulum).GetField("m_isSwinging", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pendulum));
+            Assert.Same(next, Map.Instance.PlayerCounter.CurrentSlot);
             Boot.Stop();
         }
     }
