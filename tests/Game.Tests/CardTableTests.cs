@@ -164,6 +164,14 @@ namespace Game.Tests
             return AssetBundleManager.Instance.LoadAsset<GameObject>(a_card.EncounterAssetBundleLink).GetComponent<Encounter>();
         }
 
+        // An equipment card with its equipment (a weapon, a shield...) as its reference.
+        public static EquipmentCard EquipmentCardPrefab<TRef>(string a_id) where TRef : EquipmentRef
+        {
+            EquipmentCard card = CardPrefab<EquipmentCard>(a_id);
+            card.Equipment = Prefab<TRef>(a_id + "_ref");
+            return card;
+        }
+
         public static CardSet CardSetPrefab(string a_id, params Card[] a_cards)
         {
             CardSet set = Prefab<CardSet>(a_id);
@@ -296,8 +304,8 @@ namespace Game.Tests
         }
 
         // A challenge of one dungeon, one level: a row of three slots, the entry's card the entrance, the two others'
-        // drawn from the challenge's encounter cards.
-        public static void CreateChallenge(params EncounterCard[] a_encounters)
+        // drawn from the challenge's encounter cards; its equipment cards are the player's default equipment.
+        public static void CreateChallenge(params Card[] a_cards)
         {
             // one layout of a row of slots: the entry, then the encounters
             MapLayoutDefinition layout = ScriptableObject.CreateInstance<MapLayoutDefinition>();
@@ -321,8 +329,8 @@ namespace Game.Tests
             Boot.Set(dungeon, "m_entranceCardLink", new CardLink(EncounterCardPrefab("entrance")));
             Challenge challenge = Prefab<Challenge>();
             Boot.Set(challenge, "m_dungeonPrefab", dungeon);
-            Boot.Set(challenge, "m_defaultEquipmentLink", new CardSetLink(CardSetPrefab("default_equipment")));
-            Boot.Set(challenge, "m_localDecks", new List<CardSet> { CardSetPrefab("encounters", a_encounters) });
+            Boot.Set(challenge, "m_defaultEquipmentLink", new CardSetLink(CardSetPrefab("default_equipment", a_cards.OfType<EquipmentCard>().ToArray())));
+            Boot.Set(challenge, "m_localDecks", new List<CardSet> { CardSetPrefab("encounters", a_cards.OfType<EncounterCard>().ToArray()) });
             ChallengeCard card = CardPrefab<ChallengeCard>("challenge");
             card.ChallengePrefab = challenge;
             ((ChallengeCard)Card.Create(card, DeckManager.Instance.PlayerChallengeHand, true)).CreateChallenge();
@@ -419,6 +427,27 @@ namespace Game.Tests
             Assert.Equal(new[] { ChanceType.Failure }, results);
             Assert.False((bool)typeof(Pendulum).GetField("m_isSwinging", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pendulum));
             Assert.Same(next, Map.Instance.PlayerCounter.CurrentSlot);
+            Boot.Stop();
+        }
+
+        // The deal equips the player's default equipment: the weapon (its handedness noted) and the shield; of two
+        // weapons, one is equipped and the other stays in the reserve.
+        [Fact]
+        public void DealEquipsTheDefaultEquipmentOneWeaponAndTheShield()
+        {
+            CardTableScene.Build();
+            EquipmentCard axe = CardTableScene.EquipmentCardPrefab<WeaponRef>("axe");
+            Boot.Set(axe.Equipment, "m_handedness", Handedness.TwoHanded);
+            CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"),
+                CardTableScene.EquipmentCardPrefab<WeaponRef>("sword"), axe, CardTableScene.EquipmentCardPrefab<ShieldRef>("buckler"));
+            EnterMap();
+
+            Inventory.Data inventory = Player.Instance.InventoryData;
+            EquipmentCard weapon = inventory.Weapon.Card;
+            Assert.Contains(weapon.CardData.Id, new[] { "sword", "axe" });
+            Assert.Equal(((WeaponRef)weapon.Equipment).Handedness, inventory.LastHandedness);
+            Assert.Equal("buckler", inventory.Shield.Card.CardData.Id);
+            Assert.Equal(new[] { weapon.CardData.Id == "sword" ? "axe" : "sword" }, inventory.Reserve.Select(c => c.CardData.Id));
             Boot.Stop();
         }
     }
