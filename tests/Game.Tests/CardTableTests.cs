@@ -236,6 +236,9 @@ namespace Game.Tests
             Scene<EquipmentStats>();
             Scene<BossNames>();
             Scene<UI2D>();
+            Scene<UIStrings>();
+            Scene<GlobalStrings>();
+            Scene<GlobalStringLibrary>();
             if (AssetManager.Instance.ChallengeSets.GetById("ChallengeSet_Game") == null)
             {
                 ChallengeSet set = Prefab<ChallengeSet>("ChallengeSet_Game");
@@ -338,8 +341,13 @@ namespace Game.Tests
     }
 
     [Collection("EngineLoop")]
-    public class CardTableTests
+    public class CardTableTests : IDisposable
     {
+        public void Dispose()
+        {
+            Boot.Stop();
+        }
+
         static void Frames(float a_seconds)
         {
             for (float t = 0f; t < a_seconds; t += 1f / 30f) EngineLoop.Step(1f / 30f);
@@ -402,7 +410,6 @@ namespace Game.Tests
             Until(() => gold.Complete && MapFocused());
             Assert.Same(far, token.CurrentSlot);
             Assert.Equal(18, Player.Instance.Food.Get());
-            Boot.Stop();
         }
 
         // A pendulum encounter on the next slot: the arm swings until the player stops it, the result (the zone under
@@ -427,11 +434,10 @@ namespace Game.Tests
             Assert.Equal(new[] { ChanceType.Failure }, results);
             Assert.False((bool)typeof(Pendulum).GetField("m_isSwinging", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pendulum));
             Assert.Same(next, Map.Instance.PlayerCounter.CurrentSlot);
-            Boot.Stop();
         }
 
-        // The deal equips the player's default equipment: the weapon (its handedness noted) and the shield; of two
-        // weapons, one is equipped and the other stays in the reserve.
+        // The deal equips the player's default equipment: one of two weapons (its handedness noted), the other kept in
+        // the reserve, and the shield if the weapon leaves a hand free.
         [Fact]
         public void DealEquipsTheDefaultEquipmentOneWeaponAndTheShield()
         {
@@ -446,9 +452,28 @@ namespace Game.Tests
             EquipmentCard weapon = inventory.Weapon.Card;
             Assert.Contains(weapon.CardData.Id, new[] { "sword", "axe" });
             Assert.Equal(((WeaponRef)weapon.Equipment).Handedness, inventory.LastHandedness);
-            Assert.Equal("buckler", inventory.Shield.Card.CardData.Id);
-            Assert.Equal(new[] { weapon.CardData.Id == "sword" ? "axe" : "sword" }, inventory.Reserve.Select(c => c.CardData.Id));
-            Boot.Stop();
+            // a two-handed weapon leaves no hand for the shield: it stays in the reserve with the other weapon
+            bool twoHanded = weapon.CardData.Id == "axe";
+            Assert.Equal(twoHanded ? null : "buckler", inventory.Shield == null ? null : inventory.Shield.Card.CardData.Id);
+            Assert.Equal(twoHanded ? new[] { "buckler", "sword" } : new[] { "axe" }, inventory.Reserve.Select(c => c.CardData.Id).OrderBy(id => id));
+        }
+
+        // A feast's Set Food task (read through the game's converter, announcing by default) makes its announcement
+        // from the UI and global strings and gives its food: one eaten by the step, three given.
+        [Fact]
+        public void EncounterAnnouncesTheFoodItGives()
+        {
+            CardTableScene.Build();
+            NodeCanvas.Framework.ActionTask feast = ParadoxNotion.Serialization.JSONSerializer.Deserialize<NodeCanvas.Framework.ActionTask>(
+                "{\"$type\":\"SetFoodTask\",\"Operation\":\"Add\",\"valueB\":{\"_value\":3}}");
+            CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("feast_a", feast), CardTableScene.EncounterCardPrefab("feast_b", feast));
+            EnterMap();
+            MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+            EncounterCard card = (EncounterCard)next.Cards[0];
+
+            Assert.True(Press(next.Selectable));
+            Until(() => card.Complete && MapFocused());
+            Assert.Equal(22, Player.Instance.Food.Get());
         }
     }
 }
