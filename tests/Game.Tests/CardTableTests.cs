@@ -193,33 +193,11 @@ namespace Game.Tests
             s_prefabs = new GameObject("CardTablePrefabs");
             s_prefabs.SetActive(false);
 
-            // the first scene's parts that the start screen's helper adds there (until its branch is in)
-            if (LanguageManager.Instance == null) Add<LanguageManager>();
-            if (UISelectionManager.GetSelection(SelectionCategory.Main) == null)
-            {
-                UISelectionManager selections = Add<UISelectionManager>();
-                UISelection Selection(Type a_type, SelectionCategory a_category)
-                {
-                    UISelection selection = (UISelection)Boot.EditorDefaults(Boot.ChildObject(selections, a_category.ToString()).AddComponent(a_type));
-                    Boot.Set(selection, "m_category", a_category);
-                    UISelectableGroup blocker = Boot.Child<UISelectableGroup>(selection, "Blocker");
-                    blocker.SelectionCategory = a_category;
-                    Boot.Set(selection, "m_selectionBlockerGroup", blocker);
-                    return selection;
-                }
-                List<UISelection> all = new List<UISelection>();
-                foreach (SelectionCategory c in Enum.GetValues(typeof(SelectionCategory)))
-                    if (c >= SelectionCategory.Main && c < SelectionCategory.Navigation) all.Add(Selection(typeof(UISelection), c));
-                Boot.Set(selections, "m_selections", all.ToArray());
-                Boot.Set(selections, "m_navSelection", Selection(typeof(UINavSelection), SelectionCategory.Navigation));
-            }
             Add<CardCamera>();
             Add<DeckManager>();
             Map map = Add<Map>();
             On<UISelectableGroup>(map);
-            Scene<CardTableLoader>();
             Add<ChallengeMap>();
-            Add<Voice>();
             On<DeckTamperer>(Add<CardTableManager>());
             // the dealer's model plays each of its animations once, then idles
             RuntimeAnimatorController dealing = new RuntimeAnimatorController { name = "Dealer" };
@@ -228,23 +206,11 @@ namespace Game.Tests
             Dealer dealer = Add<Dealer>();
             Boot.Set(dealer, "m_model", null);
             Boot.Set(dealer, "m_modelPrefab", AnimatedModel("DealerModel", dealing));
-            Scene<TokenManager>();
-            Scene<ShardManager>();
-            Scene<ChallengeManager>();
             Scene<ChallengeStats>();
             Scene<CombatStats>();
-            Scene<EquipmentStats>();
             Scene<BossNames>();
-            Scene<UI2D>();
             Scene<UIStrings>();
-            Scene<GlobalStrings>();
             Scene<GlobalStringLibrary>();
-            if (AssetManager.Instance.ChallengeSets.GetById("ChallengeSet_Game") == null)
-            {
-                ChallengeSet set = Prefab<ChallengeSet>("ChallengeSet_Game");
-                Boot.Set(set, "m_assetGuid", set.name);
-                AssetManager.Instance.ChallengeSets.Add(set);
-            }
             Add<DeckBuilder>();
             // every kind of card drawn with one template, an animated model
             CardTemplate template = Prefab<CardTemplate>();
@@ -257,14 +223,7 @@ namespace Game.Tests
             MapLayoutSlot slotPrefab = On<MapLayoutSlot>(Prefab<UISelectable>("Slot"));
             Boot.Set(slotPrefab, "m_cardTemplatePrefab", template);
             Boot.Set(map, "m_mapLayoutSlotPrefab", slotPrefab);
-            CardManager manager = Scene<CardManager>();
-            if (manager.GetComponent<CardManagerTemplates>() == null)
-            {
-                On<CardManagerBorders>(manager);
-                On<CardManagerEffectSets>(manager);
-                On<CardManagerTemplates>(manager);
-            }
-            CardManagerTemplates templates = manager.GetComponent<CardManagerTemplates>();
+            CardManagerTemplates templates = CardManager.Instance.GetComponent<CardManagerTemplates>();
             foreach (FieldInfo f in typeof(CardManagerTemplates).GetFields(Fields))
             {
                 if (!f.FieldType.IsValueType || f.FieldType.IsPrimitive) continue;

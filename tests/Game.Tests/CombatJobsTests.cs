@@ -1,0 +1,814 @@
+using System;
+using InControl;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+using static Host.Boot;
+
+namespace Game.Tests
+{
+    // Combat's jobs on a level built as the editor would (the level scene and the player's and enemies' prefabs are
+    // not written): only the objects, fields and assets the jobs look up, prefabs under an inactive root.
+    [Collection("EngineLoop")]
+    public class CombatJobsTests
+    {
+        private GameObject m_assets;
+
+        private T Make<T>(Transform a_parent, string a_name) where T : Component
+        {
+            GameObject go = new GameObject(a_name);
+            go.transform.SetParent(a_parent ?? m_assets.transform);
+            return (T)EditorDefaults(go.AddComponent<T>());
+        }
+
+        // A scene object as saved: its serialized fields set before it wakes.
+        private static T Live<T>(string a_name) where T : Component
+        {
+            GameObject go = new GameObject(a_name);
+            go.SetActive(false);
+            T component = (T)EditorDefaults(go.AddComponent<T>());
+            go.SetActive(true);
+            return component;
+        }
+
+        private static T Add<T>(Component a_on) where T : Component
+        {
+            return (T)EditorDefaults(a_on.gameObject.AddComponent<T>());
+        }
+
+        // A model with an animator playing the given controller and reporting its events and moves.
+        private Model MakeModel(RuntimeAnimatorController a_controller)
+        {
+            Model model = Make<Model>(null, "Model");
+            model.Animator = Add<Animator>(model);
+            model.Animator.runtimeAnimatorController = a_controller;
+            Add<AnimatorEvents>(model.Animator);
+            Add<AnimatorMove>(model.Animator);
+            return model;
+        }
+
+        private static AnimationClip Clip(string a_name, float a_length, params (float time, string what)[] a_events)
+        {
+            AnimationClip clip = new AnimationClip { name = a_name, length = a_length };
+            foreach ((float time, string what) in a_events)
+                clip.AddEvent(new AnimationEvent { functionName = "OnEvent", time = time, stringParameter = what });
+            return clip;
+        }
+
+        // The game's Game class (this namespace hides its name).
+        private static readonly Type s_game = typeof(GameState).Assembly.GetType("Game");
+        private Component m_game;
+
+        private void Enter<T>() where T : GameState
+        {
+            s_game.GetMethod("SetActiveGameState").MakeGenericMethod(typeof(T)).Invoke(m_game, null);
+        }
+
+        private GameState Active()
+        {
+            return (GameState)s_game.GetProperty("ActiveGameState").GetValue(m_game);
+        }
+
+        // The first scene's part that combat looks up: the game with its level states, input, strings, bundles, profile,
+        // asset libraries, the player's camera.
+        private void BuildGame()
+        {
+            Stop(); // other tests' objects out of the scene
+            s_game.GetField("IsDevRun").SetValue(null, true);
+            m_assets = new GameObject("Assets");
+            m_assets.SetActive(false);
+            new GameObject("InControl").AddComponent<InControlManager>();
+            new GameObject("Strings").AddComponent<GlobalStrings>();
+            Live<Fentera.InputManager>("Input");
+            Live<Fentera.Settings.SettingsManager>("Settings");
+
+            GameObject root = new GameObject("Game");
+            root.SetActive(false);
+            m_game = root.AddComponent(s_game);
+            GameState[] states = { Make<GameState_Level_Play>(root.transform, "Play"), Make<GameState_Level_Pause>(root.transform, "Pause"), Make<GameState_Level_In>(root.transform, "In"), Make<GameState_Level_Out>(root.transform, "Out") };
+            Set(m_game, "m_gameStates", states);
+            Set(m_game, "m_initialGameState", states[0]);
+            root.SetActive(true);
+            new GameObject("Actors").AddComponent<ActorManager>();
+            new GameObject("Combat").AddComponent<CombatManager>();
+            Live<AssetBundleManager>("Bundles");
+            Live<ProfileManager>("Profiles").Reset(); // none saved
+            Live<ModManager>("Mods");
+            Live<AssetManager>("AssetLibraries");
+            new GameObject("PlayerCamera", typeof(Camera)).AddComponent<Fentera.Cameras.PlayerCamera>();
+        }
+
+        // The level: a spawn set with the player's spawn, as the dev run opens it (LevelManager awake, no pre-load).
+        private void BuildLevel()
+        {
+            CombatEffect.CanProcess = true; // as GameState_Level_In's LoadLevel sets it
+            new GameObject("Levels").AddComponent<LevelManager>();
+            Live<AIManager>("AI");
+            GameObject go = new GameObject("Level");
+            go.SetActive(false);
+            SpawnSet spawns = new SpawnSet { PlayerSpawn = new GameObject("PlayerSpawn").transform, EnemyAISpawns = new Transform[0], FriendlyAISpawns = new Transform[0] };
+            Level level = (Level)EditorDefaults(go.AddComponent<Level>());
+            Set(level, "m_spawnSets", new[] { spawns });
+            Set(level, "m_levelSettings", Make<LevelSettings>(null, "Settings"));
+            go.AddComponent<CombatEncounterDescriptor>();
+            go.SetActive(true);
+        }
+
+        // The player as the level opens with him: his controller made by Player, equipped as GameState_Level_In does.
+        private PlayerController BuildPlayer(params Fentera.Action[] a_actions)
+        {
+            PlayerController prefab = MakePlayer(a_actions);
+            Frames(10); // the customisation's cache loads, a frame a load
+            Player.Instance.InstantiatePlayerController(prefab);
+            Inventory inventory = PlayerController.Instance.Inventory;
+            inventory.CreateArmour();
+            inventory.CreateShield();
+            inventory.CreateWeapon();
+            return PlayerController.Instance;
+        }
+
+        // The player: his customisation's assets in the bundles (cached by Player.Init), his camera's prefab and his
+        // controller's (actor and behaviour tree, inventory, combat with its attacks), the latter in the "player" bundle.
+        private PlayerController MakePlayer(Fentera.Action[] a_actions)
+        {
+            Player player = Make<Player>(null, "Player");
+            OwnChildren(player);
+            player.transform.SetParent(null);
+            PlayerCustomisation customisation = player.Customisation;
+            RuntimeAnimatorController controller = new RuntimeAnimatorController();
+            controller.AddState(Clip("Idle", 1f), null, "Idle");
+            controller.AddState(Clip("Block", 1f), "Block", null);
+            controller.AddState(Clip("BlockEnd", 0.2f), "BlockEnd", "Idle");
+            controller.AddState(Clip("Dodge", 1f), "Dodge", "Dodge_Out");
+            controller.AddState(Clip("Dodge_Out", 0.3f), null, "Idle");
+            foreach (string attack in new[] { "Attack1", "Attack2", "Attack3", "Bash", "Ability" })
+            {
+                controller.AddState(Clip(attack, 0.5f, (0.2f, "hit")), attack, attack + "_Out");
+                controller.AddState(Clip(attack + "_Out", 0.3f), null, "Idle");
+            }
+
+            // The customisation's assets, in the bundles its cache loads them from (the profile's defaults: male,
+            // first ethnicity, style and colour): the gender set with the model and the one-handed animations.
+            PlayerGenderSet gender = Make<PlayerGenderSet>(null, "Gender");
+            Model model = MakeModel(controller);
+            Add<PlayerSkin>(model);
+            Set(gender, "m_modelPrefab", model);
+            Set(gender, "m_caucasianEthnicitySet", Bundle("Ethnicity", Make<PlayerEthnicitySet>(null, "Ethnicity").gameObject));
+            Set(gender, "m_styleSets", new[] { Bundle("Style", Make<PlayerStyleSet>(null, "Style").gameObject) });
+            Set(gender, "m_colourSets", new[] { Bundle("Colour", Make<PlayerColourSet>(null, "Colour").gameObject) });
+            Set(gender, "m_oneHandedAnimatorController", Bundle("Animations", controller));
+            Set(gender, "m_dualWieldingAnimatorController", "player:Animations");
+            Set(customisation, "m_maleGenderSet", Bundle("Gender", gender.gameObject));
+            player.MaxHealth.Init(100f);
+            player.Health.Init(100f);
+            player.DefenceTotal.Init(0f);
+
+            // The equipment: a sword whose ability is a 60 damage strike with a 5 s cooldown, a shield, armour.
+            Weapon weapon = Make<Weapon>(null, "Weapon");
+            AbilityMelee ability = Add<AbilityMelee>(weapon);
+            Set(ability, "m_cooldown", 5f);
+            Set(ability, "m_attack", MakeAttack(ability.transform, "Ability", 0f));
+            Set(Make<CombatEffectDamage>(ability.transform, "Damage"), "m_amount", 60f);
+            Armour armour = Make<Armour>(null, "Armour");
+            Set(armour, "m_maleModelPrefab", Bundle("MailModel", Make<Model>(null, "MailModel").gameObject));
+            WeaponRef sword = Make<WeaponRef>(null, "Sword");
+            ShieldRef buckler = Make<ShieldRef>(null, "Buckler");
+            ArmourRef mail = Make<ArmourRef>(null, "Mail");
+            Set(sword, "m_weapon", Bundle("Sword", weapon.gameObject));
+            Set(buckler, "m_shield", Bundle("Buckler", Make<Shield>(null, "Shield").gameObject));
+            Set(mail, "m_armour", Bundle("Mail", armour.gameObject));
+            EquipmentCard swordCard = Make<EquipmentCard>(null, "SwordCard"); // the card the combat stats tally kills to
+            Set(swordCard, "m_cardData", new Fentera.Data.CardData { Id = "sword" });
+            player.InventoryData.Weapon = new Weapon.Data { Prefab = sword, Card = swordCard };
+            player.InventoryData.Shield = new Shield.Data { Prefab = buckler };
+            player.InventoryData.Armour = new Armour.Data { Prefab = mail };
+            player.Init(); // as GameState_Init does: the customisation's cache loads them
+
+            BehaviourTree tree = MakeTree(a_actions);
+
+            // Two combo tiers: the first's two attacks, then the final tier's after two hits.
+            PlayerCombat combat = Make<PlayerCombat>(null, "Combat");
+            PlayerCombatTier first = Make<PlayerCombatTier>(combat.transform, "Tier0"), final = Make<PlayerCombatTier>(combat.transform, "Tier1");
+            final.HitCount = 2;
+            Set(combat, "m_initialAttack", MakeAttack(first.transform, "Attack1", 30f));
+            MakeAttack(first.transform, "Attack2", 30f);
+            MakeAttack(final.transform, "Attack3", 50f);
+            Make<PlayerCombatProne>(combat.transform, "Prone");
+            PlayerCombatFlurry flurry = Make<PlayerCombatFlurry>(combat.transform, "Flurry");
+            Set(flurry, "m_finisherAttack", MakeAttack(flurry.transform, "Attack3", 50f));
+            Set(flurry, "m_finisherAttackAlt", MakeAttack(flurry.transform, "Attack3", 50f));
+            Set(combat, "m_stunAttack", MakeAttack(combat.transform, "Bash", 10f));
+            Set(combat, "m_noTargetStunAttack", MakeAttack(combat.transform, "Bash", 10f));
+
+            GameObject go = new GameObject("PlayerController");
+            go.transform.SetParent(m_assets.transform);
+            Add<Targetable>(go.transform).Team = TeamType.Player;
+            Add<Destroyable>(go.transform);
+            Add<NavMeshAgent>(go.transform);
+            Add<AITarget>(go.transform);
+            Actor actor = Add<Actor>(go.transform);
+            Set(actor, "m_behaviourTreePrefab", tree);
+            Set(actor, "m_canConsumeInput", true);
+            PlayerController prefab = Add<PlayerController>(go.transform);
+            prefab.BlockedDamageMultiplier = 0.2f;
+            Set(prefab, "m_combatPrefab", combat);
+            Set(prefab, "m_combatPrefabDualWielding", combat);
+            Set(prefab, "m_delayedInitModel", true);
+            OwnChildren(prefab);
+
+            Set(player, "m_playerControllerPrefab", Bundle("PlayerController", go));
+            Set(player, "m_playerCameraPrefab", Make<Fentera.Cameras.PlayerCamera>(null, "PlayerCamera"));
+            return prefab;
+        }
+
+        private PlayerCombatAttack MakeAttack(Transform a_parent, string a_animation, float a_damage)
+        {
+            PlayerCombatAttack attack = Make<PlayerCombatAttack>(a_parent, a_animation);
+            Set(attack, "m_animation", a_animation);
+            Set(Make<CombatEffectDamage>(attack.transform, "Damage"), "m_amount", a_damage);
+            return attack;
+        }
+
+        private T MakeAction<T>(string a_name, InputButton a_button) where T : Fentera.Action
+        {
+            T action = Make<T>(null, a_name);
+            Add<ActionRef>(action);
+            ConditionAND entry = Make<ConditionAND>(action.transform, "Entry");
+            ConditionInputButton press = Make<ConditionInputButton>(entry.transform, "Press");
+            Set(press, "m_button", a_button);
+            Set(press, "m_state", ConditionInputButton.ButtonState.Pressed);
+            action.EntryCondition = entry;
+            action.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            return action;
+        }
+
+        // An enemy as its prefab is made: targetable on the enemy team, health, an actor running the given actions,
+        // an AI controller with a model whose animator plays the given states.
+        private Destroyable MakeEnemy(string a_name, Vector3 a_position, RuntimeAnimatorController a_animations, params Fentera.Action[] a_actions)
+        {
+            GameObject enemy = UnityEngine.Object.Instantiate(EnemyPrefab(a_name, a_animations, a_actions), a_position, Quaternion.identity);
+            enemy.transform.SetParent(null);
+            return enemy.GetComponent<Destroyable>();
+        }
+
+        private GameObject EnemyPrefab(string a_name, RuntimeAnimatorController a_animations, params Fentera.Action[] a_actions)
+        {
+            GameObject go = new GameObject(a_name);
+            go.transform.SetParent(m_assets.transform);
+            Add<Targetable>(go.transform).Team = TeamType.Enemy; // a companion's prefab is on the player's
+            Add<Destroyable>(go.transform);
+            Add<NavMeshAgent>(go.transform);
+            Add<AITarget>(go.transform); // the other side's AI target it
+            Set(Add<Actor>(go.transform), "m_behaviourTreePrefab", MakeTree(a_actions));
+            AIController ai = Add<AIController>(go.transform);
+            Set(ai, "m_modelPrefab", MakeModel(a_animations ?? new RuntimeAnimatorController()));
+            Set(ai, "m_effectSet", Make<EffectSet>(go.transform, "Effects"));
+            Make<Fentera.Cameras.CameraTarget>(go.transform, "CameraTarget");
+            return go;
+        }
+
+        // The level's encounter as its descriptor holds it: a card whose spawner brings the AI of the given AIRef (in the
+        // asset library, its prefab in a bundle) at the level's spawn point.
+        private void AddSpawnerCard(TeamType a_team, string a_id, GameObject a_aiPrefab, Vector3 a_spawn)
+        {
+            SpawnerCard card = Make<MonsterCard>(null, a_id + "Card");
+            card.AISpawnerPrefab = MakeSpawner(a_id, a_aiPrefab);
+            card.Team = a_team;
+            CombatEncounterDescriptor.Instance.CombatEncounterData.SpawnerCards.Add(card);
+            Level level = LevelManager.Instance.CurrentLevel;
+            Transform point = new GameObject(a_id + "Spawn").transform;
+            point.position = a_spawn;
+            SpawnSet spawns = level.SpawnSets[0];
+            if (a_team == TeamType.Enemy) spawns.EnemyAISpawns = new[] { point };
+            else spawns.FriendlyAISpawns = new[] { point };
+            level.SpawnSet = 0;
+        }
+
+        // A spawner prefab bringing the AI of the given AIRef (in the asset library, its prefab in a bundle).
+        private AISpawner MakeSpawner(string a_id, GameObject a_aiPrefab)
+        {
+            Add<AI>(a_aiPrefab.transform);
+            AIRef aiRef = Make<AIRef>(null, a_id);
+            aiRef.AssetId = a_id;
+            Set(aiRef, "m_assetGuid", a_id);
+            Set(aiRef, "m_ai", Bundle(a_id, a_aiPrefab));
+            AssetManager.Instance.AIRefs.Add(aiRef);
+            CreatureRef creature = Make<CreatureRef>(null, a_id + "Creature"); // what the combat stats count kills by
+            Set(creature, "m_assetGuid", creature.name);
+            AssetManager.Instance.CreatureRefs.Add(creature);
+            CreatureRefLink creatureLink = new CreatureRefLink();
+            creatureLink.Set(creature);
+            Set(aiRef, "m_creatureRefLink", creatureLink);
+            AIRefLink link = new AIRefLink();
+            link.Set(aiRef);
+            AISpawner.Template template = new AISpawner.Template();
+            Set(template, "m_refLink", link);
+            AISpawnerSimple spawner = Make<AISpawnerSimple>(null, a_id + "Spawner");
+            template.Source = new GameObject("Source").transform;
+            template.Source.SetParent(spawner.transform, false);
+            Set(spawner, "m_templates", new[] { template });
+            return spawner;
+        }
+
+        // An enemy that targets the player and swings at him (its "Melee" clip's "hit" event lands 25 from within reach).
+        private Destroyable MakeSwinger(string a_name, Vector3 a_position)
+        {
+            GameObject enemy = UnityEngine.Object.Instantiate(SwingerPrefab(a_name), a_position, Quaternion.identity);
+            enemy.transform.SetParent(null);
+            return enemy.GetComponent<Destroyable>();
+        }
+
+        private GameObject SwingerPrefab(string a_name)
+        {
+            RuntimeAnimatorController animations = new RuntimeAnimatorController();
+            animations.AddState(Clip("Idle", 1f), null, "Idle");
+            animations.AddState(Clip("Melee", 1f, (0.3f, "hit")), "Melee", "Idle");
+            ActionTargetAI target = Make<ActionTargetAI>(null, "Target");
+            Add<ActionRef>(target);
+            ActionMeleeAI melee = Make<ActionMeleeAI>(null, "Melee");
+            Add<ActionRef>(melee);
+            melee.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            Set(Make<CombatEffectDamage>(melee.transform, "Damage"), "m_amount", 25f);
+            return EnemyPrefab(a_name, animations, target, melee);
+        }
+
+        private static string Bundle(string a_name, UnityEngine.Object a_asset)
+        {
+            AssetBundleManager.Instance.RegisterAsset("player", a_name, a_asset);
+            return "player:" + a_name;
+        }
+
+        private BehaviourTree MakeTree(Fentera.Action[] a_actions)
+        {
+            BehaviourTree tree = Make<BehaviourTree>(null, "Tree");
+            ActionTree actions = Make<ActionTree>(tree.transform, "Actions");
+            actions.Actions = a_actions;
+            foreach (Fentera.Action action in a_actions) action.transform.SetParent(actions.transform);
+            Set(tree, "m_defaultActionTree", actions);
+            return tree;
+        }
+
+        private static void Frames(int a_count)
+        {
+            for (int i = 0; i < a_count; i++) EngineLoop.Step(0.05f);
+        }
+
+        // Attack (the pad's Action3) is pressed twice, then once more while paused: each press in play starts one
+        // melee attack, whose clip's "hit" event lands the attack's damage on the enemy in front; holding does not
+        // repeat it, and the press while paused is refused.
+        [Fact]
+        public void AttackStartsOnlyOnAPressAndHitsOnItsClipsHitEvent()
+        {
+            InputDevice pad = StartLevel();
+            Actor actor = BuildPlayer(MakeAction<ActionMelee>("Melee", InputButton.Attack)).GetComponent<Actor>();
+            Destroyable enemy = MakeEnemy("Enemy", new Vector3(0f, 0f, 2f), null);
+            InputControl attack = pad.GetControl(InputControlType.Action3);
+            Frames(10);
+            Assert.Empty(actor.RunningActions);
+
+            attack.Value = 1f;
+            Frames(2);
+            Assert.NotNull(actor.GetRunningAction<ActionMelee>());
+            Frames(20);
+            Assert.Equal(70f, enemy.CurrentHealth);
+            Assert.Empty(actor.RunningActions);
+            attack.Value = 0f;
+            Frames(2);
+            attack.Value = 1f;
+            Frames(22);
+            Assert.Equal(40f, enemy.CurrentHealth);
+
+            attack.Value = 0f;
+            Frames(2);
+            Enter<GameState_Level_Pause>();
+            attack.Value = 1f;
+            Frames(20);
+            Assert.Empty(actor.RunningActions);
+            Assert.Equal(40f, enemy.CurrentHealth);
+            EndLevel(pad);
+        }
+
+        // Two enemies target the player and swing (their "Melee" clip's "hit" event): the one within reach lands
+        // its 25 damage a swing (about one a second), the one out of reach (8 m) misses; once the near one is dead, no more hits land.
+        [Fact]
+        public void EnemiesTargetThePlayerAndOnlyTheOneInReachHitsHim()
+        {
+            BuildGame();
+            Frames(3);
+            BuildLevel();
+            Destroyable player = BuildPlayer().GetComponent<Destroyable>();
+            Destroyable near = MakeSwinger("Near", new Vector3(0f, 0f, 2f));
+            MakeSwinger("Far", new Vector3(8f, 0f, 0f));
+
+            Frames(25); // they pick their target after 0.1 to 0.5 s: the first hit lands by frame 8 to 18
+            Assert.Equal(75f, player.CurrentHealth);
+            Frames(35); // the third hit by frame 58, the fourth swing not begun
+            Assert.Equal(25f, player.CurrentHealth);
+
+            // A dead enemy swings no more: the far one alone is left, and it cannot reach.
+            near.CurrentHealth = 0f;
+            Frames(60);
+            Assert.Equal(25f, player.CurrentHealth);
+
+            s_game.GetField("IsDevRun").SetValue(null, false);
+            Stop();
+        }
+
+        // A dev run's level with a pad attached.
+        private InputDevice StartLevel()
+        {
+            BuildGame();
+            InputDevice pad = new InputDevice("pad");
+            InControl.InputManager.AttachDevice(pad);
+            Frames(3);
+            BuildLevel();
+            return pad;
+        }
+
+        private void EndLevel(InputDevice a_pad)
+        {
+            InControl.InputManager.DetachDevice(a_pad);
+            s_game.GetField("IsDevRun").SetValue(null, false);
+            Stop();
+        }
+
+        // Counter (the pad's Action4) pressed and held raises the shield: the enemy's swings land a fifth (the player's
+        // blocked damage multiplier); let go, the block ends through its "BlockEnd" state and the next swing lands.
+        [Fact]
+        public void BlockHeldStopsTheEnemysHitsUntilReleased()
+        {
+            InputDevice pad = StartLevel();
+            ActionBlock block = MakeAction<ActionBlock>("Block", InputButton.Counter);
+            ConditionAND held = Make<ConditionAND>(block.transform, "Held");
+            ConditionInputButton released = Make<ConditionInputButton>(Make<ConditionNOT>(held.transform, "Not").transform, "Released");
+            Set(released, "m_button", InputButton.Counter);
+            Set(released, "m_state", ConditionInputButton.ButtonState.Released);
+            Set(block, "m_blockCondition", held);
+            Actor actor = BuildPlayer(block).GetComponent<Actor>();
+            Destroyable player = actor.GetComponent<Destroyable>();
+            MakeSwinger("Enemy", new Vector3(0f, 0f, 2f));
+            InputControl counter = pad.GetControl(InputControlType.Action4);
+
+            counter.Value = 1f;
+            Frames(45); // two swings, one a second (the first by frame 8 to 18)
+            Assert.NotNull(actor.GetRunningAction<ActionBlock>());
+            Assert.Equal(90f, player.CurrentHealth);
+
+            counter.Value = 0f;
+            Frames(20);
+            Assert.Null(actor.GetRunningAction<ActionBlock>());
+            Assert.Equal(65f, player.CurrentHealth);
+            EndLevel(pad);
+        }
+
+        // Dodge (Action1) rolls the player 5 m ahead through "Dodge" and "Dodge_Out", out of reach of the enemy
+        // behind him; a second press rolls him on again.
+        [Fact]
+        public void DodgeRollsThePlayerOutOfTheEnemysReach()
+        {
+            InputDevice pad = StartLevel();
+            Actor actor = BuildPlayer(MakeAction<ActionDodge>("Dodge", InputButton.Dodge)).GetComponent<Actor>();
+            MakeSwinger("Enemy", new Vector3(0f, 0f, -2f));
+            InputControl dodge = pad.GetControl(InputControlType.Action1);
+
+            dodge.Value = 1f;
+            Frames(40);
+            Assert.Equal(5f, actor.transform.position.z, 2);
+            Assert.Empty(actor.RunningActions);
+            dodge.Value = 0f;
+            Frames(2);
+            dodge.Value = 1f;
+            Frames(40);
+            Assert.Equal(10f, actor.transform.position.z, 2);
+            Assert.Equal(100f, actor.GetComponent<Destroyable>().CurrentHealth);
+            EndLevel(pad);
+        }
+
+        // The weapon's ability (RightTrigger) strikes for 60 on its clip's "hit"; pressed again during its 5 s cooldown it
+        // is refused; after it, it strikes again and kills.
+        [Fact]
+        public void WeaponAbilityStrikesAndWaitsForItsCooldown()
+        {
+            InputDevice pad = StartLevel();
+            ActionMelee melee = MakeAction<ActionMelee>("Ability", InputButton.Weapon);
+            Set(melee, "m_mode", ActionMelee.Mode.Ability);
+            Set(melee, "m_abilitySource", AbilitySource.Weapon);
+            Set(Make<ConditionAbility>(melee.EntryCondition.transform, "CanUse"), "m_category", ConditionAbility.Category.Melee);
+            Actor actor = BuildPlayer(melee).GetComponent<Actor>();
+            Destroyable enemy = MakeEnemy("Enemy", new Vector3(0f, 0f, 2f), null);
+            InputControl trigger = pad.GetControl(InputControlType.RightTrigger);
+            Frames(2);
+
+            trigger.Value = 1f;
+            Frames(20);
+            Assert.Equal(40f, enemy.CurrentHealth);
+            trigger.Value = 0f;
+            Frames(2);
+            trigger.Value = 1f;
+            Frames(20);
+            Assert.Empty(actor.RunningActions);
+            Assert.Equal(40f, enemy.CurrentHealth);
+
+            trigger.Value = 0f;
+            Frames(60);
+            trigger.Value = 1f;
+            Frames(20);
+            Assert.True(enemy.IsDead);
+            EndLevel(pad);
+        }
+
+        // Stun (Action2) bashes with the shield: 10 on the enemy in front, reported to the combat's bash event; with no
+        // one in reach the bash is the no-target one and lands nothing.
+        [Fact]
+        public void ShieldBashHitsTheEnemyInFrontAndWhiffsWithNoneInReach()
+        {
+            InputDevice pad = StartLevel();
+            ActionMelee bash = MakeAction<ActionMelee>("Bash", InputButton.Stun);
+            Set(bash, "m_mode", ActionMelee.Mode.Stun);
+            PlayerController player = BuildPlayer(bash);
+            Targetable bashed = null;
+            player.Combat.OnBashEvent = (a_attack, a_target, a_blocked, a_charged) => bashed = a_target;
+            Destroyable enemy = MakeEnemy("Enemy", new Vector3(0f, 0f, 2f), null);
+            InputControl stun = pad.GetControl(InputControlType.Action2);
+            Frames(2);
+
+            stun.Value = 1f;
+            Frames(20);
+            Assert.Equal(90f, enemy.CurrentHealth);
+            Assert.Equal(enemy.gameObject, bashed.gameObject);
+
+            enemy.transform.position = new Vector3(0f, 0f, 30f);
+            stun.Value = 0f;
+            Frames(2);
+            stun.Value = 1f;
+            Frames(20);
+            Assert.Equal(90f, enemy.CurrentHealth);
+            EndLevel(pad);
+        }
+
+        // A dev run's entry into the level as GameState_Init makes it: GameState_Level_In until GameState_Level_Play.
+        private PlayerController EnterLevel(params Fentera.Action[] a_actions)
+        {
+            return EnterLevel(Enter<GameState_Level_In>, a_actions);
+        }
+
+        private PlayerController EnterLevel(System.Action a_enter, params Fentera.Action[] a_actions)
+        {
+            MakePlayer(a_actions);
+            UnityEngine.Object.DestroyImmediate(Fentera.Cameras.PlayerCamera.Instance.gameObject); // GameState_Level_In makes it
+            a_enter();
+            Frames(80);
+            return PlayerController.Instance;
+        }
+
+        // A dev run enters the level through GameState_Level_In: the player's controller loaded from its bundle and
+        // made at the spawn, equipped, the encounter made from the level's descriptor, then GameState_Level_Play; an
+        // attack pressed while it enters is refused, one pressed in play runs.
+        [Fact]
+        public void LevelInOfADevRunSpawnsTheEquippedPlayerAndGoesToPlay()
+        {
+            InputDevice pad = StartLevel();
+            LevelManager.Instance.CurrentLevel.PlayerSpawn.position = new Vector3(3f, 0f, 4f);
+            InputControl attack = pad.GetControl(InputControlType.Action3);
+            attack.Value = 1f;
+            PlayerController player = EnterLevel(MakeAction<ActionMelee>("Melee", InputButton.Attack));
+            Assert.IsType<GameState_Level_Play>(Active());
+            Assert.Empty(player.GetComponent<Actor>().RunningActions);
+            Assert.Equal(new Vector3(3f, 0f, 4f), player.transform.position);
+            Assert.NotNull(player.Inventory.Weapon);
+            Assert.NotNull(player.Inventory.Shield);
+            Assert.NotNull(CombatEncounter.Instance);
+
+            attack.Value = 0f;
+            Frames(2);
+            attack.Value = 1f;
+            Frames(2);
+            Assert.NotNull(player.GetComponent<Actor>().GetRunningAction<ActionMelee>());
+            EndLevel(pad);
+        }
+
+        // Lost: the enemy's swings bring the player's Destroyable to zero; the encounter fails with the player's pending
+        // death (a combat death) and the dev run goes to GameState_Level_Out.
+        [Fact]
+        public void LostWhenThePlayersHealthReachesZero()
+        {
+            InputDevice pad = StartLevel();
+            Destroyable player = EnterLevel().GetComponent<Destroyable>();
+            MakeSwinger("Enemy", new Vector3(0f, 0f, 2f));
+            Frames(60);
+            Assert.Equal(25f, player.CurrentHealth);
+            Assert.IsType<GameState_Level_Play>(Active());
+
+            Frames(20);
+            Assert.True(player.IsDead);
+            Assert.Equal(PlayerDeathType.Combat, Player.Instance.DeathType);
+            Assert.False(CombatEncounter.Instance.EncounterCompleteContext.Success);
+            Assert.IsType<GameState_Level_Out>(Active());
+            EndLevel(pad);
+        }
+
+        // Won objective: the encounter's spawner brings its enemy at the spawn point; four attacks of 30 kill it,
+        // the spawner completes and with it the encounter's kill-all objective (success). A dev run has no map encounter
+        // to end (CombatEncounter.IsComplete is false without one): it stays in play.
+        [Fact]
+        public void KillAllObjectiveIsWonWhenTheSpawnersEnemyDies()
+        {
+            InputDevice pad = StartLevel();
+            AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f));
+            PlayerController player = EnterLevel(MakeAction<ActionMelee>("Melee", InputButton.Attack));
+            Destroyable enemy = UnityEngine.Object.FindObjectOfType<AI>().GetComponent<Destroyable>();
+            Assert.Equal(new Vector3(0f, 0f, 2f), enemy.transform.position);
+            InputControl attack = pad.GetControl(InputControlType.Action3);
+            for (int i = 0; i < 4; i++)
+            {
+                attack.Value = 1f;
+                Frames(22);
+                attack.Value = 0f;
+                Frames(2);
+            }
+            Assert.True(enemy.IsDead);
+            Assert.True(CombatEncounter.Instance.GetObjective<CombatObjectiveKillAll>().CompleteContext.Success);
+            Assert.IsType<GameState_Level_Play>(Active());
+            EndLevel(pad);
+        }
+
+        // A companion: the encounter's friendly spawner brings an ally on the player's side beside the enemy; it targets
+        // the enemy, not the player, and its swings (25 each) kill it.
+        [Fact]
+        public void CompanionFromAFriendlySpawnerFightsTheEnemy()
+        {
+            InputDevice pad = StartLevel();
+            AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f));
+            GameObject ally = SwingerPrefab("Ally");
+            ally.GetComponent<Targetable>().Team = TeamType.Player;
+            AddSpawnerCard(TeamType.Player, "Ally", ally, new Vector3(1f, 0f, 2f));
+            Destroyable player = EnterLevel().GetComponent<Destroyable>();
+            Destroyable enemy = System.Linq.Enumerable.Single(UnityEngine.Object.FindObjectsOfType<AI>(), a => a.name.StartsWith("Skeleton")).GetComponent<Destroyable>();
+            Frames(100);
+            Assert.True(enemy.IsDead);
+            Assert.Equal(100f, player.CurrentHealth);
+            EndLevel(pad);
+        }
+
+        // The boss's stage as the level holds it: its manager with the boss's and the dealer's spawners at their marks,
+        // one wave (no enemies, no companions), the companions' stair marks, the ending's card swarm (its manager off).
+        private void BuildBossStage(GameObject a_boss, GameObject a_dealer)
+        {
+            Live<BossBattleHelper>("BossBattleHelper");
+            GameObject go = new GameObject("BossBattle");
+            go.SetActive(false);
+            BossBattleManager boss = (BossBattleManager)EditorDefaults(go.AddComponent<BossBattleManager>());
+            Set(boss, "m_effectSet", Make<EffectSet>(go.transform, "Effects"));
+            Set(boss, "m_waves", new[] { (BossBattleManager.WaveSpawn)Defaults(new BossBattleManager.WaveSpawn()) });
+            foreach ((string field, GameObject ai, Vector3 at) in new[] { ("m_bossSpawner", a_boss, new Vector3(0f, 0f, 2f)), ("m_dealerSpawner", a_dealer, new Vector3(0f, 0f, 20f)) })
+            {
+                Transform mark = new GameObject(field).transform;
+                mark.position = at;
+                Set(boss, field, new BossBattleManager.SpawnData { spawner = MakeSpawner(ai.name, ai), transform = mark });
+            }
+            BossBattleManager.Placements placements = (BossBattleManager.Placements)Defaults(new BossBattleManager.Placements());
+            foreach (BossBattleManager.CompanionStairs stairs in new[] { placements.companionStairs, placements.companionStairsMissing })
+                foreach (string who in new[] { "ariadne", "colbjorn", "estrella", "malaclypse" })
+                    typeof(BossBattleManager.CompanionStairs).GetField(who).SetValue(stairs, new GameObject(who).transform);
+            Set(boss, "m_placements", placements);
+            BossBattleManager.CardSwarmData swarm = (BossBattleManager.CardSwarmData)Defaults(new BossBattleManager.CardSwarmData());
+            swarm.numCards = 2;
+            swarm.cardSwarmPool = new[] { new GameObject("Card") };
+            swarm.cardSwarmPool[0].transform.SetParent(m_assets.transform);
+            swarm.manager = Make<CardParticleManagerBossBattle>(go.transform, "Swarm");
+            swarm.manager.gameObject.SetActive(false);
+            swarm.manager.transform.SetParent(go.transform);
+            foreach (string orbit in new[] { "m_orbit", "m_structure" })
+            {
+                CardParticleObjectController controller = Make<CardParticleObjectController>(go.transform, orbit);
+                Set(controller, "m_cardParticleWorld", Add<Fentera.Particles.CardParticleWorld>(controller));
+                Set(swarm.manager, orbit, new CardParticleManagerBossBattle.CardParticleData { controller = controller });
+            }
+            Set(boss, "m_cardSwarmData", swarm);
+            go.SetActive(true);
+        }
+
+        // A boss fight entered as the dev run enters its level: GameState_Level_In starts BossBattleManager.Init, which
+        // brings the boss (Kallas) and the dealer at their marks (the dealer, on the player's side, does not swing); the
+        // boss swings at the player within reach and his fourth hit kills him: the fight is lost, GameState_Level_Out entered.
+        [Fact]
+        public void BossBattleInitSpawnsTheBossWhoseHitsLoseTheFight()
+        {
+            InputDevice pad = StartLevel();
+            GameObject dealer = EnemyPrefab("Dealer", null);
+            dealer.GetComponent<Targetable>().Team = TeamType.Player;
+            BuildBossStage(SwingerPrefab("Kallas"), dealer);
+            Destroyable player = EnterLevel().GetComponent<Destroyable>();
+            Frames(30); // the boss stage's own cache and build
+            Assert.IsType<GameState_Level_Play>(Active());
+            Assert.Equal(BossBattleManager.State.None, BossBattleManager.Instance.CurrentState);
+            AI[] ais = UnityEngine.Object.FindObjectsOfType<AI>();
+            Destroyable boss = System.Linq.Enumerable.Single(ais, a => a.name.StartsWith("Kallas")).GetComponent<Destroyable>();
+            Assert.Equal(new Vector3(0f, 0f, 2f), boss.transform.position);
+            Assert.NotNull(boss.GetComponent<Fentera.PostProcess.WorldDarkenLight>()); // the manager's OnBossSpawned
+            Assert.Equal(new Vector3(0f, 0f, 20f), System.Linq.Enumerable.Single(ais, a => a.name.StartsWith("Dealer")).transform.position);
+            Frames(100); // four swings, one a second
+            Assert.True(player.IsDead);
+            Assert.IsType<GameState_Level_Out>(Active());
+            EndLevel(pad);
+        }
+
+        // What a combat task looks up on the map, without the card table: the map's encounter, the deck's containers
+        // (no companion), the card camera's map placement, the pre-combat events, the combat and equipment stats.
+        private void BuildMapForCombat()
+        {
+            Encounter.EncounterStack.Push(new GameObject("Encounter").AddComponent<Encounter>());
+            GameObject events = new GameObject("Events");
+            events.SetActive(false);
+            Add<CombatDataAgent>(Add<Fentera.EventManager>(events.transform));
+            Make<Fentera.CardEventPreCombat>(events.transform, "PreCombat");
+            Make<Fentera.SimpleEventPreCombat>(events.transform, "SimplePreCombat");
+            events.SetActive(true);
+            GameObject deck = new GameObject("Deck");
+            deck.SetActive(false);
+            DeckManager deckManager = (DeckManager)EditorDefaults(deck.AddComponent<DeckManager>());
+            foreach (string container in new[] { "m_enemyContainer", "m_friendlyContainer", "m_playerOutOfActionContainer" })
+                Set(deckManager, container, Make<CardContainer>(deck.transform, container));
+            CompanionHand hand = Make<CompanionHand>(deck.transform, "CompanionHand");
+            Set(hand, "m_container", Make<CardContainer>(hand.transform, "Container"));
+            Set(deckManager, "m_playerCompanionHand", hand);
+            deck.SetActive(true);
+            CardCamera camera = Live<CardCamera>("CardCamera");
+            Set(camera, "m_mapCamera", Make<FixedCamera>(camera.transform, "Map"));
+            Live<CombatStats>("CombatStats");
+            Live<EquipmentStats>("EquipmentStats");
+        }
+
+        // A combat won in full: the map's combat task (as its encounter runs it) sets up and enters GameState_Level_In;
+        // on its start-up it begins the level's encounter (its timer runs); four attacks kill the spawner's enemy, the
+        // kill-all objective completes, the encounter is complete (a map encounter is running) and GameState_Level_Out is entered.
+        [Fact]
+        public void CombatTaskBeginsTheEncounterAndKillingAllWinsIt()
+        {
+            InputDevice pad = StartLevel();
+            BuildMapForCombat();
+            AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f));
+            CombatTask task = new CombatTask(); // as saved: its parameters unbound, its level's scene (in the library) by day
+            foreach (System.Reflection.FieldInfo field in typeof(CombatTask).GetFields())
+                if (field.GetValue(task) == null && typeof(NodeCanvas.Framework.BBParameter).IsAssignableFrom(field.FieldType))
+                    field.SetValue(task, Activator.CreateInstance(field.FieldType));
+            Scene scene = ScriptableObject.CreateInstance<Scene>();
+            scene.name = "level";
+            Set(scene, "m_assetGuid", "level");
+            AssetManager.Instance.Scenes.Add(scene);
+            task.m_sceneLink.value = new SceneLink();
+            task.m_sceneLink.value.Set(scene);
+            task.m_environmentStateType.value = Fentera.EnvironmentalStates.EnvironmentStateType.Day;
+            PlayerController player = EnterLevel(() => task.ExecuteAction(NodeCanvas.Framework.Agent.Null, new GameObject("Board").AddComponent<NodeCanvas.Framework.Blackboard>(), null), MakeAction<ActionMelee>("Melee", InputButton.Attack));
+            Frames(20); // the task's set-up before GameState_Level_In
+            Assert.IsType<GameState_Level_Play>(Active());
+            Assert.Same(task, CombatTask.RunningTask);
+            CombatEncounter encounter = CombatEncounter.Instance;
+            Assert.True(encounter.TimeElapsed > 0f);
+            Assert.False(encounter.IsComplete);
+
+            InputControl attack = pad.GetControl(InputControlType.Action3);
+            for (int i = 0; i < 4; i++)
+            {
+                attack.Value = 1f;
+                Frames(22);
+                attack.Value = 0f;
+                Frames(2);
+            }
+            Assert.True(encounter.GetObjective<CombatObjectiveKillAll>().CompleteContext.Success);
+            Assert.True(encounter.IsComplete);
+            Assert.IsType<GameState_Level_Out>(Active());
+            Encounter.EncounterStack.Clear();
+            EndLevel(pad);
+        }
+
+        // A trap in the level (no physics: its applicant's target is set): once the combat manager is up it runs its
+        // phases over and over, strike (20 to the barrel beside it) then wait a second; the level has traps while it runs.
+        [Fact]
+        public void TrapStrikesEachCycleAndTheLevelHasTraps()
+        {
+            InputDevice pad = StartLevel();
+            Destroyable barrel = Live<Destroyable>("Barrel");
+            Add<Targetable>(barrel);
+            GameObject go = new GameObject("Trap");
+            go.SetActive(false);
+            TrapPhaseCombatApplicant strike = Make<TrapPhaseCombatApplicant>(go.transform, "Strike");
+            TrapPhaseWaitForTime wait = Make<TrapPhaseWaitForTime>(go.transform, "Wait");
+            Set(EditorDefaults(go.AddComponent<Trap>()), "m_trapPhases", new TrapPhase[] { strike, wait });
+            Add<Targetable>(go.transform).Team = TeamType.Neutral;
+            CombatApplicantManual spikes = Make<CombatApplicantManual>(go.transform, "Spikes");
+            Set(spikes, "m_target", barrel.GetComponent<Targetable>());
+            Set(Make<CombatEffectDamage>(spikes.transform, "Damage"), "m_amount", 20f);
+            Set(strike, "m_combatApplicant", spikes);
+            Set(wait, "m_duration", 1f);
+            go.SetActive(true);
+
+            Frames(2);
+            Assert.True(Make<ConditionLevelTraps>(null, "Traps").Check());
+            Assert.Equal(80f, barrel.CurrentHealth);
+            Frames(60); // two more cycles (a second each, and the loop's frames): the strikes come every 24 frames
+            Assert.Equal(40f, barrel.CurrentHealth);
+            EndLevel(pad);
+        }
+    }
+}
