@@ -51,9 +51,10 @@ namespace Host
         // The game data of the first scene, in its plainest working form, given to the asset libraries as AssetManager
         // wakes (before its Start bookmarks them: LoadModAssets reverts to the bookmark): the campaign's challenge set
         // with one tier holding one challenge card, whose challenge has its data id and setup (the home card table),
-        // the player's initial deck and loadout, empty, the card manager's two high score traits and one add-on; and
-        // the customised player's blank art.
+        // the player's initial deck and loadout, empty, the card manager's two high score traits and dealer's mark, one
+        // add-on; and the customised player's blank art.
         static bool s_content;
+        static CardMark s_dealerMark;
 
         static void Content(AssetManager assets)
         {
@@ -92,6 +93,9 @@ namespace Host
             Set(addon, "m_availablePlatforms", new List<Game.Platform> { Game.Platform.Steam });
             Set(addon, "m_platformAdditionalContent", new Fentera.Platform.Models.PlatformAdditionalContent { SteamDLCAppID = 1 });
             assets.AddonSets.Add((AddonSet)addon);
+
+            // The dealer's mark, which the card manager puts on the cards the dealer adds to a challenge's deck.
+            assets.CardMarks.Add(s_dealerMark);
 
             foreach (string cards in new[] { "player_initial_deck", "player_initial_loadout" })
             {
@@ -221,7 +225,7 @@ namespace Host
             Set(achievements, "m_statManagerPrefab", Prefab(typeof(StatManager)));
             global.Add(achievements.gameObject);
             local.Add(Prefab(typeof(Fentera.UI.DebugMenu)).gameObject);
-
+            local.Add(EventManagerPrefab());
             Wire(global.Concat(local));
 
             GameObject root = new GameObject("Game");
@@ -258,6 +262,8 @@ namespace Host
             Set(customisation, "m_femaleGenderSet", "player_gender_female:female");
             Set(player, "m_initialDeck", new CardSetLink { m_id = "player_initial_deck" });
             Set(player, "m_initialLoadout", new CardSetLink { m_id = "player_initial_loadout" });
+            // The card table's: the player's default poison data (an asset), at its defaults.
+            Set(player, "m_defaultPoisonData", ScriptableObject.CreateInstance<PoisonData>());
             Set(game, "m_playerPrefab", player);
             Set(game, "m_singletonPrefabs", local.ToArray());
             Set(game, "m_globalSingletonPrefabs", global.ToArray());
@@ -478,6 +484,19 @@ namespace Host
             return ui.gameObject;
         }
 
+        // The game's event hub, a scene singleton that nothing else creates: its value agents on it and, as its Awake
+        // reads them, one child per event type.
+        static GameObject EventManagerPrefab()
+        {
+            Component events = Prefab(typeof(Fentera.EventManager));
+            foreach (Type type in typeof(Fentera.EventManager).Assembly.GetTypes().Where(t => !t.IsAbstract && !t.ContainsGenericParameters))
+            {
+                if (type.IsSubclassOf(typeof(ValueTypeAgent))) EditorDefaults(events.gameObject.AddComponent(type));
+                else if (type.IsSubclassOf(typeof(Fentera.Event))) EditorDefaults(ChildObject(events, type.Name).AddComponent(type));
+            }
+            return events.gameObject;
+        }
+
         // The serialized references inside the singleton prefabs, to their own children.
         static void Wire(IEnumerable<GameObject> prefabs)
         {
@@ -546,7 +565,8 @@ namespace Host
                     Set(table, "m_sceneReference", "scenes:card_table.unity");
                     Set(tables, "m_cardTableScenes", new[] { new CardTableLoader.CardTableSceneDef { SceneType = CardTableLoader.CardTableSceneType.Default, Scene = table } });
                 }
-                // The card manager's templates, borders and effect sets sit beside it; its high score traits link to theirs.
+                // The card manager's templates, borders, effect sets and rarity appearances sit beside it; its high score
+                // traits link to theirs; its dealer's mark and container effects are assets (blank).
                 if (go.GetComponent<CardManager>() != null)
                 {
                     CardManager cards = go.GetComponent<CardManager>();
@@ -554,6 +574,13 @@ namespace Host
                     cards.HighScoreShortCardTrait.TraitLink.m_id = "trait_high_score_short";
                     foreach (Type part in new[] { typeof(CardManagerTemplates), typeof(CardManagerBorders), typeof(CardManagerEffectSets) })
                         EditorDefaults(go.AddComponent(part));
+                    Set(cards, "m_rarityAppearances", EditorDefaults(go.AddComponent<CardManagerRarityAppearances>()));
+                    s_dealerMark = ScriptableObject.CreateInstance<CardMark>();
+                    s_dealerMark.name = "card_mark_dealer";
+                    Set(s_dealerMark, "m_id", s_dealerMark.name);
+                    Set(s_dealerMark, "m_assetGuid", s_dealerMark.name);
+                    Set(cards, "m_dealerCardMark", s_dealerMark);
+                    Set(cards, "m_containerEffectConfig", ScriptableObject.CreateInstance<CardContainerEffectConfig>());
                 }
                 MenuManager menus = go.GetComponent<MenuManager>();
                 if (menus != null)

@@ -1,0 +1,438 @@
+extern alias GameLib;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+using TheGame = GameLib::Game;
+
+namespace Game.Tests
+{
+    // The card table scene as the editor would have it: only the objects and content its jobs look up, built
+    // under an inactive root that wakes once every field is set.
+    public static class CardTableScene
+    {
+        static GameObject s_root;
+        static GameObject s_prefabs;
+        static List<Component> s_singletons = new List<Component>();
+
+        const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        public static T Add<T>(string a_name = null) where T : Component
+        {
+            T c = (T)Add(typeof(T), s_root.transform, a_name ?? typeof(T).Name, 4);
+            s_singletons.Add(c);
+            return c;
+        }
+
+        // A scene singleton: the one the first scene has, else the card table's own.
+        public static T Scene<T>() where T : Component
+        {
+            return UnityEngine.Object.FindObjectOfType<T>() ?? Add<T>();
+        }
+
+        // A part beside another on its object, as the parts found with GetComponent are.
+        public static T On<T>(Component a_host) where T : Component
+        {
+            T c = (T)Boot.EditorDefaults(a_host.gameObject.AddComponent<T>());
+            Fill(c, 3);
+            return c;
+        }
+
+        static Component Add(Type a_type, Transform a_parent, string a_name, int a_depth)
+        {
+            GameObject go = new GameObject(a_name);
+            go.transform.SetParent(a_parent);
+            Component c = Boot.EditorDefaults(go.AddComponent(a_type));
+            if (c is Animator) go.AddComponent<AnimatorEvents>();
+            if (c is UILabel) Boot.EditorDefaults(go.AddComponent<UILocalize>());
+            Fill(c, a_depth);
+            return c;
+        }
+
+        // The editor's references to a prefab's own parts, its base classes' too: each empty serialized GameObject
+        // or component field gets a child (a prefab field an inactive prefab), a scene singleton is referenced, a data
+        // asset is made at its defaults.
+        static void Fill(Component a_c, int a_depth)
+        {
+            Fill(a_c, a_c, a_depth);
+        }
+
+        // The fields of the part, or of a serializable class inside it (its children the part's).
+        public static void Fill(object a_target, Component a_c, int a_depth)
+        {
+            for (Type t = a_target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    if (f.IsStatic || f.GetCustomAttribute<SerializeField>() == null && !f.IsPublic) continue;
+                    object value = f.GetValue(a_target);
+                    Type ft = f.FieldType;
+                    // a reference to another of its own kind (a proxy, a neighbour) is a link, not a part
+                    if (value as UnityEngine.Object != null || ft.IsAssignableFrom(t)) continue;
+                    if (ft == typeof(GameObject)) f.SetValue(a_target, Boot.ChildObject(a_c, f.Name));
+                    else if (ft == typeof(Transform)) f.SetValue(a_target, Boot.ChildObject(a_c, f.Name).transform);
+                    else if (ft.IsSubclassOf(typeof(ScriptableObject)) && !ft.IsAbstract) f.SetValue(a_target, ScriptableObject.CreateInstance(ft));
+                    else if (a_depth > 0 && typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+                    {
+                        if (ft.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public) != null)
+                        {
+                            UnityEngine.Object single = UnityEngine.Object.FindObjectOfType(ft) ?? s_singletons.Find(ft.IsInstanceOfType);
+                            if (single != null) f.SetValue(a_target, single);
+                            continue;
+                        }
+                        bool prefab = f.Name.EndsWith("Prefab");
+                        f.SetValue(a_target, Add(ft, prefab ? s_prefabs.transform : a_c.transform, f.Name, a_depth - 1));
+                    }
+                }
+            }
+        }
+
+        public static T Prefab<T>(string a_name = null) where T : Component
+        {
+            GameObject go = new GameObject(a_name ?? typeof(T).Name);
+            go.transform.SetParent(s_prefabs.transform);
+            return (T)Boot.EditorDefaults(go.AddComponent<T>());
+        }
+
+        static Model AnimatedModel(string a_name, RuntimeAnimatorController a_controller)
+        {
+            Model model = Prefab<Model>(a_name);
+            model.Animator = Boot.ChildObject(model, "Animator").AddComponent<Animator>();
+            model.Animator.gameObject.AddComponent<AnimatorEvents>();
+            model.Animator.runtimeAnimatorController = a_controller;
+            return model;
+        }
+
+        static SoundGroup Music(string a_name)
+        {
+            SoundGroup group = Add<SoundGroup>(a_name);
+            Boot.Set(group, "m_instances", new[] { group.gameObject.AddComponent<AudioSource>() });
+            return group;
+        }
+
+        // A card asset: its data named by its id, its own string library, in the asset manager's card library.
+        public static T CardPrefab<T>(string a_id) where T : Card
+        {
+            T card = Prefab<T>(a_id);
+            Fentera.Data.CardData data = (Fentera.Data.CardData)Activator.CreateInstance(typeof(T).GetField("m_cardData", Fields).FieldType);
+            data.Id = a_id;
+            Boot.Set(card, "m_cardData", data);
+            Boot.Set(card, "m_assetGuid", a_id);
+            Boot.EditorDefaults(card.gameObject.AddComponent<LocalStringLibrary>());
+            Boot.EditorDefaults(card.gameObject.AddComponent<MotionController>());
+            AssetManager.Instance.Cards.Add(card);
+            return card;
+        }
+
+        // An encounter card whose encounter (in the encounters bundle) runs its tasks in one action node each, in order.
+        public static EncounterCard EncounterCardPrefab(string a_id, params NodeCanvas.Framework.ActionTask[] a_tasks)
+        {
+            EncounterCard card = CardPrefab<EncounterCard>(a_id);
+            Encounter encounter = Prefab<Encounter>(a_id);
+            EncounterTree tree = ScriptableObject.CreateInstance<EncounterTree>();
+            ActionNode last = null;
+            foreach (NodeCanvas.Framework.ActionTask task in a_tasks.DefaultIfEmpty(new NodeCanvas.Framework.ActionList()))
+            {
+                ActionNode node = new ActionNode { Action = task, graph = tree };
+                tree.allNodes.Add(node);
+                if (last == null) tree.primeNode = node;
+                else last.outConnections.Add(new NodeCanvas.Framework.Connection { _sourceNode = last, _targetNode = node });
+                last = node;
+            }
+            Boot.Set(encounter, "m_graph", tree);
+            AssetBundleManager.Instance.RegisterAsset("encounters", a_id, encounter.gameObject);
+            Boot.Set(card, "m_encounter", "encounters:" + a_id);
+            return card;
+        }
+
+        // An encounter card whose one task is a minigame; its result goes to the encounter's blackboard variable "chance".
+        public static EncounterCard MinigameCard(string a_id, NodeCanvas.Framework.ActionTask a_task)
+        {
+            EncounterCard card = EncounterCardPrefab(a_id, a_task);
+            NodeCanvas.Framework.Blackboard board = Encounter(card).gameObject.AddComponent<NodeCanvas.Framework.Blackboard>();
+            board.AddVariable("chance", typeof(ChanceType));
+            FieldInfo result = a_task.GetType().GetField("m_chanceVar");
+            result.SetValue(a_task, new NodeCanvas.Framework.BBParameter<ChanceType> { name = "chance" });
+            return card;
+        }
+
+        static Encounter Encounter(EncounterCard a_card)
+        {
+            return AssetBundleManager.Instance.LoadAsset<GameObject>(a_card.EncounterAssetBundleLink).GetComponent<Encounter>();
+        }
+
+        // An equipment card with its equipment (a weapon, a shield...) as its reference.
+        public static EquipmentCard EquipmentCardPrefab<TRef>(string a_id) where TRef : EquipmentRef
+        {
+            EquipmentCard card = CardPrefab<EquipmentCard>(a_id);
+            card.Equipment = Prefab<TRef>(a_id + "_ref");
+            return card;
+        }
+
+        public static CardSet CardSetPrefab(string a_id, params Card[] a_cards)
+        {
+            CardSet set = Prefab<CardSet>(a_id);
+            Boot.Set(set, "m_id", a_id);
+            Boot.Set(set, "m_assetGuid", a_id);
+            Boot.Set(set, "m_cardLinks", a_cards.Select(c => new CardLink(c)).ToList());
+            AssetManager.Instance.CardSets.Add(set);
+            return set;
+        }
+
+        // Boots the first scene to the start screen, then builds the card table with one challenge of one dungeon.
+        public static void Build()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cards-" + Guid.NewGuid().ToString("N")));
+            Assert.Equal(new[] { "GameState_Init", "GameState_StartScreen" }, Boot.Run(3000, "GameState_StartScreen"));
+            s_singletons.Clear();
+            s_root = new GameObject("CardTable");
+            s_root.SetActive(false);
+            s_prefabs = new GameObject("CardTablePrefabs");
+            s_prefabs.SetActive(false);
+
+            Add<CardCamera>();
+            Add<DeckManager>();
+            Map map = Add<Map>();
+            On<UISelectableGroup>(map);
+            Add<ChallengeMap>();
+            On<DeckTamperer>(Add<CardTableManager>());
+            // the dealer's model plays each of its animations once, then idles
+            RuntimeAnimatorController dealing = new RuntimeAnimatorController { name = "Dealer" };
+            foreach (string name in Enum.GetNames(typeof(Dealer.Animation)))
+                dealing.AddState(new AnimationClip { name = name, length = 0.5f }, name, "Idle");
+            Dealer dealer = Add<Dealer>();
+            Boot.Set(dealer, "m_model", null);
+            Boot.Set(dealer, "m_modelPrefab", AnimatedModel("DealerModel", dealing));
+            Scene<ChallengeStats>();
+            Scene<CombatStats>();
+            Scene<BossNames>();
+            Scene<UIStrings>();
+            Scene<GlobalStringLibrary>();
+            Add<DeckBuilder>();
+            // every kind of card drawn with one template, an animated model
+            CardTemplate template = Prefab<CardTemplate>();
+            AnimatedProp prop = (AnimatedProp)Boot.EditorDefaults(template.gameObject.AddComponent<AnimatedProp>());
+            Boot.Animated(prop);
+            Boot.Set(template, "m_animatedProp", prop);
+            Boot.EditorDefaults(template.gameObject.AddComponent<UIPanel>());
+            template.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1.5f);
+            // the map's slot: a card container that a card template's size spaces on the grid
+            MapLayoutSlot slotPrefab = On<MapLayoutSlot>(Prefab<UISelectable>("Slot"));
+            Boot.Set(slotPrefab, "m_cardTemplatePrefab", template);
+            Boot.Set(map, "m_mapLayoutSlotPrefab", slotPrefab);
+            CardManagerTemplates templates = CardManager.Instance.GetComponent<CardManagerTemplates>();
+            foreach (FieldInfo f in typeof(CardManagerTemplates).GetFields(Fields))
+            {
+                if (!f.FieldType.IsValueType || f.FieldType.IsPrimitive) continue;
+                object definition = f.GetValue(templates);
+                f.FieldType.GetField("Template").SetValue(definition, template);
+                f.SetValue(templates, definition);
+            }
+            if (PoolManager.Instance == null) Add<PoolManager>();
+            Add<GlobalBlackboardManager>();
+            if (MusicManager.Instance == null)
+                Boot.Set(Add<MusicManager>(), "m_channels", new[] { Music("Music A"), Music("Music B") });
+            // the table's props: the pendulum with its arm and its results' parts
+            CardTable table = Add<CardTable>();
+            foreach (string part in new[] { "m_pendulumArm", "m_results" })
+                Fill(typeof(Pendulum).GetField(part, Fields).GetValue(table.Pendulum), table.Pendulum, 1);
+            ((Pendulum.PendulumArm)typeof(Pendulum).GetField("m_pendulumArm", Fields).GetValue(table.Pendulum)).Mesh.sharedMaterial = new Material((Shader)null);
+            PendulumSwingDifficulty swing = Prefab<PendulumSwingDifficulty>("pendulum_easy");
+            swing.Id = swing.name;
+            Boot.Set(swing, "m_assetGuid", swing.name);
+            Boot.Set(swing, "m_time", 1f);
+            AssetManager.Instance.PendulumSwingDifficulties.Add(swing);
+            PendulumSwingDifficultyLink easy = new PendulumSwingDifficultyLink();
+            easy.Set(swing);
+            Boot.Set(table.Pendulum, "m_easyDifficultyLink", easy);
+            Boot.Set(table.Pendulum, "m_raycastSpacing", 0.1f);
+            Boot.Set(table.Pendulum.SelectableGroup, "m_selectables", new List<UISelectable> { table.Pendulum.SelectableGroup.DefaultSelectable });
+            // the card table's menus (map, encounter, minigames...) that the first scene's menu manager names
+            foreach (FieldInfo f in typeof(MenuManager).GetFields(Fields))
+                if (f.FieldType == typeof(Menu) && f.GetValue(MenuManager.Instance) as Menu == null)
+                    f.SetValue(MenuManager.Instance, Boot.MenuObject(f.Name.Substring(2)));
+            s_root.SetActive(true);
+
+            // a profile from an earlier run (the cloud keeps it) is chosen, as GameState_Init chooses it
+            if (ProfileManager.Instance.Profile == null)
+                ProfileManager.Instance.SetPlayerProfile(ProfileUtils.GetFirstFilledSlot(ProfileManager.Instance.ProfileCollection));
+            // a returning player, customised (no disguise is handed out); as GameState_Start does before a challenge
+            ProfileManager.Instance.Profile.CustomisationData.EthnicitySet = true;
+            Player.Instance.ClearInventory();
+            Player.Instance.Init();
+        }
+
+        // A challenge of one dungeon, one level: a row of three slots, the entry's card the entrance, the two others'
+        // drawn from the challenge's encounter cards; its equipment cards are the player's default equipment.
+        public static void CreateChallenge(params Card[] a_cards)
+        {
+            // one layout of a row of slots: the entry, then the encounters
+            MapLayoutDefinition layout = ScriptableObject.CreateInstance<MapLayoutDefinition>();
+            Boot.Set(layout, "m_id", "row");
+            Boot.Set(layout, "m_assetGuid", "row");
+            for (int i = 0; i < 3; i++)
+            {
+                Fentera.Data.MapSlotData slot = layout.Data.SlotData[21 + i];
+                slot.AllowedCategories = (int)MapLayoutSlot.Category.Default;
+                slot.Entry = i == 0;
+            }
+            AssetManager.Instance.MapLayoutDefinitions.Add(layout);
+            MapLayoutSet layouts = Prefab<MapLayoutSet>("Rows");
+            layouts.Id = "rows";
+            Boot.Set(layouts, "m_assetGuid", "rows");
+            layouts.Entries.Add(new MapLayoutSet.Entry { Definition = layout });
+            AssetManager.Instance.MapLayoutSets.Add(layouts);
+
+            Dungeon dungeon = Prefab<Dungeon>();
+            Boot.Set(dungeon, "m_mapLayoutSetLinks", new List<MapLayoutSetLink> { new MapLayoutSetLink(layouts) });
+            Boot.Set(dungeon, "m_entranceCardLink", new CardLink(EncounterCardPrefab("entrance")));
+            Challenge challenge = Prefab<Challenge>();
+            Boot.Set(challenge, "m_dungeonPrefab", dungeon);
+            Boot.Set(challenge, "m_defaultEquipmentLink", new CardSetLink(CardSetPrefab("default_equipment", a_cards.OfType<EquipmentCard>().ToArray())));
+            Boot.Set(challenge, "m_localDecks", new List<CardSet> { CardSetPrefab("encounters", a_cards.OfType<EncounterCard>().ToArray()) });
+            ChallengeCard card = CardPrefab<ChallengeCard>("challenge");
+            card.ChallengePrefab = challenge;
+            ((ChallengeCard)Card.Create(card, DeckManager.Instance.PlayerChallengeHand, true)).CreateChallenge();
+        }
+    }
+
+    [Collection("EngineLoop")]
+    public class CardTableTests : IDisposable
+    {
+        public void Dispose()
+        {
+            Boot.Stop();
+        }
+
+        static void Frames(float a_seconds)
+        {
+            for (float t = 0f; t < a_seconds; t += 1f / 30f) EngineLoop.Step(1f / 30f);
+        }
+
+        // Frames until the condition holds (at most a minute of play).
+        static void Until(Func<bool> a_condition)
+        {
+            for (int frame = 0; frame < 1800 && !a_condition(); frame++) EngineLoop.Step(1f / 30f);
+        }
+
+        static bool MapFocused()
+        {
+            return UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == Map.Instance.SelectableGroup;
+        }
+
+        // The player's press on a slot of the map: hovered, then Select, as UISelection runs a pad's Select.
+        static bool Press(UISelectable a_selectable)
+        {
+            if (!UISelection.TryHover(a_selectable) && a_selectable.Selection.HoveredObject != a_selectable) return false;
+            a_selectable.Selection.OnSelect();
+            return true;
+        }
+
+        // Enters the map as GameState_ChallengeSetup does, and waits for the deal to end with the map in focus.
+        static List<string> EnterMap()
+        {
+            List<string> entered = new List<string>();
+            TheGame.Instance.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
+            TheGame.Instance.SetActiveGameState<GameState_Map>();
+            Until(() => Map.Instance.MapLayout != null && Map.Instance.PlayerCounter.CurrentSlot != null && Encounter.Instance == null && MapFocused());
+            return entered;
+        }
+
+        // Entering the map deals the dungeon: the challenge's encounter cards onto a row of slots, the entrance card
+        // under the token, which it resolves; the token then walks one slot at a time, never two.
+        [Fact]
+        public void EnteringTheMapDealsTheDungeonAndTheTokenWalksBetweenSlots()
+        {
+            CardTableScene.Build();
+            CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"), CardTableScene.EncounterCardPrefab("rest"));
+            List<string> entered = EnterMap();
+
+            MapLayout layout = Map.Instance.MapLayout;
+            PlayerCounter token = Map.Instance.PlayerCounter;
+            MapLayoutSlot entry = layout.Entry, next = layout.GetSlot(entry.GridPosition + Vector2.right), far = layout.GetSlot(entry.GridPosition + 2 * Vector2.right);
+            Assert.Equal(new[] { "GameState_Map" }, entered);
+            Assert.Equal(new[] { 1, 1, 1 }, layout.Slots.Select(s => s.Cards.Count));
+            Assert.Same(entry, token.CurrentSlot);
+            Assert.Equal(20, Player.Instance.Food.Get());
+
+            EncounterCard food = (EncounterCard)next.Cards[0], gold = (EncounterCard)far.Cards[0];
+            Assert.False(Press(far.Selectable));
+            Assert.True(Press(next.Selectable));
+            Until(() => food.Complete && MapFocused());
+            Assert.Same(next, token.CurrentSlot);
+            Assert.True(food.Complete);
+            Assert.Equal(19, Player.Instance.Food.Get());
+            Assert.True(Press(far.Selectable));
+            Until(() => gold.Complete && MapFocused());
+            Assert.Same(far, token.CurrentSlot);
+            Assert.Equal(18, Player.Instance.Food.Get());
+        }
+
+        // A pendulum encounter on the next slot: the arm swings until the player stops it, the result (the zone under
+        // the arm) goes to the encounter's blackboard variable, and the encounter ends with the map in focus again.
+        [Fact]
+        public void PendulumMinigameStopsTheArmAndGivesItsResult()
+        {
+            CardTableScene.Build();
+            CardTableScene.CreateChallenge(CardTableScene.MinigameCard("pendulum_a", new PendulumTask()), CardTableScene.MinigameCard("pendulum_b", new PendulumTask()));
+            EnterMap();
+            MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+            List<ChanceType> results = new List<ChanceType>();
+            PendulumTask.OnCompleted = a_task => results.Add(a_task.Result);
+
+            Assert.True(Press(next.Selectable));
+            Pendulum pendulum = CardTable.Instance.Pendulum;
+            Until(() => UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == pendulum.SelectableGroup);
+            Frames(0.5f);
+            Assert.True(Press(pendulum.SelectableGroup.DefaultSelectable));
+            Until(() => results.Count == 1 && MapFocused());
+            // no zone under the arm: a failure
+            Assert.Equal(new[] { ChanceType.Failure }, results);
+            Assert.False((bool)typeof(Pendulum).GetField("m_isSwinging", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pendulum));
+            Assert.Same(next, Map.Instance.PlayerCounter.CurrentSlot);
+        }
+
+        // The deal equips the player's default equipment: one of two weapons (its handedness noted), the other kept in
+        // the reserve, and the shield if the weapon leaves a hand free.
+        [Fact]
+        public void DealEquipsTheDefaultEquipmentOneWeaponAndTheShield()
+        {
+            CardTableScene.Build();
+            EquipmentCard axe = CardTableScene.EquipmentCardPrefab<WeaponRef>("axe");
+            Boot.Set(axe.Equipment, "m_handedness", Handedness.TwoHanded);
+            CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"),
+                CardTableScene.EquipmentCardPrefab<WeaponRef>("sword"), axe, CardTableScene.EquipmentCardPrefab<ShieldRef>("buckler"));
+            EnterMap();
+
+            Inventory.Data inventory = Player.Instance.InventoryData;
+            EquipmentCard weapon = inventory.Weapon.Card;
+            Assert.Contains(weapon.CardData.Id, new[] { "sword", "axe" });
+            Assert.Equal(((WeaponRef)weapon.Equipment).Handedness, inventory.LastHandedness);
+            // a two-handed weapon leaves no hand for the shield: it stays in the reserve with the other weapon
+            bool twoHanded = weapon.CardData.Id == "axe";
+            Assert.Equal(twoHanded ? null : "buckler", inventory.Shield == null ? null : inventory.Shield.Card.CardData.Id);
+            Assert.Equal(twoHanded ? new[] { "buckler", "sword" } : new[] { "axe" }, inventory.Reserve.Select(c => c.CardData.Id).OrderBy(id => id));
+        }
+
+        // A feast's Set Food task (read through the game's converter, announcing by default) makes its announcement
+        // from the UI and global strings and gives its food: one eaten by the step, three given.
+        [Fact]
+        public void EncounterAnnouncesTheFoodItGives()
+        {
+            CardTableScene.Build();
+            NodeCanvas.Framework.ActionTask feast = ParadoxNotion.Serialization.JSONSerializer.Deserialize<NodeCanvas.Framework.ActionTask>(
+                "{\"$type\":\"SetFoodTask\",\"Operation\":\"Add\",\"valueB\":{\"_value\":3}}");
+            CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("feast_a", feast), CardTableScene.EncounterCardPrefab("feast_b", feast));
+            EnterMap();
+            MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+            EncounterCard card = (EncounterCard)next.Cards[0];
+
+            Assert.True(Press(next.Selectable));
+            Until(() => card.Complete && MapFocused());
+            Assert.Equal(22, Player.Instance.Food.Get());
+        }
+    }
+}
