@@ -48,6 +48,7 @@ namespace Game.Tests
             Component c = Boot.EditorDefaults(go.AddComponent(a_type));
             if (c is Animator) go.AddComponent<AnimatorEvents>();
             if (c is UILabel) Boot.EditorDefaults(go.AddComponent<UILocalize>());
+            if (c is CardTraitSummary) Boot.EditorDefaults(go.AddComponent<WorldToScreenAnchor>());
             Fill(c, a_depth);
             return c;
         }
@@ -132,6 +133,7 @@ namespace Game.Tests
         {
             EncounterCard card = CardPrefab<EncounterCard>(a_id);
             Encounter encounter = Prefab<Encounter>(a_id);
+            Boot.EditorDefaults(encounter.gameObject.AddComponent<LocalStringLibrary>());
             EncounterTree tree = ScriptableObject.CreateInstance<EncounterTree>();
             ActionNode last = null;
             foreach (NodeCanvas.Framework.ActionTask task in a_tasks.DefaultIfEmpty(new NodeCanvas.Framework.ActionList()))
@@ -139,7 +141,12 @@ namespace Game.Tests
                 ActionNode node = new ActionNode { Action = task, graph = tree };
                 tree.allNodes.Add(node);
                 if (last == null) tree.primeNode = node;
-                else last.outConnections.Add(new NodeCanvas.Framework.Connection { _sourceNode = last, _targetNode = node });
+                else
+                {
+                    // connected as the editor connects: the junction's condition for the connection is none (always)
+                    last.outConnections.Add(new NodeCanvas.Framework.Connection { _sourceNode = last, _targetNode = node });
+                    last.OnChildConnected(0);
+                }
                 last = node;
             }
             Boot.Set(encounter, "m_graph", tree);
@@ -157,6 +164,14 @@ namespace Game.Tests
             FieldInfo result = a_task.GetType().GetField("m_chanceVar");
             result.SetValue(a_task, new NodeCanvas.Framework.BBParameter<ChanceType> { name = "chance" });
             return card;
+        }
+
+        // The encounter's blackboard with the given variables.
+        public static NodeCanvas.Framework.Blackboard Board(EncounterCard a_card, params (string, Type)[] a_variables)
+        {
+            NodeCanvas.Framework.Blackboard board = Encounter(a_card).gameObject.AddComponent<NodeCanvas.Framework.Blackboard>();
+            foreach ((string name, Type type) in a_variables) board.AddVariable(name, type);
+            return board;
         }
 
         static Encounter Encounter(EncounterCard a_card)
@@ -211,6 +226,7 @@ namespace Game.Tests
             Scene<BossNames>();
             Scene<UIStrings>();
             Scene<GlobalStringLibrary>();
+            Scene<LightingManager>();
             Add<DeckBuilder>();
             // every kind of card drawn with one template, an animated model
             CardTemplate template = Prefab<CardTemplate>();
@@ -254,6 +270,24 @@ namespace Game.Tests
             foreach (FieldInfo f in typeof(MenuManager).GetFields(Fields))
                 if (f.FieldType == typeof(Menu) && f.GetValue(MenuManager.Instance) as Menu == null)
                     f.SetValue(MenuManager.Instance, Boot.MenuObject(f.Name.Substring(2)));
+            // the 2D and 3D UI's parts of the card table (the browser's nav bar, the card choice and zoom...), and the
+            // shop's UI
+            foreach (UI ui in new UI[] { UI2D.Instance, UI3D.Instance })
+            {
+                ui.gameObject.SetActive(false);
+                Fill(ui, ui, 4);
+            }
+            AltCardBrowserLayout browsing = Prefab<AltCardBrowserLayout>();
+            Boot.Set(browsing, "m_pageSize", 5);
+            Boot.Set(browsing, "m_pageThreshold", 5);
+            Boot.OwnChildren(browsing);
+            Boot.Set(UI3D.Instance.CardChoice.Container, "m_layoutPrefab", browsing);
+            // the cards the player picks from a choice or a zoom are selectable there
+            Boot.Set(UI3D.Instance.CardChoice.Container, "m_cardsSelectable", true);
+            Boot.Set(UI3D.Instance.CardZoom.Container, "m_cardsSelectable", true);
+            UI2D.Instance.gameObject.SetActive(true);
+            UI3D.Instance.gameObject.SetActive(true);
+            Scene<UIShop>();
             s_root.SetActive(true);
 
             // a profile from an earlier run (the cloud keeps it) is chosen, as GameState_Init chooses it
@@ -433,6 +467,52 @@ namespace Game.Tests
             Assert.True(Press(next.Selectable));
             Until(() => card.Complete && MapFocused());
             Assert.Equal(22, Player.Instance.Food.Get());
+        }
+
+        // A shop on the next slot: its stock made by the encounter (a sword for 10, an axe for 50; the player has 15
+        // gold), the player browses it, finds no buy button on the axe, buys the sword: it is paid for and goes to the
+        // player's reserve.
+        [Fact]
+        public void ShopSellsACardThatGoesToTheReserve()
+        {
+            CardTableScene.Build();
+            List<NodeCanvas.Framework.ActionTask> tasks = new List<NodeCanvas.Framework.ActionTask> { new ShopTask() };
+            foreach ((string id, int value) in new[] { ("sword", 10), ("axe", 50) })
+            {
+                EquipmentCard prefab = CardTableScene.EquipmentCardPrefab<WeaponRef>(id);
+                Boot.Set(prefab, "m_value", value);
+                tasks.Add(new InstantiateCardTask { overrideAgent = new NodeCanvas.Framework.Task.TaskAgent { _value = new CardLink(prefab) }, m_storeInList = new NodeCanvas.Framework.BBParameter<List<CardLink>> { name = "stock" } });
+            }
+            tasks.Add(new ShopCardBrowserTask { m_stock = new NodeCanvas.Framework.BBParameter<List<CardLink>> { name = "stock" }, m_selectedCard = new NodeCanvas.Framework.BBParameter<CardLink> { name = "selected" } });
+            tasks.Add(new ShopTransactCardTask { overrideAgent = new NodeCanvas.Framework.Task.TaskAgent { name = "selected" } });
+            tasks.Add(new ReserveCardTask { overrideAgent = new NodeCanvas.Framework.Task.TaskAgent { name = "selected" } });
+            EncounterCard[] shops = { CardTableScene.EncounterCardPrefab("shop_a", tasks.ToArray()), CardTableScene.EncounterCardPrefab("shop_b", tasks.ToArray()) };
+            foreach (EncounterCard shop in shops)
+                CardTableScene.Board(shop, ("stock", typeof(List<CardLink>)), ("selected", typeof(CardLink))).SetValue("stock", new List<CardLink>());
+            CardTableScene.CreateChallenge(shops);
+            EnterMap();
+            Player.Instance.Gold.Set(15, null, null);
+            MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+
+            Assert.True(Press(next.Selectable));
+            CardChoice choice = UI3D.Instance.CardChoice;
+            Until(() => choice.Container.Cards.Count == 2 && UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == choice.Container.SelectableGroup);
+            Card sword = choice.Container.Cards.First(c => c.CardData.Id == "sword"), axe = choice.Container.Cards.First(c => c.CardData.Id == "axe");
+            // the axe costs more than the player has: zoomed, it has no buy action, and Back returns it to the stock
+            Assert.True(Press(axe.Selectable));
+            Until(() => axe.Container == UI3D.Instance.CardZoom.Container);
+            Frames(1f);
+            Assert.Null(axe.Selectable.SelectAction);
+            axe.Selectable.Selection.OnCancel();
+            Until(() => axe.Container == choice.Container && choice.Container.SelectableGroup.Selection.SelectedGroup == choice.Container.SelectableGroup);
+            Assert.Equal(15, Player.Instance.Gold.Get());
+            Assert.True(Press(sword.Selectable));
+            Until(() => sword.Container == UI3D.Instance.CardZoom.Container);
+            Frames(1f);
+            Assert.True(Press(sword.Selectable));
+            Until(() => sword.Container == DeckManager.Instance.ReserveDeck && MapFocused());
+            Assert.Equal(5, Player.Instance.Gold.Get());
+            Assert.Contains(sword, DeckManager.Instance.ReserveDeck.Cards);
         }
     }
 }

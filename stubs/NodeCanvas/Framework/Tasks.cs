@@ -40,9 +40,10 @@ namespace NodeCanvas.Framework
     [Serializable]
     public abstract class Task
     {
-        // The agent that a task runs on in place of the one it is given.
+        // The agent that a task runs on in place of the one it is given: any object, as agents are (a component, a
+        // card link...), most often a blackboard variable.
         [Serializable]
-        public class TaskAgent : BBParameter<UnityEngine.Object>
+        public class TaskAgent : BBParameter<object>
         {
         }
 
@@ -118,8 +119,8 @@ namespace NodeCanvas.Framework
             m_blackboard = a_blackboard;
             m_nestedBlackboards = a_nestedBlackboards;
             BBParameter.SetBBFields(this, a_blackboard, a_nestedBlackboards);
-            UnityEngine.Object overriding = overrideAgent != null ? overrideAgent.value : null;
-            m_agent = overriding != null ? Agent.Make(overriding) : a_agent;
+            Agent overriding = Agent.Make(overrideAgent != null ? overrideAgent.value : null);
+            m_agent = !overriding.IsNull ? overriding : a_agent;
         }
 
         // The tasks held in a list task, and theirs.
