@@ -514,5 +514,49 @@ namespace Game.Tests
             Assert.Equal(5, Player.Instance.Gold.Get());
             Assert.Contains(sword, DeckManager.Instance.ReserveDeck.Cards);
         }
+
+        // A chance encounter: one success and two failures are shown, hidden and shuffled; a card pressed while they
+        // are still shown is ignored; the card the player then picks is revealed, its chance is the result.
+        [Fact]
+        public void ChanceCardsGiveThePickedCardsChance()
+        {
+            CardTableScene.Build();
+            ChanceCard success = CardTableScene.CardPrefab<ChanceCard>("chance_success"), failure = CardTableScene.CardPrefab<ChanceCard>("chance_failure");
+            Boot.Set(success, "m_chanceType", ChanceType.Success);
+            Boot.Set(failure, "m_chanceType", ChanceType.Failure);
+            Boot.Set(CardManager.Instance, "m_chanceCardPrefabs", new[] { success, failure });
+            ChanceCardTask Chance() => new ChanceCardTask { m_chanceTypeDescriptors = new List<ChanceCardTask.ChanceTypeDescriptor>
+            {
+                new ChanceCardTask.ChanceTypeDescriptor { ChanceType = ChanceType.Success, Count = 1 },
+                new ChanceCardTask.ChanceTypeDescriptor { ChanceType = ChanceType.Failure, Count = 2 },
+            } };
+            CardTableScene.CreateChallenge(CardTableScene.MinigameCard("chance_a", Chance()), CardTableScene.MinigameCard("chance_b", Chance()));
+            // the dungeon's normal shuffle: two swaps of a third of a second
+            ChanceShuffleDifficulty shuffle = CardTableScene.Prefab<ChanceShuffleDifficulty>("shuffle_normal");
+            Boot.Set(shuffle, "m_id", shuffle.name);
+            Boot.Set(shuffle, "m_assetGuid", shuffle.name);
+            Boot.Set(shuffle, "m_count", 2);
+            Boot.Set(shuffle, "m_speed", 0.3f);
+            AssetManager.Instance.ChanceShuffleDifficulties.Add(shuffle);
+            ChanceShuffleDifficultyLink normal = new ChanceShuffleDifficultyLink();
+            normal.Set(shuffle);
+            Boot.Set(Challenge.Instance.Dungeon, "m_mediumChanceShuffleLink", normal);
+            EnterMap();
+            List<ChanceType> results = new List<ChanceType>();
+            ChanceCardTask.OnCompleted = a_task => results.Add(((ChanceCard)a_task.Result).ChanceType);
+            MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+
+            Assert.True(Press(next.Selectable));
+            CardContainer chances = UI3D.Instance.CardChoice.Container;
+            Until(() => chances.Cards.Count == 3);
+            Frames(0.2f);
+            Assert.False(Press(chances.Cards[0].Selectable));
+            Until(() => chances.Cards.All(c => c.Flipped) && UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == chances.SelectableGroup);
+            Assert.Empty(results);
+            ChanceCard picked = (ChanceCard)chances.Cards[1];
+            Assert.True(Press(picked.Selectable));
+            Until(() => results.Count == 1 && MapFocused());
+            Assert.Equal(new[] { picked.ChanceType }, results);
+        }
     }
 }
