@@ -209,7 +209,11 @@ namespace Game.Tests
             s_prefabs.SetActive(false);
 
             Add<CardCamera>();
-            Add<DeckManager>();
+            DeckManager decks = Add<DeckManager>();
+            // the wheel of fortune beside the wheel's container, which a wheel layout spreads
+            Boot.Set(decks.WheelSpinContainer, "m_layoutPrefab", Prefab<WheelSpinLayout>());
+            WheelOfFortune wheel = On<WheelOfFortune>(decks.WheelSpinContainer);
+            Boot.Set(wheel.SelectableGroup, "m_selectables", new List<UISelectable> { wheel.SelectableGroup.DefaultSelectable });
             Map map = Add<Map>();
             On<UISelectableGroup>(map);
             Add<ChallengeMap>();
@@ -515,16 +519,22 @@ namespace Game.Tests
             Assert.Contains(sword, DeckManager.Instance.ReserveDeck.Cards);
         }
 
+        // The card manager's chance card prefabs, a success and a failure.
+        static void ChancePrefabs()
+        {
+            ChanceCard success = CardTableScene.CardPrefab<ChanceCard>("chance_success"), failure = CardTableScene.CardPrefab<ChanceCard>("chance_failure");
+            Boot.Set(success, "m_chanceType", ChanceType.Success);
+            Boot.Set(failure, "m_chanceType", ChanceType.Failure);
+            Boot.Set(CardManager.Instance, "m_chanceCardPrefabs", new[] { success, failure });
+        }
+
         // A chance encounter: one success and two failures are shown, hidden and shuffled; a card pressed while they
         // are still shown is ignored; the card the player then picks is revealed, its chance is the result.
         [Fact]
         public void ChanceCardsGiveThePickedCardsChance()
         {
             CardTableScene.Build();
-            ChanceCard success = CardTableScene.CardPrefab<ChanceCard>("chance_success"), failure = CardTableScene.CardPrefab<ChanceCard>("chance_failure");
-            Boot.Set(success, "m_chanceType", ChanceType.Success);
-            Boot.Set(failure, "m_chanceType", ChanceType.Failure);
-            Boot.Set(CardManager.Instance, "m_chanceCardPrefabs", new[] { success, failure });
+            ChancePrefabs();
             ChanceCardTask Chance() => new ChanceCardTask { m_chanceTypeDescriptors = new List<ChanceCardTask.ChanceTypeDescriptor>
             {
                 new ChanceCardTask.ChanceTypeDescriptor { ChanceType = ChanceType.Success, Count = 1 },
@@ -557,6 +567,57 @@ namespace Game.Tests
             Assert.True(Press(picked.Selectable));
             Until(() => results.Count == 1 && MapFocused());
             Assert.Equal(new[] { picked.ChanceType }, results);
+        }
+
+        // A wheel encounter: two segments ("win": two successes, "lose": two failures) are dealt round the wheel, the
+        // dealer spins it; Select is refused until the wheel is at full speed, then stops it; the card the wheel
+        // stops on gives the result segment's id.
+        [Fact]
+        public void WheelSpinStopsOnACardOfItsSegment()
+        {
+            CardTableScene.Build();
+            ChancePrefabs();
+            WheelOfFortune.SegmentData Segment(string a_id, ChanceType a_chance) => new WheelOfFortune.SegmentData { Id = a_id,
+                ChanceTypeDescriptors = { new ChanceCardTask.ChanceTypeDescriptor { ChanceType = a_chance, Count = 2 } } };
+            EncounterCard[] wheels = new[] { "wheel_a", "wheel_b" }.Select(id => CardTableScene.EncounterCardPrefab(id, new WheelSpinTask
+            {
+                m_wheelData = new WheelOfFortune.WheelData { Segments = new List<WheelOfFortune.SegmentData> { Segment("win", ChanceType.Success), Segment("lose", ChanceType.Failure) } },
+                m_resultSegmentIdVar = new NodeCanvas.Framework.BBParameter<string> { name = "segment" },
+                // as a saved task has them: off
+                m_invertVoice = false,
+                m_suppressVoice = false,
+            })).ToArray();
+            foreach (EncounterCard card in wheels) CardTableScene.Board(card, ("segment", typeof(string)));
+            CardTableScene.CreateChallenge(wheels);
+            // the dungeon's easy spin: a turn a second, stopping in a second
+            WheelSpinDifficulty spin = CardTableScene.Prefab<WheelSpinDifficulty>("spin_easy");
+            Boot.Set(spin, "m_id", spin.name);
+            Boot.Set(spin, "m_assetGuid", spin.name);
+            Boot.Set(spin, "m_turnDuration", 1f);
+            Boot.Set(spin, "m_outDuration", 1f);
+            AssetManager.Instance.WheelSpinDifficulties.Add(spin);
+            WheelSpinDifficultyLink easy = new WheelSpinDifficultyLink();
+            easy.Set(spin);
+            Boot.Set(Challenge.Instance.Dungeon, "m_easyWheelSpinLink", easy);
+            EnterMap();
+            List<string> done = new List<string>();
+            List<ChanceType> chances = new List<ChanceType>();
+            WheelSpinTask.OnCompleted = a_task =>
+            {
+                done.Add(a_task.blackboard.GetValue<string>("segment"));
+                chances.Add(((ChanceCard)a_task.Result).ChanceType);
+            };
+            MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+
+            Assert.True(Press(next.Selectable));
+            WheelOfFortune wheel = DeckManager.Instance.WheelSpinContainer.GetComponent<WheelOfFortune>();
+            Until(() => DeckManager.Instance.WheelSpinContainer.Cards.Count == 4);
+            Assert.False(Press(wheel.SelectableGroup.DefaultSelectable));
+            Until(() => wheel.SelectableGroup.Selection.SelectedGroup == wheel.SelectableGroup);
+            Frames(0.5f);
+            Assert.True(Press(wheel.SelectableGroup.DefaultSelectable));
+            Until(() => done.Count == 1 && MapFocused());
+            Assert.Equal(new[] { chances[0] == ChanceType.Success ? "win" : "lose" }, done);
         }
     }
 }
