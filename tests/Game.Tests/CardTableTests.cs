@@ -48,6 +48,7 @@ namespace Game.Tests
             Component c = Boot.EditorDefaults(go.AddComponent(a_type));
             if (c is Animator) go.AddComponent<AnimatorEvents>();
             if (c is UILabel) Boot.EditorDefaults(go.AddComponent<UILocalize>());
+            if (c is CardTraitSummary) Boot.EditorDefaults(go.AddComponent<WorldToScreenAnchor>());
             Fill(c, a_depth);
             return c;
         }
@@ -132,6 +133,7 @@ namespace Game.Tests
         {
             EncounterCard card = CardPrefab<EncounterCard>(a_id);
             Encounter encounter = Prefab<Encounter>(a_id);
+            Boot.EditorDefaults(encounter.gameObject.AddComponent<LocalStringLibrary>());
             EncounterTree tree = ScriptableObject.CreateInstance<EncounterTree>();
             ActionNode last = null;
             foreach (NodeCanvas.Framework.ActionTask task in a_tasks.DefaultIfEmpty(new NodeCanvas.Framework.ActionList()))
@@ -139,7 +141,12 @@ namespace Game.Tests
                 ActionNode node = new ActionNode { Action = task, graph = tree };
                 tree.allNodes.Add(node);
                 if (last == null) tree.primeNode = node;
-                else last.outConnections.Add(new NodeCanvas.Framework.Connection { _sourceNode = last, _targetNode = node });
+                else
+                {
+                    // connected as the editor connects: the junction's condition for the connection is none (always)
+                    last.outConnections.Add(new NodeCanvas.Framework.Connection { _sourceNode = last, _targetNode = node });
+                    last.OnChildConnected(0);
+                }
                 last = node;
             }
             Boot.Set(encounter, "m_graph", tree);
@@ -157,6 +164,14 @@ namespace Game.Tests
             FieldInfo result = a_task.GetType().GetField("m_chanceVar");
             result.SetValue(a_task, new NodeCanvas.Framework.BBParameter<ChanceType> { name = "chance" });
             return card;
+        }
+
+        // The encounter's blackboard with the given variables.
+        public static NodeCanvas.Framework.Blackboard Board(EncounterCard a_card, params (string, Type)[] a_variables)
+        {
+            NodeCanvas.Framework.Blackboard board = Encounter(a_card).gameObject.AddComponent<NodeCanvas.Framework.Blackboard>();
+            foreach ((string name, Type type) in a_variables) board.AddVariable(name, type);
+            return board;
         }
 
         static Encounter Encounter(EncounterCard a_card)
@@ -194,7 +209,11 @@ namespace Game.Tests
             s_prefabs.SetActive(false);
 
             Add<CardCamera>();
-            Add<DeckManager>();
+            DeckManager decks = Add<DeckManager>();
+            // the wheel of fortune beside the wheel's container, which a wheel layout spreads
+            Boot.Set(decks.WheelSpinContainer, "m_layoutPrefab", Prefab<WheelSpinLayout>());
+            WheelOfFortune wheel = On<WheelOfFortune>(decks.WheelSpinContainer);
+            Boot.Set(wheel.SelectableGroup, "m_selectables", new List<UISelectable> { wheel.SelectableGroup.DefaultSelectable });
             Map map = Add<Map>();
             On<UISelectableGroup>(map);
             Add<ChallengeMap>();
@@ -211,6 +230,7 @@ namespace Game.Tests
             Scene<BossNames>();
             Scene<UIStrings>();
             Scene<GlobalStringLibrary>();
+            Scene<LightingManager>();
             Add<DeckBuilder>();
             // every kind of card drawn with one template, an animated model
             CardTemplate template = Prefab<CardTemplate>();
@@ -254,6 +274,24 @@ namespace Game.Tests
             foreach (FieldInfo f in typeof(MenuManager).GetFields(Fields))
                 if (f.FieldType == typeof(Menu) && f.GetValue(MenuManager.Instance) as Menu == null)
                     f.SetValue(MenuManager.Instance, Boot.MenuObject(f.Name.Substring(2)));
+            // the 2D and 3D UI's parts of the card table (the browser's nav bar, the card choice and zoom...), and the
+            // shop's UI
+            foreach (UI ui in new UI[] { UI2D.Instance, UI3D.Instance })
+            {
+                ui.gameObject.SetActive(false);
+                Fill(ui, ui, 4);
+            }
+            AltCardBrowserLayout browsing = Prefab<AltCardBrowserLayout>();
+            Boot.Set(browsing, "m_pageSize", 5);
+            Boot.Set(browsing, "m_pageThreshold", 5);
+            Boot.OwnChildren(browsing);
+            Boot.Set(UI3D.Instance.CardChoice.Container, "m_layoutPrefab", browsing);
+            // the cards the player picks from a choice or a zoom are selectable there
+            Boot.Set(UI3D.Instance.CardChoice.Container, "m_cardsSelectable", true);
+            Boot.Set(UI3D.Instance.CardZoom.Container, "m_cardsSelectable", true);
+            UI2D.Instance.gameObject.SetActive(true);
+            UI3D.Instance.gameObject.SetActive(true);
+            Scene<UIShop>();
             s_root.SetActive(true);
 
             // a profile from an earlier run (the cloud keeps it) is chosen, as GameState_Init chooses it
@@ -433,6 +471,153 @@ namespace Game.Tests
             Assert.True(Press(next.Selectable));
             Until(() => card.Complete && MapFocused());
             Assert.Equal(22, Player.Instance.Food.Get());
+        }
+
+        // A shop on the next slot: its stock made by the encounter (a sword for 10, an axe for 50; the player has 15
+        // gold), the player browses it, finds no buy button on the axe, buys the sword: it is paid for and goes to the
+        // player's reserve.
+        [Fact]
+        public void ShopSellsACardThatGoesToTheReserve()
+        {
+            CardTableScene.Build();
+            List<NodeCanvas.Framework.ActionTask> tasks = new List<NodeCanvas.Framework.ActionTask> { new ShopTask() };
+            foreach ((string id, int value) in new[] { ("sword", 10), ("axe", 50) })
+            {
+                EquipmentCard prefab = CardTableScene.EquipmentCardPrefab<WeaponRef>(id);
+                Boot.Set(prefab, "m_value", value);
+                tasks.Add(new InstantiateCardTask { overrideAgent = new NodeCanvas.Framework.Task.TaskAgent { _value = new CardLink(prefab) }, m_storeInList = new NodeCanvas.Framework.BBParameter<List<CardLink>> { name = "stock" } });
+            }
+            tasks.Add(new ShopCardBrowserTask { m_stock = new NodeCanvas.Framework.BBParameter<List<CardLink>> { name = "stock" }, m_selectedCard = new NodeCanvas.Framework.BBParameter<CardLink> { name = "selected" } });
+            tasks.Add(new ShopTransactCardTask { overrideAgent = new NodeCanvas.Framework.Task.TaskAgent { name = "selected" } });
+            tasks.Add(new ReserveCardTask { overrideAgent = new NodeCanvas.Framework.Task.TaskAgent { name = "selected" } });
+            EncounterCard[] shops = { CardTableScene.EncounterCardPrefab("shop_a", tasks.ToArray()), CardTableScene.EncounterCardPrefab("shop_b", tasks.ToArray()) };
+            foreach (EncounterCard shop in shops)
+                CardTableScene.Board(shop, ("stock", typeof(List<CardLink>)), ("selected", typeof(CardLink))).SetValue("stock", new List<CardLink>());
+            CardTableScene.CreateChallenge(shops);
+            EnterMap();
+            Player.Instance.Gold.Set(15, null, null);
+            MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+
+            Assert.True(Press(next.Selectable));
+            CardChoice choice = UI3D.Instance.CardChoice;
+            Until(() => choice.Container.Cards.Count == 2 && UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == choice.Container.SelectableGroup);
+            Card sword = choice.Container.Cards.First(c => c.CardData.Id == "sword"), axe = choice.Container.Cards.First(c => c.CardData.Id == "axe");
+            // the axe costs more than the player has: zoomed, it has no buy action, and Back returns it to the stock
+            Assert.True(Press(axe.Selectable));
+            Until(() => axe.Container == UI3D.Instance.CardZoom.Container);
+            Frames(1f);
+            Assert.Null(axe.Selectable.SelectAction);
+            axe.Selectable.Selection.OnCancel();
+            Until(() => axe.Container == choice.Container && choice.Container.SelectableGroup.Selection.SelectedGroup == choice.Container.SelectableGroup);
+            Assert.Equal(15, Player.Instance.Gold.Get());
+            Assert.True(Press(sword.Selectable));
+            Until(() => sword.Container == UI3D.Instance.CardZoom.Container);
+            Frames(1f);
+            Assert.True(Press(sword.Selectable));
+            Until(() => sword.Container == DeckManager.Instance.ReserveDeck && MapFocused());
+            Assert.Equal(5, Player.Instance.Gold.Get());
+            Assert.Contains(sword, DeckManager.Instance.ReserveDeck.Cards);
+        }
+
+        // The card manager's chance card prefabs, a success and a failure.
+        static void ChancePrefabs()
+        {
+            ChanceCard success = CardTableScene.CardPrefab<ChanceCard>("chance_success"), failure = CardTableScene.CardPrefab<ChanceCard>("chance_failure");
+            Boot.Set(success, "m_chanceType", ChanceType.Success);
+            Boot.Set(failure, "m_chanceType", ChanceType.Failure);
+            Boot.Set(CardManager.Instance, "m_chanceCardPrefabs", new[] { success, failure });
+        }
+
+        // A chance encounter: one success and two failures are shown, hidden and shuffled; a card pressed while they
+        // are still shown is ignored; the card the player then picks is revealed, its chance is the result.
+        [Fact]
+        public void ChanceCardsGiveThePickedCardsChance()
+        {
+            CardTableScene.Build();
+            ChancePrefabs();
+            ChanceCardTask Chance() => new ChanceCardTask { m_chanceTypeDescriptors = new List<ChanceCardTask.ChanceTypeDescriptor>
+            {
+                new ChanceCardTask.ChanceTypeDescriptor { ChanceType = ChanceType.Success, Count = 1 },
+                new ChanceCardTask.ChanceTypeDescriptor { ChanceType = ChanceType.Failure, Count = 2 },
+            } };
+            CardTableScene.CreateChallenge(CardTableScene.MinigameCard("chance_a", Chance()), CardTableScene.MinigameCard("chance_b", Chance()));
+            // the dungeon's normal shuffle: two swaps of a third of a second
+            ChanceShuffleDifficulty shuffle = CardTableScene.Prefab<ChanceShuffleDifficulty>("shuffle_normal");
+            Boot.Set(shuffle, "m_id", shuffle.name);
+            Boot.Set(shuffle, "m_assetGuid", shuffle.name);
+            Boot.Set(shuffle, "m_count", 2);
+            Boot.Set(shuffle, "m_speed", 0.3f);
+            AssetManager.Instance.ChanceShuffleDifficulties.Add(shuffle);
+            ChanceShuffleDifficultyLink normal = new ChanceShuffleDifficultyLink();
+            normal.Set(shuffle);
+            Boot.Set(Challenge.Instance.Dungeon, "m_mediumChanceShuffleLink", normal);
+            EnterMap();
+            List<ChanceType> results = new List<ChanceType>();
+            ChanceCardTask.OnCompleted = a_task => results.Add(((ChanceCard)a_task.Result).ChanceType);
+            MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+
+            Assert.True(Press(next.Selectable));
+            CardContainer chances = UI3D.Instance.CardChoice.Container;
+            Until(() => chances.Cards.Count == 3);
+            Frames(0.2f);
+            Assert.False(Press(chances.Cards[0].Selectable));
+            Until(() => chances.Cards.All(c => c.Flipped) && UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == chances.SelectableGroup);
+            Assert.Empty(results);
+            ChanceCard picked = (ChanceCard)chances.Cards[1];
+            Assert.True(Press(picked.Selectable));
+            Until(() => results.Count == 1 && MapFocused());
+            Assert.Equal(new[] { picked.ChanceType }, results);
+        }
+
+        // A wheel encounter: two segments ("win": two successes, "lose": two failures) are dealt round the wheel, the
+        // dealer spins it; Select is refused until the wheel is at full speed, then stops it; the card the wheel
+        // stops on gives the result segment's id.
+        [Fact]
+        public void WheelSpinStopsOnACardOfItsSegment()
+        {
+            CardTableScene.Build();
+            ChancePrefabs();
+            WheelOfFortune.SegmentData Segment(string a_id, ChanceType a_chance) => new WheelOfFortune.SegmentData { Id = a_id,
+                ChanceTypeDescriptors = { new ChanceCardTask.ChanceTypeDescriptor { ChanceType = a_chance, Count = 2 } } };
+            EncounterCard[] wheels = new[] { "wheel_a", "wheel_b" }.Select(id => CardTableScene.EncounterCardPrefab(id, new WheelSpinTask
+            {
+                m_wheelData = new WheelOfFortune.WheelData { Segments = new List<WheelOfFortune.SegmentData> { Segment("win", ChanceType.Success), Segment("lose", ChanceType.Failure) } },
+                m_resultSegmentIdVar = new NodeCanvas.Framework.BBParameter<string> { name = "segment" },
+                // as a saved task has them: off
+                m_invertVoice = false,
+                m_suppressVoice = false,
+            })).ToArray();
+            foreach (EncounterCard card in wheels) CardTableScene.Board(card, ("segment", typeof(string)));
+            CardTableScene.CreateChallenge(wheels);
+            // the dungeon's easy spin: a turn a second, stopping in a second
+            WheelSpinDifficulty spin = CardTableScene.Prefab<WheelSpinDifficulty>("spin_easy");
+            Boot.Set(spin, "m_id", spin.name);
+            Boot.Set(spin, "m_assetGuid", spin.name);
+            Boot.Set(spin, "m_turnDuration", 1f);
+            Boot.Set(spin, "m_outDuration", 1f);
+            AssetManager.Instance.WheelSpinDifficulties.Add(spin);
+            WheelSpinDifficultyLink easy = new WheelSpinDifficultyLink();
+            easy.Set(spin);
+            Boot.Set(Challenge.Instance.Dungeon, "m_easyWheelSpinLink", easy);
+            EnterMap();
+            List<string> done = new List<string>();
+            List<ChanceType> chances = new List<ChanceType>();
+            WheelSpinTask.OnCompleted = a_task =>
+            {
+                done.Add(a_task.blackboard.GetValue<string>("segment"));
+                chances.Add(((ChanceCard)a_task.Result).ChanceType);
+            };
+            MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+
+            Assert.True(Press(next.Selectable));
+            WheelOfFortune wheel = DeckManager.Instance.WheelSpinContainer.GetComponent<WheelOfFortune>();
+            Until(() => DeckManager.Instance.WheelSpinContainer.Cards.Count == 4);
+            Assert.False(Press(wheel.SelectableGroup.DefaultSelectable));
+            Until(() => wheel.SelectableGroup.Selection.SelectedGroup == wheel.SelectableGroup);
+            Frames(0.5f);
+            Assert.True(Press(wheel.SelectableGroup.DefaultSelectable));
+            Until(() => done.Count == 1 && MapFocused());
+            Assert.Equal(new[] { chances[0] == ChanceType.Success ? "win" : "lose" }, done);
         }
     }
 }
