@@ -269,6 +269,16 @@ namespace Game.Tests
         // drawn from the challenge's encounter cards; its equipment cards are the player's default equipment.
         public static void CreateChallenge(params Card[] a_cards)
         {
+            Challenge challenge = Prefab<Challenge>();
+            Furnish(challenge, a_cards);
+            ChallengeCard card = CardPrefab<ChallengeCard>("challenge");
+            card.ChallengePrefab = challenge;
+            ((ChallengeCard)Card.Create(card, DeckManager.Instance.PlayerChallengeHand, true)).CreateChallenge();
+        }
+
+        // A challenge prefab's dungeon (a row of slots), default equipment and encounter deck, made of a_cards.
+        public static void Furnish(Challenge a_challenge, params Card[] a_cards)
+        {
             // one layout of a row of slots: the entry, then the encounters
             MapLayoutDefinition layout = ScriptableObject.CreateInstance<MapLayoutDefinition>();
             Boot.Set(layout, "m_id", "row");
@@ -289,13 +299,9 @@ namespace Game.Tests
             Dungeon dungeon = Prefab<Dungeon>();
             Boot.Set(dungeon, "m_mapLayoutSetLinks", new List<MapLayoutSetLink> { new MapLayoutSetLink(layouts) });
             Boot.Set(dungeon, "m_entranceCardLink", new CardLink(EncounterCardPrefab("entrance")));
-            Challenge challenge = Prefab<Challenge>();
-            Boot.Set(challenge, "m_dungeonPrefab", dungeon);
-            Boot.Set(challenge, "m_defaultEquipmentLink", new CardSetLink(CardSetPrefab("default_equipment", a_cards.OfType<EquipmentCard>().ToArray())));
-            Boot.Set(challenge, "m_localDecks", new List<CardSet> { CardSetPrefab("encounters", a_cards.OfType<EncounterCard>().ToArray()) });
-            ChallengeCard card = CardPrefab<ChallengeCard>("challenge");
-            card.ChallengePrefab = challenge;
-            ((ChallengeCard)Card.Create(card, DeckManager.Instance.PlayerChallengeHand, true)).CreateChallenge();
+            Boot.Set(a_challenge, "m_dungeonPrefab", dungeon);
+            Boot.Set(a_challenge, "m_defaultEquipmentLink", new CardSetLink(CardSetPrefab("default_equipment", a_cards.OfType<EquipmentCard>().ToArray())));
+            Boot.Set(a_challenge, "m_localDecks", new List<CardSet> { CardSetPrefab("encounters", a_cards.OfType<EncounterCard>().ToArray()) });
         }
     }
 

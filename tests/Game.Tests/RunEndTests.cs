@@ -1,4 +1,6 @@
+extern alias GameLib;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -576,6 +578,78 @@ namespace Game.Tests
             Frames(60);
             Assert.All(pending, t => Assert.True(t == null));
             Assert.Null(TheGame);
+        }
+
+        // A new player's New game: GameState_Start's first run enters the intro, on the card table, which starts the
+        // first campaign challenge (its dungeon dealt unseen), shows the intro's items (one registered twice, shown
+        // once), deals the campaign's two challenge cards in its attract, and hands on to the map.
+        [Fact]
+        public void IntroStartsTheFirstChallengeAndHandsOnToTheMap()
+        {
+            CardTableScene.Build();
+            Campaign(ChallengeCardPrefab("challenge_first"), ChallengeCardPrefab("second"));
+            ChallengeCard first = ChallengeManager.Instance.FirstCampaignChallengeCard;
+            first.gameObject.AddComponent<LocalStringLibrary>();
+            CardTableScene.Furnish(first.ChallengePrefab,
+                CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"));
+            // a new player's disguise, handed out with the first challenge's default equipment: blank models in the bundles
+            EquipmentCard Disguise<TRef, TEquipment>(string a_id, string a_field) where TRef : EquipmentRef where TEquipment : Equipment
+            {
+                EquipmentCard card = CardTableScene.EquipmentCardPrefab<TRef>(a_id);
+                TEquipment equipment = CardTableScene.Prefab<TEquipment>(a_id);
+                Boot.Set(equipment, "m_maleModelPrefab", "player_armour:male");
+                Boot.Set(equipment, "m_femaleModelPrefab", "player_armour:female");
+                AssetBundleManager.Instance.RegisterAsset("eq", a_id, equipment.gameObject);
+                Boot.Set(card.Equipment, a_field, "eq:" + a_id);
+                return card;
+            }
+            CustomisationHelper helper = Manager<CustomisationHelper>(a_helper =>
+            {
+                Boot.Set(a_helper, "m_hoodDisguise", Disguise<HelmRef, Helm>("hood_disguise", "m_helm"));
+                Boot.Set(a_helper, "m_armorDisguise", Disguise<ArmourRef, Armour>("armour_disguise", "m_armour"));
+            });
+            Boot.Set(CardTableManager.Instance, "m_customisationHelper", helper);
+            // this content is in the game's bundles, loaded before the bookmark that GameState_Profile reverts to
+            typeof(AssetManager).GetMethod("SetBookmark", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(AssetManager.Instance, null);
+            Intro intro = Manager<Intro>(a_intro =>
+            {
+                CardTableScene.Fill(a_intro, a_intro, 4);
+                Get<Model>(a_intro, "m_sunsetQuadPrefab").gameObject.AddComponent<MeshRenderer>();
+                LimitCardContainerLayout layout = CardTableScene.Prefab<LimitCardContainerLayout>();
+                Boot.Set(layout, "m_limit", 2);
+                CardContainerLayoutModel model = Boot.Child<CardContainerLayoutModel>(layout, "Model");
+                Boot.OwnChildren(model);
+                Boot.Set(layout, "m_layoutModel", model);
+                Boot.Set(Get<DealSequenceCardContainerController>(a_intro, "m_cardController").Container, "m_layoutPrefab", layout);
+            });
+            Menu menu = Boot.MenuObject("Intro");
+            Boot.Set(TheGame.GetGameState<GameState_Intro>(), "m_introMenu", menu);
+            IntroItem[] items = { Manager<IntroItem>(), Manager<IntroItem>() };
+            GameObject[] shown = items.Select(a_item => Boot.ChildObject(a_item, "Lantern")).ToArray();
+            for (int i = 0; i < items.Length; i++)
+                Boot.Set(items[i], "m_objects", new[] { shown[i] });
+            List<string> entered = new List<string>();
+            GameLib::Game.GameStateDelegate enter = a_state => entered.Add(a_state.GetType().Name);
+            TheGame.OnGameStateEntered += enter;
+            for (int frame = 0; frame < 600 && !Boot.Press("NewGame"); frame++)
+                Frames(1);
+            Frames(1);
+            intro.RegisterIntroItem(items[0]);
+            for (int frame = 0; frame < 3000 && !menu.gameObject.activeSelf; frame++)
+                Frames(1);
+            Assert.IsType<GameState_Intro>(TheGame.ActiveGameState);
+            Assert.Equal(2, Get<List<IntroItem>>(intro, "m_introItems").Count);
+            Assert.All(shown, a_object => Assert.True(a_object.activeSelf));
+            Assert.Equal(1, ProfileManager.Instance.Profile.ChallengeData.Single(a_data => a_data.Id == "challenge_first").TimesAttempted);
+            Assert.Equal(3, Map.Instance.MapLayout.Slots.Count(a_slot => a_slot.Cards.Count == 1));
+            Inventory.Data inventory = Player.Instance.InventoryData;
+            Assert.Equal(new[] { "hood_disguise", "armour_disguise" }, new[] { inventory.Helm?.Card.CardData.Id, inventory.Armour?.Card.CardData.Id });
+
+            Frames(300);
+            Assert.Equal(new[] { "GameState_Profile", "GameState_Start", "GameState_Intro", "GameState_Map" }, entered);
+            Assert.Equal(2, Get<DealSequenceCardContainerController>(intro, "m_cardController").Container.Cards.Count);
+            // the challenge's analytics outlive the scene (a static the game never clears): the other tests start none
+            typeof(Analytics).GetField("m_challengePrefix", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
     }
 }
