@@ -129,9 +129,9 @@ namespace Game.Tests
 
         // The player: his customisation's assets in the bundles (cached by Player.Init), his camera's prefab and his
         // controller's (actor and behaviour tree, inventory, combat with its attacks), the latter in the "player" bundle.
-        private PlayerController MakePlayer(Fentera.Action[] a_actions)
+        private PlayerController MakePlayer(Fentera.Action[] a_actions, Player a_player = null)
         {
-            Player player = Make<Player>(null, "Player");
+            Player player = a_player ?? Make<Player>(null, "Player");
             OwnChildren(player);
             player.transform.SetParent(null);
             PlayerCustomisation customisation = player.Customisation;
@@ -141,6 +141,7 @@ namespace Game.Tests
             controller.AddState(Clip("BlockEnd", 0.2f), "BlockEnd", "Idle");
             controller.AddState(Clip("Dodge", 1f), "Dodge", "Dodge_Out");
             controller.AddState(Clip("Dodge_Out", 0.3f), null, "Idle");
+            controller.AddState(Clip("Spawn", 0.5f), "Spawn", "Idle");
             foreach (string attack in new[] { "Attack1", "Attack2", "Attack3", "Bash", "Ability" })
             {
                 controller.AddState(Clip(attack, 0.5f, (0.2f, "hit")), attack, attack + "_Out");
@@ -179,9 +180,12 @@ namespace Game.Tests
             Set(mail, "m_armour", Bundle("Mail", armour.gameObject));
             EquipmentCard swordCard = Make<EquipmentCard>(null, "SwordCard"); // the card the combat stats tally kills to
             Set(swordCard, "m_cardData", new Fentera.Data.CardData { Id = "sword" });
+            swordCard.Equipment = sword;
+            Add<MotionController>(swordCard);
             player.InventoryData.Weapon = new Weapon.Data { Prefab = sword, Card = swordCard };
             player.InventoryData.Shield = new Shield.Data { Prefab = buckler };
             player.InventoryData.Armour = new Armour.Data { Prefab = mail };
+            customisation.Clear(); // a booted player's cache reloads them
             player.Init(); // as GameState_Init does: the customisation's cache loads them
 
             BehaviourTree tree = MakeTree(a_actions);
@@ -217,7 +221,10 @@ namespace Game.Tests
             OwnChildren(prefab);
 
             Set(player, "m_playerControllerPrefab", Bundle("PlayerController", go));
-            Set(player, "m_playerCameraPrefab", Make<Fentera.Cameras.PlayerCamera>(null, "PlayerCamera"));
+            Fentera.Cameras.PlayerCamera camera = Make<Fentera.Cameras.PlayerCamera>(null, "PlayerCamera");
+            Set(camera, "m_camera", camera.gameObject.AddComponent<Camera>());
+            Add<Fentera.PostProcess.WorldDarken>(camera);
+            Set(player, "m_playerCameraPrefab", camera);
             return prefab;
         }
 
@@ -269,9 +276,9 @@ namespace Game.Tests
 
         // The level's encounter as its descriptor holds it: a card whose spawner brings the AI of the given AIRef (in the
         // asset library, its prefab in a bundle) at the level's spawn point.
-        private void AddSpawnerCard(TeamType a_team, string a_id, GameObject a_aiPrefab, Vector3 a_spawn)
+        private void AddSpawnerCard(TeamType a_team, string a_id, GameObject a_aiPrefab, Vector3 a_spawn, SpawnerCard a_card = null)
         {
-            SpawnerCard card = Make<MonsterCard>(null, a_id + "Card");
+            SpawnerCard card = a_card ?? Make<MonsterCard>(null, a_id + "Card");
             card.AISpawnerPrefab = MakeSpawner(a_id, a_aiPrefab);
             card.Team = a_team;
             CombatEncounterDescriptor.Instance.CombatEncounterData.SpawnerCards.Add(card);
@@ -764,11 +771,19 @@ namespace Game.Tests
             EndLevel(pad);
         }
 
-        // The map's combat task (as saved: its parameters unbound, its level's scene, in the library, by day) run as its
-        // encounter runs it, against the spawner's skeleton, until the level is in play.
-        private CombatTask EnterCombatTask(bool a_loadScene = false)
+        // The map's combat task run as its encounter runs it, against the spawner's skeleton, until the level is in play.
+        private CombatTask EnterCombatTask()
         {
             AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f));
+            CombatTask task = SavedCombatTask();
+            EnterLevel(() => task.ExecuteAction(NodeCanvas.Framework.Agent.Null, new GameObject("Board").AddComponent<NodeCanvas.Framework.Blackboard>(), null), MakeAction<ActionMelee>("Melee", InputButton.Attack));
+            Frames(20); // the task's set-up before GameState_Level_In
+            return task;
+        }
+
+        // The map's combat task as saved: its parameters unbound, its level's scene (in the library) by day.
+        private CombatTask SavedCombatTask()
+        {
             CombatTask task = new CombatTask();
             foreach (System.Reflection.FieldInfo field in typeof(CombatTask).GetFields())
                 if (field.GetValue(task) == null && typeof(NodeCanvas.Framework.BBParameter).IsAssignableFrom(field.FieldType))
@@ -778,13 +793,9 @@ namespace Game.Tests
             Set(scene, "m_assetGuid", "level");
             AssetManager.Instance.Scenes.Add(scene);
             Set(scene, "m_sceneReference", "levels:level.unity");
-            if (a_loadScene) // as a map run's GameState_Level_In.LoadLevel opens it (the stand-in's scene empty)
-                LevelManager.Instance.PreLoadLevelAsync(scene, true, true);
             task.m_sceneLink.value = new SceneLink();
             task.m_sceneLink.value.Set(scene);
             task.m_environmentStateType.value = Fentera.EnvironmentalStates.EnvironmentStateType.Day;
-            EnterLevel(() => task.ExecuteAction(NodeCanvas.Framework.Agent.Null, new GameObject("Board").AddComponent<NodeCanvas.Framework.Blackboard>(), null), MakeAction<ActionMelee>("Melee", InputButton.Attack));
-            Frames(20); // the task's set-up before GameState_Level_In
             return task;
         }
 
@@ -803,83 +814,110 @@ namespace Game.Tests
 
         private const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
 
-        // What GameState_Level_Out looks up on the way back to the card table: the first scene's 3D UI (its wormhole),
-        // menus (the state's default one, the end-run menus) and card table loader as the host builds them, the level's
-        // environment manager, the table's decks and hands (laid out), map, tokens, dealer, and the encounter's card.
-        private void BuildCardTableForLevelOut()
+        // What a map's combat looks up beyond the card table: the level (its singletons, its encounter music), the player
+        // with his spawn, the level states' menus and parts (GameState_Level_In's cameras and flight paths, blank), the
+        // 3D UI's action lights, the stat hand's health card, the end-run menus, the combat HUD and the level's day scene.
+        private void BuildLevelForTheMap()
         {
-            typeof(Host.Boot).GetField("s_prefabs", Hidden).SetValue(null, m_assets); // the host's prefabs kept with the test's
-            UnityEngine.Object.Instantiate(UI3DPrefab());
-            Set(m_game.GetComponentInChildren<GameState_Level_Out>(true), "m_defaultMenu", MenuObject("Map"));
-            Set(Live<Fentera.EnvironmentalStates.EnvironmentStateManager>("Environment"), "m_environmentStateScenes", new[] // the level's: its day
-                { new Fentera.EnvironmentalStates.EnvironmentStateScene { Type = Fentera.EnvironmentalStates.EnvironmentStateType.Day, AdditiveScene = "levels:level_day.unity" } });
-            DeckManager deck = DeckManager.Instance; // the table's decks and hands, shown again
-            deck.gameObject.SetActive(false);
-            foreach (System.Reflection.FieldInfo field in typeof(DeckManager).GetFields(Hidden))
-                if (field.FieldType == typeof(CardContainer) && field.GetValue(deck) == null)
-                    field.SetValue(deck, Make<CardContainer>(deck.transform, field.Name));
-            Set(deck, "m_statHand", Make<StatHand>(deck.transform, "StatHand"));
-            foreach (HideableHand hand in new HideableHand[] { deck.StatHand, deck.PlayerCompanionHand })
-                foreach (string container in new[] { "m_container", "m_hiddenContainer" })
-                    if (typeof(HideableHand).GetField(container, Hidden).GetValue(hand) == null)
-                        Set(hand, container, Make<CardContainer>(hand.transform, container));
-            CardContainerLayout layout = (CardContainerLayout)Prefab(typeof(CardContainerLayout));
-            foreach (CardContainer container in deck.GetComponentsInChildren<CardContainer>(true))
-            {
-                Set(container, "m_layoutPrefab", layout);
-                container.SetLayout(layout);
-            }
-            deck.gameObject.SetActive(true);
-            Map map = Add<Map>(Live<UISelectableGroup>("Map")); // the map, its layout dealt with no slot
-            Set(map, "m_mapLayout", Make<MapLayout>(map.transform, "Layout"));
-            Live<TokenManager>("Tokens");
-            GameObject dealer = new GameObject("Dealer");
-            dealer.SetActive(false);
-            Dealer dealerProp = (Dealer)EditorDefaults(dealer.AddComponent<Dealer>());
-            OwnChildren(dealerProp);
-            Animated(dealerProp);
-            dealer.SetActive(true);
-            Set(Encounter.Instance, "m_card", Make<EncounterCard>(null, "EncounterCard")); // the card the encounter began with
-            foreach (Type singleton in new[] { typeof(MenuManager), typeof(CardTableLoader) })
-            {
-                GameObject prefab = Prefab(singleton).gameObject;
-                typeof(Host.Boot).GetMethod("Wire", Hidden).Invoke(null, new object[] { new[] { prefab } });
-                UnityEngine.Object.Instantiate(prefab);
-            }
+            m_game = (Component)s_game.GetProperty("Instance").GetValue(null);
+            m_assets = new GameObject("Assets");
+            m_assets.SetActive(false);
+            BuildLevel();
+            Set(LevelManager.Instance.CurrentLevel.LevelSettings, "m_singletonPrefabs", new[] { Make<CombatManager>(null, "Combat").gameObject, Make<ActorManager>(null, "Actors").gameObject });
+            Set(LevelManager.Instance.CurrentLevel.LevelSettings, "m_globalSingletonPrefabs", new[] { Make<EncounterMusicManager>(null, "Music").gameObject });
+            ActionSpawn spawn = Make<ActionSpawn>(null, "Spawn"); // on GameState_Level_In's spawn stimulus
+            Add<ActionRef>(spawn);
+            spawn.EntryCondition = Make<ConditionAND>(spawn.transform, "Entry");
+            Set(Make<ConditionStimulus>(spawn.EntryCondition.transform, "OnSpawn"), "m_stimulusTypeName", "StimulusSpawn");
+            spawn.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            MakePlayer(new Fentera.Action[] { spawn, MakeAction<ActionMelee>("Melee", InputButton.Attack) }, Player.Instance);
+            foreach (GameState state in m_game.GetComponentsInChildren<GameState>(true))
+                foreach (System.Reflection.FieldInfo field in state.GetType().GetFields(Hidden))
+                    if (field.FieldType == typeof(Menu) && field.GetValue(state) as Menu == null)
+                        field.SetValue(state, MenuObject(field.Name));
+            GameState_Level_In levelIn = m_game.GetComponentInChildren<GameState_Level_In>(true);
+            CardTableScene.On<UISelectableGroup>(levelIn);
+            Set(levelIn, "m_skipObject", Add<UISelectable>(levelIn).transform);
+            CardTableScene.Fill(levelIn, levelIn, 2);
+            CardTableScene.Fill(typeof(GameState_Level_In).GetField("m_introCameras", Hidden).GetValue(levelIn), levelIn, 2);
+            Set(UI3D.Instance, "m_actionLights", new GameObject("ActionLights").AddComponent<LightGroup>());
+            Set(Voice.Instance, "m_audioSource", Voice.Instance.gameObject.AddComponent<AudioSource>());
+            CardTableScene.Scene<LightingManager>();
+            HealthStatCard health = CardTableScene.Prefab<HealthStatCard>("health"); // in the card library
+            Set(health, "m_cardData", new Fentera.Data.CardData { Id = "health" });
+            Set(health, "m_assetGuid", "health");
+            Add<MotionController>(health);
+            Add<MultiColourCardTemplateFillArtConfig>(health);
+            AssetManager.Instance.Cards.Add(health);
+            Set(DeckManager.Instance.StatHand, "m_statCardPrefabs", new StatCard[] { health });
             Set(MenuManager.Instance, "m_endRunMenuManager", Live<EndRunMenuManager>("EndRunMenus"));
+            GameObject hud = new GameObject("CombatHUD"); // its timer, bars and floating health bar (blank)
+            hud.SetActive(false);
+            Set(UI2D.Instance, "m_combatHud", EditorDefaults(hud.AddComponent<CombatHUD>()));
+            CardTableScene.Fill(UI2D.Instance.CombatHUD, UI2D.Instance.CombatHUD, 3);
+            Component bar = (Component)typeof(FloatingHealthBar).GetField("m_barPanel", Hidden).GetValue(typeof(CombatHUD).GetField("m_floatingHealthBarPrefab", Hidden).GetValue(UI2D.Instance.CombatHUD));
+            EditorDefaults(bar.gameObject.AddComponent<UIPanel>());
+            hud.SetActive(true);
+            Fentera.EnvironmentalStates.EnvironmentStateManager.Instance.EnvironmentStateScenes = new[]
+                { new Fentera.EnvironmentalStates.EnvironmentStateScene { Type = Fentera.EnvironmentalStates.EnvironmentStateType.Day, AdditiveScene = "levels:level_day.unity" } };
         }
 
-        // Back to the card table after a combat won (the map's combat task, a dev run whose level scene LevelManager
-        // loaded): GameState_Level_Out leaves the level through the wormhole (which hides itself after), unloads the
-        // level's scene, loads the card table's, shows the decks, and applies the gold found in combat (queued till then).
+        // A combat entered from the map (a real deal, the game's own path): the token walks onto the next slot, whose
+        // encounter's combat task takes the dealt cards through the wormhole into the level (its scene loaded, the card table's
+        // unloaded); four attacks kill the skeleton, the task's success is set, GameState_Level_Out brings the game back to the
+        // card table scene and GameState_Map, the encounter completes; the player's health is kept, the gold found is applied.
         [Fact]
-        public void LevelOutTakesTheWonCombatBackToTheCardTable()
+        public void CombatEnteredFromTheMapIsWonAndGoesBackToTheMap()
         {
-            InputDevice pad = StartLevel();
-            BuildMapForCombat();
-            BuildCardTableForLevelOut();
-            EnterCombatTask(true);
-            // the wormhole set up with the cards carried in, as a map run's Level_In does (a dev run skips it)
-            UI3D.Instance.Wormhole.Setup(new System.Collections.Generic.List<Card>(), null, MeshWormhole.WormholeDestination.Combat);
-            Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("level").isLoaded);
-            Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("level_day").isLoaded);
-            Player.Instance.Gold.Set(25); // found in combat
+            CardTableScene.Build();
+            BuildLevelForTheMap();
+            InputDevice pad = new InputDevice("pad");
+            InControl.InputManager.AttachDevice(pad);
+            MonsterCard skeleton = CardTableScene.CardPrefab<MonsterCard>("skeleton"); // dealt to the enemies, as an encounter deals it
+            AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f), skeleton);
+            Set(skeleton.AISpawnerPrefab.Templates[0].Ref, "m_skipIntro", true); // no showcase moment
+            CombatTask task = SavedCombatTask();
+            CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("fight_a", task), CardTableScene.EncounterCardPrefab("fight_b", task));
+            typeof(CardTableTests).GetMethod("EnterMap", Hidden).Invoke(null, null);
+            Card.Create(skeleton, DeckManager.Instance.EnemyContainer, true);
+            MapLayout layout = Map.Instance.MapLayout;
+            MapLayoutSlot next = layout.GetSlot(layout.Entry.GridPosition + Vector2.right), far = layout.GetSlot(layout.Entry.GridPosition + 2 * Vector2.right);
+            EncounterCard fight = (EncounterCard)next.Cards[0];
+            System.Reflection.MethodInfo press = typeof(CardTableTests).GetMethod("Press", Hidden);
+            Assert.False((bool)press.Invoke(null, new object[] { far.Selectable })); // two slots away
+            Assert.True((bool)press.Invoke(null, new object[] { next.Selectable }));
+            System.Collections.Generic.List<string> entered = new System.Collections.Generic.List<string> { "GameState_Map" };
+            void Watch(int a_frames)
+            {
+                for (int i = 0; i < a_frames; i++)
+                {
+                    EngineLoop.Step(0.05f);
+                    string state = Active().GetType().Name;
+                    if (entered[entered.Count - 1] != state) entered.Add(state);
+                }
+            }
+            bool Loaded(string a_scene) => UnityEngine.SceneManagement.SceneManager.GetSceneByName(a_scene).isLoaded;
+            Watch(300);
+            Assert.IsType<GameState_Level_Play>(Active());
+            Assert.True(Loaded("level") && Loaded("level_day") && CardCamera.Instance.UsePlayerCamera);
+            Assert.False(Loaded("card_table"));
+            Player.Instance.Gold.Set(25); // found in combat: queued till the card table
             Assert.Equal(0, Player.Instance.Gold.Get());
-            KillTheSkeleton(pad);
-            Assert.IsType<GameState_Level_Out>(Active());
-            Assert.True(UI3D.Instance.Wormhole.gameObject.activeSelf);
 
-            Frames(200);
-            Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("level").isLoaded);
-            Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("level_day").isLoaded);
-            Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("card_table").isLoaded);
-            Assert.False(UI3D.Instance.Wormhole.gameObject.activeSelf);
+            KillTheSkeleton(pad);
+            Watch(300);
+            Assert.Equal(new[] { "GameState_Map", "GameState_Level_In", "GameState_Level_Play", "GameState_Level_Out", "GameState_Map" }, entered);
+            Assert.True(task.m_successVar.value);
+            Assert.True(fight.Complete);
+            Assert.Same(next, Map.Instance.PlayerCounter.CurrentSlot);
+            Assert.False(Loaded("level") || Loaded("level_day") || CardCamera.Instance.UsePlayerCamera || UI3D.Instance.Wormhole.gameObject.activeSelf);
+            Assert.True(Loaded("card_table"));
             Assert.Null(Player.Instance.PlayerController);
-            Assert.False(CardCamera.Instance.UsePlayerCamera);
+            Assert.Equal(100f, Player.Instance.Health.Get());
+            Assert.Equal(19, Player.Instance.Food.Get()); // one step
             Assert.Equal(25, Player.Instance.Gold.Get());
-            Assert.IsType<GameState_Level_Out>(Active()); // a dev run: no task waits on its end to go on
-            Encounter.EncounterStack.Clear();
-            EndLevel(pad);
+            InControl.InputManager.DetachDevice(pad);
+            Stop();
         }
 
         // A trap in the level (no physics: its applicant's target is set): once the combat manager is up it runs its
