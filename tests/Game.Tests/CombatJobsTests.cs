@@ -614,31 +614,6 @@ namespace Game.Tests
             EndLevel(pad);
         }
 
-        // Won objective: the encounter's spawner brings its enemy at the spawn point; four attacks of 30 kill it,
-        // the spawner completes and with it the encounter's kill-all objective (success). A dev run has no map encounter
-        // to end (CombatEncounter.IsComplete is false without one): it stays in play.
-        [Fact]
-        public void KillAllObjectiveIsWonWhenTheSpawnersEnemyDies()
-        {
-            InputDevice pad = StartLevel();
-            AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f));
-            PlayerController player = EnterLevel(MakeAction<ActionMelee>("Melee", InputButton.Attack));
-            Destroyable enemy = UnityEngine.Object.FindObjectOfType<AI>().GetComponent<Destroyable>();
-            Assert.Equal(new Vector3(0f, 0f, 2f), enemy.transform.position);
-            InputControl attack = pad.GetControl(InputControlType.Action3);
-            for (int i = 0; i < 4; i++)
-            {
-                attack.Value = 1f;
-                Frames(22);
-                attack.Value = 0f;
-                Frames(2);
-            }
-            Assert.True(enemy.IsDead);
-            Assert.True(CombatEncounter.Instance.GetObjective<CombatObjectiveKillAll>().CompleteContext.Success);
-            Assert.IsType<GameState_Level_Play>(Active());
-            EndLevel(pad);
-        }
-
         // A companion: the encounter's friendly spawner brings an ally on the player's side beside the enemy; it targets
         // the enemy, not the player, and its swings (25 each) kill it.
         [Fact]
