@@ -127,6 +127,12 @@ namespace InControl
                         value = bound;
                     }
                 }
+                // what gives input is a device's control (keys and mouse read nothing here): the action notes its class
+                if (value != 0f)
+                {
+                    LastInputType = BindingSourceType.DeviceBindingSource;
+                    LastDeviceClass = device.DeviceClass;
+                }
                 return value;
             }
         }
@@ -189,7 +195,21 @@ namespace InControl
             m_positive = a_positive;
         }
 
-        internal float Value { get { return m_positive.Value - m_negative.Value; } }
+        // The value; an axis given input notes the class of what gave it, as its directions do.
+        internal float Value
+        {
+            get
+            {
+                float value = m_positive.Value - m_negative.Value;
+                PlayerAction given = m_positive.IsPressed ? m_positive : m_negative.IsPressed ? m_negative : null;
+                if (given != null)
+                {
+                    LastInputType = given.LastInputType;
+                    LastDeviceClass = given.LastDeviceClass;
+                }
+                return value;
+            }
+        }
         public BindingSourceType LastInputType { get; set; }
         public InputDeviceClass LastDeviceClass { get; set; }
 
@@ -207,7 +227,20 @@ namespace InControl
             m_y = new PlayerOneAxisAction(a_down, a_up);
         }
 
-        internal Vector2 Value { get { return new Vector2(m_x.Value, m_y.Value); } }
+        internal Vector2 Value
+        {
+            get
+            {
+                Vector2 value = new Vector2(m_x.Value, m_y.Value);
+                PlayerOneAxisAction given = value.x != 0f ? m_x : value.y != 0f ? m_y : null;
+                if (given != null)
+                {
+                    LastInputType = given.LastInputType;
+                    LastDeviceClass = given.LastDeviceClass;
+                }
+                return value;
+            }
+        }
         public BindingSourceType LastInputType { get; set; }
         public InputDeviceClass LastDeviceClass { get; set; }
 

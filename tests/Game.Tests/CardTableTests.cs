@@ -260,6 +260,37 @@ namespace Game.Tests
             foreach (string part in new[] { "m_pendulumArm", "m_results" })
                 Fill(typeof(Pendulum).GetField(part, Fields).GetValue(table.Pendulum), table.Pendulum, 1);
             ((Pendulum.PendulumArm)typeof(Pendulum).GetField("m_pendulumArm", Fields).GetValue(table.Pendulum)).Mesh.sharedMaterial = new Material((Shader)null);
+            // the dice game's roller: its hand's gather area, three dice in its pool, each with its six sides (side n's
+            // back faces out along an axis), thrown out for at most a second
+            DiceRoller roller = table.DiceGame.DiceRoller;
+            object hand = typeof(DiceRoller).GetField("m_handGatherArea", Fields).GetValue(roller);
+            Fill(hand, roller, 1);
+            ((SphereCollider)hand.GetType().GetField("m_bounds", Fields).GetValue(hand)).radius = 0.2f;
+            hand.GetType().GetField("m_gatherSpacing", Fields).SetValue(hand, 0.1f);
+            Boot.Set(roller, "m_diceThrowTimeout", 1f);
+            // its group holds its hand (idle), roll and waiting buttons, the hand first
+            UISelectable[] buttons = new[] { "m_idleSelectable", "m_rollSelectable", "m_waitingSelectable" }.Select(f => (UISelectable)typeof(DiceRoller).GetField(f, Fields).GetValue(roller)).ToArray();
+            Boot.Set(roller.SelectableGroup, "m_selectables", buttons.ToList());
+            roller.SelectableGroup.DefaultSelectable = buttons[0];
+            Transform pool = (Transform)typeof(DiceRoller).GetField("m_dicePool", Fields).GetValue(roller);
+            Vector3[] faces = { Vector3.up, Vector3.down, Vector3.left, Vector3.right, Vector3.forward, Vector3.back };
+            for (int d = 0; d < 3; d++)
+            {
+                GameObject die = Boot.ChildObject(pool, "Die" + d);
+                die.AddComponent<Rigidbody>();
+                die.AddComponent<BoxCollider>();
+                Boot.EditorDefaults(die.AddComponent<UISelectable>());
+                Model model = (Model)Add(typeof(Model), die.transform, "Model", 0);
+                Boot.Set(model, "m_attachNodes", faces.Select((f, i) =>
+                {
+                    Transform side = Boot.ChildObject(model, "side_" + (i + 1)).transform;
+                    side.localRotation = Quaternion.LookRotation(-f, f == Vector3.up || f == Vector3.down ? Vector3.forward : Vector3.up);
+                    return new Model.AttachNode { Name = side.name, Transform = side };
+                }).ToArray());
+                Die part = (Die)Boot.EditorDefaults(die.AddComponent<Die>());
+                Boot.Set(part, "m_model", model);
+                Fill(part, part, 1);
+            }
             PendulumSwingDifficulty swing = Prefab<PendulumSwingDifficulty>("pendulum_easy");
             swing.Id = swing.name;
             Boot.Set(swing, "m_assetGuid", swing.name);
@@ -618,6 +649,55 @@ namespace Game.Tests
             Assert.True(Press(wheel.SelectableGroup.DefaultSelectable));
             Until(() => done.Count == 1 && MapFocused());
             Assert.Equal(new[] { chances[0] == ChanceType.Success ? "win" : "lose" }, done);
+        }
+
+        // A dice encounter, played on a pad: the dice are gathered in the hand; Select does nothing until the stick
+        // pulls the catapult back, then throws them; the dice settle, their sides up are the total, and Select
+        // continues to the map.
+        [Fact]
+        public void DiceRollThrowsTheDiceAndTotalsThem()
+        {
+            CardTableScene.Build();
+            InControl.InputDevice pad = new InControl.InputDevice("pad");
+            InControl.InputManager.AttachDevice(pad);
+            try
+            {
+                // the player plays on the pad: its stick nudged, the game takes it for the device in use
+                pad.GetControl(InControl.InputControlType.LeftStickDown).Value = 1f;
+                Frames(0.1f);
+                pad.GetControl(InControl.InputControlType.LeftStickDown).Value = 0f;
+                DiceRollTask Dice() => new DiceRollTask { m_target = 2 };
+                CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("dice_a", Dice()), CardTableScene.EncounterCardPrefab("dice_b", Dice()));
+                EnterMap();
+                List<int> totals = new List<int>();
+                DiceRollTask.OnCompleted = a_task => totals.Add(a_task.Result);
+                MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+                DiceRoller roller = CardTable.Instance.DiceGame.DiceRoller;
+                List<DiceRoller.State> states = new List<DiceRoller.State>();
+
+                Assert.True(Press(next.Selectable));
+                Until(() => DiceRollTask.RunningTask != null && roller.ActiveDice.Count > 0);
+                roller.OnSetState += states.Add;
+                Until(() => states.Contains(DiceRoller.State.Catapault));
+                UISelection hand = roller.SelectableGroup.Selection;
+                hand.OnSelect();
+                Frames(0.5f);
+                Assert.DoesNotContain(DiceRoller.State.Ready, states);
+                pad.GetControl(InControl.InputControlType.LeftStickDown).Value = 1f;
+                Frames(0.5f);
+                hand.OnSelect();
+                pad.GetControl(InControl.InputControlType.LeftStickDown).Value = 0f;
+                Until(() => DiceRollTask.RunningTask.Result > 0 && roller.SelectableGroup.Selection.SelectedGroup == roller.SelectableGroup);
+                int total = roller.ActiveDice.Sum(d => d.Value);
+                Assert.Equal(total, DiceRollTask.RunningTask.Result);
+                roller.SelectableGroup.Selection.OnSelect();
+                Until(() => totals.Count == 1 && MapFocused());
+                Assert.Equal(new[] { total }, totals);
+            }
+            finally
+            {
+                InControl.InputManager.DetachDevice(pad);
+            }
         }
     }
 }
