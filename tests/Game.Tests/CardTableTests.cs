@@ -382,24 +382,24 @@ namespace Game.Tests
             Boot.Stop();
         }
 
-        static void Frames(float a_seconds)
+        internal static void Frames(float a_seconds)
         {
             for (float t = 0f; t < a_seconds; t += 1f / 30f) EngineLoop.Step(1f / 30f);
         }
 
         // Frames until the condition holds (at most a minute of play).
-        static void Until(Func<bool> a_condition)
+        internal static void Until(Func<bool> a_condition)
         {
             for (int frame = 0; frame < 1800 && !a_condition(); frame++) EngineLoop.Step(1f / 30f);
         }
 
-        static bool MapFocused()
+        internal static bool MapFocused()
         {
             return UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == Map.Instance.SelectableGroup;
         }
 
         // The player's press on a slot of the map: hovered, then Select, as UISelection runs a pad's Select.
-        static bool Press(UISelectable a_selectable)
+        internal static bool Press(UISelectable a_selectable)
         {
             if (!UISelection.TryHover(a_selectable) && a_selectable.Selection.HoveredObject != a_selectable) return false;
             a_selectable.Selection.OnSelect();
@@ -407,7 +407,7 @@ namespace Game.Tests
         }
 
         // Enters the map as GameState_ChallengeSetup does, and waits for the deal to end with the map in focus.
-        static List<string> EnterMap()
+        internal static List<string> EnterMap()
         {
             List<string> entered = new List<string>();
             TheGame.Instance.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
