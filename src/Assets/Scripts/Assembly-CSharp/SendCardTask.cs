@@ -91,8 +91,8 @@ public class AddCardToContainerTask : SendCardTask
 	}
 }
 
-// Sends the card to the encounter's container. m_configs holds the activation configs the graph saved
-// (CardActivationConfig carries nothing of its own).
+// Adds the card to the encounter: it is activated there (an encounter card runs, a blessing or an equipment is
+// shown and taken), with the config of m_configs made for its kind (its ActivationConfigType), if any.
 [Name("Add Card to Encounter Container")]
 [Category("Card")]
 public class AddCardToEncounterContainerTask : SendCardTask
@@ -103,6 +103,12 @@ public class AddCardToEncounterContainerTask : SendCardTask
 	protected override CardContainer TargetContainer
 	{
 		get { return DeckManager.Instance.EncounterContainer; }
+	}
+
+	protected override void SendCard(Card a_card)
+	{
+		CardActivationConfig config = m_configs.Find(c => c != null && c.GetType() == a_card.ActivationConfigType);
+		global::Card.Activate(a_card, config, CardProcessor.GetOwner(ownerSystem), delegate { EndAction(); });
 	}
 
 	protected override string info
