@@ -362,6 +362,18 @@ namespace Host
             SelectionNavBar navBar = Child<SelectionNavBar>(ui2D, "PrimaryNavBar");
             Set(navBar, "m_transition", Child<Transition>(navBar, "Transition"));
             Set(ui2D, "m_primaryNavBar", navBar);
+            // The card table's: the nav bar's control sets (pad, keyboard and mouse), each a button per action it shows.
+            foreach (string set in new[] { "m_controllerControlSet", "m_kmControlSet" })
+            {
+                SelectionNavBarControlSet controls = Child<SelectionNavBarControlSet>(navBar, set.Substring(2));
+                foreach ((string button, InputButton input) in new[] { ("m_confirmButton", InputButton.Select), ("m_cancelButton", InputButton.Cancel), ("m_f1Button", InputButton.F1), ("m_f2Button", InputButton.F2), ("m_f3Button", InputButton.F3) })
+                {
+                    NavBarButton b = Child<NavBarButton>(controls, button.Substring(2));
+                    Set(b, "m_inputButton", input);
+                    Set(controls, button, b);
+                }
+                Set(navBar, set, controls);
+            }
 
             UIModDialog dialog = ScenePart<UIModDialog>("UIModDialog");
             Set(dialog, "m_menu", MenuObject("ModDialog"));

@@ -161,6 +161,8 @@ public class DeckBuilder : MonoBehaviour
     public void Open(Action a_callback)
     {
         m_callback = a_callback;
+        // hidden since Start (and after each deal), shown while open
+        gameObject.SetActive(true);
         m_lastChallengeRarity = Challenge.Instance.Card.Rarity;
         SetActiveState<DeckBuilderState_In>();
     }

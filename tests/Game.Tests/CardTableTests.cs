@@ -231,7 +231,11 @@ namespace Game.Tests
             Scene<UIStrings>();
             Scene<GlobalStringLibrary>();
             Scene<LightingManager>();
-            Add<DeckBuilder>();
+            // the deck builder, its states under its state machine
+            DeckBuilder builder = Add<DeckBuilder>();
+            Component machine = (Component)typeof(DeckBuilder).GetField("m_stateMachine", Fields).GetValue(builder);
+            Boot.Set(machine, "m_states", new[] { typeof(DeckBuilderState_In), typeof(DeckBuilderState_SelectMode), typeof(DeckBuilderState_StartGame) }
+                .Select(t => (DeckBuilderState)Add(t, machine.transform, t.Name, 1)).ToArray());
             // every kind of card drawn with one template, an animated model
             CardTemplate template = Prefab<CardTemplate>();
             AnimatedProp prop = (AnimatedProp)Boot.EditorDefaults(template.gameObject.AddComponent<AnimatedProp>());
@@ -704,6 +708,59 @@ namespace Game.Tests
             {
                 InControl.InputManager.DetachDevice(pad);
             }
+        }
+
+        // Choosing a challenge on the challenge map: a challenge that is not the story's is refused; the story's one
+        // opens the deck builder (its challenge card dealt), whose start button on the nav bar starts the challenge
+        // through its setup to the map.
+        [Fact]
+        public void ChoosingAChallengeOpensTheDeckBuilderAndStartsIt()
+        {
+            CardTableScene.Build();
+            CardTableScene.Scene<UIInputManager>();
+            CardTableScene.Scene<CardTableChallengeProps>();
+            // the token manager's card containers (the challenge card's place on the table)
+            CardTableScene.Fill(TokenManager.Instance, TokenManager.Instance, 2);
+            ChallengeCard first = ChallengeManager.Instance.FirstCampaignChallengeCard;
+            ChallengeCard story = CardTableScene.CardPrefab<ChallengeCard>("challenge_story");
+            story.ChallengePrefab = CardTableScene.Prefab<Challenge>("challenge_story");
+            story.ChallengePrefab.Data.Id = "challenge_story";
+            story.ChallengePrefab.Data.Story = true;
+            CardTableScene.Furnish(story.ChallengePrefab, CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"));
+            Boot.Set(ChallengeManager.Instance.ChallengeSet.ChallengeTiers.First(), "m_challengeCardLinks", new List<CardLink> { new CardLink(first), new CardLink(story) });
+            // the challenge map's menu, which hides (a while) as the deck builder's shows
+            Menu menu = Boot.MenuObject("ChallengeMap");
+            Boot.EditorDefaults(Boot.ChildObject(menu, "Transition").AddComponent<Transition>());
+            Boot.Set(TheGame.Instance.GetComponentsInChildren<GameState_ChallengeMap>(true)[0], "m_challengeMapMenu", menu);
+            // the start screen's menus up, then the challenge map's over them
+            Until(() => MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name == "StartScreenReady");
+            List<string> entered = new List<string>();
+            TheGame.Instance.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
+            TheGame.Instance.SetActiveGameState<GameState_ChallengeMap>();
+            ChallengeMap.Instance.ResetChallengeMap();
+            Frames(0.5f);
+
+            ChallengeMap.Instance.Target = first;
+            ChallengeMap.Instance.ActivateTargetChallenge();
+            Frames(0.5f);
+            Assert.Null(Challenge.Instance);
+            ChallengeMap.Instance.Target = story;
+            ChallengeMap.Instance.ActivateTargetChallenge();
+            Until(() => DeckBuilder.Instance.ModeSelectableGroup.Selection.SelectedGroup == DeckBuilder.Instance.ModeSelectableGroup);
+            Assert.Equal("challenge_story", Challenge.Instance.Card.CardData.Id);
+            Assert.Contains(Challenge.Instance.Card, DeckBuilder.Instance.ChallengeContainer.Cards);
+
+            // the player presses the start button (F3, the pad's third action)
+            InControl.InputDevice pad = new InControl.InputDevice("pad");
+            InControl.InputManager.AttachDevice(pad);
+            pad.GetControl(InControl.InputControlType.Action3).Value = 1f;
+            Frames(0.1f);
+            pad.GetControl(InControl.InputControlType.Action3).Value = 0f;
+            InControl.InputManager.DetachDevice(pad);
+            Until(() => TheGame.Instance.ActiveGameState is GameState_Map);
+            // the setup goes straight on into the map (the game reports the state active once each is entered)
+            Assert.Equal(new[] { "GameState_ChallengeMap", "GameState_Map", "GameState_Map" }, entered);
+            Assert.Equal(1, Challenge.Instance.Data.TimesAttempted);
         }
     }
 }
