@@ -14,7 +14,7 @@ namespace Game.Tests
         {
             Steamworks.SteamRemoteStorage.FileDelete(ProfileUtils.PlayerProfileName + ".profile");
             foreach (string file in Directory.GetFiles(Application.persistentDataPath)) File.Delete(file);
-            PlayerPrefs.DeleteAll();
+            typeof(PlayerPrefs).GetField("s_values", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         }
 
         // A player who has played: New game's profile, saved in its slot.
