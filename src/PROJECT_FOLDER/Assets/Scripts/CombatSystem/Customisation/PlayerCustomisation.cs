@@ -435,6 +435,10 @@ public class PlayerCustomisation : MonoBehaviour
 
     private IEnumerator DoCache()
     {
+        // A cache with nothing to load would end inside StartCoroutine, before Cache keeps it in m_cacheCoroutine,
+        // which then never clears and WaitForCache waits forever.
+        yield return null;
+
         AssetBundleLoadAssetOperation genderLoadOp = null;
         PlayerGender customisedGender = Gender;
         if ( ( !m_gender.HasValue ) || ( m_gender.Value != customisedGender ) )
