@@ -594,6 +594,9 @@ namespace Host
                     Set(cards, "m_dealerCardMark", s_dealerMark);
                     Set(cards, "m_containerEffectConfig", ScriptableObject.CreateInstance<CardContainerEffectConfig>());
                 }
+                // The UI manager's table of the bindings' sprites and labels (art: none listed).
+                UIManager ui = go.GetComponent<UIManager>();
+                if (ui != null) Set(ui, "m_inputBinding", Child<UIInputBinding>(ui, "InputBinding"));
                 MenuManager menus = go.GetComponent<MenuManager>();
                 if (menus != null)
                 {

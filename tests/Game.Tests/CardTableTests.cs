@@ -201,6 +201,7 @@ namespace Game.Tests
         public static void Build()
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cards-" + Guid.NewGuid().ToString("N")));
+            StartScreenTests.FreshMachine(); // no profile of another test's
             Assert.Equal(new[] { "GameState_Init", "GameState_StartScreen" }, Boot.Run(3000, "GameState_StartScreen"));
             s_singletons.Clear();
             s_root = new GameObject("CardTable");

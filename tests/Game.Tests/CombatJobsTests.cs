@@ -815,6 +815,9 @@ namespace Game.Tests
             Set(levelIn, "m_skipObject", Add<UISelectable>(levelIn).transform);
             CardTableScene.Fill(levelIn, levelIn, 2);
             CardTableScene.Fill(typeof(GameState_Level_In).GetField("m_introCameras", Hidden).GetValue(levelIn), levelIn, 2);
+            UIShowcase showcase = (UIShowcase)typeof(GameState_Level_In).GetField("m_uiShowcase", Hidden).GetValue(levelIn);
+            InputHintButton hint = (InputHintButton)typeof(UIShowcase).GetField("m_continue", Hidden).GetValue(showcase);
+            CardTableScene.Fill(hint, hint, 1); // the showcase's hint, shown in the pad's style once the pad is first used
             Set(UI3D.Instance, "m_actionLights", new GameObject("ActionLights").AddComponent<LightGroup>());
             Set(Voice.Instance, "m_audioSource", Voice.Instance.gameObject.AddComponent<AudioSource>());
             CardTableScene.Scene<LightingManager>();
