@@ -58,7 +58,7 @@ namespace UnityEngine
 
     public sealed class GUILayoutOption { }
 
-    public enum EventType { KeyDown = 4, Repaint = 7, Layout = 8 }
+    public enum EventType { KeyDown = 4, Repaint = 7 }
 
     // The GUI event being handled; null outside a GUI pass, and no GUI pass runs here.
     public class Event
