@@ -18,16 +18,16 @@ namespace Host
         // that do the editor's part are public: the tests build the other scenes' objects with them.
         static GameObject s_prefabs;
 
-        // Builds the scene and steps frames of deltaTime until the state named stopState is entered or
-        // maxFrames have run; returns the names of the states entered, in order.
-        public static List<string> Run(int maxFrames, string stopState, float deltaTime = 1f / 30f)
+        // Builds the scene and steps frames of a thirtieth of a second until the state named stopState is entered
+        // or maxFrames have run; returns the names of the states entered, in order.
+        public static List<string> Run(int maxFrames, string stopState)
         {
-            return Run(maxFrames, stopState, new string[0], deltaTime);
+            return Run(maxFrames, stopState, new string[0]);
         }
 
         // The same with the player's presses, delivered in order, each as soon as its button can take it; the run
         // stops at stopState only once every press is delivered.
-        public static List<string> Run(int maxFrames, string stopState, IList<string> presses, float deltaTime = 1f / 30f)
+        public static List<string> Run(int maxFrames, string stopState, IList<string> presses)
         {
             List<string> entered = new List<string>();
             s_content = false;
@@ -40,7 +40,7 @@ namespace Host
             int pressed = 0;
             for (int frame = 0; frame < maxFrames && !EngineLoop.QuitRequested; frame++)
             {
-                EngineLoop.Step(deltaTime);
+                EngineLoop.Step(1f / 30f);
                 if (!s_content && AssetManager.Instance != null && AssetBundleManager.Instance != null) Content(AssetManager.Instance);
                 if (pressed < presses.Count && Press(presses[pressed])) pressed++;
                 if (pressed == presses.Count && entered.Count > 0 && entered[entered.Count - 1] == stopState) break;
@@ -466,7 +466,7 @@ namespace Host
         }
 
         // The 3D UI with its NGUI camera.
-        public static GameObject UI3DPrefab()
+        static GameObject UI3DPrefab()
         {
             Component ui = Prefab(typeof(UI3D));
             GameObject camera = new GameObject("UICamera", typeof(Camera));
@@ -579,9 +579,9 @@ namespace Host
                 }
                 // The card manager's templates, borders, effect sets and rarity appearances sit beside it; its high score
                 // traits link to theirs; its dealer's mark and container effects are assets (blank).
-                if (go.GetComponent<CardManager>() != null)
+                CardManager cards = go.GetComponent<CardManager>();
+                if (cards != null)
                 {
-                    CardManager cards = go.GetComponent<CardManager>();
                     cards.HighScoreCardTrait.TraitLink.m_id = "trait_high_score";
                     cards.HighScoreShortCardTrait.TraitLink.m_id = "trait_high_score_short";
                     foreach (Type part in new[] { typeof(CardManagerTemplates), typeof(CardManagerBorders), typeof(CardManagerEffectSets) })
