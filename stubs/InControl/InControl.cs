@@ -1,6 +1,6 @@
 // Stand-in for InControl (Gallant Games' input library): devices, controls, player actions and their
 // bindings. Written from the game's calls. No device is attached unless one is given: the active device is
-// InputDevice.Null, whose controls read zero, so with no device nothing is pressed. The start or a test may attach
+// InputDevice.Null, whose controls read zero, so with no device nothing is pressed. A test may attach
 // a device (InputManager.AttachDevice) and set its controls' values: the last attached one is the active device. Bindings are kept,
 // compared by what they bind, listed as set, and saved to and loaded from a string.
 using System;
@@ -97,7 +97,7 @@ namespace InControl
         public override string ToString() { return Name; }
     }
 
-    // The device list: empty until the start or a test attaches a device; the last attached one is active.
+    // The device list: empty until a test attaches a device; the last attached one is active.
     public static class InputManager
     {
         private static readonly List<InputDevice> s_attached = new List<InputDevice>();
