@@ -93,12 +93,12 @@ namespace Game.Tests
 
         public static T Prefab<T>(string a_name = null) where T : Component
         {
-            GameObject go = new GameObject(a_name ?? typeof(T).Name);
-            go.transform.SetParent(s_prefabs.transform);
-            return (T)Boot.EditorDefaults(go.AddComponent<T>());
+            T c = (T)Boot.Prefab(typeof(T));
+            if (a_name != null) c.name = a_name;
+            return c;
         }
 
-        static Model AnimatedModel(string a_name, RuntimeAnimatorController a_controller)
+        public static Model AnimatedModel(string a_name, RuntimeAnimatorController a_controller)
         {
             Model model = Prefab<Model>(a_name);
             model.Animator = Boot.ChildObject(model, "Animator").AddComponent<Animator>();

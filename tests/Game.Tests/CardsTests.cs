@@ -1,4 +1,3 @@
-using System.Reflection;
 using NodeCanvas.Framework;
 using ParadoxNotion.Serialization;
 using UnityEngine;
@@ -45,7 +44,7 @@ namespace Game.Tests
             GameObject playerObject = new GameObject("player");
             Player player = playerObject.AddComponent<Player>();
             PlayerGoldStat gold = playerObject.AddComponent<PlayerGoldStat>();
-            typeof(Player).GetField("m_gold", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player, gold);
+            Host.Boot.Set(player, "m_gold", gold);
             gold.Init(10);
             int changed = 0;
             gold.OnUpdated += (a_mod, a_diff) => changed += a_diff;

@@ -16,9 +16,7 @@ namespace Game.Tests
 
         private T Make<T>(Transform a_parent, string a_name) where T : Component
         {
-            GameObject go = new GameObject(a_name);
-            go.transform.SetParent(a_parent ?? m_assets.transform);
-            return (T)EditorDefaults(go.AddComponent<T>());
+            return Child<T>(a_parent ?? m_assets.transform, a_name);
         }
 
         // A scene object as saved: its serialized fields set before it wakes.
@@ -856,14 +854,13 @@ namespace Game.Tests
             Set(skeleton.AISpawnerPrefab.Templates[0].Ref, "m_skipIntro", true); // no showcase moment
             CombatTask task = SavedCombatTask();
             CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("fight_a", task), CardTableScene.EncounterCardPrefab("fight_b", task));
-            typeof(CardTableTests).GetMethod("EnterMap", Hidden).Invoke(null, null);
+            CardTableTests.EnterMap();
             Card.Create(skeleton, DeckManager.Instance.EnemyContainer, true);
             MapLayout layout = Map.Instance.MapLayout;
             MapLayoutSlot next = layout.GetSlot(layout.Entry.GridPosition + Vector2.right), far = layout.GetSlot(layout.Entry.GridPosition + 2 * Vector2.right);
             EncounterCard fight = (EncounterCard)next.Cards[0];
-            System.Reflection.MethodInfo press = typeof(CardTableTests).GetMethod("Press", Hidden);
-            Assert.False((bool)press.Invoke(null, new object[] { far.Selectable })); // two slots away
-            Assert.True((bool)press.Invoke(null, new object[] { next.Selectable }));
+            Assert.False(CardTableTests.Press(far.Selectable)); // two slots away
+            Assert.True(CardTableTests.Press(next.Selectable));
             System.Collections.Generic.List<string> entered = new System.Collections.Generic.List<string> { "GameState_Map" };
             void Watch(int a_frames)
             {

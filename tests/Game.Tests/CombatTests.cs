@@ -8,13 +8,6 @@ namespace Game.Tests
     [Collection("EngineLoop")]
     public class CombatTests
     {
-        private static T AddChild<T>(Transform a_parent, string a_name) where T : Component
-        {
-            GameObject go = new GameObject(a_name);
-            go.transform.SetParent(a_parent);
-            return go.AddComponent<T>();
-        }
-
         private static Targetable MakeTargetable(string a_name, TeamType a_team)
         {
             GameObject go = new GameObject(a_name);
@@ -30,8 +23,8 @@ namespace Game.Tests
         {
             Targetable source = MakeTargetable("source", TeamType.Player);
             Targetable target = MakeTargetable("target", TeamType.Enemy);
-            CombatEffectContainer container = AddChild<CombatEffectContainer>(source.transform, "attack");
-            CombatEffectDamage damage = AddChild<CombatEffectDamage>(container.transform, "damage");
+            CombatEffectContainer container = Host.Boot.Child<CombatEffectContainer>(source, "attack");
+            CombatEffectDamage damage = Host.Boot.Child<CombatEffectDamage>(container, "damage");
             JsonUtility.FromJsonOverwrite("{\"m_amount\": 60}", damage);
             EngineLoop.Step(0.1f);
             CombatEffect.CanProcess = true;

@@ -4,6 +4,7 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.CardTableTests;
 using TheGame = GameLib::Game;
 
 namespace Game.Tests
@@ -16,11 +17,6 @@ namespace Game.Tests
             Boot.Stop();
         }
 
-        static void Until(System.Func<bool> a_condition)
-        {
-            for (int frame = 0; frame < 1800 && !a_condition(); frame++) EngineLoop.Step(1f / 30f);
-        }
-
         // The first-run helper's gender choice as the editor has it: its menu, a carousel of the two gender cards.
         static CarouselBrowser GenderChoice()
         {
@@ -28,13 +24,7 @@ namespace Game.Tests
             go.SetActive(false);
             CustomisationHelper helper = (CustomisationHelper)Boot.EditorDefaults(go.AddComponent<CustomisationHelper>());
             Boot.Set(helper, "m_genderChoiceMenu", Boot.MenuObject("GenderChoice"));
-            GameObject carousel = Boot.ChildObject(helper, "Carousel");
-            CardContainer container = (CardContainer)Boot.EditorDefaults(carousel.AddComponent<CardContainer>());
-            Boot.Set(container, "m_layoutPrefab", CardTableScene.Prefab<CarouselLayout>());
-            Boot.Set(container, "m_cardsSelectable", true);
-            Boot.Set(container, "m_selectableGroup", Boot.EditorDefaults(carousel.AddComponent<UISelectableGroup>()));
-            CarouselBrowser browser = (CarouselBrowser)Boot.EditorDefaults(carousel.AddComponent<CarouselBrowser>());
-            Boot.Set(helper, "m_carouselBrowser", browser);
+            CarouselBrowser browser = Carousel(helper);
             CustomisationCard Gender(string a_id, PlayerGender a_gender)
             {
                 CustomisationCard card = CardTableScene.CardPrefab<CustomisationCard>(a_id);
@@ -107,9 +97,7 @@ namespace Game.Tests
             foreach (string gender in new[] { "male", "female" })
             {
                 CustomisationModel model = Boot.Child<CustomisationModel>(display, gender);
-                Model body = CardTableScene.Prefab<Model>(gender);
-                body.Animator = Boot.ChildObject(body, "Animator").AddComponent<Animator>();
-                body.Animator.gameObject.AddComponent<AnimatorEvents>();
+                Model body = CardTableScene.AnimatedModel(gender, null);
                 Boot.EditorDefaults(body.gameObject.AddComponent<PlayerSkin>());
                 Boot.Set(model, "m_modelPrefab", body);
                 Boot.Set(display, "m_" + gender + "Model", model);

@@ -46,7 +46,7 @@ namespace Game.Tests
 
         private static void Restart()
         {
-            for (int i = 0; i < 10; i++) EngineLoop.Step(k_frame); // the profile's save reaches the cloud
+            RunEndTests.Frames(10); // the profile's save reaches the cloud
             Close();
             Start();
         }

@@ -1,6 +1,7 @@
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Host.Boot;
 
 namespace Game.Tests
 {
@@ -10,11 +11,6 @@ namespace Game.Tests
     // score values show the change.
     public class Platform2Tests
     {
-        private static void Set(object a_target, string a_field, object a_value)
-        {
-            a_target.GetType().GetField(a_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(a_target, a_value);
-        }
-
         private static FixedCamera Placement(Vector3 a_position)
         {
             GameObject go = new GameObject("placement");

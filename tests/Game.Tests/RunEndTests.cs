@@ -42,9 +42,7 @@ namespace Game.Tests
         private static Token MakeToken()
         {
             TokenAppearance look = (TokenAppearance)Boot.Prefab(typeof(TokenAppearance));
-            Model model = (Model)Boot.Prefab(typeof(Model));
-            model.Animator = Boot.ChildObject(model, "Animator").AddComponent<Animator>();
-            model.Animator.gameObject.AddComponent<AnimatorEvents>();
+            Model model = CardTableScene.AnimatedModel("Model", null);
             model.gameObject.AddComponent<MeshRenderer>();
             model.gameObject.AddComponent<BoxCollider>();
             Boot.Set(look, "m_modelPrefab", model);
@@ -134,9 +132,7 @@ namespace Game.Tests
                 Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerBorders>());
                 Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerEffectSets>());
                 // The challenge cards' template: a blank model, its own animated prop.
-                Model model = (Model)Boot.Prefab(typeof(Model));
-                model.Animator = Boot.ChildObject(model, "Animator").AddComponent<Animator>();
-                model.Animator.gameObject.AddComponent<AnimatorEvents>();
+                Model model = CardTableScene.AnimatedModel("Model", null);
                 model.gameObject.AddComponent<UIPanel>();
                 CardTemplate template = (CardTemplate)Boot.EditorDefaults(model.gameObject.AddComponent<CardTemplate>());
                 Boot.Set(template, "m_animatedProp", Boot.EditorDefaults(model.gameObject.AddComponent<AnimatedProp>()));
@@ -153,16 +149,10 @@ namespace Game.Tests
         {
             if (AssetManager.Instance.Cards.GetById(a_id) is ChallengeCard known)
                 return known;
-            ChallengeCard card = (ChallengeCard)Boot.Prefab(typeof(ChallengeCard));
-            card.name = a_id;
-            card.gameObject.AddComponent<LocalStringLibrary>();
-            card.gameObject.AddComponent<MotionController>();
-            Boot.Set(card, "m_assetGuid", a_id);
-            Boot.Set(card, "m_cardData", new Fentera.Data.CardData { Id = a_id });
+            ChallengeCard card = CardTableScene.CardPrefab<ChallengeCard>(a_id);
             Challenge challenge = (Challenge)Boot.Prefab(typeof(Challenge));
             Boot.Set(challenge, "m_data", new Fentera.Data.ChallengeData { Id = a_id });
             card.ChallengePrefab = challenge;
-            AssetManager.Instance.Cards.Add(card);
             return card;
         }
 
@@ -237,7 +227,7 @@ namespace Game.Tests
             get { return typeof(GameState).Assembly.GetType("Game").GetProperty("Instance").GetValue(null); }
         }
 
-        private static void Frames(int a_count)
+        internal static void Frames(int a_count)
         {
             for (int i = 0; i < a_count; i++)
                 EngineLoop.Step(1f / 30f);
@@ -631,12 +621,10 @@ namespace Game.Tests
             List<string> entered = new List<string>();
             GameLib::Game.GameStateDelegate enter = a_state => entered.Add(a_state.GetType().Name);
             TheGame.OnGameStateEntered += enter;
-            for (int frame = 0; frame < 600 && !Boot.Press("NewGame"); frame++)
-                Frames(1);
+            CardTableTests.Until(() => Boot.Press("NewGame"));
             Frames(1);
             intro.RegisterIntroItem(items[0]);
-            for (int frame = 0; frame < 3000 && !menu.gameObject.activeSelf; frame++)
-                Frames(1);
+            CardTableTests.Until(() => menu.gameObject.activeSelf);
             Assert.IsType<GameState_Intro>(TheGame.ActiveGameState);
             Assert.Equal(2, Get<List<IntroItem>>(intro, "m_introItems").Count);
             Assert.All(shown, a_object => Assert.True(a_object.activeSelf));

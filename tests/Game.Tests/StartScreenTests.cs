@@ -24,11 +24,6 @@ namespace Game.Tests
             Host.Boot.Stop();
         }
 
-        static void Steps(int a_frames)
-        {
-            for (int i = 0; i < a_frames; i++) EngineLoop.Step(1f / 30f);
-        }
-
         static string Menu()
         {
             return MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name;
@@ -87,8 +82,8 @@ namespace Game.Tests
             SavedNewGame();
             Host.Boot.Run(300, null, new[] { "Mods" });
             string open = Menu();
-            while (!Host.Boot.Press("Cancel")) Steps(1);
-            Steps(90);
+            CardTableTests.Until(() => Host.Boot.Press("Cancel"));
+            RunEndTests.Frames(90);
             string back = Menu();
             Host.Boot.Stop();
 
@@ -105,8 +100,8 @@ namespace Game.Tests
             Host.Boot.Run(300, null, new[] { "Store" });
             string open = Menu();
             int listed = UnityEngine.Object.FindObjectsOfType<AddonContentUIItem>().Length;
-            while (!Host.Boot.Press("Cancel")) Steps(1);
-            Steps(90);
+            CardTableTests.Until(() => Host.Boot.Press("Cancel"));
+            RunEndTests.Frames(90);
             string back = Menu();
             Host.Boot.Stop();
 
@@ -125,7 +120,7 @@ namespace Game.Tests
             try
             {
                 Host.Boot.Run(3000, "GameState_StartScreen");
-                Steps(60);
+                RunEndTests.Frames(60);
                 Transform logos = StartScreenController.Instance.transform;
                 bool chinese = logos.Find("m_chineseLogo").gameObject.activeSelf, english = logos.Find("m_defaultLogo").gameObject.activeSelf;
                 Host.Boot.Stop();
