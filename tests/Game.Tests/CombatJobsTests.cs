@@ -1,9 +1,11 @@
+extern alias GameLib;
 using System;
 using InControl;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 using static Host.Boot;
+using TheGame = GameLib::Game;
 
 namespace Game.Tests
 {
@@ -53,18 +55,16 @@ namespace Game.Tests
             return clip;
         }
 
-        // The game's Game class (this namespace hides its name).
-        private static readonly Type s_game = typeof(GameState).Assembly.GetType("Game");
-        private Component m_game;
+        private TheGame m_game;
 
         private void Enter<T>() where T : GameState
         {
-            s_game.GetMethod("SetActiveGameState").MakeGenericMethod(typeof(T)).Invoke(m_game, null);
+            m_game.SetActiveGameState<T>();
         }
 
         private GameState Active()
         {
-            return (GameState)s_game.GetProperty("ActiveGameState").GetValue(m_game);
+            return m_game.ActiveGameState;
         }
 
         // The first scene's part that combat looks up: the game with its level states, input, strings, bundles, profile,
@@ -72,7 +72,7 @@ namespace Game.Tests
         private void BuildGame()
         {
             Stop(); // other tests' objects out of the scene
-            s_game.GetField("IsDevRun").SetValue(null, true);
+            TheGame.IsDevRun = true;
             m_assets = new GameObject("Assets");
             m_assets.SetActive(false);
             new GameObject("InControl").AddComponent<InControlManager>();
@@ -82,7 +82,7 @@ namespace Game.Tests
 
             GameObject root = new GameObject("Game");
             root.SetActive(false);
-            m_game = root.AddComponent(s_game);
+            m_game = root.AddComponent<TheGame>();
             GameState[] states = { Make<GameState_Level_Play>(root.transform, "Play"), Make<GameState_Level_Pause>(root.transform, "Pause"), Make<GameState_Level_In>(root.transform, "In"), Make<GameState_Level_Out>(root.transform, "Out") };
             Set(m_game, "m_gameStates", states);
             Set(m_game, "m_initialGameState", states[0]);
@@ -415,7 +415,7 @@ namespace Game.Tests
             Frames(60);
             Assert.Equal(25f, player.CurrentHealth);
 
-            s_game.GetField("IsDevRun").SetValue(null, false);
+            TheGame.IsDevRun = false;
             Stop();
         }
 
@@ -433,7 +433,7 @@ namespace Game.Tests
         private void EndLevel(InputDevice a_pad)
         {
             InControl.InputManager.DetachDevice(a_pad);
-            s_game.GetField("IsDevRun").SetValue(null, false);
+            TheGame.IsDevRun = false;
             Stop();
         }
 
@@ -792,7 +792,7 @@ namespace Game.Tests
         // 3D UI's action lights, the stat hand's health card, the end-run menus, the combat HUD and the level's day scene.
         private void BuildLevelForTheMap()
         {
-            m_game = (Component)s_game.GetProperty("Instance").GetValue(null);
+            m_game = TheGame.Instance;
             m_assets = new GameObject("Assets");
             m_assets.SetActive(false);
             BuildLevel();

@@ -221,10 +221,9 @@ namespace Game.Tests
             return component;
         }
 
-        // The game's Game class, which the tests' namespace hides.
-        private static dynamic TheGame
+        private static GameLib::Game TheGame
         {
-            get { return typeof(GameState).Assembly.GetType("Game").GetProperty("Instance").GetValue(null); }
+            get { return GameLib::Game.Instance; }
         }
 
         internal static void Frames(int a_count)
@@ -619,8 +618,7 @@ namespace Game.Tests
             for (int i = 0; i < items.Length; i++)
                 Boot.Set(items[i], "m_objects", new[] { shown[i] });
             List<string> entered = new List<string>();
-            GameLib::Game.GameStateDelegate enter = a_state => entered.Add(a_state.GetType().Name);
-            TheGame.OnGameStateEntered += enter;
+            TheGame.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
             CardTableTests.Until(() => Boot.Press("NewGame"));
             Frames(1);
             intro.RegisterIntroItem(items[0]);
