@@ -21,16 +21,6 @@ namespace Game.Tests
             return Child<T>(a_parent ?? m_assets.transform, a_name);
         }
 
-        // A scene object as saved: its serialized fields set before it wakes.
-        private static T Live<T>(string a_name) where T : Component
-        {
-            GameObject go = new GameObject(a_name);
-            go.SetActive(false);
-            T component = (T)EditorDefaults(go.AddComponent<T>());
-            go.SetActive(true);
-            return component;
-        }
-
         private static T Add<T>(Component a_on) where T : Component
         {
             return (T)EditorDefaults(a_on.gameObject.AddComponent<T>());
@@ -77,8 +67,8 @@ namespace Game.Tests
             m_assets.SetActive(false);
             new GameObject("InControl").AddComponent<InControlManager>();
             new GameObject("Strings").AddComponent<GlobalStrings>();
-            Live<Fentera.InputManager>("Input");
-            Live<Fentera.Settings.SettingsManager>("Settings");
+            RunEndTests.Manager<Fentera.InputManager>();
+            RunEndTests.Manager<Fentera.Settings.SettingsManager>();
 
             GameObject root = new GameObject("Game");
             root.SetActive(false);
@@ -89,10 +79,10 @@ namespace Game.Tests
             root.SetActive(true);
             new GameObject("Actors").AddComponent<ActorManager>();
             new GameObject("Combat").AddComponent<CombatManager>();
-            Live<AssetBundleManager>("Bundles");
-            Live<ProfileManager>("Profiles").Reset(); // none saved
-            Live<ModManager>("Mods");
-            Live<AssetManager>("AssetLibraries");
+            RunEndTests.Manager<AssetBundleManager>();
+            RunEndTests.Manager<ProfileManager>().Reset(); // none saved
+            RunEndTests.Manager<ModManager>();
+            RunEndTests.Manager<AssetManager>();
             new GameObject("PlayerCamera", typeof(Camera)).AddComponent<Fentera.Cameras.PlayerCamera>();
         }
 
@@ -101,7 +91,7 @@ namespace Game.Tests
         {
             CombatEffect.CanProcess = true; // as GameState_Level_In's LoadLevel sets it
             new GameObject("Levels").AddComponent<LevelManager>();
-            Live<AIManager>("AI");
+            RunEndTests.Manager<AIManager>();
             GameObject go = new GameObject("Level");
             go.SetActive(false);
             SpawnSet spawns = new SpawnSet { PlayerSpawn = new GameObject("PlayerSpawn").transform, EnemyAISpawns = new Transform[0], FriendlyAISpawns = new Transform[0] };
@@ -634,7 +624,7 @@ namespace Game.Tests
         // one wave (no enemies, no companions), the companions' stair marks, the ending's card swarm (its manager off).
         private void BuildBossStage(GameObject a_boss, GameObject a_dealer)
         {
-            Live<BossBattleHelper>("BossBattleHelper");
+            RunEndTests.Manager<BossBattleHelper>();
             GameObject go = new GameObject("BossBattle");
             go.SetActive(false);
             BossBattleManager boss = (BossBattleManager)EditorDefaults(go.AddComponent<BossBattleManager>());
@@ -715,10 +705,10 @@ namespace Game.Tests
             Set(hand, "m_container", Make<CardContainer>(hand.transform, "Container"));
             Set(deckManager, "m_playerCompanionHand", hand);
             deck.SetActive(true);
-            CardCamera camera = Live<CardCamera>("CardCamera");
+            CardCamera camera = RunEndTests.Manager<CardCamera>();
             Set(camera, "m_mapCamera", Make<FixedCamera>(camera.transform, "Map"));
-            Live<CombatStats>("CombatStats");
-            Live<EquipmentStats>("EquipmentStats");
+            RunEndTests.Manager<CombatStats>();
+            RunEndTests.Manager<EquipmentStats>();
         }
 
         // A combat won in full: the map's combat task (as its encounter runs it) sets up and enters GameState_Level_In;
@@ -826,7 +816,7 @@ namespace Game.Tests
             Add<MultiColourCardTemplateFillArtConfig>(health);
             AssetManager.Instance.Cards.Add(health);
             Set(DeckManager.Instance.StatHand, "m_statCardPrefabs", new StatCard[] { health });
-            Set(MenuManager.Instance, "m_endRunMenuManager", Live<EndRunMenuManager>("EndRunMenus"));
+            Set(MenuManager.Instance, "m_endRunMenuManager", RunEndTests.Manager<EndRunMenuManager>());
             GameObject hud = new GameObject("CombatHUD"); // its timer, bars and floating health bar (blank)
             hud.SetActive(false);
             Set(UI2D.Instance, "m_combatHud", EditorDefaults(hud.AddComponent<CombatHUD>()));
@@ -901,7 +891,7 @@ namespace Game.Tests
         public void TrapStrikesEachCycleAndTheLevelHasTraps()
         {
             InputDevice pad = StartLevel();
-            Destroyable barrel = Live<Destroyable>("Barrel");
+            Destroyable barrel = RunEndTests.Manager<Destroyable>();
             Add<Targetable>(barrel);
             GameObject go = new GameObject("Trap");
             go.SetActive(false);

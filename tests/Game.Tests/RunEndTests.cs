@@ -211,7 +211,7 @@ namespace Game.Tests
         }
 
         // A scene object, its fields set before it wakes.
-        private static T Manager<T>(Action<T> a_setup = null) where T : Component
+        internal static T Manager<T>(Action<T> a_setup = null) where T : Component
         {
             GameObject go = new GameObject(typeof(T).Name);
             go.SetActive(false);
