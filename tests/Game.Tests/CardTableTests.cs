@@ -43,8 +43,7 @@ namespace Game.Tests
 
         static Component Add(Type a_type, Transform a_parent, string a_name, int a_depth)
         {
-            GameObject go = new GameObject(a_name);
-            go.transform.SetParent(a_parent);
+            GameObject go = Boot.ChildObject(a_parent, a_name);
             Component c = Boot.EditorDefaults(go.AddComponent(a_type));
             if (c is Animator) go.AddComponent<AnimatorEvents>();
             if (c is UILabel) Boot.EditorDefaults(go.AddComponent<UILocalize>());

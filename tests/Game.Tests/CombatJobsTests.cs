@@ -192,8 +192,7 @@ namespace Game.Tests
             Set(combat, "m_stunAttack", MakeAttack(combat.transform, "Bash", 10f));
             Set(combat, "m_noTargetStunAttack", MakeAttack(combat.transform, "Bash", 10f));
 
-            GameObject go = new GameObject("PlayerController");
-            go.transform.SetParent(m_assets.transform);
+            GameObject go = ChildObject(m_assets.transform, "PlayerController");
             Add<Targetable>(go.transform).Team = TeamType.Player;
             Add<Destroyable>(go.transform);
             Add<NavMeshAgent>(go.transform);
@@ -248,8 +247,7 @@ namespace Game.Tests
 
         private GameObject EnemyPrefab(string a_name, RuntimeAnimatorController a_animations, params Fentera.Action[] a_actions)
         {
-            GameObject go = new GameObject(a_name);
-            go.transform.SetParent(m_assets.transform);
+            GameObject go = ChildObject(m_assets.transform, a_name);
             Add<Targetable>(go.transform).Team = TeamType.Enemy; // a companion's prefab is on the player's
             Add<Destroyable>(go.transform);
             Add<NavMeshAgent>(go.transform);
@@ -643,11 +641,9 @@ namespace Game.Tests
             Set(boss, "m_placements", placements);
             BossBattleManager.CardSwarmData swarm = (BossBattleManager.CardSwarmData)Defaults(new BossBattleManager.CardSwarmData());
             swarm.numCards = 2;
-            swarm.cardSwarmPool = new[] { new GameObject("Card") };
-            swarm.cardSwarmPool[0].transform.SetParent(m_assets.transform);
+            swarm.cardSwarmPool = new[] { ChildObject(m_assets.transform, "Card") };
             swarm.manager = Make<CardParticleManagerBossBattle>(go.transform, "Swarm");
             swarm.manager.gameObject.SetActive(false);
-            swarm.manager.transform.SetParent(go.transform);
             foreach (string orbit in new[] { "m_orbit", "m_structure" })
             {
                 CardParticleObjectController controller = Make<CardParticleObjectController>(go.transform, orbit);
