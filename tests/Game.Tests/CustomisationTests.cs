@@ -134,6 +134,9 @@ namespace Game.Tests
             // its states, and the carousel a choice is dealt on (a state's and the UI's)
             UICustomisationStateMachine machine = (UICustomisationStateMachine)typeof(UICustomisation).GetField("m_stateMachine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ui);
             CarouselBrowser carousel = Carousel(ui);
+            // its sub-carousel of a card's colours, with its buttons
+            CardTableScene.Fill(carousel, carousel, 2);
+            Boot.Set(typeof(CarouselBrowser).GetField("m_subCarouselContainer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(carousel), "m_layoutPrefab", CardTableScene.Prefab<CarouselLayout>());
             Boot.Set(machine, "m_states", new UICustomisationState[] { State<UICustomisationState_In>(machine), State<UICustomisationState_Summary>(machine), State<UICustomisationState_ChooseCarousel>(machine, carousel), State<UICustomisationState_Out>(machine) });
             // the player's palettes of hair and warpaint colours, two each
             HairColourDefinitions hair = ScriptableObject.CreateInstance<HairColourDefinitions>();
@@ -167,9 +170,6 @@ namespace Game.Tests
             Boot.Set(container, "m_selectableGroup", Boot.EditorDefaults(carousel.AddComponent<UISelectableGroup>()));
             CarouselBrowser browser = (CarouselBrowser)Boot.EditorDefaults(carousel.AddComponent<CarouselBrowser>());
             Boot.Set(a_parent, "m_carouselBrowser", browser);
-            // its sub-carousel of a card's colours, with its buttons
-            CardTableScene.Fill(browser, browser, 2);
-            Boot.Set(typeof(CarouselBrowser).GetField("m_subCarouselContainer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser), "m_layoutPrefab", CardTableScene.Prefab<CarouselLayout>());
             return browser;
         }
 
