@@ -1,9 +1,11 @@
+extern alias GameLib;
 using System;
 using InControl;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 using static Host.Boot;
+using TheGame = GameLib::Game;
 
 namespace Game.Tests
 {
@@ -16,19 +18,7 @@ namespace Game.Tests
 
         private T Make<T>(Transform a_parent, string a_name) where T : Component
         {
-            GameObject go = new GameObject(a_name);
-            go.transform.SetParent(a_parent ?? m_assets.transform);
-            return (T)EditorDefaults(go.AddComponent<T>());
-        }
-
-        // A scene object as saved: its serialized fields set before it wakes.
-        private static T Live<T>(string a_name) where T : Component
-        {
-            GameObject go = new GameObject(a_name);
-            go.SetActive(false);
-            T component = (T)EditorDefaults(go.AddComponent<T>());
-            go.SetActive(true);
-            return component;
+            return Child<T>(a_parent ?? m_assets.transform, a_name);
         }
 
         private static T Add<T>(Component a_on) where T : Component
@@ -55,18 +45,16 @@ namespace Game.Tests
             return clip;
         }
 
-        // The game's Game class (this namespace hides its name).
-        private static readonly Type s_game = typeof(GameState).Assembly.GetType("Game");
-        private Component m_game;
+        private TheGame m_game;
 
         private void Enter<T>() where T : GameState
         {
-            s_game.GetMethod("SetActiveGameState").MakeGenericMethod(typeof(T)).Invoke(m_game, null);
+            m_game.SetActiveGameState<T>();
         }
 
         private GameState Active()
         {
-            return (GameState)s_game.GetProperty("ActiveGameState").GetValue(m_game);
+            return m_game.ActiveGameState;
         }
 
         // The first scene's part that combat looks up: the game with its level states, input, strings, bundles, profile,
@@ -74,27 +62,27 @@ namespace Game.Tests
         private void BuildGame()
         {
             Stop(); // other tests' objects out of the scene
-            s_game.GetField("IsDevRun").SetValue(null, true);
+            TheGame.IsDevRun = true;
             m_assets = new GameObject("Assets");
             m_assets.SetActive(false);
             new GameObject("InControl").AddComponent<InControlManager>();
             new GameObject("Strings").AddComponent<GlobalStrings>();
-            Live<Fentera.InputManager>("Input");
-            Live<Fentera.Settings.SettingsManager>("Settings");
+            RunEndTests.Manager<Fentera.InputManager>();
+            RunEndTests.Manager<Fentera.Settings.SettingsManager>();
 
             GameObject root = new GameObject("Game");
             root.SetActive(false);
-            m_game = root.AddComponent(s_game);
+            m_game = root.AddComponent<TheGame>();
             GameState[] states = { Make<GameState_Level_Play>(root.transform, "Play"), Make<GameState_Level_Pause>(root.transform, "Pause"), Make<GameState_Level_In>(root.transform, "In"), Make<GameState_Level_Out>(root.transform, "Out") };
             Set(m_game, "m_gameStates", states);
             Set(m_game, "m_initialGameState", states[0]);
             root.SetActive(true);
             new GameObject("Actors").AddComponent<ActorManager>();
             new GameObject("Combat").AddComponent<CombatManager>();
-            Live<AssetBundleManager>("Bundles");
-            Live<ProfileManager>("Profiles").Reset(); // none saved
-            Live<ModManager>("Mods");
-            Live<AssetManager>("AssetLibraries");
+            RunEndTests.Manager<AssetBundleManager>();
+            RunEndTests.Manager<ProfileManager>().Reset(); // none saved
+            RunEndTests.Manager<ModManager>();
+            RunEndTests.Manager<AssetManager>();
             new GameObject("PlayerCamera", typeof(Camera)).AddComponent<Fentera.Cameras.PlayerCamera>();
         }
 
@@ -103,7 +91,7 @@ namespace Game.Tests
         {
             CombatEffect.CanProcess = true; // as GameState_Level_In's LoadLevel sets it
             new GameObject("Levels").AddComponent<LevelManager>();
-            Live<AIManager>("AI");
+            RunEndTests.Manager<AIManager>();
             GameObject go = new GameObject("Level");
             go.SetActive(false);
             SpawnSet spawns = new SpawnSet { PlayerSpawn = new GameObject("PlayerSpawn").transform, EnemyAISpawns = new Transform[0], FriendlyAISpawns = new Transform[0] };
@@ -204,8 +192,7 @@ namespace Game.Tests
             Set(combat, "m_stunAttack", MakeAttack(combat.transform, "Bash", 10f));
             Set(combat, "m_noTargetStunAttack", MakeAttack(combat.transform, "Bash", 10f));
 
-            GameObject go = new GameObject("PlayerController");
-            go.transform.SetParent(m_assets.transform);
+            GameObject go = ChildObject(m_assets.transform, "PlayerController");
             Add<Targetable>(go.transform).Team = TeamType.Player;
             Add<Destroyable>(go.transform);
             Add<NavMeshAgent>(go.transform);
@@ -260,8 +247,7 @@ namespace Game.Tests
 
         private GameObject EnemyPrefab(string a_name, RuntimeAnimatorController a_animations, params Fentera.Action[] a_actions)
         {
-            GameObject go = new GameObject(a_name);
-            go.transform.SetParent(m_assets.transform);
+            GameObject go = ChildObject(m_assets.transform, a_name);
             Add<Targetable>(go.transform).Team = TeamType.Enemy; // a companion's prefab is on the player's
             Add<Destroyable>(go.transform);
             Add<NavMeshAgent>(go.transform);
@@ -417,7 +403,7 @@ namespace Game.Tests
             Frames(60);
             Assert.Equal(25f, player.CurrentHealth);
 
-            s_game.GetField("IsDevRun").SetValue(null, false);
+            TheGame.IsDevRun = false;
             Stop();
         }
 
@@ -435,7 +421,7 @@ namespace Game.Tests
         private void EndLevel(InputDevice a_pad)
         {
             InControl.InputManager.DetachDevice(a_pad);
-            s_game.GetField("IsDevRun").SetValue(null, false);
+            TheGame.IsDevRun = false;
             Stop();
         }
 
@@ -636,7 +622,7 @@ namespace Game.Tests
         // one wave (no enemies, no companions), the companions' stair marks, the ending's card swarm (its manager off).
         private void BuildBossStage(GameObject a_boss, GameObject a_dealer)
         {
-            Live<BossBattleHelper>("BossBattleHelper");
+            RunEndTests.Manager<BossBattleHelper>();
             GameObject go = new GameObject("BossBattle");
             go.SetActive(false);
             BossBattleManager boss = (BossBattleManager)EditorDefaults(go.AddComponent<BossBattleManager>());
@@ -655,11 +641,9 @@ namespace Game.Tests
             Set(boss, "m_placements", placements);
             BossBattleManager.CardSwarmData swarm = (BossBattleManager.CardSwarmData)Defaults(new BossBattleManager.CardSwarmData());
             swarm.numCards = 2;
-            swarm.cardSwarmPool = new[] { new GameObject("Card") };
-            swarm.cardSwarmPool[0].transform.SetParent(m_assets.transform);
+            swarm.cardSwarmPool = new[] { ChildObject(m_assets.transform, "Card") };
             swarm.manager = Make<CardParticleManagerBossBattle>(go.transform, "Swarm");
             swarm.manager.gameObject.SetActive(false);
-            swarm.manager.transform.SetParent(go.transform);
             foreach (string orbit in new[] { "m_orbit", "m_structure" })
             {
                 CardParticleObjectController controller = Make<CardParticleObjectController>(go.transform, orbit);
@@ -717,10 +701,10 @@ namespace Game.Tests
             Set(hand, "m_container", Make<CardContainer>(hand.transform, "Container"));
             Set(deckManager, "m_playerCompanionHand", hand);
             deck.SetActive(true);
-            CardCamera camera = Live<CardCamera>("CardCamera");
+            CardCamera camera = RunEndTests.Manager<CardCamera>();
             Set(camera, "m_mapCamera", Make<FixedCamera>(camera.transform, "Map"));
-            Live<CombatStats>("CombatStats");
-            Live<EquipmentStats>("EquipmentStats");
+            RunEndTests.Manager<CombatStats>();
+            RunEndTests.Manager<EquipmentStats>();
         }
 
         // A combat won in full: the map's combat task (as its encounter runs it) sets up and enters GameState_Level_In;
@@ -794,7 +778,7 @@ namespace Game.Tests
         // 3D UI's action lights, the stat hand's health card, the end-run menus, the combat HUD and the level's day scene.
         private void BuildLevelForTheMap()
         {
-            m_game = (Component)s_game.GetProperty("Instance").GetValue(null);
+            m_game = TheGame.Instance;
             m_assets = new GameObject("Assets");
             m_assets.SetActive(false);
             BuildLevel();
@@ -828,7 +812,7 @@ namespace Game.Tests
             Add<MultiColourCardTemplateFillArtConfig>(health);
             AssetManager.Instance.Cards.Add(health);
             Set(DeckManager.Instance.StatHand, "m_statCardPrefabs", new StatCard[] { health });
-            Set(MenuManager.Instance, "m_endRunMenuManager", Live<EndRunMenuManager>("EndRunMenus"));
+            Set(MenuManager.Instance, "m_endRunMenuManager", RunEndTests.Manager<EndRunMenuManager>());
             GameObject hud = new GameObject("CombatHUD"); // its timer, bars and floating health bar (blank)
             hud.SetActive(false);
             Set(UI2D.Instance, "m_combatHud", EditorDefaults(hud.AddComponent<CombatHUD>()));
@@ -856,14 +840,13 @@ namespace Game.Tests
             Set(skeleton.AISpawnerPrefab.Templates[0].Ref, "m_skipIntro", true); // no showcase moment
             CombatTask task = SavedCombatTask();
             CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("fight_a", task), CardTableScene.EncounterCardPrefab("fight_b", task));
-            typeof(CardTableTests).GetMethod("EnterMap", Hidden).Invoke(null, null);
+            CardTableTests.EnterMap();
             Card.Create(skeleton, DeckManager.Instance.EnemyContainer, true);
             MapLayout layout = Map.Instance.MapLayout;
             MapLayoutSlot next = layout.GetSlot(layout.Entry.GridPosition + Vector2.right), far = layout.GetSlot(layout.Entry.GridPosition + 2 * Vector2.right);
             EncounterCard fight = (EncounterCard)next.Cards[0];
-            System.Reflection.MethodInfo press = typeof(CardTableTests).GetMethod("Press", Hidden);
-            Assert.False((bool)press.Invoke(null, new object[] { far.Selectable })); // two slots away
-            Assert.True((bool)press.Invoke(null, new object[] { next.Selectable }));
+            Assert.False(CardTableTests.Press(far.Selectable)); // two slots away
+            Assert.True(CardTableTests.Press(next.Selectable));
             System.Collections.Generic.List<string> entered = new System.Collections.Generic.List<string> { "GameState_Map" };
             void Watch(int a_frames)
             {
@@ -904,7 +887,7 @@ namespace Game.Tests
         public void TrapStrikesEachCycleAndTheLevelHasTraps()
         {
             InputDevice pad = StartLevel();
-            Destroyable barrel = Live<Destroyable>("Barrel");
+            Destroyable barrel = RunEndTests.Manager<Destroyable>();
             Add<Targetable>(barrel);
             GameObject go = new GameObject("Trap");
             go.SetActive(false);

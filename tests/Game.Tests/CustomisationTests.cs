@@ -4,6 +4,7 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.CardTableTests;
 using TheGame = GameLib::Game;
 
 namespace Game.Tests
@@ -16,11 +17,6 @@ namespace Game.Tests
             Boot.Stop();
         }
 
-        static void Until(System.Func<bool> a_condition)
-        {
-            for (int frame = 0; frame < 1800 && !a_condition(); frame++) EngineLoop.Step(1f / 30f);
-        }
-
         // The first-run helper's gender choice as the editor has it: its menu, a carousel of the two gender cards.
         static CarouselBrowser GenderChoice()
         {
@@ -28,13 +24,7 @@ namespace Game.Tests
             go.SetActive(false);
             CustomisationHelper helper = (CustomisationHelper)Boot.EditorDefaults(go.AddComponent<CustomisationHelper>());
             Boot.Set(helper, "m_genderChoiceMenu", Boot.MenuObject("GenderChoice"));
-            GameObject carousel = Boot.ChildObject(helper, "Carousel");
-            CardContainer container = (CardContainer)Boot.EditorDefaults(carousel.AddComponent<CardContainer>());
-            Boot.Set(container, "m_layoutPrefab", CardTableScene.Prefab<CarouselLayout>());
-            Boot.Set(container, "m_cardsSelectable", true);
-            Boot.Set(container, "m_selectableGroup", Boot.EditorDefaults(carousel.AddComponent<UISelectableGroup>()));
-            CarouselBrowser browser = (CarouselBrowser)Boot.EditorDefaults(carousel.AddComponent<CarouselBrowser>());
-            Boot.Set(helper, "m_carouselBrowser", browser);
+            CarouselBrowser browser = Carousel(helper);
             CustomisationCard Gender(string a_id, PlayerGender a_gender)
             {
                 CustomisationCard card = CardTableScene.CardPrefab<CustomisationCard>(a_id);
@@ -107,9 +97,7 @@ namespace Game.Tests
             foreach (string gender in new[] { "male", "female" })
             {
                 CustomisationModel model = Boot.Child<CustomisationModel>(display, gender);
-                Model body = CardTableScene.Prefab<Model>(gender);
-                body.Animator = Boot.ChildObject(body, "Animator").AddComponent<Animator>();
-                body.Animator.gameObject.AddComponent<AnimatorEvents>();
+                Model body = CardTableScene.AnimatedModel(gender, null);
                 Boot.EditorDefaults(body.gameObject.AddComponent<PlayerSkin>());
                 Boot.Set(model, "m_modelPrefab", body);
                 Boot.Set(display, "m_" + gender + "Model", model);
@@ -146,6 +134,9 @@ namespace Game.Tests
             // its states, and the carousel a choice is dealt on (a state's and the UI's)
             UICustomisationStateMachine machine = (UICustomisationStateMachine)typeof(UICustomisation).GetField("m_stateMachine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ui);
             CarouselBrowser carousel = Carousel(ui);
+            // its sub-carousel of a card's colours, with its buttons
+            CardTableScene.Fill(carousel, carousel, 2);
+            Boot.Set(typeof(CarouselBrowser).GetField("m_subCarouselContainer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(carousel), "m_layoutPrefab", CardTableScene.Prefab<CarouselLayout>());
             Boot.Set(machine, "m_states", new UICustomisationState[] { State<UICustomisationState_In>(machine), State<UICustomisationState_Summary>(machine), State<UICustomisationState_ChooseCarousel>(machine, carousel), State<UICustomisationState_Out>(machine) });
             // the player's palettes of hair and warpaint colours, two each
             HairColourDefinitions hair = ScriptableObject.CreateInstance<HairColourDefinitions>();
@@ -179,9 +170,6 @@ namespace Game.Tests
             Boot.Set(container, "m_selectableGroup", Boot.EditorDefaults(carousel.AddComponent<UISelectableGroup>()));
             CarouselBrowser browser = (CarouselBrowser)Boot.EditorDefaults(carousel.AddComponent<CarouselBrowser>());
             Boot.Set(a_parent, "m_carouselBrowser", browser);
-            // its sub-carousel of a card's colours, with its buttons
-            CardTableScene.Fill(browser, browser, 2);
-            Boot.Set(typeof(CarouselBrowser).GetField("m_subCarouselContainer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser), "m_layoutPrefab", CardTableScene.Prefab<CarouselLayout>());
             return browser;
         }
 
