@@ -210,15 +210,11 @@ public class Targetable : MonoBehaviour
     }
 
     /// <summary>
-    /// Squared ground distance from a position to the other's edge.
+    /// Squared ground distance from a position to the other's edge (see TargetUtils.DistanceSq).
     /// </summary>
     public static float DistanceSq(Targetable a_other, Vector3 a_position)
     {
-        Vector3 otherPosition = a_other.AimTransform.position;
-        float dx = a_position.x - otherPosition.x;
-        float dz = a_position.z - otherPosition.z;
-        float radius = a_other.UseRadiusInCombat ? a_other.Radius : 0.0f;
-        return dx * dx + dz * dz - radius * radius;
+        return TargetUtils.DistanceSq(a_other, a_position);
     }
 
     /// <summary>
