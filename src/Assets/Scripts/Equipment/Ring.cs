@@ -3,11 +3,6 @@
 /// </summary>
 public class Ring : DefenceEquipment
 {
-    public new RingRef Ref
-    {
-        get { return base.Ref as RingRef; }
-    }
-
     [System.Serializable]
     public class Data
     {

@@ -21,7 +21,6 @@ public class CombatBuff
     public CombatEffectBuff Effect { get { return m_effect; } }
     public Controller Target { get { return m_target; } }
     public bool IsActive { get { return m_isActive; } }
-    protected bool IsApplied { get { return m_applied; } }
 
     /// <summary>
     /// Whether the effects apply as soon as the buff is activated; buffs that apply on a condition or on a tick

@@ -63,11 +63,6 @@ public class Page
 		get { return m_contentList; }
 	}
 
-	public TextVariationMode TextMode
-	{
-		get { return m_textMode; }
-	}
-
 	public bool UseAllContent
 	{
 		get { return m_useAllContent; }
@@ -76,11 +71,6 @@ public class Page
 	public List<Option> Options
 	{
 		get { return m_options; }
-	}
-
-	public bool CanShowInventory
-	{
-		get { return m_canShowInventory; }
 	}
 
 	public bool AnyContentRemaining

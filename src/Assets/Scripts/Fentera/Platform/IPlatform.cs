@@ -36,11 +36,7 @@ namespace Fentera.Platform
         void UnlockAchievement( Achievement a_achievement );
         void SetAchievementProgress( Achievement a_achievement, int a_percent );
 
-        bool HasLeaderboard { get; }
         void SetScore( string a_challengeId, string a_companionId, int a_score, int a_bestCompanionFreeScore );
-        void OpenLeaderboard( string a_challengeId, string a_companionId );
-
-        void SetStatisticInt( string a_name, int a_value );
 
         TextLanguage GetTextLanguage();
     }

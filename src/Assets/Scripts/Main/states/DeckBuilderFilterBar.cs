@@ -8,7 +8,6 @@ public class DeckBuilderFilterBar : MonoBehaviour
 {
 	private List<DeckBuilderFilter> m_filters = new List<DeckBuilderFilter>();
 	private List<bool> m_emptyFilters = new List<bool>();
-	private int m_activeIndex = -1;
 
 	public event Action<int> OnFilterSelected;
 
@@ -23,7 +22,6 @@ public class DeckBuilderFilterBar : MonoBehaviour
 	{
 		m_filters = new List<DeckBuilderFilter>(a_filters);
 		m_emptyFilters = new List<bool>(new bool[m_filters.Count]);
-		m_activeIndex = -1;
 	}
 
 	public void SetActiveIndex(int a_index)
@@ -33,7 +31,6 @@ public class DeckBuilderFilterBar : MonoBehaviour
 			return;
 		}
 
-		m_activeIndex = a_index;
 		if (OnFilterSelected != null)
 		{
 			OnFilterSelected(a_index);

@@ -9,8 +9,6 @@ public class UIAltCardBrowser : MonoBehaviour
 	[SerializeField]
 	private UISelectable m_right;
 
-	private AltCardBrowser m_browser;
-
 	public UISelectable Left
 	{
 		get { return m_left; }
@@ -23,7 +21,6 @@ public class UIAltCardBrowser : MonoBehaviour
 
 	public void Set(AltCardBrowser a_browser)
 	{
-		m_browser = a_browser;
 		gameObject.SetActive(a_browser != null);
 	}
 }
