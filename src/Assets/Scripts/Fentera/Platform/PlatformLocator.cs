@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Fentera.Platform
 {
     /// <summary>
@@ -9,30 +7,20 @@ namespace Fentera.Platform
     public static class PlatformLocator
     {
         private static NullPlatform m_nullPlatform = new NullPlatform();
-        private static MonoBehaviour m_currentPlatform;
 
         public static IPlatform GetCurrentPlatform()
         {
-            // a destroyed platform compares equal to null
-            if ( m_currentPlatform == null )
+            if ( SteamPlatform.Instance != null )
             {
-                m_currentPlatform = null;
-                foreach ( MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>() )
-                {
-                    if ( behaviour is IPlatform )
-                    {
-                        m_currentPlatform = behaviour;
-                        break;
-                    }
-                }
+                return SteamPlatform.Instance;
             }
 
-            if ( m_currentPlatform == null )
+            if ( DefaultPlatform.Instance != null )
             {
-                return m_nullPlatform;
+                return DefaultPlatform.Instance;
             }
 
-            return m_currentPlatform as IPlatform;
+            return m_nullPlatform;
         }
     }
 }

@@ -31,7 +31,7 @@ namespace Fentera.BugReporter
 	public static class BugReporter
 	{
 		// Builds a report of the bug with the game's state and writes it to the log (there is no bug tracker here)
-		public static string ReportBug(string a_title, string a_description)
+		public static void ReportBug(string a_title, string a_description)
 		{
 			StringBuilder report = new StringBuilder();
 			report.AppendLine(a_title);
@@ -41,7 +41,6 @@ namespace Fentera.BugReporter
 				report.AppendLine(pair.Key + ": " + pair.Value);
 			}
 			Debug.Log(report.ToString());
-			return report.ToString();
 		}
 	}
 }
