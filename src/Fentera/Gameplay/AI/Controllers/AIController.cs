@@ -23,8 +23,6 @@ public class AIController : Controller
     /// </summary>
     public static class PowerLevel
     {
-        public const int Weak = 0;
-        public const int Normal = 1;
         public const int Strong = 2;
         public const int Boss = 3;
     }

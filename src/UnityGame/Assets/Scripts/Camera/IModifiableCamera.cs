@@ -1,7 +1,4 @@
 // A camera that camera modifiers (shakes, offsets) can be added to and removed from.
 public interface IModifiableCamera
 {
-	void Add(ICameraModifier a_modifier);
-
-	void Remove(ICameraModifier a_modifier);
 }

@@ -67,11 +67,6 @@ public class UIManager : MonoBehaviour
 
     public UIInputBinding.BindingData GetControllerBinding(InputButton a_button)
     {
-        return GetControllerBindingData(a_button);
-    }
-
-    public UIInputBinding.BindingData GetControllerBindingData(InputButton a_button)
-    {
         PlayerAction action = GetPlayerAction(a_button);
         return action != null ? GetControllerBindingData(action) : null;
     }
@@ -99,21 +94,10 @@ public class UIManager : MonoBehaviour
         return GetMouseBinding(a_action) ?? GetKeyBinding(a_action);
     }
 
-    public IEnumerable<UIInputBinding.BindingData> GetAllKMBinding(InputButton a_button)
-    {
-        PlayerAction action = GetPlayerAction(a_button);
-        if (action == null)
-        {
-            return Enumerable.Empty<UIInputBinding.BindingData>();
-        }
-        return GetAllKMBinding(action);
-    }
-
     public IEnumerable<UIInputBinding.BindingData> GetAllKMBinding(PlayerAction a_action)
     {
-        PlayerAction action = a_action;
-        return action.Bindings.Where(b => b is KeyBindingSource || b is MouseBindingSource)
-                              .Select(b => m_inputBinding.GetBindingData(b)).Where(d => d != null).ToList();
+        return a_action.Bindings.Where(b => b is KeyBindingSource || b is MouseBindingSource)
+                                .Select(b => m_inputBinding.GetBindingData(b)).Where(d => d != null).ToList();
     }
 
     public UIInputBinding.BindingData GetMouseBinding(PlayerAction a_action)

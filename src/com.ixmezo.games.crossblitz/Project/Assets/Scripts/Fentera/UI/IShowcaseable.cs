@@ -1,5 +1,5 @@
 /// <summary>
-/// Something that the showcase can present: title, description and their string libraries, id and theme.
+/// Something that the showcase can present: title, description and their string libraries, and theme.
 /// </summary>
 public interface IShowcaseable
 {
@@ -7,6 +7,5 @@ public interface IShowcaseable
     StringLibrary ShowcaseTitleStringLibrary { get; }
     IStringLibraryReader ShowcaseDescription { get; }
     StringLibrary ShowcaseDescriptionStringLibrary { get; }
-    string ShowcaseId { get; }
     ShowcaseTheme ShowcaseTheme { get; }
 }
