@@ -66,8 +66,9 @@ public class BossNames : MonoBehaviour
 			order = new List<int>();
 			for (int i = 0; i < entry.Names.Count; i++)
 			{
-				order.Insert(UnityEngine.Random.Range(0, order.Count + 1), i);
+				order.Add(i);
 			}
+			order.Shuffle();
 			m_nameOrders[a_faction] = order;
 		}
 
