@@ -11,7 +11,6 @@ public class AISpawnerWraith : AISpawner
     [SerializeField] private Template m_lifeDrainMinion;
 
     private List<AI> m_ai = new List<AI>();
-    private List<AI> m_minions = new List<AI>();
 
     public override IEnumerable<AI> AI { get { return m_ai; } }
 
@@ -40,16 +39,7 @@ public class AISpawnerWraith : AISpawner
         if (a_template == null || a_template.Ref == null)
             return null;
 
-        AI minion = Spawn(a_template, false, a_position, a_rotation);
-        m_minions.Add(minion);
-        minion.GetComponent<Destroyable>().OnDestroyed += OnMinionDestroyed;
-        return minion;
-    }
-
-    private void OnMinionDestroyed(Destroyable a_destroyable, ICombatEffectContainer a_container)
-    {
-        a_destroyable.OnDestroyed -= OnMinionDestroyed;
-        m_minions.Remove(a_destroyable.GetComponent<AI>());
+        return Spawn(a_template, false, a_position, a_rotation);
     }
 
     private void OnWraithDestroyed(Destroyable a_destroyable, ICombatEffectContainer a_container)
