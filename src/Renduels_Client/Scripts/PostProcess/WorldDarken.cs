@@ -206,17 +206,17 @@ namespace Fentera.PostProcess
         {
             if(!CheckResources())
             {
-                UnityEngine.Graphics.Blit(source, destination);
+                Graphics.Blit(source, destination);
                 return;
             }
 
             if(Mathf.Approximately(m_fadeIntensity, 1f))
             {
-                UnityEngine.Graphics.Blit(source, destination);
+                Graphics.Blit(source, destination);
                 return;
             }
 
-            UnityEngine.Graphics.Blit(source, destination, m_material);
+            Graphics.Blit(source, destination, m_material);
         }
 
         /*====================================================================*/

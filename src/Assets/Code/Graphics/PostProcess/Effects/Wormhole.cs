@@ -279,7 +279,7 @@ namespace Fentera.PostProcess
             // Fallback if resources are missing
             if (!CheckResources())
             {
-                UnityEngine.Graphics.Blit(source, destination); // no effect, just blit as is...
+                Graphics.Blit(source, destination); // no effect, just blit as is...
                 return;
             }
             
@@ -303,7 +303,7 @@ namespace Fentera.PostProcess
             {
                 m_startCache = new RenderTexture(source.width, source.height, 0, source.format);
                 m_startCache.wrapMode = source.wrapMode;
-                UnityEngine.Graphics.Blit(source, m_startCache);
+                Graphics.Blit(source, m_startCache);
                 m_copyMainTextureToStartCache = false;
             }
 
@@ -312,7 +312,7 @@ namespace Fentera.PostProcess
             {
                 m_endCache = new RenderTexture(source.width, source.height, 0, source.format);
                 m_endCache.wrapMode = source.wrapMode;
-                UnityEngine.Graphics.Blit(source, m_endCache);
+                Graphics.Blit(source, m_endCache);
                 m_copyMainTextureToEndCache = false;
             }
 
@@ -351,7 +351,7 @@ namespace Fentera.PostProcess
             }
             
 
-            UnityEngine.Graphics.Blit(source, destination, m_material);
+            Graphics.Blit(source, destination, m_material);
         }
 
         private void CreateSoundEffects()

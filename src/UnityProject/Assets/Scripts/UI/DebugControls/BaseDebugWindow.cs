@@ -3,6 +3,7 @@ using UnityEngine;
 
 namespace Fentera.UI
 {
+    using Event = UnityEngine.Event;
     public abstract class BaseDebugWindow : IDebugWindow
     {
         private List<BaseDebugControl> m_controls = new List<BaseDebugControl>();
@@ -91,7 +92,7 @@ namespace Fentera.UI
                 {
                     m_controls[i].Draw(CurrentlySelectedControlIndex == i + ToolbarControls.Count ? a_isSelected : false);
 
-                    if (UnityEngine.Event.current.type == EventType.Repaint)
+                    if (Event.current.type == EventType.Repaint)
                     {
                         curHeight += GUILayoutUtility.GetLastRect().height;
 
@@ -107,7 +108,7 @@ namespace Fentera.UI
                 }
                 GUILayout.EndScrollView();
 
-                if (UnityEngine.Event.current.type == EventType.Repaint)
+                if (Event.current.type == EventType.Repaint)
                 {
                     m_scrollViewHeight = GUILayoutUtility.GetLastRect().height;
                 }

@@ -122,7 +122,7 @@ namespace Fentera.PostProcess {
 
         private void OnRenderImage(RenderTexture source, RenderTexture destination) {
             if (!CheckResources()) {
-                UnityEngine.Graphics.Blit(source, destination);
+                Graphics.Blit(source, destination);
                 return;
             }
 
@@ -147,7 +147,7 @@ namespace Fentera.PostProcess {
 
             {
                 int pass = Mathf.Min(m_lights.Count, k_maxLights);
-                UnityEngine.Graphics.Blit(source, destination, m_material, pass);
+                Graphics.Blit(source, destination, m_material, pass);
             }
         }
 
