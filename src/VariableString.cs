@@ -304,7 +304,7 @@ public class VariableString : IStringLibraryReader, IValidatable
 		return value.ToString();
 	}
 
-	public void SetKey(string a_key, StringLibrary a_stringLibrary = null)
+	public void SetKey(string a_key, StringLibrary a_stringLibrary)
 	{
 		if (m_key != a_key)
 		{

@@ -134,9 +134,9 @@ public abstract class Trial : MonoBehaviour, IKeywordOwner, IValidatable, ITaskH
 
         public void Load(TrialData a_trialData)
         {
-            ShortName.SetKey(a_trialData.BossNameShortKey, null);
-            LongName.SetKey(a_trialData.BossNameLongKey, null);
-            Description.SetKey(a_trialData.BossDescKey, null);
+            ShortName.SetKey(a_trialData.BossNameShortKey);
+            LongName.SetKey(a_trialData.BossNameLongKey);
+            Description.SetKey(a_trialData.BossDescKey);
         }
     }
 

@@ -241,7 +241,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
                 float delta = value - DefenceValue;
                 if (IsEquipped)
                 {
-                    defenceEquipmentRef.Stat.SetOffset(defenceEquipmentRef.Stat.GetOffset() + delta, null, null);
+                    defenceEquipmentRef.Stat.SetOffset(defenceEquipmentRef.Stat.GetOffset() + delta);
                 }
                 CardData.KeyData.SetFloat("DefenceValue", value);
             }
@@ -725,7 +725,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         DefenceEquipmentRef defenceEquip = equipmentRef as DefenceEquipmentRef;
         if (defenceEquip != null)
         {
-            defenceEquip.Stat.SetOffset(defenceEquip.Stat.GetOffset() + DefenceValue, null, null);
+            defenceEquip.Stat.SetOffset(defenceEquip.Stat.GetOffset() + DefenceValue);
         }
     }
 
@@ -736,7 +736,7 @@ public class EquipmentCard : Card, IPurchasable, IMetaModifierOwner, IShowcaseab
         DefenceEquipmentRef defenceEquip = equipmentRef as DefenceEquipmentRef;
         if (defenceEquip != null)
         {
-            defenceEquip.Stat.SetOffset(defenceEquip.Stat.GetOffset() - DefenceValue, null, null);
+            defenceEquip.Stat.SetOffset(defenceEquip.Stat.GetOffset() - DefenceValue);
         }
     }
 

@@ -191,7 +191,7 @@ public abstract class ModifiableFloatStat : Stat<ModifiableFloat>, IModifiableFl
     }
 
     // add offset (to be used by nodes)
-    public void SetOffset(float a_value, System.Action<Agent> a_callback, IStatModSource a_source)
+    public void SetOffset(float a_value, System.Action<Agent> a_callback = null, IStatModSource a_source = null)
     {
         FloatStatModification mod = gameObject.AddComponent<FloatStatModification>();
 
