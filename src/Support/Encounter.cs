@@ -588,26 +588,12 @@ public class Encounter : GraphOwner<EncounterTree>, ISerializationCallbackReceiv
 
     public IEnumerable<ITaskHolder> GetTaskHolders()
     {
-        foreach (var node in graph.allNodes)
-        {
-            ITaskHolder nodeHolder = node as ITaskHolder;
-            if (nodeHolder != null)
-            {
-                yield return nodeHolder;
-            }
-        }
+        return graph.allNodes.OfType<ITaskHolder>();
     }
 
     public IEnumerable<ITaskHolderProxy> GetTaskHolderProxies()
     {
-        foreach (var node in graph.allNodes)
-        {
-            ITaskHolderProxy nodeProxy = node as ITaskHolderProxy;
-            if (nodeProxy != null)
-            {
-                yield return nodeProxy;
-            }
-        }
+        return graph.allNodes.OfType<ITaskHolderProxy>();
     }
     
     public Card Card

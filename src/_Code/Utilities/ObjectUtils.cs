@@ -74,12 +74,12 @@ public static class ObjectUtils
             Object.Destroy(a_object);
     }
 
-    public static void SetParent<T>(this T a_child, Transform a_parent) where T : Component
+    public static void SetParent(this Component a_child, Transform a_parent)
     {
         a_child.transform.SetParent(a_parent, false);
     }
 
-    public static void SetLayerRecursively(this GameObject a_gameObject, int a_layer)
+    public static void SetLayerRecursively(GameObject a_gameObject, int a_layer)
     {
         a_gameObject.layer = a_layer;
         foreach (Transform child in a_gameObject.transform)

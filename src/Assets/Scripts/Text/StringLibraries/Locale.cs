@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class Locale
 {
     // The ids of the game's text languages, in the order of TextLanguage
-    public static readonly string[] LocaleIds = { "en", "fr", "de", "es", "ru", "ja", "ko", "it", "pt-br", "zh", "pl", "es-lat" };
+    public static readonly string[] LocaleIds = Array.ConvertAll((TextLanguage[])Enum.GetValues(typeof(TextLanguage)), LanguageManager.TextLanguageToCode);
 
     [UnityEngine.SerializeField]
     private string m_id;

@@ -1,8 +1,4 @@
-// A player stat that fortunes change (gold, food, fame, health, max health): its name, and the title of a fortune
-// that gains or loses it.
+// A player stat that fortunes can change (gold, food, fame, health, max health).
 public interface IFortuneStat
 {
-	IStringLibraryReader GetName();
-
-	IStringLibraryReader GetFortuneTitle(FortuneCard.FortuneType a_type, FortuneStringLibrary a_fortuneStringLib);
 }
