@@ -25,6 +25,7 @@ public class UIInputManager : MonoBehaviour
 	[SerializeField] private float m_navigateThreshold = 0.5f;  // The stick past this points in a direction
 
 	private float m_nextHoldTime;
+	private float[] m_timeSincePressed;                         // Each button's time since its press, as last seen
 	private InputButton m_navigateButton = InputButton.Count;
 	private float m_nextNavigateTime;
 
@@ -41,6 +42,11 @@ public class UIInputManager : MonoBehaviour
 	private void Awake()
 	{
 		m_instance = this;
+		m_timeSincePressed = new float[(int)InputButton.Count];
+		for (int i = 0; i < m_timeSincePressed.Length; i++)
+		{
+			m_timeSincePressed[i] = float.MaxValue;
+		}
 	}
 
 	private void OnDestroy()
@@ -58,7 +64,11 @@ public class UIInputManager : MonoBehaviour
 
 		foreach (InputButton button in s_uiButtons)
 		{
-			if (input.GetTimeSinceButtonPressed(button) == 0f)
+			// A press starts its time again: raised once, the frame it is seen (the input manager may have moved it on)
+			float timeSincePressed = input.GetTimeSinceButtonPressed(button);
+			bool pressed = timeSincePressed < m_timeSincePressed[(int)button];
+			m_timeSincePressed[(int)button] = timeSincePressed;
+			if (pressed)
 			{
 				m_nextHoldTime = m_repeatDelay;
 				if (OnInputButton != null)
