@@ -186,6 +186,7 @@ namespace Host
             // Its scenes close too, for the next run to open afresh.
             List<UnityEngine.SceneManagement.Scene> scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(SceneManager.GetSceneAt).ToList();
             foreach (UnityEngine.SceneManagement.Scene scene in scenes) SceneManager.UnloadSceneAsync(scene);
+            CombatEncounter.CombatEncounterEvents.Instance.Dispose(); // the fights' static handlers go, as GameResetHelper clears them
             EngineLoop.Step(0f);
         }
 
