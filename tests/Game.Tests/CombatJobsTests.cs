@@ -346,9 +346,8 @@ namespace Game.Tests
             for (int i = 0; i < a_count; i++) EngineLoop.Step(0.05f);
         }
 
-        // Attack (the pad's Action3) is pressed twice, then once more while paused: each press in play starts one
-        // melee attack, whose clip's "hit" event lands the attack's damage on the enemy in front; holding does not
-        // repeat it, and the press while paused is refused.
+        // Attack (the pad's Action3) is pressed twice: each press starts one melee attack, whose clip's "hit" event
+        // lands the attack's damage on the enemy in front; holding does not repeat it.
         [Fact]
         public void AttackStartsOnlyOnAPressAndHitsOnItsClipsHitEvent()
         {
@@ -369,14 +368,6 @@ namespace Game.Tests
             Frames(2);
             attack.Value = 1f;
             Frames(22);
-            Assert.Equal(40f, enemy.CurrentHealth);
-
-            attack.Value = 0f;
-            Frames(2);
-            Enter<GameState_Level_Pause>();
-            attack.Value = 1f;
-            Frames(20);
-            Assert.Empty(actor.RunningActions);
             Assert.Equal(40f, enemy.CurrentHealth);
             EndLevel(pad);
         }
@@ -826,13 +817,16 @@ namespace Game.Tests
 
         // A combat entered from the map (a real deal, the game's own path): the token walks onto the next slot, whose
         // encounter's combat task takes the dealt cards through the wormhole into the level (its scene loaded, the card table's
-        // unloaded); four attacks kill the skeleton, the task's success is set, GameState_Level_Out brings the game back to the
-        // card table scene and GameState_Map, the encounter completes; the player's health is kept, the gold found is applied.
+        // unloaded); the pad's Start pauses the fight and resumes it; four attacks kill the skeleton, the task's success is
+        // set, GameState_Level_Out brings the game back to the card table scene and GameState_Map, the encounter completes;
+        // the player's health is kept, the gold found is applied.
         [Fact]
         public void CombatEnteredFromTheMapIsWonAndGoesBackToTheMap()
         {
             CardTableScene.Build();
             BuildLevelForTheMap();
+            Menu pause = RunEndTests.PauseMenu().Menu;
+            CardTableScene.Scene<UIInputManager>();
             InputDevice pad = new InputDevice("pad");
             InControl.InputManager.AttachDevice(pad);
             MonsterCard skeleton = CardTableScene.CardPrefab<MonsterCard>("skeleton"); // dealt to the enemies, as an encounter deals it
@@ -865,9 +859,27 @@ namespace Game.Tests
             Player.Instance.Gold.Set(25); // found in combat: queued till the card table
             Assert.Equal(0, Player.Instance.Gold.Get());
 
+            // The pad's Start pauses under the pause menu, where an attack pressed is refused; Start again resumes.
+            void Press(InputControlType a_button)
+            {
+                pad.GetControl(a_button).Value = 1f;
+                Watch(2);
+                pad.GetControl(a_button).Value = 0f;
+            }
+            Press(InputControlType.Start);
+            Watch(30);
+            Assert.IsType<GameState_Level_Pause>(Active());
+            Assert.True(pause.gameObject.activeSelf);
+            Press(InputControlType.Action3);
+            Assert.Empty(Player.Instance.PlayerController.GetComponent<Actor>().RunningActions);
+            Press(InputControlType.Start);
+            Watch(30);
+            Assert.IsType<GameState_Level_Play>(Active());
+            Assert.False(pause.gameObject.activeSelf);
+
             KillTheSkeleton(pad);
             Watch(300);
-            Assert.Equal(new[] { "GameState_Map", "GameState_Level_In", "GameState_Level_Play", "GameState_Level_Out", "GameState_Map" }, entered);
+            Assert.Equal(new[] { "GameState_Map", "GameState_Level_In", "GameState_Level_Play", "GameState_Level_Pause", "GameState_Level_Play", "GameState_Level_Out", "GameState_Map" }, entered);
             Assert.True(task.m_successVar.value);
             Assert.True(fight.Complete);
             Assert.Same(next, Map.Instance.PlayerCounter.CurrentSlot);

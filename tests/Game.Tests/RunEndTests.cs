@@ -232,10 +232,10 @@ namespace Game.Tests
                 EngineLoop.Step(1f / 30f);
         }
 
-        // The end credits: the attract camera and the credits menu come up, the music plays, and continue (only the
-        // credits' button answers, once) goes on to unlock the two tokens waiting to be activated.
+        // The end credits: the attract camera and the credits menu come up, the music plays (only the credits' button
+        // answers), and the pad's Start skips them on to unlock the two tokens waiting to be activated.
         [Fact]
-        public void EndCreditsContinueGoesOnToUnlockPendingTokens()
+        public void EndCreditsSkippedByStartGoOnToUnlockPendingTokens()
         {
             TokenManager tokens = Table();
             tokens.AddToPendingActivation(MakeToken());
@@ -257,6 +257,9 @@ namespace Game.Tests
             SoundSet music = Manager<SoundSet>();
             Boot.Set(state, "m_music", music);
             UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
+            Manager<UIInputManager>();
+            InControl.InputDevice pad = new InControl.InputDevice("pad");
+            InControl.InputManager.AttachDevice(pad);
             Frames(1);
 
             TheGame.SetActiveGameState<GameState_EndCredits>();
@@ -266,8 +269,9 @@ namespace Game.Tests
             Assert.Equal(music, MusicManager.Instance.CurrentMusic);
             Assert.False(UISelection.TrySelect(other));
 
-            Assert.True(UISelection.TrySelect(group.DefaultSelectable));
-            Assert.False(UISelection.TrySelect(group.DefaultSelectable));
+            pad.GetControl(InControl.InputControlType.Start).Value = 1f;
+            Frames(2);
+            InControl.InputManager.DetachDevice(pad);
             Assert.IsType<GameState_TokenUnlock>(TheGame.ActiveGameState);
             Assert.True(GameState_TokenUnlock.SHOW_CHALLENGE_CARD);
         }
@@ -285,16 +289,8 @@ namespace Game.Tests
             Manager<UIInventory>(a_inventory => Boot.Set(a_inventory, "m_states", new UIInventoryState[] { Boot.Child<UIInventoryState_Closed>(a_inventory, "Closed") }))
                 .Push<UIInventoryState_Closed>();
             ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
-            Menu menu = Boot.MenuObject("Pause");
-            Boot.Set(menu, "m_priority", MenuManager.StackPriority.Secondary);
-            Boot.Child<Transition>(menu, "Fade");
-            PauseMenu pause = (PauseMenu)Boot.EditorDefaults(menu.gameObject.AddComponent<PauseMenu>());
-            Boot.Set(pause, "m_menu", menu);
-            Boot.OwnChildren(pause);
-            Buttons(pause);
-            Boot.Set(pause, "m_forfeitPromptDialoguePrefab", Prompt());
-            PauseMenuManager manager = Manager<PauseMenuManager>(a_manager => Boot.Set(a_manager, "m_pauseMenu", pause));
-            Boot.Set(MenuManager.Instance, "m_pauseMenuManager", manager);
+            PauseMenu pause = PauseMenu();
+            Menu menu = pause.Menu;
             Boot.Set(TheGame.GetGameState<GameState_Level_Play>(), "m_playMenu", Boot.MenuObject("Play"));
             Boot.Set(TheGame.GetGameState<GameState_Level_Pause>(), "m_pauseMenu", Boot.MenuObject("Paused"));
             CombatEncounter fight = new GameObject("Fight").AddComponent<CombatEncounter>();
@@ -324,6 +320,21 @@ namespace Game.Tests
             Assert.Equal(PlayerDeathType.Forfeit, Player.Instance.DeathType);
             Assert.Equal(fight, failed);
             Assert.False(menu.gameObject.activeSelf);
+        }
+
+        // The menu manager's pause menu manager with the pause menu (its buttons in its group, forfeit's prompt).
+        internal static PauseMenu PauseMenu()
+        {
+            Menu menu = Boot.MenuObject("Pause");
+            Boot.Set(menu, "m_priority", MenuManager.StackPriority.Secondary);
+            Boot.Child<Transition>(menu, "Fade");
+            PauseMenu pause = (PauseMenu)Boot.EditorDefaults(menu.gameObject.AddComponent<PauseMenu>());
+            Boot.Set(pause, "m_menu", menu);
+            Boot.OwnChildren(pause);
+            Buttons(pause);
+            Boot.Set(pause, "m_forfeitPromptDialoguePrefab", Prompt());
+            Boot.Set(MenuManager.Instance, "m_pauseMenuManager", Manager<PauseMenuManager>(a_manager => Boot.Set(a_manager, "m_pauseMenu", pause)));
+            return pause;
         }
 
         // The pause screen's exit restarts the game (the profile deleted, the scene cleared); its forfeit stays off
@@ -491,6 +502,9 @@ namespace Game.Tests
             Boot.Set(screen, "m_cardController", cards);
             Boot.Set(attract, "m_attractScreen", screen);
             UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
+            Manager<UIInputManager>();
+            InControl.InputDevice pad = new InControl.InputDevice("pad");
+            InControl.InputManager.AttachDevice(pad);
             Frames(1);
 
             TheGame.SetActiveGameState<GameState_Start>();
