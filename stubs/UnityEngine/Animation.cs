@@ -1,8 +1,9 @@
 // Stand-in for Unity's animation: the Animator with its parameters and states, animator controllers, clips,
 // animation events, the legacy Animation component and the Playables graph. No pose is computed: an Animator's
 // parameters read back what was set; with a controller its base layer plays the controller's states on the frame
-// loop's clock (a trigger takes its state, a clip's end goes on to the next) and sends the clips' events; a legacy
-// animation plays for its clip's length on the game clock.
+// loop's clock (a trigger takes its state, a clip's end goes on to the next), sends the clips' events and, each frame,
+// OnAnimatorMove with the root motion of the clips played (their average speed); a legacy animation plays for its
+// clip's length on the game clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,6 +34,8 @@ namespace UnityEngine
     {
         public float length;
         public WrapMode wrapMode;
+        // The root motion's average speed in the clip's space, as the clip asset holds it (set by whoever makes the clip).
+        public Vector3 averageSpeed;
         public AnimationEvent[] events = new AnimationEvent[0];
 
         public void AddEvent(AnimationEvent evt) { events = events.Append(evt).ToArray(); }
@@ -92,6 +95,10 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         public AnimatorCullingMode cullingMode;
         public float speed = 1f;
+
+        // The root motion of the last frame played, in world space; the clips here carry no turn.
+        public Vector3 deltaPosition { get; private set; }
+        public Quaternion deltaRotation { get { return Quaternion.identity; } }
 
         // A name's hash (FNV-1a over its UTF-16 code units): the same name gives the same hash everywhere.
         public static int StringToHash(string name)
@@ -191,11 +198,20 @@ namespace UnityEngine
 
         // One frame of the base layer: a set trigger takes its state (and is used up), the state's clip runs on by
         // deltaTime at the animator's speed sending the events it passes, and at its end the next state follows.
+        // Then the root motion of the time each clip ran is sent to the animator's object (OnAnimatorMove).
         internal void Tick(float deltaTime)
         {
             RuntimeAnimatorController controller = runtimeAnimatorController;
             if (controller == null || controller.states.Count == 0 || !isActiveAndEnabled) { return; }
             Own();
+            Vector3 motion = Vector3.zero;
+            Advance(controller, deltaTime, ref motion);
+            deltaPosition = transform.rotation * motion;
+            gameObject.SendMessage("OnAnimatorMove", SendMessageOptions.DontRequireReceiver);
+        }
+
+        private void Advance(RuntimeAnimatorController controller, float deltaTime, ref Vector3 motion)
+        {
             RuntimeAnimatorController.State triggered = controller.states.Find(s => !string.IsNullOrEmpty(s.trigger) && GetBool(s.trigger));
             if (triggered != null)
             {
@@ -214,6 +230,7 @@ namespace UnityEngine
                 float length = state.clip.length;
                 float from = info.normalizedTime * length, to = from + time;
                 bool ends = to >= length && info.normalizedTime < 1f;
+                motion += state.clip.averageSpeed * Mathf.Max(0f, Mathf.Min(to, length) - from);
                 foreach (AnimationEvent e in state.clip.events)
                 {
                     if (e.time >= from && (e.time < to || ends && e.time <= length)) { Send(e, info); }

@@ -311,18 +311,27 @@ namespace Game.Tests
             return enemy.GetComponent<Destroyable>();
         }
 
-        private GameObject SwingerPrefab(string a_name)
+        // A walker's idle is its walk (the game blends to it by speed; the stand-in plays no blends): it swings
+        // once within reach, and walks up by a move action till then.
+        private GameObject SwingerPrefab(string a_name, float a_walkSpeed = 0f)
         {
             RuntimeAnimatorController animations = new RuntimeAnimatorController();
-            animations.AddState(Clip("Idle", 1f), null, "Idle");
-            animations.AddState(Clip("Melee", 1f, (0.3f, "hit")), "Melee", "Idle");
+            string idle = a_walkSpeed > 0f ? "Walk" : "Idle";
+            animations.AddState(Clip(idle, 1f), null, idle).clip.averageSpeed = new Vector3(0f, 0f, a_walkSpeed);
+            animations.AddState(Clip("Melee", 1f, (0.3f, "hit")), "Melee", idle);
             ActionTargetAI target = Make<ActionTargetAI>(null, "Target");
             Add<ActionRef>(target);
             ActionMeleeAI melee = Make<ActionMeleeAI>(null, "Melee");
             Add<ActionRef>(melee);
             melee.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
             Set(Make<CombatEffectDamage>(melee.transform, "Damage"), "m_amount", 25f);
-            return EnemyPrefab(a_name, animations, target, melee);
+            if (a_walkSpeed == 0f) return EnemyPrefab(a_name, animations, target, melee);
+            melee.EntryCondition = Make<ConditionAND>(melee.transform, "Entry");
+            Set(Make<ConditionDistanceAngle>(melee.EntryCondition.transform, "Reach"), "m_distance", new ConditionDistanceAngle.Distance { Check = true, Maximum = 2.5f });
+            ActionMoveAI move = Make<ActionMoveAI>(null, "Move");
+            Add<ActionRef>(move);
+            move.Categories = melee.Categories;
+            return EnemyPrefab(a_name, animations, target, melee, move);
         }
 
         private static string Bundle(string a_name, UnityEngine.Object a_asset)
@@ -381,28 +390,26 @@ namespace Game.Tests
             EndLevel(pad);
         }
 
-        // Two enemies target the player and swing (their "Melee" clip's "hit" event): the one within reach lands
-        // its 25 damage a swing (about one a second), the one out of reach (8 m) misses; once the near one is dead, no more hits land.
+        // An enemy out of reach (10 m away, facing the player) targets him and walks up by its walk's root motion
+        // (2 m/s; its move action leaves the nav agent stopped) until its swing's reach (2.5 m between their radii),
+        // where it stops and swings: the "hit" lands 25.
         [Fact]
-        public void EnemiesTargetThePlayerAndOnlyTheOneInReachHitsHim()
+        public void EnemyOutOfReachWalksUpToThePlayerAndHitsHim()
         {
             BuildGame();
             Frames(3);
             BuildLevel();
             Destroyable player = BuildPlayer().GetComponent<Destroyable>();
-            Destroyable near = MakeSwinger("Near", new Vector3(0f, 0f, 2f));
-            MakeSwinger("Far", new Vector3(8f, 0f, 0f));
+            GameObject walker = SwingerPrefab("Walker", 2f);
+            Set(walker.GetComponent<AIController>(), "m_politeCombat", false); // it goes in at once, not when its turn comes
+            Transform enemy = UnityEngine.Object.Instantiate(walker, new Vector3(0f, 0f, 10f), Quaternion.LookRotation(Vector3.back)).transform;
 
-            Frames(25); // they pick their target after 0.1 to 0.5 s: the first hit lands by frame 8 to 18
+            Frames(30);
+            Assert.Equal(7f, Vector3.Distance(enemy.position, player.transform.position), 1);
+            Assert.Equal(100f, player.CurrentHealth);
+            Frames(50); // within reach by frame 65, the swing's hit 0.3 s later
+            Assert.Equal(3.5f, Vector3.Distance(enemy.position, player.transform.position), 1);
             Assert.Equal(75f, player.CurrentHealth);
-            Frames(35); // the third hit by frame 58, the fourth swing not begun
-            Assert.Equal(25f, player.CurrentHealth);
-
-            // A dead enemy swings no more: the far one alone is left, and it cannot reach.
-            near.CurrentHealth = 0f;
-            Frames(60);
-            Assert.Equal(25f, player.CurrentHealth);
-
             TheGame.IsDevRun = false;
             Stop();
         }
