@@ -429,12 +429,13 @@ namespace Game.Tests
             Boot.Set(TheGame.GetGameState<GameState_ChallengeMap>(), "m_challengeMapMenu", Boot.MenuObject("ChallengeMap"));
             Player player = Player.Instance;
             player.Init();
-            player.RunScore.ChallengeCard = "challenge_first";
-            player.RunScore.Scores[0] = new System.Collections.Generic.List<Fentera.Data.ScoreItemData>
-            {
-                new Fentera.Data.ScoreItemData { CardId = "a", Score = 300 }, new Fentera.Data.ScoreItemData { CardId = "b", Score = 200 },
-            };
+            // A won trial and a won adventure quest score their cards as Trial.ExecuteOutcome does, each in its category.
+            player.AddScore(ScoreCategoryEnum.EncounterSucceed, "trial", 300, true, null, null);
+            player.AddScore(ScoreCategoryEnum.AdventureQuestSuccess, "quest", 200, true, null, null);
             Frames(1);
+            Assert.Equal(300, player.RunScoreStats[ScoreCategoryEnum.CompletedTrialCards].Get());
+            Assert.Equal(200, player.RunScoreStats[ScoreCategoryEnum.CompletedAdventureCards].Get());
+            Assert.Equal(500, player.CurrentScore);
 
             UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
             player.SetPendingDeath(PlayerDeathType.Wounds);
@@ -444,6 +445,9 @@ namespace Game.Tests
             Assert.True(scoreMenu.gameObject.activeSelf);
             Assert.Equal(500, Get<UIScoreDisplayDiff>(scores, "m_totalDiff").Value);
             Assert.Equal(500, ScoreUtils.GetHighScoreTotal(ProfileManager.Instance.Profile, player.RunScore));
+            object steam = Fentera.Platform.PlatformLocator.GetCurrentPlatform();
+            Assert.Equal(500, Get<int>(steam, "m_currentScore"));
+            Assert.NotEqual(default(Steamworks.SteamLeaderboard_t), Get<Steamworks.SteamLeaderboard_t>(steam, "m_currentLeaderboard"));
             Assert.Null(ProfileManager.Instance.Profile.SaveData);
 
             scores.Close(UIScoreDisplay.CloseAction.Close);

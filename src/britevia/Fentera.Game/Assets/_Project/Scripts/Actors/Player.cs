@@ -259,7 +259,7 @@ public class Player : MonoBehaviour
 		scoreGameObject.transform.parent = transform;
 
 		m_runScoreStats = new Dictionary<ScoreCategoryEnum, PlayerPointsStat>();
-		foreach(ScoreCategoryEnum scoreCategoryEnum in Enum.GetValues(typeof(ScoreCategoryEnum)))
+		foreach(ScoreCategoryEnum scoreCategoryEnum in Enum.GetValues(typeof(ScoreCategoryEnum)).Cast<ScoreCategoryEnum>().Distinct())
 		{
 			PlayerPointsStat scoreStat = scoreGameObject.AddComponent<PlayerPointsStat>();
 			scoreStat.Category = scoreCategoryEnum;
