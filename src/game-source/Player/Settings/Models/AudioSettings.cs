@@ -10,15 +10,19 @@ namespace Fentera.Settings.Models
 
         // Volumes in percent
         [SettingName("Settings_Audio_Music")]
+        [SettingIntRange(0, 100)]
         public int MusicVolume = 100;
 
         [SettingName("Settings_Audio_Voice")]
+        [SettingIntRange(0, 100)]
         public int VoiceVolume = 100;
 
         [SettingName("Settings_Audio_Effects")]
+        [SettingIntRange(0, 100)]
         public int EffectVolume = 100;
 
         [SettingName("Settings_Audio_UI")]
+        [SettingIntRange(0, 100)]
         public int UIVolume = 100;
 
         // The sound channels read the volumes once, at SoundManager's Awake, before the settings are loaded: hand them on

@@ -10,6 +10,7 @@ namespace Fentera.Settings.Models
 
         // Gamma in percent: 50 is neutral (0.5 to 1.5 once applied)
         [SettingName("Settings_Display_Gamma")]
+        [SettingIntRange(0, 100)]
         public int GammaAdjustment = 50;
     }
 }
