@@ -145,10 +145,11 @@ namespace Host
             f.SetValue(owner, data);
         }
 
-        // The player's pad, which the stand-ins lack: a press names a button (a UISelectable's object, or a list's copy
-        // by its name without spaces and "(Clone)" up to its index: "LoadSlot(0)") and is taken once that button can be
-        // hovered (its menu up and done moving, its group open); then the pad moves the selection onto it and presses
-        // Select, as UISelection runs a pad's Select. "Cancel" presses Cancel on the hovered button.
+        // The player's pad, which the stand-ins lack: a press names a button (see ButtonName, or a list's copy by its name
+        // without spaces and "(Clone)" up to its index: "LoadSlot(0)") and is taken once that button can be hovered (its
+        // menu up and done moving, its group open); then the pad moves the selection onto it and presses Select, as
+        // UISelection runs a pad's Select. "Cancel" presses Cancel on the hovered button, "Left" and "Right" push the stick
+        // on it (a slider moves a tenth).
         public static bool Press(string name)
         {
             // The player waits out the boot (GameState_Init) and menus in motion.
@@ -162,25 +163,38 @@ namespace Host
                 ProfileManager.Instance.SaveAsync();
                 return true;
             }
-            if (name == "Cancel")
+            if (name == "Cancel" || name == "Left" || name == "Right")
             {
                 UISelection top = UISelectionManager.Selections.LastOrDefault(s => s.IsValid && s.HoveredObject != null);
                 if (top == null) return false;
-                Debug.Log("[Pad] Cancel on " + top.HoveredObject.name);
-                top.OnCancel();
+                Debug.Log("[Pad] " + name + " on " + top.HoveredObject.name);
+                if (name == "Cancel") top.OnCancel();
+                else top.OnNavigate((InputButton)Enum.Parse(typeof(InputButton), name));
                 return true;
             }
             UISelectable button = UnityEngine.Object.FindObjectsOfType<UISelectable>()
-                .FirstOrDefault(s => (s.name == name || s.name.Replace("(Clone)", "").Replace(" ", "").StartsWith(name) && name.EndsWith(")")) && s.IsSelectable && s.IsValid);
+                .FirstOrDefault(s => (ButtonName(s) == name || s.name.Replace("(Clone)", "").Replace(" ", "").StartsWith(name) && name.EndsWith(")")) && s.IsSelectable && s.IsValid);
             if (button == null || !UISelection.TryHover(button)) return false;
             Debug.Log("[Pad] Select " + name);
             button.Selection.OnSelect();
             return true;
         }
 
-        // Closes the game as the engine does on quit: every object of the run destroyed, singletons with them.
+        // A button's name: its object's; a dialogue's option's, its place's ("New"); a prefab's copy that the game leaves
+        // unnamed, the prefab's with its place among its like ("Section(2)", "Slider(0)").
+        static string ButtonName(UISelectable s)
+        {
+            if (s.GetComponent<UIDialogueButton>() != null) return s.transform.parent.name;
+            if (!s.name.EndsWith("(Clone)")) return s.name;
+            int place = s.transform.parent.Cast<Transform>().Where(t => t.name == s.name).ToList().IndexOf(s.transform);
+            return s.name.Replace("(Clone)", "(" + place + ")");
+        }
+
+        // Closes the game as the engine does on quit: the player prefs written, every object of the run destroyed,
+        // singletons with them.
         public static void Stop()
         {
+            PlayerPrefs.Save();
             foreach (Transform root in Resources.FindObjectsOfTypeAll(typeof(Transform)).Cast<Transform>().Where(t => t != null && t.parent == null).ToList())
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
             // Its scenes close too, for the next run to open afresh.
@@ -207,7 +221,7 @@ namespace Host
             {
                 typeof(AssetManager), typeof(ProfileManager), typeof(Fentera.Settings.SettingsManager),
                 typeof(Fentera.Quality.QualitySettingsManager), typeof(Fentera.InputManager), typeof(MenuManager),
-                typeof(SoundManager), typeof(UIManager), typeof(StartScreenController), typeof(UIModels),
+                typeof(SoundManager), typeof(MusicManager), typeof(UIManager), typeof(StartScreenController), typeof(UIModels),
                 typeof(ModManager), typeof(AssetBundleManager),
                 typeof(ChallengeManager), typeof(ShardManager), typeof(CardManager), typeof(TokenManager), typeof(EquipmentStats),
                 typeof(CardTableLoader),
@@ -294,8 +308,11 @@ namespace Host
             ScenePart<InControl.InControlManager>("InControl");
             ScenePart<LanguageManager>("LanguageManager");
             ScenePart<GlobalStrings>("GlobalStrings");
+            ScenePart<UIStrings>("UIStrings");
 
-            // One selection per category (the order is their priority), each with its blocker group, and the nav bar's.
+            // The UI's input, which the selections take their navigation from; one selection per category (the order is
+            // their priority), each with its blocker group, and the nav bar's.
+            ScenePart<UIInputManager>("UIInputManager");
             UISelectionManager selectionManager = ScenePart<UISelectionManager>("UISelectionManager");
             UISelection Selection(Type type, SelectionCategory category)
             {
@@ -432,6 +449,37 @@ namespace Host
             Set(slot, "m_percentItemPrefab", Prefab(typeof(UISaveSlotPercentItem)));
             OwnChildren(slot);
             Set(selector, "m_SaveSlotSelectorPrefab", slot);
+
+            // The new save's dialog, for an empty slot: its menu, its group and list of slots to clone (the slot prefab),
+            // and its two questions, clone or new and mods or not.
+            UISaveCreateDialog create = ScenePart<UISaveCreateDialog>("UISaveCreateDialog");
+            Set(EditorDefaults(create.gameObject.AddComponent<UISelectableGroup>()), "m_selectionCategory", SelectionCategory.Main);
+            Set(create, "m_menu", MenuObject("SaveCreate"));
+            Set(create, "m_itemPrefab", slot);
+            Set(create, "m_cloneOrNewDialogPrefab", DialoguePrefab("CloneOrNew", "Clone", "New", "CancelNew"));
+            Set(create, "m_modDialogPrefab", DialoguePrefab("ModsOrNot", "WithMods", "NoMods", "CancelMods"));
+            OwnChildren(create);
+        }
+
+        // A dialogue prefab: its UI with a button a place (the places named after their options, as the pad presses
+        // them), on the dialogue stack.
+        static Dialogue DialoguePrefab(string name, params string[] options)
+        {
+            Dialogue dialogue = (Dialogue)Prefab(typeof(Dialogue));
+            dialogue.name = name;
+            Set(dialogue, "m_priority", MenuManager.StackPriority.Dialogue);
+            UIDialogue ui = (UIDialogue)Prefab(typeof(UIDialogue));
+            UIDialogueButton button = (UIDialogueButton)Prefab(typeof(UIDialogueButton));
+            Set(button, "m_selectable", EditorDefaults(button.gameObject.AddComponent<UISelectable>()));
+            UILabel label = Child<UILabel>(button, "Label");
+            label.gameObject.AddComponent<UILocalize>();
+            Set(button, "m_label", label);
+            Set(ui, "m_buttonPrefab", button);
+            Set(ui, "m_buttonParents", options.Select(o => ChildObject(ui, o).transform).ToArray());
+            Set(ui, "m_selectableGroup", Group(ui, "Buttons", SelectionCategory.Dialogue));
+            Set(dialogue, "m_uiPrefab", ui);
+            Set(dialogue, "m_optionData", options.Select(o => new Dialogue.OptionData { Text = Child<VariableStringComponent>(dialogue, o) }).ToArray());
+            return dialogue;
         }
 
         // A scroll view on its clipping panel.
@@ -568,6 +616,15 @@ namespace Host
                     Set(sound, "m_channels", channels);
                     Set(sound, "m_mixer", new UnityEngine.Audio.AudioMixer { name = "Master" });
                 }
+                // The music's two channels, which it fades across, each a sound group with its source.
+                MusicManager music = go.GetComponent<MusicManager>();
+                if (music != null)
+                    Set(music, "m_channels", new[] { "A", "B" }.Select(name =>
+                    {
+                        SoundGroup channel = Child<SoundGroup>(music, name);
+                        Set(channel, "m_instances", new[] { Child<AudioSource>(channel, "Source") });
+                        return channel;
+                    }).ToArray());
                 // The card table scene (the home one), loaded by name: the scene stand-in loads it empty.
                 CardTableLoader tables = go.GetComponent<CardTableLoader>();
                 if (tables != null)
@@ -607,8 +664,74 @@ namespace Host
                         ((List<MenuStack>)typeof(MenuManager).GetField("m_menuStacks", Fields).GetValue(menus)).Add(stack);
                     }
                     Set(menus, "m_loadSpinner", Child<Transition>(menus, "LoadSpinner"));
+                    Set(menus, "m_pauseMenuManager", PauseMenuParts(menus));
                 }
             }
+        }
+
+        // The pause menu (the start screen's Settings opens it at its settings), on the secondary stack, its groups the
+        // menus' selection's: its buttons, and its settings page with a button a section (the prefab's copies, in the
+        // page's grid) and the section's controls (a prefab a kind of setting) in the contents' scroll view.
+        static PauseMenuManager PauseMenuParts(MenuManager menus)
+        {
+            PauseMenuManager manager = Child<PauseMenuManager>(menus, "PauseMenuManager");
+            Menu menu = MenuObject("PauseMenu");
+            menu.transform.SetParent(manager.transform);
+            Set(menu, "m_priority", MenuManager.StackPriority.Secondary);
+            PauseMenu pause = (PauseMenu)EditorDefaults(menu.gameObject.AddComponent<PauseMenu>());
+            Set(pause, "m_menu", menu);
+            Set(manager, "m_pauseMenu", pause);
+            UISelectableGroup buttons = Group(pause, "Buttons", SelectionCategory.Menu);
+            Set(pause, "m_selectableGroup", buttons);
+            Set(pause, "m_scrollView", ScrollView(pause, "ScrollView"));
+            Set(pause, "m_pauseSubLabel", Child<UILocalize>(pause, "SubLabel").GetComponent<UILabel>());
+            PauseMenuSettingsSubMenu settings = Child<PauseMenuSettingsSubMenu>(pause, "SettingsPage");
+            settings.gameObject.SetActive(false);
+            Set(pause, "m_settingsSubMenu", settings);
+            OwnChildren(pause);
+            foreach (UISelectable button in pause.GetComponentsInChildren<UISelectable>(true))
+            {
+                button.gameObject.AddComponent<UIButton>();
+                buttons.Selectables.Add(button);
+            }
+
+            UISelectableGroup page = Group(settings, "Selectables", SelectionCategory.Menu);
+            Set(settings, "m_selectableGroup", page);
+            UISelectableGroup sections = Group(page, "Sections", SelectionCategory.Menu);
+            Set(settings, "m_gridSelectableGroup", sections);
+            SpriteLabelButton section = (SpriteLabelButton)Prefab(typeof(SpriteLabelButton));
+            section.name = "Section";
+            OwnChildren(section);
+            section.TitleLabel.gameObject.AddComponent<UILocalize>();
+            Set(settings, "m_buttonPrefab", section);
+            Set(settings, "m_grid", Child<UIGrid>(settings, "Grid"));
+            PauseMenuSettingsContents contents = Child<PauseMenuSettingsContents>(settings, "Contents");
+            UISelectableGroup controls = Group(page, "Controls", SelectionCategory.Menu);
+            page.Groups.AddRange(new[] { sections, controls });
+            Set(contents, "m_selectableGroup", controls);
+            UIScrollView scroll = ScrollView(contents, "ScrollView");
+            scroll.verticalScrollBar = Child<UIProgressBar>(scroll, "ScrollBar");
+            scroll.verticalScrollBar.gameObject.AddComponent<UISelectable>();
+            Set(contents, "m_scrollView", scroll);
+            foreach ((string field, Type kind) in new[] { ("m_enumFieldControlPrefab", typeof(EnumControl)), ("m_toggleFieldControlPrefab", typeof(ToggleControl)),
+                ("m_sliderControlPrefab", typeof(SliderControl)), ("m_buttonControlPrefab", typeof(ButtonControl)), ("m_userInputControlPrefab", typeof(UserInputControl)) })
+            {
+                Component control = Prefab(kind);
+                control.name = kind.Name.Replace("Control", "");
+                Set(control, "m_fieldLabel", Child<UILocalize>(control, "Label"));
+                Set(control, "m_descriptionLabel", Child<UILocalize>(control, "Description"));
+                OwnChildren(control);
+                // Its arrows, buttons of their own.
+                foreach (UISelectable arrow in control.GetComponentsInChildren<UISelectable>(true).Where(a => a.gameObject != control.gameObject))
+                {
+                    arrow.gameObject.AddComponent<BoxCollider>();
+                    arrow.gameObject.AddComponent<UIButton>();
+                }
+                Set(contents, field, control);
+            }
+            Set(settings, "m_menuContents", contents);
+            OwnChildren(settings);
+            return manager;
         }
 
         // The start sequence's controller: a state a StartScreenController.StartSequence, entered by its own trigger

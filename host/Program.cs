@@ -1,7 +1,7 @@
 // dotnet run --project host [-- [FRAMES] [STATE] [BUTTON...]]: boots the game on the stand-ins from GameState_Init,
-// printing the game's log, the states entered and at the end the menu and logo shown; the buttons named are pressed
-// in order, standing in for the player's pad. It stops at the state named (once the last press is made) or after
-// FRAMES frames (default 3000); with no argument at all, at the start screen.
+// printing the game's log, the states entered and at the end the menu and logo shown and the music's volume; the
+// buttons named are pressed in order, standing in for the player's pad. It stops at the state named (once the last
+// press is made) or after FRAMES frames (default 3000), then quits; with no argument at all, at the start screen.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,12 +20,18 @@ namespace Host
             if (stop == null && presses.Count == 0 && !framesGiven) stop = "GameState_StartScreen";
             List<string> entered = Boot.Run(frames, stop, presses);
             Console.WriteLine("States entered: " + string.Join(" -> ", entered));
-            // What the screen shows at the end: the menu on top and, on the start screen, the logo (its language's).
-            if (MenuManager.Instance != null && MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary) != null)
-                Console.WriteLine("Menu shown: " + MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name);
+            // What the screen shows at the end: the menu on top and, on the start screen, the logo (its language's); and
+            // the music's volume setting with the level it gives the mixer.
+            Menu shown = MenuManager.Instance == null ? null : ((MenuManager.StackPriority[])Enum.GetValues(typeof(MenuManager.StackPriority)))
+                .Reverse().Select(MenuManager.Instance.CurrentMenu).FirstOrDefault(m => m != null);
+            if (shown != null) Console.WriteLine("Menu shown: " + shown.name);
             if (StartScreenController.Instance != null)
                 foreach (UnityEngine.Transform logo in StartScreenController.Instance.transform)
                     if (logo.name.EndsWith("Logo") && logo.gameObject.activeSelf) Console.WriteLine("Logo shown: " + logo.name);
+            if (Fentera.Settings.SettingsManager.Instance != null && SoundManager.Instance.Mixer.GetFloat("MusicVolume", out float level))
+                Console.WriteLine("Music volume: " + Fentera.Settings.SettingsManager.Instance.AudioSettings.MusicVolume + " (mixer: " + level.ToString("0.00") + " dB)");
+            // The game quits.
+            Boot.Stop();
             return stop == null || entered.Contains(stop) ? 0 : 1;
         }
     }

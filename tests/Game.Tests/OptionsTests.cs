@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Fentera;
 using Fentera.Settings;
@@ -37,11 +38,12 @@ namespace Game.Tests
             Host.Boot.Stop();
         }
 
-        // A start of the game: the prefs read from their file, the first scene built and run to the start screen.
-        private static void Start()
+        // A start of the game: the prefs read from their file, the first scene built and run to the start screen, where
+        // the player's presses are made.
+        private static void Start(params string[] a_presses)
         {
             typeof(PlayerPrefs).GetField("s_values", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-            Assert.Contains("GameState_StartScreen", Host.Boot.Run(3000, "GameState_StartScreen"));
+            Assert.Contains("GameState_StartScreen", Host.Boot.Run(3000, "GameState_StartScreen", a_presses));
         }
 
         private static void Restart()
@@ -57,31 +59,32 @@ namespace Game.Tests
             mixer.GetFloat("MusicVolume", out float music);
             mixer.GetFloat("SFXVolume", out float effects);
             mixer.GetFloat("UIVolume", out float ui);
-            Assert.Equal(10f * Mathf.Log10(0.35f), music, 3);
+            Assert.Equal(10f * Mathf.Log10(0.8f), music, 3);
             Assert.Equal(-80f, effects, 3); // silenced: the mixer's floor, not minus infinity
             Assert.Equal(0f, ui, 3);
         }
 
+        // Settings on the start screen: in the audio section the music's slider pushed left twice (a tenth each) and the
+        // effects' all the way; closed, the menu returns to the start screen, and the volumes are kept and applied.
         [Fact]
-        public void AudioVolumesKeptReachTheMixerWhenAppliedAndAtStart()
+        public void AudioVolumesSetInTheSettingsMenuAreKeptAndReachTheMixer()
         {
-            Start();
-            SettingsManager settings = SettingsManager.Instance;
-            settings.AudioSettings.MusicVolume = 35;
-            settings.AudioSettings.EffectVolume = 0;
-            settings.ApplyCurrentSettings(true);
-            SettingsUtils.SaveSettings();
+            string[] silenced = Enumerable.Repeat("Left", 10).ToArray();
+            Start(new[] { "Settings", "Section(2)", "Slider(0)", "Left", "Left", "Slider(2)" }.Concat(silenced).Concat(new[] { "Cancel", "Cancel" }).ToArray());
+            RunEndTests.Frames(30);
+            Assert.Null(MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Secondary));
+            Assert.Equal("StartScreenReady", MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name);
             AssertMixerVolumes();
 
             Restart();
-            Assert.Equal(35, SettingsManager.Instance.AudioSettings.MusicVolume);
+            Assert.Equal(80, SettingsManager.Instance.AudioSettings.MusicVolume);
             AssertMixerVolumes();
         }
 
         [Fact]
         public void ControlsRebindingIsKeptAcrossARestart()
         {
-            Start();
+            Start("Settings");
             CombatActionSet actions = Fentera.InputManager.Instance.CombatActionSet;
             PauseMenuControlRebind rebind = new PauseMenuControlRebind();
             Assert.False(rebind.IsAllowedSource(new KeyBindingSource(Key.Escape))); // the pause key is never bound
@@ -89,7 +92,8 @@ namespace Game.Tests
             actions.Attack.AddBinding(new KeyBindingSource(Key.F));
             actions.Dodge.AddBinding(new KeyBindingSource(Key.Space));
             rebind.SaveControls();
-            typeof(PauseMenuManager).GetMethod("SaveOnClose", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            RunEndTests.Frames(30);
+            Assert.True(Host.Boot.Press("Cancel")); // the settings menu closed
             Assert.True(ProfileManager.Instance.ProfileCollection.GlobalKeyData.HasKey("CombatBindings"));
 
             Restart();

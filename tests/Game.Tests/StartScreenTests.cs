@@ -62,6 +62,23 @@ namespace Game.Tests
             Assert.Equal(0, slot);
         }
 
+        // An empty slot on Load game asks clone or new (a slot is filled: clone is offered), then mods or not, makes the
+        // new save in that slot and returns to the list, where the slot is loaded.
+        [Fact]
+        public void EmptySlotMadeIntoANewSaveAndLoaded()
+        {
+            FreshMachine();
+            SavedNewGame();
+            List<string> entered = Host.Boot.Run(3000, "GameState_Start", new[] { "LoadGame", "LoadSlot(2)", "New", "NoMods", "LoadSlot(2)" });
+            int slot = ProfileManager.Instance.SaveSlot;
+            bool made = ProfileManager.Instance.ProfileCollection.Slots[2].ProfileData != null;
+            Host.Boot.Stop();
+
+            Assert.Equal(new[] { "GameState_Init", "GameState_StartScreen", "GameState_Profile", "GameState_Start" }, entered);
+            Assert.Equal(2, slot);
+            Assert.True(made);
+        }
+
         [Fact]
         public void Continue()
         {
