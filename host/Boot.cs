@@ -448,6 +448,8 @@ namespace Host
             foreach (string button in new[] { "m_deleteButtonSelectable_Standalone", "m_deleteButtonSelectable_Other", "m_modButtonSelectable" })
                 Set(slot, button, Button(null, slot, button.Substring(2)));
             Set(slot, "m_percentItemPrefab", Prefab(typeof(UISaveSlotPercentItem)));
+            foreach (string label in new[] { "m_SlotNameLabel", "m_emptyDescriptionLabel" }) // the labels it localises
+                Set(slot, label, Child<UILocalize>(slot, label).GetComponent<UILabel>());
             OwnChildren(slot);
             Set(selector, "m_SaveSlotSelectorPrefab", slot);
 
