@@ -346,7 +346,8 @@ namespace UnityEngine
             float m = Mathf.MoveTowards(mc, mt, maxMagnitudeDelta);
             if (angle < 1e-6f) return to * m;
             Vector3 axis = Cross(from, to);
-            if (axis.sqrMagnitude < 1e-12f) axis = Cross(from, Mathf.Abs(from.y) < 0.99f ? up : right);
+            // Opposite directions: turn about the up axis's part across them (a level direction turns round, not over).
+            if (axis.sqrMagnitude < 1e-12f) axis = Mathf.Abs(from.y) < 0.99f ? up - from * from.y : right;
             float step = Mathf.Min(angle, maxRadiansDelta);
             return Quaternion.AngleAxis(step * Mathf.Rad2Deg, axis) * from * m;
         }
