@@ -15,10 +15,11 @@ public class Locale
     [UnityEngine.SerializeField]
     private List<string> m_values;
 
+    // Given no values (a library's new locales, made by its Reset), it keeps an empty list
     public Locale(string a_id, List<string> a_values)
     {
         m_id = a_id;
-        m_values = a_values;
+        m_values = a_values ?? new List<string>();
     }
 
     // The language code of the locale ("en", "fr", ...)
