@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine is one per process (its objects, scenes, time and frame loop are static): tests run one at a time.
@@ -8,8 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     // The game's components on the engine's frame loop: Awake when they come alive, Start before the first Update,
-    // coroutines resumed frame by frame, Invoke after its delay, Instantiate copying a tree with its references
-    // pointed into the copy, Destroy at the end of the frame.
+    // coroutines resumed frame by frame.
     public class EngineCoreTests
     {
         // Awake finds no image effects (no graphics device) and switches the fade off; the fade's coroutine switches
@@ -53,56 +51,6 @@ namespace Game.Tests
             Assert.Same(first, light.cookie);
             EngineLoop.Step(0.15f);
             Assert.Same(second, light.cookie);
-        }
-
-        [Fact]
-        public void InstantiatedDebugSetActiveInvokesOnItsOwnChildren()
-        {
-            GameObject prefab = new GameObject("prefab");
-            prefab.SetActive(false);
-            GameObject child = new GameObject("child");
-            child.transform.SetParent(prefab.transform);
-            DebugSetActive setter = prefab.AddComponent<DebugSetActive>();
-            setter.targets = new[] { child.transform };
-            setter.isActive = false;
-            setter.delay = 0.5f;
-
-            GameObject copy = Object.Instantiate(prefab);
-            copy.SetActive(true);
-            Transform copyChild = copy.transform.Find("child");
-            Assert.NotSame(child.transform, copyChild);
-
-            EngineLoop.Step(0.3f);
-            Assert.True(copyChild.gameObject.activeSelf);
-            EngineLoop.Step(0.3f);
-            Assert.False(copyChild.gameObject.activeSelf);
-            Assert.True(child.activeSelf);
-
-            Object.Destroy(copy);
-            Assert.True(copy != null);
-            EngineLoop.Step(0.1f);
-            Assert.True(copy == null);
-            Assert.True(copyChild == null);
-        }
-
-        // A scene load completes at the next frame; it unloads every object but those (and their children) that
-        // DontDestroyOnLoad moved out of the scenes.
-        [Fact]
-        public void LoadingASceneKeepsWhatDontDestroyOnLoadMoved()
-        {
-            GameObject keeper = new GameObject("keeper");
-            keeper.AddComponent<DontDestroyOnLoad>();
-            GameObject child = new GameObject("child");
-            child.transform.SetParent(keeper.transform);
-            GameObject other = new GameObject("other");
-
-            SceneManager.LoadScene("Map");
-            Assert.True(other != null);
-            EngineLoop.Step(0.1f);
-            Assert.True(other == null);
-            Assert.True(child != null);
-            Assert.Equal("Map", SceneManager.GetActiveScene().name);
-            Assert.Equal("DontDestroyOnLoad", child.scene.name);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -6,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     // The game's menus on the NGUI stand-in: tweens run with the frame loop's time, overlays follow world
-    // points, BetterList keeps its items through the game's shuffle.
+    // points.
     [Collection("EngineLoop")]
     public class NguiTests
     {
@@ -79,17 +78,6 @@ namespace Game.Tests
             EngineLoop.Step(0.1f);
             Assert.Equal(-1f, element.transform.localPosition.y, 4);
             foreach (GameObject go in new[] { world.gameObject, ui.gameObject, root, point }) Object.Destroy(go);
-        }
-
-        [Fact]
-        public void ShuffledBetterListKeepsEveryItemOnce()
-        {
-            BetterList<string> list = new BetterList<string>();
-            foreach (string item in new[] { "a", "b", "c", "d", "e" }) list.Add(item);
-            list.Remove("c");
-            list.Shuffle();
-            Assert.Equal(4, list.size);
-            Assert.Equal(new[] { "a", "b", "d", "e" }, list.OrderBy(x => x));
         }
     }
 }

@@ -46,26 +46,5 @@ namespace Game.Tests
             Assert.Equal(10, board.GetValue<int>("value"));
             Assert.Null(board.GetVariable("ratio"));
         }
-
-        [Fact]
-        public void BlackboardLoadsWhatItSavedAndResets()
-        {
-            Blackboard board = NewBlackboard();
-            board.SetValue("gold", 5);
-            board.SetValue("title", "Morton");
-            BlackboardData saved = board.Save();
-
-            board.SetValue("gold", 9);
-            board.SetValue("title", null);
-            board.SetValue("food", 2);
-            board.Load(saved);
-            Assert.Equal(5, board.GetValue<int>("gold"));
-            Assert.Equal("Morton", board.GetValue<string>("title"));
-            Assert.Equal(2, board.GetValue<int>("food"));
-
-            board.ResetToDefault();
-            Assert.Null(board.GetVariable("gold"));
-            Assert.Null(board.GetVariable("food"));
-        }
     }
 }

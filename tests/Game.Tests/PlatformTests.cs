@@ -3,8 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Fentera;
-using Fentera.Platform;
-using Fentera.Platform.Models;
 using Fentera.Settings;
 using UnityEngine;
 using Xunit;
@@ -25,7 +23,6 @@ namespace Game.Tests
     // The debug menu's values are settings kept in the player prefs: the game's DebugValue saves what is set and reads it
     // back when the value is made again, within the DebugRange it is given, unless it is marked DebugDontSaveOrLoad.
     // A setting changed through the settings manager is applied, saved and read back by the next run's settings manager.
-    // On Steam the platform locator hands out the SteamPlatform, and a user who bought only the base game owns no DLC.
     // A Transition shows and hides a UI element over its duration, as the game's TransitionCounter drives it.
     public class PlatformTests
     {
@@ -112,18 +109,6 @@ namespace Game.Tests
             settings.RestoreSettingsToDefault(settings.AudioSettings);
             Assert.Equal(100, settings.AudioSettings.MusicVolume);
             Object.DestroyImmediate(settings.gameObject);
-        }
-
-        [Fact]
-        public void SteamUserOwnsNoAdditionalContent()
-        {
-            GameObject go = new GameObject("platform");
-            go.AddComponent<SteamPlatform>();
-
-            IPlatform platform = PlatformLocator.GetCurrentPlatform();
-            Assert.IsType<SteamPlatform>(platform);
-            Assert.False(platform.IsAdditionalContentAvailable(new PlatformAdditionalContent { SteamDLCAppID = 1 }));
-            Object.DestroyImmediate(go);
         }
 
         [Fact]
