@@ -130,14 +130,20 @@ namespace Game.Tests
         // An encounter card whose encounter (in the encounters bundle) runs its tasks in one action node each, in order.
         public static EncounterCard EncounterCardPrefab(string a_id, params NodeCanvas.Framework.ActionTask[] a_tasks)
         {
+            return EncounterCardPrefab(a_id, a_tasks.DefaultIfEmpty(new NodeCanvas.Framework.ActionList()).Select(t => (ETNode)new ActionNode { Action = t }).ToArray());
+        }
+
+        // The same with its nodes (a page among them) given.
+        public static EncounterCard EncounterCardPrefab(string a_id, ETNode[] a_nodes)
+        {
             EncounterCard card = CardPrefab<EncounterCard>(a_id);
             Encounter encounter = Prefab<Encounter>(a_id);
             Boot.EditorDefaults(encounter.gameObject.AddComponent<LocalStringLibrary>());
             EncounterTree tree = ScriptableObject.CreateInstance<EncounterTree>();
-            ActionNode last = null;
-            foreach (NodeCanvas.Framework.ActionTask task in a_tasks.DefaultIfEmpty(new NodeCanvas.Framework.ActionList()))
+            ETNode last = null;
+            foreach (ETNode node in a_nodes)
             {
-                ActionNode node = new ActionNode { Action = task, graph = tree };
+                node.graph = tree;
                 tree.allNodes.Add(node);
                 if (last == null) tree.primeNode = node;
                 else
@@ -229,7 +235,8 @@ namespace Game.Tests
             Scene<CombatStats>();
             Scene<BossNames>();
             Scene<UIStrings>();
-            Scene<GlobalStringLibrary>();
+            // the global strings' library beside them (its locales made as it wakes)
+            On<GlobalStringLibrary>(GlobalStrings.Instance);
             Scene<LightingManager>();
             // the deck builder, its states under its state machine
             DeckBuilder builder = Add<DeckBuilder>();
@@ -263,7 +270,18 @@ namespace Game.Tests
             CardTable table = Add<CardTable>();
             foreach (string part in new[] { "m_pendulumArm", "m_results" })
                 Fill(typeof(Pendulum).GetField(part, Fields).GetValue(table.Pendulum), table.Pendulum, 1);
-            ((Pendulum.PendulumArm)typeof(Pendulum).GetField("m_pendulumArm", Fields).GetValue(table.Pendulum)).Mesh.sharedMaterial = new Material((Shader)null);
+            Pendulum.PendulumArm arm = (Pendulum.PendulumArm)typeof(Pendulum).GetField("m_pendulumArm", Fields).GetValue(table.Pendulum);
+            arm.Mesh.sharedMaterial = new Material((Shader)null);
+            arm.BeamScales = new[] { 1f };
+            // the ray down from the arm's tip (a unit below its pivot) swings with it onto the zones; a zone's piece is a
+            // wedge out from the pivot, a 15 degree one (side by side, the zones span the arm's 70 degrees of swing)
+            ((Transform)typeof(Pendulum).GetField("m_rayPivot", Fields).GetValue(table.Pendulum)).SetParent((Transform)typeof(Pendulum).GetField("m_pivot", Fields).GetValue(table.Pendulum), false);
+            Boot.Set(table.Pendulum, "m_rayOriginOffset", new Vector3(0f, -1f, 1f));
+            PendulumArc arc = Prefab<PendulumArc>("Arc15");
+            Fill(arc, arc, 1);
+            float a = 15f * Mathf.Deg2Rad;
+            arc.Collider.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, new Vector3(-2f * Mathf.Sin(a), -2f * Mathf.Cos(a), 0f), new Vector3(0f, -2f, 0f) }, triangles = new[] { 0, 1, 2 } };
+            Boot.Set(table.Pendulum, "m_pieces", new[] { new Pendulum.PendulumPieces { m_arc15 = arc } });
             // the dice game's roller: its hand's gather area, three dice in its pool, each with its six sides (side n's
             // back faces out along an axis), thrown out for at most a second
             DiceRoller roller = table.DiceGame.DiceRoller;
@@ -327,6 +345,12 @@ namespace Game.Tests
             UI2D.Instance.gameObject.SetActive(true);
             UI3D.Instance.gameObject.SetActive(true);
             Scene<UIShop>();
+            Scene<UIInputManager>();
+            // the token manager's card containers (where the challenge card, a bet encounter or equipment stands)
+            TokenManager tokens = TokenManager.Instance;
+            tokens.gameObject.SetActive(false);
+            Fill(tokens, tokens, 2);
+            tokens.gameObject.SetActive(true);
             s_root.SetActive(true);
 
             // a profile from an earlier run (the cloud keeps it) is chosen, as GameState_Init chooses it
@@ -410,13 +434,30 @@ namespace Game.Tests
             return true;
         }
 
+        // The player's press of a button of the pad: down a tenth of a second, then up.
+        internal static void PadPress(InControl.InputControlType a_button)
+        {
+            InControl.InputDevice pad = new InControl.InputDevice("pad");
+            InControl.InputManager.AttachDevice(pad);
+            pad.GetControl(a_button).Value = 1f;
+            Frames(0.1f);
+            pad.GetControl(a_button).Value = 0f;
+            InControl.InputManager.DetachDevice(pad);
+        }
+
+        // The deal over: the map laid out, the token on its entry and the entrance resolved, the map in focus.
+        internal static bool MapDealt()
+        {
+            return Map.Instance.MapLayout != null && Map.Instance.PlayerCounter.CurrentSlot != null && Encounter.Instance == null && MapFocused();
+        }
+
         // Enters the map as GameState_ChallengeSetup does, and waits for the deal to end with the map in focus.
         internal static List<string> EnterMap()
         {
             List<string> entered = new List<string>();
             TheGame.Instance.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
             TheGame.Instance.SetActiveGameState<GameState_Map>();
-            Until(() => Map.Instance.MapLayout != null && Map.Instance.PlayerCounter.CurrentSlot != null && Encounter.Instance == null && MapFocused());
+            Until(MapDealt);
             return entered;
         }
 
@@ -450,28 +491,36 @@ namespace Game.Tests
             Assert.Equal(18, Player.Instance.Food.Get());
         }
 
-        // A pendulum encounter on the next slot: the arm swings until the player stops it, the result (the zone under
-        // the arm) goes to the encounter's blackboard variable, and the encounter ends with the map in focus again.
+        // Two pendulum encounters, each with a success zone in the middle of the arm's swing: the arm swings until the
+        // player stops it, over the zone a success, away from it a failure; the result goes to the encounter's blackboard
+        // variable, and each encounter ends with the map in focus again.
         [Fact]
         public void PendulumMinigameStopsTheArmAndGivesItsResult()
         {
             CardTableScene.Build();
-            CardTableScene.CreateChallenge(CardTableScene.MinigameCard("pendulum_a", new PendulumTask()), CardTableScene.MinigameCard("pendulum_b", new PendulumTask()));
+            PendulumTask Swing() => new PendulumTask { m_pendulumData = { ZoneGroupData = { new PendulumZoneGroup.Data { Zones =
+                { new PendulumZoneGroup.ZoneData { Offset = 27.5f, ArcSize = Pendulum.ArcSize._15, ChanceType = ChanceType.Success } } } } } };
+            CardTableScene.CreateChallenge(CardTableScene.MinigameCard("pendulum_a", Swing()), CardTableScene.MinigameCard("pendulum_b", Swing()));
             EnterMap();
-            MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
+            Pendulum pendulum = CardTable.Instance.Pendulum;
+            Transform pivot = (Transform)typeof(Pendulum).GetField("m_pivot", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pendulum);
             List<ChanceType> results = new List<ChanceType>();
             PendulumTask.OnCompleted = a_task => results.Add(a_task.Result);
+            // the player presses a slot, waits for the arm to swing where it wants it (its angle from the middle), stops it
+            void Play(int a_slot, Func<float, bool> a_where)
+            {
+                Assert.True(Press(Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + a_slot * Vector2.right).Selectable));
+                Until(() => UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == pendulum.SelectableGroup);
+                Frames(0.3f);
+                Until(() => a_where(Mathf.DeltaAngle(0f, pivot.localEulerAngles.z)));
+                Assert.True(Press(pendulum.SelectableGroup.DefaultSelectable));
+                Until(() => results.Count == a_slot && MapFocused());
+            }
 
-            Assert.True(Press(next.Selectable));
-            Pendulum pendulum = CardTable.Instance.Pendulum;
-            Until(() => UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == pendulum.SelectableGroup);
-            Frames(0.5f);
-            Assert.True(Press(pendulum.SelectableGroup.DefaultSelectable));
-            Until(() => results.Count == 1 && MapFocused());
-            // no zone under the arm: a failure
-            Assert.Equal(new[] { ChanceType.Failure }, results);
-            Assert.False((bool)typeof(Pendulum).GetField("m_isSwinging", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pendulum));
-            Assert.Same(next, Map.Instance.PlayerCounter.CurrentSlot);
+            Play(1, a_angle => Mathf.Abs(a_angle) < 5f);
+            Play(2, a_angle => a_angle < -25f);
+            Assert.Equal(new[] { ChanceType.Success, ChanceType.Failure }, results);
+            Assert.False(pendulum.IsSwinging);
         }
 
         // The deal equips the player's default equipment: one of two weapons (its handedness noted), the other kept in
@@ -496,20 +545,31 @@ namespace Game.Tests
             Assert.Equal(twoHanded ? new[] { "buckler", "sword" } : new[] { "axe" }, inventory.Reserve.Select(c => c.CardData.Id).OrderBy(id => id));
         }
 
-        // A feast's Set Food task (read through the game's converter, announcing by default) makes its announcement
-        // from the UI and global strings and gives its food: one eaten by the step, three given.
+        // A feast's Set Food task (read through the game's converter, announcing by default), then a page: the page shows
+        // the announcement made from the UI and global strings, its continue goes on; food: one eaten by the step, three given.
         [Fact]
         public void EncounterAnnouncesTheFoodItGives()
         {
             CardTableScene.Build();
-            NodeCanvas.Framework.ActionTask feast = ParadoxNotion.Serialization.JSONSerializer.Deserialize<NodeCanvas.Framework.ActionTask>(
-                "{\"$type\":\"SetFoodTask\",\"Operation\":\"Add\",\"valueB\":{\"_value\":3}}");
-            CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("feast_a", feast), CardTableScene.EncounterCardPrefab("feast_b", feast));
+            // the UI's line for a stat gained and the global strings' name of food
+            LocalStringLibrary strings = CardTableScene.On<LocalStringLibrary>(UIManager.Instance);
+            Boot.Set(UIManager.Instance, "m_stringLibrary", strings);
+            strings.AddKey("stat_gain", UIStrings.Instance.StatGain, "+{0} {1}");
+            GlobalStringLibrary.Instance.AddKey("food", GlobalStrings.Instance.Food, "food");
+            EncounterCard Feast(string a_id) => CardTableScene.EncounterCardPrefab(a_id, new ETNode[] { new ActionNode { Action = ParadoxNotion.Serialization.JSONSerializer.Deserialize<NodeCanvas.Framework.ActionTask>(
+                "{\"$type\":\"SetFoodTask\",\"Operation\":\"Add\",\"valueB\":{\"_value\":3}}") }, new PageNode() });
+            CardTableScene.CreateChallenge(Feast("feast_a"), Feast("feast_b"));
             EnterMap();
             MapLayoutSlot next = Map.Instance.MapLayout.GetSlot(Map.Instance.MapLayout.Entry.GridPosition + Vector2.right);
             EncounterCard card = (EncounterCard)next.Cards[0];
+            EncounterPanel panel = CardTableManager.Instance.EncounterPanel;
+            UILabel announcement = (UILabel)typeof(EncounterPanel).GetField("m_announcementText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+            UISelection selection = panel.SelectableGroup.Selection;
 
             Assert.True(Press(next.Selectable));
+            Until(() => panel.SelectableGroup.Contains(selection.HoveredObject));
+            Assert.Equal("[c][#ANN]+3 food[-][/c]", announcement.text);
+            Assert.True(Press(selection.HoveredObject));
             Until(() => card.Complete && MapFocused());
             Assert.Equal(22, Player.Instance.Food.Get());
         }
@@ -710,17 +770,14 @@ namespace Game.Tests
             }
         }
 
-        // Choosing a challenge on the challenge map: a challenge that is not the story's is refused; the story's one
-        // opens the deck builder (its challenge card dealt), whose start button on the nav bar starts the challenge
-        // through its setup to the map.
+        // Choosing a challenge on the challenge map's pins, as the player does: the pin of a challenge that is not the
+        // story's is refused; the story's one opens the deck builder (its challenge card dealt), whose start button on the
+        // nav bar starts the challenge through its setup to the map, which is dealt.
         [Fact]
         public void ChoosingAChallengeOpensTheDeckBuilderAndStartsIt()
         {
             CardTableScene.Build();
-            CardTableScene.Scene<UIInputManager>();
             CardTableScene.Scene<CardTableChallengeProps>();
-            // the token manager's card containers (the challenge card's place on the table)
-            CardTableScene.Fill(TokenManager.Instance, TokenManager.Instance, 2);
             ChallengeCard first = ChallengeManager.Instance.FirstCampaignChallengeCard;
             ChallengeCard story = CardTableScene.CardPrefab<ChallengeCard>("challenge_story");
             story.ChallengePrefab = CardTableScene.Prefab<Challenge>("challenge_story");
@@ -728,38 +785,49 @@ namespace Game.Tests
             story.ChallengePrefab.Data.Story = true;
             CardTableScene.Furnish(story.ChallengePrefab, CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"));
             Boot.Set(ChallengeManager.Instance.ChallengeSet.ChallengeTiers.First(), "m_challengeCardLinks", new List<CardLink> { new CardLink(first), new CardLink(story) });
+            // the challenge map's pins, a challenge each, under the map that lists them in its group (filled while it sleeps)
+            ChallengeMap map = ChallengeMap.Instance;
+            map.gameObject.SetActive(false);
+            ChallengeMapLocation[] pins = new[] { first, story }.Select(a_card =>
+            {
+                ChallengeMapLocation pin = Boot.Child<ChallengeMapLocation>(map, a_card.name);
+                Boot.Set(pin, "m_challengeCardPrefab", a_card);
+                CardTableScene.Fill(pin, pin, 1);
+                Boot.Animated(pin.AnimatedProp);
+                CardTableScene.On<ChallengeMapLocationModelSwitcher>(pin.AnimatedProp);
+                return pin;
+            }).ToArray();
+            Boot.Set(Boot.EditorDefaults(map.gameObject.AddComponent<ChallengeMapLocations>()), "m_locationsSelectableGroup", map.SelectableGroup);
+            map.gameObject.SetActive(true);
             // the challenge map's menu, which hides (a while) as the deck builder's shows
             Menu menu = Boot.MenuObject("ChallengeMap");
             Boot.EditorDefaults(Boot.ChildObject(menu, "Transition").AddComponent<Transition>());
             Boot.Set(TheGame.Instance.GetComponentsInChildren<GameState_ChallengeMap>(true)[0], "m_challengeMapMenu", menu);
-            // the start screen's menus up, then the challenge map's over them
+            // the start screen's menus up, then the challenge map's over them; its menu (whose section the editor wires)
+            // shows the campaign's challenges: the map deals their cards, its pins take the selection
             Until(() => MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name == "StartScreenReady");
-            List<string> entered = new List<string>();
-            TheGame.Instance.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
             TheGame.Instance.SetActiveGameState<GameState_ChallengeMap>();
-            ChallengeMap.Instance.ResetChallengeMap();
+            List<string> left = new List<string>();
+            TheGame.Instance.OnGameStateExited += a_state => left.Add(a_state.GetType().Name);
+            map.ResetChallengeMap();
+            UISelection.UnlockGroup(map.SelectableGroup);
+            map.SelectableGroup.enabled = true;
             Frames(0.5f);
 
-            ChallengeMap.Instance.Target = first;
-            ChallengeMap.Instance.ActivateTargetChallenge();
+            Assert.True(Press(pins[0].Selectable));
             Frames(0.5f);
             Assert.Null(Challenge.Instance);
-            ChallengeMap.Instance.Target = story;
-            ChallengeMap.Instance.ActivateTargetChallenge();
+            Assert.True(Press(pins[1].Selectable));
             Until(() => DeckBuilder.Instance.ModeSelectableGroup.Selection.SelectedGroup == DeckBuilder.Instance.ModeSelectableGroup);
             Assert.Equal("challenge_story", Challenge.Instance.Card.CardData.Id);
             Assert.Contains(Challenge.Instance.Card, DeckBuilder.Instance.ChallengeContainer.Cards);
 
             // the player presses the start button (F3, the pad's third action)
-            InControl.InputDevice pad = new InControl.InputDevice("pad");
-            InControl.InputManager.AttachDevice(pad);
-            pad.GetControl(InControl.InputControlType.Action3).Value = 1f;
-            Frames(0.1f);
-            pad.GetControl(InControl.InputControlType.Action3).Value = 0f;
-            InControl.InputManager.DetachDevice(pad);
-            Until(() => TheGame.Instance.ActiveGameState is GameState_Map);
-            // the setup goes straight on into the map (the game reports the state active once each is entered)
-            Assert.Equal(new[] { "GameState_ChallengeMap", "GameState_Map", "GameState_Map" }, entered);
+            PadPress(InControl.InputControlType.Action3);
+            Until(() => TheGame.Instance.ActiveGameState is GameState_Map && MapDealt());
+            // the map left for the challenge's setup, which went straight on into the map: its row of slots dealt
+            Assert.Equal(new[] { "GameState_ChallengeMap", "GameState_ChallengeSetup" }, left);
+            Assert.Equal(new[] { 1, 1, 1 }, Map.Instance.MapLayout.Slots.Select(s => s.Cards.Count));
             Assert.Equal(1, Challenge.Instance.Data.TimesAttempted);
         }
     }

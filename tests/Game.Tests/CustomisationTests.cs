@@ -81,8 +81,9 @@ namespace Game.Tests
             Until(() => MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary) == MenuManager.Instance.MapMenu);
             Assert.False(MenuManager.Instance.StackContains(choice));
             Assert.Equal(1, ProfileManager.Instance.Profile.CustomisationData.Style);
-            // the first run's flag, left up where the challenge card's deal stops (no container for it here)
-            GameState_Map.FirstChallengeRun = false;
+            // the first run goes on to the map (its challenge card shown where the token manager stands it) and is over
+            Until(MapDealt);
+            Assert.False(GameState_Map.FirstChallengeRun);
         }
     
         // The campfire's customisation scene as the editor has it: its manager with the player's display (a blank model a
@@ -192,15 +193,6 @@ namespace Game.Tests
             Boot.Set(helper, "m_CustomisationScenes", new[] { scene });
             Boot.Set(CardTableManager.Instance, "m_customisationHelper", helper);
             go.SetActive(true);
-            // the nav bar's keyboard-and-mouse buttons, the customisation's play button (F3) among them
-            SelectionNavBar bar = UI2D.Instance.PrimaryNavBar;
-            GameObject buttons = Boot.ChildObject(bar, "KMControls");
-            buttons.SetActive(false);
-            SelectionNavBarControlSet controls = (SelectionNavBarControlSet)Boot.EditorDefaults(buttons.AddComponent<SelectionNavBarControlSet>());
-            CardTableScene.Fill(controls, controls, 1);
-            buttons.SetActive(true);
-            Boot.Set(bar, "m_kmControlSet", controls);
-            typeof(NavBar<SelectionNavBarControlSet>).GetField("m_controlSets", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(bar, null);
             GameState enter = TheGame.Instance.GetGameState<GameState_Customisation_In>();
             Menu menu = Boot.MenuObject("Customisation");
             Boot.Set(helper, "m_CustomisationMenu", menu);
@@ -247,8 +239,8 @@ namespace Game.Tests
             Assert.True(UISelection.TrySelect(back.Selectable));
             Until(() => machine.ActiveState is UICustomisationState_Summary);
             Assert.Same(back, sigils.Container.Cards[0]);
-            // the nav bar's play button (F3) ends the customisation
-            UI2D.Instance.PrimaryNavBar.ControlSets[0].F3Button.OnSelected(null);
+            // the nav bar's play button (F3, the pad's third action) ends the customisation
+            PadPress(InControl.InputControlType.Action3);
             Until(() => TheGame.Instance.ActiveGameState is GameState_ChallengeMap);
             Assert.Equal(new[] { "GameState_Customisation_In", "GameState_Customisation", "GameState_Customisation_Out", "GameState_ChallengeMap" }, entered);
             Assert.Equal(1, Player.Instance.Customisation.Sigil);
