@@ -466,7 +466,7 @@ namespace Host
 
         // A dialogue prefab: its UI with a button a place (the places named after their options, as the pad presses
         // them), on the dialogue stack.
-        static Dialogue DialoguePrefab(string name, params string[] options)
+        public static Dialogue DialoguePrefab(string name, params string[] options)
         {
             Dialogue dialogue = (Dialogue)Prefab(typeof(Dialogue));
             dialogue.name = name;

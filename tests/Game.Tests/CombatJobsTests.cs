@@ -832,7 +832,7 @@ namespace Game.Tests
         {
             CardTableScene.Build();
             BuildLevelForTheMap();
-            Menu pause = RunEndTests.PauseMenu().Menu;
+            Menu pause = MenuManager.Instance.PauseMenuManager.GetComponentInChildren<PauseMenu>(true).Menu;
             CardTableScene.Scene<UIInputManager>();
             InputDevice pad = new InputDevice("pad");
             InControl.InputManager.AttachDevice(pad);

@@ -176,23 +176,6 @@ namespace Game.Tests
             return set;
         }
 
-        // A dialogue prefab with two buttons (yes, no), as the prompts are made.
-        private static Dialogue Prompt()
-        {
-            Dialogue dialogue = (Dialogue)Boot.Prefab(typeof(Dialogue));
-            Boot.Set(dialogue, "m_priority", MenuManager.StackPriority.Dialogue);
-            UIDialogue ui = (UIDialogue)Boot.Prefab(typeof(UIDialogue));
-            UIDialogueButton button = (UIDialogueButton)Boot.Prefab(typeof(UIDialogueButton));
-            Boot.OwnChildren(button);
-            button.GetComponentInChildren<UILabel>(true).gameObject.AddComponent<UILocalize>();
-            Boot.Set(ui, "m_buttonPrefab", button);
-            Boot.Set(ui, "m_buttonParents", new[] { Boot.ChildObject(ui, "Yes").transform, Boot.ChildObject(ui, "No").transform });
-            Boot.Set(ui, "m_selectableGroup", Group(ui, "Buttons", SelectionCategory.Dialogue));
-            Boot.Set(dialogue, "m_uiPrefab", ui);
-            Boot.Set(dialogue, "m_optionData", new[] { "Yes", "No" }.Select(a_text => new Dialogue.OptionData { Text = Boot.Child<VariableStringComponent>(dialogue, a_text) }).ToArray());
-            return dialogue;
-        }
-
         private static T Get<T>(object a_target, string a_field)
         {
             return (T)a_target.GetType().GetField(a_field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(a_target);
@@ -276,7 +259,7 @@ namespace Game.Tests
             Assert.True(GameState_TokenUnlock.SHOW_CHALLENGE_CARD);
         }
 
-        // Forfeit from the pause menu in a fight: pausing enters GameState_Level_Pause under the pause menu; forfeit
+        // Forfeit from the pause menu in a fight: the pad's Start enters GameState_Level_Pause under the pause menu; forfeit
         // asks first (no keeps the run), yes closes the menu and fails the fight as forfeited.
         [Fact]
         public void PauseForfeitAsksThenFailsTheFight()
@@ -289,8 +272,10 @@ namespace Game.Tests
             Manager<UIInventory>(a_inventory => Boot.Set(a_inventory, "m_states", new UIInventoryState[] { Boot.Child<UIInventoryState_Closed>(a_inventory, "Closed") }))
                 .Push<UIInventoryState_Closed>();
             ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
-            PauseMenu pause = PauseMenu();
+            PauseMenu pause = MenuManager.Instance.PauseMenuManager.GetComponentInChildren<PauseMenu>(true);
+            Boot.Set(pause, "m_forfeitPromptDialoguePrefab", Boot.DialoguePrefab("ForfeitPrompt", "Yes", "No"));
             Menu menu = pause.Menu;
+            Boot.Child<Transition>(menu, "Fade"); // its fade out, after which the forfeit runs
             Boot.Set(TheGame.GetGameState<GameState_Level_Play>(), "m_playMenu", Boot.MenuObject("Play"));
             Boot.Set(TheGame.GetGameState<GameState_Level_Pause>(), "m_pauseMenu", Boot.MenuObject("Paused"));
             CombatEncounter fight = new GameObject("Fight").AddComponent<CombatEncounter>();
@@ -300,41 +285,26 @@ namespace Game.Tests
             TheGame.SetActiveGameState<GameState_Level_Play>();
             Frames(2);
 
-            MenuManager.Instance.PauseMenuManager.SetState(PauseMenuManager.StateType.Pause);
+            CardTableTests.PadPress(InControl.InputControlType.Start);
             Frames(30);
             Assert.IsType<GameState_Level_Pause>(TheGame.ActiveGameState);
             Assert.True(menu.gameObject.activeSelf);
             UISelectable forfeit = Get<UISelectable>(pause, "m_forfeitSelectable");
             UIDialogueButton[] Answer()
             {
-                Assert.True(UISelection.TrySelect(forfeit));
+                Assert.True(CardTableTests.Press(forfeit));
                 Frames(2);
                 return MenuManager.Instance.GetStack(MenuManager.StackPriority.Dialogue).CurrentMenu().GetComponentsInChildren<UIDialogueButton>();
             }
-            Assert.True(UISelection.TrySelect(Answer()[1].Selectable));
+            Assert.True(CardTableTests.Press(Answer()[1].Selectable));
             Frames(30);
             Assert.Equal(PlayerDeathType.Alive, Player.Instance.DeathType);
 
-            Assert.True(UISelection.TrySelect(Answer()[0].Selectable));
+            Assert.True(CardTableTests.Press(Answer()[0].Selectable));
             Frames(30);
             Assert.Equal(PlayerDeathType.Forfeit, Player.Instance.DeathType);
             Assert.Equal(fight, failed);
             Assert.False(menu.gameObject.activeSelf);
-        }
-
-        // The menu manager's pause menu manager with the pause menu (its buttons in its group, forfeit's prompt).
-        internal static PauseMenu PauseMenu()
-        {
-            Menu menu = Boot.MenuObject("Pause");
-            Boot.Set(menu, "m_priority", MenuManager.StackPriority.Secondary);
-            Boot.Child<Transition>(menu, "Fade");
-            PauseMenu pause = (PauseMenu)Boot.EditorDefaults(menu.gameObject.AddComponent<PauseMenu>());
-            Boot.Set(pause, "m_menu", menu);
-            Boot.OwnChildren(pause);
-            Buttons(pause);
-            Boot.Set(pause, "m_forfeitPromptDialoguePrefab", Prompt());
-            Boot.Set(MenuManager.Instance, "m_pauseMenuManager", Manager<PauseMenuManager>(a_manager => Boot.Set(a_manager, "m_pauseMenu", pause)));
-            return pause;
         }
 
         // The pause screen's exit restarts the game (the profile deleted, the scene cleared); its forfeit stays off
@@ -342,7 +312,6 @@ namespace Game.Tests
         [Fact]
         public void PauseExitRestartsTheGame()
         {
-            Boot.Set(MenuManager.Instance, "m_pauseMenuManager", Manager<PauseMenuManager>());
             Menu menu = Boot.MenuObject("PauseScreen");
             PauseScreen screen = Boot.Child<PauseScreen>(menu, "Screen");
             Boot.OwnChildren(screen);
