@@ -240,7 +240,6 @@ namespace Game.Tests
             SoundSet music = Manager<SoundSet>();
             Boot.Set(state, "m_music", music);
             UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
-            Manager<UIInputManager>();
             InControl.InputDevice pad = new InControl.InputDevice("pad");
             InControl.InputManager.AttachDevice(pad);
             Frames(1);
@@ -475,7 +474,6 @@ namespace Game.Tests
             Boot.Set(screen, "m_cardController", cards);
             Boot.Set(attract, "m_attractScreen", screen);
             UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
-            Manager<UIInputManager>();
             InControl.InputDevice pad = new InControl.InputDevice("pad");
             InControl.InputManager.AttachDevice(pad);
             Frames(1);
