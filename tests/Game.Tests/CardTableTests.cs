@@ -202,6 +202,33 @@ namespace Game.Tests
             return set;
         }
 
+        // The challenge map's menu, which GameState_ChallengeMap pushes, as the editor wires it: the campaign's section under
+        // the section location, the sections' button prefab and grid, the nav of the set's challenges (a tab prefab); the
+        // menu's group holds the grid's, the nav's and the map's (its pins).
+        public static void ChallengeMapMenu(ChallengeMap a_map)
+        {
+            Menu menu = Boot.MenuObject("ChallengeMap");
+            UIChallengeMapMenu ui = Boot.Child<UIChallengeMapMenu>(menu, "Sections");
+            Boot.Set(ui, "m_challengeMapMenu", menu);
+            UIChallengeMapMenuButton button = Prefab<UIChallengeMapMenuButton>();
+            foreach (Type part in new[] { typeof(UISelectable), typeof(Transition) }) Boot.EditorDefaults(button.gameObject.AddComponent(part));
+            Fill(button, button, 1);
+            Boot.Set(ui, "m_sectionButtonPrefab", button);
+            UIChallengeNavTab tab = Prefab<UIChallengeNavTab>();
+            foreach (Type part in new[] { typeof(UIPanel), typeof(PanelAlphaTween), typeof(UISelectable), typeof(SelectionEffectTrigger) }) Boot.EditorDefaults(tab.gameObject.AddComponent(part));
+            Boot.Set(tab, "m_selectable", tab.GetComponent<UISelectable>());
+            Fill(tab, tab, 1);
+            UIChallengeNav nav = Boot.Child<UIChallengeNav>(ui, "Nav");
+            Boot.Set(nav, "m_tabPrefab", tab);
+            Fill(nav, nav, 2);
+            Boot.Set(ui, "m_challengeNav", nav);
+            Fill(ui, ui, 1);
+            UIChallengeMapSection section = Boot.Child<UIChallengeMapSection>((Transform)typeof(UIChallengeMapMenu).GetField("m_sectionLocation", Fields).GetValue(ui), "Campaign");
+            Boot.Set(section, "m_challengeSet", ChallengeManager.ChallengeSetNames.ChallengeSet_Game);
+            ui.SelectableGroup.Groups.AddRange(new[] { ui.GridSelectableGroup, nav.SelectableGroup, a_map.SelectableGroup });
+            Boot.Set(TheGame.Instance.GetGameState<GameState_ChallengeMap>(), "m_challengeMapMenu", menu);
+        }
+
         // Boots the first scene to the start screen, then builds the card table with one challenge of one dungeon.
         public static void Build()
         {
@@ -222,7 +249,7 @@ namespace Game.Tests
             Boot.Set(wheel.SelectableGroup, "m_selectables", new List<UISelectable> { wheel.SelectableGroup.DefaultSelectable });
             Map map = Add<Map>();
             On<UISelectableGroup>(map);
-            Add<ChallengeMap>();
+            ChallengeMapMenu(Add<ChallengeMap>());
             On<DeckTamperer>(Add<CardTableManager>());
             // the dealer's model plays each of its animations once, then idles
             RuntimeAnimatorController dealing = new RuntimeAnimatorController { name = "Dealer" };
@@ -770,9 +797,10 @@ namespace Game.Tests
             }
         }
 
-        // Choosing a challenge on the challenge map's pins, as the player does: the pin of a challenge that is not the
-        // story's is refused; the story's one opens the deck builder (its challenge card dealt), whose start button on the
-        // nav bar starts the challenge through its setup to the map, which is dealt.
+        // Choosing a challenge on the challenge map, as the player does: its menu's section (the campaign's) deals the
+        // set's challenge cards and gives the pins the selection; the pin of a challenge that is not the story's is
+        // refused; the story's one opens the deck builder (its challenge card dealt), whose start button on the nav bar
+        // starts the challenge through its setup to the map, which is dealt.
         [Fact]
         public void ChoosingAChallengeOpensTheDeckBuilderAndStartsIt()
         {
@@ -785,7 +813,8 @@ namespace Game.Tests
             story.ChallengePrefab.Data.Story = true;
             CardTableScene.Furnish(story.ChallengePrefab, CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"));
             Boot.Set(ChallengeManager.Instance.ChallengeSet.ChallengeTiers.First(), "m_challengeCardLinks", new List<CardLink> { new CardLink(first), new CardLink(story) });
-            // the challenge map's pins, a challenge each, under the map that lists them in its group (filled while it sleeps)
+            // the challenge map's pins, a challenge each (a model that frosts when locked), under the map that lists them
+            // in its group (filled while it sleeps)
             ChallengeMap map = ChallengeMap.Instance;
             map.gameObject.SetActive(false);
             ChallengeMapLocation[] pins = new[] { first, story }.Select(a_card =>
@@ -795,28 +824,23 @@ namespace Game.Tests
                 CardTableScene.Fill(pin, pin, 1);
                 Boot.Animated(pin.AnimatedProp);
                 CardTableScene.On<ChallengeMapLocationModelSwitcher>(pin.AnimatedProp);
+                Boot.EditorDefaults(Boot.ChildObject(pin.AnimatedProp, "Mesh").AddComponent<MeshRenderer>().gameObject.AddComponent<ShaderPropertyTween>());
                 return pin;
             }).ToArray();
             Boot.Set(Boot.EditorDefaults(map.gameObject.AddComponent<ChallengeMapLocations>()), "m_locationsSelectableGroup", map.SelectableGroup);
             map.gameObject.SetActive(true);
-            // the challenge map's menu, which hides (a while) as the deck builder's shows
-            Menu menu = Boot.MenuObject("ChallengeMap");
-            Boot.EditorDefaults(Boot.ChildObject(menu, "Transition").AddComponent<Transition>());
-            Boot.Set(TheGame.Instance.GetComponentsInChildren<GameState_ChallengeMap>(true)[0], "m_challengeMapMenu", menu);
-            // the start screen's menus up, then the challenge map's over them; its menu (whose section the editor wires)
-            // shows the campaign's challenges: the map deals their cards, its pins take the selection
+            // the start screen's menus up, then the challenge map's over them: no pin answers until a section is chosen
             Until(() => MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name == "StartScreenReady");
             TheGame.Instance.SetActiveGameState<GameState_ChallengeMap>();
             List<string> left = new List<string>();
             TheGame.Instance.OnGameStateExited += a_state => left.Add(a_state.GetType().Name);
-            map.ResetChallengeMap();
-            UISelection.UnlockGroup(map.SelectableGroup);
-            map.SelectableGroup.enabled = true;
             Frames(0.5f);
+            Assert.False(Press(pins[1].Selectable));
+            Assert.True(Press(UIChallengeMapMenu.Instance.GridSelectableGroup.Selectables.Single()));
+            Frames(0.5f);
+            Assert.Equal(new[] { "challenge_first", "challenge_story" }, map.ChallengeCardContainer.Cards.Select(c => c.CardData.Id));
 
-            Assert.True(Press(pins[0].Selectable));
-            Frames(0.5f);
-            Assert.Null(Challenge.Instance);
+            Assert.False(Press(pins[0].Selectable));
             Assert.True(Press(pins[1].Selectable));
             Until(() => DeckBuilder.Instance.ModeSelectableGroup.Selection.SelectedGroup == DeckBuilder.Instance.ModeSelectableGroup);
             Assert.Equal("challenge_story", Challenge.Instance.Card.CardData.Id);

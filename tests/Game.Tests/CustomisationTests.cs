@@ -199,7 +199,6 @@ namespace Game.Tests
             Boot.Set(enter, "m_customisationHelper", helper);
             Boot.Set(enter, "m_customisationMenu", menu);
             Boot.Set(TheGame.Instance.GetGameState<GameState_Customisation_Out>(), "m_customisationMenu", menu);
-            Boot.Set(TheGame.Instance.GetGameState<GameState_ChallengeMap>(), "m_challengeMapMenu", Boot.MenuObject("ChallengeMap"));
             Boot.Set(TheGame.Instance.GetGameState<GameState_Customisation>(), "m_CustomisationHelper", helper);
             Boot.Set(TheGame.Instance.GetGameState<GameState_Customisation_Out>(), "m_CustomisationHelper", helper);
             foreach (GameState state in new[] { enter, TheGame.Instance.GetGameState<GameState_Customisation_Out>() })

@@ -108,6 +108,19 @@ namespace Game.Tests
                 Boot.Set(container, "m_layoutPrefab", layout);
         }
 
+        // The challenge map (its pins' group, its cards' container, its unlock sequence) and its menu, which
+        // GameState_ChallengeMap pushes.
+        private static void ChallengeMapWithMenu()
+        {
+            CardTableScene.ChallengeMapMenu(Manager<ChallengeMap>(a_map =>
+            {
+                Boot.Set(a_map, "m_selectableGroup", Group(a_map, "Challenges", SelectionCategory.Main));
+                Boot.Set(a_map, "m_challengeCardContainer", Boot.Child<CardContainer>(a_map, "ChallengeCards"));
+                Boot.Set(a_map, "m_unlockSequence", Boot.Child<ChallengeMapUnlockSequence>(a_map, "Unlock"));
+                Layouts(a_map);
+            }));
+        }
+
         // The player's starting deck and loadout, which the profile's update reads (first-scene content).
         private static void StartingSets()
         {
@@ -395,13 +408,7 @@ namespace Game.Tests
                     a_layout.Slots.Add(Boot.Child<UISelectable>(a_layout, slot).gameObject.AddComponent<MapLayoutSlot>());
                 Layouts(a_layout);
             }));
-            Manager<ChallengeMap>(a_map =>
-            {
-                Boot.Set(a_map, "m_selectableGroup", Group(a_map, "Challenges", SelectionCategory.Main));
-                Boot.Set(a_map, "m_challengeCardContainer", Boot.Child<CardContainer>(a_map, "ChallengeCards"));
-                Boot.Set(a_map, "m_unlockSequence", Boot.Child<ChallengeMapUnlockSequence>(a_map, "Unlock"));
-                Layouts(a_map);
-            });
+            ChallengeMapWithMenu();
             Manager<CardTable>(a_table =>
             {
                 AnimatedProp prop = Boot.Child<AnimatedProp>(a_table, "Prop");
@@ -437,7 +444,6 @@ namespace Game.Tests
             Boot.Set(MenuManager.Instance, "m_scoreMenu", scoreMenu);
             ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
             StartingSets();
-            Boot.Set(TheGame.GetGameState<GameState_ChallengeMap>(), "m_challengeMapMenu", Boot.MenuObject("ChallengeMap"));
             Player player = Player.Instance;
             player.Init();
             // A won trial and a won adventure quest score their cards as Trial.ExecuteOutcome does, each in its category.
@@ -542,7 +548,7 @@ namespace Game.Tests
             Token[] pending = { MakeToken(), MakeToken() };
             foreach (Token token in pending)
                 tokens.AddToPendingActivation(token);
-            Boot.Set(TheGame.GetGameState<GameState_ChallengeMap>(), "m_challengeMapMenu", Boot.MenuObject("ChallengeMap"));
+            ChallengeMapWithMenu();
             Frames(1);
 
             TheGame.SetActiveGameState<GameState_TokenUnlock>();

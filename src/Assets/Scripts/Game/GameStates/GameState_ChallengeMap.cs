@@ -1,7 +1,8 @@
 using System.Collections;
 using UnityEngine;
 
-// The challenge map: the player picks a challenge there (ChallengeMap) and goes on to the deck builder.
+// The challenge map: the player picks a section of its menu (UIChallengeMapMenu), then a challenge (ChallengeMap), and
+// goes on to the deck builder.
 // Its camera is removed on leaving, unless the state that follows keeps it (DeckBuilderState_StartGame
 // goes straight on into the challenge's setup).
 public class GameState_ChallengeMap : GameState
@@ -33,5 +34,12 @@ public class GameState_ChallengeMap : GameState
 		{
 			yield return null;
 		}
+
+		// The menu (awake once pushed) lists its sections and takes the selection from the state before (locked or
+		// blocked); the section the player picks shows its challenges on the map, after the unlocks of the run just done
+		UIChallengeMapMenu menu = UIChallengeMapMenu.Instance;
+		menu.Init();
+		menu.SetPrevRun(ProfileManager.Instance.Profile.LastChallengeResult);
+		menu.ResumeSelection();
 	}
 }
