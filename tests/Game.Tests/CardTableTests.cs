@@ -372,7 +372,6 @@ namespace Game.Tests
             UI2D.Instance.gameObject.SetActive(true);
             UI3D.Instance.gameObject.SetActive(true);
             Scene<UIShop>();
-            Scene<UIInputManager>();
             // the token manager's card containers (where the challenge card, a bet encounter or equipment stands)
             TokenManager tokens = TokenManager.Instance;
             tokens.gameObject.SetActive(false);

@@ -833,7 +833,6 @@ namespace Game.Tests
             CardTableScene.Build();
             BuildLevelForTheMap();
             Menu pause = MenuManager.Instance.PauseMenuManager.GetComponentInChildren<PauseMenu>(true).Menu;
-            CardTableScene.Scene<UIInputManager>();
             InputDevice pad = new InputDevice("pad");
             InControl.InputManager.AttachDevice(pad);
             MonsterCard skeleton = CardTableScene.CardPrefab<MonsterCard>("skeleton"); // dealt to the enemies, as an encounter deals it

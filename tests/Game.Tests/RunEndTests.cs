@@ -480,8 +480,6 @@ namespace Game.Tests
             Boot.Set(screen, "m_cardController", cards);
             Boot.Set(attract, "m_attractScreen", screen);
             UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
-            InControl.InputDevice pad = new InControl.InputDevice("pad");
-            InControl.InputManager.AttachDevice(pad);
             Frames(1);
 
             TheGame.SetActiveGameState<GameState_Start>();
