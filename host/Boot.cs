@@ -730,6 +730,13 @@ namespace Host
                     arrow.gameObject.AddComponent<BoxCollider>();
                     arrow.gameObject.AddComponent<UIButton>();
                 }
+                // An input row's two binding displays: a container each, with the pad's and the keys' sprite and label.
+                foreach (string display in control is UserInputControl ? new[] { "m_primaryBindingDisplay", "m_secondaryBindingDisplay" } : new string[0])
+                {
+                    Transform box = ChildObject(control, display).transform;
+                    Set(control, display, new UserInputControl.BindingDisplay { Container = box.gameObject, ControllerButtonSprite = Child<UISprite>(box, "ControllerButtonSprite"),
+                        ControllerButtonLabel = Child<UILabel>(box, "ControllerButtonLabel"), KMButtonSprite = Child<UISprite>(box, "KMButtonSprite"), KMButtonLabel = Child<UILabel>(box, "KMButtonLabel") });
+                }
                 Set(contents, field, control);
             }
             Set(settings, "m_menuContents", contents);

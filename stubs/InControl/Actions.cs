@@ -2,7 +2,8 @@
 // An action is pressed while one of its bindings reads non-zero: a device binding reads the active device
 // (InputDevice.Null, so nothing, when no device is attached); keys and mouse buttons read nothing, as no
 // keyboard or mouse is wired to this stand-in. Bindings are kept and listed as set, compare by what they
-// bind, and an action set saves them to a string and loads them back.
+// bind, and an action set saves them to a string and loads them back. An action listening for a binding is
+// offered, each frame (InControlManager's Update), a control of the active device newly pressed.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -171,9 +172,13 @@ namespace InControl
 
         internal void ClearBindings() { m_bindings.Clear(); }
 
-        // Waits for the player to press what should be bound; this stand-in has no input to offer, so it
-        // listens until the game stops it.
-        public void ListenForBinding() { Owner.listenWithAction = this; }
+        // Waits for the player to press what should be bound: what is held as it starts is not offered.
+        public void ListenForBinding()
+        {
+            Owner.listenWithAction = this;
+            Owner.m_held = InputManager.ActiveDevice.PressedControls();
+            if (!PlayerActionSet.s_listening.Contains(Owner)) PlayerActionSet.s_listening.Add(Owner);
+        }
 
         public void StopListeningForBinding()
         {
@@ -254,6 +259,36 @@ namespace InControl
         public PlayerAction listenWithAction;
 
         public BindingListenOptions ListenOptions { get; } = new BindingListenOptions();
+
+        // The sets whose action listens for a binding, and the controls held at the last look.
+        internal static readonly List<PlayerActionSet> s_listening = new List<PlayerActionSet>();
+        internal List<InputControlType> m_held = new List<InputControlType>();
+
+        // One frame of listening: a control of the active device newly pressed (keys are unreadable) is offered to
+        // OnBindingFound; taken, it is rejected if the action has it, else it replaces the first of its type past the
+        // allowed count, is added, and the listening ends.
+        internal void UpdateListening()
+        {
+            PlayerAction action = listenWithAction;
+            List<InputControlType> held = InputManager.ActiveDevice.PressedControls();
+            List<InputControlType> pressed = held.Except(m_held).ToList();
+            m_held = held;
+            if (action == null || !ListenOptions.IncludeControllers || pressed.Count == 0) return;
+            BindingSource binding = new DeviceBindingSource(pressed[0]);
+            if (ListenOptions.OnBindingFound != null && !ListenOptions.OnBindingFound(action, binding)) return;
+            if (action.Bindings.Contains(binding))
+            {
+                ListenOptions.OnBindingRejected?.Invoke(action, binding, BindingSourceRejectionType.DuplicateBindingOnAction);
+                return;
+            }
+            if (ListenOptions.MaxAllowedBindingsPerType > 0 && action.Bindings.Count(b => b.BindingSourceType == binding.BindingSourceType) >= ListenOptions.MaxAllowedBindingsPerType)
+            {
+                action.RemoveFirstBindingOfType(binding.BindingSourceType);
+            }
+            action.AddBinding(binding);
+            action.StopListeningForBinding();
+            ListenOptions.OnBindingAdded?.Invoke(action, binding);
+        }
 
         public ReadOnlyCollection<PlayerAction> Actions { get { return m_actions.AsReadOnly(); } }
 

@@ -2,7 +2,8 @@
 // bindings. Written from the game's calls. No device is attached unless one is given: the active device is
 // InputDevice.Null, whose controls read zero, so with no device nothing is pressed. A test may attach
 // a device (InputManager.AttachDevice) and set its controls' values: the last attached one is the active device. Bindings are kept,
-// compared by what they bind, listed as set, and saved to and loaded from a string.
+// compared by what they bind, listed as set, and saved to and loaded from a string. InControlManager's Update
+// does the listening for a binding of the action sets' listening actions.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -94,6 +95,15 @@ namespace InControl
         public void Vibrate(float a_intensity) { }
         public void StopVibration() { }
 
+        // The controls that read non-zero, in the order first asked for.
+        internal List<InputControlType> PressedControls()
+        {
+            List<InputControlType> pressed = new List<InputControlType>();
+            foreach (KeyValuePair<InputControlType, InputControl> control in m_controls)
+                if (control.Value.IsPressed) pressed.Add(control.Key);
+            return pressed;
+        }
+
         public override string ToString() { return Name; }
     }
 
@@ -125,13 +135,27 @@ namespace InControl
         }
     }
 
-    // The scene component that runs InControl; the game waits for it to be up.
+    // The scene component that runs InControl; the game waits for it to be up. Each frame it listens for the
+    // action sets' listening actions; closed, it leaves them.
     public class InControlManager : MonoBehaviour
     {
         public static InControlManager Instance { get; private set; }
 
         void Awake() { Instance = this; }
 
-        void OnDestroy() { if (Instance == this) Instance = null; }
+        void Update()
+        {
+            foreach (PlayerActionSet set in PlayerActionSet.s_listening.ToArray())
+            {
+                set.UpdateListening();
+                if (set.listenWithAction == null) PlayerActionSet.s_listening.Remove(set);
+            }
+        }
+
+        void OnDestroy()
+        {
+            if (Instance == this) Instance = null;
+            PlayerActionSet.s_listening.Clear();
+        }
     }
 }

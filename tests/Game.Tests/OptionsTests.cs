@@ -81,26 +81,51 @@ namespace Game.Tests
             AssertMixerVolumes();
         }
 
+        // The pad's press of a button: down for a frame, then up.
+        private static void PadPress(InputDevice a_pad, InputControlType a_button)
+        {
+            a_pad.GetControl(a_button).Value = 1f;
+            RunEndTests.Frames(1);
+            a_pad.GetControl(a_button).Value = 0f;
+            RunEndTests.Frames(1);
+        }
+
+        // Controls rebinding in the settings menu, the pad in hand: the controls section shows the pad's rows; Attack's row
+        // pressed, then the pad's right stick button, binds it in place of Action3; Start pressed on the row is refused
+        // (the pause is never bound); Cancel, Cancel, and the binding is kept across a restart.
         [Fact]
         public void ControlsRebindingIsKeptAcrossARestart()
         {
+            InputDevice pad = new InputDevice("pad");
+            InControl.InputManager.AttachDevice(pad);
             Start("Settings");
+            PadPress(pad, InputControlType.DPadDown); // the pad's first touch
+            CardTableTests.Until(() => Host.Boot.Press("Section(1)"));
+            RunEndTests.Frames(10);
+            UserInputControl[] rows = Object.FindObjectsOfType<UserInputControl>();
+            Assert.Equal(new[] { "Attack", "Stun", "Weapon", "Artifact", "Companion", "Counter", "Dodge", "Prone" }, rows.Select(r => r.Action.Name));
+            Assert.All(rows, r => Assert.Equal(UserInputControl.ControlMethod.Controller, r.Method));
             CombatActionSet actions = Fentera.InputManager.Instance.CombatActionSet;
-            PauseMenuControlRebind rebind = new PauseMenuControlRebind();
-            Assert.False(rebind.IsAllowedSource(new KeyBindingSource(Key.Escape))); // the pause key is never bound
-            actions.Attack.FindAndRemoveBinding(new MouseBindingSource(Mouse.LeftButton));
-            actions.Attack.AddBinding(new KeyBindingSource(Key.F));
-            actions.Dodge.AddBinding(new KeyBindingSource(Key.Space));
-            rebind.SaveControls();
+
+            CardTableTests.Until(() => Host.Boot.Press("UserInput(0)"));
+            PadPress(pad, InputControlType.RightStickButton);
+            Assert.Equal(new BindingSource[] { new MouseBindingSource(Mouse.LeftButton), new DeviceBindingSource(InputControlType.RightStickButton) }, actions.Attack.Bindings);
+            Assert.Equal("RightStickButton", rows[0].GetComponentsInChildren<UILabel>().Single(l => l.name == "ControllerButtonLabel").text);
+            CardTableTests.Until(() => Host.Boot.Press("UserInput(0)"));
+            Assert.True(actions.Attack.IsListeningForBinding);
+            PadPress(pad, InputControlType.Start);
+            Assert.False(actions.Attack.IsListeningForBinding);
+            Assert.DoesNotContain(new DeviceBindingSource(InputControlType.Start), actions.Attack.Bindings);
+            CardTableTests.Until(() => Host.Boot.Press("Cancel"));
+            CardTableTests.Until(() => Host.Boot.Press("Cancel"));
             RunEndTests.Frames(30);
-            Assert.True(Host.Boot.Press("Cancel")); // the settings menu closed
-            Assert.True(ProfileManager.Instance.ProfileCollection.GlobalKeyData.HasKey("CombatBindings"));
+            Assert.Null(MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Secondary)); // the settings menu closed
+            InControl.InputManager.DetachDevice(pad);
 
             Restart();
             actions = Fentera.InputManager.Instance.CombatActionSet;
-            Assert.Contains(new KeyBindingSource(Key.F), actions.Attack.Bindings);
-            Assert.DoesNotContain(new MouseBindingSource(Mouse.LeftButton), actions.Attack.Bindings);
-            Assert.Contains(new KeyBindingSource(Key.Space), actions.Dodge.Bindings);
+            Assert.Contains(new DeviceBindingSource(InputControlType.RightStickButton), actions.Attack.Bindings);
+            Assert.DoesNotContain(new DeviceBindingSource(InputControlType.Action3), actions.Attack.Bindings);
         }
 
         [Fact]
