@@ -1,9 +1,9 @@
 // Stand-in for Unity's animation: the Animator with its parameters and states, animator controllers, clips,
 // animation events, the legacy Animation component and the Playables graph. No pose is computed: an Animator's
 // parameters read back what was set; with a controller its base layer plays the controller's states on the frame
-// loop's clock (a trigger takes its state, a clip's end goes on to the next), sends the clips' events and, each frame,
-// OnAnimatorMove with the root motion of the clips played (their average speed); a legacy animation plays for its
-// clip's length on the game clock.
+// loop's clock (a trigger takes its state, a clip's end goes on to the next; a 1D blend state weighs its clips by a float
+// parameter), sends the clips' events and, each frame, OnAnimatorMove with the root motion of the clips played (their
+// average speed); a legacy animation plays for its clip's length on the game clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,30 +46,53 @@ namespace UnityEngine
 
     // The controller asset, with the states the editor gives it. A state is named after its clip; it is entered from
     // any state when its trigger is set, and when its clip ends the animator goes on to its next state (none: it
-    // holds its last frame; its own name: it loops). The first state is the default one.
+    // holds its last frame; its own name: it loops). The first state is the default one. A 1D blend state, named on
+    // its own, loops its clips set at rising thresholds of a float parameter.
     public class RuntimeAnimatorController : Object
     {
         public class State
         {
+            public string name;
             public AnimationClip clip;
             public string trigger;
             public string next;
+            public string parameter;
+            public float[] thresholds;
+            public AnimationClip[] clips;
+
+            // The clips played at the parameter's value and their weights: the one clip, or the blend's two clips
+            // about the value (the end one alone beyond either end), as a 1D blend tree weighs them.
+            internal (AnimationClip clip, float weight)[] Motions(float value)
+            {
+                if (clips == null) { return new[] { (clip, 1f) }; }
+                int i = 1;
+                while (i < clips.Length - 1 && value > thresholds[i]) { i++; }
+                float t = Mathf.InverseLerp(thresholds[i - 1], thresholds[i], value);
+                return new[] { (clips[i - 1], 1f - t), (clips[i], t) };
+            }
         }
 
         public List<State> states = new List<State>();
 
-        public AnimationClip[] animationClips { get { return states.Select(s => s.clip).ToArray(); } }
+        public AnimationClip[] animationClips { get { return states.SelectMany(s => s.clips ?? new[] { s.clip }).ToArray(); } }
 
         public State AddState(AnimationClip clip, string trigger = null, string next = null)
         {
-            State state = new State { clip = clip, trigger = trigger, next = next };
+            State state = new State { name = clip.name, clip = clip, trigger = trigger, next = next };
+            states.Add(state);
+            return state;
+        }
+
+        public State AddBlendState(string name, string parameter, params (float threshold, AnimationClip clip)[] motions)
+        {
+            State state = new State { name = name, next = name, parameter = parameter, thresholds = motions.Select(m => m.threshold).ToArray(), clips = motions.Select(m => m.clip).ToArray() };
             states.Add(state);
             return state;
         }
 
         internal State Find(int hash)
         {
-            return states.Find(s => Animator.StringToHash(s.clip.name) == hash || Animator.StringToHash("Base Layer." + s.clip.name) == hash);
+            return states.Find(s => Animator.StringToHash(s.name) == hash || Animator.StringToHash("Base Layer." + s.name) == hash);
         }
     }
 
@@ -198,7 +221,8 @@ namespace UnityEngine
 
         // One frame of the base layer: a set trigger takes its state (and is used up), the state's clip runs on by
         // deltaTime at the animator's speed sending the events it passes, and at its end the next state follows.
-        // Then the root motion of the time each clip ran is sent to the animator's object (OnAnimatorMove).
+        // Then the root motion of the time each clip ran is sent to the animator's object (OnAnimatorMove). A blend
+        // runs for its clips' lengths weighed, each clip's motion weighed, the heavier clip sending its events.
         internal void Tick(float deltaTime)
         {
             RuntimeAnimatorController controller = runtimeAnimatorController;
@@ -227,19 +251,24 @@ namespace UnityEngine
             {
                 AnimatorStateInfo info = m_states[0];
                 RuntimeAnimatorController.State state = controller.Find(info.shortNameHash);
-                float length = state.clip.length;
+                (AnimationClip clip, float weight)[] motions = Motions(state);
+                float length = motions.Sum(m => m.weight * m.clip.length);
                 float from = info.normalizedTime * length, to = from + time;
                 bool ends = to >= length && info.normalizedTime < 1f;
-                motion += state.clip.averageSpeed * Mathf.Max(0f, Mathf.Min(to, length) - from);
-                foreach (AnimationEvent e in state.clip.events)
+                float ran = length > 0f ? Mathf.Max(0f, Mathf.Min(to, length) - from) / length : 0f;
+                foreach ((AnimationClip clip, float weight) in motions) { motion += clip.averageSpeed * (weight * clip.length * ran); }
+                AnimationClip played = motions.OrderByDescending(m => m.weight).First().clip;
+                foreach (AnimationEvent e in played.events)
                 {
-                    if (e.time >= from && (e.time < to || ends && e.time <= length)) { Send(e, info); }
+                    float at = length == played.length ? e.time : e.time * length / played.length;
+                    if (at >= from && (at < to || ends && at <= length)) { Send(e, info); }
                     if (m_states[0].fullPathHash != info.fullPathHash) { return; }
                 }
-                RuntimeAnimatorController.State next = ends && !string.IsNullOrEmpty(state.next) ? controller.states.Find(s => s.clip.name == state.next) : null;
+                RuntimeAnimatorController.State next = ends && !string.IsNullOrEmpty(state.next) ? controller.states.Find(s => s.name == state.next) : null;
                 if (next == null)
                 {
                     info.normalizedTime = length > 0f ? to / length : 1f;
+                    info.length = length;
                     m_states[0] = info;
                     return;
                 }
@@ -250,11 +279,16 @@ namespace UnityEngine
 
         private void Enter(RuntimeAnimatorController.State state)
         {
-            Play(state.clip.name, 0, 0f);
+            Play(state.name, 0, 0f);
             AnimatorStateInfo info = m_states[0];
-            info.length = state.clip.length;
-            info.loop = state.next == state.clip.name;
+            info.length = Motions(state).Sum(m => m.weight * m.clip.length);
+            info.loop = state.next == state.name;
             m_states[0] = info;
+        }
+
+        private (AnimationClip clip, float weight)[] Motions(RuntimeAnimatorController.State state)
+        {
+            return state.Motions(state.parameter != null ? GetFloat(state.parameter) : 0f);
         }
 
         // Unity calls the event's function on the animator's object with a copy of the event that names the state.

@@ -311,21 +311,22 @@ namespace Game.Tests
             return enemy.GetComponent<Destroyable>();
         }
 
-        // A walker's idle is its walk (the game blends to it by speed; the stand-in plays no blends): it swings
-        // once within reach, and walks up by a move action till then.
-        private GameObject SwingerPrefab(string a_name, float a_walkSpeed = 0f)
+        // A swinger's locomotion blends a standing clip (at 0) and a 2 m/s walk (at the AI's walking speed, 1) by the move
+        // action's MoveSpeed: a walker swings once within reach, and walks up by its move action till then.
+        private GameObject SwingerPrefab(string a_name, bool a_walks = false)
         {
             RuntimeAnimatorController animations = new RuntimeAnimatorController();
-            string idle = a_walkSpeed > 0f ? "Walk" : "Idle";
-            animations.AddState(Clip(idle, 1f), null, idle).clip.averageSpeed = new Vector3(0f, 0f, a_walkSpeed);
-            animations.AddState(Clip("Melee", 1f, (0.3f, "hit")), "Melee", idle);
+            AnimationClip walk = Clip("Walk", 1f);
+            walk.averageSpeed = new Vector3(0f, 0f, 2f);
+            animations.AddBlendState("Locomotion", "MoveSpeed", (0f, Clip("Idle", 1f)), (1f, walk));
+            animations.AddState(Clip("Melee", 1f, (0.3f, "hit")), "Melee", "Locomotion");
             ActionTargetAI target = Make<ActionTargetAI>(null, "Target");
             Add<ActionRef>(target);
             ActionMeleeAI melee = Make<ActionMeleeAI>(null, "Melee");
             Add<ActionRef>(melee);
             melee.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
             Set(Make<CombatEffectDamage>(melee.transform, "Damage"), "m_amount", 25f);
-            if (a_walkSpeed == 0f) return EnemyPrefab(a_name, animations, target, melee);
+            if (!a_walks) return EnemyPrefab(a_name, animations, target, melee);
             melee.EntryCondition = Make<ConditionAND>(melee.transform, "Entry");
             Set(Make<ConditionDistanceAngle>(melee.EntryCondition.transform, "Reach"), "m_distance", new ConditionDistanceAngle.Distance { Check = true, Maximum = 2.5f });
             ActionMoveAI move = Make<ActionMoveAI>(null, "Move");
@@ -381,9 +382,10 @@ namespace Game.Tests
             EndLevel(pad);
         }
 
-        // An enemy out of reach (10 m away, facing the player) targets him and walks up by its walk's root motion
-        // (2 m/s; its move action leaves the nav agent stopped) until its swing's reach (2.5 m between their radii),
-        // where it stops and swings: the "hit" lands 25.
+        // An enemy out of reach (10 m away, facing the player) targets him and walks up by its locomotion's root motion:
+        // at the approach pace (MoveSpeed 0.4, 0.8 m/s) until within his inner circle (4 m), where it is his attacker and
+        // walks at 2 m/s (1) to its swing's reach (2.5 m between their radii), stops and swings: the "hit" lands 25.
+        // Another, polite, outside that circle waits its turn: its AI stands (MoveSpeed 0), and so does it.
         [Fact]
         public void EnemyOutOfReachWalksUpToThePlayerAndHitsHim()
         {
@@ -391,16 +393,18 @@ namespace Game.Tests
             Frames(3);
             BuildLevel();
             Destroyable player = BuildPlayer().GetComponent<Destroyable>();
-            GameObject walker = SwingerPrefab("Walker", 2f);
+            GameObject walker = SwingerPrefab("Walker", true);
+            Transform idle = UnityEngine.Object.Instantiate(walker, new Vector3(-7f, 0f, 0f), Quaternion.LookRotation(Vector3.right)).transform;
             Set(walker.GetComponent<AIController>(), "m_politeCombat", false); // it goes in at once, not when its turn comes
             Transform enemy = UnityEngine.Object.Instantiate(walker, new Vector3(0f, 0f, 10f), Quaternion.LookRotation(Vector3.back)).transform;
 
-            Frames(30);
-            Assert.Equal(7f, Vector3.Distance(enemy.position, player.transform.position), 1);
+            Frames(60);
+            Assert.Equal(8f, Vector3.Distance(enemy.position, player.transform.position), 0);
             Assert.Equal(100f, player.CurrentHealth);
-            Frames(50); // within reach by frame 65, the swing's hit 0.3 s later
-            Assert.Equal(3.5f, Vector3.Distance(enemy.position, player.transform.position), 1);
+            Frames(110); // within his inner circle by frame 136, within reach by 155, the swing's hit 0.3 s later
+            Assert.Equal(3.4f, Vector3.Distance(enemy.position, player.transform.position), 1);
             Assert.Equal(75f, player.CurrentHealth);
+            Assert.Equal(new Vector3(-7f, 0f, 0f), idle.position);
             TheGame.IsDevRun = false;
             Stop();
         }
