@@ -1,5 +1,6 @@
-// The engine's part of the start: the first scene ("UI") built in code, with the game's own components and
-// their serialized fields set as the editor would, then frames run until a game state is entered.
+// The engine's part of the start: the loader scene loaded, and it and the scenes it loads (the first scene, "UI", and
+// the start scene) built in code as they load, with the game's own components and their serialized fields set as the
+// editor would, then frames run until a game state is entered.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,7 +19,7 @@ namespace Host
         // that do the editor's part are public: the tests build the other scenes' objects with them.
         static GameObject s_prefabs;
 
-        // Builds the scene and steps frames of a thirtieth of a second until the state named stopState is entered
+        // Loads the loader scene and steps frames of a thirtieth of a second until the state named stopState is entered
         // or maxFrames have run; returns the names of the states entered, in order.
         public static List<string> Run(int maxFrames, string stopState)
         {
@@ -29,14 +30,19 @@ namespace Host
         // stops at stopState only once every press is delivered.
         public static List<string> Run(int maxFrames, string stopState, IList<string> presses)
         {
-            List<string> entered = new List<string>();
-            s_content = false;
-            Game game = BuildScene();
-            game.OnGameStateEntered += a_state =>
-            {
-                entered.Add(a_state.GetType().Name);
-                Debug.Log("Game state entered: " + a_state.GetType().Name);
-            };
+            // A run that stopped on an exception left its scenes: close them first.
+            if (SceneManager.GetSceneByName("loader").isLoaded || SceneManager.GetSceneByName("UI").isLoaded) Stop();
+            // The player starts on the loader scene, the build's first; each scene is built as it loads.
+            SceneManager.sceneLoaded += SceneLoaded;
+            SceneManager.LoadScene("loader");
+            return Continue(maxFrames, stopState, presses);
+        }
+
+        // Steps the frames on from where the game is (a test's goes on after a restart), as Run does; returns the names
+        // of the states entered meanwhile, in order.
+        public static List<string> Continue(int maxFrames, string stopState, IList<string> presses)
+        {
+            List<string> entered = s_entered = new List<string>();
             int pressed = 0;
             for (int frame = 0; frame < maxFrames && !EngineLoop.QuitRequested; frame++)
             {
@@ -46,6 +52,71 @@ namespace Host
                 if (pressed == presses.Count && entered.Count > 0 && entered[entered.Count - 1] == stopState) break;
             }
             return entered;
+        }
+
+        static List<string> s_entered = new List<string>();
+
+        // The editor's scenes, built as the game loads them, each while it is the active scene: the loader scene (at the
+        // start, and again when a restart loads it), and the start and UI scenes that the loader brings in beside it.
+        static void SceneLoaded(UnityEngine.SceneManagement.Scene a_scene, LoadSceneMode a_mode)
+        {
+            UnityEngine.SceneManagement.Scene active = SceneManager.GetActiveScene();
+            SceneManager.SetActiveScene(a_scene);
+            if (a_scene.name == "loader") LoaderScene();
+            else if (a_scene.name == "start_scene") StartSceneParts();
+            else if (a_scene.name == "UI")
+            {
+                s_content = false;
+                BuildScene().OnGameStateEntered += a_state =>
+                {
+                    s_entered.Add(a_state.GetType().Name);
+                    Debug.Log("Game state entered: " + a_state.GetType().Name);
+                };
+            }
+            foreach (GameObject part in s_sceneParts) part.SetActive(true);
+            s_sceneParts.Clear();
+            SceneManager.SetActiveScene(active);
+        }
+
+        // The loader scene: the Loader with its scenes (assets by reference), one splash menu (shown on PC), the loading
+        // menu, the global singletons it makes before the game starts (the add-on and asset bundle managers), its UI
+        // camera, its own menu manager with a stack a priority, and the Chinese health warning's panel.
+        static void LoaderScene()
+        {
+            // The prefabs are assets: they outlive the scenes.
+            if (s_prefabs == null)
+            {
+                s_prefabs = new GameObject("Prefabs");
+                s_prefabs.SetActive(false);
+                UnityEngine.Object.DontDestroyOnLoad(s_prefabs);
+            }
+            s_sceneParts.Clear();
+            Loader loader = ScenePart<Loader>("Loader");
+            foreach ((string field, string name, string reference) in new[] { ("m_uiScene", "ui", "scene/ui:Assets/Scenes/UI.unity"),
+                ("m_startScene", "start_scene", "scene/start_scene:Assets/Scenes/Start/start_scene.unity"), ("m_cardTableScene", "card_table", "scenes:card_table.unity") })
+            {
+                Scene scene = ScriptableObject.CreateInstance<Scene>();
+                scene.name = name;
+                Set(scene, "m_sceneReference", reference);
+                Set(loader, field, scene);
+            }
+            SplashMenu splash = MenuObject("Splash").gameObject.AddComponent<SplashMenu>();
+            splash.m_displayOnPlatforms = SplashPlatform.PC;
+            Set(loader, "m_splashSequence", new List<SplashMenu> { splash });
+            Set(loader, "m_loadingMenu", MenuObject("Loading"));
+            Set(loader, "m_globalSingletonPrefabs", new[] { Prefab(typeof(AddonManager)).gameObject, Prefab(typeof(AssetBundleManager)).gameObject });
+            UICamera camera = ScenePart<UICamera>("UICamera");
+            camera.gameObject.AddComponent<Camera>();
+            Set(loader, "m_uiCamera", camera);
+            MenuManager menus = ScenePart<MenuManager>("MenuManager");
+            foreach (MenuManager.StackPriority priority in Enum.GetValues(typeof(MenuManager.StackPriority)))
+            {
+                MenuStack stack = Child<MenuStack>(menus, priority + "Stack");
+                Set(stack, "m_priority", priority);
+                menus.MenuStacks.Add(stack);
+            }
+            Set(loader, "m_loaderMenuManager", menus);
+            Set(loader, "m_chineseHealthWarning", ScenePart<UIPanel>("ChineseHealthWarning"));
         }
 
         // The game data of the first scene, in its plainest working form, given to the asset libraries as AssetManager
@@ -194,6 +265,7 @@ namespace Host
         // singletons with them.
         public static void Stop()
         {
+            SceneManager.sceneLoaded -= SceneLoaded;
             PlayerPrefs.Save();
             foreach (Transform root in Resources.FindObjectsOfTypeAll(typeof(Transform)).Cast<Transform>().Where(t => t != null && t.parent == null).ToList())
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
@@ -206,24 +278,13 @@ namespace Host
 
         static Game BuildScene()
         {
-            // A run that stopped on an exception left its scene: close it first.
-            if (SceneManager.GetSceneByName("UI").isLoaded) Stop();
-            SceneManager.SetActiveScene(SceneManager.CreateScene("UI"));
-            // The start screen's scene, loaded beside it; GameState_Profile unloads it once the card table is in.
-            SceneManager.CreateScene("start_scene");
-            s_prefabs = new GameObject("Prefabs");
-            s_prefabs.SetActive(false);
-
-            // The loader's part, before the first scene wakes: its global singletons (the add-on manager).
-            Game.InstantiateSingletons(new[] { Prefab(typeof(AddonManager)).gameObject });
-
             // The singletons GameState_Init instantiates: global ones (IGlobalSingleton) persist across scenes.
             Type[] singletons =
             {
                 typeof(AssetManager), typeof(ProfileManager), typeof(Fentera.Settings.SettingsManager),
                 typeof(Fentera.Quality.QualitySettingsManager), typeof(Fentera.InputManager), typeof(MenuManager),
                 typeof(SoundManager), typeof(MusicManager), typeof(UIManager), typeof(StartScreenController), typeof(UIModels),
-                typeof(ModManager), typeof(AssetBundleManager),
+                typeof(ModManager),
                 typeof(ChallengeManager), typeof(ShardManager), typeof(CardManager), typeof(TokenManager), typeof(EquipmentStats),
                 typeof(CardTableLoader),
             };
@@ -326,10 +387,15 @@ namespace Host
                 .Where(c => c >= SelectionCategory.Main && c < SelectionCategory.Navigation).Select(c => Selection(typeof(UISelection), c)).ToArray());
             Set(selectionManager, "m_navSelection", Selection(typeof(UINavSelection), SelectionCategory.Navigation));
 
-            // The start screen's menu: its buttons in one group, laid out by a grid. It is the start scene's, which the
-            // loader brings in before the first scene, so it wakes before ProfileManager is made.
-            UnityEngine.SceneManagement.Scene first = SceneManager.GetActiveScene();
-            SceneManager.SetActiveScene(SceneManager.GetSceneByName("start_scene"));
+            ModDialogParts();
+            SaveSlotParts();
+        }
+
+        // The start screen's menu: its buttons in one group, laid out by a grid. It is the start scene's, which the
+        // loader brings in before the first scene, so it wakes before ProfileManager is made; GameState_Profile unloads
+        // it once the card table is in.
+        static void StartSceneParts()
+        {
             StartScreenHelper helper = ScenePart<StartScreenHelper>("StartScreenHelper");
             StartScreenUI ui = Child<StartScreenUI>(helper, "StartScreenUI");
             Set(helper, "m_startScreenUI", ui);
@@ -364,9 +430,6 @@ namespace Host
             Set(addons, "m_addonContentUIItemPrefab", item);
             OwnChildren(addons);
             OwnChildren((SimpleBrowser)typeof(AddonContentUI).GetField("m_browser", Fields).GetValue(addons));
-            SceneManager.SetActiveScene(first);
-            ModDialogParts();
-            SaveSlotParts();
         }
 
         // The mod dialog, awake from the start (the start screen opens it through its Instance), with its menu, its

@@ -319,8 +319,8 @@ namespace Game.Tests
             Assert.False(menu.gameObject.activeSelf);
         }
 
-        // The pause screen's exit restarts the game (the profile deleted, the scene cleared); its forfeit stays off
-        // with no run in progress.
+        // The pause screen's exit restarts the game (the profile deleted, the scene cleared, the loader loaded again),
+        // which boots again to the start screen; its forfeit stays off with no run in progress.
         [Fact]
         public void PauseExitRestartsTheGame()
         {
@@ -333,9 +333,10 @@ namespace Game.Tests
             MenuManager.Instance.Push(menu);
             Frames(2);
             Assert.False(UISelection.TrySelect(Get<UISelectable>(screen, "m_forfeit")));
+            GameLib::Game before = TheGame;
             Assert.True(UISelection.TrySelect(Get<UISelectable>(screen, "m_exit")));
-            Frames(60);
-            Assert.Null(TheGame);
+            Assert.Equal(new[] { "GameState_Init", "GameState_StartScreen" }, Boot.Continue(3000, "GameState_StartScreen", new string[0]));
+            Assert.NotSame(before, TheGame);
         }
 
         // A scored run lost on the map: the player's death ends the run in GameState_Post, which uploads the run's
