@@ -33,6 +33,7 @@ namespace Host
             // A run that stopped on an exception left its scenes: close them first.
             if (SceneManager.GetSceneByName("loader").isLoaded || SceneManager.GetSceneByName("UI").isLoaded) Stop();
             // The player starts on the loader scene, the build's first; each scene is built as it loads.
+            SceneManager.sceneLoaded -= SceneLoaded;
             SceneManager.sceneLoaded += SceneLoaded;
             SceneManager.LoadScene("loader");
             return Continue(maxFrames, stopState, presses);
