@@ -144,11 +144,12 @@ public class AssetBundleManager : MonoBehaviour, IGlobalSingleton
         return new AssetBundleLoadAllAssetsOperation(assets);
     }
 
-    public AssetBundleLoadOperation LoadLevelAsync(string a_ref, bool loadAdditive, bool unloadAllLoadedObjects = false)
+    // The scene by reference: the same as by bundle and level name (the loader holds its scenes' activation back).
+    public AssetBundleLoadOperation LoadLevelAsync(string a_ref, bool loadAdditive, bool allowSceneActivation = true, bool unloadAllLoadedObjects = false)
     {
         string bundle, asset;
         RefToBundleAndAsset(a_ref, out bundle, out asset);
-        return LoadLevelAsync(bundle, Path.GetFileNameWithoutExtension(asset), loadAdditive, true);
+        return LoadLevelAsync(bundle, Path.GetFileNameWithoutExtension(asset), loadAdditive, allowSceneActivation);
     }
 
     public AssetBundleLoadOperation LoadLevelAsync(string a_bundleName, string a_levelName, bool a_isAdditive, bool a_allowSceneActivation)
