@@ -202,6 +202,7 @@ namespace Host
             foreach (UnityEngine.SceneManagement.Scene scene in scenes) SceneManager.UnloadSceneAsync(scene);
             CombatEncounter.CombatEncounterEvents.Instance.Dispose(); // the fights' static handlers go, as GameResetHelper clears them
             EngineLoop.Step(0f);
+            EngineLoop.QuitRequested = false; // the next run starts afresh
         }
 
         static Game BuildScene()
@@ -266,6 +267,8 @@ namespace Host
             GameState init = states.First(s => s is GameState_Init);
             Set(init, "m_startScreenInitMenu", MenuObject("StartScreenInit"));
             Set(init, "m_startScreenLoadingMenu", MenuObject("StartScreenLoading"));
+            StateMenus(states);
+            RunEndStateParts(states);
 
             EditorDefaults(game);
             Set(game, "m_gameStates", states.ToArray());
@@ -668,8 +671,112 @@ namespace Host
                     }
                     Set(menus, "m_loadSpinner", Child<Transition>(menus, "LoadSpinner"));
                     Set(menus, "m_pauseMenuManager", PauseMenuParts(menus));
+                    EndRunParts(menus);
                 }
             }
+        }
+
+        // The states' menus, each under its state and saved inactive, one a name (GameState_Level_In's play menu is
+        // GameState_Level_Play's, GameState_Level_Out's end-run menus GameState_Post's), an end-run menu with its title and
+        // subtitle; GameState_Post's black background and bleed transitions and its card table discard (its collider, its
+        // orbit and point controllers, its containers laid out by a plain layout). The challenge map's and the campfire's
+        // menus are their scenes' (the card table's).
+        static void StateMenus(List<GameState> states)
+        {
+            Dictionary<string, Component> menus = new Dictionary<string, Component>();
+            foreach (GameState state in states)
+                foreach (FieldInfo f in state.GetType().GetFields(Fields | BindingFlags.DeclaredOnly))
+                {
+                    if (f.GetCustomAttribute<SerializeField>() == null || f.GetValue(state) as UnityEngine.Object != null
+                        || f.Name == "m_challengeMapMenu" || f.Name == "m_customisationMenu") continue;
+                    if (f.FieldType != typeof(Menu) && f.FieldType != typeof(EndRunMenu)) continue;
+                    if (!menus.TryGetValue(f.Name, out Component m))
+                    {
+                        Menu menu = MenuObject(state.GetType().Name.Replace("GameState_", "") + f.Name.Substring(2));
+                        menu.transform.SetParent(state.transform);
+                        m = menu;
+                        if (f.FieldType == typeof(EndRunMenu))
+                        {
+                            m = EditorDefaults(menu.gameObject.AddComponent<EndRunMenu>());
+                            Set(m, "m_menu", menu);
+                            foreach (string label in new[] { "m_titleLabel", "m_subtitleLabel" })
+                                Set(m, label, Child<UILocalize>(menu, label).gameObject.AddComponent<UILabel>());
+                        }
+                        menus[f.Name] = m;
+                    }
+                    f.SetValue(state, m);
+                }
+            GameState post = states.First(s => s is GameState_Post);
+            OwnChildren(post);
+            CardTableDiscard discard = (CardTableDiscard)typeof(GameState_Post).GetField("m_cardTableDiscard", Fields).GetValue(post);
+            OwnChildren(discard);
+            Set(discard, "m_collider", discard.gameObject.AddComponent<BoxCollider>());
+            foreach (string controller in new[] { "m_orbitController", "m_pointController" })
+                OwnChildren((Component)typeof(CardTableDiscard).GetField(controller, Fields).GetValue(discard));
+            Component layout = Prefab(typeof(CardContainerLayout));
+            foreach (CardContainer container in discard.GetComponentsInChildren<CardContainer>(true))
+                Set(container, "m_layoutPrefab", layout);
+        }
+
+        // The run's ends' parts under their states' menus: the end credits' and their attract's continue button, each
+        // in its group, the credits' controls (no selectable of their own: they scroll once shown) and music; the attract's
+        // music, its card controller (a container laid out by a plain limit layout) and its screen with its button; the
+        // demo end's continue button, in the group beside the state.
+        static void RunEndStateParts(List<GameState> states)
+        {
+            GameState credits = states.First(s => s is GameState_EndCredits);
+            foreach ((string menu, string group, string button) in new[] { ("m_creditsMenu", "m_creditSelectGroup", "m_creditSelectable"), ("m_attractCreditsMenu", "m_attractSelectGroup", "m_attractSelectable") })
+            {
+                UISelectableGroup continues = Group((Menu)typeof(GameState_EndCredits).GetField(menu, Fields).GetValue(credits), "Continue", SelectionCategory.Main);
+                continues.Selectables.Add(continues.DefaultSelectable = Child<UISelectable>(continues, "Continue"));
+                Set(credits, group, continues);
+                Set(credits, button, continues.DefaultSelectable);
+            }
+            CreditsControls controls = Child<CreditsControls>((Menu)typeof(GameState_EndCredits).GetField("m_creditsMenu", Fields).GetValue(credits), "Controls");
+            Set(controls, "m_contents", ChildObject(controls, "Contents").transform);
+            Set(controls, "m_scrollView", ScrollView(controls, "Scroll"));
+            Set(credits, "m_creditsControls", controls);
+            Set(credits, "m_music", Child<SoundSet>(credits, "Music"));
+
+            GameState attract = states.First(s => s is GameState_Attract);
+            Set(attract, "m_music", Child<SoundSet>(attract, "Music"));
+            AttractCardContainerController cards = Child<AttractCardContainerController>(attract, "Cards");
+            CardContainer container = Child<CardContainer>(cards, "Container");
+            Component layout = Prefab(typeof(LimitCardContainerLayout));
+            CardContainerLayoutModel model = Child<CardContainerLayoutModel>(layout, "Model");
+            OwnChildren(model);
+            Set(layout, "m_layoutModel", model);
+            Set(container, "m_layoutPrefab", layout);
+            Set(cards, "m_container", container);
+            Set(cards, "m_cardParticleWorld", Child<Fentera.Particles.CardParticleWorld>(cards, "Particles"));
+            Set(attract, "m_cardController", cards);
+            AttractScreen screen = Child<AttractScreen>((Menu)typeof(GameState_Attract).GetField("m_attractMenu", Fields).GetValue(attract), "Screen");
+            Set(screen, "m_cardController", cards);
+            OwnChildren(screen);
+            ((UISelectableGroup)EditorDefaults(screen.gameObject.AddComponent<UISelectableGroup>())).Selectables.Add(screen.Selectable);
+            Set(attract, "m_attractScreen", screen);
+
+            GameState demoEnd = states.First(s => s is GameState_DemoEnd);
+            UISelectableGroup demoGroup = (UISelectableGroup)EditorDefaults(demoEnd.gameObject.AddComponent<UISelectableGroup>());
+            Set(demoGroup, "m_selectionCategory", SelectionCategory.Menu);
+            demoGroup.Selectables.Add(demoGroup.DefaultSelectable = Child<UISelectable>(demoGroup, "Continue"));
+        }
+
+        // The end of a run's menus: the end-run menu manager and the score menu, its display (blank totals, its display
+        // data an asset listing no items).
+        static void EndRunParts(MenuManager menus)
+        {
+            Set(menus, "m_endRunMenuManager", Child<EndRunMenuManager>(menus, "EndRunMenuManager"));
+            Menu scoreMenu = MenuObject("ScoreMenu");
+            scoreMenu.transform.SetParent(menus.transform);
+            UIScoreDisplay scores = Child<UIScoreDisplay>(scoreMenu, "Display");
+            OwnChildren(scores);
+            ScoreDisplayData display = ScriptableObject.CreateInstance<ScoreDisplayData>();
+            display.ScoreItemData = new ScoreDisplayData.ScoreDisplayItemData[0];
+            Set(scores, "m_displayData", display);
+            foreach (string total in new[] { "m_totalDiff", "m_bestTotalDiff" })
+                OwnChildren((Component)typeof(UIScoreDisplay).GetField(total, Fields).GetValue(scores));
+            Set(menus, "m_scoreMenu", scoreMenu);
         }
 
         // The pause menu (the start screen's Settings opens it at its settings), on the secondary stack, its groups the
@@ -734,6 +841,12 @@ namespace Host
             }
             Set(settings, "m_menuContents", contents);
             OwnChildren(settings);
+            // The pause menu stops the game while up, and fades out before its forfeit runs; forfeit and quit ask first.
+            Set(menu, "m_pauseOnOpen", true);
+            Child<Transition>(menu, "Fade");
+            Set(pause, "m_forfeitErrorDialoguePrefab", DialoguePrefab("ForfeitError", "Ok"));
+            Set(pause, "m_forfeitPromptDialoguePrefab", DialoguePrefab("ForfeitPrompt", "Yes", "No"));
+            Set(pause, "m_quitDialoguePrefab", DialoguePrefab("Quit", "Yes", "No"));
             return manager;
         }
 

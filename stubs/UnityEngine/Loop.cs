@@ -24,8 +24,8 @@ namespace UnityEngine
         internal static readonly List<AsyncOperation> s_operations = new List<AsyncOperation>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 
-        // Set by Application.Quit: the start ends its loop.
-        public static bool QuitRequested { get; private set; }
+        // Set by Application.Quit: the start ends its loop (cleared by the start once its run is closed).
+        public static bool QuitRequested { get; set; }
 
         public static void Step(float deltaTime)
         {

@@ -372,6 +372,9 @@ namespace Game.Tests
             UI2D.Instance.gameObject.SetActive(true);
             UI3D.Instance.gameObject.SetActive(true);
             Scene<UIShop>();
+            // the inventory screen, its one state closed (its containers the table's own, none here)
+            UIInventory inventory = Add<UIInventory>();
+            Boot.Set(inventory, "m_states", new UIInventoryState[] { (UIInventoryState)Add(typeof(UIInventoryState_Closed), inventory.transform, "Closed", 0) });
             // the token manager's card containers (where the challenge card, a bet encounter or equipment stands)
             TokenManager tokens = TokenManager.Instance;
             tokens.gameObject.SetActive(false);

@@ -772,8 +772,8 @@ namespace Game.Tests
         private const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
 
         // What a map's combat looks up beyond the card table: the level (its singletons, its encounter music), the player
-        // with his spawn, the level states' menus and parts (GameState_Level_In's cameras and flight paths, blank), the
-        // 3D UI's action lights, the stat hand's health card, the end-run menus, the combat HUD and the level's day scene.
+        // with his spawn, the level states' parts (GameState_Level_In's cameras and flight paths, blank), the 3D UI's
+        // action lights, the stat hand's health card, the combat HUD and the level's day scene.
         private void BuildLevelForTheMap()
         {
             m_game = TheGame.Instance;
@@ -788,10 +788,6 @@ namespace Game.Tests
             Set(Make<ConditionStimulus>(spawn.EntryCondition.transform, "OnSpawn"), "m_stimulusTypeName", "StimulusSpawn");
             spawn.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
             MakePlayer(new Fentera.Action[] { spawn, MakeAction<ActionMelee>("Melee", InputButton.Attack) }, Player.Instance);
-            foreach (GameState state in m_game.GetComponentsInChildren<GameState>(true))
-                foreach (System.Reflection.FieldInfo field in state.GetType().GetFields(Hidden))
-                    if (field.FieldType == typeof(Menu) && field.GetValue(state) as Menu == null)
-                        field.SetValue(state, MenuObject(field.Name));
             GameState_Level_In levelIn = m_game.GetComponentInChildren<GameState_Level_In>(true);
             CardTableScene.On<UISelectableGroup>(levelIn);
             Set(levelIn, "m_skipObject", Add<UISelectable>(levelIn).transform);
@@ -810,7 +806,6 @@ namespace Game.Tests
             Add<MultiColourCardTemplateFillArtConfig>(health);
             AssetManager.Instance.Cards.Add(health);
             Set(DeckManager.Instance.StatHand, "m_statCardPrefabs", new StatCard[] { health });
-            Set(MenuManager.Instance, "m_endRunMenuManager", RunEndTests.Manager<EndRunMenuManager>());
             GameObject hud = new GameObject("CombatHUD"); // its timer, bars and floating health bar (blank)
             hud.SetActive(false);
             Set(UI2D.Instance, "m_combatHud", EditorDefaults(hud.AddComponent<CombatHUD>()));
@@ -895,6 +890,71 @@ namespace Game.Tests
             Assert.Equal(100f, Player.Instance.Health.Get());
             Assert.Equal(19, Player.Instance.Food.Get()); // one step
             Assert.Equal(25, Player.Instance.Gold.Get());
+            InControl.InputManager.DetachDevice(pad);
+            Stop();
+        }
+
+        // The pause in a map fight, the pad's Start: the fight stands still under the pause menu (the skeleton in reach, which
+        // swings once a second when it runs, deals nothing); the menu's forfeit asks first (no keeps the run), yes closes
+        // the menu and fails the fight as forfeited (offered once the first campaign challenge has been won).
+        [Fact]
+        public void PauseStopsTheMapFightAndForfeitFailsIt()
+        {
+            CardTableScene.Build();
+            BuildLevelForTheMap();
+            PauseMenu menu = MenuManager.Instance.PauseMenuManager.GetComponentInChildren<PauseMenu>(true);
+            InputDevice pad = new InputDevice("pad");
+            InControl.InputManager.AttachDevice(pad);
+            MonsterCard skeleton = CardTableScene.CardPrefab<MonsterCard>("skeleton");
+            AddSpawnerCard(TeamType.Enemy, "Skeleton", SwingerPrefab("Skeleton"), new Vector3(0f, 0f, 2f), skeleton);
+            Set(skeleton.AISpawnerPrefab.Templates[0].Ref, "m_skipIntro", true);
+            CombatTask task = SavedCombatTask();
+            CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("fight_a", task), CardTableScene.EncounterCardPrefab("fight_b", task));
+            ProfileManager.Instance.Profile.ChallengeData.Add(new Fentera.Data.ChallengeData { Id = "challenge_first", TimesCompleted = 1 });
+            CardTableTests.EnterMap();
+            Card.Create(skeleton, DeckManager.Instance.EnemyContainer, true);
+            MapLayout layout = Map.Instance.MapLayout;
+            Assert.True(CardTableTests.Press(layout.GetSlot(layout.Entry.GridPosition + Vector2.right).Selectable));
+            CombatEncounter failed = null;
+            CombatEncounter.OnFailed += a_fight => failed = a_fight;
+            for (int i = 0; i < 300 && !(Active() is GameState_Level_Play); i++) Frames(1);
+            void Press(InputControlType a_button)
+            {
+                pad.GetControl(a_button).Value = 1f;
+                Frames(2);
+                pad.GetControl(a_button).Value = 0f;
+            }
+            Destroyable player = Player.Instance.PlayerController.GetComponent<Destroyable>();
+
+            Press(InputControlType.Start);
+            Frames(30);
+            Assert.IsType<GameState_Level_Pause>(Active());
+            float health = player.CurrentHealth;
+            Frames(100);
+            Assert.Equal(health, player.CurrentHealth);
+            Press(InputControlType.Start);
+            Frames(20);
+            Assert.IsType<GameState_Level_Play>(Active());
+            Assert.True(player.CurrentHealth < health);
+            Assert.True(player.CurrentHealth > 0f, "health " + player.CurrentHealth + " of " + health);
+
+            Press(InputControlType.Start);
+            Frames(30);
+            UIDialogueButton[] Answer()
+            {
+                Assert.True(CardTableTests.Press((UISelectable)typeof(PauseMenu).GetField("m_forfeitSelectable", Hidden).GetValue(menu)));
+                Frames(2);
+                return MenuManager.Instance.GetStack(MenuManager.StackPriority.Dialogue).CurrentMenu().GetComponentsInChildren<UIDialogueButton>();
+            }
+            Assert.True(CardTableTests.Press(Answer()[1].Selectable));
+            Frames(30);
+            Assert.Equal(PlayerDeathType.Alive, Player.Instance.DeathType);
+            Assert.IsType<GameState_Level_Pause>(Active());
+            Assert.True(CardTableTests.Press(Answer()[0].Selectable));
+            Frames(30);
+            Assert.Equal(PlayerDeathType.Forfeit, Player.Instance.DeathType);
+            Assert.NotNull(failed);
+            Assert.False(menu.Menu.gameObject.activeSelf);
             InControl.InputManager.DetachDevice(pad);
             Stop();
         }

@@ -237,21 +237,8 @@ namespace Game.Tests
             tokens.AddToPendingActivation(MakeToken());
             tokens.AddToPendingActivation(MakeToken());
             GameState_EndCredits state = (GameState_EndCredits)TheGame.GetGameState<GameState_EndCredits>();
-            Menu menu = Boot.MenuObject("Credits");
-            Boot.Set(state, "m_creditsMenu", menu);
-            UISelectableGroup group = Group(menu, "Continue", SelectionCategory.Main, "Continue");
-            Boot.Set(state, "m_creditSelectGroup", group);
-            Boot.Set(state, "m_creditSelectable", group.DefaultSelectable);
-            CreditsControls controls = Boot.Child<CreditsControls>(menu, "Controls");
-            Boot.OwnChildren(controls);
-            Boot.Set(controls, "m_selectable", null);
-            Boot.Set(controls, "m_cardContainer", null);
-            UIScrollView scroll = Boot.Child<UIScrollView>(controls, "Scroll");
-            scroll.gameObject.AddComponent<UIPanel>();
-            Boot.Set(controls, "m_scrollView", scroll);
-            Boot.Set(state, "m_creditsControls", controls);
-            SoundSet music = Manager<SoundSet>();
-            Boot.Set(state, "m_music", music);
+            Menu menu = Get<Menu>(state, "m_creditsMenu");
+            SoundSet music = Get<SoundSet>(state, "m_music");
             UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
             InControl.InputDevice pad = new InControl.InputDevice("pad");
             InControl.InputManager.AttachDevice(pad);
@@ -271,52 +258,31 @@ namespace Game.Tests
             Assert.True(GameState_TokenUnlock.SHOW_CHALLENGE_CARD);
         }
 
-        // Forfeit from the pause menu in a fight: the pad's Start enters GameState_Level_Pause under the pause menu; forfeit
-        // asks first (no keeps the run), yes closes the menu and fails the fight as forfeited.
+        // The pause menu, opened by the pad's Start (at the start screen): its credits show their contents; quit asks
+        // first, no keeps the menu up, yes asks the game to quit.
         [Fact]
-        public void PauseForfeitAsksThenFailsTheFight()
+        public void PauseMenuShowsCreditsAndQuitAsksFirst()
         {
-            Table();
-            // Forfeit is offered once the first campaign challenge has been won.
-            Campaign(ChallengeCardPrefab("challenge_first"));
-            Manager<ChallengeManager>();
-            ProfileManager.Instance.Profile.ChallengeData.Add(new Fentera.Data.ChallengeData { Id = "challenge_first", TimesCompleted = 1 });
-            Manager<UIInventory>(a_inventory => Boot.Set(a_inventory, "m_states", new UIInventoryState[] { Boot.Child<UIInventoryState_Closed>(a_inventory, "Closed") }))
-                .Push<UIInventoryState_Closed>();
-            ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
             PauseMenu pause = MenuManager.Instance.PauseMenuManager.GetComponentInChildren<PauseMenu>(true);
-            Boot.Set(pause, "m_forfeitPromptDialoguePrefab", Boot.DialoguePrefab("ForfeitPrompt", "Yes", "No"));
-            Menu menu = pause.Menu;
-            Boot.Child<Transition>(menu, "Fade"); // its fade out, after which the forfeit runs
-            Boot.Set(TheGame.GetGameState<GameState_Level_Play>(), "m_playMenu", Boot.MenuObject("Play"));
-            Boot.Set(TheGame.GetGameState<GameState_Level_Pause>(), "m_pauseMenu", Boot.MenuObject("Paused"));
-            CombatEncounter fight = new GameObject("Fight").AddComponent<CombatEncounter>();
-            fight.enabled = false; // its Start hooks the player's fighter, whom this run does not hold
-            CombatEncounter failed = null;
-            CombatEncounter.OnFailed += a_fight => failed = a_fight;
-            TheGame.SetActiveGameState<GameState_Level_Play>();
-            Frames(2);
-
             CardTableTests.PadPress(InControl.InputControlType.Start);
             Frames(30);
-            Assert.IsType<GameState_Level_Pause>(TheGame.ActiveGameState);
-            Assert.True(menu.gameObject.activeSelf);
-            UISelectable forfeit = Get<UISelectable>(pause, "m_forfeitSelectable");
+            Assert.True(pause.Menu.gameObject.activeSelf);
+            Assert.True(CardTableTests.Press(Get<UISelectable>(pause, "m_creditsSelectable")));
+            Frames(2);
+            Assert.True(Get<PauseMenuContents>(pause, "m_creditsMenuContents").gameObject.activeSelf);
+
             UIDialogueButton[] Answer()
             {
-                Assert.True(CardTableTests.Press(forfeit));
+                Assert.True(CardTableTests.Press(Get<UISelectable>(pause, "m_quitSelectable")));
                 Frames(2);
                 return MenuManager.Instance.GetStack(MenuManager.StackPriority.Dialogue).CurrentMenu().GetComponentsInChildren<UIDialogueButton>();
             }
             Assert.True(CardTableTests.Press(Answer()[1].Selectable));
             Frames(30);
-            Assert.Equal(PlayerDeathType.Alive, Player.Instance.DeathType);
-
+            Assert.False(EngineLoop.QuitRequested);
+            Assert.True(pause.Menu.gameObject.activeSelf);
             Assert.True(CardTableTests.Press(Answer()[0].Selectable));
-            Frames(30);
-            Assert.Equal(PlayerDeathType.Forfeit, Player.Instance.DeathType);
-            Assert.Equal(fight, failed);
-            Assert.False(menu.gameObject.activeSelf);
+            Assert.True(EngineLoop.QuitRequested);
         }
 
         // The pause screen's exit restarts the game (the profile deleted, the scene cleared); its forfeit stays off
@@ -345,22 +311,6 @@ namespace Game.Tests
         public void PostScoresTheRunAndGoesBackToTheChallengeMap()
         {
             Table();
-            Boot.Set(MenuManager.Instance, "m_endRunMenuManager", Manager<EndRunMenuManager>());
-            GameState_Post post = (GameState_Post)TheGame.GetGameState<GameState_Post>();
-            Boot.Set(post, "m_defaultMenu", Boot.MenuObject("Post"));
-            Boot.OwnChildren(post);
-            Menu woundsMenu = Boot.MenuObject("DeathWounds");
-            EndRunMenu wounds = (EndRunMenu)Boot.EditorDefaults(woundsMenu.gameObject.AddComponent<EndRunMenu>());
-            Boot.Set(wounds, "m_menu", woundsMenu);
-            foreach (string label in new[] { "m_titleLabel", "m_subtitleLabel" })
-                Boot.Set(wounds, label, Boot.Child<UILocalize>(woundsMenu, label).gameObject.AddComponent<UILabel>());
-            Boot.Set(post, "m_deathWoundsMenu", wounds);
-            CardTableDiscard discard = Get<CardTableDiscard>(post, "m_cardTableDiscard");
-            Boot.OwnChildren(discard);
-            Boot.Set(discard, "m_collider", discard.gameObject.AddComponent<BoxCollider>());
-            foreach (string controller in new[] { "m_orbitController", "m_pointController" })
-                Boot.OwnChildren(Get<CardParticleContainerController>(discard, controller));
-            Layouts(discard);
             Manager<LanguageManager>();
             // The map of the run in progress: two empty slots, the player's counter on it.
             Map map = Manager<Map>(a_map =>
@@ -401,15 +351,8 @@ namespace Game.Tests
                 Boot.Set(a_challenge, "m_card", card);
                 Boot.Set(a_challenge, "m_data", new Fentera.Data.ChallengeData { Id = "challenge_first" });
             });
-            Menu scoreMenu = Boot.MenuObject("Scores");
-            UIScoreDisplay scores = Boot.Child<UIScoreDisplay>(scoreMenu, "Display");
-            Boot.OwnChildren(scores);
-            ScoreDisplayData display = ScriptableObject.CreateInstance<ScoreDisplayData>();
-            display.ScoreItemData = new ScoreDisplayData.ScoreDisplayItemData[0];
-            Boot.Set(scores, "m_displayData", display);
-            foreach (string total in new[] { "m_totalDiff", "m_bestTotalDiff" })
-                Boot.OwnChildren(Get<UIScoreDisplayDiff>(scores, total));
-            Boot.Set(MenuManager.Instance, "m_scoreMenu", scoreMenu);
+            Menu scoreMenu = MenuManager.Instance.ScoreMenu;
+            UIScoreDisplay scores = scoreMenu.GetComponentInChildren<UIScoreDisplay>(true);
             ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
             StartingSets();
             Player player = Player.Instance;
@@ -443,8 +386,8 @@ namespace Game.Tests
         }
 
         // Back at the start with challenges played and no tokens waiting, the attract screen deals a card per
-        // campaign challenge (as many as its layout holds: two of three), the attract camera, music and menu come
-        // up, and its start button is the one that answers.
+        // campaign challenge (the first scene's and three more), the attract camera, music and menu come up, and its
+        // start button is the one that answers.
         [Fact]
         public void AttractDealsTheChallengeCardsFromTheStart()
         {
@@ -458,34 +401,17 @@ namespace Game.Tests
             Manager<ChallengeManager>();
             ProfileManager.Instance.Profile.ChallengeData.Add(new Fentera.Data.ChallengeData { Id = "first", TimesAttempted = 1 });
             GameState_Attract attract = (GameState_Attract)TheGame.GetGameState<GameState_Attract>();
-            Menu menu = Boot.MenuObject("Attract");
-            Boot.Set(attract, "m_attractMenu", menu);
-            SoundSet music = Manager<SoundSet>();
-            Boot.Set(attract, "m_music", music);
-            AttractCardContainerController cards = Boot.Child<AttractCardContainerController>(attract, "Cards");
-            CardContainer container = Boot.Child<CardContainer>(cards, "Container");
-            LimitCardContainerLayout layout = (LimitCardContainerLayout)Boot.Prefab(typeof(LimitCardContainerLayout));
-            Boot.Set(layout, "m_limit", 2);
-            CardContainerLayoutModel model = Boot.Child<CardContainerLayoutModel>(layout, "Model");
-            Boot.OwnChildren(model);
-            Boot.Set(layout, "m_layoutModel", model);
-            Boot.Set(container, "m_layoutPrefab", layout);
-            Boot.Set(cards, "m_container", container);
-            Boot.Set(cards, "m_cardParticleWorld", Boot.Child<Fentera.Particles.CardParticleWorld>(cards, "Particles"));
-            Boot.Set(attract, "m_cardController", cards);
-            AttractScreen screen = Boot.Child<AttractScreen>(menu, "Screen");
-            Boot.OwnChildren(screen);
-            UISelectableGroup group = (UISelectableGroup)Boot.EditorDefaults(screen.gameObject.AddComponent<UISelectableGroup>());
-            group.Selectables.Add(screen.Selectable);
-            Boot.Set(screen, "m_cardController", cards);
-            Boot.Set(attract, "m_attractScreen", screen);
+            Menu menu = Get<Menu>(attract, "m_attractMenu");
+            SoundSet music = Get<SoundSet>(attract, "m_music");
+            AttractCardContainerController cards = Get<AttractCardContainerController>(attract, "m_cardController");
+            AttractScreen screen = Get<AttractScreen>(attract, "m_attractScreen");
             UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
             Frames(1);
 
             TheGame.SetActiveGameState<GameState_Start>();
             Frames(300);
             Assert.IsType<GameState_Attract>(TheGame.ActiveGameState);
-            Assert.Equal(2, cards.Cards.Count);
+            Assert.Equal(4, cards.Cards.Count);
             Assert.Equal(CardCamera.Instance.AttractCamera, CardCamera.Instance.TopCamera);
             Assert.Equal(music, MusicManager.Instance.CurrentMusic);
             Assert.True(menu.gameObject.activeSelf);
@@ -499,7 +425,6 @@ namespace Game.Tests
         public void TokenUnlockActivatesEachPendingTokenThenShowsTheChallengeMap()
         {
             TokenManager tokens = Table();
-            Boot.Set(TheGame.GetGameState<GameState_TokenUnlock>(), "m_menu", Boot.MenuObject("TokenUnlock"));
             Boot.Set(UI3D.Instance, "m_tokenFocusPivot", Boot.ChildObject(UI3D.Instance, "TokenFocus").transform);
             Manager<TokenPositions>(a_positions =>
             {
@@ -535,12 +460,8 @@ namespace Game.Tests
         public void DemoEndContinueDropsPendingTokensAndRestarts()
         {
             GameState_DemoEnd state = (GameState_DemoEnd)TheGame.GetGameState<GameState_DemoEnd>();
-            Menu menu = Boot.MenuObject("DemoEndMenu");
-            Boot.Set(state, "m_demoEndMenu", menu);
-            UISelectableGroup group = (UISelectableGroup)Boot.EditorDefaults(state.gameObject.AddComponent<UISelectableGroup>());
-            Boot.Set(group, "m_selectionCategory", SelectionCategory.Menu);
-            group.Selectables.Add(Boot.Child<UISelectable>(group, "Continue"));
-            group.DefaultSelectable = group.Selectables[0];
+            Menu menu = Get<Menu>(state, "m_demoEndMenu");
+            UISelectableGroup group = state.GetComponent<UISelectableGroup>();
             UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Menu, "Other").DefaultSelectable;
             TokenManager tokens = Manager<TokenManager>();
             Token[] pending = { MakeToken(), MakeToken() };
@@ -600,8 +521,7 @@ namespace Game.Tests
                 Boot.Set(layout, "m_layoutModel", model);
                 Boot.Set(Get<DealSequenceCardContainerController>(a_intro, "m_cardController").Container, "m_layoutPrefab", layout);
             });
-            Menu menu = Boot.MenuObject("Intro");
-            Boot.Set(TheGame.GetGameState<GameState_Intro>(), "m_introMenu", menu);
+            Menu menu = Get<Menu>(TheGame.GetGameState<GameState_Intro>(), "m_introMenu");
             IntroItem[] items = { Manager<IntroItem>(), Manager<IntroItem>() };
             GameObject[] shown = items.Select(a_item => Boot.ChildObject(a_item, "Lantern")).ToArray();
             for (int i = 0; i < items.Length; i++)

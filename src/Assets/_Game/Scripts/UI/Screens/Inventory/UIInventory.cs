@@ -20,6 +20,12 @@ public class UIInventory : SimpleStackStateMachine<UIInventoryState>
         Instance = this;
     }
 
+    // It starts closed, as while playing.
+    private void Start()
+    {
+        Push<UIInventoryState_Closed>();
+    }
+
     private void OnDestroy()
     {
         if (Instance == this)
