@@ -366,6 +366,8 @@ namespace Game.Tests
             Boot.Set(browsing, "m_pageThreshold", 5);
             Boot.OwnChildren(browsing);
             Boot.Set(UI3D.Instance.CardChoice.Container, "m_layoutPrefab", browsing);
+            // the card choice stands above the table, away from the decks its cards are dealt from
+            UI3D.Instance.CardChoice.transform.position = new Vector3(0f, 1f, 0f);
             // the cards the player picks from a choice or a zoom are selectable there
             Boot.Set(UI3D.Instance.CardChoice.Container, "m_cardsSelectable", true);
             Boot.Set(UI3D.Instance.CardZoom.Container, "m_cardsSelectable", true);
@@ -602,7 +604,7 @@ namespace Game.Tests
 
         // A shop on the next slot: its stock made by the encounter (a sword for 10, an axe for 50; the player has 15
         // gold), the player browses it, finds no buy button on the axe, buys the sword: it is paid for and goes to the
-        // player's reserve.
+        // player's reserve; a second shop on the slot after shows its stock and lets the player leave.
         [Fact]
         public void ShopSellsACardThatGoesToTheReserve()
         {
@@ -644,6 +646,17 @@ namespace Game.Tests
             Until(() => sword.Container == DeckManager.Instance.ReserveDeck && MapFocused());
             Assert.Equal(5, Player.Instance.Gold.Get());
             Assert.Contains(sword, DeckManager.Instance.ReserveDeck.Cards);
+
+            // a second shop in the same run: its stock dealt into the choice, the player leaves it with Back (a new sword hovered)
+            MapLayoutSlot far = Map.Instance.MapLayout.GetSlot(next.GridPosition + Vector2.right);
+            Assert.True(Press(far.Selectable));
+            Until(() => UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == choice.Container.SelectableGroup);
+            Card stock = choice.Container.Cards.Single(c => c.CardData.Id == "sword");
+            Assert.True(UISelection.TryHover(stock.Selectable));
+            stock.Selectable.Selection.OnCancel();
+            Until(MapFocused);
+            Assert.Same(far, Map.Instance.PlayerCounter.CurrentSlot);
+            Assert.Equal(5, Player.Instance.Gold.Get());
         }
 
         // The card manager's chance card prefabs, a success and a failure.
