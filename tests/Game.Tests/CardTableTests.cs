@@ -229,6 +229,29 @@ namespace Game.Tests
             Boot.Set(TheGame.Instance.GetGameState<GameState_ChallengeMap>(), "m_challengeMapMenu", menu);
         }
 
+        // The deck builder's companion mode under its modes' grid (on the table, awake while the deck builder sleeps): its
+        // deck (a card container the player selects among the modes) holds the companion chosen, its slots' group the
+        // slots (a slot prefab a companion) that its browser lists; the cards of both are selectable.
+        static void CompanionMode(DeckBuilder a_builder)
+        {
+            Transform grid = ((Component)typeof(DeckBuilder).GetField("m_modesGrid", Fields).GetValue(a_builder)).transform;
+            grid.SetParent(s_root.transform, false);
+            CompanionDeckBuilderMode mode = (CompanionDeckBuilderMode)Add(typeof(CompanionDeckBuilderMode), grid, "Companions", 3);
+            Boot.Set(mode.Deck, "m_container", On<CardContainer>(mode.Deck));
+            // its look: one base material
+            Boot.Set(typeof(DeckBuilderDeck).GetField("m_appearance", Fields).GetValue(mode.Deck), "m_baseMaterials", new[] { new CardAppearance.BaseMaterial { m_baseMaterial = new Material((Shader)null) } });
+            Boot.EditorDefaults(mode.Deck.gameObject.AddComponent<UISelectable>()).gameObject.AddComponent<BoxCollider>();
+            Boot.Set(a_builder.ModeSelectableGroup, "m_selectables", new List<UISelectable> { mode.Deck.GetComponent<UISelectable>() });
+            // the deck builder's browser group holds the slots' group and the deck's
+            a_builder.BrowserSelectableGroup.Groups.AddRange(new[] { (UISelectableGroup)typeof(CompanionDeckBuilderMode).GetField("m_slotSelectableGroup", Fields).GetValue(mode), mode.PlayerDeckContainer.SelectableGroup });
+            UICompanionDeckSlot slot = (UICompanionDeckSlot)typeof(CompanionDeckBuilderMode).GetField("m_slotPrefab", Fields).GetValue(mode);
+            Boot.Set(slot.Container, "m_cardsSelectable", true);
+            Boot.Set(mode.PlayerDeckContainer, "m_cardsSelectable", true);
+            // the deck's flight paths to the slots its cards go back to
+            On<CardMotionConfig>(mode.PlayerDeckContainer);
+            Boot.Set(a_builder, "m_allModes", new DeckBuilderMode[] { mode });
+        }
+
         // Boots the first scene to the start screen, then builds the card table with one challenge of one dungeon.
         public static void Build()
         {
@@ -268,8 +291,10 @@ namespace Game.Tests
             // the deck builder, its states under its state machine
             DeckBuilder builder = Add<DeckBuilder>();
             Component machine = (Component)typeof(DeckBuilder).GetField("m_stateMachine", Fields).GetValue(builder);
-            Boot.Set(machine, "m_states", new[] { typeof(DeckBuilderState_In), typeof(DeckBuilderState_SelectMode), typeof(DeckBuilderState_StartGame) }
+            Boot.Set(machine, "m_states", new[] { typeof(DeckBuilderState_In), typeof(DeckBuilderState_SelectMode), typeof(DeckBuilderState_Build),
+                typeof(DeckBuilderState_Locked), typeof(DeckBuilderState_StartGame), typeof(DeckBuilderState_Back) }
                 .Select(t => (DeckBuilderState)Add(t, machine.transform, t.Name, 1)).ToArray());
+            CompanionMode(builder);
             // every kind of card drawn with one template, an animated model
             CardTemplate template = Prefab<CardTemplate>();
             AnimatedProp prop = (AnimatedProp)Boot.EditorDefaults(template.gameObject.AddComponent<AnimatedProp>());
@@ -811,25 +836,41 @@ namespace Game.Tests
 
         // Choosing a challenge on the challenge map, as the player does: its menu's section (the campaign's) deals the
         // set's challenge cards and gives the pins the selection; the pin of a challenge that is not the story's is
-        // refused; the story's one opens the deck builder (its challenge card dealt), whose start button on the nav bar
-        // starts the challenge through its setup to the map, which is dealt.
+        // refused; a story's one opens the deck builder (its challenge card dealt), Cancel there goes back to the map,
+        // whose other story pin opens it again. The player chooses the companion mode, puts a companion in its empty
+        // slot, then another in its place (a dungeon of one companion); the start button on the nav bar starts the
+        // challenge with that companion through its setup to the map, which is dealt.
         [Fact]
         public void ChoosingAChallengeOpensTheDeckBuilderAndStartsIt()
         {
             CardTableScene.Build();
             CardTableScene.Scene<CardTableChallengeProps>();
             ChallengeCard first = ChallengeManager.Instance.FirstCampaignChallengeCard;
-            ChallengeCard story = CardTableScene.CardPrefab<ChallengeCard>("challenge_story");
-            story.ChallengePrefab = CardTableScene.Prefab<Challenge>("challenge_story");
-            story.ChallengePrefab.Data.Id = "challenge_story";
-            story.ChallengePrefab.Data.Story = true;
-            CardTableScene.Furnish(story.ChallengePrefab, CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"));
-            Boot.Set(ChallengeManager.Instance.ChallengeSet.ChallengeTiers.First(), "m_challengeCardLinks", new List<CardLink> { new CardLink(first), new CardLink(story) });
+            ChallengeCard[] stories = new[] { "challenge_story", "challenge_story2" }.Select(id =>
+            {
+                ChallengeCard story = CardTableScene.CardPrefab<ChallengeCard>(id);
+                story.ChallengePrefab = CardTableScene.Prefab<Challenge>(id);
+                story.ChallengePrefab.Data.Id = id;
+                story.ChallengePrefab.Data.Story = true;
+                return story;
+            }).ToArray();
+            // the two stories' one dungeon, equipment and encounters
+            CardTableScene.Furnish(stories[0].ChallengePrefab, CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"));
+            foreach (string f in new[] { "m_dungeonPrefab", "m_defaultEquipmentLink", "m_localDecks" })
+                Boot.Set(stories[1].ChallengePrefab, f, typeof(Challenge).GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(stories[0].ChallengePrefab));
+            Boot.Set(ChallengeManager.Instance.ChallengeSet.ChallengeTiers.First(), "m_challengeCardLinks", new[] { first }.Concat(stories).Select(c => new CardLink(c)).ToList());
+            // two companions the player has won in the first story (the challenge their cards name as their source)
+            foreach (string id in new[] { "wolf", "boar" })
+            {
+                CompanionCard companion = CardTableScene.CardPrefab<CompanionCard>(id);
+                companion.Sources.Add(new CardLink(stories[0]));
+                Player.Instance.DeckCardSet.AddCard(companion, false);
+            }
             // the challenge map's pins, a challenge each (a model that frosts when locked), under the map that lists them
             // in its group (filled while it sleeps)
             ChallengeMap map = ChallengeMap.Instance;
             map.gameObject.SetActive(false);
-            ChallengeMapLocation[] pins = new[] { first, story }.Select(a_card =>
+            ChallengeMapLocation[] pins = new[] { first }.Concat(stories).Select(a_card =>
             {
                 ChallengeMapLocation pin = Boot.Child<ChallengeMapLocation>(map, a_card.name);
                 Boot.Set(pin, "m_challengeCardPrefab", a_card);
@@ -850,21 +891,45 @@ namespace Game.Tests
             Assert.False(Press(pins[1].Selectable));
             Assert.True(Press(UIChallengeMapMenu.Instance.GridSelectableGroup.Selectables.Single()));
             Frames(0.5f);
-            Assert.Equal(new[] { "challenge_first", "challenge_story" }, map.ChallengeCardContainer.Cards.Select(c => c.CardData.Id));
+            Assert.Equal(new[] { "challenge_first", "challenge_story", "challenge_story2" }, map.ChallengeCardContainer.Cards.Select(c => c.CardData.Id));
+            bool DeckBuilderOpen() => DeckBuilder.Instance.ModeSelectableGroup.Selection.SelectedGroup == DeckBuilder.Instance.ModeSelectableGroup;
 
             Assert.False(Press(pins[0].Selectable));
             Assert.True(Press(pins[1].Selectable));
-            Until(() => DeckBuilder.Instance.ModeSelectableGroup.Selection.SelectedGroup == DeckBuilder.Instance.ModeSelectableGroup);
+            Until(DeckBuilderOpen);
             Assert.Equal("challenge_story", Challenge.Instance.Card.CardData.Id);
             Assert.Contains(Challenge.Instance.Card, DeckBuilder.Instance.ChallengeContainer.Cards);
+            // the player points at the companion mode's deck and presses Cancel
+            CompanionDeckBuilderMode mode = (CompanionDeckBuilderMode)DeckBuilder.Instance.VisibleModes.Single();
+            Assert.True(UISelection.TryHover(mode.Deck.Selectable));
+            Assert.True(Boot.Press("Cancel"));
+            Until(() => UIChallengeMapMenu.Instance.SelectableGroup.Selection.LockedGroup == UIChallengeMapMenu.Instance.SelectableGroup);
+            Assert.True(Press(pins[2].Selectable));
+            Until(DeckBuilderOpen);
+            Assert.Equal("challenge_story2", Challenge.Instance.Card.CardData.Id);
 
-            // the player presses the start button (F3, the pad's third action)
+            // the companion mode: its slots list the two companions, the player's deck of one is empty
+            Assert.True(Press(mode.Deck.Selectable));
+            Until(() => mode.CardPool.All(c => c.Container != mode.Deck.CardPoolContainer) && DeckBuilder.Instance.BrowserSelectableGroup.Selection.LockedGroup == DeckBuilder.Instance.BrowserSelectableGroup);
+            Assert.Empty(mode.PlayerDeckContainer.Cards);
+            Card wolf = mode.CardPool.Single(c => c.CardData.Id == "wolf"), boar = mode.CardPool.Single(c => c.CardData.Id == "boar");
+            Assert.True(Press(wolf.Selectable));
+            Until(() => wolf.Container == mode.PlayerDeckContainer);
+            Assert.Equal(new[] { "wolf" }, Challenge.Instance.PlayerDeckData.CompanionCardData.Select(d => d.Id));
+            Assert.True(Press(boar.Selectable));
+            Until(() => boar.Container == mode.PlayerDeckContainer && wolf.Container != mode.PlayerDeckContainer);
+            Assert.Equal(new[] { "boar" }, Challenge.Instance.PlayerDeckData.CompanionCardData.Select(d => d.Id));
+
+            // back to the modes, and the player presses the start button (F3, the pad's third action)
+            Assert.True(Boot.Press("Cancel"));
+            Until(DeckBuilderOpen);
             PadPress(InControl.InputControlType.Action3);
             Until(() => TheGame.Instance.ActiveGameState is GameState_Map && MapDealt());
             // the map left for the challenge's setup, which went straight on into the map: its row of slots dealt
             Assert.Equal(new[] { "GameState_ChallengeMap", "GameState_ChallengeSetup" }, left);
             Assert.Equal(new[] { 1, 1, 1 }, Map.Instance.MapLayout.Slots.Select(s => s.Cards.Count));
             Assert.Equal(1, Challenge.Instance.Data.TimesAttempted);
+            Assert.Equal(new[] { "boar" }, Challenge.Instance.PlayerDeckData.CompanionCardData.Select(d => d.Id));
         }
     }
 }

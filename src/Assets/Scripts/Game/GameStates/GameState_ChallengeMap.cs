@@ -14,12 +14,14 @@ public class GameState_ChallengeMap : GameState
 	protected override void OnEnter()
 	{
 		RemoveCameraOnExit = true;
+		ChallengeMap.Instance.OnReturnFromDeckbuilder += OnReturnFromDeckbuilder;
 
 		StartCoroutine(Startup());
 	}
 
 	protected override void OnExit()
 	{
+		ChallengeMap.Instance.OnReturnFromDeckbuilder -= OnReturnFromDeckbuilder;
 		MenuManager.Instance.Pop(m_challengeMapMenu.Priority);
 
 		if (RemoveCameraOnExit)
@@ -41,5 +43,11 @@ public class GameState_ChallengeMap : GameState
 		menu.Init();
 		menu.SetPrevRun(ProfileManager.Instance.Profile.LastChallengeResult);
 		menu.ResumeSelection();
+	}
+
+	// Back from the deck builder (cancelled): the menu takes the selection again, its pins and sections answer
+	private void OnReturnFromDeckbuilder()
+	{
+		UIChallengeMapMenu.Instance.ResumeSelection();
 	}
 }
