@@ -297,7 +297,7 @@ namespace Host
 
             // Options and meta: the voice, the achievements with their loader and stat manager prefabs (no achievements
             // listed), and the debug menu.
-            local.Add(Prefab(typeof(Voice)).gameObject);
+            local.Add(Prefab(typeof(Voice)).gameObject.AddComponent<AudioSource>().gameObject); // its source beside it
             Component achievements = Prefab(typeof(AchievementManager));
             Set(achievements, "m_achivementLoaderPrefab", Prefab(typeof(AchievementLoader)));
             Set(achievements, "m_statManagerPrefab", Prefab(typeof(StatManager)));
@@ -331,6 +331,7 @@ namespace Host
             Set(init, "m_startScreenLoadingMenu", MenuObject("StartScreenLoading"));
             StateMenus(states);
             RunEndStateParts(states);
+            LevelInParts(states.OfType<GameState_Level_In>().First());
 
             EditorDefaults(game);
             Set(game, "m_gameStates", states.ToArray());
@@ -447,6 +448,7 @@ namespace Host
             SelectionNavBar navBar = Child<SelectionNavBar>(ui2D, "PrimaryNavBar");
             Set(navBar, "m_transition", Child<Transition>(navBar, "Transition"));
             Set(ui2D, "m_primaryNavBar", navBar);
+            Set(ui2D, "m_combatHud", CombatHudParts(ui2D));
             // The card table's: the nav bar's control sets (pad, keyboard and mouse), each a button per action it shows.
             foreach (string set in new[] { "m_controllerControlSet", "m_kmControlSet" })
             {
@@ -611,6 +613,7 @@ namespace Host
             Camera combatCamera = ChildObject(ui, "CombatCamera").AddComponent<Camera>();
             combatCamera.enabled = false;
             Set(ui, "m_combatCamera", combatCamera);
+            Set(ui, "m_actionLights", Child<LightGroup>(ui, "ActionLights"));
             return ui.gameObject;
         }
 
@@ -841,6 +844,39 @@ namespace Host
             foreach (string total in new[] { "m_totalDiff", "m_bestTotalDiff" })
                 OwnChildren((Component)typeof(UIScoreDisplay).GetField(total, Fields).GetValue(scores));
             Set(menus, "m_scoreMenu", scoreMenu);
+        }
+
+        // GameState_Level_In's parts: its skip button, the default of the group beside the state; its card flight paths
+        // (assets at their defaults); the wormhole's intro camera (a prefab, blank); the showcase (under its menu, on its
+        // panel) with its continue hint's sprites and label.
+        static void LevelInParts(GameState_Level_In a_levelIn)
+        {
+            UISelectableGroup group = (UISelectableGroup)EditorDefaults(a_levelIn.gameObject.AddComponent<UISelectableGroup>());
+            group.DefaultSelectable = Button(group, a_levelIn, "Skip");
+            Set(a_levelIn, "m_skipObject", group.DefaultSelectable.transform);
+            foreach (FieldInfo f in typeof(GameState_Level_In).GetFields(Fields).Where(p => p.FieldType == typeof(FlightPath)))
+                f.SetValue(a_levelIn, ScriptableObject.CreateInstance<FlightPath>());
+            GameState_Level_In.IntroCamData cameras = (GameState_Level_In.IntroCamData)typeof(GameState_Level_In).GetField("m_introCameras", Fields).GetValue(a_levelIn);
+            cameras.wormholeNormal = (AnimatedCamera)Prefab(typeof(AnimatedCamera));
+            Menu menu = (Menu)typeof(GameState_Level_In).GetField("m_showcaseMenu", Fields).GetValue(a_levelIn);
+            UIShowcase showcase = Child<UIShowcase>(menu, "Showcase");
+            EditorDefaults(showcase.gameObject.AddComponent<UIPanel>());
+            OwnChildren(showcase);
+            OwnChildren((InputHintButton)typeof(UIShowcase).GetField("m_continue", Fields).GetValue(showcase));
+            Set(a_levelIn, "m_uiShowcase", showcase);
+        }
+
+        // The 2D UI's combat HUD (blank): its transition, timer and floating health bars' container, and the floating
+        // health bar prefab, its bar a fading panel with its sprites.
+        static CombatHUD CombatHudParts(UI2D a_ui2D)
+        {
+            CombatHUD hud = Child<CombatHUD>(a_ui2D, "CombatHUD");
+            FloatingHealthBar bar = (FloatingHealthBar)Prefab(typeof(FloatingHealthBar));
+            OwnChildren(bar);
+            EditorDefaults(((Component)typeof(FloatingHealthBar).GetField("m_barPanel", Fields).GetValue(bar)).gameObject.AddComponent<UIPanel>());
+            Set(hud, "m_floatingHealthBarPrefab", bar);
+            OwnChildren(hud);
+            return hud;
         }
 
         // The pause menu (the start screen's Settings opens it at its settings), on the secondary stack, its groups the

@@ -775,9 +775,8 @@ namespace Game.Tests
 
         private const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
 
-        // What a map's combat looks up beyond the card table: the level (its singletons, its encounter music), the player
-        // with his spawn, the level states' parts (GameState_Level_In's cameras and flight paths, blank), the 3D UI's
-        // action lights, the stat hand's health card, the combat HUD and the level's day scene.
+        // What a map's combat looks up beyond the card table and the first scene: the level (its singletons, its encounter
+        // music), the player with his spawn, the lighting, the stat hand's health card and the level's day scene.
         private void BuildLevelForTheMap()
         {
             m_game = TheGame.Instance;
@@ -792,16 +791,6 @@ namespace Game.Tests
             Set(Make<ConditionStimulus>(spawn.EntryCondition.transform, "OnSpawn"), "m_stimulusTypeName", "StimulusSpawn");
             spawn.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
             MakePlayer(new Fentera.Action[] { spawn, MakeAction<ActionMelee>("Melee", InputButton.Attack) }, Player.Instance);
-            GameState_Level_In levelIn = m_game.GetComponentInChildren<GameState_Level_In>(true);
-            CardTableScene.On<UISelectableGroup>(levelIn);
-            Set(levelIn, "m_skipObject", Add<UISelectable>(levelIn).transform);
-            CardTableScene.Fill(levelIn, levelIn, 2);
-            CardTableScene.Fill(typeof(GameState_Level_In).GetField("m_introCameras", Hidden).GetValue(levelIn), levelIn, 2);
-            UIShowcase showcase = (UIShowcase)typeof(GameState_Level_In).GetField("m_uiShowcase", Hidden).GetValue(levelIn);
-            InputHintButton hint = (InputHintButton)typeof(UIShowcase).GetField("m_continue", Hidden).GetValue(showcase);
-            CardTableScene.Fill(hint, hint, 1); // the showcase's hint, shown in the pad's style once the pad is first used
-            Set(UI3D.Instance, "m_actionLights", new GameObject("ActionLights").AddComponent<LightGroup>());
-            Set(Voice.Instance, "m_audioSource", Voice.Instance.gameObject.AddComponent<AudioSource>());
             CardTableScene.Scene<LightingManager>();
             HealthStatCard health = CardTableScene.Prefab<HealthStatCard>("health"); // in the card library
             Set(health, "m_cardData", new Fentera.Data.CardData { Id = "health" });
@@ -810,13 +799,6 @@ namespace Game.Tests
             Add<MultiColourCardTemplateFillArtConfig>(health);
             AssetManager.Instance.Cards.Add(health);
             Set(DeckManager.Instance.StatHand, "m_statCardPrefabs", new StatCard[] { health });
-            GameObject hud = new GameObject("CombatHUD"); // its timer, bars and floating health bar (blank)
-            hud.SetActive(false);
-            Set(UI2D.Instance, "m_combatHud", EditorDefaults(hud.AddComponent<CombatHUD>()));
-            CardTableScene.Fill(UI2D.Instance.CombatHUD, UI2D.Instance.CombatHUD, 3);
-            Component bar = (Component)typeof(FloatingHealthBar).GetField("m_barPanel", Hidden).GetValue(typeof(CombatHUD).GetField("m_floatingHealthBarPrefab", Hidden).GetValue(UI2D.Instance.CombatHUD));
-            EditorDefaults(bar.gameObject.AddComponent<UIPanel>());
-            hud.SetActive(true);
             Fentera.EnvironmentalStates.EnvironmentStateManager.Instance.EnvironmentStateScenes = new[]
                 { new Fentera.EnvironmentalStates.EnvironmentStateScene { Type = Fentera.EnvironmentalStates.EnvironmentStateType.Day, AdditiveScene = "levels:level_day.unity" } };
         }
