@@ -102,7 +102,7 @@ namespace Game.Tests
             PadPress(pad, InputControlType.DPadDown); // the pad's first touch
             CardTableTests.Until(() => Host.Boot.Press("Section(1)"));
             RunEndTests.Frames(10);
-            UserInputControl[] rows = Object.FindObjectsOfType<UserInputControl>();
+            UserInputControl[] rows = Object.FindObjectOfType<PauseMenuSettingsContents>().GetComponentsInChildren<UserInputControl>(); // as laid out
             Assert.Equal(new[] { "Attack", "Stun", "Weapon", "Artifact", "Companion", "Counter", "Dodge", "Prone" }, rows.Select(r => r.Action.Name));
             Assert.All(rows, r => Assert.Equal(UserInputControl.ControlMethod.Controller, r.Method));
             CombatActionSet actions = Fentera.InputManager.Instance.CombatActionSet;
