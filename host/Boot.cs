@@ -55,6 +55,7 @@ namespace Host
             return entered;
         }
 
+        // The states entered while Continue steps frames.
         static List<string> s_entered = new List<string>();
 
         // The editor's scenes, built as the game loads them, each while it is the active scene: the loader scene (at the
@@ -94,7 +95,7 @@ namespace Host
             s_sceneParts.Clear();
             Loader loader = ScenePart<Loader>("Loader");
             foreach ((string field, string name, string reference) in new[] { ("m_uiScene", "ui", "scene/ui:Assets/Scenes/UI.unity"),
-                ("m_startScene", "start_scene", "scene/start_scene:Assets/Scenes/Start/start_scene.unity"), ("m_cardTableScene", "card_table", "scenes:card_table.unity") })
+                ("m_startScene", "start_scene", "scene/start_scene:Assets/Scenes/Start/start_scene.unity") })
             {
                 Scene scene = ScriptableObject.CreateInstance<Scene>();
                 scene.name = name;

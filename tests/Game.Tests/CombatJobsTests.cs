@@ -922,7 +922,7 @@ namespace Game.Tests
             Frames(20);
             Assert.IsType<GameState_Level_Play>(Active());
             Assert.True(player.CurrentHealth < health);
-            Assert.True(player.CurrentHealth > 0f, "health " + player.CurrentHealth + " of " + health);
+            Assert.True(player.CurrentHealth > 0f);
 
             Press(InputControlType.Start);
             Frames(30);
