@@ -805,7 +805,7 @@ namespace Game.Tests
 
         // A combat entered from the map (a real deal, the game's own path): the token walks onto the next slot, whose
         // encounter's combat task takes the dealt cards through the wormhole into the level (its scene loaded, the card table's
-        // unloaded); the pad's Start pauses the fight and resumes it; four attacks kill the skeleton, the task's success is
+        // unloaded); four attacks kill the skeleton, the task's success is
         // set, GameState_Level_Out brings the game back to the card table scene and GameState_Map, the encounter completes;
         // the player's health is kept, the gold found is applied.
         [Fact]
@@ -813,7 +813,6 @@ namespace Game.Tests
         {
             CardTableScene.Build();
             BuildLevelForTheMap();
-            Menu pause = MenuManager.Instance.PauseMenuManager.GetComponentInChildren<PauseMenu>(true).Menu;
             InputDevice pad = new InputDevice("pad");
             InControl.InputManager.AttachDevice(pad);
             MonsterCard skeleton = CardTableScene.CardPrefab<MonsterCard>("skeleton"); // dealt to the enemies, as an encounter deals it
@@ -846,27 +845,9 @@ namespace Game.Tests
             Player.Instance.Gold.Set(25); // found in combat: queued till the card table
             Assert.Equal(0, Player.Instance.Gold.Get());
 
-            // The pad's Start pauses under the pause menu, where an attack pressed is refused; Start again resumes.
-            void Press(InputControlType a_button)
-            {
-                pad.GetControl(a_button).Value = 1f;
-                Watch(2);
-                pad.GetControl(a_button).Value = 0f;
-            }
-            Press(InputControlType.Start);
-            Watch(30);
-            Assert.IsType<GameState_Level_Pause>(Active());
-            Assert.True(pause.gameObject.activeSelf);
-            Press(InputControlType.Action3);
-            Assert.Empty(Player.Instance.PlayerController.GetComponent<Actor>().RunningActions);
-            Press(InputControlType.Start);
-            Watch(30);
-            Assert.IsType<GameState_Level_Play>(Active());
-            Assert.False(pause.gameObject.activeSelf);
-
             KillTheSkeleton(pad);
             Watch(300);
-            Assert.Equal(new[] { "GameState_Map", "GameState_Level_In", "GameState_Level_Play", "GameState_Level_Pause", "GameState_Level_Play", "GameState_Level_Out", "GameState_Map" }, entered);
+            Assert.Equal(new[] { "GameState_Map", "GameState_Level_In", "GameState_Level_Play", "GameState_Level_Out", "GameState_Map" }, entered);
             Assert.True(task.m_successVar.value);
             Assert.True(fight.Complete);
             Assert.Same(next, Map.Instance.PlayerCounter.CurrentSlot);
@@ -880,8 +861,8 @@ namespace Game.Tests
             Stop();
         }
 
-        // The pause in a map fight, the pad's Start: the fight stands still under the pause menu (the skeleton in reach, which
-        // swings once a second when it runs, deals nothing); the menu's forfeit asks first (no keeps the run), yes closes
+        // The pause in a map fight, the pad's Start: the fight stands still under the pause menu (an attack pressed is refused;
+        // the skeleton in reach, which swings once a second when it runs, deals nothing); Start again resumes; the menu's forfeit asks first (no keeps the run), yes closes
         // the menu and fails the fight as forfeited (offered once the first campaign challenge has been won).
         [Fact]
         public void PauseStopsTheMapFightAndForfeitFailsIt()
@@ -915,7 +896,10 @@ namespace Game.Tests
             Press(InputControlType.Start);
             Frames(30);
             Assert.IsType<GameState_Level_Pause>(Active());
+            Assert.True(menu.gameObject.activeSelf);
             float health = player.CurrentHealth;
+            Press(InputControlType.Action3); // an attack, refused
+            Assert.Empty(player.GetComponent<Actor>().RunningActions);
             Frames(100);
             Assert.Equal(health, player.CurrentHealth);
             Press(InputControlType.Start);
