@@ -94,14 +94,8 @@ namespace Host
             }
             s_sceneParts.Clear();
             Loader loader = ScenePart<Loader>("Loader");
-            foreach ((string field, string name, string reference) in new[] { ("m_uiScene", "ui", "scene/ui:Assets/Scenes/UI.unity"),
-                ("m_startScene", "start_scene", "scene/start_scene:Assets/Scenes/Start/start_scene.unity") })
-            {
-                Scene scene = ScriptableObject.CreateInstance<Scene>();
-                scene.name = name;
-                Set(scene, "m_sceneReference", reference);
-                Set(loader, field, scene);
-            }
+            Set(loader, "m_uiScene", SceneAsset("ui", "scene/ui:Assets/Scenes/UI.unity"));
+            Set(loader, "m_startScene", SceneAsset("start_scene", "scene/start_scene:Assets/Scenes/Start/start_scene.unity"));
             SplashMenu splash = MenuObject("Splash").gameObject.AddComponent<SplashMenu>();
             splash.m_displayOnPlatforms = SplashPlatform.PC;
             Set(loader, "m_splashSequence", new List<SplashMenu> { splash });
@@ -111,12 +105,7 @@ namespace Host
             camera.gameObject.AddComponent<Camera>();
             Set(loader, "m_uiCamera", camera);
             MenuManager menus = ScenePart<MenuManager>("MenuManager");
-            foreach (MenuManager.StackPriority priority in Enum.GetValues(typeof(MenuManager.StackPriority)))
-            {
-                MenuStack stack = Child<MenuStack>(menus, priority + "Stack");
-                Set(stack, "m_priority", priority);
-                menus.MenuStacks.Add(stack);
-            }
+            MenuStacks(menus);
             Set(loader, "m_loaderMenuManager", menus);
             Set(loader, "m_chineseHealthWarning", ScenePart<UIPanel>("ChineseHealthWarning"));
         }
@@ -703,9 +692,7 @@ namespace Host
                 CardTableLoader tables = go.GetComponent<CardTableLoader>();
                 if (tables != null)
                 {
-                    Scene table = ScriptableObject.CreateInstance<Scene>();
-                    table.name = "card_table";
-                    Set(table, "m_sceneReference", "scenes:card_table.unity");
+                    Scene table = SceneAsset("card_table", "scenes:card_table.unity");
                     Set(tables, "m_cardTableScenes", new[] { new CardTableLoader.CardTableSceneDef { SceneType = CardTableLoader.CardTableSceneType.Default, Scene = table } });
                 }
                 // The card manager's templates, borders, effect sets and rarity appearances sit beside it; its high score
@@ -731,17 +718,32 @@ namespace Host
                 MenuManager menus = go.GetComponent<MenuManager>();
                 if (menus != null)
                 {
-                    foreach (MenuManager.StackPriority priority in Enum.GetValues(typeof(MenuManager.StackPriority)))
-                    {
-                        MenuStack stack = Child<MenuStack>(menus, priority + "Stack");
-                        Set(stack, "m_priority", priority);
-                        ((List<MenuStack>)typeof(MenuManager).GetField("m_menuStacks", Fields).GetValue(menus)).Add(stack);
-                    }
+                    MenuStacks(menus);
                     Set(menus, "m_loadSpinner", Child<Transition>(menus, "LoadSpinner"));
                     Set(menus, "m_pauseMenuManager", PauseMenuParts(menus));
                     EndRunParts(menus);
                 }
             }
+        }
+
+        // A menu manager's stacks, one a priority.
+        static void MenuStacks(MenuManager menus)
+        {
+            foreach (MenuManager.StackPriority priority in Enum.GetValues(typeof(MenuManager.StackPriority)))
+            {
+                MenuStack stack = Child<MenuStack>(menus, priority + "Stack");
+                Set(stack, "m_priority", priority);
+                menus.MenuStacks.Add(stack);
+            }
+        }
+
+        // A scene asset, which names its scene by reference (bundle:asset); the scene stand-in loads it by name, empty.
+        public static Scene SceneAsset(string name, string reference)
+        {
+            Scene scene = ScriptableObject.CreateInstance<Scene>();
+            scene.name = name;
+            Set(scene, "m_sceneReference", reference);
+            return scene;
         }
 
         // The states' menus, each under its state and saved inactive, one a name (GameState_Level_In's play menu is

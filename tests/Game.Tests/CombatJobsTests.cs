@@ -749,11 +749,9 @@ namespace Game.Tests
             foreach (System.Reflection.FieldInfo field in typeof(CombatTask).GetFields())
                 if (field.GetValue(task) == null && typeof(NodeCanvas.Framework.BBParameter).IsAssignableFrom(field.FieldType))
                     field.SetValue(task, Activator.CreateInstance(field.FieldType));
-            Scene scene = ScriptableObject.CreateInstance<Scene>();
-            scene.name = "level";
+            Scene scene = SceneAsset("level", "levels:level.unity");
             Set(scene, "m_assetGuid", "level");
             AssetManager.Instance.Scenes.Add(scene);
-            Set(scene, "m_sceneReference", "levels:level.unity");
             task.m_sceneLink.value = new SceneLink();
             task.m_sceneLink.value.Set(scene);
             task.m_environmentStateType.value = Fentera.EnvironmentalStates.EnvironmentStateType.Day;

@@ -187,10 +187,7 @@ namespace Game.Tests
             go.SetActive(false);
             CustomisationHelper helper = (CustomisationHelper)Boot.EditorDefaults(go.AddComponent<CustomisationHelper>());
             CardTableScene.Fill(helper, helper, 2);
-            Scene scene = ScriptableObject.CreateInstance<Scene>();
-            scene.name = "campfire";
-            Boot.Set(scene, "m_sceneReference", "customisation:campfire.unity");
-            Boot.Set(helper, "m_CustomisationScenes", new[] { scene });
+            Boot.Set(helper, "m_CustomisationScenes", new[] { Boot.SceneAsset("campfire", "customisation:campfire.unity") });
             Boot.Set(CardTableManager.Instance, "m_customisationHelper", helper);
             go.SetActive(true);
             GameState enter = TheGame.Instance.GetGameState<GameState_Customisation_In>();
