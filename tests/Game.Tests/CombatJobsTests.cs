@@ -382,10 +382,10 @@ namespace Game.Tests
             EndLevel(pad);
         }
 
-        // An enemy out of reach (10 m away, facing the player) targets him and walks up by its locomotion's root motion:
-        // at the approach pace (MoveSpeed 0.4, 0.8 m/s) until within his inner circle (4 m), where it is his attacker and
-        // walks at 2 m/s (1) to its swing's reach (2.5 m between their radii), stops and swings: the "hit" lands 25.
-        // Another, polite, outside that circle waits its turn: its AI stands (MoveSpeed 0), and so does it.
+        // A polite enemy out of reach (12 m away, facing the player), alone, targets him: the nearest, it is in his inner
+        // circle (two AI) and his attacker, so it walks up by its locomotion's root motion at 2 m/s (MoveSpeed 1) to its
+        // swing's reach (2.5 m between their radii), stops and swings: the "hit" lands 25. Two more polite ones come; the
+        // farther is outside the inner circle and waits its turn: its AI stands (MoveSpeed 0), and so does it.
         [Fact]
         public void EnemyOutOfReachWalksUpToThePlayerAndHitsHim()
         {
@@ -394,17 +394,20 @@ namespace Game.Tests
             BuildLevel();
             Destroyable player = BuildPlayer().GetComponent<Destroyable>();
             GameObject walker = SwingerPrefab("Walker", true);
-            Transform idle = UnityEngine.Object.Instantiate(walker, new Vector3(-7f, 0f, 0f), Quaternion.LookRotation(Vector3.right)).transform;
-            Set(walker.GetComponent<AIController>(), "m_politeCombat", false); // it goes in at once, not when its turn comes
-            Transform enemy = UnityEngine.Object.Instantiate(walker, new Vector3(0f, 0f, 10f), Quaternion.LookRotation(Vector3.back)).transform;
+            Transform enemy = UnityEngine.Object.Instantiate(walker, new Vector3(0f, 0f, 12f), Quaternion.LookRotation(Vector3.back)).transform;
 
-            Frames(60);
-            Assert.Equal(8f, Vector3.Distance(enemy.position, player.transform.position), 0);
+            Frames(60); // it targets him 0.1 to 0.5 s in
+            Assert.InRange(Vector3.Distance(enemy.position, player.transform.position), 6.5f, 8f);
             Assert.Equal(100f, player.CurrentHealth);
-            Frames(110); // within his inner circle by frame 136, within reach by 155, the swing's hit 0.3 s later
-            Assert.Equal(3.4f, Vector3.Distance(enemy.position, player.transform.position), 1);
+            Frames(55); // within reach about frame 100, the swing's hit 0.3 s later
+            Assert.Equal(3.5f, Vector3.Distance(enemy.position, player.transform.position), 1);
             Assert.Equal(75f, player.CurrentHealth);
-            Assert.Equal(new Vector3(-7f, 0f, 0f), idle.position);
+
+            Transform outer = UnityEngine.Object.Instantiate(walker, new Vector3(-8f, 0f, 0f), Quaternion.LookRotation(Vector3.right)).transform;
+            UnityEngine.Object.Instantiate(walker, new Vector3(6f, 0f, 0f), Quaternion.LookRotation(Vector3.left));
+            Frames(40); // the first swings twice more, a swing a second; no other one comes
+            Assert.Equal(25f, player.CurrentHealth);
+            Assert.Equal(new Vector3(-8f, 0f, 0f), outer.position);
             TheGame.IsDevRun = false;
             Stop();
         }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Sits beside a Targetable that AI creatures fight. The AIManager adds the AI controllers that target it;
-/// this sorts them into an inner and an outer melee circle and a ranged group by their mode and distance,
+/// this sorts them into an inner and an outer melee circle (the nearest first) and a ranged group by their mode,
 /// and on the beat of the AIManager lets one melee and one ranged combatant at a time attack.
 /// </summary>
 public class AITarget : MonoBehaviour
@@ -150,14 +150,23 @@ public class AITarget : MonoBehaviour
                 continue;
             }
 
-            float innerRadius = ai.AIData.InnerRadius;
-            bool inner = m_meleeInner.size < m_aiAllowedInInnerCircle && ai.Targetable != null && m_targetable != null &&
-                         m_targetable.Distance(ai.Targetable) <= innerRadius;
-            if (inner)
-                m_meleeInner.Add(ai);
-            else
-                m_meleeOuter.Add(ai);
+            // Melee combatants nearest first: the inner circle takes as many as it allows, whatever their distance.
+            int index = 0;
+            while (index < m_meleeOuter.size && Distance(m_meleeOuter[index]) <= Distance(ai))
+                ++index;
+            m_meleeOuter.Insert(index, ai);
         }
+
+        while (m_meleeOuter.size > 0 && m_meleeInner.size < m_aiAllowedInInnerCircle)
+        {
+            m_meleeInner.Add(m_meleeOuter[0]);
+            m_meleeOuter.RemoveAt(0);
+        }
+    }
+
+    private float Distance(AIController a_ai)
+    {
+        return (a_ai.Targetable != null && m_targetable != null) ? m_targetable.Distance(a_ai.Targetable) : float.MaxValue;
     }
 
     private bool ChooseAttacker(BetterList<AIController> a_candidates, ref AIController a_attacker)
