@@ -295,6 +295,8 @@ namespace Game.Tests
                 typeof(DeckBuilderState_Locked), typeof(DeckBuilderState_StartGame), typeof(DeckBuilderState_Back) }
                 .Select(t => (DeckBuilderState)Add(t, machine.transform, t.Name, 1)).ToArray());
             CompanionMode(builder);
+            // its warning when a deck is not ready to start with: a dialogue of one button, as the pause menu's
+            Boot.Set(machine.GetComponentInChildren<DeckBuilderState_SelectMode>(true), "m_insufficientCardsDialoguePrefab", Boot.DialoguePrefab("InsufficientCards", "Ok"));
             // every kind of card drawn with one template, an animated model
             CardTemplate template = Prefab<CardTemplate>();
             AnimatedProp prop = (AnimatedProp)Boot.EditorDefaults(template.gameObject.AddComponent<AnimatedProp>());
@@ -840,9 +842,10 @@ namespace Game.Tests
         // Choosing a challenge on the challenge map, as the player does: its menu's section (the campaign's) deals the
         // set's challenge cards and gives the pins the selection; the pin of a challenge that is not the story's is
         // refused; a story's one opens the deck builder (its challenge card dealt), Cancel there goes back to the map,
-        // whose other story pin opens it again. The player chooses the companion mode, puts a companion in its empty
-        // slot, then another in its place (a dungeon of one companion); the start button on the nav bar starts the
-        // challenge with that companion through its setup to the map, which is dealt.
+        // whose other story pin opens it again. Its start button with no companion chosen (the dungeon needs one) shows
+        // a warning, which the player closes, and starts nothing. The player chooses the companion mode, puts a companion
+        // in its empty slot, then another in its place (a dungeon of one companion); the start button on the nav bar
+        // starts the challenge with that companion through its setup to the map, which is dealt.
         [Fact]
         public void ChoosingAChallengeOpensTheDeckBuilderAndStartsIt()
         {
@@ -910,6 +913,14 @@ namespace Game.Tests
             Assert.True(Press(pins[2].Selectable));
             Until(DeckBuilderOpen);
             Assert.Equal("challenge_story2", Challenge.Instance.Card.CardData.Id);
+            // the start button (F3, the pad's third action) with no companion chosen for a dungeon that needs one: the
+            // warning shows, its button closes it, and the challenge is not started
+            MenuStack dialogues = MenuManager.Instance.GetStack(MenuManager.StackPriority.Dialogue);
+            PadPress(InControl.InputControlType.Action3);
+            Until(() => dialogues.CurrentMenu() is Dialogue);
+            Assert.True(Press(dialogues.CurrentMenu().GetComponentInChildren<UIDialogueButton>().Selectable));
+            Until(() => dialogues.CurrentMenu() == null);
+            Assert.Empty(left);
 
             // the companion mode: its slots list the two companions, the player's deck of one is empty
             Assert.True(Press(mode.Deck.Selectable));
