@@ -192,6 +192,13 @@ namespace Game.Tests
             return card;
         }
 
+        // The equipment prefab that an equipment card's reference links to (in its field a_link): a blank one in its bundle.
+        public static void BlankEquipment<TEquipment>(EquipmentCard a_card, string a_link) where TEquipment : Equipment
+        {
+            AssetBundleManager.Instance.RegisterAsset("eq", a_card.name, Prefab<TEquipment>(a_card.name).gameObject);
+            Boot.Set(a_card.Equipment, a_link, "eq:" + a_card.name);
+        }
+
         public static CardSet CardSetPrefab(string a_id, params Card[] a_cards)
         {
             CardSet set = Prefab<CardSet>(a_id);
@@ -587,10 +594,14 @@ namespace Game.Tests
         public void DealEquipsTheDefaultEquipmentOneWeaponAndTheShield()
         {
             CardTableScene.Build();
-            EquipmentCard axe = CardTableScene.EquipmentCardPrefab<WeaponRef>("axe");
+            EquipmentCard sword = CardTableScene.EquipmentCardPrefab<WeaponRef>("sword"), axe = CardTableScene.EquipmentCardPrefab<WeaponRef>("axe");
             Boot.Set(axe.Equipment, "m_handedness", Handedness.TwoHanded);
-            CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"),
-                CardTableScene.EquipmentCardPrefab<WeaponRef>("sword"), axe, CardTableScene.EquipmentCardPrefab<ShieldRef>("buckler"));
+            EquipmentCard buckler = CardTableScene.EquipmentCardPrefab<ShieldRef>("buckler");
+            // the equipment the player's look loads once equipped: blank prefabs
+            CardTableScene.BlankEquipment<Weapon>(sword, "m_weapon");
+            CardTableScene.BlankEquipment<Weapon>(axe, "m_weapon");
+            CardTableScene.BlankEquipment<Shield>(buckler, "m_shield");
+            CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"), sword, axe, buckler);
             EnterMap();
 
             Inventory.Data inventory = Player.Instance.InventoryData;

@@ -93,7 +93,12 @@ namespace Game.Tests
             GameObject go = new GameObject("CustomisationScene");
             go.SetActive(false);
             CustomisationManager manager = (CustomisationManager)Boot.EditorDefaults(go.AddComponent<CustomisationManager>());
+            // the UI prefab with the carousel a choice is dealt on (a state's and the UI's)
+            UICustomisation ui = CardTableScene.Prefab<UICustomisation>();
+            CarouselBrowser carousel = Carousel(ui);
+            Boot.Set(manager, "m_customisationPrefab", ui);
             CardTableScene.Fill(manager, manager, 4);
+            CardTableScene.Fill(ui, ui, 3);
             CustomisedModelDisplay display = manager.CustomModelDisplay;
             foreach (string gender in new[] { "male", "female" })
             {
@@ -114,7 +119,6 @@ namespace Game.Tests
             Boot.Set(armour, "m_maleModelPrefab", "player_armour:male");
             Boot.Set(armour, "m_femaleModelPrefab", "player_armour:female");
             Boot.Set(display, "m_defaultArmour", armour);
-            UICustomisation ui = manager.UICustomisationPrefab;
             List<Card> cards = new List<Card>();
             foreach (CustomisationCard.CustomisationType type in new[] { CustomisationCard.CustomisationType.Gender, CustomisationCard.CustomisationType.Origin, CustomisationCard.CustomisationType.Style, CustomisationCard.CustomisationType.Sigil, CustomisationCard.CustomisationType.Colour, CustomisationCard.CustomisationType.Warpaint })
             {
@@ -132,9 +136,8 @@ namespace Game.Tests
                     cards.Add(card);
                 }
             }
-            // its states, and the carousel a choice is dealt on (a state's and the UI's)
+            // its states
             UICustomisationStateMachine machine = (UICustomisationStateMachine)typeof(UICustomisation).GetField("m_stateMachine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ui);
-            CarouselBrowser carousel = Carousel(ui);
             // its sub-carousel of a card's colours, with its buttons
             CardTableScene.Fill(carousel, carousel, 2);
             Boot.Set(typeof(CarouselBrowser).GetField("m_subCarouselContainer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(carousel), "m_layoutPrefab", CardTableScene.Prefab<CarouselLayout>());
@@ -180,12 +183,14 @@ namespace Game.Tests
             GameObject map = ChallengeMap.Instance.gameObject;
             map.SetActive(false);
             GameObject location = Boot.ChildObject(ChallengeMap.Instance, "Location");
-            CardTableScene.Fill(Boot.EditorDefaults(location.AddComponent<ChallengeMapLocation>()), location.GetComponent<ChallengeMapLocation>(), 2);
+            CardTableScene.Fill(Boot.EditorDefaults(location.AddComponent<ChallengeMapLocation>()), location.GetComponent<ChallengeMapLocation>(), 1);
+            Boot.Animated(location.GetComponent<ChallengeMapLocation>().AnimatedProp);
             CardTableScene.Fill(Boot.EditorDefaults(map.AddComponent<ChallengeMapLocations>()), ChallengeMap.Instance, 2);
             map.SetActive(true);
             GameObject go = new GameObject("CustomisationHelper");
             go.SetActive(false);
             CustomisationHelper helper = (CustomisationHelper)Boot.EditorDefaults(go.AddComponent<CustomisationHelper>());
+            Carousel(helper);
             CardTableScene.Fill(helper, helper, 2);
             Boot.Set(helper, "m_CustomisationScenes", new[] { Boot.SceneAsset("campfire", "customisation:campfire.unity") });
             Boot.Set(CardTableManager.Instance, "m_customisationHelper", helper);
