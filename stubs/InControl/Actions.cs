@@ -3,7 +3,7 @@
 // (InputDevice.Null, so nothing, when no device is attached); keys and mouse buttons read nothing, as no
 // keyboard or mouse is wired to this stand-in. Bindings are kept and listed as set, compare by what they
 // bind, and an action set saves them to a string and loads them back. An action listening for a binding is
-// offered, each frame (InControlManager's Update), a control of the active device newly pressed.
+// offered, each frame (InControlManager's Update), a control of the active device pressed and then released.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -172,11 +172,12 @@ namespace InControl
 
         internal void ClearBindings() { m_bindings.Clear(); }
 
-        // Waits for the player to press what should be bound: what is held as it starts is not offered.
+        // Waits for the player to press and release what should be bound: what is held as it starts is not offered.
         public void ListenForBinding()
         {
             Owner.listenWithAction = this;
             Owner.m_held = InputManager.ActiveDevice.PressedControls();
+            Owner.m_pressed.Clear();
             if (!PlayerActionSet.s_listening.Contains(Owner)) PlayerActionSet.s_listening.Add(Owner);
         }
 
@@ -260,21 +261,24 @@ namespace InControl
 
         public BindingListenOptions ListenOptions { get; } = new BindingListenOptions();
 
-        // The sets whose action listens for a binding, and the controls held at the last look.
+        // The sets whose action listens for a binding, the controls held as it started and still held, and those
+        // pressed since.
         internal static readonly List<PlayerActionSet> s_listening = new List<PlayerActionSet>();
         internal List<InputControlType> m_held = new List<InputControlType>();
+        internal List<InputControlType> m_pressed = new List<InputControlType>();
 
-        // One frame of listening: a control of the active device newly pressed (keys are unreadable) is offered to
-        // OnBindingFound; taken, it is rejected if the action has it, else it replaces the first of its type past the
-        // allowed count, is added, and the listening ends.
+        // One frame of listening: a control of the active device pressed since it started and now released (keys are
+        // unreadable) is offered to OnBindingFound; taken, it is rejected if the action has it, else it replaces the
+        // first of its type past the allowed count, is added, and the listening ends.
         internal void UpdateListening()
         {
             PlayerAction action = listenWithAction;
             List<InputControlType> held = InputManager.ActiveDevice.PressedControls();
-            List<InputControlType> pressed = held.Except(m_held).ToList();
-            m_held = held;
-            if (action == null || !ListenOptions.IncludeControllers || pressed.Count == 0) return;
-            BindingSource binding = new DeviceBindingSource(pressed[0]);
+            List<InputControlType> released = m_pressed.Except(held).ToList();
+            m_held = m_held.Intersect(held).ToList();
+            m_pressed = held.Except(m_held).ToList();
+            if (action == null || !ListenOptions.IncludeControllers || released.Count == 0) return;
+            BindingSource binding = new DeviceBindingSource(released[0]);
             if (ListenOptions.OnBindingFound != null && !ListenOptions.OnBindingFound(action, binding)) return;
             if (action.Bindings.Contains(binding))
             {

@@ -92,7 +92,8 @@ namespace Game.Tests
 
         // Controls rebinding in the settings menu, the pad in hand: the controls section shows the pad's rows; Attack's row
         // pressed, then the pad's right stick button, binds it in place of Action3; Start pressed on the row is refused
-        // (the pause is never bound); Cancel, Cancel, and the binding is kept across a restart.
+        // (the pause is never bound) and the menu stays on the row; Action1, the menu's Select, binds Stun's row and
+        // selects nothing; Cancel, Cancel, and the binding is kept across a restart.
         [Fact]
         public void ControlsRebindingIsKeptAcrossARestart()
         {
@@ -116,7 +117,15 @@ namespace Game.Tests
             PadPress(pad, InputControlType.Start);
             Assert.False(actions.Attack.IsListeningForBinding);
             Assert.DoesNotContain(new DeviceBindingSource(InputControlType.Start), actions.Attack.Bindings);
+            RunEndTests.Frames(30);
+            Assert.Same(rows[0].Selectable, UISelectionManager.Selections.Last(s => s.IsValid && s.HoveredObject != null).HoveredObject); // the menu still up, on the row
+            CardTableTests.Until(() => Host.Boot.Press("UserInput(1)"));
+            PadPress(pad, InputControlType.Action1); // the menu's Select too: spent on the binding
+            RunEndTests.Frames(10);
+            Assert.Contains(new DeviceBindingSource(InputControlType.Action1), actions.Stun.Bindings);
+            Assert.False(actions.Stun.IsListeningForBinding);
             CardTableTests.Until(() => Host.Boot.Press("Cancel"));
+            RunEndTests.Frames(30);
             CardTableTests.Until(() => Host.Boot.Press("Cancel"));
             RunEndTests.Frames(30);
             Assert.Null(MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Secondary)); // the settings menu closed
