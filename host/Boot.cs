@@ -806,6 +806,7 @@ namespace Host
             Set(controls, "m_contents", ChildObject(controls, "Contents").transform);
             Set(controls, "m_scrollView", ScrollView(controls, "Scroll"));
             Set(credits, "m_creditsControls", controls);
+            CreditsParts(controls, (UIScrollView)typeof(CreditsControls).GetField("m_scrollView", Fields).GetValue(controls));
             Set(credits, "m_music", Child<SoundSet>(credits, "Music"));
 
             GameState attract = states.First(s => s is GameState_Attract);
@@ -830,6 +831,37 @@ namespace Host
             UISelectableGroup demoGroup = (UISelectableGroup)EditorDefaults(demoEnd.gameObject.AddComponent<UISelectableGroup>());
             Set(demoGroup, "m_selectionCategory", SelectionCategory.Menu);
             demoGroup.Selectables.Add(demoGroup.DefaultSelectable = Child<UISelectable>(demoGroup, "Continue"));
+        }
+
+        // The first commit's credits on a_owner (the pause menu's credits contents, the end credits' controls), clipped by
+        // a_scrollView's panel: one list with its label, title and colours, its data an asset in its plainest form (a
+        // position and a name; a name with the nickname variant that the good ending shows).
+        static void CreditsParts(Component a_owner, UIScrollView a_scrollView)
+        {
+            Credits credits = (Credits)EditorDefaults(a_owner.gameObject.AddComponent<Credits>());
+            CreditsList list = Child<CreditsList>(credits, "List");
+            OwnChildren(list);
+            CreditsData data = ScriptableObject.CreateInstance<CreditsData>();
+            data.Title = new StringLink();
+            data.TitleString = "Credits";
+            data.Entries = new[] { new CreditsData.Entry { Position = "Design", Name = "Ann Example" }, new CreditsData.Entry { Name = "Bob Example", NicknameVariant = "Bob 'the Bold' Example" } };
+            list.CreditsData = data;
+            Set(list, "m_positionColor", new Color(1f, 0.8f, 0.4f));
+            Set(list, "m_nameColor", Color.white);
+            Set(credits, "m_creditsLists", new[] { list });
+            Set(credits, "m_clippingPanel", a_scrollView.GetComponent<UIPanel>());
+        }
+
+        // The UI manager's string library, on its prefab (this build's, the last made), its locales made as the editor
+        // makes them on adding it; it nests no global library (the first scene has no trait library).
+        static LocalStringLibrary UIStringLibrary()
+        {
+            UIManager ui = s_prefabs.GetComponentsInChildren<UIManager>(true).Last();
+            LocalStringLibrary strings = ui.gameObject.AddComponent<LocalStringLibrary>();
+            typeof(StringLibrary).GetMethod("Reset", Fields).Invoke(strings, null);
+            Set(ui, "m_stringLibrary", EditorDefaults(strings));
+            Set(strings, "m_globalNested", false);
+            return strings;
         }
 
         // The end of a run's menus: the end-run menu manager and the score menu, its display (blank totals, its display
@@ -907,6 +939,10 @@ namespace Host
                 button.gameObject.AddComponent<UIButton>();
                 buttons.Selectables.Add(button);
             }
+            // Its credits in their contents, clipped by the menu's scroll view, and their subheading, a string of the UI
+            // manager's library.
+            CreditsParts((Component)typeof(PauseMenu).GetField("m_creditsMenuContents", Fields).GetValue(pause), (UIScrollView)typeof(PauseMenu).GetField("m_scrollView", Fields).GetValue(pause));
+            UIStringLibrary().AddKey("pause_credits", (StringLink)typeof(PauseMenu).GetField("m_creditsSubHeading", Fields).GetValue(pause), "Credits");
 
             UISelectableGroup page = Group(settings, "Selectables", SelectionCategory.Menu);
             Set(settings, "m_selectableGroup", page);

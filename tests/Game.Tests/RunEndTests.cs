@@ -250,6 +250,7 @@ namespace Game.Tests
             Assert.Equal(CardCamera.Instance.AttractCamera, CardCamera.Instance.TopCamera);
             Assert.Equal(music, MusicManager.Instance.CurrentMusic);
             Assert.False(UISelection.TrySelect(other));
+            Assert.Contains("]Bob Example\n", Get<UILabel>(menu.GetComponentInChildren<CreditsList>(), "m_label").text); // no good ending: the name
 
             pad.GetControl(InControl.InputControlType.Start).Value = 1f;
             Frames(2);
@@ -258,18 +259,23 @@ namespace Game.Tests
             Assert.True(GameState_TokenUnlock.SHOW_CHALLENGE_CARD);
         }
 
-        // The pause menu, opened by the pad's Start (at the start screen): its credits show their contents; quit asks
-        // first, no keeps the menu up, yes asks the game to quit.
+        // The pause menu, opened by the pad's Start (at the start screen): its credits show their contents under their
+        // subheading, the lists' positions and names, the good ending's nickname in place of a name; quit asks first, no
+        // keeps the menu up, yes asks the game to quit.
         [Fact]
         public void PauseMenuShowsCreditsAndQuitAsksFirst()
         {
             PauseMenu pause = MenuManager.Instance.PauseMenuManager.GetComponentInChildren<PauseMenu>(true);
+            ProfileManager.Instance.Profile.KeyData.SetInt("BossBattle_GoodEnding", 1);
             CardTableTests.PadPress(InControl.InputControlType.Start);
             Frames(30);
             Assert.True(pause.Menu.gameObject.activeSelf);
             Assert.True(CardTableTests.Press(Get<UISelectable>(pause, "m_creditsSelectable")));
             Frames(2);
-            Assert.True(Get<PauseMenuContents>(pause, "m_creditsMenuContents").gameObject.activeSelf);
+            PauseMenuContents credits = Get<PauseMenuContents>(pause, "m_creditsMenuContents");
+            Assert.True(credits.gameObject.activeSelf);
+            Assert.Equal("[FFCC66]Design\n[FFFFFF]Ann Example\n[FFFFFF]Bob 'the Bold' Example\n", Get<UILabel>(credits.GetComponentInChildren<CreditsList>(), "m_label").text);
+            Assert.Equal("Credits", Get<UILabel>(pause, "m_pauseSubLabel").text);
 
             UIDialogueButton[] Answer()
             {
