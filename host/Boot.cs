@@ -715,6 +715,8 @@ namespace Host
                 // The UI manager's table of the bindings' sprites and labels (art: none listed).
                 UIManager ui = go.GetComponent<UIManager>();
                 if (ui != null) Set(ui, "m_inputBinding", Child<UIInputBinding>(ui, "InputBinding"));
+                TokenManager tokens = go.GetComponent<TokenManager>();
+                if (tokens != null) TokenParts(tokens);
                 MenuManager menus = go.GetComponent<MenuManager>();
                 if (menus != null)
                 {
@@ -723,6 +725,30 @@ namespace Host
                     Set(menus, "m_pauseMenuManager", PauseMenuParts(menus));
                     EndRunParts(menus);
                 }
+            }
+        }
+
+        // The token manager's parts: its activation menu and music, its card containers (where the challenge card, a bet
+        // encounter or equipment stands) laid out by a plain layout, the challenge's gold and silver nodes and the node
+        // prefab, each a model whose animator plays a state a parameter that the code sets, back to idle.
+        static void TokenParts(TokenManager tokens)
+        {
+            Menu menu = MenuObject("TokenActivation");
+            menu.transform.SetParent(tokens.transform);
+            Set(tokens, "m_activationMenu", menu);
+            TokenNode prefab = (TokenNode)Prefab(typeof(TokenNode));
+            Set(tokens, "m_nodePrefab", prefab);
+            OwnChildren(tokens);
+            Component layout = Prefab(typeof(CardContainerLayout));
+            foreach (CardContainer container in tokens.GetComponentsInChildren<CardContainer>(true))
+                Set(container, "m_layoutPrefab", layout);
+            RuntimeAnimatorController controller = new RuntimeAnimatorController { name = "TokenNode" };
+            foreach (string state in new[] { "idle", "float", "table", "hover", "transfer", "vanish" })
+                controller.AddState(new AnimationClip { name = state, length = 0.5f }, state, state == "idle" ? null : "idle");
+            foreach (TokenNode node in tokens.GetComponentsInChildren<TokenNode>(true).Append(prefab))
+            {
+                Animated(node);
+                node.Animator.runtimeAnimatorController = controller;
             }
         }
 
@@ -748,7 +774,7 @@ namespace Host
 
         // The states' menus, each under its state and saved inactive, one a name (GameState_Level_In's play menu is
         // GameState_Level_Play's, GameState_Level_Out's end-run menus GameState_Post's), an end-run menu with its title and
-        // subtitle; GameState_Post's black background and bleed transitions and its card table discard (its collider, its
+        // subtitle; GameState_Post's black background and bleed transitions and its card table discard (its trigger, its
         // orbit and point controllers, its containers laid out by a plain layout). The challenge map's and the campfire's
         // menus are their scenes' (the card table's).
         static void StateMenus(List<GameState> states)
@@ -780,7 +806,15 @@ namespace Host
             OwnChildren(post);
             CardTableDiscard discard = (CardTableDiscard)typeof(GameState_Post).GetField("m_cardTableDiscard", Fields).GetValue(post);
             OwnChildren(discard);
-            Set(discard, "m_collider", discard.gameObject.AddComponent<BoxCollider>());
+            // its orbit draws the cards onto its ring in a few seconds; its collider a trigger, a box on the ring (the orbit
+            // force's radius about it), which the cards (children of its containers, each on a body of its own) pass
+            Fentera.Particles.Forces.CardParticleOrbitForce orbit = (Fentera.Particles.Forces.CardParticleOrbitForce)typeof(CardTableDiscard).GetField("m_orbitForce", Fields).GetValue(discard);
+            orbit.OrbitTightness = 30f;
+            BoxCollider trigger = discard.gameObject.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.center = new Vector3(orbit.Radius, 0f, 0f);
+            trigger.size = new Vector3(2f, 2f, 2f);
+            Set(discard, "m_collider", trigger);
             foreach (string controller in new[] { "m_orbitController", "m_pointController" })
                 OwnChildren((Component)typeof(CardTableDiscard).GetField(controller, Fields).GetValue(discard));
             Component layout = Prefab(typeof(CardContainerLayout));

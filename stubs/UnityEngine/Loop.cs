@@ -9,8 +9,8 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    // One frame per Step: pending scene loads, Start, FixedUpdate (fixed steps), Update, Invoke, coroutines,
-    // the animators, LateUpdate, end-of-frame coroutines, then the Objects whose Destroy is due.
+    // One frame per Step: pending scene loads, Start, FixedUpdate and the trigger messages (fixed steps), Update,
+    // Invoke, coroutines, the animators, LateUpdate, end-of-frame coroutines, then the Objects whose Destroy is due.
     public static class EngineLoop
     {
         internal class Invocation
@@ -41,7 +41,10 @@ namespace UnityEngine
 
             Time.s_inFixed = true;
             while (Time.TakeFixedStep())
+            {
                 foreach (MonoBehaviour mb in Alive()) if (mb.m_started && mb.isActiveAndEnabled) mb.Call("FixedUpdate");
+                Physics.SendTriggers();
+            }
             Time.s_inFixed = false;
 
             foreach (MonoBehaviour mb in Alive()) if (mb.m_started && mb.isActiveAndEnabled) mb.Call("Update");

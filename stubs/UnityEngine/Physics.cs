@@ -1,6 +1,7 @@
-// Stand-in for Unity's physics: colliders, rigidbodies, collisions, cloth, joints and the Physics queries.
-// Nothing is simulated (no forces move a body, no collision or trigger message is sent); the queries answer
-// from the shapes of the enabled colliders on active objects in the scene.
+// Stand-in for Unity's physics: colliders, rigidbodies, collisions, cloth, joints, the Physics queries and the
+// trigger messages. Nothing is simulated (no forces move a body, no collision message is sent); the queries answer
+// from the shapes of the enabled colliders on active objects in the scene, and each fixed step sends the trigger
+// messages of the triggers that overlap another collider.
 using System;
 using System.Collections.Generic;
 
@@ -18,6 +19,7 @@ namespace UnityEngine
         private bool m_ownsMaterial;
 
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
+        public bool isTrigger;
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public Bounds bounds { get { return WorldBounds(); } }
 
@@ -442,6 +444,59 @@ namespace UnityEngine
                 if ((c.ClosestPointWorld(position) - position).sqrMagnitude <= radius * radius) { found.Add(c); }
             }
             return found.ToArray();
+        }
+
+        // The pairs (a trigger and another collider) that overlapped at the last fixed step.
+        private static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
+
+        // Run by the frame loop after each fixed step's FixedUpdate: a trigger and another enabled collider on active
+        // objects that overlap, one of the two with a rigidbody, each get OnTriggerEnter with the other at the step they
+        // meet, OnTriggerStay at the steps after and OnTriggerExit at the step they part.
+        internal static void SendTriggers()
+        {
+            List<Collider> colliders = new List<Collider>(Colliders(-1));
+            colliders.Sort((a, b) => a.GetInstanceID().CompareTo(b.GetInstanceID()));
+            HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < colliders.Count; i++)
+            {
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    if (!a.isTrigger && !b.isTrigger) continue;
+                    Rigidbody bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    if (bodyA == null && bodyB == null || bodyA == bodyB || !Overlap(a, b)) continue;
+                    touching.Add((a, b));
+                    Send(a, b, s_touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter");
+                }
+            }
+            foreach ((Collider a, Collider b) in s_touching)
+            {
+                if (!touching.Contains((a, b)) && colliders.Contains(a) && colliders.Contains(b)) { Send(a, b, "OnTriggerExit"); }
+            }
+            s_touching = touching;
+        }
+
+        // The message to each collider's object (its disabled behaviours too), with the other collider; one that the
+        // first receiver destroys at once gets none.
+        private static void Send(Collider a, Collider b, string message)
+        {
+            foreach ((Collider to, Collider other) in new[] { (a, b), (b, a) })
+            {
+                if (to != null && other != null) { to.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver); }
+            }
+        }
+
+        // Two shapes overlap where the closest point of one to a point of the other, taken back and forth, meets it.
+        private static bool Overlap(Collider a, Collider b)
+        {
+            Vector3 point = b.bounds.center;
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 onA = a.ClosestPointWorld(point);
+                point = b.ClosestPointWorld(onA);
+                if ((point - onA).sqrMagnitude < 1e-6f) { return true; }
+            }
+            return false;
         }
 
         private static bool First(List<RaycastHit> hits, out RaycastHit hitInfo)

@@ -252,6 +252,27 @@ namespace Game.Tests
             Boot.Set(a_builder, "m_allModes", new DeckBuilderMode[] { mode });
         }
 
+        // The challenge map's pins, a challenge each (a model that frosts when locked), under the map that lists them in
+        // its group (filled while it sleeps).
+        public static ChallengeMapLocation[] Pins(params ChallengeCard[] a_cards)
+        {
+            ChallengeMap map = ChallengeMap.Instance;
+            map.gameObject.SetActive(false);
+            ChallengeMapLocation[] pins = a_cards.Select(a_card =>
+            {
+                ChallengeMapLocation pin = Boot.Child<ChallengeMapLocation>(map, a_card.name);
+                Boot.Set(pin, "m_challengeCardPrefab", a_card);
+                Fill(pin, pin, 1);
+                Boot.Animated(pin.AnimatedProp);
+                On<ChallengeMapLocationModelSwitcher>(pin.AnimatedProp);
+                Boot.EditorDefaults(Boot.ChildObject(pin.AnimatedProp, "Mesh").AddComponent<MeshRenderer>().gameObject.AddComponent<ShaderPropertyTween>());
+                return pin;
+            }).ToArray();
+            Boot.Set(Boot.EditorDefaults(map.gameObject.AddComponent<ChallengeMapLocations>()), "m_locationsSelectableGroup", map.SelectableGroup);
+            map.gameObject.SetActive(true);
+            return pins;
+        }
+
         // Boots the first scene to the start screen, then builds the card table with one challenge of one dungeon.
         public static void Build()
         {
@@ -302,6 +323,8 @@ namespace Game.Tests
             Boot.Set(template, "m_animatedProp", prop);
             Boot.EditorDefaults(template.gameObject.AddComponent<UIPanel>());
             template.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1.5f);
+            // on a kinematic body, which triggers meet
+            template.gameObject.AddComponent<Rigidbody>().isKinematic = true;
             // the map's slot: a card container that a card template's size spaces on the grid
             MapLayoutSlot slotPrefab = On<MapLayoutSlot>(Prefab<UISelectable>("Slot"));
             Boot.Set(slotPrefab, "m_cardTemplatePrefab", template);
@@ -402,11 +425,6 @@ namespace Game.Tests
             // the inventory screen, its one state closed (its containers the table's own, none here)
             UIInventory inventory = Add<UIInventory>();
             Boot.Set(inventory, "m_states", new UIInventoryState[] { (UIInventoryState)Add(typeof(UIInventoryState_Closed), inventory.transform, "Closed", 0) });
-            // the token manager's card containers (where the challenge card, a bet encounter or equipment stands)
-            TokenManager tokens = TokenManager.Instance;
-            tokens.gameObject.SetActive(false);
-            Fill(tokens, tokens, 2);
-            tokens.gameObject.SetActive(true);
             s_root.SetActive(true);
 
             // a profile from an earlier run (the cloud keeps it) is chosen, as GameState_Init chooses it
@@ -869,22 +887,8 @@ namespace Game.Tests
                 companion.Sources.Add(new CardLink(stories[0]));
                 Player.Instance.DeckCardSet.AddCard(companion, false);
             }
-            // the challenge map's pins, a challenge each (a model that frosts when locked), under the map that lists them
-            // in its group (filled while it sleeps)
             ChallengeMap map = ChallengeMap.Instance;
-            map.gameObject.SetActive(false);
-            ChallengeMapLocation[] pins = new[] { first }.Concat(stories).Select(a_card =>
-            {
-                ChallengeMapLocation pin = Boot.Child<ChallengeMapLocation>(map, a_card.name);
-                Boot.Set(pin, "m_challengeCardPrefab", a_card);
-                CardTableScene.Fill(pin, pin, 1);
-                Boot.Animated(pin.AnimatedProp);
-                CardTableScene.On<ChallengeMapLocationModelSwitcher>(pin.AnimatedProp);
-                Boot.EditorDefaults(Boot.ChildObject(pin.AnimatedProp, "Mesh").AddComponent<MeshRenderer>().gameObject.AddComponent<ShaderPropertyTween>());
-                return pin;
-            }).ToArray();
-            Boot.Set(Boot.EditorDefaults(map.gameObject.AddComponent<ChallengeMapLocations>()), "m_locationsSelectableGroup", map.SelectableGroup);
-            map.gameObject.SetActive(true);
+            ChallengeMapLocation[] pins = CardTableScene.Pins(new[] { first }.Concat(stories).ToArray());
             // the start screen's menus up, then the challenge map's over them: no pin answers until a section is chosen
             Until(() => MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name == "StartScreenReady");
             TheGame.Instance.SetActiveGameState<GameState_ChallengeMap>();

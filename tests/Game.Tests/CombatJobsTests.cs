@@ -105,7 +105,11 @@ namespace Game.Tests
         // The player as the level opens with him: his controller made by Player, equipped as GameState_Level_In does.
         private PlayerController BuildPlayer(params Fentera.Action[] a_actions)
         {
-            PlayerController prefab = MakePlayer(a_actions);
+            return SpawnPlayer(MakePlayer(a_actions));
+        }
+
+        private PlayerController SpawnPlayer(PlayerController prefab)
+        {
             Frames(10); // the customisation's cache loads, a frame a load
             Player.Instance.InstantiatePlayerController(prefab);
             Inventory inventory = PlayerController.Instance.Inventory;
@@ -130,6 +134,9 @@ namespace Game.Tests
             controller.AddState(Clip("Dodge", 1f), "Dodge", "Dodge_Out");
             controller.AddState(Clip("Dodge_Out", 0.3f), null, "Idle");
             controller.AddState(Clip("Spawn", 0.5f), "Spawn", "Idle");
+            AnimationClip walk = Clip("Walk", 1f);
+            walk.averageSpeed = new Vector3(0f, 0f, 1.5f);
+            controller.AddState(walk, "Move", "Walk");
             foreach (string attack in new[] { "Attack1", "Attack2", "Attack3", "Bash", "Ability" })
             {
                 controller.AddState(Clip(attack, 0.5f, (0.2f, "hit")), attack, attack + "_Out");
@@ -407,6 +414,51 @@ namespace Game.Tests
             Assert.Equal(new Vector3(-7f, 0f, 0f), idle.position);
             TheGame.IsDevRun = false;
             Stop();
+        }
+
+        // Gold that an enemy drops (the player's attack's gold effect, through the loot manager) lies where it stands, a
+        // trigger: the player standing off it leaves it there; walking onto it (the pad's left stick) he picks it up, his
+        // gold up by its amount, the loot gone.
+        [Fact]
+        public void GoldDroppedIsPickedUpByWalkingOntoIt()
+        {
+            InputDevice pad = StartLevel();
+            Loot loot = Make<Loot>(null, "Gold");
+            Set(loot, "m_allowCollectionDelay", 0.5f);
+            loot.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            RunEndTests.Manager<LootManager>(a_manager => Set(a_manager, "m_goldPrefab", loot));
+            ActionMove move = Make<ActionMove>(null, "Move");
+            Add<ActionRef>(move);
+            move.Categories = Fentera.Action.Category.LowerBody;
+            PlayerController prefab = MakePlayer(new Fentera.Action[] { MakeAction<ActionMelee>("Melee", InputButton.Attack), move });
+            // his shape, a capsule on a kinematic body, which triggers meet
+            TargetableShape shape = Make<TargetableShape>(prefab.transform, "Shape");
+            shape.targetable = prefab.GetComponent<Targetable>();
+            shape.gameObject.AddComponent<CapsuleCollider>();
+            prefab.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            Set(shape.targetable, "m_shape", shape);
+            // his first attack drops 5 gold where it lands
+            PlayerCombat combat = (PlayerCombat)typeof(PlayerController).GetField("m_combatPrefab", Hidden).GetValue(prefab);
+            Set(Make<CombatEffectGold>(((Component)typeof(PlayerCombat).GetField("m_initialAttack", Hidden).GetValue(combat)).transform, "Gold"), "m_amount", 5);
+            SpawnPlayer(prefab);
+            MakeEnemy("Enemy", new Vector3(0f, 0f, 2f), null);
+            int gold = Player.Instance.Gold.Get();
+            Frames(10);
+
+            pad.GetControl(InputControlType.Action3).Value = 1f;
+            Frames(20);
+            pad.GetControl(InputControlType.Action3).Value = 0f;
+            Loot dropped = System.Linq.Enumerable.Single(UnityEngine.Object.FindObjectsOfType<Loot>());
+            Assert.Equal(new Vector3(0f, 0f, 2f), dropped.transform.position);
+            Frames(40);
+            Assert.True(dropped != null);
+            Assert.Equal(gold, Player.Instance.Gold.Get());
+
+            pad.GetControl(InputControlType.LeftStickUp).Value = 1f;
+            Frames(30);
+            Assert.True(dropped == null);
+            Assert.Equal(gold + 5, Player.Instance.Gold.Get());
+            EndLevel(pad);
         }
 
         // A dev run's level with a pad attached.

@@ -50,7 +50,8 @@ namespace Game.Tests
             return Token.Build(look, (TokenOwner)Boot.EditorDefaults(addon.gameObject.AddComponent<TokenOwner>()));
         }
 
-        // The parts the states look up: the card table's camera stack, the music channels, the voice, the token and shard managers.
+        // The parts the states look up: the card table's camera stack, the music channels, the voice, the shard manager;
+        // the first scene's token manager.
         private static TokenManager Table()
         {
             Manager<CardCamera>(Boot.OwnChildren);
@@ -71,16 +72,7 @@ namespace Game.Tests
                 Boot.OwnChildren(a_dealer);
                 Boot.Animated(a_dealer);
             });
-            return Manager<TokenManager>(a_tokens =>
-            {
-                Boot.Set(a_tokens, "m_activationMenu", Boot.MenuObject("TokenActivation"));
-                foreach (string node in new[] { "m_challengeGoldNode", "m_challengeSilverNode" })
-                {
-                    TokenNode tokenNode = Boot.Child<TokenNode>(a_tokens, node);
-                    Boot.Animated(tokenNode);
-                    Boot.Set(a_tokens, node, tokenNode);
-                }
-            });
+            return TokenManager.Instance;
         }
 
         // The card table's decks and containers, each container a blank child.
@@ -305,73 +297,47 @@ namespace Game.Tests
             Assert.NotSame(before, TheGame);
         }
 
-        // A scored run lost on the map: the player's death ends the run in GameState_Post, which uploads the run's
-        // score, keeps the profile's best, clears the run and shows the scores; closing them discards the map, deals
-        // the challenge card back to the challenge map and goes through the start to the challenge map.
+        // A scored run lost on the map, its dungeon dealt (the entrance and two encounters): the player's death ends the
+        // run in GameState_Post, which uploads the run's score, keeps the profile's best, clears the run and shows the
+        // scores; closed, the discard draws the cards into its orbit and takes each through its trigger as it passes, the
+        // challenge card is dealt back to the challenge map and the game goes through the start to it, where the
+        // challenge's section and pin answer again.
         [Fact]
         public void PostScoresTheRunAndGoesBackToTheChallengeMap()
         {
-            Table();
-            Manager<LanguageManager>();
-            // The map of the run in progress: two empty slots, the player's counter on it.
-            Map map = Manager<Map>(a_map =>
-            {
-                Boot.EditorDefaults(a_map.gameObject.AddComponent<UISelectableGroup>());
-                Boot.Set(a_map, "m_playerCounterStartPos", Boot.ChildObject(a_map, "CounterStart").transform);
-                Boot.Set(a_map, "m_mapDiscard", Boot.Child<MapDiscard>(a_map, "Discard"));
-            });
-            Boot.Set(map, "m_playerCounter", Manager<PlayerCounter>(Boot.OwnChildren));
-            Boot.Set(map, "m_mapLayout", Manager<MapLayout>(a_layout =>
-            {
-                foreach (string slot in new[] { "A", "B" })
-                    a_layout.Slots.Add(Boot.Child<UISelectable>(a_layout, slot).gameObject.AddComponent<MapLayoutSlot>());
-                Layouts(a_layout);
-            }));
-            ChallengeMapWithMenu();
-            Manager<CardTable>(a_table =>
-            {
-                AnimatedProp prop = Boot.Child<AnimatedProp>(a_table, "Prop");
-                Boot.Animated(prop);
-                Boot.Set(a_table, "m_prop", prop);
-            });
-            Manager<AddonManager>();
-            Manager<EquipmentStats>();
-            Manager<CardTableLoader>();
-            Deck();
-            Campaign();
-            Cards();
-            ChallengeCard card = Manager<ChallengeCard>(a_card =>
-            {
-                a_card.gameObject.AddComponent<LocalStringLibrary>();
-                a_card.gameObject.AddComponent<MotionController>();
-                Boot.Set(a_card, "m_isScored", true);
-                Boot.Set(a_card, "m_cardData", new Fentera.Data.CardData { Id = "challenge_first", InstanceId = "run" });
-            });
-            Challenge challenge = Manager<Challenge>(a_challenge =>
-            {
-                Boot.Set(a_challenge, "m_card", card);
-                Boot.Set(a_challenge, "m_data", new Fentera.Data.ChallengeData { Id = "challenge_first" });
-            });
+            CardTableScene.Build();
+            ChallengeCard story = CardTableScene.CardPrefab<ChallengeCard>("challenge_story");
+            story.ChallengePrefab = CardTableScene.Prefab<Challenge>("challenge_story");
+            story.ChallengePrefab.Data.Id = "challenge_story";
+            story.ChallengePrefab.Data.Story = true;
+            Boot.Set(story, "m_isScored", true);
+            CardTableScene.Furnish(story.ChallengePrefab, CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"));
+            Boot.Set(ChallengeManager.Instance.ChallengeSet.ChallengeTiers.First(), "m_challengeCardLinks", new List<CardLink> { new CardLink(story) });
+            ChallengeMapLocation pin = CardTableScene.Pins(story).Single();
+            ((ChallengeCard)Card.Create(story, DeckManager.Instance.PlayerChallengeHand, true)).CreateChallenge();
+            CardTableTests.EnterMap();
+            Card[] dealt = Map.Instance.MapLayout.Slots.SelectMany(a_slot => a_slot.Cards).ToArray();
+            CardTableDiscard discard = Get<CardTableDiscard>(TheGame.GetGameState<GameState_Post>(), "m_cardTableDiscard");
+            CardContainer orbit = Get<CardParticleContainerController>(discard, "m_orbitController").Container;
+            HashSet<Card> orbited = new HashSet<Card>(ReferenceEqualityComparer.Instance);
             Menu scoreMenu = MenuManager.Instance.ScoreMenu;
             UIScoreDisplay scores = scoreMenu.GetComponentInChildren<UIScoreDisplay>(true);
-            ProfileManager.Instance.Profile.SaveData = new Fentera.Data.SaveData();
-            StartingSets();
             Player player = Player.Instance;
-            player.Init();
             // A won trial and a won adventure quest score their cards as Trial.ExecuteOutcome does, each in its category.
             player.AddScore(ScoreCategoryEnum.EncounterSucceed, "trial", 300, true, null, null);
             player.AddScore(ScoreCategoryEnum.AdventureQuestSuccess, "quest", 200, true, null, null);
-            Frames(1);
+            CardTableTests.Frames(0.1f);
             Assert.Equal(300, player.RunScoreStats[ScoreCategoryEnum.CompletedTrialCards].Get());
             Assert.Equal(200, player.RunScoreStats[ScoreCategoryEnum.CompletedAdventureCards].Get());
             Assert.Equal(500, player.CurrentScore);
+            Assert.Equal(3, dealt.Length);
 
             UISelectable other = Group(Manager<Menu>(), "Other", SelectionCategory.Main, "Other").DefaultSelectable;
             player.SetPendingDeath(PlayerDeathType.Wounds);
             Assert.True(player.TryEndRun());
-            Frames(300);
+            CardTableTests.Until(() => scoreMenu.gameObject.activeSelf);
+            Assert.IsType<GameState_Post>(TheGame.ActiveGameState);
             Assert.False(UISelection.TrySelect(other));
-            Assert.True(scoreMenu.gameObject.activeSelf);
             Assert.Equal(500, Get<UIScoreDisplayDiff>(scores, "m_totalDiff").Value);
             Assert.Equal(500, ScoreUtils.GetHighScoreTotal(ProfileManager.Instance.Profile, player.RunScore));
             object steam = Fentera.Platform.PlatformLocator.GetCurrentPlatform();
@@ -379,11 +345,23 @@ namespace Game.Tests
             Assert.NotEqual(default(Steamworks.SteamLeaderboard_t), Get<Steamworks.SteamLeaderboard_t>(steam, "m_currentLeaderboard"));
             Assert.Null(ProfileManager.Instance.Profile.SaveData);
 
+            List<string> entered = new List<string>();
+            TheGame.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
             scores.Close(UIScoreDisplay.CloseAction.Close);
-            Frames(300);
-            Assert.Null(map.MapLayout);
-            Assert.Equal(challenge.ChallengeCard.Container, ChallengeMap.Instance.ChallengeCardContainer);
-            Assert.IsType<GameState_ChallengeMap>(TheGame.ActiveGameState);
+            CardTableTests.Until(() =>
+            {
+                orbited.UnionWith(orbit.Cards);
+                return TheGame.ActiveGameState is GameState_ChallengeMap;
+            });
+            Assert.Equal(dealt.Length, dealt.Count(orbited.Contains));
+            Assert.Empty(orbit.Cards);
+            Assert.All(dealt, a_card => Assert.True(a_card == null));
+            Assert.Equal(new[] { "GameState_Start", "GameState_ChallengeMap" }, entered);
+            Assert.Equal(ChallengeMap.Instance.ChallengeCardContainer, Challenge.Instance.Card.Container);
+            CardTableTests.Frames(0.5f);
+            Assert.True(CardTableTests.Press(UIChallengeMapMenu.Instance.GridSelectableGroup.Selectables.Single()));
+            CardTableTests.Frames(0.5f);
+            Assert.True(CardTableTests.Press(pin.Selectable));
         }
 
         // Back at the start with challenges played and no tokens waiting, the attract screen deals a card per
