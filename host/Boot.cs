@@ -113,10 +113,11 @@ namespace Host
         // The game data of the first scene, in its plainest working form, given to the asset libraries as AssetManager
         // wakes (before its Start bookmarks them: LoadModAssets reverts to the bookmark): the campaign's challenge set
         // with one tier holding one challenge card, whose challenge has its data id and setup (the home card table),
-        // the player's initial deck and loadout, empty, the card manager's two high score traits and dealer's mark, one
-        // add-on; and the customised player's blank art.
+        // the player's initial deck and loadout, empty, the card manager's two high score traits, dealer's mark and chance
+        // cards, one add-on; and the customised player's blank art.
         static bool s_content;
         static CardMark s_dealerMark;
+        static ChanceCard[] s_chanceCards;
 
         static void Content(AssetManager assets)
         {
@@ -158,6 +159,8 @@ namespace Host
 
             // The dealer's mark, which the card manager puts on the cards the dealer adds to a challenge's deck.
             assets.CardMarks.Add(s_dealerMark);
+            // The card manager's chance cards, which cards are made from by their ids.
+            foreach (ChanceCard chance in s_chanceCards) assets.Cards.Add(chance);
 
             foreach (string cards in new[] { "player_initial_deck", "player_initial_loadout" })
             {
@@ -278,7 +281,7 @@ namespace Host
                 typeof(SoundManager), typeof(MusicManager), typeof(UIManager), typeof(StartScreenController), typeof(UIModels),
                 typeof(ModManager),
                 typeof(ChallengeManager), typeof(ShardManager), typeof(CardManager), typeof(TokenManager), typeof(EquipmentStats),
-                typeof(CardTableLoader),
+                typeof(CardTableLoader), typeof(PoolManager),
             };
             List<GameObject> local = new List<GameObject>(), global = new List<GameObject>();
             foreach (Type type in singletons)
@@ -366,6 +369,7 @@ namespace Host
             ScenePart<LanguageManager>("LanguageManager");
             ScenePart<GlobalStrings>("GlobalStrings");
             ScenePart<UIStrings>("UIStrings");
+            ScenePart<TraitStringLibrary>("TraitStringLibrary"); // the traits' strings, which the UI's string library nests
 
             // The UI's input, which the selections take their navigation from; one selection per category (the order is
             // their priority), each with its blocker group, and the nav bar's.
@@ -439,6 +443,9 @@ namespace Host
             Set(navBar, "m_transition", Child<Transition>(navBar, "Transition"));
             Set(ui2D, "m_primaryNavBar", navBar);
             Set(ui2D, "m_combatHud", CombatHudParts(ui2D));
+            // The card table's, each with its own parts: the atlas, the info panels, the browser's and the inventory's nav
+            // bars, the dice's status, the indicators, the subtitle...
+            OwnParts(ui2D, 4);
             // The card table's: the nav bar's control sets (pad, keyboard and mouse), each a button per action it shows.
             foreach (string set in new[] { "m_controllerControlSet", "m_kmControlSet" })
             {
@@ -604,7 +611,48 @@ namespace Host
             combatCamera.enabled = false;
             Set(ui, "m_combatCamera", combatCamera);
             Set(ui, "m_actionLights", Child<LightGroup>(ui, "ActionLights"));
+            UI3DCardTableParts((UI3D)ui);
             return ui.gameObject;
+        }
+
+        // The 3D UI's parts of the card table, each with its own parts: its camera fade, the card zoom, the card choice
+        // (above the table, away from the decks its cards are dealt from; its cards laid out by the browser's layout, five
+        // a page), the adventure deck builder, the default lights, the darkening overlays and the token focus pivot. The
+        // cards the player picks from a choice or a zoom are selectable there.
+        static void UI3DCardTableParts(UI3D a_ui)
+        {
+            OwnParts(a_ui, 4);
+            AltCardBrowserLayout browsing = (AltCardBrowserLayout)Prefab(typeof(AltCardBrowserLayout));
+            Set(browsing, "m_pageSize", 5);
+            Set(browsing, "m_pageThreshold", 5);
+            OwnChildren(browsing);
+            Set(a_ui.CardChoice.Container, "m_layoutPrefab", browsing);
+            a_ui.CardChoice.transform.position = new Vector3(0f, 1f, 0f);
+            Set(a_ui.CardChoice.Container, "m_cardsSelectable", true);
+            Set(a_ui.CardZoom.Container, "m_cardsSelectable", true);
+        }
+
+        // A prefab's own parts, its base classes' too: each empty serialized GameObject field gets a child, and down
+        // a_depth levels each component field a child (a prefab field a prefab) with its own parts (a field of the part's
+        // own kind is a link, a singleton is not a part); a label is localised, a trait summary anchored to its card.
+        public static void OwnParts(Component a_c, int a_depth)
+        {
+            for (Type t = a_c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    if (f.GetCustomAttribute<SerializeField>() == null && !f.IsPublic || f.GetValue(a_c) as UnityEngine.Object != null || ft.IsAssignableFrom(t)) continue;
+                    if (ft == typeof(GameObject)) f.SetValue(a_c, ChildObject(a_c, f.Name));
+                    else if (ft == typeof(Transform)) f.SetValue(a_c, ChildObject(a_c, f.Name).transform);
+                    else if (a_depth > 0 && typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public) == null)
+                    {
+                        Component part = f.Name.EndsWith("Prefab") ? Prefab(ft) : EditorDefaults(ChildObject(a_c, f.Name).AddComponent(ft));
+                        f.SetValue(a_c, part);
+                        if (part is UILabel) part.gameObject.AddComponent<UILocalize>();
+                        if (part is CardTraitSummary) EditorDefaults(part.gameObject.AddComponent<WorldToScreenAnchor>());
+                        OwnParts(part, a_depth - 1);
+                    }
+                }
         }
 
         // The game's event hub, a scene singleton that nothing else creates: its value agents on it and, as its Awake
@@ -711,10 +759,13 @@ namespace Host
                     Set(s_dealerMark, "m_assetGuid", s_dealerMark.name);
                     Set(cards, "m_dealerCardMark", s_dealerMark);
                     Set(cards, "m_containerEffectConfig", ScriptableObject.CreateInstance<CardContainerEffectConfig>());
+                    CardTemplatesAndChances(cards);
                 }
                 // The UI manager's table of the bindings' sprites and labels (art: none listed).
                 UIManager ui = go.GetComponent<UIManager>();
                 if (ui != null) Set(ui, "m_inputBinding", Child<UIInputBinding>(ui, "InputBinding"));
+                // Its string library, of the UI's own texts, beside it (its locales made as it wakes).
+                if (ui != null) Set(ui, "m_stringLibrary", go.AddComponent<LocalStringLibrary>());
                 MenuManager menus = go.GetComponent<MenuManager>();
                 if (menus != null)
                 {
@@ -722,8 +773,58 @@ namespace Host
                     Set(menus, "m_loadSpinner", Child<Transition>(menus, "LoadSpinner"));
                     Set(menus, "m_pauseMenuManager", PauseMenuParts(menus));
                     EndRunParts(menus);
+                    CardTableMenus(menus);
                 }
             }
+        }
+
+        // The card table's menus that the menu manager names (the map and its view, the encounter, the minigames', the
+        // deck builder's, the intro's...), blank, under it.
+        static void CardTableMenus(MenuManager a_menus)
+        {
+            foreach (FieldInfo f in typeof(MenuManager).GetFields(Fields | BindingFlags.DeclaredOnly).Where(f => f.FieldType == typeof(Menu) && f.GetValue(a_menus) as Menu == null))
+            {
+                Menu menu = MenuObject(f.Name.Substring(2));
+                menu.transform.SetParent(a_menus.transform);
+                f.SetValue(a_menus, menu);
+            }
+        }
+
+        // The card manager's templates, every kind of card drawn with one blank template, and its chance card prefabs, a
+        // success and a failure.
+        static void CardTemplatesAndChances(CardManager a_cards)
+        {
+            CardTemplate template = CardTemplatePrefab();
+            CardManagerTemplates templates = a_cards.GetComponent<CardManagerTemplates>();
+            foreach (FieldInfo f in typeof(CardManagerTemplates).GetFields(Fields | BindingFlags.DeclaredOnly).Where(f => f.FieldType.GetField("Template") != null))
+            {
+                object definition = f.GetValue(templates);
+                f.FieldType.GetField("Template").SetValue(definition, template);
+                f.SetValue(templates, definition);
+            }
+            Set(a_cards, "m_chanceCardPrefabs", s_chanceCards = new[] { ChanceType.Success, ChanceType.Failure }.Select(chance =>
+            {
+                ChanceCard card = (ChanceCard)Prefab(typeof(ChanceCard));
+                card.name = "chance_" + chance.ToString().ToLower();
+                Identify(card, "m_cardData", card.name);
+                Set(card, "m_assetGuid", card.name);
+                Set(card, "m_chanceType", chance);
+                EditorDefaults(card.gameObject.AddComponent<LocalStringLibrary>());
+                EditorDefaults(card.gameObject.AddComponent<MotionController>());
+                return card;
+            }).ToArray());
+        }
+
+        // A card template, blank: an animated model, on a panel, with a collider of a card's size.
+        public static CardTemplate CardTemplatePrefab()
+        {
+            CardTemplate template = (CardTemplate)Prefab(typeof(CardTemplate));
+            AnimatedProp prop = (AnimatedProp)EditorDefaults(template.gameObject.AddComponent<AnimatedProp>());
+            Animated(prop);
+            Set(template, "m_animatedProp", prop);
+            EditorDefaults(template.gameObject.AddComponent<UIPanel>());
+            template.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1.5f);
+            return template;
         }
 
         // A menu manager's stacks, one a priority.

@@ -295,26 +295,10 @@ namespace Game.Tests
                 typeof(DeckBuilderState_Locked), typeof(DeckBuilderState_StartGame), typeof(DeckBuilderState_Back) }
                 .Select(t => (DeckBuilderState)Add(t, machine.transform, t.Name, 1)).ToArray());
             CompanionMode(builder);
-            // every kind of card drawn with one template, an animated model
-            CardTemplate template = Prefab<CardTemplate>();
-            AnimatedProp prop = (AnimatedProp)Boot.EditorDefaults(template.gameObject.AddComponent<AnimatedProp>());
-            Boot.Animated(prop);
-            Boot.Set(template, "m_animatedProp", prop);
-            Boot.EditorDefaults(template.gameObject.AddComponent<UIPanel>());
-            template.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1.5f);
             // the map's slot: a card container that a card template's size spaces on the grid
             MapLayoutSlot slotPrefab = On<MapLayoutSlot>(Prefab<UISelectable>("Slot"));
-            Boot.Set(slotPrefab, "m_cardTemplatePrefab", template);
+            Boot.Set(slotPrefab, "m_cardTemplatePrefab", Boot.CardTemplatePrefab());
             Boot.Set(map, "m_mapLayoutSlotPrefab", slotPrefab);
-            CardManagerTemplates templates = CardManager.Instance.GetComponent<CardManagerTemplates>();
-            foreach (FieldInfo f in typeof(CardManagerTemplates).GetFields(Fields))
-            {
-                if (!f.FieldType.IsValueType || f.FieldType.IsPrimitive) continue;
-                object definition = f.GetValue(templates);
-                f.FieldType.GetField("Template").SetValue(definition, template);
-                f.SetValue(templates, definition);
-            }
-            if (PoolManager.Instance == null) Add<PoolManager>();
             Add<GlobalBlackboardManager>();
             if (MusicManager.Instance == null)
                 Boot.Set(Add<MusicManager>(), "m_channels", new[] { Music("Music A"), Music("Music B") });
@@ -375,29 +359,7 @@ namespace Game.Tests
             Boot.Set(table.Pendulum, "m_easyDifficultyLink", easy);
             Boot.Set(table.Pendulum, "m_raycastSpacing", 0.1f);
             Boot.Set(table.Pendulum.SelectableGroup, "m_selectables", new List<UISelectable> { table.Pendulum.SelectableGroup.DefaultSelectable });
-            // the card table's menus (map, encounter, minigames...) that the first scene's menu manager names
-            foreach (FieldInfo f in typeof(MenuManager).GetFields(Fields))
-                if (f.FieldType == typeof(Menu) && f.GetValue(MenuManager.Instance) as Menu == null)
-                    f.SetValue(MenuManager.Instance, Boot.MenuObject(f.Name.Substring(2)));
-            // the 2D and 3D UI's parts of the card table (the browser's nav bar, the card choice and zoom...), and the
-            // shop's UI
-            foreach (UI ui in new UI[] { UI2D.Instance, UI3D.Instance })
-            {
-                ui.gameObject.SetActive(false);
-                Fill(ui, ui, 4);
-            }
-            AltCardBrowserLayout browsing = Prefab<AltCardBrowserLayout>();
-            Boot.Set(browsing, "m_pageSize", 5);
-            Boot.Set(browsing, "m_pageThreshold", 5);
-            Boot.OwnChildren(browsing);
-            Boot.Set(UI3D.Instance.CardChoice.Container, "m_layoutPrefab", browsing);
-            // the card choice stands above the table, away from the decks its cards are dealt from
-            UI3D.Instance.CardChoice.transform.position = new Vector3(0f, 1f, 0f);
-            // the cards the player picks from a choice or a zoom are selectable there
-            Boot.Set(UI3D.Instance.CardChoice.Container, "m_cardsSelectable", true);
-            Boot.Set(UI3D.Instance.CardZoom.Container, "m_cardsSelectable", true);
-            UI2D.Instance.gameObject.SetActive(true);
-            UI3D.Instance.gameObject.SetActive(true);
+            // the shop's UI
             Scene<UIShop>();
             // the inventory screen, its one state closed (its containers the table's own, none here)
             UIInventory inventory = Add<UIInventory>();
@@ -608,9 +570,7 @@ namespace Game.Tests
         {
             CardTableScene.Build();
             // the UI's line for a stat gained and the global strings' name of food
-            LocalStringLibrary strings = CardTableScene.On<LocalStringLibrary>(UIManager.Instance);
-            Boot.Set(UIManager.Instance, "m_stringLibrary", strings);
-            strings.AddKey("stat_gain", UIStrings.Instance.StatGain, "+{0} {1}");
+            UIManager.StringLibrary.AddKey("stat_gain", UIStrings.Instance.StatGain, "+{0} {1}");
             GlobalStringLibrary.Instance.AddKey("food", GlobalStrings.Instance.Food, "food");
             EncounterCard Feast(string a_id) => CardTableScene.EncounterCardPrefab(a_id, new ETNode[] { new ActionNode { Action = ParadoxNotion.Serialization.JSONSerializer.Deserialize<NodeCanvas.Framework.ActionTask>(
                 "{\"$type\":\"SetFoodTask\",\"Operation\":\"Add\",\"valueB\":{\"_value\":3}}") }, new PageNode() });
@@ -687,22 +647,12 @@ namespace Game.Tests
             Assert.Equal(5, Player.Instance.Gold.Get());
         }
 
-        // The card manager's chance card prefabs, a success and a failure.
-        static void ChancePrefabs()
-        {
-            ChanceCard success = CardTableScene.CardPrefab<ChanceCard>("chance_success"), failure = CardTableScene.CardPrefab<ChanceCard>("chance_failure");
-            Boot.Set(success, "m_chanceType", ChanceType.Success);
-            Boot.Set(failure, "m_chanceType", ChanceType.Failure);
-            Boot.Set(CardManager.Instance, "m_chanceCardPrefabs", new[] { success, failure });
-        }
-
         // A chance encounter: one success and two failures are shown, hidden and shuffled; a card pressed while they
         // are still shown is ignored; the card the player then picks is revealed, its chance is the result.
         [Fact]
         public void ChanceCardsGiveThePickedCardsChance()
         {
             CardTableScene.Build();
-            ChancePrefabs();
             ChanceCardTask Chance() => new ChanceCardTask { m_chanceTypeDescriptors = new List<ChanceCardTask.ChanceTypeDescriptor>
             {
                 new ChanceCardTask.ChanceTypeDescriptor { ChanceType = ChanceType.Success, Count = 1 },
@@ -744,7 +694,6 @@ namespace Game.Tests
         public void WheelSpinStopsOnACardOfItsSegment()
         {
             CardTableScene.Build();
-            ChancePrefabs();
             WheelOfFortune.SegmentData Segment(string a_id, ChanceType a_chance) => new WheelOfFortune.SegmentData { Id = a_id,
                 ChanceTypeDescriptors = { new ChanceCardTask.ChanceTypeDescriptor { ChanceType = a_chance, Count = 2 } } };
             EncounterCard[] wheels = new[] { "wheel_a", "wheel_b" }.Select(id => CardTableScene.EncounterCardPrefab(id, new WheelSpinTask

@@ -50,22 +50,10 @@ namespace Game.Tests
             return Token.Build(look, (TokenOwner)Boot.EditorDefaults(addon.gameObject.AddComponent<TokenOwner>()));
         }
 
-        // The parts the states look up: the card table's camera stack, the music channels, the voice, the token and shard managers.
+        // The card table's parts the states look up: its camera stack, the dealer, the token manager.
         private static TokenManager Table()
         {
             Manager<CardCamera>(Boot.OwnChildren);
-            Manager<MusicManager>(a_music =>
-            {
-                SoundGroup Channel(string a_name)
-                {
-                    SoundGroup channel = Boot.Child<SoundGroup>(a_music, a_name);
-                    Boot.Set(channel, "m_instances", new[] { Boot.Child<AudioSource>(channel, "Source") });
-                    return channel;
-                }
-                Boot.Set(a_music, "m_channels", new[] { Channel("A"), Channel("B") });
-            });
-            Manager<ShardManager>();
-            Manager<Voice>(a_voice => a_voice.gameObject.AddComponent<AudioSource>());
             Manager<Dealer>(a_dealer =>
             {
                 Boot.OwnChildren(a_dealer);
@@ -132,29 +120,6 @@ namespace Game.Tests
                 AssetManager.Instance.CardSets.Add(set);
                 Boot.Set(Player.Instance, cards, new CardSetLink(set));
             }
-        }
-
-        // The card manager and its parts, with a blank template for challenge cards (card art is an asset).
-        private static void Cards()
-        {
-            Manager<PoolManager>();
-            Manager<CardManager>(a_cards =>
-            {
-                Boot.OwnChildren(a_cards);
-                CardManagerTemplates templates = (CardManagerTemplates)Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerTemplates>());
-                Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerBorders>());
-                Boot.EditorDefaults(a_cards.gameObject.AddComponent<CardManagerEffectSets>());
-                // The challenge cards' template: a blank model, its own animated prop.
-                Model model = CardTableScene.AnimatedModel("Model", null);
-                model.gameObject.AddComponent<UIPanel>();
-                CardTemplate template = (CardTemplate)Boot.EditorDefaults(model.gameObject.AddComponent<CardTemplate>());
-                Boot.Set(template, "m_animatedProp", Boot.EditorDefaults(model.gameObject.AddComponent<AnimatedProp>()));
-                FieldInfo definition = typeof(CardManagerTemplates).GetField("m_challengeCardTemplateDef", BindingFlags.NonPublic | BindingFlags.Instance);
-                object value = definition.GetValue(templates);
-                value.GetType().GetField("Template").SetValue(value, template);
-                definition.SetValue(templates, value);
-                Boot.Set(a_cards, "m_containerEffectConfig", ScriptableObject.CreateInstance<CardContainerEffectConfig>());
-            });
         }
 
         // A challenge card prefab, known to the asset libraries by its id (the one they know, if they do).
@@ -312,7 +277,6 @@ namespace Game.Tests
         public void PostScoresTheRunAndGoesBackToTheChallengeMap()
         {
             Table();
-            Manager<LanguageManager>();
             // The map of the run in progress: two empty slots, the player's counter on it.
             Map map = Manager<Map>(a_map =>
             {
@@ -334,12 +298,8 @@ namespace Game.Tests
                 Boot.Animated(prop);
                 Boot.Set(a_table, "m_prop", prop);
             });
-            Manager<AddonManager>();
-            Manager<EquipmentStats>();
-            Manager<CardTableLoader>();
             Deck();
             Campaign();
-            Cards();
             ChallengeCard card = Manager<ChallengeCard>(a_card =>
             {
                 a_card.gameObject.AddComponent<LocalStringLibrary>();
@@ -394,12 +354,8 @@ namespace Game.Tests
         {
             Table();
             Deck();
-            Cards();
-            Manager<EquipmentStats>();
-            Manager<AddonManager>();
             StartingSets();
             Campaign(ChallengeCardPrefab("first"), ChallengeCardPrefab("second"), ChallengeCardPrefab("third"));
-            Manager<ChallengeManager>();
             ProfileManager.Instance.Profile.ChallengeData.Add(new Fentera.Data.ChallengeData { Id = "first", TimesAttempted = 1 });
             GameState_Attract attract = (GameState_Attract)TheGame.GetGameState<GameState_Attract>();
             Menu menu = Get<Menu>(attract, "m_attractMenu");
@@ -426,7 +382,6 @@ namespace Game.Tests
         public void TokenUnlockActivatesEachPendingTokenThenShowsTheChallengeMap()
         {
             TokenManager tokens = Table();
-            Boot.Set(UI3D.Instance, "m_tokenFocusPivot", Boot.ChildObject(UI3D.Instance, "TokenFocus").transform);
             Manager<TokenPositions>(a_positions =>
             {
                 TokenFloater floater = Boot.Child<TokenFloater>(a_positions, "Floater");
