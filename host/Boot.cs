@@ -791,9 +791,7 @@ namespace Host
             TokenNode prefab = (TokenNode)Prefab(typeof(TokenNode));
             Set(tokens, "m_nodePrefab", prefab);
             OwnChildren(tokens);
-            Component layout = Prefab(typeof(CardContainerLayout));
-            foreach (CardContainer container in tokens.GetComponentsInChildren<CardContainer>(true))
-                Set(container, "m_layoutPrefab", layout);
+            Layouts(tokens);
             RuntimeAnimatorController controller = new RuntimeAnimatorController { name = "TokenNode" };
             foreach (string state in new[] { "idle", "float", "table", "hover", "transfer", "vanish" })
                 controller.AddState(new AnimationClip { name = state, length = 0.5f }, state, state == "idle" ? null : "idle");
@@ -920,9 +918,25 @@ namespace Host
             Set(discard, "m_collider", trigger);
             foreach (string controller in new[] { "m_orbitController", "m_pointController" })
                 OwnChildren((Component)typeof(CardTableDiscard).GetField(controller, Fields).GetValue(discard));
+            Layouts(discard);
+        }
+
+        // Every card container under a_root laid out by a plain layout prefab.
+        public static void Layouts(Component a_root)
+        {
             Component layout = Prefab(typeof(CardContainerLayout));
-            foreach (CardContainer container in discard.GetComponentsInChildren<CardContainer>(true))
+            foreach (CardContainer container in a_root.GetComponentsInChildren<CardContainer>(true))
                 Set(container, "m_layoutPrefab", layout);
+        }
+
+        // A limit layout prefab, laid out by its model.
+        public static LimitCardContainerLayout LimitLayout()
+        {
+            LimitCardContainerLayout layout = (LimitCardContainerLayout)Prefab(typeof(LimitCardContainerLayout));
+            CardContainerLayoutModel model = Child<CardContainerLayoutModel>(layout, "Model");
+            OwnChildren(model);
+            Set(layout, "m_layoutModel", model);
+            return layout;
         }
 
         // The run's ends' parts under their states' menus: the end credits' and their attract's continue button, each
@@ -950,11 +964,7 @@ namespace Host
             Set(attract, "m_music", Child<SoundSet>(attract, "Music"));
             AttractCardContainerController cards = Child<AttractCardContainerController>(attract, "Cards");
             CardContainer container = Child<CardContainer>(cards, "Container");
-            Component layout = Prefab(typeof(LimitCardContainerLayout));
-            CardContainerLayoutModel model = Child<CardContainerLayoutModel>(layout, "Model");
-            OwnChildren(model);
-            Set(layout, "m_layoutModel", model);
-            Set(container, "m_layoutPrefab", layout);
+            Set(container, "m_layoutPrefab", LimitLayout());
             Set(cards, "m_container", container);
             Set(cards, "m_cardParticleWorld", Child<Fentera.Particles.CardParticleWorld>(cards, "Particles"));
             Set(attract, "m_cardController", cards);

@@ -186,10 +186,12 @@ namespace Game.Tests
         }
 
         // The equipment prefab that an equipment card's reference links to (in its field a_link): a blank one in its bundle.
-        public static void BlankEquipment<TEquipment>(EquipmentCard a_card, string a_link) where TEquipment : Equipment
+        public static TEquipment BlankEquipment<TEquipment>(EquipmentCard a_card, string a_link) where TEquipment : Equipment
         {
-            AssetBundleManager.Instance.RegisterAsset("eq", a_card.name, Prefab<TEquipment>(a_card.name).gameObject);
+            TEquipment equipment = Prefab<TEquipment>(a_card.name);
+            AssetBundleManager.Instance.RegisterAsset("eq", a_card.name, equipment.gameObject);
             Boot.Set(a_card.Equipment, a_link, "eq:" + a_card.name);
+            return equipment;
         }
 
         public static CardSet CardSetPrefab(string a_id, params Card[] a_cards)

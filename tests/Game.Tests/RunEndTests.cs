@@ -75,16 +75,8 @@ namespace Game.Tests
                 foreach (HideableHand hand in a_deck.GetComponentsInChildren<HideableHand>(true))
                     foreach (string container in new[] { "m_container", "m_hiddenContainer" })
                         Boot.Set(hand, container, Boot.Child<CardContainer>(hand, container));
-                Layouts(a_deck);
+                Boot.Layouts(a_deck);
             });
-        }
-
-        // Every card container under a_root laid out by a plain layout prefab.
-        private static void Layouts(Component a_root)
-        {
-            Component layout = Boot.Prefab(typeof(CardContainerLayout));
-            foreach (CardContainer container in a_root.GetComponentsInChildren<CardContainer>(true))
-                Boot.Set(container, "m_layoutPrefab", layout);
         }
 
         // The challenge map (its pins' group, its cards' container, its unlock sequence) and its menu, which
@@ -96,7 +88,7 @@ namespace Game.Tests
                 Boot.Set(a_map, "m_selectableGroup", Group(a_map, "Challenges", SelectionCategory.Main));
                 Boot.Set(a_map, "m_challengeCardContainer", Boot.Child<CardContainer>(a_map, "ChallengeCards"));
                 Boot.Set(a_map, "m_unlockSequence", Boot.Child<ChallengeMapUnlockSequence>(a_map, "Unlock"));
-                Layouts(a_map);
+                Boot.Layouts(a_map);
             }));
         }
 
@@ -439,11 +431,9 @@ namespace Game.Tests
             EquipmentCard Disguise<TRef, TEquipment>(string a_id, string a_field) where TRef : EquipmentRef where TEquipment : Equipment
             {
                 EquipmentCard card = CardTableScene.EquipmentCardPrefab<TRef>(a_id);
-                TEquipment equipment = CardTableScene.Prefab<TEquipment>(a_id);
+                TEquipment equipment = CardTableScene.BlankEquipment<TEquipment>(card, a_field);
                 Boot.Set(equipment, "m_maleModelPrefab", "player_armour:male");
                 Boot.Set(equipment, "m_femaleModelPrefab", "player_armour:female");
-                AssetBundleManager.Instance.RegisterAsset("eq", a_id, equipment.gameObject);
-                Boot.Set(card.Equipment, a_field, "eq:" + a_id);
                 return card;
             }
             CustomisationHelper helper = Manager<CustomisationHelper>(a_helper =>
@@ -458,11 +448,8 @@ namespace Game.Tests
             {
                 CardTableScene.Fill(a_intro, a_intro, 4);
                 Get<Model>(a_intro, "m_sunsetQuadPrefab").gameObject.AddComponent<MeshRenderer>();
-                LimitCardContainerLayout layout = CardTableScene.Prefab<LimitCardContainerLayout>();
+                LimitCardContainerLayout layout = Boot.LimitLayout();
                 Boot.Set(layout, "m_limit", 2);
-                CardContainerLayoutModel model = Boot.Child<CardContainerLayoutModel>(layout, "Model");
-                Boot.OwnChildren(model);
-                Boot.Set(layout, "m_layoutModel", model);
                 Boot.Set(Get<DealSequenceCardContainerController>(a_intro, "m_cardController").Container, "m_layoutPrefab", layout);
             });
             Menu menu = Get<Menu>(TheGame.GetGameState<GameState_Intro>(), "m_introMenu");
