@@ -212,9 +212,10 @@ namespace Host
 
         // The player's pad, which the stand-ins lack: a press names a button (see ButtonName, or a list's copy by its name
         // without spaces and "(Clone)" up to its index: "LoadSlot(0)") and is taken once that button can be hovered (its
-        // menu up and done moving, its group open); then the pad moves the selection onto it and presses Select, as
-        // UISelection runs a pad's Select. "Cancel" presses Cancel on the hovered button, "Left" and "Right" push the stick
-        // on it (a slider moves a tenth).
+        // menu up and done moving, its group open); then the pad moves the selection onto it and, once the hover has had
+        // a frame (a settings section's controls are drawn as it is hovered), presses Select, as UISelection runs a pad's
+        // Select. "Cancel" presses Cancel on the hovered button, "Left" and "Right" push the stick on it (a slider moves
+        // a tenth).
         public static bool Press(string name)
         {
             // The player waits out the boot (GameState_Init) and menus in motion.
@@ -239,7 +240,8 @@ namespace Host
             }
             UISelectable button = UnityEngine.Object.FindObjectsOfType<UISelectable>()
                 .FirstOrDefault(s => (ButtonName(s) == name || s.name.Replace("(Clone)", "").Replace(" ", "").StartsWith(name) && name.EndsWith(")")) && s.IsSelectable && s.IsValid);
-            if (button == null || !UISelection.TryHover(button)) return false;
+            bool hovered = button != null && button.Selection.HoveredObject == button;
+            if (button == null || !UISelection.TryHover(button) || !hovered) return false;
             Debug.Log("[Pad] Select " + name);
             button.Selection.OnSelect();
             return true;

@@ -64,13 +64,14 @@ namespace Game.Tests
             Assert.Equal(0f, ui, 3);
         }
 
-        // Settings on the start screen: in the audio section the music's slider pushed left twice (a tenth each) and the
-        // effects' all the way; closed, the menu returns to the start screen, and the volumes are kept and applied.
+        // Settings on the start screen: the audio section opened, Cancel, Cancel goes back to the start screen; opened again,
+        // the music's slider pushed left twice (a tenth each) and the effects' all the way; closed, the menu returns to the
+        // start screen, and the volumes are kept and applied.
         [Fact]
         public void AudioVolumesSetInTheSettingsMenuAreKeptAndReachTheMixer()
         {
             string[] silenced = Enumerable.Repeat("Left", 10).ToArray();
-            Start(new[] { "Settings", "Section(2)", "Slider(0)", "Left", "Left", "Slider(2)" }.Concat(silenced).Concat(new[] { "Cancel", "Cancel" }).ToArray());
+            Start(new[] { "Settings", "Section(2)", "Cancel", "Cancel", "Settings", "Section(2)", "Slider(0)", "Left", "Left", "Slider(2)" }.Concat(silenced).Concat(new[] { "Cancel", "Cancel" }).ToArray());
             RunEndTests.Frames(30);
             Assert.Null(MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Secondary));
             Assert.Equal("StartScreenReady", MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name);
