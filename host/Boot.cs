@@ -367,7 +367,10 @@ namespace Host
             s_sceneParts.Clear();
             ScenePart<InControl.InControlManager>("InControl");
             ScenePart<LanguageManager>("LanguageManager");
-            ScenePart<GlobalStrings>("GlobalStrings");
+            // The global strings with their library beside them, its locales made as the editor makes them on adding it.
+            GlobalStringLibrary globalLibrary = ScenePart<GlobalStrings>("GlobalStrings").gameObject.AddComponent<GlobalStringLibrary>();
+            typeof(StringLibrary).GetMethod("Reset", Fields).Invoke(globalLibrary, null);
+            EditorDefaults(globalLibrary);
             ScenePart<UIStrings>("UIStrings");
             ScenePart<TraitStringLibrary>("TraitStringLibrary"); // the traits' strings, which the UI's string library nests
 

@@ -308,8 +308,6 @@ namespace Game.Tests
             Scene<CombatStats>();
             Scene<BossNames>();
             Scene<UIStrings>();
-            // the global strings' library beside them (its locales made as it wakes)
-            On<GlobalStringLibrary>(GlobalStrings.Instance);
             Scene<LightingManager>();
             // the deck builder, its states under its state machine
             DeckBuilder builder = Add<DeckBuilder>();

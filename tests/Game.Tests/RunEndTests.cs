@@ -92,19 +92,6 @@ namespace Game.Tests
             }));
         }
 
-        // The player's starting deck and loadout, which the profile's update reads (first-scene content).
-        private static void StartingSets()
-        {
-            foreach (string cards in new[] { "m_initialDeck", "m_initialLoadout" })
-            {
-                CardSet set = (CardSet)Boot.Prefab(typeof(CardSet));
-                Boot.Set(set, "m_id", cards);
-                Boot.Set(set, "m_assetGuid", cards);
-                AssetManager.Instance.CardSets.Add(set);
-                Boot.Set(Player.Instance, cards, new CardSetLink(set));
-            }
-        }
-
         // A challenge card prefab, known to the asset libraries by its id (the one they know, if they do).
         private static ChallengeCard ChallengeCardPrefab(string a_id)
         {
@@ -334,7 +321,6 @@ namespace Game.Tests
         {
             Table();
             Deck();
-            StartingSets();
             Campaign(ChallengeCardPrefab("first"), ChallengeCardPrefab("second"), ChallengeCardPrefab("third"));
             ProfileManager.Instance.Profile.ChallengeData.Add(new Fentera.Data.ChallengeData { Id = "first", TimesAttempted = 1 });
             GameState_Attract attract = (GameState_Attract)TheGame.GetGameState<GameState_Attract>();
@@ -370,7 +356,6 @@ namespace Game.Tests
                 Boot.Set(a_positions, "m_tokenFloater", floater);
             });
             Deck();
-            StartingSets();
             Token[] pending = { MakeToken(), MakeToken() };
             foreach (Token token in pending)
                 tokens.AddToPendingActivation(token);
