@@ -288,11 +288,17 @@ namespace Host
                 (typeof(IGlobalSingleton).IsAssignableFrom(type) ? global : local).Add(Prefab(type).gameObject);
             local.Add(UI3DPrefab());
 
-            // Options and meta: the voice, the achievements with their loader and stat manager prefabs (no achievements
-            // listed), and the debug menu.
+            // Options and meta: the voice, the achievements with their loader and stat manager prefabs (the loader lists
+            // one: a Skulls creature defeated in combat), and the debug menu.
             local.Add(Prefab(typeof(Voice)).gameObject.AddComponent<AudioSource>().gameObject); // its source beside it
-            Component achievements = Prefab(typeof(AchievementManager));
-            Set(achievements, "m_achivementLoaderPrefab", Prefab(typeof(AchievementLoader)));
+            Component achievements = Prefab(typeof(AchievementManager)), loader = Prefab(typeof(AchievementLoader));
+            Component skulls = Prefab(typeof(Achievement_DefeatCreatureInCombat));
+            Set(skulls, "m_baseId", "DEFEAT_SKULLS");
+            Set(skulls, "m_steamId", "DEFEAT_SKULLS");
+            Set(skulls, "m_creatureType", CreatureType.Skulls);
+            Set(skulls, "m_targetCount", 1);
+            Set(loader, "m_achievements", new[] { (Achievement)skulls });
+            Set(achievements, "m_achivementLoaderPrefab", loader);
             Set(achievements, "m_statManagerPrefab", Prefab(typeof(StatManager)));
             global.Add(achievements.gameObject);
             local.Add(Prefab(typeof(Fentera.UI.DebugMenu)).gameObject);

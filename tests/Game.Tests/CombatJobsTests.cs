@@ -858,8 +858,9 @@ namespace Game.Tests
 
         // A combat entered from the map (a real deal, the game's own path): the token walks onto the next slot, whose
         // encounter's combat task takes the dealt cards through the wormhole into the level (its scene loaded, the card table's
-        // unloaded); four attacks kill the skeleton, the task's success is
-        // set, GameState_Level_Out brings the game back to the card table scene and GameState_Map, the encounter completes;
+        // unloaded); four attacks kill the skeleton, a Skulls creature (the host's achievement unlocked on Steam and in the
+        // profile by the kill, not before), the task's success is set, GameState_Level_Out brings the game back to the card
+        // table scene and GameState_Map, the encounter completes;
         // the player's health is kept, the gold found is applied.
         [Fact]
         public void CombatEnteredFromTheMapIsWonAndGoesBackToTheMap()
@@ -869,8 +870,11 @@ namespace Game.Tests
             InputDevice pad = new InputDevice("pad");
             InControl.InputManager.AttachDevice(pad);
             MonsterCard skeleton = CardTableScene.CardPrefab<MonsterCard>("skeleton"); // dealt to the enemies, as an encounter deals it
-            AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f), skeleton);
+            GameObject skeletonAI = EnemyPrefab("Skeleton", null);
+            Add<Creature>(skeletonAI.transform); // its creature type its ref's, which the host's achievement checks
+            AddSpawnerCard(TeamType.Enemy, "Skeleton", skeletonAI, new Vector3(0f, 0f, 2f), skeleton);
             Set(skeleton.AISpawnerPrefab.Templates[0].Ref, "m_skipIntro", true); // no showcase moment
+            Set(skeleton.AISpawnerPrefab.Templates[0].Ref.CreatureRef, "m_creatureType", CreatureType.Skulls);
             CombatTask task = SavedCombatTask();
             CardTableScene.CreateChallenge(CardTableScene.EncounterCardPrefab("fight_a", task), CardTableScene.EncounterCardPrefab("fight_b", task));
             CardTableTests.EnterMap();
@@ -897,8 +901,12 @@ namespace Game.Tests
             Assert.False(Loaded("card_table"));
             Player.Instance.Gold.Set(25); // found in combat: queued till the card table
             Assert.Equal(0, Player.Instance.Gold.Get());
+            Achievement skulls = AchievementManager.Instance.GetAchievement(0); // the host's
+            bool Achieved() => Steamworks.SteamUserStats.GetAchievement("DEFEAT_SKULLS", out bool achieved) && achieved;
+            Assert.False(Achieved() || skulls.IsUnlocked);
 
             KillTheSkeleton(pad);
+            Assert.True(Achieved() && skulls.IsUnlocked);
             Watch(300);
             Assert.Equal(new[] { "GameState_Map", "GameState_Level_In", "GameState_Level_Play", "GameState_Level_Out", "GameState_Map" }, entered);
             Assert.True(task.m_successVar.value);

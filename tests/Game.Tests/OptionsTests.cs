@@ -154,27 +154,19 @@ namespace Game.Tests
             Assert.Equal("fr", LanguageManager.Instance.CurrentLanguage);
         }
 
-        private static Achievement MakeAchievement(string a_id)
-        {
-            Achievement achievement = (Achievement)Host.Boot.EditorDefaults(new GameObject(a_id).AddComponent<Achievement>());
-            Host.Boot.Set(achievement, "m_baseId", a_id);
-            Host.Boot.Set(achievement, "m_steamId", a_id);
-            return achievement;
-        }
-
         [Fact]
         public void AchievementUnlockedIsRecordedOnSteamAndInTheProfile()
         {
             Start();
-            Achievement won = MakeAchievement("OPTIONS_WON"), other = MakeAchievement("OPTIONS_OTHER");
+            Achievement won = AchievementManager.Instance.GetAchievement(0); // the host's
+            Assert.False(won.IsUnlocked);
             AchievementManager.Instance.UnlockAchievement(won);
             AchievementManager.Instance.UnlockAchievement(won); // unlocked twice: told to Steam again, no second voice line
             EngineLoop.Step(k_frame);
 
-            Assert.True(SteamUserStats.GetAchievement("OPTIONS_WON", out bool achieved) && achieved);
-            Assert.True(ProfileManager.Instance.ProfileCollection.GlobalKeyData.GetInt("OPTIONS_WON_complete") == 1);
-            Assert.Equal("OPTIONS_WON", AchievementManager.Instance.LastUnlockedId);
-            Assert.False(other.IsUnlocked);
+            Assert.True(SteamUserStats.GetAchievement("DEFEAT_SKULLS", out bool achieved) && achieved);
+            Assert.True(ProfileManager.Instance.ProfileCollection.GlobalKeyData.GetInt("DEFEAT_SKULLS_complete") == 1);
+            Assert.Equal("DEFEAT_SKULLS", AchievementManager.Instance.LastUnlockedId);
 
             StatManager.Instance.AddStat(new Stat("OPTIONS_KILLS", 3));
             StatManager.Instance.SetStatValue("OPTIONS_KILLS", 5);

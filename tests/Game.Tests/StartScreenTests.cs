@@ -9,10 +9,11 @@ namespace Game.Tests
     // The start screen's jobs, as the host runs them: the first scene built, the player's presses delivered by name.
     public class StartScreenTests
     {
-        // A machine where the game never ran: no profile in the Steam cloud or on disk, no player prefs.
+        // A machine where the game never ran: no profile in the Steam cloud or on disk, no achievement on Steam, no player prefs.
         internal static void FreshMachine()
         {
             Steamworks.SteamRemoteStorage.FileDelete(ProfileUtils.PlayerProfileName + ".profile");
+            Steamworks.SteamUserStats.ResetAllStats(true);
             foreach (string file in Directory.GetFiles(Application.persistentDataPath)) File.Delete(file);
             typeof(PlayerPrefs).GetField("s_values", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         }
