@@ -940,9 +940,10 @@ namespace Host
         }
 
         // The run's ends' parts under their states' menus: the end credits' and their attract's continue button, each
-        // in its group, the credits' controls (no selectable of their own: they scroll once shown) and music; the attract's
-        // music, its card controller (a container laid out by a plain limit layout) and its screen with its button; the
-        // demo end's continue button, in the group beside the state.
+        // in its group (the attract's shown by its transition), the credits' controls (no selectable of their own: they
+        // scroll once shown, after 2 seconds, half a pixel a frame at 60 frames a second, until their list under the
+        // scroll view has gone by) and music; the attract's music, its card controller (a container laid out by a plain
+        // limit layout) and its screen with its button; the demo end's continue button, in the group beside the state.
         static void RunEndStateParts(List<GameState> states)
         {
             GameState credits = states.First(s => s is GameState_EndCredits);
@@ -953,11 +954,16 @@ namespace Host
                 Set(credits, group, continues);
                 Set(credits, button, continues.DefaultSelectable);
             }
+            EditorDefaults(((Component)typeof(GameState_EndCredits).GetField("m_attractSelectable", Fields).GetValue(credits)).gameObject.AddComponent<Transition>());
             CreditsControls controls = Child<CreditsControls>((Menu)typeof(GameState_EndCredits).GetField("m_creditsMenu", Fields).GetValue(credits), "Controls");
             Set(controls, "m_contents", ChildObject(controls, "Contents").transform);
-            Set(controls, "m_scrollView", ScrollView(controls, "Scroll"));
+            UIScrollView scroll = ScrollView(controls, "Scroll");
+            Set(controls, "m_scrollView", scroll);
+            Set(controls, "m_autoScrollDelay", 2f);
+            Set(controls, "m_autoScrollSpeed", 0.5f);
             Set(credits, "m_creditsControls", controls);
-            CreditsParts(controls, (UIScrollView)typeof(CreditsControls).GetField("m_scrollView", Fields).GetValue(controls));
+            CreditsParts(controls, scroll);
+            controls.GetComponentInChildren<CreditsList>(true).transform.SetParent(scroll.transform);
             Set(credits, "m_music", Child<SoundSet>(credits, "Music"));
 
             GameState attract = states.First(s => s is GameState_Attract);

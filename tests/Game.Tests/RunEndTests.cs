@@ -177,7 +177,8 @@ namespace Game.Tests
         }
 
         // The end credits: the attract camera and the credits menu come up, the music plays (only the credits' button
-        // answers), and the pad's Start skips them on to unlock the two tokens waiting to be activated.
+        // answers), the credits scroll after their delay, and the pad's Start during the scroll skips them on to unlock
+        // the two tokens waiting to be activated.
         [Fact]
         public void EndCreditsSkippedByStartGoOnToUnlockPendingTokens()
         {
@@ -199,12 +200,31 @@ namespace Game.Tests
             Assert.Equal(music, MusicManager.Instance.CurrentMusic);
             Assert.False(UISelection.TrySelect(other));
             Assert.Contains("]Bob Example\n", Get<UILabel>(menu.GetComponentInChildren<CreditsList>(), "m_label").text); // no good ending: the name
+            Transform credits = menu.GetComponentInChildren<CreditsList>().transform;
+            float y = credits.position.y;
+            Frames(60);
+            Assert.True(credits.position.y > y);
 
             pad.GetControl(InControl.InputControlType.Start).Value = 1f;
             Frames(2);
             InControl.InputManager.DetachDevice(pad);
             Assert.IsType<GameState_TokenUnlock>(TheGame.ActiveGameState);
             Assert.True(GameState_TokenUnlock.SHOW_CHALLENGE_CARD);
+        }
+
+        // Left alone, the end credits scroll to their end and the attract credits menu comes up; its Continue goes on to
+        // unlock the token waiting to be activated.
+        [Fact]
+        public void EndCreditsLeftAloneGoOnToTheAttractCreditsContinue()
+        {
+            Table().AddToPendingActivation(MakeToken());
+            GameState_EndCredits state = (GameState_EndCredits)TheGame.GetGameState<GameState_EndCredits>();
+
+            TheGame.SetActiveGameState<GameState_EndCredits>();
+            Frames(240);
+            Assert.True(Get<Menu>(state, "m_attractCreditsMenu").gameObject.activeSelf);
+            Assert.True(CardTableTests.Press(Get<UISelectable>(state, "m_attractSelectable")));
+            Assert.IsType<GameState_TokenUnlock>(TheGame.ActiveGameState);
         }
 
         // The pause menu, opened by the pad's Start (at the start screen): its credits show their contents under their
