@@ -1011,20 +1011,36 @@ namespace Host
             return strings;
         }
 
-        // The end of a run's menus: the end-run menu manager and the score menu, its display (blank totals, its display
-        // data an asset listing no items).
+        // The end of a run's menus: the end-run menu manager and the score menu, its display: its dialog's buttons (a close
+        // and a restart, the close its default), a row a category that a run scores (Total and Special aside: its title, a
+        // string of the UI manager's library named in the display data, its icon, its tallies and scores), blank totals.
         static void EndRunParts(MenuManager menus)
         {
             Set(menus, "m_endRunMenuManager", Child<EndRunMenuManager>(menus, "EndRunMenuManager"));
             Menu scoreMenu = MenuObject("ScoreMenu");
             scoreMenu.transform.SetParent(menus.transform);
             UIScoreDisplay scores = Child<UIScoreDisplay>(scoreMenu, "Display");
-            OwnChildren(scores);
+            UISelectableGroup buttons = Group(scores, "Buttons", SelectionCategory.Dialogue);
+            buttons.DefaultSelectable = Button(buttons, scores, "ScoresClose");
+            Set(scores, "m_restartButton", Button(buttons, scores, "ScoresRestart").gameObject);
+            Set(scores, "m_selectableGroup", buttons);
+            ScoreCategoryEnum[] categories = Enum.GetValues(typeof(ScoreCategoryEnum)).Cast<ScoreCategoryEnum>().Distinct()
+                .Where(c => c != ScoreCategoryEnum.Total && c != ScoreCategoryEnum.Special).ToArray();
             ScoreDisplayData display = ScriptableObject.CreateInstance<ScoreDisplayData>();
-            display.ScoreItemData = new ScoreDisplayData.ScoreDisplayItemData[0];
+            display.ScoreItemData = categories.Select(c => new ScoreDisplayData.ScoreDisplayItemData { Type = c, Display = new ScoreDisplayData.DisplayData { Title = new StringLink() } }).ToArray();
+            foreach (ScoreDisplayData.ScoreDisplayItemData item in display.ScoreItemData)
+                UIStringLibrary(s_prefabs.GetComponentsInChildren<UIManager>(true).Last()).AddKey("score_" + item.Type, item.Display.Title, item.Type.ToString());
             Set(scores, "m_displayData", display);
-            foreach (string total in new[] { "m_totalDiff", "m_bestTotalDiff" })
-                OwnChildren((Component)typeof(UIScoreDisplay).GetField(total, Fields).GetValue(scores));
+            Set(scores, "m_rows", categories.Select(c =>
+            {
+                UIScoreDisplayRow row = Child<UIScoreDisplayRow>(scores, "Row" + c);
+                Set(row, "m_rowTitleLabel", Child<UILocalize>(row, "Title").GetComponent<UILabel>());
+                OwnChildren(row);
+                return row;
+            }).ToArray());
+            OwnChildren(scores);
+            foreach (UIScoreDisplayDiff diff in scores.GetComponentsInChildren<UIScoreDisplayDiff>(true))
+                OwnChildren(diff);
             Set(menus, "m_scoreMenu", scoreMenu);
         }
 

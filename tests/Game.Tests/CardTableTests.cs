@@ -827,6 +827,7 @@ namespace Game.Tests
                 story.ChallengePrefab = CardTableScene.Prefab<Challenge>(id);
                 story.ChallengePrefab.Data.Id = id;
                 story.ChallengePrefab.Data.Story = true;
+                Boot.Set(story, "m_isScored", id == "challenge_story2");
                 return story;
             }).ToArray();
             // the two stories' one dungeon, equipment and encounters
@@ -880,6 +881,16 @@ namespace Game.Tests
             // the companion mode: its slots list the two companions, the player's deck of one is empty
             Assert.True(Press(mode.Deck.Selectable));
             Until(() => mode.CardPool.All(c => c.Container != mode.Deck.CardPoolContainer) && DeckBuilder.Instance.BrowserSelectableGroup.Selection.LockedGroup == DeckBuilder.Instance.BrowserSelectableGroup);
+            // the scored story's high scores (F1, the pad's Back): the score menu shows its close button alone, hovered; the
+            // pad's Select closes it, back to the companion mode, which answers the pad again
+            Menu scores = MenuManager.Instance.ScoreMenu;
+            PadPress(InControl.InputControlType.Back);
+            Until(() => scores.gameObject.activeSelf && !MenuManager.Instance.IsTransitioning);
+            Assert.Equal(new[] { "ScoresClose" }, scores.GetComponentsInChildren<UISelectable>().Select(s => s.name));
+            Assert.Equal("ScoresClose", UISelectionManager.GetSelection(SelectionCategory.Dialogue).HoveredObject.name);
+            PadPress(InControl.InputControlType.Action1);
+            Until(() => !scores.gameObject.activeSelf);
+            Assert.True(!scores.gameObject.activeSelf && DeckBuilder.Instance.BrowserSelectableGroup.Selection.IsValid);
             Assert.Empty(mode.PlayerDeckContainer.Cards);
             Card wolf = mode.CardPool.Single(c => c.CardData.Id == "wolf"), boar = mode.CardPool.Single(c => c.CardData.Id == "boar");
             Assert.True(Press(wolf.Selectable));

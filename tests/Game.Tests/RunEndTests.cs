@@ -261,13 +261,15 @@ namespace Game.Tests
 
         // A scored run lost on the map, its dungeon dealt (the entrance and two encounters): the player's death ends the
         // run in GameState_Post, which uploads the run's score, keeps the profile's best, clears the run and shows the
-        // scores; closed, the discard draws the cards into its orbit and takes each through its trigger as it passes, the
-        // challenge card is dealt back to the challenge map and the game goes through the start to it, where the
-        // challenge's section and pin answer again.
+        // scores; their restart button (a press) plays the challenge again, lost again its scores show a row a category
+        // against the best run's; closed by their close button, the discard draws the cards into its orbit and takes each
+        // through its trigger as it passes, the challenge card is dealt back to the challenge map and the game goes
+        // through the start to it, where the challenge's section and pin answer again.
         [Fact]
         public void PostScoresTheRunAndGoesBackToTheChallengeMap()
         {
             CardTableScene.Build();
+            CardTableScene.Scene<CardTableChallengeProps>();
             ChallengeCard story = CardTableScene.CardPrefab<ChallengeCard>("challenge_story");
             story.ChallengePrefab = CardTableScene.Prefab<Challenge>("challenge_story");
             story.ChallengePrefab.Data.Id = "challenge_story";
@@ -307,9 +309,27 @@ namespace Game.Tests
             Assert.NotEqual(default(Steamworks.SteamLeaderboard_t), Get<Steamworks.SteamLeaderboard_t>(steam, "m_currentLeaderboard"));
             Assert.Null(ProfileManager.Instance.Profile.SaveData);
 
+            // the restart button plays the challenge again (made anew, set up, its dungeon dealt), not the challenge map;
+            // lost again with one won trial of 100, the rows show the run's and the best run's tallies and scores
+            // (title, run's tally, best's tally, run's score, best's score)
+            List<string> left = new List<string>();
+            TheGame.OnGameStateExited += a_state => left.Add(a_state.GetType().Name);
+            CardTableTests.Until(() => Boot.Press("ScoresRestart"));
+            CardTableTests.Until(() => TheGame.ActiveGameState is GameState_Map && CardTableTests.MapDealt());
+            Assert.Equal(new[] { "GameState_Post", "GameState_ChallengeSetup" }, left);
+            Assert.Equal("challenge_story", Challenge.Instance.Card.CardData.Id);
+            dealt = Map.Instance.MapLayout.Slots.SelectMany(a_slot => a_slot.Cards).ToArray();
+            player.AddScore(ScoreCategoryEnum.EncounterSucceed, "trial", 100, true, null, null);
+            player.SetPendingDeath(PlayerDeathType.Wounds);
+            Assert.True(player.TryEndRun());
+            CardTableTests.Until(() => scoreMenu.gameObject.activeSelf);
+            Assert.Equal(new[] { "CompletedTrialCards 1 1 100 300", "CompletedAdventureCards 0 1 0 200", "SacrificedEquipment 0 0 0 0", "SacrificedBlessings 0 0 0 0", "WillingCurses 0 0 0 0" },
+                Get<UIScoreDisplayRow[]>(scores, "m_rows").Select(a_row => string.Join(" ", Get<UILabel>(a_row, "m_rowTitleLabel").text, a_row.PrevRunTallyValue, a_row.BestRunTallyValue, a_row.PrevRunScoreValue, a_row.BestRunScoreValue)));
+
+            // closed by its close button: back to the challenge map
             List<string> entered = new List<string>();
             TheGame.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
-            scores.Close(UIScoreDisplay.CloseAction.Close);
+            CardTableTests.Until(() => Boot.Press("ScoresClose"));
             CardTableTests.Until(() =>
             {
                 orbited.UnionWith(orbit.Cards);

@@ -38,6 +38,12 @@ public class UIScoreDisplay : MonoBehaviour
 		get { return m_currentCompanion; }
 	}
 
+	// A press on the restart button restarts the challenge, on another of the dialog's buttons closes it
+	private void Awake()
+	{
+		m_selectableGroup.SelectAction = s => Close(s.gameObject == m_restartButton ? CloseAction.Restart : CloseAction.Close);
+	}
+
 	public void SetBackground(bool a_show)
 	{
 		m_background.SetActive(a_show);
@@ -83,10 +89,11 @@ public class UIScoreDisplay : MonoBehaviour
 		UISelection.TrySetGroup(m_selectableGroup, true);
 	}
 
-	// Called by the dialog's buttons
+	// Called by the dialog's buttons; the dialog gives the selection back
 	public void Close(CloseAction a_closeAction)
 	{
 		PreGameMode = false;
+		UISelection.TryClearGroup(m_selectableGroup);
 		if (OnCloseEvent != null)
 		{
 			OnCloseEvent(a_closeAction, this);
