@@ -375,10 +375,7 @@ namespace Host
             s_sceneParts.Clear();
             ScenePart<InControl.InControlManager>("InControl");
             ScenePart<LanguageManager>("LanguageManager");
-            // The global strings with their library beside them, its locales made as the editor makes them on adding it.
-            GlobalStringLibrary globalLibrary = ScenePart<GlobalStrings>("GlobalStrings").gameObject.AddComponent<GlobalStringLibrary>();
-            typeof(StringLibrary).GetMethod("Reset", Fields).Invoke(globalLibrary, null);
-            EditorDefaults(globalLibrary);
+            StringLibrary<GlobalStringLibrary>(ScenePart<GlobalStrings>("GlobalStrings")); // the global strings' library beside them
             ScenePart<UIStrings>("UIStrings");
             ScenePart<TraitStringLibrary>("TraitStringLibrary"); // the traits' strings, which the UI's string library nests
 
@@ -1016,16 +1013,22 @@ namespace Host
             Set(credits, "m_clippingPanel", a_scrollView.GetComponent<UIPanel>());
         }
 
-        // The UI manager's string library, on its prefab, its locales made as the editor makes them on adding it; it nests
-        // the traits' library.
+        // The UI manager's string library, on its prefab; it nests the traits' library.
         static LocalStringLibrary UIStringLibrary(UIManager a_ui)
         {
             LocalStringLibrary strings = a_ui.GetComponent<LocalStringLibrary>();
             if (strings != null) return strings;
-            strings = a_ui.gameObject.AddComponent<LocalStringLibrary>();
-            typeof(StringLibrary).GetMethod("Reset", Fields).Invoke(strings, null);
-            Set(a_ui, "m_stringLibrary", EditorDefaults(strings));
+            strings = StringLibrary<LocalStringLibrary>(a_ui);
+            Set(a_ui, "m_stringLibrary", strings);
             return strings;
+        }
+
+        // A string library added beside a_owner, its locales made as the editor makes them on adding it.
+        static T StringLibrary<T>(Component a_owner) where T : StringLibrary
+        {
+            T strings = a_owner.gameObject.AddComponent<T>();
+            typeof(StringLibrary).GetMethod("Reset", Fields).Invoke(strings, null);
+            return (T)EditorDefaults(strings);
         }
 
         // The end of a run's menus: the end-run menu manager and the score menu, its display: its dialog's buttons (a close
@@ -1045,8 +1048,9 @@ namespace Host
                 .Where(c => c != ScoreCategoryEnum.Total && c != ScoreCategoryEnum.Special).ToArray();
             ScoreDisplayData display = ScriptableObject.CreateInstance<ScoreDisplayData>();
             display.ScoreItemData = categories.Select(c => new ScoreDisplayData.ScoreDisplayItemData { Type = c, Display = new ScoreDisplayData.DisplayData { Title = new StringLink() } }).ToArray();
+            LocalStringLibrary strings = UIStringLibrary(s_prefabs.GetComponentsInChildren<UIManager>(true).Last());
             foreach (ScoreDisplayData.ScoreDisplayItemData item in display.ScoreItemData)
-                UIStringLibrary(s_prefabs.GetComponentsInChildren<UIManager>(true).Last()).AddKey("score_" + item.Type, item.Display.Title, item.Type.ToString());
+                strings.AddKey("score_" + item.Type, item.Display.Title, item.Type.ToString());
             Set(scores, "m_displayData", display);
             Set(scores, "m_rows", categories.Select(c =>
             {
