@@ -1032,7 +1032,7 @@ namespace Host
         }
 
         // The end of a run's menus: the end-run menu manager and the score menu, its display: its dialog's buttons (a close
-        // and a restart, the close its default), a row a category that a run scores (Total and Special aside: its title, a
+        // and a restart left of it, the close its default), a row a category that a run scores (Total and Special aside: its title, a
         // string of the UI manager's library named in the display data, its icon, its tallies and scores), blank totals.
         static void EndRunParts(MenuManager menus)
         {
@@ -1041,8 +1041,10 @@ namespace Host
             scoreMenu.transform.SetParent(menus.transform);
             UIScoreDisplay scores = Child<UIScoreDisplay>(scoreMenu, "Display");
             UISelectableGroup buttons = Group(scores, "Buttons", SelectionCategory.Dialogue);
-            buttons.DefaultSelectable = Button(buttons, scores, "ScoresClose");
-            Set(scores, "m_restartButton", Button(buttons, scores, "ScoresRestart").gameObject);
+            UISelectable close = buttons.DefaultSelectable = Button(buttons, scores, "ScoresClose");
+            UISelectable restart = close.selectOnLeft = Button(buttons, scores, "ScoresRestart");
+            restart.selectOnRight = close;
+            Set(scores, "m_restartButton", restart.gameObject);
             Set(scores, "m_selectableGroup", buttons);
             ScoreCategoryEnum[] categories = Enum.GetValues(typeof(ScoreCategoryEnum)).Cast<ScoreCategoryEnum>().Distinct()
                 .Where(c => c != ScoreCategoryEnum.Total && c != ScoreCategoryEnum.Special).ToArray();

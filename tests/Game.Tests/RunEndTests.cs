@@ -268,10 +268,12 @@ namespace Game.Tests
 
         // A scored run lost on the map, its dungeon dealt (the entrance and two encounters): the player's death ends the
         // run in GameState_Post, which uploads the run's score, keeps the profile's best, clears the run and shows the
-        // scores; their restart button (a press) plays the challenge again, lost again its scores show a row a category
-        // against the best run's; closed by their close button, the discard draws the cards into its orbit and takes each
-        // through its trigger as it passes, the challenge card is dealt back to the challenge map and the game goes
-        // through the start to it, where the challenge's section and pin answer again.
+        // scores, their rows revealed, with the close button hovered; the pad moves onto their restart button, whose Select
+        // plays the challenge again, lost again its scores show a row a category against the best run's (the restart
+        // hovered again, the last hovered); the pad moves back onto their close button, whose Select closes them: the
+        // discard draws the cards into its orbit and takes each through its trigger as it passes, the challenge card is
+        // dealt back to the challenge map and the game goes through the start to it, where the challenge's section and
+        // pin answer again.
         [Fact]
         public void PostScoresTheRunAndGoesBackToTheChallengeMap()
         {
@@ -316,12 +318,17 @@ namespace Game.Tests
             Assert.NotEqual(default(Steamworks.SteamLeaderboard_t), Get<Steamworks.SteamLeaderboard_t>(steam, "m_currentLeaderboard"));
             Assert.Null(ProfileManager.Instance.Profile.SaveData);
 
-            // the restart button plays the challenge again (made anew, set up, its dungeon dealt), not the challenge map;
+            // the pad's d-pad left onto the restart button, its Select plays the challenge again (made anew, set up, its dungeon dealt), not the challenge map;
             // lost again with one won trial of 100, the rows show the run's and the best run's tallies and scores
             // (title, run's tally, best's tally, run's score, best's score)
             List<string> left = new List<string>();
             TheGame.OnGameStateExited += a_state => left.Add(a_state.GetType().Name);
-            CardTableTests.Until(() => Boot.Press("ScoresRestart"));
+            UISelection dialog = UISelectionManager.GetSelection(SelectionCategory.Dialogue);
+            CardTableTests.Until(() => dialog.HoveredObject != null);
+            Assert.Equal("ScoresClose", dialog.HoveredObject?.name);
+            CardTableTests.PadPress(InControl.InputControlType.DPadLeft);
+            Assert.Equal("ScoresRestart", dialog.HoveredObject.name);
+            CardTableTests.PadPress(InControl.InputControlType.Action1);
             CardTableTests.Until(() => TheGame.ActiveGameState is GameState_Map && CardTableTests.MapDealt());
             Assert.Equal(new[] { "GameState_Post", "GameState_ChallengeSetup" }, left);
             Assert.Equal("challenge_story", Challenge.Instance.Card.CardData.Id);
@@ -333,10 +340,14 @@ namespace Game.Tests
             Assert.Equal(new[] { "CompletedTrialCards 1 1 100 300", "CompletedAdventureCards 0 1 0 200", "SacrificedEquipment 0 0 0 0", "SacrificedBlessings 0 0 0 0", "WillingCurses 0 0 0 0" },
                 Get<UIScoreDisplayRow[]>(scores, "m_rows").Select(a_row => string.Join(" ", Get<UILabel>(a_row, "m_rowTitleLabel").text, a_row.PrevRunTallyValue, a_row.BestRunTallyValue, a_row.PrevRunScoreValue, a_row.BestRunScoreValue)));
 
-            // closed by its close button: back to the challenge map
+            // the pad's d-pad right onto its close button, its Select closes it: back to the challenge map
             List<string> entered = new List<string>();
             TheGame.OnGameStateEntered += a_state => entered.Add(a_state.GetType().Name);
-            CardTableTests.Until(() => Boot.Press("ScoresClose"));
+            CardTableTests.Until(() => dialog.HoveredObject != null);
+            Assert.Equal("ScoresRestart", dialog.HoveredObject?.name);
+            CardTableTests.PadPress(InControl.InputControlType.DPadRight);
+            Assert.Equal("ScoresClose", dialog.HoveredObject.name);
+            CardTableTests.PadPress(InControl.InputControlType.Action1);
             CardTableTests.Until(() =>
             {
                 orbited.UnionWith(orbit.Cards);

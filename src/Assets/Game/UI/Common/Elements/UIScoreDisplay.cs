@@ -106,6 +106,8 @@ public class UIScoreDisplay : MonoBehaviour
 		{
 			yield return StartCoroutine(m_rows[i].DisplayRow());
 		}
+		// The rows revealed, the dialog takes the selection (its close button hovered) for the pad
+		SelectDialog();
 	}
 
 	private static List<ScoreItemData> GetItems(ScoreData a_scores, ScoreCategoryEnum a_category)
