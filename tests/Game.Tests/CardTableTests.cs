@@ -453,6 +453,7 @@ namespace Game.Tests
         internal static void Until(Func<bool> a_condition)
         {
             for (int frame = 0; frame < 1800 && !a_condition(); frame++) EngineLoop.Step(1f / 30f);
+            Assert.True(a_condition(), "a minute of play went by and the awaited condition never came");
         }
 
         internal static bool MapFocused()
@@ -898,8 +899,10 @@ namespace Game.Tests
             Until(() => boar.Container == mode.PlayerDeckContainer && wolf.Container != mode.PlayerDeckContainer);
             Assert.Equal(new[] { "boar" }, Challenge.Instance.PlayerDeckData.CompanionCardData.Select(d => d.Id));
 
-            // back to the modes, and the player presses the start button (F3, the pad's third action)
-            Assert.True(Boot.Press("Cancel"));
+            // back to the modes by the pad's Cancel (its second action), a companion hovered, and the player presses the start
+            // button (F3, the pad's third action)
+            Assert.IsType<CompanionCard>(UISelectionManager.GetSelection(SelectionCategory.Main).HoveredObject.GetComponent<Card>());
+            PadPress(InControl.InputControlType.Action2);
             Until(DeckBuilderOpen);
             PadPress(InControl.InputControlType.Action3);
             Until(() => TheGame.Instance.ActiveGameState is GameState_Map && MapDealt());

@@ -182,11 +182,11 @@ public class DeckBuilderState_Build : DeckBuilderState
 
 		UIManager.Instance.TriggerEffect("deckbuilder_close"); // Closing Sounds etc
 
-		// after clearing the last mode we can go back to select mode
+		// after clearing the last mode we stop building it (which destroys its companion slots: the cards must have left
+		// them, a deal out of a destroyed slot never ends) and can go back to select mode
 		if (mode != null)
 		{
-			mode.StopBuilding();
-			mode.Clear(m => OnClearLastMode());
+			mode.Clear(m => { mode.StopBuilding(); OnClearLastMode(); });
 		}
 	}
 
