@@ -449,11 +449,14 @@ namespace Game.Tests
             for (float t = 0f; t < a_seconds; t += 1f / 30f) EngineLoop.Step(1f / 30f);
         }
 
-        // Frames until the condition holds (at most a minute of play).
+        // Frames until the condition holds; a minute of play without it fails the test.
         internal static void Until(Func<bool> a_condition)
         {
-            for (int frame = 0; frame < 1800 && !a_condition(); frame++) EngineLoop.Step(1f / 30f);
-            Assert.True(a_condition(), "a minute of play went by and the awaited condition never came");
+            for (int frame = 0; !a_condition(); frame++)
+            {
+                Assert.True(frame < 1800, "a minute of play went by and the awaited condition never came");
+                EngineLoop.Step(1f / 30f);
+            }
         }
 
         internal static bool MapFocused()
