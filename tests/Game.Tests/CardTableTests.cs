@@ -72,6 +72,8 @@ namespace Game.Tests
                     Type ft = f.FieldType;
                     // a reference to another of its own kind (a proxy, a neighbour) is a link, not a part
                     if (value as UnityEngine.Object != null || ft.IsAssignableFrom(t)) continue;
+                    // a group's default is one it holds, given by the game or the scene (none here)
+                    if (a_target is UISelectableGroup && f.Name == "m_defaultSelectable") continue;
                     if (ft == typeof(GameObject)) f.SetValue(a_target, Boot.ChildObject(a_c, f.Name));
                     else if (ft == typeof(Transform)) f.SetValue(a_target, Boot.ChildObject(a_c, f.Name).transform);
                     else if (ft.IsSubclassOf(typeof(ScriptableObject)) && !ft.IsAbstract) f.SetValue(a_target, ScriptableObject.CreateInstance(ft));
@@ -85,6 +87,8 @@ namespace Game.Tests
                         }
                         bool prefab = f.Name.EndsWith("Prefab");
                         f.SetValue(a_target, Add(ft, prefab ? s_prefabs.transform : a_c.transform, f.Name, a_depth - 1));
+                        // a group's fallthrough is one of its own
+                        if (a_target is UISelectableGroup group && f.Name == "m_fallthroughSelectable") group.Selectables.Add((UISelectable)f.GetValue(a_target));
                     }
                 }
             }
@@ -243,7 +247,7 @@ namespace Game.Tests
             // its look: one base material
             Boot.Set(typeof(DeckBuilderDeck).GetField("m_appearance", Fields).GetValue(mode.Deck), "m_baseMaterials", new[] { new CardAppearance.BaseMaterial { m_baseMaterial = new Material((Shader)null) } });
             Boot.EditorDefaults(mode.Deck.gameObject.AddComponent<UISelectable>()).gameObject.AddComponent<BoxCollider>();
-            Boot.Set(a_builder.ModeSelectableGroup, "m_selectables", new List<UISelectable> { mode.Deck.GetComponent<UISelectable>() });
+            a_builder.ModeSelectableGroup.Selectables.Add(mode.Deck.GetComponent<UISelectable>());
             // the deck builder's browser group holds the slots' group and the deck's
             a_builder.BrowserSelectableGroup.Groups.AddRange(new[] { (UISelectableGroup)typeof(CompanionDeckBuilderMode).GetField("m_slotSelectableGroup", Fields).GetValue(mode), mode.PlayerDeckContainer.SelectableGroup });
             UICompanionDeckSlot slot = (UICompanionDeckSlot)typeof(CompanionDeckBuilderMode).GetField("m_slotPrefab", Fields).GetValue(mode);
@@ -292,7 +296,7 @@ namespace Game.Tests
             // the wheel of fortune beside the wheel's container, which a wheel layout spreads
             Boot.Set(decks.WheelSpinContainer, "m_layoutPrefab", Prefab<WheelSpinLayout>());
             WheelOfFortune wheel = On<WheelOfFortune>(decks.WheelSpinContainer);
-            Boot.Set(wheel.SelectableGroup, "m_selectables", new List<UISelectable> { wheel.SelectableGroup.DefaultSelectable });
+            wheel.SelectableGroup.Selectables.Add(wheel.SelectableGroup.DefaultSelectable = Boot.Child<UISelectable>(wheel, "Spin"));
             Map map = Add<Map>();
             On<UISelectableGroup>(map);
             ChallengeMapMenu(Add<ChallengeMap>());
@@ -379,7 +383,7 @@ namespace Game.Tests
             easy.Set(swing);
             Boot.Set(table.Pendulum, "m_easyDifficultyLink", easy);
             Boot.Set(table.Pendulum, "m_raycastSpacing", 0.1f);
-            Boot.Set(table.Pendulum.SelectableGroup, "m_selectables", new List<UISelectable> { table.Pendulum.SelectableGroup.DefaultSelectable });
+            table.Pendulum.SelectableGroup.Selectables.Add(table.Pendulum.SelectableGroup.DefaultSelectable = Boot.Child<UISelectable>(table.Pendulum, "Stop"));
             // the shop's UI
             Scene<UIShop>();
             // the inventory screen, its one state closed (its containers the table's own, none here)
@@ -453,6 +457,7 @@ namespace Game.Tests
         internal static void Until(Func<bool> a_condition)
         {
             for (int frame = 0; frame < 1800 && !a_condition(); frame++) EngineLoop.Step(1f / 30f);
+            Assert.True(a_condition(), "a minute of play went by and the awaited condition never came");
         }
 
         internal static bool MapFocused()
@@ -811,8 +816,9 @@ namespace Game.Tests
         // refused; a story's one opens the deck builder (its challenge card dealt), Cancel there goes back to the map,
         // whose other story pin opens it again. Its start button with no companion chosen (the dungeon needs one) shows
         // a warning, which the player closes, and starts nothing. The player chooses the companion mode, puts a companion
-        // in its empty slot, then another in its place (a dungeon of one companion); the start button on the nav bar
-        // starts the challenge with that companion through its setup to the map, which is dealt.
+        // in its empty slot (the pad's stick onto it, then Select), then another in its place (a dungeon of one companion);
+        // the start button on the nav bar starts the challenge with that companion through its setup to the map, which is
+        // dealt.
         [Fact]
         public void ChoosingAChallengeOpensTheDeckBuilderAndStartsIt()
         {
@@ -833,11 +839,21 @@ namespace Game.Tests
             foreach (string f in new[] { "m_dungeonPrefab", "m_defaultEquipmentLink", "m_localDecks" })
                 Boot.Set(stories[1].ChallengePrefab, f, typeof(Challenge).GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(stories[0].ChallengePrefab));
             Boot.Set(ChallengeManager.Instance.ChallengeSet.ChallengeTiers.First(), "m_challengeCardLinks", new[] { first }.Concat(stories).Select(c => new CardLink(c)).ToList());
-            // two companions the player has won in the first story (the challenge their cards name as their source)
-            foreach (string id in new[] { "wolf", "boar" })
+            // two companions the player has won in the first story (the challenge their cards name as their source), each
+            // of its own kind (its spawner's AI a companion of that type), which gives it its own slot
+            foreach ((string id, CompanionType type) in new[] { ("boar", CompanionType.Colbjorn), ("wolf", CompanionType.Ariadne) })
             {
                 CompanionCard companion = CardTableScene.CardPrefab<CompanionCard>(id);
                 companion.Sources.Add(new CardLink(stories[0]));
+                AIRef ai = CardTableScene.Prefab<AIRef>(id);
+                ai.AssetId = id;
+                Boot.Set(ai, "m_assetGuid", id);
+                Boot.Set(ai.gameObject.AddComponent<CompanionRef>(), "m_companionType", type);
+                AssetManager.Instance.AIRefs.Add(ai);
+                AISpawner.Template template = new AISpawner.Template();
+                Boot.Set(template, "m_refLink", new AIRefLink { Id = id, AssetGuid = id });
+                companion.AISpawnerPrefab = CardTableScene.Prefab<AISpawnerSimple>(id);
+                Boot.Set(companion.AISpawnerPrefab, "m_templates", new[] { template });
                 Player.Instance.DeckCardSet.AddCard(companion, false);
             }
             ChallengeMap map = ChallengeMap.Instance;
@@ -891,7 +907,12 @@ namespace Game.Tests
             Assert.True(!scores.gameObject.activeSelf && DeckBuilder.Instance.BrowserSelectableGroup.Selection.IsValid);
             Assert.Empty(mode.PlayerDeckContainer.Cards);
             Card wolf = mode.CardPool.Single(c => c.CardData.Id == "wolf"), boar = mode.CardPool.Single(c => c.CardData.Id == "boar");
-            Assert.True(Press(wolf.Selectable));
+            // the first slot's companion hovered; the stick onto the next slot's, and the pad's Select puts that one in the deck
+            UISelection selection = boar.Selectable.Selection;
+            Assert.Same(boar.Selectable, selection.HoveredObject);
+            PadPress(InControl.InputControlType.LeftStickRight);
+            Assert.Same(wolf.Selectable, selection.HoveredObject);
+            PadPress(InControl.InputControlType.Action1);
             Until(() => wolf.Container == mode.PlayerDeckContainer);
             Assert.Equal(new[] { "wolf" }, Challenge.Instance.PlayerDeckData.CompanionCardData.Select(d => d.Id));
             Assert.True(Press(boar.Selectable));
