@@ -235,19 +235,26 @@ namespace Game.Tests
             Boot.Set(TheGame.Instance.GetGameState<GameState_ChallengeMap>(), "m_challengeMapMenu", menu);
         }
 
-        // The deck builder's companion mode under its modes' grid (on the table, awake while the deck builder sleeps): its
-        // deck (a card container the player selects among the modes) holds the companion chosen, its slots' group the
-        // slots (a slot prefab a companion) that its browser lists; the cards of both are selectable.
-        static void CompanionMode(DeckBuilder a_builder)
+        // A deck builder's mode under its modes' grid (on the table, awake while the deck builder sleeps): its deck (a card
+        // container the player selects among the modes, in their group) holds the cards chosen.
+        static T Mode<T>(DeckBuilder a_builder, string a_name) where T : DeckBuilderMode
         {
             Transform grid = ((Component)typeof(DeckBuilder).GetField("m_modesGrid", Fields).GetValue(a_builder)).transform;
             grid.SetParent(s_root.transform, false);
-            CompanionDeckBuilderMode mode = (CompanionDeckBuilderMode)Add(typeof(CompanionDeckBuilderMode), grid, "Companions", 3);
+            T mode = (T)Add(typeof(T), grid, a_name, 3);
             Boot.Set(mode.Deck, "m_container", On<CardContainer>(mode.Deck));
             // its look: one base material
             Boot.Set(typeof(DeckBuilderDeck).GetField("m_appearance", Fields).GetValue(mode.Deck), "m_baseMaterials", new[] { new CardAppearance.BaseMaterial { m_baseMaterial = new Material((Shader)null) } });
             Boot.EditorDefaults(mode.Deck.gameObject.AddComponent<UISelectable>()).gameObject.AddComponent<BoxCollider>();
             a_builder.ModeSelectableGroup.Selectables.Add(mode.Deck.GetComponent<UISelectable>());
+            return mode;
+        }
+
+        // The companion mode: its deck holds the companion chosen, its slots' group the slots (a slot prefab a companion)
+        // that its browser lists; the cards of both are selectable.
+        static CompanionDeckBuilderMode CompanionMode(DeckBuilder a_builder)
+        {
+            CompanionDeckBuilderMode mode = Mode<CompanionDeckBuilderMode>(a_builder, "Companions");
             // the deck builder's browser group holds the slots' group and the deck's
             a_builder.BrowserSelectableGroup.Groups.AddRange(new[] { (UISelectableGroup)typeof(CompanionDeckBuilderMode).GetField("m_slotSelectableGroup", Fields).GetValue(mode), mode.PlayerDeckContainer.SelectableGroup });
             UICompanionDeckSlot slot = (UICompanionDeckSlot)typeof(CompanionDeckBuilderMode).GetField("m_slotPrefab", Fields).GetValue(mode);
@@ -255,7 +262,7 @@ namespace Game.Tests
             Boot.Set(mode.PlayerDeckContainer, "m_cardsSelectable", true);
             // the deck's flight paths to the slots its cards go back to
             On<CardMotionConfig>(mode.PlayerDeckContainer);
-            Boot.Set(a_builder, "m_allModes", new DeckBuilderMode[] { mode });
+            return mode;
         }
 
         // The challenge map's pins, a challenge each (a model that frosts when locked), under the map that lists them in
@@ -319,7 +326,10 @@ namespace Game.Tests
             Boot.Set(machine, "m_states", new[] { typeof(DeckBuilderState_In), typeof(DeckBuilderState_SelectMode), typeof(DeckBuilderState_Build),
                 typeof(DeckBuilderState_Locked), typeof(DeckBuilderState_StartGame), typeof(DeckBuilderState_Back) }
                 .Select(t => (DeckBuilderState)Add(t, machine.transform, t.Name, 1)).ToArray());
-            CompanionMode(builder);
+            // its modes: the encounter deck's (the player's encounter cards, browsed in a card container each), then the companion's
+            EncounterDeckBuilderMode encounters = Mode<EncounterDeckBuilderMode>(builder, "Encounters");
+            foreach (CardBrowser browser in encounters.GetComponentsInChildren<CardBrowser>(true)) Fill(Boot.EditorDefaults(browser.GetComponent<CardContainer>()), 2);
+            Boot.Set(builder, "m_allModes", new DeckBuilderMode[] { encounters, CompanionMode(builder) });
             // its warning when a deck is not ready to start with: a dialogue of one button, as the pause menu's
             Boot.Set(machine.GetComponentInChildren<DeckBuilderState_SelectMode>(true), "m_insufficientCardsDialoguePrefab", Boot.DialoguePrefab("InsufficientCards", "Ok"));
             // the map's slot: a card container that a card template's size spaces on the grid

@@ -273,7 +273,7 @@ namespace Game.Tests
         // hovered again, the last hovered); the pad moves back onto their close button, whose Select closes them: the
         // discard draws the cards into its orbit and takes each through its trigger as it passes, the challenge card is
         // dealt back to the challenge map and the game goes through the start to it, where the challenge's section and
-        // pin answer again.
+        // pin answer again: the pin opens the deck builder (no companion owned), whose Cancel on the pad goes back to the map.
         [Fact]
         public void PostScoresTheRunAndGoesBackToTheChallengeMap()
         {
@@ -361,7 +361,18 @@ namespace Game.Tests
             CardTableTests.Frames(0.5f);
             Assert.True(CardTableTests.Press(UIChallengeMapMenu.Instance.GridSelectableGroup.Selectables.Single()));
             CardTableTests.Frames(0.5f);
+            // the player owns an encounter card (as a player owns the initial deck's) and no companion: the pin opens the
+            // deck builder with its encounter mode alone
+            Player.Instance.DeckCardSet.AddCard(CardTableScene.EncounterCardPrefab("trap"), false);
             Assert.True(CardTableTests.Press(pin.Selectable));
+            // the deck builder opens; the pad's Cancel (its second action) goes back to the challenge map, whose menu takes the
+            // selection again
+            CardTableTests.Until(() => DeckBuilder.Instance.ModeSelectableGroup.Selection.LockedGroup == DeckBuilder.Instance.ModeSelectableGroup);
+            Assert.IsType<EncounterDeckBuilderMode>(DeckBuilder.Instance.VisibleModes.Single());
+            CardTableTests.PadPress(InControl.InputControlType.Action2);
+            CardTableTests.Until(() => UIChallengeMapMenu.Instance.SelectableGroup.Selection.LockedGroup == UIChallengeMapMenu.Instance.SelectableGroup);
+            Assert.IsType<GameState_ChallengeMap>(TheGame.ActiveGameState);
+            Assert.False(MenuManager.Instance.DeckBuilderSelectModeMenu.gameObject.activeSelf);
         }
 
         // Back at the start with challenges played and no tokens waiting, the attract screen deals a card per
