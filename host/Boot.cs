@@ -1031,9 +1031,10 @@ namespace Host
             return (T)EditorDefaults(strings);
         }
 
-        // The end of a run's menus: the end-run menu manager and the score menu, its display: its dialog's buttons (a close
-        // and a restart left of it, the close its default), a row a category that a run scores (Total and Special aside: its title, a
-        // string of the UI manager's library named in the display data, its icon, its tallies and scores), blank totals.
+        // The end of a run's menus: the end-run menu manager and the score menu, its display: its dialog's buttons (a
+        // close and a restart left of it, the close its default), a row a category that a run scores (Total and Special
+        // aside: its title, a string of the UI manager's library named in the display data, its icon, its tallies and
+        // scores), blank totals.
         static void EndRunParts(MenuManager menus)
         {
             Set(menus, "m_endRunMenuManager", Child<EndRunMenuManager>(menus, "EndRunMenuManager"));

@@ -326,7 +326,8 @@ namespace Game.Tests
             Boot.Set(machine, "m_states", new[] { typeof(DeckBuilderState_In), typeof(DeckBuilderState_SelectMode), typeof(DeckBuilderState_Build),
                 typeof(DeckBuilderState_Locked), typeof(DeckBuilderState_StartGame), typeof(DeckBuilderState_Back) }
                 .Select(t => (DeckBuilderState)Add(t, machine.transform, t.Name, 1)).ToArray());
-            // its modes: the encounter deck's (the player's encounter cards, browsed in a card container each), then the companion's
+            // its modes: the encounter deck's (the player's encounter cards, browsed in a card container each), then
+            // the companion's
             EncounterDeckBuilderMode encounters = Mode<EncounterDeckBuilderMode>(builder, "Encounters");
             foreach (CardBrowser browser in encounters.GetComponentsInChildren<CardBrowser>(true)) Fill(Boot.EditorDefaults(browser.GetComponent<CardContainer>()), 2);
             Boot.Set(builder, "m_allModes", new DeckBuilderMode[] { encounters, CompanionMode(builder) });
@@ -920,7 +921,8 @@ namespace Game.Tests
             Assert.True(!scores.gameObject.activeSelf && DeckBuilder.Instance.BrowserSelectableGroup.Selection.IsValid);
             Assert.Empty(mode.PlayerDeckContainer.Cards);
             Card wolf = mode.CardPool.Single(c => c.CardData.Id == "wolf"), boar = mode.CardPool.Single(c => c.CardData.Id == "boar");
-            // the first slot's companion hovered; the stick onto the next slot's, and the pad's Select puts that one in the deck
+            // the first slot's companion hovered; the stick onto the next slot's, and the pad's Select puts that one in
+            // the deck
             UISelection selection = boar.Selectable.Selection;
             Assert.Same(boar.Selectable, selection.HoveredObject);
             PadPress(InControl.InputControlType.LeftStickRight);
@@ -932,8 +934,8 @@ namespace Game.Tests
             Until(() => boar.Container == mode.PlayerDeckContainer && wolf.Container != mode.PlayerDeckContainer);
             Assert.Equal(new[] { "boar" }, Challenge.Instance.PlayerDeckData.CompanionCardData.Select(d => d.Id));
 
-            // back to the modes by the pad's Cancel (its second action), a companion hovered, and the player presses the start
-            // button (F3, the pad's third action)
+            // back to the modes by the pad's Cancel (its second action), a companion hovered, and the player presses
+            // the start button (F3, the pad's third action)
             Assert.IsType<CompanionCard>(UISelectionManager.GetSelection(SelectionCategory.Main).HoveredObject.GetComponent<Card>());
             PadPress(InControl.InputControlType.Action2);
             Until(DeckBuilderOpen);

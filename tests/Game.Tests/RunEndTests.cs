@@ -266,14 +266,15 @@ namespace Game.Tests
             Assert.NotSame(before, TheGame);
         }
 
-        // A scored run lost on the map, its dungeon dealt (the entrance and two encounters): the player's death ends the
-        // run in GameState_Post, which uploads the run's score, keeps the profile's best, clears the run and shows the
-        // scores, their rows revealed, with the close button hovered; the pad moves onto their restart button, whose Select
-        // plays the challenge again, lost again its scores show a row a category against the best run's (the restart
-        // hovered again, the last hovered); the pad moves back onto their close button, whose Select closes them: the
-        // discard draws the cards into its orbit and takes each through its trigger as it passes, the challenge card is
-        // dealt back to the challenge map and the game goes through the start to it, where the challenge's section and
-        // pin answer again: the pin opens the deck builder (no companion owned), whose Cancel on the pad goes back to the map.
+        // A scored run lost on the map, its dungeon dealt (the entrance and two encounters): the player's death ends
+        // the run in GameState_Post, which uploads the run's score, keeps the profile's best, clears the run and shows
+        // the scores, their rows revealed, with the close button hovered; the pad moves onto their restart button,
+        // whose Select plays the challenge again, lost again its scores show a row a category against the best run's
+        // (the restart hovered again, the last hovered); the pad moves back onto their close button, whose Select
+        // closes them: the discard draws the cards into its orbit and takes each through its trigger as it passes, the
+        // challenge card is dealt back to the challenge map and the game goes through the start to it, where the
+        // challenge's section and pin answer again: the pin opens the deck builder (no companion owned), whose Cancel
+        // on the pad goes back to the map.
         [Fact]
         public void PostScoresTheRunAndGoesBackToTheChallengeMap()
         {
@@ -318,9 +319,9 @@ namespace Game.Tests
             Assert.NotEqual(default(Steamworks.SteamLeaderboard_t), Get<Steamworks.SteamLeaderboard_t>(steam, "m_currentLeaderboard"));
             Assert.Null(ProfileManager.Instance.Profile.SaveData);
 
-            // the pad's d-pad left onto the restart button, its Select plays the challenge again (made anew, set up, its dungeon dealt), not the challenge map;
-            // lost again with one won trial of 100, the rows show the run's and the best run's tallies and scores
-            // (title, run's tally, best's tally, run's score, best's score)
+            // the pad's d-pad left onto the restart button, its Select plays the challenge again (made anew, set up,
+            // its dungeon dealt), not the challenge map; lost again with one won trial of 100, the rows show the run's
+            // and the best run's tallies and scores (title, run's tally, best's tally, run's score, best's score)
             List<string> left = new List<string>();
             TheGame.OnGameStateExited += a_state => left.Add(a_state.GetType().Name);
             UISelection dialog = UISelectionManager.GetSelection(SelectionCategory.Dialogue);
@@ -365,8 +366,8 @@ namespace Game.Tests
             // deck builder with its encounter mode alone
             Player.Instance.DeckCardSet.AddCard(CardTableScene.EncounterCardPrefab("trap"), false);
             Assert.True(CardTableTests.Press(pin.Selectable));
-            // the deck builder opens; the pad's Cancel (its second action) goes back to the challenge map, whose menu takes the
-            // selection again
+            // the deck builder opens; the pad's Cancel (its second action) goes back to the challenge map, whose menu
+            // takes the selection again
             CardTableTests.Until(() => DeckBuilder.Instance.ModeSelectableGroup.Selection.LockedGroup == DeckBuilder.Instance.ModeSelectableGroup);
             Assert.IsType<EncounterDeckBuilderMode>(DeckBuilder.Instance.VisibleModes.Single());
             CardTableTests.PadPress(InControl.InputControlType.Action2);
