@@ -643,7 +643,7 @@ namespace Host
         // A prefab's own parts, its base classes' too: each empty serialized GameObject field gets a child, and down
         // a_depth levels each component field a child (a prefab field a prefab) with its own parts (a field of the part's
         // own kind is a link, a singleton is not a part); a label is localised, a trait summary anchored to its card.
-        public static void OwnParts(Component a_c, int a_depth)
+        static void OwnParts(Component a_c, int a_depth)
         {
             for (Type t = a_c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
