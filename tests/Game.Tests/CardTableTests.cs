@@ -825,10 +825,10 @@ namespace Game.Tests
             }
         }
 
-        // Choosing a challenge on the challenge map, as the player does: its menu's section (the campaign's) deals the
-        // set's challenge cards and gives the pins the selection; the pin of a challenge that is not the story's is
-        // refused; a story's one opens the deck builder (its challenge card dealt), Cancel there goes back to the map,
-        // whose other story pin opens it again. Its start button with no companion chosen (the dungeon needs one) shows
+        // Choosing a challenge on the challenge map, as a player with a pad does: the pad hovers its menu's section (the
+        // campaign's), which deals the set's challenge cards, gives the pins the selection and hovers the first story's
+        // tab, whose Select opens the deck builder (its challenge card dealt); Cancel there goes back to the map, where
+        // the pin of a challenge that is not the story's is refused and the other story's pin opens it again. Its start button with no companion chosen (the dungeon needs one) shows
         // a warning, which the player closes, and starts nothing. The player chooses the companion mode, puts a companion
         // in its empty slot (the pad's stick onto it, then Select), then another in its place (a dungeon of one companion);
         // the start button on the nav bar starts the challenge with that companion through its setup to the map, which is
@@ -872,20 +872,24 @@ namespace Game.Tests
             }
             ChallengeMap map = ChallengeMap.Instance;
             ChallengeMapLocation[] pins = CardTableScene.Pins(new[] { first }.Concat(stories).ToArray());
-            // the start screen's menus up, then the challenge map's over them: no pin answers until a section is chosen
+            // the start screen's menus up (the player's pad touched there), then the challenge map's over them: no pin
+            // answers until a section is chosen; the pad hovers the section's button, which shows its challenges, then
+            // the nav's tab of the first not yet played (the first story)
             Until(() => MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name == "StartScreenReady");
+            PadPress(InControl.InputControlType.DPadDown);
             TheGame.Instance.SetActiveGameState<GameState_ChallengeMap>();
             List<string> left = new List<string>();
             TheGame.Instance.OnGameStateExited += a_state => left.Add(a_state.GetType().Name);
-            Frames(0.5f);
             Assert.False(Press(pins[1].Selectable));
-            Assert.True(Press(UIChallengeMapMenu.Instance.GridSelectableGroup.Selectables.Single()));
-            Frames(0.5f);
+            UISelection main = UIChallengeMapMenu.Instance.SelectableGroup.Selection;
+            Until(() => main.HoveredObject?.GetComponent<UIChallengeNavTab>() != null);
+            Assert.True(UIChallengeMapMenu.Instance.GridSelectableGroup.Selectables.Single().GetComponent<UIChallengeMapMenuButton>().IsSelected);
+            Assert.Equal("challenge_story", main.HoveredObject.GetComponent<UIChallengeNavTab>().ChallengeCardPrefab.CardData.Id);
             Assert.Equal(new[] { "challenge_first", "challenge_story", "challenge_story2" }, map.ChallengeCardContainer.Cards.Select(c => c.CardData.Id));
             bool DeckBuilderOpen() => DeckBuilder.Instance.ModeSelectableGroup.Selection.SelectedGroup == DeckBuilder.Instance.ModeSelectableGroup;
 
-            Assert.False(Press(pins[0].Selectable));
-            Assert.True(Press(pins[1].Selectable));
+            // the pad's Select on the story's tab opens the deck builder
+            PadPress(InControl.InputControlType.Action1);
             Until(DeckBuilderOpen);
             Assert.Equal("challenge_story", Challenge.Instance.Card.CardData.Id);
             Assert.Contains(Challenge.Instance.Card, DeckBuilder.Instance.ChallengeContainer.Cards);
@@ -894,6 +898,7 @@ namespace Game.Tests
             Assert.True(UISelection.TryHover(mode.Deck.Selectable));
             Assert.True(Boot.Press("Cancel"));
             Until(() => UIChallengeMapMenu.Instance.SelectableGroup.Selection.LockedGroup == UIChallengeMapMenu.Instance.SelectableGroup);
+            Assert.False(Press(pins[0].Selectable));
             Assert.True(Press(pins[2].Selectable));
             Until(DeckBuilderOpen);
             Assert.Equal("challenge_story2", Challenge.Instance.Card.CardData.Id);

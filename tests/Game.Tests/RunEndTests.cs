@@ -272,9 +272,9 @@ namespace Game.Tests
         // whose Select plays the challenge again, lost again its scores show a row a category against the best run's
         // (the restart hovered again, the last hovered); the pad moves back onto their close button, whose Select
         // closes them: the discard draws the cards into its orbit and takes each through its trigger as it passes, the
-        // challenge card is dealt back to the challenge map and the game goes through the start to it, where the
-        // challenge's section and pin answer again: the pin opens the deck builder (no companion owned), whose Cancel
-        // on the pad goes back to the map.
+        // challenge card is dealt back to the challenge map and the game goes through the start to it, where the pad
+        // reaches the challenge's section and tab again: the tab opens the deck builder (no companion owned), whose
+        // Cancel on the pad goes back to the map.
         [Fact]
         public void PostScoresTheRunAndGoesBackToTheChallengeMap()
         {
@@ -287,7 +287,7 @@ namespace Game.Tests
             Boot.Set(story, "m_isScored", true);
             CardTableScene.Furnish(story.ChallengePrefab, CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"));
             Boot.Set(ChallengeManager.Instance.ChallengeSet.ChallengeTiers.First(), "m_challengeCardLinks", new List<CardLink> { new CardLink(story) });
-            ChallengeMapLocation pin = CardTableScene.Pins(story).Single();
+            CardTableScene.Pins(story);
             ((ChallengeCard)Card.Create(story, DeckManager.Instance.PlayerChallengeHand, true)).CreateChallenge();
             CardTableTests.EnterMap();
             Card[] dealt = Map.Instance.MapLayout.Slots.SelectMany(a_slot => a_slot.Cards).ToArray();
@@ -359,13 +359,14 @@ namespace Game.Tests
             Assert.All(dealt, a_card => Assert.True(a_card == null));
             Assert.Equal(new[] { "GameState_Start", "GameState_ChallengeMap" }, entered);
             Assert.Equal(ChallengeMap.Instance.ChallengeCardContainer, Challenge.Instance.Card.Container);
-            CardTableTests.Frames(0.5f);
-            Assert.True(CardTableTests.Press(UIChallengeMapMenu.Instance.GridSelectableGroup.Selectables.Single()));
-            CardTableTests.Frames(0.5f);
-            // the player owns an encounter card (as a player owns the initial deck's) and no companion: the pin opens the
-            // deck builder with its encounter mode alone
+            // the pad hovers the section's button, which shows its challenge, then the challenge's tab
+            UISelection main = UIChallengeMapMenu.Instance.SelectableGroup.Selection;
+            CardTableTests.Until(() => main.HoveredObject?.GetComponent<UIChallengeNavTab>() != null);
+            Assert.Equal("challenge_story", main.HoveredObject.GetComponent<UIChallengeNavTab>().ChallengeCardPrefab.CardData.Id);
+            // the player owns an encounter card (as a player owns the initial deck's) and no companion: the pad's Select
+            // on the tab opens the deck builder with its encounter mode alone
             Player.Instance.DeckCardSet.AddCard(CardTableScene.EncounterCardPrefab("trap"), false);
-            Assert.True(CardTableTests.Press(pin.Selectable));
+            CardTableTests.PadPress(InControl.InputControlType.Action1);
             // the deck builder opens; the pad's Cancel (its second action) goes back to the challenge map, whose menu
             // takes the selection again
             CardTableTests.Until(() => DeckBuilder.Instance.ModeSelectableGroup.Selection.LockedGroup == DeckBuilder.Instance.ModeSelectableGroup);

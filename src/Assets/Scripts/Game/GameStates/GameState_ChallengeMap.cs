@@ -43,6 +43,14 @@ public class GameState_ChallengeMap : GameState
 		menu.Init();
 		menu.SetPrevRun(ProfileManager.Instance.Profile.LastChallengeResult);
 		menu.ResumeSelection();
+
+		// With no section shown yet, the nav has no tab to hover: once the nav has started (it makes its tabs as the map
+		// is updated), the sections' grid takes the selection, and a pad hovers its default (the first section)
+		yield return null;
+		if (menu.SelectableGroup.Selection.ControllerNavObject == null)
+		{
+			UISelection.TrySetGroup(menu.GridSelectableGroup);
+		}
 	}
 
 	// Back from the deck builder (cancelled): the menu takes the selection again, its pins and sections answer
