@@ -828,11 +828,11 @@ namespace Game.Tests
         // Choosing a challenge on the challenge map, as a player with a pad does: the pad hovers its menu's section (the
         // campaign's), which deals the set's challenge cards, gives the pins the selection and hovers the first story's
         // tab, whose Select opens the deck builder (its challenge card dealt); Cancel there goes back to the map, where
-        // the pin of a challenge that is not the story's is refused and the other story's pin opens it again. Its start button with no companion chosen (the dungeon needs one) shows
-        // a warning, which the player closes, and starts nothing. The player chooses the companion mode, puts a companion
-        // in its empty slot (the pad's stick onto it, then Select), then another in its place (a dungeon of one companion);
-        // the start button on the nav bar starts the challenge with that companion through its setup to the map, which is
-        // dealt.
+        // the pin of a challenge that is not the story's is refused and the other story's pin opens it again. Its start
+        // button with no companion chosen (the dungeon needs one) shows a warning, which the player closes, and starts
+        // nothing. The player chooses the companion mode, puts a companion in its empty slot (the pad's stick onto it,
+        // then Select), then another in its place (a dungeon of one companion); the start button on the nav bar starts the
+        // challenge with that companion through its setup to the map, which is dealt.
         [Fact]
         public void ChoosingAChallengeOpensTheDeckBuilderAndStartsIt()
         {
