@@ -1,9 +1,10 @@
 // Stand-in for Unity's animation: the Animator with its parameters and states, animator controllers, clips,
 // animation events, the legacy Animation component and the Playables graph. No pose is computed: an Animator's
 // parameters read back what was set; with a controller its base layer plays the controller's states on the frame
-// loop's clock (a trigger takes its state, a clip's end goes on to the next; a 1D blend state weighs its clips by a float
-// parameter), sends the clips' events and, each frame, OnAnimatorMove with the root motion of the clips played (their
-// average speed); a legacy animation plays for its clip's length on the game clock.
+// loop's clock (a trigger takes its state, a clip's end goes on to the next, out of a sub-state machine telling its
+// behaviours; a 1D blend state weighs its clips by a float parameter), sends the clips' events and, each frame,
+// OnAnimatorMove with the root motion of the clips played (their average speed); a legacy animation plays for its
+// clip's length on the game clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,6 +60,8 @@ namespace UnityEngine
             public string parameter;
             public float[] thresholds;
             public AnimationClip[] clips;
+            // The sub-state machine the state lies in (none: the layer's own).
+            public string machine;
 
             // The clips played at the parameter's value and their weights: the one clip, or the blend's two clips
             // about the value (the end one alone beyond either end), as a 1D blend tree weighs them.
@@ -73,6 +76,8 @@ namespace UnityEngine
         }
 
         public List<State> states = new List<State>();
+        // The behaviours the editor puts on a sub-state machine, by its name.
+        public Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
 
         public AnimationClip[] animationClips { get { return states.SelectMany(s => s.clips ?? new[] { s.clip }).ToArray(); } }
 
@@ -94,6 +99,13 @@ namespace UnityEngine
         {
             return states.Find(s => Animator.StringToHash(s.name) == hash || Animator.StringToHash("Base Layer." + s.name) == hash);
         }
+    }
+
+    // A behaviour on a state machine of a controller: the animator tells it when it leaves the state machine for a
+    // state outside it (through its exit).
+    public class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
     public class AnimationEvent
@@ -271,6 +283,10 @@ namespace UnityEngine
                     info.length = length;
                     m_states[0] = info;
                     return;
+                }
+                if (state.machine != null && next.machine != state.machine && controller.behaviours.TryGetValue(state.machine, out List<StateMachineBehaviour> exited))
+                {
+                    foreach (StateMachineBehaviour behaviour in exited) { behaviour.OnStateMachineExit(this, StringToHash("Base Layer." + state.machine)); }
                 }
                 Enter(next);
                 time = to - length;

@@ -265,18 +265,46 @@ namespace Game.Tests
             return mode;
         }
 
+        // The challenge map's unlock sequence plays on its own object's model and animator, whose clips' events call
+        // its steps: the controller's start_dlc state machine (its exit handed on) runs a clip of the steps, two
+        // unlocks and two new locked challenges at most (no set here holds more), then leaves for an idle state.
+        static void UnlockSequence(ChallengeMapUnlockSequence a_sequence)
+        {
+            Model model = (Model)Boot.EditorDefaults(a_sequence.gameObject.AddComponent<Model>());
+            model.Animator = a_sequence.gameObject.AddComponent<Animator>();
+            a_sequence.gameObject.AddComponent<AnimatorEvents>();
+            Boot.Set(a_sequence, "m_animatedProp", Boot.EditorDefaults(a_sequence.gameObject.AddComponent<AnimatedProp>()));
+            string[] steps = new[] { "Completion_NavStart", "Completion_UnlockToken", "Completion_Location" }
+                .Concat(Enumerable.Repeat("NextUnlock", 2)).Concat(Enumerable.Repeat("NextLockedTier", 2))
+                .Concat(new[] { "Completion_Lighting", "Completion_Map", "End" }).ToArray();
+            AnimationClip clip = new AnimationClip { name = "start_dlc", length = steps.Length * 0.1f };
+            for (int i = 0; i < steps.Length; i++) clip.AddEvent(new AnimationEvent { functionName = steps[i], time = i * 0.1f });
+            RuntimeAnimatorController controller = new RuntimeAnimatorController { name = "ChallengeMapUnlock" };
+            controller.AddState(new AnimationClip { name = "Idle", length = 1f }, null, "Idle");
+            controller.AddState(clip, "start_dlc", "Idle").machine = "start_dlc";
+            controller.behaviours["start_dlc"] = new List<StateMachineBehaviour> { ScriptableObject.CreateInstance<AnimatorStateMachineEvents>() };
+            model.Animator.runtimeAnimatorController = controller;
+        }
+
         // The challenge map's pins, a challenge each (a model that frosts when locked), under the map that lists them in
         // its group (filled while it sleeps).
         public static ChallengeMapLocation[] Pins(params ChallengeCard[] a_cards)
         {
             ChallengeMap map = ChallengeMap.Instance;
             map.gameObject.SetActive(false);
+            // a pin idles, and once unlocked lands (its clip's effect_land event)
+            RuntimeAnimatorController landing = new RuntimeAnimatorController { name = "ChallengeMapLocation" };
+            landing.AddState(new AnimationClip { name = "Idle", length = 1f }, null, "Idle");
+            AnimationClip unlock = new AnimationClip { name = "Unlock", length = 0.5f };
+            unlock.AddEvent(new AnimationEvent { functionName = "OnEvent", stringParameter = "effect_land", time = 0.4f });
+            landing.AddState(unlock, "Unlock", "Idle");
             ChallengeMapLocation[] pins = a_cards.Select(a_card =>
             {
                 ChallengeMapLocation pin = Boot.Child<ChallengeMapLocation>(map, a_card.name);
                 Boot.Set(pin, "m_challengeCardPrefab", a_card);
                 Fill(pin, pin, 1);
                 Boot.Animated(pin.AnimatedProp);
+                pin.AnimatedProp.Animator.runtimeAnimatorController = landing;
                 On<ChallengeMapLocationModelSwitcher>(pin.AnimatedProp);
                 Boot.EditorDefaults(Boot.ChildObject(pin.AnimatedProp, "Mesh").AddComponent<MeshRenderer>().gameObject.AddComponent<ShaderPropertyTween>());
                 return pin;
@@ -306,7 +334,9 @@ namespace Game.Tests
             wheel.SelectableGroup.Selectables.Add(wheel.SelectableGroup.DefaultSelectable = Boot.Child<UISelectable>(wheel, "Spin"));
             Map map = Add<Map>();
             On<UISelectableGroup>(map);
-            ChallengeMapMenu(Add<ChallengeMap>());
+            ChallengeMap challengeMap = Add<ChallengeMap>();
+            ChallengeMapMenu(challengeMap);
+            UnlockSequence(challengeMap.UnlockSequence);
             On<DeckTamperer>(Add<CardTableManager>());
             // the dealer's model plays each of its animations once, then idles
             RuntimeAnimatorController dealing = new RuntimeAnimatorController { name = "Dealer" };

@@ -377,6 +377,59 @@ namespace Game.Tests
             Assert.False(MenuManager.Instance.DeckBuilderSelectModeMenu.gameObject.activeSelf);
         }
 
+        // A story challenge won, whose win unlocks the next tier's challenge: once the scoreboard is closed with the
+        // pad, the challenge map plays its unlock sequence to its end (its state machine left), the tabs unlocked; the
+        // pad hovers a tab, and its Select on the next challenge opens the deck builder for it. The last result is
+        // cleared.
+        [Fact]
+        public void WonRunUnlocksTheNextChallengeOnTheChallengeMap()
+        {
+            CardTableScene.Build();
+            CardTableScene.Scene<CardTableChallengeProps>();
+            ChallengeCard story = CardTableScene.CardPrefab<ChallengeCard>("challenge_story");
+            ChallengeCard next = CardTableScene.CardPrefab<ChallengeCard>("challenge_next");
+            foreach (ChallengeCard card in new[] { story, next })
+            {
+                card.ChallengePrefab = CardTableScene.Prefab<Challenge>(card.name);
+                card.ChallengePrefab.Data.Id = card.name;
+                card.ChallengePrefab.Data.Story = true;
+                Boot.Set(card, "m_isScored", true);
+            }
+            Card[] encounters = { CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold") };
+            CardTableScene.Furnish(story.ChallengePrefab, encounters);
+            CardTableScene.Furnish(next.ChallengePrefab, encounters);
+            ChallengeSet set = ChallengeManager.Instance.ChallengeSet;
+            Boot.Set(set.ChallengeTiers.First(), "m_challengeCardLinks", new List<CardLink> { new CardLink(story) });
+            ChallengeTier tier = (ChallengeTier)Boot.EditorDefaults(set.gameObject.AddComponent<ChallengeTier>());
+            Boot.Set(tier, "m_requisite", 1);
+            Boot.Set(tier, "m_challengeCardLinks", new List<CardLink> { new CardLink(next) });
+            set.Init();
+            CardTableScene.Pins(story, next);
+            ((ChallengeCard)Card.Create(story, DeckManager.Instance.PlayerChallengeHand, true)).CreateChallenge();
+            CardTableTests.EnterMap();
+
+            Challenge.Instance.SetStatus(Challenge.StatusType.Success);
+            Assert.True(Player.Instance.TryEndRun());
+            UISelection dialog = UISelectionManager.GetSelection(SelectionCategory.Dialogue);
+            CardTableTests.Until(() => dialog.HoveredObject != null);
+            Assert.Equal("ScoresClose", dialog.HoveredObject.name);
+            CardTableTests.PadPress(InControl.InputControlType.Action1);
+            CardTableTests.Until(() => TheGame.ActiveGameState is GameState_ChallengeMap);
+            Assert.Equal("challenge_story", ProfileManager.Instance.Profile.LastChallengeResult.ChallengeId);
+
+            UISelection main = UIChallengeMapMenu.Instance.SelectableGroup.Selection;
+            CardTableTests.Until(() => main.HoveredObject?.GetComponent<UIChallengeNavTab>() != null);
+            Assert.Null(ProfileManager.Instance.Profile.LastChallengeResult);
+            UIChallengeNavTab[] tabs = UIChallengeMapMenu.Instance.GetComponentsInChildren<UIChallengeNavTab>();
+            Assert.Equal(new[] { "challenge_story", "challenge_next" }, tabs.Where(a_tab => !a_tab.Locked).Select(a_tab => a_tab.ChallengeCardPrefab.name));
+            Assert.Same(next, main.HoveredObject.GetComponent<UIChallengeNavTab>().ChallengeCardPrefab);
+            // the player owns an encounter card (as a player owns the initial deck's): the deck builder shows its mode
+            Player.Instance.DeckCardSet.AddCard(CardTableScene.EncounterCardPrefab("trap"), false);
+            CardTableTests.PadPress(InControl.InputControlType.Action1);
+            CardTableTests.Until(() => DeckBuilder.Instance.ModeSelectableGroup.Selection.LockedGroup == DeckBuilder.Instance.ModeSelectableGroup);
+            Assert.Equal("challenge_next", Challenge.Instance.Card.CardData.Id);
+        }
+
         // Back at the start with challenges played and no tokens waiting, the attract screen deals a card per
         // campaign challenge (the first scene's and three more), the attract camera, music and menu come up, and its
         // start button is the one that answers.

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Sits on a model's Animator and hands on what the Animator reports: the animation events of its clips, and
-/// (through the AnimatorProxy) the states it leaves.
+/// Sits on a model's Animator and hands on what the Animator reports: the animation events of its clips,
+/// (through the AnimatorProxy) the states it leaves, and (through AnimatorStateMachineEvents) the state machines it
+/// leaves.
 /// </summary>
 public class AnimatorEvents : MonoBehaviour
 {
@@ -50,5 +51,11 @@ public class AnimatorEvents : MonoBehaviour
     {
         if (OnStateExit != null)
             OnStateExit(a_stateInfo);
+    }
+
+    public void StateMachineExited(int a_stateMachinePathHash)
+    {
+        if (OnStateMachineExit != null)
+            OnStateMachineExit(a_stateMachinePathHash);
     }
 }
