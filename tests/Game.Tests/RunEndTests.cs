@@ -92,6 +92,18 @@ namespace Game.Tests
             }));
         }
 
+        // A scored story challenge's card prefab, its challenge's dungeon dealt from the given encounter cards.
+        private static ChallengeCard ScoredStory(string a_id, params Card[] a_encounters)
+        {
+            ChallengeCard card = CardTableScene.CardPrefab<ChallengeCard>(a_id);
+            card.ChallengePrefab = CardTableScene.Prefab<Challenge>(a_id);
+            card.ChallengePrefab.Data.Id = a_id;
+            card.ChallengePrefab.Data.Story = true;
+            Boot.Set(card, "m_isScored", true);
+            CardTableScene.Furnish(card.ChallengePrefab, a_encounters);
+            return card;
+        }
+
         // A challenge card prefab, known to the asset libraries by its id (the one they know, if they do).
         private static ChallengeCard ChallengeCardPrefab(string a_id)
         {
@@ -280,12 +292,7 @@ namespace Game.Tests
         {
             CardTableScene.Build();
             CardTableScene.Scene<CardTableChallengeProps>();
-            ChallengeCard story = CardTableScene.CardPrefab<ChallengeCard>("challenge_story");
-            story.ChallengePrefab = CardTableScene.Prefab<Challenge>("challenge_story");
-            story.ChallengePrefab.Data.Id = "challenge_story";
-            story.ChallengePrefab.Data.Story = true;
-            Boot.Set(story, "m_isScored", true);
-            CardTableScene.Furnish(story.ChallengePrefab, CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"));
+            ChallengeCard story = ScoredStory("challenge_story", CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold"));
             Boot.Set(ChallengeManager.Instance.ChallengeSet.ChallengeTiers.First(), "m_challengeCardLinks", new List<CardLink> { new CardLink(story) });
             CardTableScene.Pins(story);
             ((ChallengeCard)Card.Create(story, DeckManager.Instance.PlayerChallengeHand, true)).CreateChallenge();
@@ -386,18 +393,8 @@ namespace Game.Tests
         {
             CardTableScene.Build();
             CardTableScene.Scene<CardTableChallengeProps>();
-            ChallengeCard story = CardTableScene.CardPrefab<ChallengeCard>("challenge_story");
-            ChallengeCard next = CardTableScene.CardPrefab<ChallengeCard>("challenge_next");
-            foreach (ChallengeCard card in new[] { story, next })
-            {
-                card.ChallengePrefab = CardTableScene.Prefab<Challenge>(card.name);
-                card.ChallengePrefab.Data.Id = card.name;
-                card.ChallengePrefab.Data.Story = true;
-                Boot.Set(card, "m_isScored", true);
-            }
             Card[] encounters = { CardTableScene.EncounterCardPrefab("food"), CardTableScene.EncounterCardPrefab("gold") };
-            CardTableScene.Furnish(story.ChallengePrefab, encounters);
-            CardTableScene.Furnish(next.ChallengePrefab, encounters);
+            ChallengeCard story = ScoredStory("challenge_story", encounters), next = ScoredStory("challenge_next", encounters);
             ChallengeSet set = ChallengeManager.Instance.ChallengeSet;
             Boot.Set(set.ChallengeTiers.First(), "m_challengeCardLinks", new List<CardLink> { new CardLink(story) });
             ChallengeTier tier = (ChallengeTier)Boot.EditorDefaults(set.gameObject.AddComponent<ChallengeTier>());
