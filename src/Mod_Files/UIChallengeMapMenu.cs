@@ -301,6 +301,15 @@ public class UIChallengeMapMenu : MonoBehaviour
         }
     }
 
+    // Shows the section already shown again, as a player's choice of it does: the map takes in the run just done
+    public void RefreshCurrentSection()
+    {
+        if (m_currentSelection != null)
+        {
+            SetSection(m_currentSelection.Section);
+        }
+    }
+
     public void HighlightCurrentSection()
     {
         if (m_currentSelection != null)

@@ -189,6 +189,24 @@ namespace Game.Tests
             return card;
         }
 
+        // A companion the player has won in a_source (the challenge its card names as its source), of its own kind (its
+        // spawner's AI a companion of that type), which gives it its own slot.
+        public static void Companion(string a_id, CompanionType a_type, ChallengeCard a_source)
+        {
+            CompanionCard companion = CardPrefab<CompanionCard>(a_id);
+            companion.Sources.Add(new CardLink(a_source));
+            AIRef ai = Prefab<AIRef>(a_id);
+            ai.AssetId = a_id;
+            Boot.Set(ai, "m_assetGuid", a_id);
+            Boot.Set(ai.gameObject.AddComponent<CompanionRef>(), "m_companionType", a_type);
+            AssetManager.Instance.AIRefs.Add(ai);
+            AISpawner.Template template = new AISpawner.Template();
+            Boot.Set(template, "m_refLink", new AIRefLink { Id = a_id, AssetGuid = a_id });
+            companion.AISpawnerPrefab = Prefab<AISpawnerSimple>(a_id);
+            Boot.Set(companion.AISpawnerPrefab, "m_templates", new[] { template });
+            Player.Instance.DeckCardSet.AddCard(companion, false);
+        }
+
         // The equipment prefab that an equipment card's reference links to (in its field a_link): a blank one in its bundle.
         public static TEquipment BlankEquipment<TEquipment>(EquipmentCard a_card, string a_link) where TEquipment : Equipment
         {
@@ -883,23 +901,9 @@ namespace Game.Tests
             foreach (string f in new[] { "m_dungeonPrefab", "m_defaultEquipmentLink", "m_localDecks" })
                 Boot.Set(stories[1].ChallengePrefab, f, typeof(Challenge).GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(stories[0].ChallengePrefab));
             Boot.Set(ChallengeManager.Instance.ChallengeSet.ChallengeTiers.First(), "m_challengeCardLinks", new[] { first }.Concat(stories).Select(c => new CardLink(c)).ToList());
-            // two companions the player has won in the first story (the challenge their cards name as their source), each
-            // of its own kind (its spawner's AI a companion of that type), which gives it its own slot
+            // two companions the player has won in the first story, each of its own kind
             foreach ((string id, CompanionType type) in new[] { ("boar", CompanionType.Colbjorn), ("wolf", CompanionType.Ariadne) })
-            {
-                CompanionCard companion = CardTableScene.CardPrefab<CompanionCard>(id);
-                companion.Sources.Add(new CardLink(stories[0]));
-                AIRef ai = CardTableScene.Prefab<AIRef>(id);
-                ai.AssetId = id;
-                Boot.Set(ai, "m_assetGuid", id);
-                Boot.Set(ai.gameObject.AddComponent<CompanionRef>(), "m_companionType", type);
-                AssetManager.Instance.AIRefs.Add(ai);
-                AISpawner.Template template = new AISpawner.Template();
-                Boot.Set(template, "m_refLink", new AIRefLink { Id = id, AssetGuid = id });
-                companion.AISpawnerPrefab = CardTableScene.Prefab<AISpawnerSimple>(id);
-                Boot.Set(companion.AISpawnerPrefab, "m_templates", new[] { template });
-                Player.Instance.DeckCardSet.AddCard(companion, false);
-            }
+                CardTableScene.Companion(id, type, stories[0]);
             ChallengeMap map = ChallengeMap.Instance;
             ChallengeMapLocation[] pins = CardTableScene.Pins(new[] { first }.Concat(stories).ToArray());
             // the start screen's menus up (the player's pad touched there), then the challenge map's over them: no pin

@@ -384,10 +384,10 @@ namespace Game.Tests
             Assert.False(MenuManager.Instance.DeckBuilderSelectModeMenu.gameObject.activeSelf);
         }
 
-        // A story challenge won, whose win unlocks the next tier's challenge: once the scoreboard is closed with the
-        // pad, the challenge map plays its unlock sequence to its end (its state machine left), the tabs unlocked; the
-        // pad hovers a tab, and its Select on the next challenge opens the deck builder for it. The last result is
-        // cleared.
+        // A story challenge chosen on the challenge map and won, whose win unlocks the next tier's challenge: once the
+        // scoreboard is closed with the pad, the challenge map shows its section again and plays its unlock sequence to
+        // its end (its state machine left), the tabs unlocked; the pad moves to the next challenge's tab, and its Select
+        // opens the deck builder for it. The last result is cleared.
         [Fact]
         public void WonRunUnlocksTheNextChallengeOnTheChallengeMap()
         {
@@ -402,8 +402,20 @@ namespace Game.Tests
             Boot.Set(tier, "m_challengeCardLinks", new List<CardLink> { new CardLink(next) });
             set.Init();
             CardTableScene.Pins(story, next);
-            ((ChallengeCard)Card.Create(story, DeckManager.Instance.PlayerChallengeHand, true)).CreateChallenge();
-            CardTableTests.EnterMap();
+            // the player owns a companion won in the story; the pad touched at the start screen hovers, on the challenge
+            // map, the section, then the story's tab; its Select opens the deck builder, the companion its deck's one
+            // choice, and its third action starts the run
+            CardTableScene.Companion("boar", CompanionType.Colbjorn, story);
+            CardTableTests.Until(() => MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name == "StartScreenReady");
+            CardTableTests.PadPress(InControl.InputControlType.DPadDown);
+            TheGame.SetActiveGameState<GameState_ChallengeMap>();
+            UISelection main = UIChallengeMapMenu.Instance.SelectableGroup.Selection;
+            CardTableTests.Until(() => main.HoveredObject?.GetComponent<UIChallengeNavTab>() != null);
+            Assert.Same(story, main.HoveredObject.GetComponent<UIChallengeNavTab>().ChallengeCardPrefab);
+            CardTableTests.PadPress(InControl.InputControlType.Action1);
+            CardTableTests.Until(() => DeckBuilder.Instance.ModeSelectableGroup.Selection.SelectedGroup == DeckBuilder.Instance.ModeSelectableGroup);
+            CardTableTests.PadPress(InControl.InputControlType.Action3);
+            CardTableTests.Until(() => TheGame.ActiveGameState is GameState_Map && CardTableTests.MapDealt());
 
             Challenge.Instance.SetStatus(Challenge.StatusType.Success);
             Assert.True(Player.Instance.TryEndRun());
@@ -414,11 +426,14 @@ namespace Game.Tests
             CardTableTests.Until(() => TheGame.ActiveGameState is GameState_ChallengeMap);
             Assert.Equal("challenge_story", ProfileManager.Instance.Profile.LastChallengeResult.ChallengeId);
 
-            UISelection main = UIChallengeMapMenu.Instance.SelectableGroup.Selection;
-            CardTableTests.Until(() => main.HoveredObject?.GetComponent<UIChallengeNavTab>() != null);
-            Assert.Null(ProfileManager.Instance.Profile.LastChallengeResult);
+            // the map shows its section again: its unlock sequence runs to its end, which clears the last result
+            CardTableTests.Until(() => ProfileManager.Instance.Profile.LastChallengeResult == null && main.HoveredObject?.GetComponent<UIChallengeNavTab>() != null);
             UIChallengeNavTab[] tabs = UIChallengeMapMenu.Instance.GetComponentsInChildren<UIChallengeNavTab>();
             Assert.Equal(new[] { "challenge_story", "challenge_next" }, tabs.Where(a_tab => !a_tab.Locked).Select(a_tab => a_tab.ChallengeCardPrefab.name));
+            // the tab hovered is the one chosen before the run (the nav's history of the session); the d-pad moves on to
+            // the next challenge's
+            Assert.Same(story, main.HoveredObject.GetComponent<UIChallengeNavTab>().ChallengeCardPrefab);
+            CardTableTests.PadPress(InControl.InputControlType.DPadRight);
             Assert.Same(next, main.HoveredObject.GetComponent<UIChallengeNavTab>().ChallengeCardPrefab);
             // the player owns an encounter card (as a player owns the initial deck's): the deck builder shows its mode
             Player.Instance.DeckCardSet.AddCard(CardTableScene.EncounterCardPrefab("trap"), false);

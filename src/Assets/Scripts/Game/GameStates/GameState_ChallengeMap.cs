@@ -38,11 +38,13 @@ public class GameState_ChallengeMap : GameState
 		}
 
 		// The menu (awake once pushed) lists its sections and takes the selection from the state before (locked or
-		// blocked); the section the player picks shows its challenges on the map, after the unlocks of the run just done
+		// blocked); the section the player picks (or the one shown before a run) shows its challenges on the map, after
+		// the unlocks of the run just done
 		UIChallengeMapMenu menu = UIChallengeMapMenu.Instance;
 		menu.Init();
 		menu.SetPrevRun(ProfileManager.Instance.Profile.LastChallengeResult);
 		menu.ResumeSelection();
+		menu.RefreshCurrentSection();
 
 		// With no section shown yet, the nav has no tab to hover: once the nav has started (it makes its tabs as the map
 		// is updated), the sections' grid takes the selection, and a pad hovers its default (the first section)
