@@ -385,9 +385,9 @@ namespace Game.Tests
         }
 
         // A story challenge chosen on the challenge map and won, whose win unlocks the next tier's challenge: once the
-        // scoreboard is closed with the pad, the challenge map shows its section again and plays its unlock sequence to
-        // its end (its state machine left), the tabs unlocked; the pad moves to the next challenge's tab, and its Select
-        // opens the deck builder for it. The last result is cleared.
+        // scoreboard is closed with the pad, the challenge map shows its section again and plays its unlock sequence
+        // to its end (its state machine left), the tabs unlocked; the pad moves to the next challenge's tab, and its
+        // Select opens the deck builder for it. The last result is cleared.
         [Fact]
         public void WonRunUnlocksTheNextChallengeOnTheChallengeMap()
         {
@@ -402,9 +402,9 @@ namespace Game.Tests
             Boot.Set(tier, "m_challengeCardLinks", new List<CardLink> { new CardLink(next) });
             set.Init();
             CardTableScene.Pins(story, next);
-            // the player owns a companion won in the story; the pad touched at the start screen hovers, on the challenge
-            // map, the section, then the story's tab; its Select opens the deck builder, the companion its deck's one
-            // choice, and its third action starts the run
+            // the player owns a companion won in the story; the pad touched at the start screen hovers, on the
+            // challenge map, the section, then the story's tab; its Select opens the deck builder, the companion its
+            // deck's one choice, and its third action starts the run
             CardTableScene.Companion("boar", CompanionType.Colbjorn, story);
             CardTableTests.Until(() => MenuManager.Instance.CurrentMenu(MenuManager.StackPriority.Primary).name == "StartScreenReady");
             CardTableTests.PadPress(InControl.InputControlType.DPadDown);
@@ -430,8 +430,8 @@ namespace Game.Tests
             CardTableTests.Until(() => ProfileManager.Instance.Profile.LastChallengeResult == null && main.HoveredObject?.GetComponent<UIChallengeNavTab>() != null);
             UIChallengeNavTab[] tabs = UIChallengeMapMenu.Instance.GetComponentsInChildren<UIChallengeNavTab>();
             Assert.Equal(new[] { "challenge_story", "challenge_next" }, tabs.Where(a_tab => !a_tab.Locked).Select(a_tab => a_tab.ChallengeCardPrefab.name));
-            // the tab hovered is the one chosen before the run (the nav's history of the session); the d-pad moves on to
-            // the next challenge's
+            // the tab hovered is the one chosen before the run (the nav's history of the session); the d-pad moves on
+            // to the next challenge's
             Assert.Same(story, main.HoveredObject.GetComponent<UIChallengeNavTab>().ChallengeCardPrefab);
             CardTableTests.PadPress(InControl.InputControlType.DPadRight);
             Assert.Same(next, main.HoveredObject.GetComponent<UIChallengeNavTab>().ChallengeCardPrefab);
