@@ -435,8 +435,6 @@ namespace Game.Tests
             Assert.Same(story, main.HoveredObject.GetComponent<UIChallengeNavTab>().ChallengeCardPrefab);
             CardTableTests.PadPress(InControl.InputControlType.DPadRight);
             Assert.Same(next, main.HoveredObject.GetComponent<UIChallengeNavTab>().ChallengeCardPrefab);
-            // the player owns an encounter card (as a player owns the initial deck's): the deck builder shows its mode
-            Player.Instance.DeckCardSet.AddCard(CardTableScene.EncounterCardPrefab("trap"), false);
             CardTableTests.PadPress(InControl.InputControlType.Action1);
             CardTableTests.Until(() => DeckBuilder.Instance.ModeSelectableGroup.Selection.LockedGroup == DeckBuilder.Instance.ModeSelectableGroup);
             Assert.Equal("challenge_next", Challenge.Instance.Card.CardData.Id);
