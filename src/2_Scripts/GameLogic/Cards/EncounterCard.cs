@@ -651,7 +651,7 @@ public class EncounterCard : Card, IEncounterSource
     public bool HasActionTask< T >()
     {
         var type =  typeof( T );
-        return m_taskTypes != null && m_taskTypes . Any( t => t . SystemType . IsAssignableFrom( type ) );
+        return m_taskTypes != null && m_taskTypes . Any( t => type . IsAssignableFrom( t . SystemType ) );
     }
 
     private void Reveal()
