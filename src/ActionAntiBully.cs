@@ -84,6 +84,7 @@ public class ActionAntiBully : Fentera.Action
 
         float rnd = UnityEngine.Random.Range(0.0f, totalWeight);
         float tmp = 0.0f;
+        m_option = null;
         foreach (Option option in m_options)
         {
             if (!CheckOption(option, playerHandedness, lastHitByPlayer, canBlock, isAttacker))
@@ -96,7 +97,7 @@ public class ActionAntiBully : Fentera.Action
             }
         }
         
-        if (m_option.Immediate)
+        if (m_option != null && m_option.Immediate)
         {
             Actor.PostStimulus(new StimulusAntiBully(m_option.Action));
         }
@@ -128,7 +129,8 @@ public class ActionAntiBully : Fentera.Action
     
     void OnAnimationExit(AnimatorStateInfo? a_stateInfo)
     {
-        Actor.PostStimulus(new StimulusAntiBully(m_option.Action));
+        if (m_option != null)
+            Actor.PostStimulus(new StimulusAntiBully(m_option.Action));
         Complete();
     }
     
