@@ -559,7 +559,7 @@ public class ActionMeleeCorruptedTank : Fentera.Action, IActionParry, IActionRes
 
 	public bool IsBlockable
 	{
-		get { return m_isBlockable && m_controller.IgnoreHits == 0; }
+		get { return m_isBlockable && m_controller.IgnoreHits <= 1; }
 	}
 
 	public bool IsInterceptable
