@@ -407,6 +407,8 @@ public class ActionMoveAIZombie : Fentera.Action
 		m_currentState = State.Move;
 		m_stateTime = Time.time;
 
+		m_toRotation = null;
+
 		m_stateFraction = Random.value;
 	}
 
@@ -451,6 +453,8 @@ public class ActionMoveAIZombie : Fentera.Action
 	{
 		m_currentState = State.Flee;
 		m_stateTime = Time.time;
+
+		m_toRotation = null;
 
 		m_stateFraction = Random.value;
 	}
@@ -1090,7 +1094,7 @@ public class ActionMoveAIZombie : Fentera.Action
 			if (m_controller.PoliteCombat == false)
 			{
 				// Begin moving only when proper distance away.
-				if (distance > (target.Radius + m_targetable.Radius + 0.5f))
+				if (distance > (target.Radius + m_targetable.Radius + 1.0f))
 				{
 					SetIdleToMove();
 					return true;
