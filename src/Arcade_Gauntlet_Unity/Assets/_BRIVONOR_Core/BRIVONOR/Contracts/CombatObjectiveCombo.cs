@@ -1,4 +1,5 @@
 using ParadoxNotion.Design;
+using System.Collections.Generic;
 
 
 [System.Serializable]
@@ -19,6 +20,7 @@ public class CombatObjectiveCombo : CombatObjective {
     [UnityEngine.SerializeField] public int m_requiredCombo;
     [UnityEngine.SerializeField] public bool m_invulnerableEnemies = true;
     private int m_highestCombo = 0;
+    private List<AISpawner> m_spawners = new List<AISpawner>();
     #endregion
 
     #region CombatObjectiveCombo_protected_methods
@@ -40,6 +42,11 @@ public class CombatObjectiveCombo : CombatObjective {
             m_combatEncounter.OnEnemySpawnerCreated -= OnSpawnerCreated;
         }
 
+        foreach (AISpawner spawner in m_spawners) {
+            spawner.OnAISpawned -= OnAISpawned;
+        }
+        m_spawners.Clear();
+
         PlayerController.Instance.Combat.ComboCounterChanged -= OnPlayerComboCounterChanged;
     }
     #endregion
@@ -51,7 +58,7 @@ public class CombatObjectiveCombo : CombatObjective {
             m_highestCombo = a_comboCounter;
         }
 
-        if (m_highestCombo > m_requiredCombo && OnObjectiveComplete != null) {
+        if (m_highestCombo >= m_requiredCombo && OnObjectiveComplete != null) {
             CombatEncounter.CompleteContext completeContext = new CombatEncounter.CompleteContext {
                 FinalObject = null,
                 FinalEffectContainer = null,
@@ -64,6 +71,7 @@ public class CombatObjectiveCombo : CombatObjective {
 
     private void OnSpawnerCreated(AISpawner a_spawner) {
         a_spawner.OnAISpawned += OnAISpawned;
+        m_spawners.Add(a_spawner);
     }
 
     private void OnAISpawned(AI a_ai) {
