@@ -60,6 +60,10 @@ public class UIVariableStringSplitter : MonoBehaviour
 
 			UILabel prefab;
 			UILabel label;
+			if (i < m_splitLabels.Count && (m_splitLabels[i].PairContainer == null) != (substring.PairContainer == null))
+			{
+				RemoveLabelsFrom(i);
+			}
 			if (i >= m_splitLabels.Count)
 			{
 				prefab = substring.PairContainer == null ? m_labelPrefab : m_variableLabelPrefab;
@@ -70,7 +74,10 @@ public class UIVariableStringSplitter : MonoBehaviour
 
 			var splitLabel = m_splitLabels[i];
 			splitLabel.Label.text = substring.String;
+			splitLabel.PairContainer = substring.PairContainer;
 		}
+
+		RemoveLabelsFrom(substrings.Count);
 
 		m_table.Reposition();
 
@@ -89,6 +96,18 @@ public class UIVariableStringSplitter : MonoBehaviour
 		}
 
 		m_widget.ResetAndUpdateAnchors();
+	}
+
+	private void RemoveLabelsFrom(int a_index)
+	{
+		for (int i = m_splitLabels.Count - 1; i >= a_index; i--)
+		{
+			UnityEngine.Object.DestroyImmediate(m_splitLabels[i].Label.gameObject);
+		}
+		if (a_index < m_splitLabels.Count)
+		{
+			m_splitLabels.RemoveRange(a_index, m_splitLabels.Count - a_index);
+		}
 	}
 
 	private List<Substring> GetSubstrings(VariableString a_variableString, StringLibrary a_stringLibrary)
