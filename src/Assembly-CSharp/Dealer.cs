@@ -283,6 +283,10 @@ public class Dealer : AnimatedProp
         {
             StopCoroutine(m_twitchEnvironmentCoroutine);
             m_twitchEnvironmentCoroutine = null;
+
+            var camera = UI3D.Instance.UICamera.GetComponent<Sapphire.PostProcess.HoFUberPostProcessing>();
+            camera.EnableOverlayTexture = false;
+            camera.OverlayTexture = null;
         }
 
         foreach (var material in m_twitchEnvironmentMaterials)
