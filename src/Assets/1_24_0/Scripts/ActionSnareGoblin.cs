@@ -315,6 +315,9 @@ public class ActionSnareGoblin : Action, IActionCondition, ICombatEffectContaine
          {
             animatorMove.OnMove -= OnDeltaMove;
          }
+
+         var animatorEvents = AnimatorEvents.Get(animator);
+         animatorEvents.OnAnimationEvent -= OnAnimationEvent;
       }
 
       var navMeshAgent = NavMeshAgent;
