@@ -38,6 +38,10 @@ public class DebugMenu_Achievements : MonoBehaviour
 		for (int i = 0; i < achievements.Length; i++)
 		{
 			Achievement achievement = achievements[i];
+			if (achievement == null)
+			{
+				continue;
+			}
 
 			bool isUnlockedBoolVal = achievement.IsUnlocked;
 			string actionText = isUnlockedBoolVal ? "Lock" : "Unlock";

@@ -70,7 +70,7 @@ public class AchievementLoader : MonoBehaviour
         if (m_instancedAchievements == null)
             return null;
 
-        return m_instancedAchievements.FirstOrDefault(ach => ach.Id == baseId);
+        return m_instancedAchievements.FirstOrDefault(ach => ach != null && ach.Id == baseId);
     }
 
     public Achievement GetAchievement(int index)
@@ -93,6 +93,8 @@ public class AchievementLoader : MonoBehaviour
         {
             foreach (Achievement achievement in m_instancedAchievements)
             {
+                if (achievement == null)
+                    continue;
                 achievement.IsUnlocked = false;
                 achievement.Load();
             }
@@ -105,6 +107,8 @@ public class AchievementLoader : MonoBehaviour
         {
             foreach (Achievement achievement in m_instancedAchievements)
             {
+                if (achievement == null)
+                    continue;
                 achievement.Unload();
             }
         }
@@ -116,7 +120,7 @@ public class AchievementLoader : MonoBehaviour
         {
             foreach (Achievement achievement in m_instancedAchievements)
             {
-                if (achievement.IsUnlocked)
+                if (achievement != null && achievement.IsUnlocked)
                 {
                     achievement.Unload();
                 }
@@ -130,6 +134,8 @@ public class AchievementLoader : MonoBehaviour
         {
             foreach (Achievement achievement in m_instancedAchievements)
             {
+                if (achievement == null)
+                    continue;
                 achievement.InitialCheckCompletion();
             }
         }

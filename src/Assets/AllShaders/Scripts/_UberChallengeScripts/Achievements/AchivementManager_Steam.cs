@@ -36,6 +36,8 @@ public class AchievementManager_Steam : AchievementManager
                 for (int i = 0; i < achievementCount; i++)
                 {
                     Achievement achievement = GetAchievement(i);
+                    if (achievement == null)
+                        continue;
                     bool isAchieved;
                     bool success = SteamUserStats.GetAchievement(achievement.SteamId, out isAchieved);
                     achievement.IsUnlocked = isAchieved;
