@@ -201,7 +201,7 @@ public class AchievementManager_Steam : AchievementManager
             // tell user stats to reset all of the request achievements (pass true if you wish to restart a level for example)
             SteamUserStats.ResetAllStats(true);
             // request the stats again, as resetting doesn't reset the local values
-            m_requestedStats = true;
+            m_requestedStats = false;
         }
     }
 }
