@@ -37,6 +37,7 @@ namespace Fentera.ABC
         private bool m_stoppedChanneling = false;
         private float m_nextApplyIntervalTime = 0f;
         private bool m_radiusBufferActive = false;
+        private bool m_loopEndTriggered = false;
 
         private int m_lastProtectionHealth = 0;
 
@@ -57,6 +58,7 @@ namespace Fentera.ABC
             m_protection.FullRegen(true);
 
             m_stoppedChanneling = false;
+            m_loopEndTriggered = false;
             m_nextApplyIntervalTime = Time.time + m_applyEffectsInterval;
             m_lastProtectionHealth = m_protection.Health;
 
@@ -108,9 +110,13 @@ namespace Fentera.ABC
 
             if(health <= 0)
             {
-                AnimationLoopEnd();
-                RemoveRadiusBuffer();
-                if(m_endEffects != null) { m_endEffects.Apply(new CombatTarget(m_targetable), m_controller.transform); }
+                if(!m_loopEndTriggered)
+                {
+                    m_loopEndTriggered = true;
+                    AnimationLoopEnd();
+                    RemoveRadiusBuffer();
+                    if(m_endEffects != null) { m_endEffects.Apply(new CombatTarget(m_targetable), m_controller.transform); }
+                }
             }
             else
             {
