@@ -302,7 +302,7 @@ public class ActionMelee : Fentera.Action, IActionMove, IActionTransition, IActi
           newDirection.Normalize();
         }
         else {
-          m_direction = ActorTransform.forward; 
+          newDirection = ActorTransform.forward; 
         }
       }
       m_direction = Vector3.RotateTowards(m_direction, newDirection, 6.3157897f * Time.deltaTime, 1000f);
