@@ -151,7 +151,7 @@ public class ChallengeManager : MonoBehaviour
         }
         else
         {
-            existingModChallengeSet = modChallengeSet;
+            existingModChallengeSet.SetTierlessChallenges(modChallengeSet.ChallengeCardPrefabs.Select(a_card => new CardLink(a_card)).ToList());
         }
 
         ChallengeSet existingDLCChallengeSet = challengeSetAssets.GetById(ChallengeSetNames.ChallengeSet_DLC.ToString());
@@ -161,7 +161,7 @@ public class ChallengeManager : MonoBehaviour
         }
         else
         {
-            existingDLCChallengeSet = modChallengeSet;
+            existingDLCChallengeSet.SetTierlessChallenges(dlcChallengeSet.ChallengeCardPrefabs.Select(a_card => new CardLink(a_card)).ToList());
         }
 
         modChallengeSet.ClearChallengeCardCache();
