@@ -31,7 +31,7 @@ public class ChallengeSet : MonoBehaviour, IAsset, ISerializationCallbackReceive
     {
         get
         {
-            if (m_recacheChallengeCards)
+            if (m_recacheChallengeCards || m_challengeCards == null)
             {
                 m_challengeCards = new List<ChallengeCard>();
                 foreach (var tier in ChallengeTiers)
