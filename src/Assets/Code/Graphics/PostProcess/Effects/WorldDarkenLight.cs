@@ -27,6 +27,7 @@ namespace Fentera.PostProcess
                 elapsedTime += Time.deltaTime;
                 yield return null;
             }
+            m_radius = a_radius;
         }
 
         private void Awake()
