@@ -165,16 +165,16 @@ public class Spline
 
     public Vector3 GetPointAtTime( float a_t )
     {
-        int k = m_controlPoints.Count;
+        int k = m_controlPoints.Count - 1;
         int segmentIndex = (int)(a_t * k);
-        int startIndex = Mathf.Clamp( segmentIndex, 0, k - 1 );
-        int endIndex = Mathf.Clamp( segmentIndex + 1, 0, k - 1 );
+        int startIndex = Mathf.Clamp( segmentIndex, 0, k );
+        int endIndex = Mathf.Clamp( segmentIndex + 1, 0, k );
 
         if( endIndex > startIndex )
         {
-            int precedingIndex = Mathf.Clamp( segmentIndex - 1, 0, k - 1 );
-            int terminatingIndex = Mathf.Clamp( segmentIndex + 2, 0, k - 1 );
-            float segmentTime = (a_t - m_segmentDelta * segmentIndex) * k;
+            int precedingIndex = Mathf.Clamp( segmentIndex - 1, 0, k );
+            int terminatingIndex = Mathf.Clamp( segmentIndex + 2, 0, k );
+            float segmentTime = a_t * k - segmentIndex;
 
             float t2 = segmentTime * segmentTime;
             float t3 = t2 * segmentTime;
