@@ -442,7 +442,7 @@ public class Adventure : MonoBehaviour, IMapLayoutDataSource, IEncounterSource, 
     {
         m_setupPhase = SetupPhaseType.Tutorial;
 
-        if (Challenge.Instance.AdventuresTrackingData.CompletedAdventures.Count == 0)
+        if (Challenge.Instance.AdventuresTrackingData.CompletedAdventures.Count == 0 && a_setupEncounter != null)
         {
             CardTableManager.Instance.EncounterPanel.AttachEncounter(a_setupEncounter);
             a_setupEncounter.Begin(a_card, () =>
