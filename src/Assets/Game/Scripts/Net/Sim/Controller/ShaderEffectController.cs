@@ -69,7 +69,7 @@ public class ShaderEffect
                 duration = m_decreaseTransitionDuration;
             }
 
-            m_normalisedTransitionTime = Mathf.Clamp01(m_normalisedTransitionTime + (time / duration));
+            m_normalisedTransitionTime = (duration > 0.0f) ? Mathf.Clamp01(m_normalisedTransitionTime + (time / duration)) : ((m_currTransitionState == TransitionState.Increasing) ? MAX_NORMALISED_TIME : MIN_NORMALISED_TIME);
             float shaderValue = m_shaderValueOverTimeCurve.Evaluate(m_normalisedTransitionTime);
             if (m_shaderIndex >= 0)
             {
