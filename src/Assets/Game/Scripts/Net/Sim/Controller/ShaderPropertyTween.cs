@@ -71,6 +71,9 @@ public class ShaderPropertyTween : MonoBehaviour
             yield return null;
         }
 
+        if (a_time <= 0.0f)
+            Value = a_value;
+
         m_callback?.Invoke();
         enabled = false;
     }
