@@ -152,7 +152,7 @@ public class SoundEffectController : EffectController
     {
         base.PreSimulate(a_time, a_dt, a_playing, a_jump);
 
-        if (m_audioSource != null && m_audioSource.enabled)
+        if (m_audioSource != null && m_audioSource.enabled && m_audioSource.clip != null)
         {
             float time = a_time + a_dt;
             if (!a_playing || a_jump)
