@@ -16,9 +16,14 @@ public static class StringUtils
 
 			foreach ( string tempFilter in a_searchStrings )
 			{
+				if ( string.IsNullOrEmpty( tempFilter ) )
+				{
+				  continue;
+				}
+
 				string searchFilter = tempFilter;
 
-				bool inverseSearch = ( tempFilter.First() == '-' );
+				bool inverseSearch = ( tempFilter.FirstOrDefault() == '-' );
 
 				if ( inverseSearch )
 				{
