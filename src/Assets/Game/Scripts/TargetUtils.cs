@@ -70,7 +70,7 @@ public static class TargetUtils
 
 			float score = angle / a_angle * 1.5f + distanceSq / (a_range * a_range) * 1.0f + targetScoreOffset;
 
-			bool hasArmour = otherController.Armor.Count > 0 || otherController.Blocking;
+			bool hasArmour = otherController != null && (otherController.Armor.Count > 0 || otherController.Blocking);
 			
 			if (hasArmour && isStunAttack)
 				score += StunnedTargetScore;
