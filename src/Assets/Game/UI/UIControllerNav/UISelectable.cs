@@ -669,6 +669,8 @@ public class UISelectable : MonoBehaviour, IUISelectionObject
 
 	bool m_selectionHandled = false;
 
+	bool m_navigatingOnward = false;
+
 	public void Select(bool a_selected)
 	{
 		if(selectableProxy != null)
@@ -812,9 +814,17 @@ public class UISelectable : MonoBehaviour, IUISelectionObject
 					OnChangeSelection(this, a_selectable);
 				}
 			}
-			else
+			else if(m_navigatingOnward == false)
 			{
-				a_selectable.Navigate(a_inputButton);
+				m_navigatingOnward = true;
+				try
+				{
+					a_selectable.Navigate(a_inputButton);
+				}
+				finally
+				{
+					m_navigatingOnward = false;
+				}
 			}
 		}
 		else
