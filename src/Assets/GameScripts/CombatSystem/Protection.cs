@@ -192,6 +192,7 @@ public class Protection : MonoBehaviour, IArmored
         {
             m_removeArmor = false;
             m_hitsTaken = InitialHealth;
+            BreakArmor();
         }
         else if (Health > 0 && Health < InitialHealth && m_regenTime > 0 && (Time.time - m_regenTimerStart) >= m_regenTime)
         {
