@@ -418,11 +418,11 @@ public class Ragdoll : MonoBehaviour
 
         string error = string.Empty;
 
-        Renderer[] skinnedMeshRenderers = new Renderer[m_skinnedRenderersToHide.Length];
+        Renderer[] skinnedMeshRenderers = new Renderer[a_from.m_skinnedRenderersToHide.Length];
 
-        for (int i = 0; i < m_skinnedRenderersToHide.Length; i++)
+        for (int i = 0; i < a_from.m_skinnedRenderersToHide.Length; i++)
         {
-            Transform skinnedMeshRendererTransform = ObjectUtils.FindChild(a_newParent, m_skinnedRenderersToHide[i].transform.name);
+            Transform skinnedMeshRendererTransform = ObjectUtils.FindChild(a_newParent, a_from.m_skinnedRenderersToHide[i].transform.name);
 
             if (skinnedMeshRendererTransform != null)
             {
@@ -431,7 +431,7 @@ public class Ragdoll : MonoBehaviour
 
             if (skinnedMeshRenderers[i] == null)
             {
-                error += "Could not find replacement SkinnedMeshRenderer " + m_skinnedRenderersToHide[i].transform.name + " on " + a_newParent.name + "'s ragdoll\n";
+                error += "Could not find replacement SkinnedMeshRenderer " + a_from.m_skinnedRenderersToHide[i].transform.name + " on " + a_newParent.name + "'s ragdoll\n";
             }
         }
 
