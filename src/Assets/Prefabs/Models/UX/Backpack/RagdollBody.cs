@@ -89,7 +89,7 @@ public class RagdollBody : MonoBehaviour
             Vector3 position = Vector3.Lerp(m_lastRecordedPose.Position, a_position, progress);
             Quaternion rotation = Quaternion.Slerp(m_lastRecordedPose.Rotation, a_rotation, progress);
 
-            int index = Mathf.RoundToInt((m_lastRecordedPoseTime - m_recordStartTime.Value) / m_recordInterval);
+            int index = Mathf.RoundToInt((m_lastRecordedPoseTime + m_recordInterval - m_recordStartTime.Value) / m_recordInterval);
 
             index = Mathf.Min(index, m_recordedPoses.Length - 1);
 
