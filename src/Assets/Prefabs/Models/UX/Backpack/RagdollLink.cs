@@ -102,7 +102,11 @@ public class RagdollLink : MonoBehaviour
     /// </summary>
     public void ProcessReanimate(float a_progress)
     {
-        ProcessPlay(a_progress);
+        if (m_recordedCount == 0)
+            return;
+
+        transform.position = Vector3.Lerp(m_recordedPositions[0], transform.position, a_progress);
+        transform.rotation = Quaternion.Slerp(m_recordedRotations[0], transform.rotation, a_progress);
     }
 
     public void CompleteReanimate()
