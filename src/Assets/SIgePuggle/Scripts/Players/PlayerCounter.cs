@@ -119,7 +119,7 @@ public class PlayerCounter : MonoBehaviour
   {
     if (m_faceTime != null)
     {
-      float _ft = Mathf.Clamp01(Time.time - (float)m_faceTime) / m_faceDuration;
+      float _ft = Mathf.Clamp01((Time.time - (float)m_faceTime) / m_faceDuration);
       transform.rotation = Quaternion.Slerp(m_faceFrom, m_faceTo, _ft);
 
       if (_ft >= 1f)
@@ -134,7 +134,7 @@ public class PlayerCounter : MonoBehaviour
 
       if (m_currentMoveDuration > 0f)
       {
-        _mt = Mathf.Clamp01((float)(Game.RealTime - m_moveTime)) / m_currentMoveDuration;
+        _mt = Mathf.Clamp01((float)(Game.RealTime - m_moveTime) / m_currentMoveDuration);
         transform.position = Vector3.Lerp(m_moveFrom, m_moveTo, Mathf.Sin(_mt * Mathf.PI * 0.5f));
         transform.position += Vector3.up * (m_height * Mathf.Sin(_mt * Mathf.PI));
       }
