@@ -173,6 +173,8 @@ public class ActionDashCorruptedBeast : Action, IActionCondition, IActionParry, 
 
         NavMeshAgent.obstacleAvoidanceType = m_obstacleAvoidanceType;
         OnParryWindowClose();
+        if (m_isPlayingAntic && animatorProxy != null)
+            animatorProxy.SetGlobalSpeed(1.0f);
         m_isPlayingAntic = false;
 
         StopAllCoroutines();
