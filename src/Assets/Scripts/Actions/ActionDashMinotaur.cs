@@ -140,6 +140,8 @@ public class ActionDashMinotaur : Action, IActionCondition, IActionParry, IActio
         NavMeshAgent.obstacleAvoidanceType = m_obstacleAvoidanceType;
         OnParryWindowClose();
         m_lastDistance = 0.0f;
+        if (m_isPlayingAntic && animatorProxy != null)
+            animatorProxy.SetGlobalSpeed(1.0f);
         m_isPlayingAntic = false;
 
         StopAllCoroutines();

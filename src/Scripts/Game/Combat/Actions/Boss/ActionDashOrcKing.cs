@@ -119,6 +119,8 @@ public class ActionDashOrcKing : Fentera.Action, IActionCondition, IActionTarget
 
         m_parryTime = null;
         m_lastDistance = 0.0f;
+        if (m_isPlayingAntic && animator != null)
+            animator.SetGlobalSpeed(1.0f);
         m_isPlayingAntic = false;
         m_wasBlockable = false;
 
