@@ -123,6 +123,10 @@ public class ActionWraithDisappear : Action
 	public override void Complete()
 	{
 		CancelInvoke();
+		if ( m_navMeshAgent.baseOffset == -1000 )
+		{
+			ResetBaseOffset();
+		}
 
 		ClearInvulnerable();
 		m_controller.SetIndicatorsVisible( true );
