@@ -197,9 +197,9 @@ public class SetupAdventureDungeonTask : ActionTask, ICardHolder
             Adventure.DungeonData data = new Adventure.DungeonData
             {
                 EndEncounterCardPrefab =
-                    m_endEncounterPrefab.value.Resolve() as EncounterCard,
+                    m_endEncounterPrefab.value?.Resolve() as EncounterCard,
                 ExitEncounterCardPrefab =
-                    m_exitEncounterPrefab.value.Resolve() as EncounterCard,
+                    m_exitEncounterPrefab.value?.Resolve() as EncounterCard,
             };
             if(m_endEncounterNames.value != null)
             {
