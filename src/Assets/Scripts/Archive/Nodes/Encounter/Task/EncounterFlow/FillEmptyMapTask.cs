@@ -99,6 +99,7 @@ public class FillEmptyMapTask : ActionTask, ICardHolder
             }
         }
 
+        m_cards.Clear();
         m_cards.Add(a_card);
 
         // Start at 1, since we've already got the first card ready
