@@ -56,7 +56,7 @@ public class FilterList<T> : ActionTask, ITaskHolder where T : class
         for (int i = 0; i < m_items.value.Count; i++)
         {
             T item = m_items.value[i];
-            if (m_condition.CheckCondition(Agent.Make(item), blackboard, nestedBlackboards))
+            if (m_condition == null || m_condition.CheckCondition(Agent.Make(item), blackboard, nestedBlackboards))
             {
                 m_results.value.Add(item);
             }
