@@ -105,7 +105,8 @@ public class ActionSelfSkeletonJack : Fentera.Action, IActionCondition
 
     var controller = Controller;
 
-    controller.ForceBlock -= 1;
+    if (m_hitCount < Mathf.Max(m_hits - 1, 1))
+      controller.ForceBlock -= 1;
     controller.OnHitBy -= OnHitBy;
 
     var effectSet = controller.EffectSet;
@@ -137,7 +138,7 @@ public class ActionSelfSkeletonJack : Fentera.Action, IActionCondition
     {
       var controller = Controller;
 
-      if (++m_hitCount >= m_hits - 1)
+      if (++m_hitCount == Mathf.Max(m_hits - 1, 1))
         controller.ForceBlock -= 1;
 
       if (m_reanimateTime.HasValue)
