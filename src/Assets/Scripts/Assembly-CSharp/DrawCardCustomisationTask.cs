@@ -111,7 +111,7 @@ public class DrawCardCustomisationTask : ActionTask, ICardSetHolder, IKeywordOwn
     {
         get
         {
-            CardSet cardSet = m_customisationCardSet.value.Resolve();
+            CardSet cardSet = m_customisationCardSet.isNull ? null : m_customisationCardSet.value.Resolve();
 
             if(cardSet != null)
             {
@@ -131,7 +131,7 @@ public class DrawCardCustomisationTask : ActionTask, ICardSetHolder, IKeywordOwn
 
     public IEnumerable<CardSet> GetCardSets()
     {
-        CardSet cardSet = m_customisationCardSet.value.Resolve();
+        CardSet cardSet = m_customisationCardSet.isNull ? null : m_customisationCardSet.value.Resolve();
         if(cardSet != null)
         {
             yield return cardSet;
