@@ -23,12 +23,12 @@ public class ConditionTaskCardIdInList : ConditionTaskCard
     {
         Card agentCard = Card;
 
-        if (agentCard != null)
+        if (agentCard != null && m_targetList != null && m_targetList.value != null)
         {
             // check if in list
             for (int i = 0; i < m_targetList.value.Count; ++i)
             {
-                Card listCard = m_targetList.value[i].Resolve();
+                Card listCard = m_targetList.value[i] != null ? m_targetList.value[i].Resolve() : null;
 
                 if (listCard == null)
                 {
