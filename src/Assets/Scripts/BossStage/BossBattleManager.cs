@@ -712,6 +712,7 @@ public class BossBattleManager : LevelTriggerable, ITransition
 
 	private void OnEnemyDestroyed(Destroyable a_destroyable, ICombatEffectContainer a_container)
 	{
+		a_destroyable.OnDestroyed = (Destroyable.DestroyDelegate)Delegate.Remove(a_destroyable.OnDestroyed, new Destroyable.DestroyDelegate(OnEnemyDestroyed));
 		a_destroyable.OnReanimated = (Destroyable.ReanimateDelegate)Delegate.Combine(a_destroyable.OnReanimated, new Destroyable.ReanimateDelegate(OnAIReanimated));
 		m_activeSpawnedEnemies.Remove(a_destroyable);
 		if (m_activeSpawnedEnemies.Count == 0)
@@ -778,6 +779,7 @@ public class BossBattleManager : LevelTriggerable, ITransition
 		a_destroyable.OnDestroyed = (Destroyable.DestroyDelegate)Delegate.Combine(a_destroyable.OnDestroyed, new Destroyable.DestroyDelegate(OnEnemyDestroyed));
 		a_destroyable.OnReanimated = (Destroyable.ReanimateDelegate)Delegate.Remove(a_destroyable.OnReanimated, new Destroyable.ReanimateDelegate(OnAIReanimated));
 		m_spawnedEnemies.Add(a_destroyable);
+		m_activeSpawnedEnemies.Add(a_destroyable);
 	}
 
 	private void OnBossDestroyed(Destroyable a_destroyable, ICombatEffectContainer a_container)
