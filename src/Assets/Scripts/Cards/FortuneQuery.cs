@@ -69,6 +69,7 @@ public abstract class QueryCardStatModFloatTask : ActionTaskCard
         public Query(IStat<float> a_sourceStat)
         {
             m_source = a_sourceStat;
+            m_value = m_source.Get();
         }
 
         public float Diff
@@ -354,6 +355,7 @@ public abstract class QueryCardStatModIntTask : ActionTaskCard
         public Query(IStat<int> a_sourceStat)
         {
             m_source = a_sourceStat;
+            m_value = m_source.Get();
         }
 
         public int Diff
@@ -488,6 +490,7 @@ public abstract class QueryCardStatModModifiableFloatTask : ActionTaskCard
         {
             m_source = a_source;
             m_modifiable = a_modifiableType;
+            m_value = Get(m_modifiable);
         }
 
         public float Diff
@@ -680,6 +683,7 @@ public abstract class QueryCardStatModModifiableIntTask : ActionTaskCard
         {
             m_source = a_source;
             m_modifiable = a_modifiable;
+            m_value = Get(m_modifiable);
         }
 
         public int Diff
