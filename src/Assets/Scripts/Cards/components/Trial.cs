@@ -217,6 +217,7 @@ public abstract class Trial : MonoBehaviour, IKeywordOwner, IValidatable, ITaskH
                 if (dealerCard != null)
                 {
                     m_dealerCardInstances.Add(dealerCard);
+                    dealerCard.OnDestroyed += OnDealerCardDestroyed;
                 }
             }
 
@@ -317,6 +318,10 @@ public abstract class Trial : MonoBehaviour, IKeywordOwner, IValidatable, ITaskH
         m_phase = a_phase;
 
         Encounter prefab = EncounterPrefab;
+        if (prefab == null)
+        {
+            return null;
+        }
 
         Encounter instance = Instantiate<Encounter>(prefab);
         instance.blackboard = Blackboard;
