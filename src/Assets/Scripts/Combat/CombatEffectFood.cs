@@ -57,7 +57,7 @@ public class CombatEffectFood : CombatEffect
 				{
 					if (m_onePickupPerValue)
 					{
-						for(int i = 0; i<-m_amount;i++)
+						for(int i = 0; i<-delta;i++)
 						{
 							var offset = new Vector3(UnityEngine.Random.Range(-m_spreadRadius, m_spreadRadius), 0, UnityEngine.Random.Range(-m_spreadRadius, m_spreadRadius));
 							LootManager.Instance.SpawnFood(origin + offset, 1);
@@ -66,7 +66,7 @@ public class CombatEffectFood : CombatEffect
 					}
 					else
 					{
-						LootManager.Instance.SpawnFood(origin, -m_amount);
+						LootManager.Instance.SpawnFood(origin, -delta);
 					}
 				}
 			}
