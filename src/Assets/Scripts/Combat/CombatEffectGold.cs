@@ -73,7 +73,7 @@ public class CombatEffectGold : CombatEffect
 				{
 					if (m_onePickupPerValue)
 					{
-						for(int i = 0; i<-m_amount; i++)
+						for(int i = 0; i<-delta; i++)
 						{
 							var offset = new Vector3(UnityEngine.Random.Range(-m_spreadRadius, m_spreadRadius), 0, UnityEngine.Random.Range(-m_spreadRadius, m_spreadRadius));
 							LootManager.Instance.SpawnGold(origin + offset, 1);
@@ -82,7 +82,7 @@ public class CombatEffectGold : CombatEffect
 					}
 					else
 					{
-						LootManager.Instance.SpawnGold(origin, -m_amount);
+						LootManager.Instance.SpawnGold(origin, -delta);
 					}
 				}
 			}
