@@ -269,7 +269,15 @@ public class CombatEffectHit : CombatEffect
 			}
 			else if (m_useShieldForPosition)
 			{
-				model = (sourceController as PlayerController).Inventory.Shield.Model;
+				var shield = (sourceController as PlayerController).Inventory.Shield;
+				if (shield != null)
+				{
+					model = shield.Model;
+				}
+				else
+				{
+					Debug.LogError("m_useShieldForPosition is true and the player has no shield equipped! " + DebugUtils.GetGameObjectPathAndName(this.gameObject, this));
+				}
 			}
 			position = model.FindAttachNode(m_positionAttach).position;
 		}
