@@ -20,7 +20,7 @@ public class CombatEffectAbilityIgnoreAttackCounterReset : CombatEffect
             case AbilitySource.Weapon:
                 return controller.Inventory.Weapon.GetComponent<Ability>();
             case AbilitySource.Artifact:
-                return controller.Inventory.Artifact.GetComponent<Ability>();
+                return controller.Inventory.Artifact == null ? null : controller.Inventory.Artifact.GetComponent<Ability>();
             default:
                 throw new System.NotSupportedException();
         }
