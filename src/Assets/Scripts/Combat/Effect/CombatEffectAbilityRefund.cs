@@ -20,7 +20,7 @@ public class CombatEffectAbilityRefund : CombatEffect
                         ability = controller.Inventory.Weapon.GetComponent<Ability>();
                         break;
                     case AbilitySource.Artifact:
-                        ability = controller.Inventory.Artifact.GetComponent<Ability>();
+                        ability = controller.Inventory.Artifact != null ? controller.Inventory.Artifact.GetComponent<Ability>() : null;
                         break;
                     default:
                         throw new System.NotSupportedException();
