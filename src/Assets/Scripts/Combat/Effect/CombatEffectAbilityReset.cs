@@ -21,7 +21,10 @@ public class CombatEffectAbilityReset : CombatEffect
                         ability = controller.Inventory.Weapon.GetComponent<Ability>();
                         break;
                     case AbilitySource.Artifact:
-                        ability = controller.Inventory.Artifact.GetComponent<Ability>();
+                        if (controller.Inventory.Artifact != null)
+                        {
+                            ability = controller.Inventory.Artifact.GetComponent<Ability>();
+                        }
                         break;
                     default:
                         throw new System.NotSupportedException();
