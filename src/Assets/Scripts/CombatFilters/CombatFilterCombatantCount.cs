@@ -89,7 +89,7 @@ public class CombatFilterCombatantCount : CombatFilterGroup
 		{
 			return false;
 		}
-		if ((!m_canTargetEnemies || !a_source.IsEnemy(a_target)) && (!m_canTargetNeutrals || !a_source.IsNeutral(a_target)) && (!m_canTargetAllies || !a_source.IsAlly(a_target)) && (!m_canTargetPlayer || !(a_target == Player.Instance.PlayerController.Targetable)))
+		if ((!m_canTargetEnemies || a_source == null || !a_source.IsEnemy(a_target)) && (!m_canTargetNeutrals || a_source == null || !a_source.IsNeutral(a_target)) && (!m_canTargetAllies || a_source == null || !a_source.IsAlly(a_target)) && (!m_canTargetPlayer || !(a_target == Player.Instance.PlayerController.Targetable)))
 		{
 			return false;
 		}
