@@ -74,6 +74,9 @@ public static class CombatUtils
 
     public static void StopRangedEffect( EffectSet a_effectSet, Model a_model, bool a_blockable )
     {
+        a_blockable = a_blockable && ( PlayerController.Instance.Combat.Reflect > 0 ||
+                                       PlayerController.Instance.Combat.Defend > 0);
+
         InputHintsUI.StopIndicating( a_blockable ? InputHintsUI.HintType.Counterable : InputHintsUI.HintType.Uncounterable );
 
         a_effectSet.Trigger( "ranged_counterable_stop", a_model );
