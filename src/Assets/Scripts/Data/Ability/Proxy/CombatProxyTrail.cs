@@ -86,6 +86,7 @@ public class CombatProxyTrail : CombatProxy
                 if (target.Targetable)
                 {
                     target.EffectMask = ApplyEffects(new CombatTarget(target.Targetable), transform);
+                    m_targets[t] = target;
                 }
             }
         }

@@ -90,6 +90,7 @@ public class CombatProxyArea : CombatProxy
                     if (target.Targetable)
                     {
                         target.EffectMask = ApplyEffects(new CombatTarget(target.Targetable), transform);
+                        m_areaTargets[i] = target;
                     }
                 }
             }
