@@ -12,7 +12,8 @@ public class ModifyDiceRerollCountTask : ActionTask
 	protected override void OnExecute()
 	{
 		DiceRollTask task = DiceRollTask.RunningTask;
-		task.RollCount += m_amount;
+		if (task != null)
+			task.RollCount += m_amount;
 
 		EndAction();
 	}
