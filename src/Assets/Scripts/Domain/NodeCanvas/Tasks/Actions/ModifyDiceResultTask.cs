@@ -12,7 +12,8 @@ public class ModifyDiceResultTask : ActionTask
 	protected override void OnExecute()
 	{
 		DiceRollTask task = DiceRollTask.RunningTask;
-		task.Result += m_amount;
+		if (task != null)
+			task.Result += m_amount;
 
 		EndAction();
 	}
