@@ -765,8 +765,9 @@ namespace Game.Tests
         }
 
         // A combat won in full: the map's combat task (as its encounter runs it) sets up and enters GameState_Level_In;
-        // on its start-up it begins the level's encounter (its timer runs); four attacks kill the spawner's enemy, the
-        // kill-all objective completes, the encounter is complete (a map encounter is running) and GameState_Level_Out is entered.
+        // on its start-up it begins the level's encounter (its timer runs; any one objective wins it, but none is
+        // done yet); four attacks kill the spawner's enemy, the kill-all objective completes, the encounter is
+        // complete (a map encounter is running) and GameState_Level_Out is entered.
         [Fact]
         public void CombatTaskBeginsTheEncounterAndKillingAllWinsIt()
         {
@@ -787,10 +788,12 @@ namespace Game.Tests
             EndLevel(pad);
         }
 
-        // The map's combat task run as its encounter runs it, against the spawner's skeleton, until the level is in play.
+        // The map's combat task run as its encounter runs it, against the spawner's skeleton (the level's encounter
+        // won by any one objective), until the level is in play.
         private CombatTask EnterCombatTask()
         {
             AddSpawnerCard(TeamType.Enemy, "Skeleton", EnemyPrefab("Skeleton", null), new Vector3(0f, 0f, 2f));
+            CombatEncounterDescriptor.Instance.CombatEncounterData.ObjectiveRequirement = CombatEncounter.ObjectiveRequirementType.Any;
             CombatTask task = SavedCombatTask();
             EnterLevel(() => task.ExecuteAction(NodeCanvas.Framework.Agent.Null, new GameObject("Board").AddComponent<NodeCanvas.Framework.Blackboard>(), null), MakeAction<ActionMelee>("Melee", InputButton.Attack));
             Frames(20); // the task's set-up before GameState_Level_In

@@ -233,6 +233,8 @@ public class CombatEncounter : MonoBehaviour
                 {
                     return true;
                 }
+
+                return false;
             }
 
             return true;
