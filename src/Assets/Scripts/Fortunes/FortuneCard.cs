@@ -153,7 +153,7 @@ public class FortuneCard : Card, IPurchasable
     {
         get
         {
-            IFortuneTask task = m_fortune.GetIFortuneTask();
+            IFortuneTask task = m_fortune != null ? m_fortune.GetIFortuneTask() : null;
             if(task != null)
             {
                 return new object[]
@@ -255,11 +255,11 @@ public class FortuneCard : Card, IPurchasable
         {
             if (a_value < 1f)
             {
-                value = Mathf.FloorToInt((a_value * 100f) - 100f);
+                value = Mathf.FloorToInt((100f / a_value) - 100f);
             }
             else
             {
-                value = Mathf.FloorToInt(100f - (a_value * 100f));
+                value = Mathf.FloorToInt(100f - (100f / a_value));
             }
         }
         descriptionParams[0] = value;
@@ -281,8 +281,12 @@ public class FortuneCard : Card, IPurchasable
             return false;
         }
 
-        IFortuneTask cardTask = card.Fortune.GetIFortuneTask();
-        IFortuneTask thisTask = Fortune.GetIFortuneTask();
+        IFortuneTask cardTask = card.Fortune != null ? card.Fortune.GetIFortuneTask() : null;
+        IFortuneTask thisTask = Fortune != null ? Fortune.GetIFortuneTask() : null;
+        if (cardTask == null || thisTask == null)
+        {
+            return cardTask == thisTask;
+        }
 
         return cardTask.GetTypeDescription() == thisTask.GetTypeDescription();
     }
