@@ -169,16 +169,17 @@ public class RevealMapLayoutSlots : MonoBehaviour
 	{
 		bool restoreLock = m_cachedLockedGroup;
 
-		UISelection.UnlockGroup(m_cachedSelectedGroup);
+		UISelection.UnlockGroup(m_cachedSelectedGroup != null ? m_cachedSelectedGroup : SelectableGroup);
 
-		if (m_cachedSelectedObject != null)
+		if (m_cachedSelectedObject != null && m_cachedSelectedGroup != null)
 		{
 			if (UISelection.TrySetGroup(m_cachedSelectedGroup, m_cachedSelectedObject, false) == false)
 			{
 				restoreLock = false;
 			}
 		}
-		else if (UISelectionManager.GetSelection(m_cachedSelectedGroup.SelectionCategory).SelectedGroup != m_cachedSelectedGroup
+		else if (m_cachedSelectedGroup != null
+			&& UISelectionManager.GetSelection(m_cachedSelectedGroup.SelectionCategory).SelectedGroup != m_cachedSelectedGroup
 			&& UISelection.TrySetGroup(m_cachedSelectedGroup, false) == false)
 		{
 			restoreLock = false;
