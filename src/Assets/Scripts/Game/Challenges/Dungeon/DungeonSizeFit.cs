@@ -70,7 +70,7 @@ public class DungeonSizeFit : DungeonSize
 				int thisNum = a_mapLayoutSizes[i];
 				int lastNum = newCombo.MapSizes[newCombo.MapSizes.Count - 1];
 
-				if (thisNum >= lastNum && comboSize + thisNum <= a_cardLimit)
+				if (thisNum >= lastNum && (thisNum > 0 || a_numLevels > 0) && comboSize + thisNum <= a_cardLimit)
 				{
 					newCombo.MapSizes.Add(thisNum);
 					GetComboRecursive(a_mapLayoutSizes, a_cardLimit, a_numLevels, newCombo, a_finishedCombos);
