@@ -33,7 +33,7 @@ public class DungeonSizeTryFit : DungeonSize
 
 		while (mapSlotRunningTotal < encounterCardCount)
 		{
-			IEnumerable<MapLayoutData> pool = possibilities.Where(l => l.UnreservedSlotDataCount < (encounterCardCount - mapSlotRunningTotal));
+			IEnumerable<MapLayoutData> pool = possibilities.Where(l => l.UnreservedSlotDataCount <= (encounterCardCount - mapSlotRunningTotal));
 			if (pool.Any())
 			{
 				MapLayoutData mapLayoutData = pool.ElementAt(Random.Range(0, pool.Count()));
