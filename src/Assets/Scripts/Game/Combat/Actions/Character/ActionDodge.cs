@@ -85,7 +85,7 @@ public class ActionDodge : Action, IActionTransition, IActionDodge, IActionMove
 			var angle = MathUtils.SignedAngle(direction, m_direction);
 			var angleDirection = Mathf.Round(angle / 90f) * 90f;
 			animator.SetFloat(UnityEngine.Animator.StringToHash("DodgeDirection"), angleDirection);
-			m_direction = Quaternion.Euler(0, angle - angleDirection, 0) * direction;
+			m_direction = (Quaternion.Euler(0, angle - angleDirection, 0) * direction).normalized;
 		}
 		else
 		{
