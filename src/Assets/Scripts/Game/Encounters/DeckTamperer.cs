@@ -144,7 +144,10 @@ public class DeckTamperer : MonoBehaviour
 				if ( a_tamperData.AllowTransfer && a_tamperData.StartingCard != null )
 				{
 					EncounterCard targetCard = card as EncounterCard;
-					if ( targetCard.GetTokenAppearance() != null && Encounter.Instance.EncounterCard.InheritsAppearanceFrom( targetCard ) )
+					if ( targetCard == null )
+					{
+					}
+					else if ( targetCard.GetTokenAppearance() != null && Encounter.Instance.EncounterCard.InheritsAppearanceFrom( targetCard ) )
 					{
 						targetCard.HideToken = true;
 					}
