@@ -187,6 +187,7 @@ public class ActionFleeAI : Action
             }
             
             agent.SetDestination(position);
+            agent.isStopped = false;
         }
         // Don't move
         else
