@@ -49,7 +49,7 @@ public class EquipDefaultEquipmentTask : ActionTask
 		if (inventoryData.LastHandedness == Handedness.OneHanded)
 		{
 			EquipmentCard shieldCard = Inventory.GetDefaultCard(inventoryData, Equipment.EquipmentType.Shield);
-			if (!shieldCard.IsEquipped)
+			if (shieldCard != null && !shieldCard.IsEquipped)
 			{
 				defaultShieldCard = shieldCard;
 			}
