@@ -29,7 +29,7 @@ public class ExhaustiveRollDnTask : ActionTask
 				list.Add(i);
 			}
 
-			m_values = list;
+			m_values.value = list;
 		}
 
 		int roll = Random.Range(0, m_values.value.Count);
