@@ -43,6 +43,11 @@ public class HeroicSacrificeTask : ActionTask, ITaskHolder
 				candidates.Add(monsterCard);
 			}
 		}
+		if (candidates.Count == 0)
+		{
+			EndAction(false);
+			return;
+		}
 		int index = UnityEngine.Random.Range(0, candidates.Count);
 		m_cardTask.ExecuteAction(Agent.Make(candidates[index]), blackboard, nestedBlackboards, (bool s) => { EndAction(s); });
 	}
