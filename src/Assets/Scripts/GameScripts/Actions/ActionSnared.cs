@@ -192,7 +192,7 @@ public class ActionSnared : ActionDisabled
 		{
 			if(yDiff > 270)
 			{
-				t1.y -= 360;
+				t1.y += (cameraY > t1.y) ? 360 : -360;
 			}
 		}
 		else
