@@ -403,6 +403,12 @@ using Action = Fentera.Action;
                     InputHintsUI.StopHint(InputHintsUI.HintType.CompanionRevive);
                 }
             }
+            else if (m_reviveReady)
+            {
+                m_target = null;
+                m_reviveReady = false;
+                InputHintsUI.StopHint(InputHintsUI.HintType.CompanionRevive);
+            }
 
             if (m_reviveReady)
                 return;
@@ -446,6 +452,12 @@ using Action = Fentera.Action;
                     m_abilityReady = false;
                     InputHintsUI.StopHint(InputHintsUI.HintType.CompanionSpecialAbility);
                 }
+            }
+            else if (m_abilityReady)
+            {
+                m_target = null;
+                m_abilityReady = false;
+                InputHintsUI.StopHint(InputHintsUI.HintType.CompanionSpecialAbility);
             }
         }
 
