@@ -54,7 +54,14 @@ namespace Fentera.Platform
                 yield return null;
             }
 
-            InstallMods();
+            try
+            {
+                InstallMods();
+            }
+            catch (Exception ex)
+            {
+                Debug.LogException(ex, this);
+            }
 
             m_leaderboardFindResult = CallResult<LeaderboardFindResult_t>.Create(OnLeaderboardFound);
             m_leaderboardScoresUploaded = CallResult<LeaderboardScoreUploaded_t>.Create(OnLeaderboardScoresUploaded);
