@@ -60,7 +60,7 @@ public class ConditionTaskMapLayoutSlotSpice : ConditionTaskMapLayoutSlot, ITask
             {
                 Spice spice = agentObject.Spices[i];
 
-                if (spice.Id == spicePrefab.Id)
+                if (spicePrefab != null && spice.Id == spicePrefab.Id)
                 {
                     return true;
                 }
