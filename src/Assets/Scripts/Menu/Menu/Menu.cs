@@ -81,7 +81,11 @@ public class Menu : MonoBehaviour
 			bool autoState = t.AutoShow;
 			if (externalAutoStates != null)
 			{
-				externalAutoStates.TryGetValue(t, out autoState);
+				bool savedState;
+				if (externalAutoStates.TryGetValue(t, out savedState))
+				{
+					autoState = savedState;
+				}
 			}
 			m_externalAutoStates.Add(t, autoState);
 
