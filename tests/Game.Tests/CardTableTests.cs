@@ -433,14 +433,17 @@ namespace Game.Tests
                 Boot.Set(part, "m_model", model);
                 Fill(part, part, 1);
             }
-            PendulumSwingDifficulty swing = Prefab<PendulumSwingDifficulty>("pendulum_easy");
-            swing.Id = swing.name;
-            Boot.Set(swing, "m_assetGuid", swing.name);
-            Boot.Set(swing, "m_time", 1f);
-            AssetManager.Instance.PendulumSwingDifficulties.Add(swing);
-            PendulumSwingDifficultyLink easy = new PendulumSwingDifficultyLink();
-            easy.Set(swing);
-            Boot.Set(table.Pendulum, "m_easyDifficultyLink", easy);
+            foreach ((string id, float time, string field) in new[] { ("pendulum_easy", 1f, "m_easyDifficultyLink"), ("pendulum_very_easy", 2f, "m_veryEasyDifficultyLink") })
+            {
+                PendulumSwingDifficulty swing = Prefab<PendulumSwingDifficulty>(id);
+                swing.Id = swing.name;
+                Boot.Set(swing, "m_assetGuid", swing.name);
+                Boot.Set(swing, "m_time", time);
+                AssetManager.Instance.PendulumSwingDifficulties.Add(swing);
+                PendulumSwingDifficultyLink link = new PendulumSwingDifficultyLink();
+                link.Set(swing);
+                Boot.Set(table.Pendulum, field, link);
+            }
             Boot.Set(table.Pendulum, "m_raycastSpacing", 0.1f);
             table.Pendulum.SelectableGroup.Selectables.Add(table.Pendulum.SelectableGroup.DefaultSelectable = Boot.Child<UISelectable>(table.Pendulum, "Stop"));
             // the shop's UI
@@ -592,16 +595,18 @@ namespace Game.Tests
             Assert.Equal(18, Player.Instance.Food.Get());
         }
 
-        // Two pendulum encounters, each with a success zone in the middle of the arm's swing: the arm swings until the
-        // player stops it, over the zone a success, away from it a failure; the result goes to the encounter's blackboard
-        // variable, and each encounter ends with the map in focus again.
+        // Two pendulum encounters, easy and very easy (each its own swing), each with a success zone in the middle of
+        // the arm's swing: the arm swings until the player stops it, over the zone a success, away from it a failure;
+        // the result goes to the encounter's blackboard variable, and each encounter ends with the map in focus again.
         [Fact]
         public void PendulumMinigameStopsTheArmAndGivesItsResult()
         {
             CardTableScene.Build();
-            PendulumTask Swing() => new PendulumTask { m_pendulumData = { ZoneGroupData = { new PendulumZoneGroup.Data { Zones =
+            PendulumTask Swing(Pendulum.PendulumDifficulty a_difficulty) => new PendulumTask { m_pendulumData = { Difficulty = { value = a_difficulty },
+                ZoneGroupData = { new PendulumZoneGroup.Data { Zones =
                 { new PendulumZoneGroup.ZoneData { Offset = 27.5f, ArcSize = Pendulum.ArcSize._15, ChanceType = ChanceType.Success } } } } } };
-            CardTableScene.CreateChallenge(CardTableScene.MinigameCard("pendulum_a", Swing()), CardTableScene.MinigameCard("pendulum_b", Swing()));
+            CardTableScene.CreateChallenge(CardTableScene.MinigameCard("pendulum_a", Swing(Pendulum.PendulumDifficulty.Easy)),
+                CardTableScene.MinigameCard("pendulum_b", Swing(Pendulum.PendulumDifficulty.VeryEasy)));
             EnterMap();
             Pendulum pendulum = CardTable.Instance.Pendulum;
             Transform pivot = (Transform)typeof(Pendulum).GetField("m_pivot", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pendulum);

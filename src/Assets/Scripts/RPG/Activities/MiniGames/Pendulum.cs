@@ -138,7 +138,7 @@ public class Pendulum : AnimatedProp {
         }
         set {
             if(m_replay.HasValue) {
-                SetDifficulty(-m_replay.Value.DifficultyOffset, -m_replay.Value.TimeOffset);
+                SetDifficulty(0, 0);
             }
 
             m_replay = value;
@@ -804,7 +804,7 @@ public class Pendulum : AnimatedProp {
         if(Challenge.Instance != null) {
             offset = Challenge.Instance.Dungeon.PendulumDifficultyOffset;
         }
-        var index = (int)a_difficulty + offset;
+        var index = (a_difficulty == PendulumDifficulty.VeryEasy ? -1 : (int)a_difficulty) + offset;
         index = Mathf.Min(index, 4);
         if(index < 0) {
             index = 5;
