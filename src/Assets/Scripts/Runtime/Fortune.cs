@@ -97,6 +97,7 @@ public class Fortune : MonoBehaviour, ISerializationCallbackReceiver, NodeCanvas
 	private void Complete()
 	{
 		enabled = false;
+		m_waitingForMinExecuteDuration = false;
 
 		if (m_callback != null)
 		{
