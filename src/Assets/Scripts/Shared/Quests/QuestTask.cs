@@ -406,6 +406,7 @@ public class QuestTask : ActionTask, ICardHolder, IKeywordOwner
 		{
 			if (m_complete)
 			{
+				EndAction(true);
 				return;
 			}
 
@@ -710,10 +711,15 @@ public class QuestTask : ActionTask, ICardHolder, IKeywordOwner
                     yield break;
 
                 m_reentrant = true;
-                foreach (Keyword keyword in questCardPrefab.Keywords)
-                    yield return keyword;
-
-                m_reentrant = false;
+                try
+                {
+                    foreach (Keyword keyword in questCardPrefab.Keywords)
+                        yield return keyword;
+                }
+                finally
+                {
+                    m_reentrant = false;
+                }
             }
         }
     }
