@@ -44,7 +44,7 @@ public class Loader : MonoBehaviour
 
         m_currentPlatform = SplashPlatform.PC;
 
-        m_chineseHealthWarning.gameObject.SetActive(Application.systemLanguage == SystemLanguage.Chinese);
+        m_chineseHealthWarning.gameObject.SetActive(Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified);
 
         Game.InstantiateSingletons(m_globalSingletonPrefabs);
         Game.InstantiateGlobalPlatformSingletons(m_globalPlatformSingletonPrefabs);
