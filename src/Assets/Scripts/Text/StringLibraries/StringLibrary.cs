@@ -224,10 +224,10 @@ public abstract class StringLibrary : MonoBehaviour
         StringLibraryEntryInfo info = StringLibrary.GetEntryInfoByKey(a_key, this);
         if (info != null)
         {
-            bool shouldRemove = true;
+            int index = m_entries.IndexOf(info.Entry);
+            bool shouldRemove = index != -1;
             if (shouldRemove)
             {
-                int index = m_entries.IndexOf(info.Entry);
                 m_entries.RemoveAt(index);
                 foreach (var locale in m_locales) { locale.Values.RemoveAt(index); }
 
