@@ -55,10 +55,11 @@ public class CardInfoTitle : CardInfoComponent
             if (variation.Type == a_card.CardType)
             {
                 this.SetVariation(variation.Container);
+                return;
             }
         }
 
-        this.SetVariation(mCurrentVariation);
+        this.SetVariation(m_defaultVariation);
     }
 
     private void SetVariation(GameObject a_variation)
