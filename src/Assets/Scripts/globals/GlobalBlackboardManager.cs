@@ -57,7 +57,19 @@ public class GlobalBlackboardManager : MonoBehaviour, IGlobalSingleton
 
     private void OnDestroy()
     {
+        SceneManager.sceneLoaded -= OnGlobalsLoaded;
         m_instance = null;
+    }
+
+    private static void OnGlobalsLoaded( UnityEngine.SceneManagement.Scene a_scene, LoadSceneMode a_mode )
+    {
+        if( a_scene.name != SceneName )
+        {
+            return;
+        }
+
+        SceneManager.sceneLoaded -= OnGlobalsLoaded;
+        Init();
     }
 
     private IEnumerator Start()
@@ -79,7 +91,9 @@ public class GlobalBlackboardManager : MonoBehaviour, IGlobalSingleton
         {
             if( !globals.isLoaded )
             {
-                SceneManager.LoadScene( SceneName );
+                SceneManager.sceneLoaded += OnGlobalsLoaded;
+                SceneManager.LoadScene( SceneName, LoadSceneMode.Additive );
+                return;
             }
         }
         else
