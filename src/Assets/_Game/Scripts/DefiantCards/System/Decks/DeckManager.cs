@@ -250,8 +250,8 @@ public class DeckManager : MonoBehaviour
 
             m_displayContainer.Hide();
 
-            var slots = Map.Instance.MapLayout.Slots;
-            for (int i = 0; i < slots.Count; i++)
+            var slots = Map.Instance != null ? Map.Instance.MapLayout.Slots : null;
+            for (int i = 0; slots != null && i < slots.Count; i++)
             {
                 slots[i].Hide();
 
@@ -304,8 +304,8 @@ public class DeckManager : MonoBehaviour
 
             m_displayContainer.Show();
 
-            var slots = Map.Instance.MapLayout.Slots;
-            for (int i = 0; i < slots.Count; i++)
+            var slots = Map.Instance != null ? Map.Instance.MapLayout.Slots : null;
+            for (int i = 0; slots != null && i < slots.Count; i++)
             {
                 slots[i].Show();
 
