@@ -38,7 +38,7 @@ public class SimplePath
 
     AddToClosedList(a_searchData.Origin, a_searchData, a_grid, a_searchData.MaxDistance);
 
-    if (a_searchData.Target != null)
+    if (a_searchData.Target != null && m_successful)
     {
       m_path.Add(a_searchData.Target);
       TracePath(a_searchData.Target);
@@ -127,6 +127,10 @@ public class SimplePath
       {
         m_successful = false;
       }
+    }
+    else if (a_data.Target != null && a_node != a_data.Target)
+    {
+      m_successful = false;
     }
   }
 
