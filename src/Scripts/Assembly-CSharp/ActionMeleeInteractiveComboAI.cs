@@ -255,7 +255,7 @@ public class ActionMeleeInteractiveComboAI : Fentera.Action, IActionParry, IActi
       }
 
       //Check to see if target is dodge and attack is dodgeable...
-      var dodgeAction = m_targetActor.GetRunningAction<IActionDodge>();
+      var dodgeAction = m_targetActor != null ? m_targetActor.GetRunningAction<IActionDodge>() : null;
       if (dodgeAction != null && m_parryTime != null)
       {
         m_dodged = true;

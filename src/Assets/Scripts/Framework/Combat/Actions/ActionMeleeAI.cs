@@ -274,7 +274,7 @@ public class ActionMeleeAI : Fentera.Action, IActionParry, IActionResult, IActio
 
         if (!m_countered && !m_isLooping && !m_hasHit && !m_dodged)
         {
-        	IActionDodge dodge = m_targetActor.GetRunningAction<IActionDodge>();
+        	IActionDodge dodge = m_targetActor != null ? m_targetActor.GetRunningAction<IActionDodge>() : null;
 
 			if (dodge != null && m_parryTime.HasValue) { m_dodged = true; }
 			else if(!m_hasReachedPONR) { UpdateTurn(); }

@@ -348,7 +348,7 @@ public class ActionTemplarMeleeAI : Action, IActionParry, IActionResult, IAction
             // Handle dodge during a blockable anim
             if (!m_dodged)
             {
-                IActionDodge dodge = m_targetActor.GetRunningAction<IActionDodge>();
+                IActionDodge dodge = m_targetActor != null ? m_targetActor.GetRunningAction<IActionDodge>() : null;
                 if (dodge != null && m_parryTime.HasValue)
                 {
                     // Dodged during a blockable attack
