@@ -17,6 +17,14 @@ public class UIAdventureDeckBuilderChoice : MonoBehaviour
 	void OnDisable()
 	{
 		m_deckBuilder.OnModeSet -= OnModeSet;
+		if(m_currentMode != null)
+		{
+			m_currentMode.OnCurrentChoiceSet -= OnChoiceSet;
+		}
+		if(m_currentChoice != null)
+		{
+			m_currentChoice.OnChoiceUpdated -= OnChoiceUpdated;
+		}
 		m_currentMode = null;
 		m_currentChoice = null;
 	}
