@@ -255,7 +255,7 @@ public class Voice : MonoBehaviour, IVoiceClipOwner
         int i = 0;
         for (; i < m_groups.Count; i++)
         {
-            if (a_group.Precedence < m_groups[i].Precedence)
+            if (a_group.Precedence > m_groups[i].Precedence)
                 break;
         }
 
