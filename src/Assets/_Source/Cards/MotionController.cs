@@ -305,7 +305,7 @@ public class MotionController : MonoBehaviour
 
         if (!ReferenceEquals(a_motionTarget.Parent, null))
         {
-            toRotation = a_motionTarget.Parent.rotation * Quaternion.Inverse(toRotation);
+            toRotation = a_motionTarget.Parent.rotation * toRotation;
         }
 
         Quaternion rotation = Quaternion.Slerp(fromRotation, toRotation, a_t);
