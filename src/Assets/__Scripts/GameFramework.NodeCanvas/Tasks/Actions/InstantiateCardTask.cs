@@ -35,7 +35,7 @@ public class InstantiateCardTask : ActionTaskCard
       if (mark != null && instantiatedCard is EncounterCard)
         instantiatedCard.SetMark(mark);
 
-      if (m_storeIn.value != null)
+      if (!m_storeIn.isNone)
         m_storeIn.value = new CardLink(instantiatedCard);
 
       if(m_storeInList.value != null)
