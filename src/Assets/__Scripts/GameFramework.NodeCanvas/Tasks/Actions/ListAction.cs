@@ -116,7 +116,7 @@ public class ListAction<T> : ActionTask, ITaskHolder where T : class
 
     void DoEndAction(bool success)
     {
-        if (m_clearList)
+        if (m_clearList && m_items.value != null)
         {
             m_items.value.Clear();
         }
