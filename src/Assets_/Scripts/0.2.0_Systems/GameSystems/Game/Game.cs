@@ -196,6 +196,7 @@ public class Game : MonoBehaviour
 	public void ClearOverrideTimeScale()
 	{
 		m_overrideTimeScale = null;
+		TimeScale = m_timeScale;
 	}
 
 	public static float RealTime
@@ -303,7 +304,7 @@ public class Game : MonoBehaviour
 	{
 		foreach (string level in m_additiveLevels)
 		{
-			SceneManager.LoadScene(level);
+			SceneManager.LoadScene(level, LoadSceneMode.Additive);
 		}
 	}
 
