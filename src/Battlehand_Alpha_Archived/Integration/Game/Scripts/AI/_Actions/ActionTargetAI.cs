@@ -388,6 +388,11 @@ public class ActionTargetAI : Action
                 }
             }
 
+            if (!ObjectUtils.IsNull(target))
+            {
+                break;
+            }
+
             for (int priorityIndex = 0; priorityIndex < priorityCount; ++priorityIndex)
             {
                 BetterList<Targetable> targetables = m_targetsByPriorityLists[priorityIndex];
