@@ -680,11 +680,10 @@ public class UISelection : MonoBehaviour
 	{
 		if (SelectedGroup == a_newGroup)
 		{
-			return false;
+			return true;
 		}
 
-		TrySetGroupInternal(a_newGroup);
-		return true;
+		return TrySetGroupInternal(a_newGroup);
 	}
 
 	public virtual void SetControllerNavObject(UISelectable a_selectable)
