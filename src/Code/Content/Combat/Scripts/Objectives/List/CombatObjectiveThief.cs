@@ -272,6 +272,8 @@ public class CombatObjectiveThief : CombatObjectiveKillAll
             --wavesPerSpawner;
         }
 
+        wavesPerSpawner = Mathf.Max(1, wavesPerSpawner);
+
         //Divide stolen resources by the number of waves, and make sure that each wave has the minimum amount of resources to steal.
         if (m_thiefData.Food > 0)
         {
