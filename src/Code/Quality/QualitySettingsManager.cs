@@ -107,7 +107,10 @@ namespace Fentera.Quality
 
         void OnDestroy()
         {
-            Instance = null;
+            if (Instance == this)
+            {
+                Instance = null;
+            }
         }
 
         /// <summary>
@@ -191,11 +194,11 @@ namespace Fentera.Quality
                     {
                         return Platform.PC;
                     }
-                case RuntimePlatform.Android:
                 case RuntimePlatform.Switch:
                     {
                         return Platform.Switch;
                     }
+                case RuntimePlatform.Android:
                 case RuntimePlatform.IPhonePlayer:
                 case RuntimePlatform.WSAPlayerARM:
                 case RuntimePlatform.TizenPlayer:
@@ -267,6 +270,7 @@ namespace Fentera.Quality
                     if (performance >= curLevel.RequiredSystemPerformanceForAutoDetect && (int)curLevel.RequiredSystemPerformanceForAutoDetect >= currentPerformance)
                     {
                         currentIndex = index;
+                        currentPerformance = (int)curLevel.RequiredSystemPerformanceForAutoDetect;
                     }
                 }
             }
