@@ -168,7 +168,8 @@ public class Spice : MonoBehaviour, ITaskSystem, ICardProcessorOwner, ISerializa
       }
       else if (m_hasPendingRotation)
       {
-        RotateTo(m_pendingDirection, true);
+        OnMoveComplete();
+        RotateTo(m_pendingDirection);
       }
       else
       {
