@@ -52,6 +52,8 @@ public class AISpawnerNecromancer : AISpawner
     private void OnNecromancerAIDestroyed(Destroyable a_destroyable, ICombatEffectContainer a_container)
     {
         a_destroyable.OnDestroyed -= OnNecromancerAIDestroyed;
+        a_destroyable.OnReanimated -= OnNecromancerAIReanimated;
+        a_destroyable.OnReanimated += OnNecromancerAIReanimated;
 
         m_ai.Remove(a_destroyable.GetComponent<AI>());
 
