@@ -5,7 +5,7 @@ using UnityEngine;
 	private bool m_isPolite = true;
 
 	protected override bool Check( ICombatEffectContainer a_container , Targetable a_targetable ) {
-		AIController controller = a_targetable.GetComponent<AIController>();
+		AIController controller = a_targetable != null ? a_targetable.GetComponent<AIController>() : null;
 		if ( controller == null ) {
 			return !m_isPolite;
 		}
