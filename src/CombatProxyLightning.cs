@@ -105,7 +105,6 @@ public class CombatProxyLightning : CombatProxy
 			while (moveMag > m_interval)
 			{
 				m_lastPosition += move * m_interval;
-				m_distance += m_interval;
 
 				moveMag -= m_interval;
 
@@ -130,6 +129,7 @@ public class CombatProxyLightning : CombatProxy
 				if (proxyTarget.Targetable)
 				{
 					proxyTarget.EffectMask = ApplyEffects(new CombatTarget(proxyTarget.Targetable), transform);
+					m_targets[i] = proxyTarget;
 
 					if (ShouldExpire(proxyTarget.Targetable))
 						expire = true;
