@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class CombatProxyLob : CombatProxy
@@ -19,6 +20,7 @@ public class CombatProxyLob : CombatProxy
 	private int m_collisionMask;
 	private int m_actorLayer;
 	private bool m_isExpiring;
+	private readonly HashSet<Collider> m_hitColliders = new HashSet<Collider>();
 
 
 	protected override void Awake()
@@ -55,6 +57,7 @@ public class CombatProxyLob : CombatProxy
 			Hit hit;
 			if (FindHitAlongPath(transform.position, directionNormal, out hit, distance))
 			{
+				m_hitColliders.Add(hit.Collider);
 				Targetable hitTarget = TargetUtils.GetTargetable(hit.Collider);
 				if (hitTarget != null && IsTarget(hitTarget))
 				{
@@ -87,6 +90,7 @@ public class CombatProxyLob : CombatProxy
 
 	protected override void OnEngage()
 	{
+		m_hitColliders.Clear();
 		if (m_prioritizeAngle)
 			DoAngleEngage();
 		else
@@ -184,7 +188,7 @@ public class CombatProxyLob : CombatProxy
 		{
 			RaycastHit raycastHit = raycastHits[i];
 			Targetable raycastTarget = raycastHit.collider.GetTargetable();
-			if ((raycastTarget == null) && (raycastHit.collider.gameObject.layer == m_actorLayer))
+			if (((raycastTarget == null) && (raycastHit.collider.gameObject.layer == m_actorLayer)) || m_hitColliders.Contains(raycastHit.collider))
 			{
 				continue;
 			}
@@ -205,7 +209,7 @@ public class CombatProxyLob : CombatProxy
 		foreach (var collider in Physics.OverlapSphere(transform.position, Mathf.Max(0.1f, m_radius), m_collisionMask))
 		{
 			Targetable overlapTarget = collider.GetTargetable();
-			if ((overlapTarget == null) && (collider.gameObject.layer == m_actorLayer))
+			if (((overlapTarget == null) && (collider.gameObject.layer == m_actorLayer)) || m_hitColliders.Contains(collider))
 			{
 				continue;
 			}
