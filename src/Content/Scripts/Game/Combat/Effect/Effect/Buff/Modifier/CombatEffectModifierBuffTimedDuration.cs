@@ -4,6 +4,7 @@ public class CombatEffectModifierBuffTimedDuration : CombatEffectModifier
 {
 	[SerializeField] private CombatEffectBuffTimed m_effect;
 	[SerializeField] private string m_buffGroup;
+	private int m_subscribeCount;
 
 	protected override string Name
 	{
@@ -17,6 +18,10 @@ public class CombatEffectModifierBuffTimedDuration : CombatEffectModifier
 
 	protected override void Subscribe(Targetable a_target)
 	{
+		if (m_subscribeCount++ > 0)
+		{
+			return;
+		}
 		if (m_effect != null)
 		{
 			m_effect.ModifyDuration += ModifyDuration;
@@ -29,6 +34,10 @@ public class CombatEffectModifierBuffTimedDuration : CombatEffectModifier
 
 	protected override void Unsubscribe(Targetable a_target)
 	{
+		if (m_subscribeCount > 0 && --m_subscribeCount > 0)
+		{
+			return;
+		}
 		if (m_effect != null)
 		{
 			m_effect.ModifyDuration -= ModifyDuration;
