@@ -312,7 +312,7 @@ public class DeckBuilder : MonoBehaviour
             0,
             delegate ()
             {
-                RecommendedDeck(dialogue, "deckbuilder_recommend_clear_fill");
+                ClearAndRecommendedDeck(dialogue, "deckbuilder_recommend_clear_fill");
             }
         );
 
@@ -320,7 +320,7 @@ public class DeckBuilder : MonoBehaviour
             1,
             delegate ()
             {
-                ClearAndRecommendedDeck(dialogue, "deckbuilder_recommend_fill");
+                RecommendedDeck(dialogue, "deckbuilder_recommend_fill");
             }
         );
     }
