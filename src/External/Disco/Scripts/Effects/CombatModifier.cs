@@ -41,7 +41,7 @@ public abstract class CombatModifier : MonoBehaviour
             l_clamp = a_modifier.m_clamp;
         }
 
-        switch( a_modifier.m_mode )
+        switch( a_modifier != null ? a_modifier.m_mode : Mode.Add )
         {
             case Mode.Multiply:
                 {
