@@ -55,7 +55,10 @@ public class UIChallengeMapMenuButton : MonoBehaviour
 	{
 		if (InputManager.ActiveDeviceClass == InControl.InputDeviceClass.Controller)
 		{
-			OnButtonSelect(a_selectable);
+			if (a_isOver)
+			{
+				OnButtonSelect(a_selectable);
+			}
 		}
 		else
 		{
