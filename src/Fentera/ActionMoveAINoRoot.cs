@@ -667,6 +667,7 @@ public class ActionMoveAINoRoot : Fentera.Action
             // Set new rotation.
             var angle = MathUtils.QuickAngle(forward, towards);
             var totalAngle = MathUtils.QuickAngle(forward, toTarget);
+            var right = actorTransform.right;
             if (angle > 1f)
             {
                 actorTransform.rotation = Quaternion.LookRotation(towards);
@@ -678,7 +679,7 @@ public class ActionMoveAINoRoot : Fentera.Action
                 return;
             }
 
-            if (Vector3.Dot(actorTransform.right, towards) < 0f)
+            if (Vector3.Dot(right, towards) < 0f)
             {
                 angle = -angle;
                 totalAngle = -totalAngle;
