@@ -305,7 +305,7 @@ public class MapLayout : MonoBehaviour {
 			}
 
 			index = (int) a_slot.GridPosition.y * (GridWidth - 1) + (int) a_slot.GridPosition.x - 1;
-			MapLayoutMapWall wallLeft = GetWall(index, m_verticalWalls);
+			MapLayoutMapWall wallLeft = a_slot.GridPosition.x > 0 ? GetWall(index, m_verticalWalls) : null;
 			if (wallLeft != null && wallLeft.Impassable) {
 				return true;
 			}
@@ -317,7 +317,7 @@ public class MapLayout : MonoBehaviour {
 			}
 
 			index = (int) a_slot.GridPosition.y * (GridWidth - 1) + (int) a_slot.GridPosition.x;
-			MapLayoutMapWall wallRight = GetWall(index, m_verticalWalls);
+			MapLayoutMapWall wallRight = a_slot.GridPosition.x < GridWidth - 1 ? GetWall(index, m_verticalWalls) : null;
 			if (wallRight != null && wallRight.Impassable) {
 				return true;
 			}
