@@ -41,6 +41,7 @@ public class PoisonCardTemplateComponent : CardTemplateComponent
 		}
 		m_sprite.enabled = false;
 		m_label.enabled = false;
+		m_counterLabel.enabled = false;
 	}
 
 	private void OnPoison()
