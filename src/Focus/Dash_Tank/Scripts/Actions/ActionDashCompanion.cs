@@ -194,6 +194,7 @@ public class ActionDashCompanion : Action, IActionCondition, IActionParry, IActi
 
 		// Core.
 		OnParryWindowClose();
+		if (m_isPlayingAntic && animatorProxy != null) animatorProxy.SetGlobalSpeed(1.0f);
 		m_isPlayingAntic = false;
 		m_controller.IgnoreHits -= 1;
 		StopAllCoroutines();
