@@ -187,7 +187,7 @@ public class Model : MonoBehaviour
             m_animatorProxy = new AnimatorProxy(m_mecanimator);
             
             ModelAnimator animator = GetComponent<ModelAnimator>();
-            if(ReferenceEquals(animator, null)) animator = gameObject.AddComponent<ModelAnimator>();
+            if(animator == null) animator = gameObject.AddComponent<ModelAnimator>();
             
             animator.Model = this;
         }
@@ -233,14 +233,17 @@ public class Model : MonoBehaviour
                 owner = a_owner.Model;
             }
 
-            foreach(var attachment in m_skinnedAttachments)
+            if(owner != null)
             {
-                attachment.RemapBones(owner.transform);
-            }
+                foreach(var attachment in m_skinnedAttachments)
+                {
+                    attachment.RemapBones(owner.transform);
+                }
 
-            foreach(var attachment in m_clothAttachments)
-            {
-                attachment.Init(owner.transform);
+                foreach(var attachment in m_clothAttachments)
+                {
+                    attachment.Init(owner.transform);
+                }
             }
         }
 
