@@ -96,6 +96,7 @@ public class SettingsScreen : PauseMenuController
         else
         {
             // Unbind events
+            if ( m_buttonSet != null )
             foreach ( PauseMenuButton button in m_buttonSet.Buttons )
             {
                 button.Selectable.OnHoverEvent -= OnMenuItemSelected;
@@ -139,7 +140,7 @@ public class SettingsScreen : PauseMenuController
         PauseMenuButton it = a_selectable.GetComponent<PauseMenuButton>();
         if ( it == null ) Debug.LogError( "Button " + a_selectable.name + " doesn't have a SettingsScreenButton", a_selectable );
 
-        if ( a_selected && it.TargetStateName != m_stateName && it.TargetStateName != PauseMenuManager.State.StateName.None )
+        if ( a_selected && it != null && it.TargetStateName != m_stateName && it.TargetStateName != PauseMenuManager.State.StateName.None )
         {
             MenuManager.Instance.PauseMenuManager.SetState( it.TargetStateName );
         }
@@ -173,6 +174,7 @@ public class SettingsScreen : PauseMenuController
 
     protected void OnControlCancel()
     {
+        if ( m_buttonSet == null ) return;
         foreach ( PauseMenuButton button in m_buttonSet.Buttons )
         {
             if ( button.TargetStateName == m_stateName )
