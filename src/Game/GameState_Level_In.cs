@@ -1252,7 +1252,6 @@ public class GameState_Level_In : GameState, ITransition, IUISelectionObject, IS
             var spawner = CombatEncounter.Instance.CreateSpawner(spawnerInfo);
 
             spawnerInfo.Card.ActiveSpawner = spawner;
-            spawnerInfo.Card.ActiveSpawner = null;
 
             var isIntroCard = spawnerInfo.Card == a_introCard;
 
