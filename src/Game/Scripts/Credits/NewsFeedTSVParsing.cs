@@ -64,7 +64,7 @@ namespace Fentera.News
 
                 int entryIndex = 0;
                 int languageIndex = 0;
-                while (entryIndex < newsEntry.Length)
+                while (entryIndex + k_columnsPerLanguage <= newsEntry.Length && languageIndex < languageCount)
                 {
                     NewsFeedEntry entry = new NewsFeedEntry();
                     entry.Title = CleanString(newsEntry[entryIndex]);
