@@ -38,7 +38,6 @@ public class ConditionRunningAction : Condition
                     if (m_actionType.IsAssignableFrom(actionOther))
                     {
                         derivedActions.Add(action);
-                        break;
                     }
                 }
 
