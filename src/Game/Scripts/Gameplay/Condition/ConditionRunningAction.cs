@@ -28,7 +28,7 @@ public class ConditionRunningAction : Condition
         {
             m_contextActor = value;
 
-            if (!object.ReferenceEquals(m_contextActor, null))
+            if (!object.ReferenceEquals(m_contextActor, null) && m_actionType != null)
             {
                 var actions = m_contextActor.BehaviourTree.ActiveActionTree.Actions;
                 List<Fentera.Action> derivedActions = new List<Fentera.Action>();

@@ -62,7 +62,11 @@ public class ConditionRunningActions : Condition
         foreach (string actionName in m_actionTypeNames)
         {
             string actualActionName = actionName;
-            types.Add(Type.GetType(actualActionName));
+            Type actionType = Type.GetType(actualActionName);
+            if (actionType != null)
+            {
+                types.Add(actionType);
+            }
         }
 
         m_actionTypes = types.ToArray();
