@@ -23,9 +23,17 @@ public class MapSlotDataWrapper : ScriptableObject
         {
             CardData = a_data.CardData[0];
         }
+        else
+        {
+            CardData = null;
+        }
         if (a_data.SpiceData.Count == 1)
         {
             SpiceData = a_data.SpiceData[0];
+        }
+        else
+        {
+            SpiceData = null;
         }
         m_targetData = a_data;
     }
@@ -34,13 +42,19 @@ public class MapSlotDataWrapper : ScriptableObject
     {
         m_targetData.AllowedCategories = (int)AllowedCategories;
         m_targetData.Entry = Entry;
-        m_targetData.CardData = new List<CardData>
+        if (CardData != null)
         {
-            new EncounterCardData(CardData)
-        };
-        m_targetData.SpiceData = new List<SpiceData>
+            m_targetData.CardData = new List<CardData>
+            {
+                new EncounterCardData(CardData)
+            };
+        }
+        if (SpiceData != null)
         {
-            new SpiceData(SpiceData)
-        };
+            m_targetData.SpiceData = new List<SpiceData>
+            {
+                new SpiceData(SpiceData)
+            };
+        }
     }
 }
