@@ -32,7 +32,7 @@ public class AnimatedLightCookie : MonoBehaviour
     private void Update()
     {
         m_fps = Mathf.Clamp(m_fps, 0, int.MaxValue);
-        if (m_fps == 0)
+        if (m_fps == 0 || m_cookies.Length == 0)
         {
             return;
         }
