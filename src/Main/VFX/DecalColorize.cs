@@ -20,6 +20,18 @@ public class DecalColorize : Decal
 
     private Coroutine m_blend;
     private bool m_isVisible;
+    private Color m_origColor;
+    private bool m_hasOrigColor;
+
+    private Color GetOrigColor()
+    {
+        if (!m_hasOrigColor)
+        {
+            m_origColor = m_renderer.material.color;
+            m_hasOrigColor = true;
+        }
+        return m_origColor;
+    }
 
     public override bool IsVisible
     {
@@ -68,14 +80,15 @@ public class DecalColorize : Decal
         }
 
         Material mat = m_renderer.material;
-        Color col = mat.color;
+        Color col = GetOrigColor();
         mat.color = new Color(col.r, col.g, col.b, col.a * alpha);
     }
 
     private IEnumerator DoBlend()
     {
         Material mat = m_renderer.material;
-        Color origColor = mat.color;
+        Color origColor = GetOrigColor();
+        mat.color = origColor;
 
         m_isVisible = true;
 
