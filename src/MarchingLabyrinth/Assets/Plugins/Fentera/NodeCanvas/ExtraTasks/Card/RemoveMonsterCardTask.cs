@@ -49,6 +49,7 @@ public class RemoveMonsterCardTask : ActionTask {
 
         if (m_counter > 0 && cards.Count > 0) {
             if (m_choice.value) {
+                m_counter = Mathf.Min(m_counter, cards.Count);
                 // Setting up our CardChoice with our possible Monster Cards
                 CardChoice.ChoiceData choice = new CardChoice.ChoiceData {
                     text = (int)m_num <= 1 ? UIStrings.Instance.DiscardCardPrompt : UIStrings.Instance.DiscardCardsPrompt,
