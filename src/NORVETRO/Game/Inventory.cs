@@ -385,7 +385,7 @@ public class Inventory : MonoBehaviour
 		
 		if( a_card.EquipmentCategory == Equipment.EquipmentType.Shield )
 		{
-			if( a_data.LastShield == null || a_data.LastShield.Card == a_card )
+			if( a_data.LastShield != null && a_data.LastShield.Card == a_card )
 			{
 				return false;
 			}
