@@ -315,7 +315,7 @@ public class CustomisationModel : AnimatedProp
 				model.gameObject.SetActive(true);
 			}
 			this.m_originHeadModel = model;
-			PlayerSkinReplacement componentInChildren = this.m_originHeadModel.GetComponentInChildren<PlayerSkinReplacement>();
+			PlayerSkinReplacement componentInChildren = (this.m_originHeadModel != null) ? this.m_originHeadModel.GetComponentInChildren<PlayerSkinReplacement>() : null;
 			if (componentInChildren != null)
 			{
 				componentInChildren.ApplySkinReplacement();
