@@ -463,7 +463,7 @@ public class PlayerCustomisation : MonoBehaviour
             }
 
             List<Ring.Data> ringDatas = inventoryData.Rings;
-            if ( ringDatas.Count != m_ringRefs.Count )
+            if ( ( ringDatas.Count( r => r != null ) != m_ringRefs.Count ) || ringDatas.Any( r => ( r != null ) && !m_ringRefs.Contains( r.Prefab ) ) )
             {
                 m_ringRefs.Clear();
                 m_rings.Clear();
@@ -474,6 +474,10 @@ public class PlayerCustomisation : MonoBehaviour
                     {
                         Ring.Data ringData = ringDatas[ i ];
                         RingRef ringRef = ( ringData == null ) ? null : ringData.Prefab;
+                        if ( ringRef == null )
+                        {
+                            continue;
+                        }
                         AssetBundleLoadAssetOperation ringLoad = ringRef.ResolveEquipmentPrefabAsync();
                         ringLoads.Add( new RingLoad()
                             {
@@ -660,7 +664,7 @@ public class PlayerCustomisation : MonoBehaviour
             for ( int i = m_ringRefs.Count - 1; i >= 0; --i )
             {
                 RingRef ringRef = m_ringRefs[ i ];
-                if ( !rings.Any( r => ( ringRef == r.Prefab ) ) )
+                if ( !rings.Any( r => ( r != null ) && ( ringRef == r.Prefab ) ) )
                 {
                     m_ringRefs.RemoveAt( i );
                     m_rings.RemoveAt( i );
@@ -796,6 +800,7 @@ public class PlayerCustomisation : MonoBehaviour
 
         m_weaponRef = null;
         m_armourRef = null;
+        m_helmRef = null;
     }
 
     private void ClearWeaponDependencies()
