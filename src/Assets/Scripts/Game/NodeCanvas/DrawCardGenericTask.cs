@@ -596,11 +596,17 @@ public class DrawCardGenericTask : ActionTask, IKeywordOwner, ITaskAssignable<Co
 							yield break;
 						}
 						m_reentrant = true;
-						foreach (Keyword key in cardPrefab.Keywords)
+						try
 						{
-							yield return key;
+							foreach (Keyword key in cardPrefab.Keywords)
+							{
+								yield return key;
+							}
 						}
-						m_reentrant = false;
+						finally
+						{
+							m_reentrant = false;
+						}
 					}
 				}
 			}

@@ -252,12 +252,17 @@ public class GetCardsByPrefabTask : GetCardsTask, ICardHolder, IKeywordOwner
 						}
 
 						m_reentrant = true;
-						foreach (var keyword in cardPrefab.Keywords)
+						try
 						{
-							yield return keyword;
+							foreach (var keyword in cardPrefab.Keywords)
+							{
+								yield return keyword;
+							}
 						}
-
-						m_reentrant = false;
+						finally
+						{
+							m_reentrant = false;
+						}
 					}
 				}
 			}
@@ -279,12 +284,17 @@ public class GetCardsByPrefabTask : GetCardsTask, ICardHolder, IKeywordOwner
 								}
 
 								m_reentrant = true;
-								foreach (var keyword in cardPrefab.Keywords)
+								try
 								{
-									yield return keyword;
+									foreach (var keyword in cardPrefab.Keywords)
+									{
+										yield return keyword;
+									}
 								}
-
-								m_reentrant = false;
+								finally
+								{
+									m_reentrant = false;
+								}
 							}
 						}
 					}
