@@ -198,7 +198,7 @@ public class PendulumTask : ObservableTask, IMinigameTask, IKeywordOwner
             case ChanceType.HugeSuccess: effect = "hugesuccess"; break;
         }
 
-        Voice.Instance.PostTrigger(result == ChanceType.Failure || result == ChanceType.Success ? Voice.Trigger.PendulumWin : Voice.Trigger.PendulumLose);
+        Voice.Instance.PostTrigger(result == ChanceType.Success || result == ChanceType.HugeSuccess ? Voice.Trigger.PendulumWin : Voice.Trigger.PendulumLose);
 
         if (!string.IsNullOrEmpty(effect))
         {
