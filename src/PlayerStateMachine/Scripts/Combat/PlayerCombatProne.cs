@@ -101,6 +101,8 @@ public class PlayerCombatProne : MonoBehaviour
             }
             if (ld.Count == 0)
                 ld.AddRange(m_longData);
+            if (ld.Count == 0)
+                ld.AddRange(m_shortData);
             FinisherDirectionData fdd = ld[UnityEngine.Random.Range(0, ld.Count)];
             if (a_data.limitVariants)
             {
