@@ -71,7 +71,7 @@ public static class ProfileUpdateHelper
             for (int i = 0; i < profile.ChallengeData.Count; i++)
             {
                 ChallengeData challengeData = profile.ChallengeData[i];
-                clearSave = clearSave || UpdateChallengePlayerDecks(challengeData, profile.SaveData, processData, a_processContext);
+                clearSave |= UpdateChallengePlayerDecks(challengeData, profile.SaveData, processData, a_processContext);
             }
 
             if (!clearSave && profile.SaveData != null)
@@ -379,9 +379,9 @@ public static class ProfileUpdateHelper
         }
         foreach (CardData cardData in a_processData.OldDeckCardData.CardData)
         {
-            changed = changed || UpdateChallengePlayerDeck(a_challengeData.PlayerDeckData.EncounterCardData, cardData, a_saveData, a_processContext);
-            changed = changed || UpdateChallengePlayerDeck(a_challengeData.PlayerDeckData.EquipmentCardData, cardData, a_saveData, a_processContext);
-            changed = changed || UpdateChallengePlayerDeck(a_challengeData.PlayerDeckData.CompanionCardData, cardData, a_saveData, a_processContext);
+            changed |= UpdateChallengePlayerDeck(a_challengeData.PlayerDeckData.EncounterCardData, cardData, a_saveData, a_processContext);
+            changed |= UpdateChallengePlayerDeck(a_challengeData.PlayerDeckData.EquipmentCardData, cardData, a_saveData, a_processContext);
+            changed |= UpdateChallengePlayerDeck(a_challengeData.PlayerDeckData.CompanionCardData, cardData, a_saveData, a_processContext);
         }
         return changed;
     }
@@ -478,7 +478,7 @@ public static class ProfileUpdateHelper
                     for (int j = 0; j < slotData.CardData.Count; j++)
                     {
                         EncounterCardData cardData = slotData.CardData[j] as EncounterCardData;
-                        if (cardData != null && cardData.ActivationCount >= 0)
+                        if (cardData != null && cardData.ActivationCount > 0)
                         {
                             yield return cardData;
                         }
@@ -1030,7 +1030,7 @@ public static class ProfileUpdateHelper
             }
         }
 
-        if (ContainsCard(a_cardData, a_saveData.ChallengeSaveData.DungeonData))
+        if (a_saveData.ChallengeSaveData.DungeonData != null && ContainsCard(a_cardData, a_saveData.ChallengeSaveData.DungeonData))
         {
             return true;
         }
