@@ -191,7 +191,7 @@ public static class ProfileUtils
 		
 		string playerProfilePath = ProfileUtils.GetPlayerProfilePath(Game.Platform.Steam);
 		
-		byte[] byteData = LoadFromPath(playerProfilePath);
+		byte[] byteData = LoadFromPath(ProfileUtils.PlayerProfileName);
 		
 		ProfileCollectionData data = ReadProfileCollectionData(byteData);
 		
