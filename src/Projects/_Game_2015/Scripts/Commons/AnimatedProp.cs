@@ -53,6 +53,7 @@ public class AnimatedProp : MonoBehaviour, IModelOwner
 			if (a_stateInfo.IsName(m_anim))
 			{
 				m_completed = true;
+				m_animatorEvents.OnStateExit -= OnStateExit;
 				if (m_onAnimationEvent != null)
 				{
 					m_animatorEvents.OnAnimationEvent -= OnAnimationEvent;
