@@ -201,6 +201,10 @@ public class ActionTeleportRatmanKing : Fentera.Action, IActionTarget, ICombatEf
 
         m_parryTime = null;
 
+        if (m_isPlayingAntic && animator != null)
+        {
+            animator.SetGlobalSpeed(1.0f);
+        }
         m_isPlayingAntic = false;
 
         if (m_trail)
@@ -244,6 +248,7 @@ public class ActionTeleportRatmanKing : Fentera.Action, IActionTarget, ICombatEf
     {
         m_state = State.Hit;
         m_stateTime = Time.time;
+        m_lastDistance = 0.0f;
 
         Animator.Trigger(m_animationHit);
 
