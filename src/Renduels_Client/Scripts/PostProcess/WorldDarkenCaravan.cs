@@ -356,10 +356,11 @@ namespace Fentera.PostProcess
 
             Color[] colors = new Color[k_distanceLightCurveLUTResolution];
             float farPlane = GetDistanceLightFarPlane() / k_distanceLightCurveLUTResolution;
-            for(float i = 0f; i <= 1f; i += 1f / (k_distanceLightCurveLUTResolution - 1))
+            for(int j = 0; j < k_distanceLightCurveLUTResolution; ++j)
             {
+                float i = j / (float)(k_distanceLightCurveLUTResolution - 1);
                 float v = Mathf.Clamp(m_distanceLightCurve.Evaluate(i * k_distanceLightCurveLUTResolution * farPlane), 0f, 1f);
-                colors[(int)Mathf.Floor(i * (k_distanceLightCurveLUTResolution - 1))] = new Color(v, v, v, v);
+                colors[j] = new Color(v, v, v, v);
             }
 
             m_distanceFogCurveLUT.SetPixels(colors);
@@ -443,7 +444,7 @@ namespace Fentera.PostProcess
                 while(elapsed < a_duration)
                 {
                     float t = elapsed / a_duration;
-                    for (int i = 0; i < from.keys.Length; ++i)
+                    for (int i = 0; i < Mathf.Min(from.keys.Length, to.keys.Length); ++i)
                     {
                         Keyframe fromKey = from.keys[i];
                         Keyframe toKey = to.keys[i];
