@@ -139,7 +139,7 @@ public class LizardmanQueenObjectController : ObjectController
                 continue;
             }
             
-            float healthDiff = 1.0f - destroyable.HealthRatio;
+            float healthDiff = destroyable.HealthRatio - 1.0f;
             if (healthDiff < minDistance)
             {
                 newTarget = enemyTargetable;
