@@ -21,6 +21,11 @@ public class HalfHighlightCardTemplateComponent : CardTemplateComponent
         a_card.OnHovered += HandleOnCardHovered;
     }
 
+    protected override void OnFree(Card a_card)
+    {
+        a_card.OnHovered -= HandleOnCardHovered;
+    }
+
     private void HandleOnCardHovered(Card a_card, bool a_isOver)
     {
         if (a_card.Container != null && a_card.Container.HideSelection)
