@@ -39,6 +39,12 @@ public class RingOfPrecautionTask : ActionTask
 			}
 		}
 
+		if (validTargets.Count == 0)
+		{
+			EndAction();
+			return;
+		}
+
 		int randomTarget = UnityEngine.Random.Range(0, validTargets.Count);
 		Card target = validTargets[randomTarget];
 
