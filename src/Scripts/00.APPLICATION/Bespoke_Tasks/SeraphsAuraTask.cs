@@ -23,8 +23,11 @@ public class SeraphsAuraTask : ActionTask
 			}
 		}
 
-		int randomTarget = UnityEngine.Random.Range(0, validTargets.Count);
-		validTargets[randomTarget].Appearance = m_cardAppearancePrefab.Resolve();
+		if (validTargets.Count > 0)
+		{
+			int randomTarget = UnityEngine.Random.Range(0, validTargets.Count);
+			validTargets[randomTarget].Appearance = m_cardAppearancePrefab.Resolve();
+		}
 		EndAction();
 	}
 }
