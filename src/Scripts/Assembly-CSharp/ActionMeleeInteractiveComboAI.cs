@@ -152,6 +152,9 @@ public class ActionMeleeInteractiveComboAI : Fentera.Action, IActionParry, IActi
   /// <summary> Handle the execution start </summary>
   public override bool Begin()
   {
+    // Cannot use without a target
+    if (m_controller.Target == null) { return false; }
+
     if (!base.Begin()) { return false; }
 
     // Cannot use if dead
