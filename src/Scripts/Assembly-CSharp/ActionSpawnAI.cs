@@ -40,6 +40,7 @@ public class ActionSpawnAI : Fentera.Action
 	private bool m_animationStarted;
 	private bool m_waitForAnimation;
 	private bool m_forceShowCase;
+	private float m_flyStartTime;
 	#endregion
 
 	#region Action Interface
@@ -92,6 +93,7 @@ public class ActionSpawnAI : Fentera.Action
 		m_transitionComplete = false;
 		m_animationStarted = false;
 		m_waitForAnimation = false;
+		m_flyStartTime = Time.time;
 
 		var gameState = Game.Instance.ActiveGameState;
 		if (gameState is GameState_Level_Play || gameState is GameState_Level_Pause)
@@ -197,7 +199,7 @@ public class ActionSpawnAI : Fentera.Action
 		UnityEngine.AI.NavMeshAgent navMeshAgent = NavMeshAgent;
 		if(m_Flying && m_flyToHeightTime > 0f)
 		{
-            navMeshAgent.baseOffset = Mathf.Lerp(0f, m_flyHeight, (Time.time - m_flyToHeightTime) / m_flyToHeightTime);
+            navMeshAgent.baseOffset = Mathf.Lerp(0f, m_flyHeight, (Time.time - m_flyStartTime) / m_flyToHeightTime);
 		}
 
 
