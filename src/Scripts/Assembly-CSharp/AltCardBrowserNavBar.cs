@@ -75,7 +75,7 @@ public class AltCardBrowserNavBar : NavBar<AltCardBrowserNavBarControlSet> {
 
     private void OnBrowserIndexChanged(AltCardBrowser a_browser, int a_index) {
         int centreIndex = Mathf.Clamp(m_browser.Layout.PageStartIndex + m_browser.Layout.PageCentreOffset, 0, m_browser.Container.Cards.Count-1);
-        Card firstCard = a_browser.Container.Cards[centreIndex];
+        Card firstCard = centreIndex >= 0 ? a_browser.Container.Cards[centreIndex] : null;
     
         UISelection selection = a_browser.Container.SelectableGroup.Selection;
         if(selection != null && selection.HoveredObject != null) {
@@ -107,7 +107,7 @@ public class AltCardBrowserNavBar : NavBar<AltCardBrowserNavBarControlSet> {
     }
     
     public void SetControlActions(AltCardBrowserNavBarControlSet a_controlSet) {
-        int totalPages = Mathf.FloorToInt((float)m_browser.Container.Cards.Count / (float)m_browser.Layout.PageSize);
+        int totalPages = Mathf.CeilToInt((float)m_browser.Container.Cards.Count / (float)m_browser.Layout.PageSize);
 
         if(a_controlSet.PrevPageButton != null) {
             NavBarButton.Data data = null;
