@@ -144,14 +144,11 @@ public class DeckTamperer : MonoBehaviour
 				if ( a_tamperData.AllowTransfer && a_tamperData.StartingCard != null )
 				{
 					EncounterCard targetCard = card as EncounterCard;
-					if ( targetCard == null )
-					{
-					}
-					else if ( targetCard.GetTokenAppearance() != null && Encounter.Instance.EncounterCard.InheritsAppearanceFrom( targetCard ) )
+					if ( targetCard != null && targetCard.GetTokenAppearance() != null && Encounter.Instance.EncounterCard.InheritsAppearanceFrom( targetCard ) )
 					{
 						targetCard.HideToken = true;
 					}
-					else if ( targetCard.GetShardAppearance() != null && Encounter.Instance.EncounterCard.InheritsShardAppearanceFrom( targetCard ) )
+					else if ( targetCard != null && targetCard.GetShardAppearance() != null && Encounter.Instance.EncounterCard.InheritsShardAppearanceFrom( targetCard ) )
 					{
 						targetCard.HideShard = true;
 					}
