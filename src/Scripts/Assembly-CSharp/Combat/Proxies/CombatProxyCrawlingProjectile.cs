@@ -199,7 +199,7 @@ public class CombatProxyCrawlingProjectile : CombatProxy
 	{
 		if (a_target == null)
 		{
-			return false;
+			return true;
 		}
 		if (m_targets.Contains(a_target))
 		{
