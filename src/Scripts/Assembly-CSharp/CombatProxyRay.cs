@@ -91,7 +91,7 @@ public class CombatProxyRay : CombatProxy
       else
       {
         // No actor has been hit, so apply effects at target point
-        ApplyEffects( new CombatTarget( Targetable, transform.position ), transform );
+        ApplyEffects( new CombatTarget( Targetable, raycastHit.point ), transform );
       }
 
       m_length = raycastHit.distance;
