@@ -46,7 +46,8 @@ public class ActorManager : MonoBehaviour
 		Actor[] actors = FindObjectsOfType(typeof(Actor)) as Actor[];
 		for (int i = 0; i < actors.Length; i++)
 		{
-			Add(actors[i]);
+			if (!m_actors.Contains(actors[i]))
+				Add(actors[i]);
 		}
 		m_actorsDirty = true;
 	}
