@@ -148,6 +148,10 @@ public class UIObjectiveChannelList : MonoBehaviour
                 AttachHideEvents();
             }
         }
+        else if (m_challenge != null && m_challenge.IsScored)
+        {
+            AttachHideEvents();
+        }
 
         // Add new channels
         if (m_challenge != null && m_challenge.ObjectiveChannels.Count > 0)
@@ -195,6 +199,7 @@ public class UIObjectiveChannelList : MonoBehaviour
 
         if (objectiveChannel != null && m_uiChannelsByChannel.TryGetValue(objectiveChannel, out uiChannel))
         {
+            objectiveChannel.OnObjectiveSet -= OnObjectiveSet;
             m_uiChannelsByChannel.Remove(objectiveChannel);
             DestroyImmediate(uiChannel.gameObject);
         }
@@ -235,6 +240,7 @@ public class UIObjectiveChannelList : MonoBehaviour
 
             if (m_uiChannelsByChannel.TryGetValue(objectiveChannel, out uiChannel))
             {
+                objectiveChannel.OnObjectiveSet -= OnObjectiveSet;
                 m_uiChannelsByChannel.Remove(objectiveChannel);
                 DestroyImmediate(uiChannel.gameObject);
             }
