@@ -16,15 +16,19 @@ public class CameraReplacementShader : MonoBehaviour
 		{
 			if(m_replacementShader != null)
 			{
+				bool saveOriginals = m_currentShader == null;
 				m_currentShader = m_replacementShader;
 				Debug.Log("Setting camera replacemnt shader[" + m_currentShader.name + "]");
 				Camera cam = GetComponent<Camera>();
 				cam.SetReplacementShader(m_currentShader, string.Empty);
 
-				m_originalClearFlags = cam.clearFlags;
+				if(saveOriginals)
+				{
+					m_originalClearFlags = cam.clearFlags;
+					m_originalBackgroundColor = cam.backgroundColor;
+				}
 				cam.clearFlags = CameraClearFlags.SolidColor;
 
-				m_originalBackgroundColor = cam.backgroundColor;
 				cam.backgroundColor = Color.black;
 			}
 			else
@@ -32,6 +36,7 @@ public class CameraReplacementShader : MonoBehaviour
 				Debug.Log("Resetting camera replacement shader");
 				Camera cam = GetComponent<Camera>();
 				cam.ResetReplacementShader();
+				m_currentShader = null;
 
 				cam.clearFlags = m_originalClearFlags;
 				cam.backgroundColor = m_originalBackgroundColor;
