@@ -243,6 +243,17 @@ public class CardBatchDeal {
                     TransitionNextCard(next);
                 }
             }
+            else if (QueueEmpty == true)
+            {
+                if (m_data.QueueCallback != null)
+                {
+                    m_data.QueueCallback(m_data);
+                }
+                if (m_transitioningCards.Count == 0)
+                {
+                    OnTransitionsComplete();
+                }
+            }
 
             m_data.Interval = m_data.Interval * m_data.AccelerationRate;
         }
