@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Text;
 using UnityEngine;
 
 public class TwitchManager : MonoBehaviour, IStringLibraryOwner, IGlobalSingleton
@@ -1280,13 +1281,35 @@ public class TwitchManager : MonoBehaviour, IStringLibraryOwner, IGlobalSingleto
 
     private IEnumerator Listen()
     {
+        var buffer = new byte[4096];
+        var chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
+        var decoder = Encoding.UTF8.GetDecoder();
+        var pending = new StringBuilder();
+
         while (m_networkStream != null)
         {
-            if (m_networkStream.DataAvailable)
+            while (m_networkStream != null && m_networkStream.DataAvailable)
             {
-                var line = m_input.ReadLine();
-                Read(line);
+                int count = m_networkStream.Read(buffer, 0, buffer.Length);
+                if (count <= 0)
+                {
+                    Disconnect();
+                    yield break;
+                }
+
+                int charCount = decoder.GetChars(buffer, 0, count, chars, 0);
+                pending.Append(chars, 0, charCount);
             }
+
+            string text = pending.ToString();
+            int start = 0;
+            int newline;
+            while (m_networkStream != null && (newline = text.IndexOf('\n', start)) != -1)
+            {
+                Read(text.Substring(start, newline - start).TrimEnd('\r'));
+                start = newline + 1;
+            }
+            pending.Remove(0, start);
 
             yield return null;
         }
