@@ -215,7 +215,10 @@ public abstract class Equipment : MonoBehaviour, ICombatEffectContainer
 	{
 		for (int i = 0; i < m_allModels.Count; i++)
 		{
-			Destroy(m_allModels[i]);
+			if (m_allModels[i] != null)
+			{
+				Destroy(m_allModels[i].gameObject);
+			}
 		}
 		m_allModels.Clear();
 		m_model = null;
