@@ -457,7 +457,7 @@ public class LightingManager : MonoBehaviour
 		}
 
 		WorldDarkenCaravan.Instance.StopAllCoroutines();
-		StartCoroutine(WorldDarkenCaravan.Instance.BlendDistanceLightCurve(darkenSetting.Curve, a_duration));
+		WorldDarkenCaravan.Instance.StartCoroutine(WorldDarkenCaravan.Instance.BlendDistanceLightCurve(darkenSetting.Curve, a_duration));
 
 		if (a_duration == 0f)
 		{
