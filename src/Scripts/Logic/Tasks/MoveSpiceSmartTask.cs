@@ -85,7 +85,7 @@ public class MoveSpiceSmartTask : SpiceMoveTask
 						//if there is no top card, we can move the spice here
 						if (slot.TopCard == null)
 						{
-							return;
+							break;
 						}
 
 						//If the top card is one of the cards to be avoided, get out of here. Otherwise, a valid slot is tabled
