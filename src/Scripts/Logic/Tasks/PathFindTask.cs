@@ -71,6 +71,7 @@ public class PathFindTask : ActionTask
 
 			if (result.Successful && !m_path.isNone && !m_path.isNull)
 			{
+				m_path.value.Clear();
 				for (int i = 0; i < result.Nodes.Count; i++)
 				{
 					Slot slot = result.Nodes[i].GetComponent<Slot>();
