@@ -147,6 +147,10 @@ namespace Fentera.UI
             {
                 m_challengeDisplayStrings[i] = m_challengeStrings[i].DisplayName;
             }
+            if (m_challengeToolbarInt >= m_challengeStrings.Count)
+            {
+                m_challengeToolbarInt = -1;
+            }
         }
 
         // ===========================================================================================
