@@ -65,7 +65,7 @@ public class TokenFloater : MonoBehaviour
     {
         a_token.transform.parent = transform;
 
-        m_tokens.Add(new TokenData(a_token, transform.InverseTransformPoint(a_token.transform.position), Quaternion.Inverse(a_token.transform.rotation) * transform.rotation));
+        m_tokens.Add(new TokenData(a_token, transform.InverseTransformPoint(a_token.transform.position), Quaternion.Inverse(transform.rotation) * a_token.transform.rotation));
 
         SelectableGroup.Add(a_token.Selectable);
 
@@ -112,7 +112,7 @@ public class TokenFloater : MonoBehaviour
             if (i == 0)
             {
                 pos = transform.InverseTransformPoint(UI3D.Instance.TokenFocusPivot.position);
-                rot = Quaternion.Inverse(UI3D.Instance.TokenFocusPivot.rotation) * transform.rotation;
+                rot = Quaternion.Inverse(transform.rotation) * UI3D.Instance.TokenFocusPivot.rotation;
             }
             else
             {
