@@ -285,7 +285,7 @@ public class ActionHit : Action, IActionMove, IActionTransition, ICombatEffectCo
             }
 
             // Clamp the values
-            hitAngle = ClampAngleToFacing(hitAngle, stimulus.Effect.Direction);
+            hitAngle = ClampAngleToFacing(hitAngle, stimulus.Effect != null ? stimulus.Effect.Direction : HitDirection.Forward);
 
             // Set the flinch direction
             animator.SetFloat(UnityEngine.Animator.StringToHash("HitDirection"), hitAngle);
