@@ -227,7 +227,7 @@ public class WheelOfFortune : MonoBehaviour
             }
         }
 
-        if(m_spinContainer.Cards.Count > 0)
+        if(m_spinContainer.Cards.Count > 0 && m_spinState != SpinState.Finishing)
         {
             float cardRot = 360.0f / m_spinContainer.Cards.Count;
             float a = Yaw - cardRot / 2.0f;
