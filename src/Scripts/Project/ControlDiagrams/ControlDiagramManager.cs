@@ -27,6 +27,7 @@ public class ControlDiagramManager : MonoBehaviour
             }
 
             yield return m_kbMouseDiagram;
+            yield return m_fallbackDiagram;
             yield break;
         }
     }
