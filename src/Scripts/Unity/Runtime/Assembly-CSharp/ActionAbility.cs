@@ -361,7 +361,8 @@ public class ActionAbility : Fentera.Action, IActionMove, IActionTransition, IAc
 		}
 
 		Ability ability = Ability;
-		if (m_throwHelper != null)
+		bool throwUnreleased = m_throwHelper != null;
+		if (throwUnreleased)
 		{
 			TriggerAbilityEffect("ability_throw_targeting_stop");
 			m_throwHelper.Done();
@@ -369,7 +370,7 @@ public class ActionAbility : Fentera.Action, IActionMove, IActionTransition, IAc
 			InputHintsUI.StopHint(m_hintType);
 		}
 
-		if (m_throwHelper != null || (ability.UseCondition == AbilityUseCondition.Hit && !m_hasHit))
+		if (throwUnreleased || (ability.UseCondition == AbilityUseCondition.Hit && !m_hasHit))
 		{
 			switch (m_abilitySource)
 			{
