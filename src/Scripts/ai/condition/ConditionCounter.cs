@@ -32,7 +32,7 @@ public class ConditionCounter : Condition
 		}
 		if (actionParry.ParryTime.HasValue && actionParry.CanCounter)
 		{
-			throw new System.NotSupportedException();
+			return true;
 		}
 		return false;
 	}
