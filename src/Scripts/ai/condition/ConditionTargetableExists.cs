@@ -26,6 +26,10 @@ public class ConditionTargetableExists : Condition {
       return false;
     }
 
+    if (object.ReferenceEquals(actionTargetable.AIController, null)) {
+      return false;
+    }
+
     var target = actionTargetable.AIController.Target;
     var targets = CombatManager.Instance.Targets;
     for (int i = 0; i < targets.Count; ++i) {
