@@ -218,7 +218,8 @@ public class SurfaceEffects : MonoBehaviour, ISurfaceEffects
       var position = a_position == null ? this.Model.FindAttachNode(eventDefinition.Node).position : a_position.Value;
       var surface = GetSurface(position, m_navMeshAgent.areaMask);
 
-      TriggerEffect(this.EffectSet, this.Model, surface, eventDefinition.EffectPrefix, eventDefinition.EffectSuffix);
+      EffectSet effectSet = m_controller is PlayerController ? GetEffectSet(eventDefinition.EventSource) : this.EffectSet;
+      TriggerEffect(effectSet, this.Model, surface, eventDefinition.EffectPrefix, eventDefinition.EffectSuffix);
     }
   }
 
