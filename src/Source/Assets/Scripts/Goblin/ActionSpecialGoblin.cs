@@ -229,6 +229,9 @@ public class ActionSpecialGoblin : Fentera.Action, IActionTargetScore, ICombatPr
     OnHideFlail();
     OnParryWindowClose();
 
+    if (m_effectMask != 0)
+      CombatEffect.Revert(this, new CombatTarget(Targetable), m_effectMask);
+
     // Clear state data
     m_target = null;
     m_inTime = null;
