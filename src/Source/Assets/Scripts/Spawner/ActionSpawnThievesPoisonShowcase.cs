@@ -68,15 +68,18 @@ public class ActionSpawnThievesPoisonShowcase : Fentera.Action, IActionCondition
     var navMeshAgent = NavMeshAgent;
     navMeshAgent.obstacleAvoidanceType = m_navAvoidanceType;
 
-    m_deployAction.SpawnEmitter(m_fakeEmitter);
-    m_deployAction.Emitter.transform.parent = null;
+    if (m_fakeEmitter != null)
+    {
+      m_deployAction.SpawnEmitter(m_fakeEmitter);
+      m_deployAction.Emitter.transform.parent = null;
 
-    var animator = m_deployAction.Emitter.GetComponentInChildren<Animator>();
-    animator.SetTrigger("SkipIntro");
+      var animator = m_deployAction.Emitter.GetComponentInChildren<Animator>();
+      animator.SetTrigger("SkipIntro");
 
-    // Clean up the temporary emitter
-    Destroy(m_fakeEmitter.gameObject);
-    m_fakeEmitter = null;
+      // Clean up the temporary emitter
+      Destroy(m_fakeEmitter.gameObject);
+      m_fakeEmitter = null;
+    }
 
     m_animationStarted = false;
 
