@@ -148,8 +148,8 @@ public class PlayerArtifactUI : PlayerRadialStatUI
 					this.OverlaySprite.gameObject.SetActive(true);
 					this.m_backingSprite.gameObject.SetActive(true);
 					this.m_artefactHolder.gameObject.SetActive(true);
-					int currentArtifactQuantity = this.m_card.Ability.CurrentArtifactQuantity;
-					if (currentArtifactQuantity >= 0)
+					int currentArtifactQuantity = (this.m_card.Ability != null) ? this.m_card.Ability.CurrentArtifactQuantity : 0;
+					if (this.m_card.Ability != null && currentArtifactQuantity >= 0)
 					{
 						this.CurrentLabel.enabled = true;
 					}
