@@ -171,12 +171,14 @@ namespace UnityEngine.Scripting
 
 namespace UnityEngine.Profiling
 {
-    // Samples are for the editor's profiler; the memory figure is the managed heap's.
+    // Samples are for the editor's profiler; the memory figures are the managed heap's.
     public static class Profiler
     {
         public static void BeginSample(string name) { }
         public static void EndSample() { }
         public static long GetTotalAllocatedMemoryLong() { return GC.GetTotalMemory(false); }
+        public static long GetMonoUsedSizeLong() { return GC.GetTotalMemory(false); }
+        public static long GetMonoHeapSizeLong() { return GC.GetGCMemoryInfo().HeapSizeBytes; }
     }
 
     public class Sampler

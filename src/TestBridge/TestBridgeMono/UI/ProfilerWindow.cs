@@ -151,8 +151,8 @@ namespace Fentera.UI
             m_profilerSamples.AddSample( ProfilerMetric.FrameTime, Time.unscaledDeltaTime );
 
             m_profilerSamples.AddSample( ProfilerMetric.TotalAllocatedMemory, BytesToMBytes( UnityEngine.Profiling.Profiler.GetTotalAllocatedMemoryLong() ) );
-            m_profilerSamples.AddSample( ProfilerMetric.MonoUsedSize, BytesToMBytes( UnityEngine.Profiling.Profiler.GetTotalAllocatedMemoryLong() ) );
-            m_profilerSamples.AddSample( ProfilerMetric.MonoHeapSize, BytesToMBytes( UnityEngine.Profiling.Profiler.GetTotalAllocatedMemoryLong() ) );
+            m_profilerSamples.AddSample( ProfilerMetric.MonoUsedSize, BytesToMBytes( UnityEngine.Profiling.Profiler.GetMonoUsedSizeLong() ) );
+            m_profilerSamples.AddSample( ProfilerMetric.MonoHeapSize, BytesToMBytes( UnityEngine.Profiling.Profiler.GetMonoHeapSizeLong() ) );
         }
         private float BytesToMBytes( uint a_bytes )
         {
