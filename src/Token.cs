@@ -110,7 +110,8 @@ public class Token : MonoBehaviour
 			TokenAddon assetTokenAddon = AssetManager.Instance.Addons.GetByGuid(addon.AssetGuid) as TokenAddon;
 			if (assetTokenAddon != null)
 			{
-				if (assetTokenAddon.TokenOwner == a_owner)
+				TokenAddon tokenAddon = addon as TokenAddon;
+				if (tokenAddon != null && tokenAddon.TokenOwner == a_owner)
 				{
 					a_owner = assetTokenAddon.TokenOwner;
 				}
@@ -224,7 +225,15 @@ public class Token : MonoBehaviour
 	
 	private void HideModel()
 	{
-		m_animatedProp.Model.GetComponentInChildren<MeshRenderer>().enabled = false;
-		m_animatedProp.Model.GetComponentInChildren<Collider>().enabled = false;
+		MeshRenderer meshRenderer = m_animatedProp.Model.GetComponentInChildren<MeshRenderer>();
+		if (meshRenderer != null)
+		{
+			meshRenderer.enabled = false;
+		}
+		Collider collider = m_animatedProp.Model.GetComponentInChildren<Collider>();
+		if (collider != null)
+		{
+			collider.enabled = false;
+		}
 	}
 }
