@@ -1215,6 +1215,7 @@ public void ApplyPendingData( Challenge a_challenge, ChallengeResultData a_chall
 
         //Force a token instance out into the bowl as it should be there to be inserted at end of run
         a_tokenOwner.TokenInstance.BoneIndex = GetNodeIndex();
+        ReturnIndex( a_tokenOwner.TokenInstance.BoneIndex );
         InsertBet( a_tokenOwner.TokenInstance );
 
         TokenOwner.ApplyData( a_tokenOwner );

@@ -618,6 +618,7 @@ public class ShardManager : MonoBehaviour
                 Debug.Log("[ShardManager] Creating Token Owner : " + tokenOwner.Id);
                 TokenManager.Instance.Pending.Add(tokenInstance);
                 tokenInstance.BoneIndex = TokenManager.Instance.GetNodeIndex(-1);
+                TokenManager.Instance.ReturnIndex(tokenInstance.BoneIndex);
                 TokenManager.Instance.InsertBet(tokenInstance);
 
                 if (OnTokenOwnerCreated != null)

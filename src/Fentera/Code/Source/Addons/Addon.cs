@@ -166,6 +166,7 @@ public abstract class Addon : MonoBehaviour, IAsset, ISerializationCallbackRecei
             Token tok = a_tokenOwner.TokenInstance;
             TokenManager.Instance.Pending.Add(tok);
             tok.BoneIndex = TokenManager.Instance.GetNodeIndex(-1);
+            TokenManager.Instance.ReturnIndex(tok.BoneIndex);
             TokenManager.Instance.InsertBet(tok);
         }
     }
