@@ -49,6 +49,7 @@ public class UISelectableGroup : MonoBehaviour, IUISelectionObject, IConditionOw
 
     [SerializeField] bool m_ignoreControllerNav = false;
 	int m_blockHoverSelect = 0;
+	bool m_navigating = false;
 
     List<UISelectable> m_history = new List<UISelectable>();
     List<UISelectable.ConditionDelegate> m_childSelectableConditions = new List<UISelectable.ConditionDelegate>();
@@ -595,9 +596,17 @@ public class UISelectableGroup : MonoBehaviour, IUISelectionObject, IConditionOw
             {
                 UISelection.TrySetGroup(navigateTo);
             }
-            else
+            else if(!navigateTo.m_navigating)
             {
-                navigateTo.Navigate(a_inputButton); // Cascading
+                m_navigating = true;
+                try
+                {
+                    navigateTo.Navigate(a_inputButton); // Cascading
+                }
+                finally
+                {
+                    m_navigating = false;
+                }
             }
             return true;
         }
