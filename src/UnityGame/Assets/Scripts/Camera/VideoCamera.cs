@@ -51,6 +51,7 @@ public class VideoCamera : MonoBehaviour
 			Texture2D texture2D = new Texture2D(m_pixelWidth, m_pixelHeight, TextureFormat.RGB24, mipChain: false);
 			texture2D.ReadPixels(m_pixelRect, 0, 0);
 			byte[] bytes = texture2D.EncodeToPNG();
+			Object.Destroy(texture2D);
 			File.WriteAllBytes(m_screenshotDir + "/" + m_fameNumber.ToString("0000") + ".png", bytes);
 			m_fameNumber++;
 		}
