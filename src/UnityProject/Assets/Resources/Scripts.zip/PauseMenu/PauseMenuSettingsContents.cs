@@ -141,6 +141,7 @@ public class PauseMenuSettingsContents : PauseMenuContents
 		ClearSettings();
 		
 		List<string> presetStrings = new List<string>();
+		List<int> presetIndices = new List<int>();
 		presetStrings.Add(KEY_CUSTOM);
 
 		for (int i = 0; i < QualitySettingsManager.Instance.DefaultQualityLevels.Length; i++)
@@ -148,17 +149,18 @@ public class PauseMenuSettingsContents : PauseMenuContents
 			if (QualitySettingsManager.Instance.DefaultQualityLevels[i].ShowInMenu)
 			{
 				presetStrings.Add(QualitySettingsManager.Instance.DefaultQualityLevels[i].LocalizationKey);
+				presetIndices.Add(i);
 			}
 		}
 
 		EnumControl presetSettingsControl = ObjectUtils.Instantiate(m_enumFieldControlPrefab, transform, true);
-		int startValue = QualitySettingsManager.Instance.CurrentQualityLevelIndex;
+		int startValue = presetIndices.IndexOf(QualitySettingsManager.Instance.CurrentQualityLevelIndex);
 		presetSettingsControl.Init(startValue, new Vector2(-1, (float)(presetStrings.Count - 2)), presetStrings.ToArray(), KEY_PRESET, KEY_PRESET_DESCRIPTION, string.Empty, true);
 		presetSettingsControl.OnControlChanged = (control) => 
 		{
 			ClearAllChanges();
 
-			QualitySettingsManager.Instance.SetQualityLevelDefaultSettings(QualitySettingsManager.Instance.DefaultQualityLevels[presetSettingsControl.GetValue()]);
+			QualitySettingsManager.Instance.SetQualityLevelDefaultSettings(QualitySettingsManager.Instance.DefaultQualityLevels[presetIndices[presetSettingsControl.GetValue()]]);
 
 			if (a_onPresetChanged != null)
 			{
@@ -169,7 +171,7 @@ public class PauseMenuSettingsContents : PauseMenuContents
 		};
 		presetSettingsControl.OnControlUpdate = (control) => 
 		{
-			presetSettingsControl.SetValue(QualitySettingsManager.Instance.CurrentQualityLevelIndex);
+			presetSettingsControl.SetValue(presetIndices.IndexOf(QualitySettingsManager.Instance.CurrentQualityLevelIndex));
 		};
 		AddControl(presetSettingsControl);
 
