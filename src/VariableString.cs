@@ -160,7 +160,7 @@ public class VariableString : IStringLibraryReader, IValidatable
 			Locale locale2 = a_targetStringLibrary.Locales.FirstOrDefault((Locale l) => l.Id == locale.Id);
 			if (locale2 == null)
 			{
-				locale2 = new Locale(locale.Id, new List<string>(locale.Values.Count));
+				locale2 = new Locale(locale.Id, Enumerable.Repeat(string.Empty, a_targetStringLibrary.Entries.Count).ToList());
 				a_targetStringLibrary.Locales.Insert(i, locale2);
 			}
 			locale2.Values[num2] = locale.Values[num];
@@ -276,7 +276,7 @@ public class VariableString : IStringLibraryReader, IValidatable
 	{
 		foreach (PairContainer pairContainer in PairContainers)
 		{
-			a_result = a_result.Replace("{" + pairContainer.Pair.Key + "}", GetPairContainerValue(pairContainer, a_lib));
+			a_result = a_result.Replace("{" + (pairContainer.Pair != null ? pairContainer.Pair.Key : pairContainer.Key) + "}", GetPairContainerValue(pairContainer, a_lib));
 		}
 		return a_result;
 	}
@@ -359,7 +359,7 @@ public class VariableString : IStringLibraryReader, IValidatable
 			if (pairContainer != null)
 			{
 				object newValue = pc.Pair.Variable.value;
-				if (a_old.m_cachedPairValues.TryGetValue(pairContainer, out object value) && !newValue.Equals(value))
+				if (a_old.m_cachedPairValues.TryGetValue(pairContainer, out object value) && !Equals(newValue, value))
 				{
 					list.Add(new Change(pc, value, newValue));
 				}
