@@ -31,7 +31,10 @@ public static class PhysicsUtils
 
     private static Vector3 GetClosestPoint(Vector3 a_worldPosition, SphereCollider a_collider)
     {
-        return a_collider.transform.position + (a_worldPosition - a_collider.transform.position).normalized * a_collider.radius;
+        Vector3 center = a_collider.transform.TransformPoint(a_collider.center);
+        Vector3 scale = a_collider.transform.lossyScale;
+        float radius = a_collider.radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Max(Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
+        return center + (a_worldPosition - center).normalized * radius;
     }
 
     #endregion
