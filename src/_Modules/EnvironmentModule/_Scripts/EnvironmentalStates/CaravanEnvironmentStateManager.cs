@@ -69,7 +69,10 @@ namespace Fentera.EnvironmentalStates
 
         private void OnDestroy ()
         {
-            Instance = null;
+            if (Instance == this)
+            {
+                Instance = null;
+            }
             m_stateManager = null;
         }
 
@@ -160,7 +163,7 @@ namespace Fentera.EnvironmentalStates
             {
                 // find the list of possible states and pick one at random
                 var allStates = Enum.GetValues (typeof (EnvironmentStateCaravanType)).Cast<EnvironmentStateCaravanType> ()
-                    .Where (c => (a_state & c) == c)
+                    .Where (c => c != EnvironmentStateCaravanType.None && (a_state & c) == c)
                     .ToArray ();
                 var newState = allStates[Random.Range (0, allStates.Length)];
                 m_pendingEnvironmentState = newState;
@@ -186,7 +189,7 @@ namespace Fentera.EnvironmentalStates
             {
                 // find the list of possible states and pick one at random
                 var allStates = Enum.GetValues (typeof (EnvironmentStateCaravanType)).Cast<EnvironmentStateCaravanType> ()
-                    .Where (c => (a_state & c) == c)
+                    .Where (c => c != EnvironmentStateCaravanType.None && (a_state & c) == c)
                     .ToArray ();
                 return allStates[Random.Range (0, allStates.Length)];
             }
@@ -213,7 +216,7 @@ namespace Fentera.EnvironmentalStates
             if (StateManager != null && StateManager == EnvironmentStateManager.Instance)
             {
                 Debug.Log ("[CARAVANSTATE] Setting caravan state to " + newState);
-                if (m_lastEnvironmentState != EnvironmentStateCaravanType.Twitch)
+                if (newState != EnvironmentStateCaravanType.Twitch)
                 {
                     StateManager.ChangeState (newState);
                     m_lastEnvironmentState = newState;
