@@ -641,7 +641,7 @@ public class MeshWormhole : MonoBehaviour
 
 		float height = m_initialHeightRange.y;
 
-		for( int became = 0; became < mCardList.Count; became++ )
+		for( int became = 0; mCardList != null && became < mCardList.Count; became++ )
 		{
 			Card card = mCardList[ became ];
 
