@@ -243,7 +243,7 @@ public class CombatProxyArea : CombatProxy
         if (m_growTime > 0.0f)
         {
             SphereCollider sphere = GetComponent<Collider>() as SphereCollider;
-            if (sphere != null)
+            if (sphere != null && m_colliderSize <= 0.0f)
             {
                 m_colliderSize = sphere.radius;
             }
