@@ -93,7 +93,7 @@ namespace Fentera.Traps
             }
             else if (m_collider != null && m_collider is BoxCollider)
             {
-                this.m_ballRadius = ((BoxCollider)m_collider).size.x * m_collider.transform.localScale.x;
+                this.m_ballRadius = ((BoxCollider)m_collider).size.x * 0.5f * m_collider.transform.localScale.x;
             }
 
 
@@ -280,7 +280,10 @@ namespace Fentera.Traps
             float distanceTravelled = groundMovement.magnitude;
             float circumference = m_ballRadius * Mathf.PI * 2;
             float distanceToRotationMultiplier = distanceTravelled / circumference;
-            m_ballTransform.Rotate(Vector3.right, 360 * distanceToRotationMultiplier * Time.deltaTime);
+            if (circumference > 0f)
+            {
+                m_ballTransform.Rotate(Vector3.right, 360 * distanceToRotationMultiplier * Time.deltaTime);
+            }
 
             // Attach ground attach point to ball so actors and other triggers can be attached to it.
             if (m_groundAttachPoint)
