@@ -44,6 +44,7 @@ namespace Fentera.Traps
 
         private void OnDestroyed(Destroyable a_destroyable, ICombatEffectContainer a_container)
         {
+            a_destroyable.OnDestroyed -= this.OnDestroyed;
             a_destroyable.OnReanimated += this.OnAIReanimated;
 
             m_aliveSpawnedDestroyables.Remove(a_destroyable);
