@@ -1020,7 +1020,7 @@ public class ActionCounter : Fentera.Action, IActionTransition, IActionResult, I
     {
         m_trail = true;
 
-        if (string.IsNullOrEmpty(m_counter.TrailStart) == false)
+        if (m_counter != null && string.IsNullOrEmpty(m_counter.TrailStart) == false)
         {
             if (m_counter.UseShieldForTrail)
             {
@@ -1039,7 +1039,7 @@ public class ActionCounter : Fentera.Action, IActionTransition, IActionResult, I
     {
         m_trail = false;
 
-        if (string.IsNullOrEmpty(m_counter.TrailStop) == false)
+        if (m_counter != null && string.IsNullOrEmpty(m_counter.TrailStop) == false)
         {
             if (m_counter.UseShieldForTrail)
             {
