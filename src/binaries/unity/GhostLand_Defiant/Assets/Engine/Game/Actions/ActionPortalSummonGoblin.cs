@@ -154,7 +154,7 @@ public class ActionPortalSummonGoblin : Fentera.Action, IActionCondition
     {
         var combat = CombatEncounter.Instance;
 
-        if (!combat.HasDurationElapsed || Summoning != 0)
+        if (combat == null || !combat.HasDurationElapsed || Summoning != 0)
         {
             return false;
         }
