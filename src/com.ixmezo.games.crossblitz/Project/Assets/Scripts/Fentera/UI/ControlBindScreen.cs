@@ -124,7 +124,9 @@ public class ControlBindElement : MonoBehaviour
 
     IEnumerator WaitForBinding(BindingField a_bindingField, PlayerAction a_playerAction)
     {
-        a_playerAction.RemoveFirstBindingOfType(a_bindingField.BindingSource.BindingSourceType);
+        if (a_bindingField.BindingSource != null) {
+            a_playerAction.RemoveFirstBindingOfType(a_bindingField.BindingSource.BindingSourceType);
+        }
         a_bindingField.BindingSource = a_bindingField.BindingSource;
         a_playerAction.ListenForBinding();
 
