@@ -181,7 +181,7 @@ public class MenuStack : MonoBehaviour
             
             while( CurrentMenu() != popTo )
             {
-                if ( m_stack[ m_stack.Count - 1 ].InstantiatedOnDemand )
+                if ( m_stack[ m_stack.Count - 1 ].InstantiatedOnDemand && m_stack[ m_stack.Count - 1 ] != from )
                 {
                     Destroy( m_stack[ m_stack.Count - 1 ].gameObject );
                 }
