@@ -85,7 +85,8 @@ namespace Fentera.Settings
 
         private void OnDestroy()
         {
-            Instance = null;
+            if (Instance == this)
+                Instance = null;
         }
 
         public void Initialize()
