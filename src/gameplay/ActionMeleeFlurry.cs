@@ -289,7 +289,7 @@ public class ActionMeleeFlurry : Action, IActionCondition, IActionTransition, IA
 		{
 			Animator animator = this.Animator.Animator;
 			AnimatorStateInfo stateInfo = animator.IsInTransition(0) ? animator.GetNextAnimatorStateInfo(0) : animator.GetCurrentAnimatorStateInfo(0);
-			if (!stateInfo.IsName(m_currentAttack.Animation))
+			if (stateInfo.IsName(m_currentAttack.Animation))
 			{
 				animationChanged = true;
 			}
