@@ -281,7 +281,7 @@ public class Subtitle : MonoBehaviour
                         startPos = part.Length;
                     }
 
-                    AddLine(segment, 45, 68, ref line, ref lineIndex, splitText, ref lines, addSpace, false);
+                    AddLine(segment, 45, 68, ref line, ref lineIndex, splitText, ref lines, true, false);
                 }
             }
         }
