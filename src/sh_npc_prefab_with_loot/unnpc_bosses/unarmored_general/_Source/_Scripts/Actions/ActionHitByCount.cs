@@ -179,6 +179,8 @@ public class ActionHitByCount : Action, IActionCondition
         if (!m_becameAttacker && (m_persistentlyAttempt || a_protectionActive))
         {
           m_ready = false;
+          if (!a_force && m_ignoreHitsOnConditionTrue)
+            --m_aiController.IgnoreHits;
           m_blockedStartFrame = -1;
           m_currentHits = (float) m_nextNumHits - 0.1f;
         }
