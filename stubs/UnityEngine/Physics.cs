@@ -273,8 +273,7 @@ namespace UnityEngine
 
         internal override Vector3 ClosestPointWorld(Vector3 position)
         {
-            Bounds b = WorldBounds();
-            return b.ClosestPoint(position);
+            return WorldBounds().ClosestPoint(position);
         }
 
         internal override Bounds WorldBounds()

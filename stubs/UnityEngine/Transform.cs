@@ -154,8 +154,7 @@ namespace UnityEngine
             {
                 position = pos;
                 rotation = rot;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScale = Divide(scale, ps);
+                localScale = Divide(scale, p == null ? Vector3.one : p.lossyScale);
             }
             if (!wasActive && gameObject.activeInHierarchy) gameObject.Activate();
             else if (wasActive && !gameObject.activeInHierarchy) gameObject.Deactivate(enabled);
