@@ -154,14 +154,13 @@ namespace UnityEngine
             copy = v;
             // Value types are copied as they are, but for the game's [Serializable] structs, whose references are remapped.
             if (v == null || v is string) return true;
-            Type t = v.GetType();
-            if (t.IsValueType && (t.IsPrimitive || t.IsEnum || t.Assembly == typeof(object).Assembly || t.Assembly == typeof(Object).Assembly || !t.IsDefined(typeof(SerializableAttribute), false))) return true;
+            Type type = v.GetType();
+            if (type.IsValueType && (type.IsPrimitive || type.IsEnum || type.Assembly == typeof(object).Assembly || type.Assembly == typeof(Object).Assembly || !type.IsDefined(typeof(SerializableAttribute), false))) return true;
             if (v is Object o)
             {
                 if (map.TryGetValue(o, out Object mapped)) copy = mapped;
                 return true;
             }
-            Type type = v.GetType();
             if (v is Array array)
             {
                 Array a = (Array)array.Clone();
