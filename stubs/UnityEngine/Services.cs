@@ -195,7 +195,7 @@ namespace UnityEngine
         // From min (inclusive) to max (exclusive); min when the range is empty.
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
 
-        // From min to max, both inclusive.
+        // From min to max; max itself all but never, as NextDouble stays below 1.
         public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
 
         public static float value { get { return (float)s_random.NextDouble(); } }

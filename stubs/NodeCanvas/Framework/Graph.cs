@@ -78,7 +78,7 @@ namespace NodeCanvas.Framework
             return m_nodes.OfType<T>().ToList();
         }
 
-        // Numbers the nodes from 1, the prime node first when a_alsoReorderList puts it at the head of the list.
+        // Numbers the nodes from 1, the prime node first when alsoReorderList puts it at the head of the list.
         public virtual void UpdateNodeIDs(bool alsoReorderList)
         {
             if (alsoReorderList && m_primeNode != null && m_nodes.Remove(m_primeNode))
