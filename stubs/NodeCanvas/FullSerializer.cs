@@ -189,7 +189,7 @@ namespace ParadoxNotion.Serialization.FullSerializer
         protected fsResult DeserializeMember<T>(Dictionary<string, fsData> data, object context, string name, out T value)
         {
             value = default(T);
-            return DeserializeMember(data, (Type)null, name, ref value);
+            return DeserializeMember(data, null, name, ref value);
         }
     }
 
