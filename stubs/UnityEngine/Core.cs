@@ -479,16 +479,16 @@ namespace UnityEngine
             foreach (Component c in m_components)
             {
                 if (c.m_destroyed) continue;
-                Component cc = (Component)c.Duplicate(map);
-                cc.m_gameObject = copy;
-                cc.m_awake = false;
-                cc.m_started = false;
-                if (cc is Transform ct)
+                Component componentCopy = (Component)c.Duplicate(map);
+                componentCopy.m_gameObject = copy;
+                componentCopy.m_awake = false;
+                componentCopy.m_started = false;
+                if (componentCopy is Transform transformCopy)
                 {
-                    ct.m_children = new List<Transform>();
-                    ct.m_parent = null;
+                    transformCopy.m_children = new List<Transform>();
+                    transformCopy.m_parent = null;
                 }
-                copy.m_components.Add(cc);
+                copy.m_components.Add(componentCopy);
             }
             foreach (Transform child in transform.m_children)
             {
