@@ -423,8 +423,7 @@ namespace Host
             AddonContentUI addons = Child<AddonContentUI>(helper, "AddonContentUI");
             Set(helper, "m_addonContentUI", addons);
             Set(addons, "m_menu", MenuObject("AddonContent"));
-            UISelectableGroup addonGroup = Group(addons, "Selectables", SelectionCategory.Main);
-            Set(addons, "m_selectableGroup", addonGroup);
+            Set(addons, "m_selectableGroup", Group(addons, "Selectables", SelectionCategory.Main));
             Set(addons, "m_backButtonSelectable", Button(null, addons, "AddonBack"));
             Set(addons, "m_claimButtonSelectable", Button(null, addons, "Claim"));
             AddonContentUIItem item = (AddonContentUIItem)Prefab(typeof(AddonContentUIItem));
