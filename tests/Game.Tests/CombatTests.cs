@@ -13,8 +13,7 @@ namespace Game.Tests
             GameObject go = new GameObject(a_name);
             Targetable targetable = go.AddComponent<Targetable>();
             targetable.Team = a_team;
-            Destroyable destroyable = go.AddComponent<Destroyable>();
-            JsonUtility.FromJsonOverwrite("{\"m_onDestroyActivate\": [], \"m_onDestroyDeactivate\": []}", destroyable);
+            JsonUtility.FromJsonOverwrite("{\"m_onDestroyActivate\": [], \"m_onDestroyDeactivate\": []}", go.AddComponent<Destroyable>());
             return targetable;
         }
 

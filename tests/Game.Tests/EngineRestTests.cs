@@ -73,8 +73,7 @@ namespace Game.Tests
             GameObject go = new GameObject("animated");
             go.SetActive(false);
             Animator animator = go.AddComponent<Animator>();
-            AnimatorBool bools = go.AddComponent<AnimatorBool>();
-            Set(bools, "m_variables", new[]
+            Set(go.AddComponent<AnimatorBool>(), "m_variables", new[]
             {
                 new AnimatorBool.StringBool { variable = "open", value = true },
                 new AnimatorBool.StringBool { variable = "locked", value = false },

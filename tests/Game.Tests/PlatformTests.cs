@@ -36,8 +36,7 @@ namespace Game.Tests
 
         private static DebugValue Make(string a_field)
         {
-            FieldInfo field = typeof(PlatformTests).GetField(a_field, BindingFlags.Static | BindingFlags.NonPublic);
-            return new DebugValue(a_field, string.Empty, null, field);
+            return new DebugValue(a_field, string.Empty, null, typeof(PlatformTests).GetField(a_field, BindingFlags.Static | BindingFlags.NonPublic));
         }
 
         [Fact]
