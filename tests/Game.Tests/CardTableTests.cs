@@ -332,7 +332,7 @@ namespace Game.Tests
             return pins;
         }
 
-        // Boots the first scene to the start screen, then builds the card table with one challenge of one dungeon.
+        // Boots the first scene to the start screen, then builds the card table (CreateChallenge makes its challenge).
         public static void Build()
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cards-" + Guid.NewGuid().ToString("N")));
@@ -530,7 +530,8 @@ namespace Game.Tests
             return UISelectionManager.GetSelection(SelectionCategory.Main).SelectedGroup == Map.Instance.SelectableGroup;
         }
 
-        // The player's press on a slot of the map: hovered, then Select, as UISelection runs a pad's Select.
+        // The player's press on a selectable (a slot of the map, a card, a button): hovered, then Select, as
+        // UISelection runs a pad's Select.
         internal static bool Press(UISelectable a_selectable)
         {
             if (!UISelection.TryHover(a_selectable) && a_selectable.Selection.HoveredObject != a_selectable) return false;
