@@ -1,4 +1,3 @@
-using UnityEngns = UnityEngine;
 using UnityEngine;
 using System.Diagnostics;
 
@@ -13,7 +12,7 @@ public static class DebugUtils
 
 	[Conditional("UNITY_EDITOR")]
 	[DebuggerStepThrough]
-	public static void Assert(bool a_conditional, UnityEngns.Object a_context)
+	public static void Assert(bool a_conditional, UnityEngine.Object a_context)
 	{
 	}
 		
@@ -25,45 +24,45 @@ public static class DebugUtils
 
 	[Conditional("UNITY_EDITOR")]
 	[DebuggerStepThrough]
-	public static void Assert(bool a_conditional, object a_message, UnityEngns.Object a_context)
+	public static void Assert(bool a_conditional, object a_message, UnityEngine.Object a_context)
 	{
 		if (a_conditional == false)
 		{
 			if (a_message != null)
 			{
-                UnityEngns.Debug.LogError("[ASSERT] " + a_message, a_context);
+                UnityEngine.Debug.LogError("[ASSERT] " + a_message, a_context);
 			}
 			else
 			{
-                UnityEngns.Debug.LogError("[ASSERT]", a_context);
+                UnityEngine.Debug.LogError("[ASSERT]", a_context);
 			}
 
-            UnityEngns.Debug.Break();
+            UnityEngine.Debug.Break();
 		}
 	}
 
 	[Conditional("UNITY_EDITOR")]
 	[DebuggerStepThrough]
-	public static void Assert(bool a_conditional, GameObject a_go, UnityEngns.Object a_context)
+	public static void Assert(bool a_conditional, GameObject a_go, UnityEngine.Object a_context)
 	{
 		if(a_conditional == false)
         {
-            UnityEngns.Debug.LogError("[ASSERT] on '" + GetGameObjectPathAndName(a_go, a_context) + "'", a_context);
-            UnityEngns.Debug.Break();
+            UnityEngine.Debug.LogError("[ASSERT] on '" + GetGameObjectPathAndName(a_go, a_context) + "'", a_context);
+            UnityEngine.Debug.Break();
 		}
 	}
 
 	[Conditional("UNITY_EDITOR")]
 	[DebuggerStepThrough]
-	public static void Warning(bool a_conditional, object a_message, GameObject a_go, UnityEngns.Object a_context)
+	public static void Warning(bool a_conditional, object a_message, GameObject a_go, UnityEngine.Object a_context)
 	{
         if (a_conditional == false)
         {
-            UnityEngns.Debug.LogWarning("[WARNING] on '" + GetGameObjectPathAndName(a_go, a_context) + "' - " + a_message, a_context);
+            UnityEngine.Debug.LogWarning("[WARNING] on '" + GetGameObjectPathAndName(a_go, a_context) + "' - " + a_message, a_context);
         }
 	}
 
-    public static string GetGameObjectPathAndName(GameObject go, UnityEngns.Object obj = null)
+    public static string GetGameObjectPathAndName(GameObject go, UnityEngine.Object obj = null)
     {
         if (go == null)
         {
@@ -81,7 +80,7 @@ public static class DebugUtils
         return path + "@" + ((obj != (Object)null) ? obj.GetInstanceID() : go.GetInstanceID());
     }
 
-    public static string GetObjectPathAndName(UnityEngns.Object a_obj)
+    public static string GetObjectPathAndName(UnityEngine.Object a_obj)
     {
         if (a_obj == null)
         {
