@@ -110,11 +110,6 @@ namespace ParadoxNotion.Serialization.FullSerializer
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class fsIgnoreAttribute : Attribute { }
 
-    // Settings of the serializer: the game only names the type.
-    public static class fsConfig
-    {
-    }
-
     // The layout a generated converter was written for.
     public class fsAotVersionInfo
     {

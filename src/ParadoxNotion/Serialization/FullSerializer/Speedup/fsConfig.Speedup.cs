@@ -1,7 +1,6 @@
 #pragma warning disable 219
 
 using System;
-using fsCore = ParadoxNotion.Serialization.FullSerializer.fsConfig;
 using System.Collections.Generic;
 using ParadoxNotion.Serialization.FullSerializer;
 
