@@ -37,4 +37,8 @@ namespace ParadoxNotion.Design
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class BlackboardOnlyAttribute : Attribute { }
+
+    // Marks a generic class whose closed forms must be spoofed for ahead-of-time compilation.
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class SpoofAOTAttribute : Attribute { }
 }
