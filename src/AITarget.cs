@@ -222,7 +222,7 @@ public class AITarget : MonoBehaviour
     {
         AIManager aiManager = AIManager.Instance;
         if (aiManager != null)
-            m_nextAttackTime = Mathf.Max(m_nextAttackTime, Time.time + (float)aiManager.TimeAfterSnareUntilNormalAttacks);
+            m_nextAttackTime = Mathf.Max(m_nextAttackTime, Time.time + aiManager.TimeAfterSnareUntilNormalAttacks);
     }
 
     /// <summary>
@@ -232,7 +232,7 @@ public class AITarget : MonoBehaviour
     {
         AIManager aiManager = AIManager.Instance;
         if (aiManager != null)
-            m_nextAttackTime = Mathf.Max(m_nextAttackTime, Time.time + (float)aiManager.TimeAfterKnockdownUntilNormalAttacks);
+            m_nextAttackTime = Mathf.Max(m_nextAttackTime, Time.time + aiManager.TimeAfterKnockdownUntilNormalAttacks);
     }
 
     /// <summary>
