@@ -1,6 +1,6 @@
 namespace Fentera.UI
 {
-    // What a graph of the test bridge's profiler window shows.
+    // What a graph of the debug menu's profiler window shows.
     public enum ProfilerMetric
     {
         None,
