@@ -18,7 +18,7 @@ namespace Fentera.Data
         public string MarkId;
 
         // The rarity the card is forced to (a CardRarity as an int), -1 for none.
-        public int OverrideRarity = -1;
+        public int OverrideRarity = (int)CardRarity.None;
         public bool ResetOverrideOnDiscard;
 
         public int Difficulty;

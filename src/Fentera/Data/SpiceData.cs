@@ -14,7 +14,7 @@ namespace Fentera.Data
         public float LocalRotZ;
         public float LocalRotW = 1f;
         // The rarity the spice is forced to (a CardRarity as an int), -1 for none.
-        public int OverrideRarity = -1;
+        public int OverrideRarity = (int)CardRarity.None;
         public int HideCounter;
         public BlackboardData BlackboardData;
 
