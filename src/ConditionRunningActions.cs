@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Space = Fentera.Action.Category;
+using Category = Fentera.Action.Category;
 
 [TaxonomyDescription("Checks For If An Any Of Set Actions Are Running")]
 public class ConditionRunningActions : Condition
@@ -101,7 +101,7 @@ public class ConditionRunningActions : Condition
             }
         }
 
-        if (m_categories == Space.None)
+        if (m_categories == Category.None)
         {
             foreach (Fentera.Action action in m_actions)
             {
