@@ -27,7 +27,7 @@ public class ConditionBanditKingHeal : Condition
 			if (destroyable != null && destroyable.HealthRatio < m_healthThreshold)
 			{
 				AIController aiController = target.AIController;
-				if (aiController != null && aiController.CreatureType == CreatureType.Empire && aiController.Power < 3)
+				if (aiController != null && aiController.CreatureType == CreatureType.Empire && aiController.Power < AIController.PowerLevel.Boss)
 				{
 					return true;
 				}
