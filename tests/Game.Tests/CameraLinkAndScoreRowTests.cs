@@ -9,7 +9,7 @@ namespace Game.Tests
     // A typed asset bundle link (the first commit's LevelPropAssetBundleLink) finds its asset in its default
     // bundle when the link names none. The first commit's score row compares a run with the best run and the
     // score values show the change.
-    public class Platform2Tests
+    public class CameraLinkAndScoreRowTests
     {
         private static FixedCamera Placement(Vector3 a_position)
         {
