@@ -234,10 +234,10 @@ public class DiceRollTask : ObservableTask, IMinigameTask, IKeywordOwner
 			CardEventListener cardEventListener = listeners[i] as CardEventListener;
 			if (!(cardEventListener == null))
 			{
-				Card component = cardEventListener.GetComponent<Card>();
-				if (!(component == null))
+				Card card = cardEventListener.GetComponent<Card>();
+				if (!(card == null))
 				{
-					m_cards.Add(component);
+					m_cards.Add(card);
 				}
 			}
 		}
@@ -308,26 +308,26 @@ public class DiceRollTask : ObservableTask, IMinigameTask, IKeywordOwner
 
 	private void UpdateCommonSide()
 	{
-		int num = 0;
+		int commonSide = 0;
 		List<Die> activeDice = m_roller.ActiveDice;
 		if (activeDice.Count > 0)
 		{
 			int sideValue = activeDice[0].GetSideValue(Vector3.up);
-			num = sideValue;
+			commonSide = sideValue;
 			for (int i = 1; i < activeDice.Count; i++)
 			{
 				Die die = activeDice[i];
 				int sideValue2 = die.GetSideValue(Vector3.up);
 				if (sideValue2 != sideValue)
 				{
-					num = 0;
+					commonSide = 0;
 					break;
 				}
 			}
 		}
 		if (!m_commonSide.isNone)
 		{
-			m_commonSide.value = num;
+			m_commonSide.value = commonSide;
 		}
 	}
 
@@ -409,16 +409,16 @@ public class DiceRollTask : ObservableTask, IMinigameTask, IKeywordOwner
 		diceRoller.OnMarkingsUpdated = (DiceRoller.DiceRollerDelegate)Delegate.Remove(diceRoller.OnMarkingsUpdated, new DiceRoller.DiceRollerDelegate(OnDiceRollerMarkingsUpdated));
 		CardCamera.Instance.Remove(CardCamera.Instance.DiceSelectCamera);
 		UISelection.BlockSelection(m_roller.SelectableGroup);
-		bool flag = false;
+		bool anyUsed = false;
 		foreach (Die activeDie in m_roller.ActiveDice)
 		{
 			activeDie.Use = activeDie.Marked;
-			if (!flag && activeDie.Use)
+			if (!anyUsed && activeDie.Use)
 			{
-				flag = true;
+				anyUsed = true;
 			}
 		}
-		if (flag)
+		if (anyUsed)
 		{
 			Roll(OnRoll, OnRollComplete);
 		}
@@ -564,17 +564,17 @@ public class DiceRollTask : ObservableTask, IMinigameTask, IKeywordOwner
 
 	public void UpdateDiceRollerMarkings(DiceRoller a_diceRoller, System.Action a_rerollAction)
 	{
-		bool flag = false;
+		bool anyMarked = false;
 		foreach (Die activeDie in a_diceRoller.ActiveDice)
 		{
 			if (activeDie.Marked)
 			{
-				flag = true;
+				anyMarked = true;
 				break;
 			}
 		}
 		SelectionNavBar primaryNavBar = UI2D.Instance.PrimaryNavBar;
-		if (flag)
+		if (anyMarked)
 		{
 			NavBarButton.Data data = new NavBarButton.Data();
 			data.Action = delegate
@@ -582,8 +582,7 @@ public class DiceRollTask : ObservableTask, IMinigameTask, IKeywordOwner
 				a_rerollAction();
 			};
 			data.Text = UIStrings.Instance.DiceReroll;
-			NavBarButton.Data data2 = data;
-			primaryNavBar.SetF3Button(data2);
+			primaryNavBar.SetF3Button(data);
 		}
 		else
 		{
