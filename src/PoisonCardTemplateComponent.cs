@@ -51,26 +51,26 @@ public class PoisonCardTemplateComponent : CardTemplateComponent
 
 	private void OnPoisonUpdated(StatModification a_mod, int a_diff)
 	{
-		string empty = string.Empty;
-		string empty2 = string.Empty;
+		string poisonText = string.Empty;
+		string counterText = string.Empty;
 		if (Player.Instance != null)
 		{
-			int num = Player.Instance.Poison.Get();
+			int poison = Player.Instance.Poison.Get();
 			int poisonStepsPerStack_Value = Player.Instance.PoisonStepsPerStack_Value;
-			int num2 = Player.Instance.PoisonCounter.Get();
-			if (num > 0)
+			int poisonCounter = Player.Instance.PoisonCounter.Get();
+			if (poison > 0)
 			{
-				empty = num.ToString();
-				empty2 = Mathf.Max(1, poisonStepsPerStack_Value - num2).ToString();
+				poisonText = poison.ToString();
+				counterText = Mathf.Max(1, poisonStepsPerStack_Value - poisonCounter).ToString();
 			}
 		}
-		bool flag = !string.IsNullOrEmpty(empty);
-		bool flag2 = !string.IsNullOrEmpty(empty2);
-		bool a_show = flag || flag2;
-		m_sprite.enabled = a_show;
-		m_label.enabled = flag;
-		m_label.text = empty;
-		m_counterLabel.enabled = flag2;
-		m_counterLabel.text = empty2;
+		bool showPoison = !string.IsNullOrEmpty(poisonText);
+		bool showCounter = !string.IsNullOrEmpty(counterText);
+		bool show = showPoison || showCounter;
+		m_sprite.enabled = show;
+		m_label.enabled = showPoison;
+		m_label.text = poisonText;
+		m_counterLabel.enabled = showCounter;
+		m_counterLabel.text = counterText;
 	}
 }
