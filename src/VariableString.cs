@@ -150,10 +150,10 @@ public class VariableString : IStringLibraryReader, IValidatable
 	public void Duplicate(StringLibrary a_sourceStringLibrary, StringLibrary a_targetStringLibrary)
 	{
 		StringLibraryEntryInfo entryInfoByKey = StringLibrary.GetEntryInfoByKey(m_key, a_sourceStringLibrary);
-		int num = a_sourceStringLibrary.Entries.IndexOf(entryInfoByKey.Entry);
+		int sourceIndex = a_sourceStringLibrary.Entries.IndexOf(entryInfoByKey.Entry);
 		a_targetStringLibrary.AddKey(entryInfoByKey.Entry.Name, this);
 		StringLibraryEntryInfo entryInfoByKey2 = StringLibrary.GetEntryInfoByKey(m_key, a_targetStringLibrary);
-		int num2 = a_targetStringLibrary.Entries.IndexOf(entryInfoByKey2.Entry);
+		int targetIndex = a_targetStringLibrary.Entries.IndexOf(entryInfoByKey2.Entry);
 		for (int i = 0; i < a_sourceStringLibrary.Locales.Count; i++)
 		{
 			Locale locale = a_sourceStringLibrary.Locales[i];
@@ -163,7 +163,7 @@ public class VariableString : IStringLibraryReader, IValidatable
 				locale2 = new Locale(locale.Id, Enumerable.Repeat(string.Empty, a_targetStringLibrary.Entries.Count).ToList());
 				a_targetStringLibrary.Locales.Insert(i, locale2);
 			}
-			locale2.Values[num2] = locale.Values[num];
+			locale2.Values[targetIndex] = locale.Values[sourceIndex];
 		}
 	}
 
@@ -192,31 +192,31 @@ public class VariableString : IStringLibraryReader, IValidatable
 	{
 		int count = PairContainers.Count;
 		string text = a_stringLibrary.Localise(m_key);
-		int num = -1;
+		int keyStart = -1;
 		for (int i = 0; i < text.Length; i++)
 		{
 			if (text[i] == '{')
 			{
-				if (num == -1)
+				if (keyStart == -1)
 				{
-					num = i + 1;
+					keyStart = i + 1;
 				}
 				else
 				{
-					num = -1;
+					keyStart = -1;
 				}
 			}
-			else if (text[i] == '}' && num > -1)
+			else if (text[i] == '}' && keyStart > -1)
 			{
-				int num2 = i - num;
-				if (num2 > 0)
+				int keyLength = i - keyStart;
+				if (keyLength > 0)
 				{
-					string key = text.Substring(num, num2);
+					string key = text.Substring(keyStart, keyLength);
 					if (!PairContainers.Any((PairContainer c) => c.Key == key))
 					{
 						PairContainers.Add(new PairContainer(key));
 					}
-					num = -1;
+					keyStart = -1;
 				}
 			}
 		}
@@ -328,7 +328,7 @@ public class VariableString : IStringLibraryReader, IValidatable
 
 	public List<Change> GetVariableChanges()
 	{
-		List<Change> list = new List<Change>();
+		List<Change> changes = new List<Change>();
 		for (int i = 0; i < PairContainers.Count; i++)
 		{
 			PairContainer pairContainer = PairContainers[i];
@@ -337,7 +337,7 @@ public class VariableString : IStringLibraryReader, IValidatable
 			{
 				if (newValue != null && !newValue.Equals(value))
 				{
-					list.Add(new Change(pairContainer, value, newValue));
+					changes.Add(new Change(pairContainer, value, newValue));
 					m_cachedPairValues[pairContainer] = newValue;
 				}
 			}
@@ -346,12 +346,12 @@ public class VariableString : IStringLibraryReader, IValidatable
 				m_cachedPairValues.Add(pairContainer, newValue);
 			}
 		}
-		return list;
+		return changes;
 	}
 
 	public static List<Change> GetVariableChanges(VariableString a_old, VariableString a_new)
 	{
-		List<Change> list = new List<Change>();
+		List<Change> changes = new List<Change>();
 		for (int i = 0; i < a_new.PairContainers.Count; i++)
 		{
 			PairContainer pc = a_new.PairContainers[i];
@@ -361,11 +361,11 @@ public class VariableString : IStringLibraryReader, IValidatable
 				object newValue = pc.Pair.Variable.value;
 				if (a_old.m_cachedPairValues.TryGetValue(pairContainer, out object value) && !Equals(newValue, value))
 				{
-					list.Add(new Change(pc, value, newValue));
+					changes.Add(new Change(pc, value, newValue));
 				}
 			}
 		}
-		return list;
+		return changes;
 	}
 
 	public void Validate(UnityEngine.Object a_context, Action<UnityEngine.Object, string> a_failCallback)
@@ -383,26 +383,22 @@ public class VariableString : IStringLibraryReader, IValidatable
 					{
 						if (variable.isNone)
 						{
-							string obj = "VariableString has a variable that isNone";
-							a_failCallback(a_context, obj);
+							a_failCallback(a_context, "VariableString has a variable that isNone");
 						}
 					}
 					else
 					{
-						string obj2 = "VariableString has a null variable";
-						a_failCallback(a_context, obj2);
+						a_failCallback(a_context, "VariableString has a null variable");
 					}
 				}
 				else
 				{
-					string obj3 = "VariableString has a null pair";
-					a_failCallback(a_context, obj3);
+					a_failCallback(a_context, "VariableString has a null pair");
 				}
 			}
 			else
 			{
-				string obj4 = "VariableString has a null pair container";
-				a_failCallback(a_context, obj4);
+				a_failCallback(a_context, "VariableString has a null pair container");
 			}
 		}
 	}
