@@ -114,8 +114,8 @@ public class BossHealthBar : MonoBehaviour
 			}
 			this.m_oldTargetHealthValue = this.m_targetHealthValue;
 		}
-		float num = this.HealthValue - this.m_targetHealthValue;
-		if (Mathf.Abs(num) > 0.001f)
+		float difference = this.HealthValue - this.m_targetHealthValue;
+		if (Mathf.Abs(difference) > 0.001f)
 		{
 			float healthValue = this.HealthValue;
 			this.HealthValue = this.m_targetHealthValue;
@@ -124,8 +124,8 @@ public class BossHealthBar : MonoBehaviour
 				this.PlayTweens(this.m_tweenData.onDeadTweens, true);
 			}
 		}
-		num = this.HealthValue - this.m_delayedHealthValue;
-		if (Mathf.Abs(num) > 0.001f && Time.time > this.m_healthChangeTime)
+		difference = this.HealthValue - this.m_delayedHealthValue;
+		if (Mathf.Abs(difference) > 0.001f && Time.time > this.m_healthChangeTime)
 		{
 			float delayedHealthValue = this.m_delayedHealthValue;
 			this.m_delayedHealthValue = Mathf.MoveTowards(this.m_delayedHealthValue, this.HealthValue, this.m_speed * Time.deltaTime);
@@ -150,8 +150,8 @@ public class BossHealthBar : MonoBehaviour
 			{
 				this.m_targetProtectionValue = this.m_targetProtectionValue * (1f - this.m_barData.protectionFillMin) + this.m_barData.protectionFillMin;
 			}
-			num = this.ProtectionValue - this.m_targetProtectionValue;
-			if (Mathf.Abs(num) > 0.001f)
+			difference = this.ProtectionValue - this.m_targetProtectionValue;
+			if (Mathf.Abs(difference) > 0.001f)
 			{
 				this.ProtectionValue = Mathf.MoveTowards(this.ProtectionValue, this.m_targetProtectionValue, this.m_speed * Time.deltaTime * 2f);
 			}
@@ -183,15 +183,15 @@ public class BossHealthBar : MonoBehaviour
 		for (int i = 0; i < a_bossAI.Count; i++)
 		{
 			AI aI2 = a_bossAI[i];
-			Destroyable component = aI2.GetComponent<Destroyable>();
-			if (component != null)
+			Destroyable destroyable = aI2.GetComponent<Destroyable>();
+			if (destroyable != null)
 			{
-				this.m_destroyables.Add(component);
+				this.m_destroyables.Add(destroyable);
 			}
-			Protection component2 = aI2.GetComponent<Protection>();
-			if (component2 != null)
+			Protection protection = aI2.GetComponent<Protection>();
+			if (protection != null)
 			{
-				this.m_protection.Add(component2);
+				this.m_protection.Add(protection);
 			}
 		}
 		this.ResetTweens(this.m_tweenData.onDeadTweens);
@@ -238,8 +238,7 @@ public class BossHealthBar : MonoBehaviour
 	{
 		if (a_tweeners != null)
 		{
-			UITweener[] array = a_tweeners;
-			foreach (UITweener uITweener in array)
+			foreach (UITweener uITweener in a_tweeners)
 			{
 				uITweener.ResetToBeginning();
 			}
@@ -250,8 +249,7 @@ public class BossHealthBar : MonoBehaviour
 	{
 		if (a_tweeners != null)
 		{
-			UITweener[] array = a_tweeners;
-			foreach (UITweener uITweener in array)
+			foreach (UITweener uITweener in a_tweeners)
 			{
 				uITweener.ResetToBeginning();
 				if (a_reverse)
@@ -270,8 +268,7 @@ public class BossHealthBar : MonoBehaviour
 	{
 		if (a_tweeners != null)
 		{
-			UITweener[] array = a_tweeners;
-			foreach (UITweener uITweener in array)
+			foreach (UITweener uITweener in a_tweeners)
 			{
 				uITweener.enabled = false;
 			}

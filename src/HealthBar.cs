@@ -88,8 +88,8 @@ public class HealthBar : MonoBehaviour
 				this.m_targetHealthValue = this.m_targetHealthValue * (1f - this.m_barData.healthFillMin) + this.m_barData.healthFillMin;
 			}
 		}
-		float num = this.HealthValue - this.m_targetHealthValue;
-		if (Mathf.Abs(num) > 0.001f)
+		float difference = this.HealthValue - this.m_targetHealthValue;
+		if (Mathf.Abs(difference) > 0.001f)
 		{
 			float healthValue = this.HealthValue;
 			this.HealthValue = Mathf.MoveTowards(this.HealthValue, this.m_targetHealthValue, this.m_speed * Time.deltaTime);
@@ -136,20 +136,20 @@ public class HealthBar : MonoBehaviour
 		}
 		else
 		{
-			AI component = a_destroyable.GetComponent<AI>();
+			AI ai = a_destroyable.GetComponent<AI>();
 			AI.HealthBarSize healthBarSize = AI.HealthBarSize.None;
-			if (component != null)
+			if (ai != null)
 			{
 				if (this.m_portraitIcon != null)
 				{
-					this.m_portraitIcon.mainTexture = component.PortraitIconTexture;
+					this.m_portraitIcon.mainTexture = ai.PortraitIconTexture;
 				}
 				if (this.m_portraitIconCooldownFill != null)
 				{
-					this.m_portraitIconCooldownFill.mainTexture = component.PortraitIconTexture;
+					this.m_portraitIconCooldownFill.mainTexture = ai.PortraitIconTexture;
 				}
-				healthBarSize = component.HealthBarSizeOverride;
-				component.HealthBar = this;
+				healthBarSize = ai.HealthBarSizeOverride;
+				ai.HealthBar = this;
 			}
 			int barSize = this.GetBarSize(healthBarSize);
 			this.ResizeBar(barSize);
@@ -158,9 +158,9 @@ public class HealthBar : MonoBehaviour
 			{
 				if (a_putNameOnLabel)
 				{
-					if (component != null)
+					if (ai != null)
 					{
-						UIUtils.SetLabelText(this.m_label, component.Ref.ShowcaseTitle, component.Ref.StringLibrary, new object[0]);
+						UIUtils.SetLabelText(this.m_label, ai.Ref.ShowcaseTitle, ai.Ref.StringLibrary, new object[0]);
 					}
 				}
 				else
