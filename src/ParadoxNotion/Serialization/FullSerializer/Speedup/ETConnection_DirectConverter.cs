@@ -57,12 +57,12 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
             Node node2 = model._targetNode;
             fsResult += DeserializeMember(data, null, "_targetNode", ref node2);
             model._targetNode = node2;
-            bool flag = model._isActive;
-            fsResult += DeserializeMember(data, null, "_isActive", ref flag);
-            model._isActive = flag;
-            bool flag2 = model._infoExpanded;
-            fsResult += DeserializeMember(data, null, "_infoExpanded", ref flag2);
-            model._infoExpanded = flag2;
+            bool isActive = model._isActive;
+            fsResult += DeserializeMember(data, null, "_isActive", ref isActive);
+            model._isActive = isActive;
+            bool infoExpanded = model._infoExpanded;
+            fsResult += DeserializeMember(data, null, "_infoExpanded", ref infoExpanded);
+            model._infoExpanded = infoExpanded;
             return fsResult;
         }
 

@@ -65,9 +65,9 @@ namespace ParadoxNotion.Serialization.FullSerializer.Speedup {
             Node node = model._node;
             fsResult += DeserializeMember(data, null, "_node", ref node);
             model._node = node;
-            bool flag = model._isActive;
-            fsResult += DeserializeMember(data, null, "_isActive", ref flag);
-            model._isActive = flag;
+            bool isActive = model._isActive;
+            fsResult += DeserializeMember(data, null, "_isActive", ref isActive);
+            model._isActive = isActive;
             Task.TaskAgent taskAgent = model.overrideAgent;
             fsResult += DeserializeMember(data, null, "overrideAgent", ref taskAgent);
             model.overrideAgent = taskAgent;
