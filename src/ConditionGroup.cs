@@ -10,13 +10,13 @@ public abstract class ConditionGroup : Condition
 	{
 		get
 		{
-			int num = 0;
+			int cost = 0;
 			Condition[] conditions = Conditions;
 			foreach (Condition condition in conditions)
 			{
-				num += condition.CheckCost;
+				cost += condition.CheckCost;
 			}
-			return num;
+			return cost;
 		}
 	}
 
@@ -34,15 +34,15 @@ public abstract class ConditionGroup : Condition
 
 	private void InitConditions()
 	{
-		List<Condition> list = new List<Condition>();
+		List<Condition> conditions = new List<Condition>();
 		foreach (Transform item in base.transform)
 		{
-			Condition component = item.GetComponent<Condition>();
-			if (component != null)
+			Condition condition = item.GetComponent<Condition>();
+			if (condition != null)
 			{
-				list.Add(component);
+				conditions.Add(condition);
 			}
 		}
-		m_conditions = list.OrderBy((Condition c) => c.CheckCost).ToArray();
+		m_conditions = conditions.OrderBy((Condition c) => c.CheckCost).ToArray();
 	}
 }
