@@ -177,14 +177,14 @@ public class InputHintsUI : MonoBehaviour
 		this.m_hideTutorialHints = (CombatEncounter.Instance == null || !CombatEncounter.Instance.ShowTutorialHints);
 		for (int i = this.m_activeIndicators.Count - 1; i >= 0; i--)
 		{
-			float num = Time.time;
+			float now = Time.time;
 			InputHintsUI.HintTime hintTime = this.m_activeIndicators[i];
-			if (num > hintTime.time)
+			if (now > hintTime.time)
 			{
 				this.m_activeIndicators.RemoveAt(i);
 			}
 		}
-		bool flag = this.m_activeIndicators.Count > 0;
+		bool hasActiveIndicators = this.m_activeIndicators.Count > 0;
 		if (this.m_hideTutorialHints && (a_hintType == InputHintsUI.HintType.Evade || a_hintType == InputHintsUI.HintType.Defend))
 		{
 			return;
@@ -212,14 +212,14 @@ public class InputHintsUI : MonoBehaviour
 		switch (a_hintType)
 		{
 		case InputHintsUI.HintType.ArmorBreak:
-			if (flag)
+			if (hasActiveIndicators)
 			{
 				return;
 			}
 			activeHint = this.m_armorBreak;
 			break;
 		case InputHintsUI.HintType.ProneFinisher:
-			if (flag)
+			if (hasActiveIndicators)
 			{
 				return;
 			}
@@ -232,7 +232,7 @@ public class InputHintsUI : MonoBehaviour
 			activeHint = this.m_defend;
 			break;
 		case InputHintsUI.HintType.WeaponAbility:
-			if (flag)
+			if (hasActiveIndicators)
 			{
 				return;
 			}
@@ -242,14 +242,14 @@ public class InputHintsUI : MonoBehaviour
 			activeHint = this.m_artifactThrow;
 			break;
 		case InputHintsUI.HintType.CompanionRevive:
-			if (flag)
+			if (hasActiveIndicators)
 			{
 				return;
 			}
 			activeHint = this.m_companionRevive;
 			break;
 		case InputHintsUI.HintType.CompanionSpecialAbility:
-			if (flag)
+			if (hasActiveIndicators)
 			{
 				return;
 			}
