@@ -100,9 +100,9 @@ public class EffectController : MonoBehaviour
 
 	public EffectController.EffectChannel GetChannel()
 	{
-		bool flag = !base.transform.parent || !base.transform.parent.GetComponent<EffectController>();
+		bool isRoot = !base.transform.parent || !base.transform.parent.GetComponent<EffectController>();
 		EffectController.EffectChannel effectChannel = this.Channel();
-		if (flag)
+		if (isRoot)
 		{
 			EffectController[] componentsInChildren = base.GetComponentsInChildren<EffectController>();
 			foreach (EffectController effectController in componentsInChildren)
@@ -120,9 +120,9 @@ public class EffectController : MonoBehaviour
 
 	private void InitRoot()
 	{
-		bool flag = !base.transform.parent || !base.transform.parent.GetComponent<EffectController>();
+		bool isRoot = !base.transform.parent || !base.transform.parent.GetComponent<EffectController>();
 		this.m_initRoot = true;
-		if (flag)
+		if (isRoot)
 		{
 			this.m_activeEffects = new List<EffectController>(base.GetComponentsInChildren<EffectController>());
 			this.m_activeEffects.Remove(this);
