@@ -25,9 +25,9 @@ public class WarpaintColourCardTemplateComponent : CardTemplateComponent
 			m_card = customisationCard;
 			customisationCard.OnColourChanged -= HandleOnColourChanged;
 			customisationCard.OnColourChanged += HandleOnColourChanged;
-			bool flag = customisationCard.GenderStyleIndex >= 0;
-			m_colouredContainer.SetActive(flag);
-			m_uncolouredContainer.SetActive(!flag);
+			bool hasColour = customisationCard.GenderStyleIndex >= 0;
+			m_colouredContainer.SetActive(hasColour);
+			m_uncolouredContainer.SetActive(!hasColour);
 			SetDisplay(customisationCard);
 			HandleOnColourChanged();
 		}
