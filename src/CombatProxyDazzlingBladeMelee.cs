@@ -6,34 +6,34 @@ public class CombatProxyDazzlingBladeMelee : CombatProxy
 	protected override void OnEngage()
 	{
 		Targetable source = Effect.Source;
-		List<Targetable> list = new List<Targetable>(CombatManager.Instance.Targets);
-		ListExtensions.Shuffle(list);
-		Targetable targetable = null;
-		float num = float.MaxValue;
-		bool flag = false;
-		for (int i = 0; i < list.Count; i++)
+		List<Targetable> targets = new List<Targetable>(CombatManager.Instance.Targets);
+		ListExtensions.Shuffle(targets);
+		Targetable bestTarget = null;
+		float bestDistance = float.MaxValue;
+		bool bestCanAttack = false;
+		for (int i = 0; i < targets.Count; i++)
 		{
-			Targetable targetable2 = list[i];
-			if (!IsTarget(targetable2))
+			Targetable candidate = targets[i];
+			if (!IsTarget(candidate))
 			{
 				continue;
 			}
-			AIController component = targetable2.GetComponent<AIController>();
-			if (!(component == null) && component.Mode == 0)
+			AIController aiController = candidate.GetComponent<AIController>();
+			if (!(aiController == null) && aiController.Mode == AIMode.Melee)
 			{
-				float num2 = source.Distance(targetable2);
-				bool flag2 = !component.PoliteCombat && AIManager.Instance.CanCombatantAttack(source, component);
-				if (targetable == null || (!flag && flag2) || (flag == flag2 && num2 < num))
+				float distance = source.Distance(candidate);
+				bool canAttack = !aiController.PoliteCombat && AIManager.Instance.CanCombatantAttack(source, aiController);
+				if (bestTarget == null || (!bestCanAttack && canAttack) || (bestCanAttack == canAttack && distance < bestDistance))
 				{
-					targetable = targetable2;
-					num = num2;
-					flag = flag2;
+					bestTarget = candidate;
+					bestDistance = distance;
+					bestCanAttack = canAttack;
 				}
 			}
 		}
-		if (targetable != null)
+		if (bestTarget != null)
 		{
-			ApplyEffects(new CombatTarget(targetable), base.transform);
+			ApplyEffects(new CombatTarget(bestTarget), base.transform);
 		}
 		Disengage();
 	}
