@@ -302,8 +302,8 @@ public class ActionShadowMultiChargeProxy : MonoBehaviour
   {
     this.transform.position = this.m_from + this.m_direction * (Time.time - this.m_stateEnterTime) * this.ChargeSpeed;
     this.ProcessHits();
-    double num = (double) ((Time.time - this.m_stateEnterTime) / this.MaxChargeDuration);
-    if (this.Dead || (double) Mathf.Clamp01((float) num) != 1.0)
+    double progress = (double) ((Time.time - this.m_stateEnterTime) / this.MaxChargeDuration);
+    if (this.Dead || (double) Mathf.Clamp01((float) progress) != 1.0)
       return;
     this.Dead = true;
   }
