@@ -16,22 +16,22 @@ public class CombatFilterIsBlocking : CombatFilter
 		{
 			return !m_isBlocking;
 		}
-		Actor component = a_targetable.GetComponent<Actor>();
-		if (component == null)
+		Actor actor = a_targetable.GetComponent<Actor>();
+		if (actor == null)
 		{
 			return !m_isBlocking;
 		}
-		ActionBlock runningAction = component.GetRunningAction<ActionBlock>();
-		bool flag = runningAction != null;
-		if (!flag)
+		ActionBlock runningAction = actor.GetRunningAction<ActionBlock>();
+		bool isBlocking = runningAction != null;
+		if (!isBlocking)
 		{
-			Controller component2 = a_targetable.GetComponent<Controller>();
-			if (component2 == null)
+			Controller controller = a_targetable.GetComponent<Controller>();
+			if (controller == null)
 			{
 				return !m_isBlocking;
 			}
-			flag = component2.Blocking;
+			isBlocking = controller.Blocking;
 		}
-		return flag == m_isBlocking;
+		return isBlocking == m_isBlocking;
 	}
 }
