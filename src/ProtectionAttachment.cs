@@ -99,21 +99,21 @@ public class ProtectionAttachment : MonoBehaviour
 			}
 			else
 			{
-				Rigidbody component = base.GetComponent<Rigidbody>();
-				component.isKinematic = false;
-				component.interpolation = RigidbodyInterpolation.Interpolate;
-				SkinnedMeshRenderer component2 = base.GetComponent<SkinnedMeshRenderer>();
-				if (component2)
+				Rigidbody body = base.GetComponent<Rigidbody>();
+				body.isKinematic = false;
+				body.interpolation = RigidbodyInterpolation.Interpolate;
+				SkinnedMeshRenderer skinnedMeshRenderer = base.GetComponent<SkinnedMeshRenderer>();
+				if (skinnedMeshRenderer)
 				{
-					GameObject gameObject = new GameObject("baked");
-					gameObject.transform.parent = base.gameObject.transform;
-					gameObject.transform.SetPositionAndRotation(component2.transform.position, base.gameObject.transform.rotation);
-					MeshFilter component3 = gameObject.AddComponent<MeshFilter>();
-					component2.BakeMesh(component3.mesh);
-					component2.enabled = false;
-					MeshRenderer component4 = gameObject.AddComponent<MeshRenderer>();
-					gameObject.AddComponent<BoxCollider>();
-					component4.sharedMaterials = component2.sharedMaterials;
+					GameObject baked = new GameObject("baked");
+					baked.transform.parent = base.gameObject.transform;
+					baked.transform.SetPositionAndRotation(skinnedMeshRenderer.transform.position, base.gameObject.transform.rotation);
+					MeshFilter meshFilter = baked.AddComponent<MeshFilter>();
+					skinnedMeshRenderer.BakeMesh(meshFilter.mesh);
+					skinnedMeshRenderer.enabled = false;
+					MeshRenderer meshRenderer = baked.AddComponent<MeshRenderer>();
+					baked.AddComponent<BoxCollider>();
+					meshRenderer.sharedMaterials = skinnedMeshRenderer.sharedMaterials;
 				}
 				foreach (Collider collider in base.GetComponentsInChildren<Collider>(true))
 				{
@@ -123,20 +123,20 @@ public class ProtectionAttachment : MonoBehaviour
 				{
 					Hit lastHitBy = parent.LastHitBy;
 					Vector3 impulse = this.GetImpulse(lastHitBy);
-					Vector3 position = component.ClosestPointOnBounds(lastHitBy.Position);
-					component.AddForceAtPosition(impulse, position, ForceMode.Impulse);
+					Vector3 position = body.ClosestPointOnBounds(lastHitBy.Position);
+					body.AddForceAtPosition(impulse, position, ForceMode.Impulse);
 				}
-				List<Renderer> list = new List<Renderer>();
-				list.AddRange(base.GetComponentsInChildren<MeshRenderer>(true));
-				list.AddRange(base.GetComponentsInChildren<SkinnedMeshRenderer>(true));
-				List<Material> list2 = new List<Material>();
-				foreach (Renderer renderer2 in list)
+				List<Renderer> renderers = new List<Renderer>();
+				renderers.AddRange(base.GetComponentsInChildren<MeshRenderer>(true));
+				renderers.AddRange(base.GetComponentsInChildren<SkinnedMeshRenderer>(true));
+				List<Material> materials = new List<Material>();
+				foreach (Renderer renderer2 in renderers)
 				{
-					list2.AddRange(renderer2.materials);
+					materials.AddRange(renderer2.materials);
 				}
-				for (int i = 0; i < list2.Count; i++)
+				for (int i = 0; i < materials.Count; i++)
 				{
-					list2[i].DisableKeyword("RIM_ON");
+					materials[i].DisableKeyword("RIM_ON");
 				}
 			}
 		}
@@ -145,8 +145,8 @@ public class ProtectionAttachment : MonoBehaviour
 			BreakableDefinition breakableDefinition = null;
 			if (this.m_brokenPrefab != null)
 			{
-				Transform parent2 = (!(this.m_brokenParent != null)) ? base.transform : this.m_brokenParent;
-				this.m_brokenInstance = ObjectUtils.Instantiate(this.m_brokenPrefab, parent2, true).gameObject;
+				Transform brokenParent = (!(this.m_brokenParent != null)) ? base.transform : this.m_brokenParent;
+				this.m_brokenInstance = ObjectUtils.Instantiate(this.m_brokenPrefab, brokenParent, true).gameObject;
 				this.m_brokenInstance.transform.parent = null;
 				breakableDefinition = this.m_brokenInstance.GetComponent<BreakableDefinition>();
 				base.Invoke("CleanupBrokenInstance", this.m_brokenLifetime);
@@ -169,11 +169,11 @@ public class ProtectionAttachment : MonoBehaviour
 						{
 							if (transform)
 							{
-								Rigidbody component5 = transform.GetComponent<Rigidbody>();
-								if (component5)
+								Rigidbody body = transform.GetComponent<Rigidbody>();
+								if (body)
 								{
-									Vector3 position2 = component5.ClosestPointOnBounds(lastHitBy2.Position);
-									component5.AddForceAtPosition(impulse2, position2, ForceMode.Impulse);
+									Vector3 position2 = body.ClosestPointOnBounds(lastHitBy2.Position);
+									body.AddForceAtPosition(impulse2, position2, ForceMode.Impulse);
 								}
 							}
 						}
