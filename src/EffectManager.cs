@@ -90,9 +90,9 @@ public class EffectManager : MonoBehaviour, IGlobalSingleton
 				if (!surfaceEffects.IgnoreCulling)
 				{
 					Vector3 position = surfaceEffects.transform.position;
-					float num = position.x - x;
-					float num2 = position.z - z;
-					a_distanceSq = num * num + num2 * num2;
+					float dx = position.x - x;
+					float dz = position.z - z;
+					a_distanceSq = dx * dx + dz * dz;
 					for (int k = this.m_orderedSurfaceEffects.size; j < k; j++)
 					{
 						EffectManager.SurfaceEffectsInfo surfaceEffectsInfo = this.m_orderedSurfaceEffects[j];
