@@ -37,25 +37,24 @@ public class EffectSet : MonoBehaviour
 		{
 			while (enumerator.MoveNext())
 			{
-				object obj = enumerator.Current;
-				Transform transform = (Transform)obj;
+				Transform transform = (Transform)enumerator.Current;
 				Effect[] components = transform.GetComponents<Effect>();
 				foreach (Effect effect in components)
 				{
 					this.AddEffectToEventDictionary(effect, effect.StartEvent);
 					this.AddEffectToEventDictionary(effect, effect.StopEvent);
 				}
-				EffectSetReference component = transform.GetComponent<EffectSetReference>();
-				if (!(component == null))
+				EffectSetReference reference = transform.GetComponent<EffectSetReference>();
+				if (!(reference == null))
 				{
-					if (this.m_referencedEffectSets == null || !this.m_referencedEffectSets.Contains(component))
+					if (this.m_referencedEffectSets == null || !this.m_referencedEffectSets.Contains(reference))
 					{
-						component.Init();
+						reference.Init();
 						if (this.m_referencedEffectSets == null)
 						{
 							this.m_referencedEffectSets = new List<EffectSetReference>();
 						}
-						this.m_referencedEffectSets.Add(component);
+						this.m_referencedEffectSets.Add(reference);
 					}
 				}
 			}
@@ -109,64 +108,64 @@ public class EffectSet : MonoBehaviour
 		{
 			return;
 		}
-		List<EffectSetReference> list = this.m_referencedEffectSets;
-		int count = list.Count;
+		List<EffectSetReference> referencedEffectSets = this.m_referencedEffectSets;
+		int count = referencedEffectSets.Count;
 		for (int i = 0; i < count; i++)
 		{
-			list[i].Trigger(a_event, a_model, a_context, a_channelsTriggered);
+			referencedEffectSets[i].Trigger(a_event, a_model, a_context, a_channelsTriggered);
 		}
 	}
 
 	private static bool Trigger(string a_event, Model a_model, EffectContext? a_context, Dictionary<string, List<Effect>> a_dictionary, EffectController.EffectChannel a_channelsTriggered)
 	{
-		List<Effect> list;
-		if (!a_dictionary.TryGetValue(a_event, out list))
+		List<Effect> effects;
+		if (!a_dictionary.TryGetValue(a_event, out effects))
 		{
 			return false;
 		}
-		int count = list.Count;
+		int count = effects.Count;
 		for (int i = 0; i < count; i++)
 		{
-			list[i].Trigger(a_event, a_model, a_context, a_channelsTriggered);
+			effects[i].Trigger(a_event, a_model, a_context, a_channelsTriggered);
 		}
-		return list.Count > 0;
+		return effects.Count > 0;
 	}
 
 	public void Query(string a_event, Model a_model, List<Effect> a_effects, EffectController.EffectChannel a_channelsTriggered = EffectController.EffectChannel.None)
 	{
-		List<Effect> list;
-		if (this.m_effectsByEventVisual != null && (a_channelsTriggered & EffectController.EffectChannel.Visual) != EffectController.EffectChannel.Visual && this.m_effectsByEventVisual.TryGetValue(a_event, out list))
+		List<Effect> visualEffects;
+		if (this.m_effectsByEventVisual != null && (a_channelsTriggered & EffectController.EffectChannel.Visual) != EffectController.EffectChannel.Visual && this.m_effectsByEventVisual.TryGetValue(a_event, out visualEffects))
 		{
 			a_channelsTriggered |= EffectController.EffectChannel.Visual;
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < visualEffects.Count; i++)
 			{
-				Effect item = list[i];
+				Effect item = visualEffects[i];
 				if (!a_effects.Contains(item))
 				{
 					a_effects.Add(item);
 				}
 			}
 		}
-		List<Effect> list2;
-		if (this.m_effectsByEventAudio != null && (a_channelsTriggered & EffectController.EffectChannel.Audio) != EffectController.EffectChannel.Audio && this.m_effectsByEventAudio.TryGetValue(a_event, out list2))
+		List<Effect> audioEffects;
+		if (this.m_effectsByEventAudio != null && (a_channelsTriggered & EffectController.EffectChannel.Audio) != EffectController.EffectChannel.Audio && this.m_effectsByEventAudio.TryGetValue(a_event, out audioEffects))
 		{
 			a_channelsTriggered |= EffectController.EffectChannel.Audio;
-			for (int j = 0; j < list2.Count; j++)
+			for (int j = 0; j < audioEffects.Count; j++)
 			{
-				Effect item2 = list2[j];
+				Effect item2 = audioEffects[j];
 				if (!a_effects.Contains(item2))
 				{
 					a_effects.Add(item2);
 				}
 			}
 		}
-		List<Effect> list3;
-		if (this.m_effectsByEventUnassigned != null && (a_channelsTriggered & EffectController.EffectChannel.Unassigned) != EffectController.EffectChannel.Unassigned && this.m_effectsByEventUnassigned.TryGetValue(a_event, out list3))
+		List<Effect> unassignedEffects;
+		if (this.m_effectsByEventUnassigned != null && (a_channelsTriggered & EffectController.EffectChannel.Unassigned) != EffectController.EffectChannel.Unassigned && this.m_effectsByEventUnassigned.TryGetValue(a_event, out unassignedEffects))
 		{
 			a_channelsTriggered |= EffectController.EffectChannel.Unassigned;
-			for (int k = 0; k < list3.Count; k++)
+			for (int k = 0; k < unassignedEffects.Count; k++)
 			{
-				Effect item3 = list3[k];
+				Effect item3 = unassignedEffects[k];
 				if (!a_effects.Contains(item3))
 				{
 					a_effects.Add(item3);
@@ -259,13 +258,13 @@ public class EffectSet : MonoBehaviour
 
 	private static void AddEffectToEventDictionary(Effect a_effect, string a_event, Dictionary<string, List<Effect>> a_dictionary)
 	{
-		List<Effect> list;
-		if (!a_dictionary.TryGetValue(a_event, out list))
+		List<Effect> effects;
+		if (!a_dictionary.TryGetValue(a_event, out effects))
 		{
-			list = new List<Effect>();
-			a_dictionary.Add(a_event, list);
+			effects = new List<Effect>();
+			a_dictionary.Add(a_event, effects);
 		}
-		list.Add(a_effect);
+		effects.Add(a_effect);
 	}
 
 	private static EffectSet.TriggerDelegate m_onTriggered;
