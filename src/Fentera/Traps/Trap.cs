@@ -237,34 +237,34 @@ namespace Fentera.Traps
 			{
 				return;
 			}
-			float num = m_cycleElapsed / m_cycleLength;
-			num += m_cycleOffset;
-			if (num > 1f)
+			float alpha = m_cycleElapsed / m_cycleLength;
+			alpha += m_cycleOffset;
+			if (alpha > 1f)
 			{
-				num -= 1f;
+				alpha -= 1f;
 			}
-			if (num < 0f)
+			if (alpha < 0f)
 			{
-				num += 1f;
+				alpha += 1f;
 			}
-			num = m_alphaCurve.Evaluate(num);
-			num = Mathf.Clamp01(num);
+			alpha = m_alphaCurve.Evaluate(alpha);
+			alpha = Mathf.Clamp01(alpha);
 			if (m_components != null)
 			{
 				for (int i = 0; i < m_components.Count; i++)
 				{
 					if (!(m_components[i] == null))
 					{
-						m_components[i].OnUpdate(num);
+						m_components[i].OnUpdate(alpha);
 					}
 				}
 			}
-			float num2 = ((!m_reverseCycle) ? Time.deltaTime : (0f - Time.deltaTime)) * CycleTimeScale;
+			float cycleDelta = ((!m_reverseCycle) ? Time.deltaTime : (0f - Time.deltaTime)) * CycleTimeScale;
 			if (m_isDisabling && m_disableStyle == TrapDisableStyle.AccelerateToEndOfCycle)
 			{
-				num2 *= 2f;
+				cycleDelta *= 2f;
 			}
-			m_cycleElapsed += num2;
+			m_cycleElapsed += cycleDelta;
 			if (m_cycleElapsed >= m_cycleLength || m_cycleElapsed < 0f)
 			{
 				if (m_loopWhenComplete && !m_isDisabling)
