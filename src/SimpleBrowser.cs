@@ -240,14 +240,14 @@ public class SimpleBrowser : MonoBehaviour
         var contentPos = ContentTransform.localPosition;
         if( !CanScroll )
         {
-            var num = Mathf.Min( m_numDisplayItems, m_children.Count );
+            var displayCount = Mathf.Min( m_numDisplayItems, m_children.Count );
             if( m_direction == Direction.Horizontal )
             {
-                contentPos.x = -( m_itemSize + m_itemPadding ) * ( num - 1 ) * 0.5f;
+                contentPos.x = -( m_itemSize + m_itemPadding ) * ( displayCount - 1 ) * 0.5f;
             }
             else if( m_direction == Direction.Vertical )
             {
-                contentPos.y = ( m_itemSize + m_itemPadding ) * ( num - 1 ) * 0.5f;
+                contentPos.y = ( m_itemSize + m_itemPadding ) * ( displayCount - 1 ) * 0.5f;
             }
         }
         else
