@@ -76,8 +76,8 @@ public class ActionKallasPhaseLeap : Action
 		Animator.Animator.cullingMode = AnimatorCullingMode.AlwaysAnimate;
 		AnimatorEvents animatorEvents = AnimatorEvents.Get(animator);
 		animatorEvents.OnAnimationEvent = (AnimatorEvents.AnimationEventDelegate)System.Delegate.Combine(animatorEvents.OnAnimationEvent, new AnimatorEvents.AnimationEventDelegate(OnAnimationEvent));
-		AnimatorMove component = animator.Animator.GetComponent<AnimatorMove>();
-		component.OnMove = (AnimatorMove.MoveDelegate)System.Delegate.Combine(component.OnMove, new AnimatorMove.MoveDelegate(OnDeltaMove));
+		AnimatorMove animatorMove = animator.Animator.GetComponent<AnimatorMove>();
+		animatorMove.OnMove = (AnimatorMove.MoveDelegate)System.Delegate.Combine(animatorMove.OnMove, new AnimatorMove.MoveDelegate(OnDeltaMove));
 		return true;
 	}
 
@@ -103,14 +103,14 @@ public class ActionKallasPhaseLeap : Action
 			if (vector.sqrMagnitude > 0f && Time.deltaTime > 0f)
 			{
 				Vector3 forward = transform.forward;
-				float num = MathUtils.QuickAngle(forward, vector);
-				if (num > 1f)
+				float angle = MathUtils.QuickAngle(forward, vector);
+				if (angle > 1f)
 				{
 					if (Vector3.Dot(transform.right, vector) < 0f)
 					{
-						num = 0f - num;
+						angle = 0f - angle;
 					}
-					SetAnimatorVariableTurnDirection(Mathf.Clamp(num / m_turnAngle, -1f, 1f));
+					SetAnimatorVariableTurnDirection(Mathf.Clamp(angle / m_turnAngle, -1f, 1f));
 				}
 				else
 				{
@@ -130,8 +130,8 @@ public class ActionKallasPhaseLeap : Action
 		animator.ResetTrigger(m_animationLeapDown);
 		AnimatorEvents animatorEvents = AnimatorEvents.Get(animator);
 		animatorEvents.OnAnimationEvent = (AnimatorEvents.AnimationEventDelegate)System.Delegate.Remove(animatorEvents.OnAnimationEvent, new AnimatorEvents.AnimationEventDelegate(OnAnimationEvent));
-		AnimatorMove component = animator.Animator.GetComponent<AnimatorMove>();
-		component.OnMove = (AnimatorMove.MoveDelegate)System.Delegate.Remove(component.OnMove, new AnimatorMove.MoveDelegate(OnDeltaMove));
+		AnimatorMove animatorMove = animator.Animator.GetComponent<AnimatorMove>();
+		animatorMove.OnMove = (AnimatorMove.MoveDelegate)System.Delegate.Remove(animatorMove.OnMove, new AnimatorMove.MoveDelegate(OnDeltaMove));
 		OnParryWindowClose();
 		base.Complete();
 	}
@@ -241,17 +241,17 @@ public class ActionKallasPhaseLeap : Action
 
 	private void LeapToArena()
 	{
-		NavMeshAgent component = m_controller.GetComponent<NavMeshAgent>();
+		NavMeshAgent navMeshAgent = m_controller.GetComponent<NavMeshAgent>();
 		Transform bossJumpIn = BossBattleManager.Instance.BossJumpIn;
 		m_controller.transform.position = bossJumpIn.position;
 		m_controller.transform.rotation = bossJumpIn.rotation;
-		component.enabled = true;
+		navMeshAgent.enabled = true;
 	}
 
 	private void LeapToThrone()
 	{
-		NavMeshAgent component = m_controller.GetComponent<NavMeshAgent>();
-		component.enabled = false;
+		NavMeshAgent navMeshAgent = m_controller.GetComponent<NavMeshAgent>();
+		navMeshAgent.enabled = false;
 		Transform bossJumpOut = BossBattleManager.Instance.BossJumpOut;
 		m_controller.transform.position = bossJumpOut.position;
 		m_controller.transform.rotation = bossJumpOut.rotation;
