@@ -180,9 +180,9 @@ public class PlayerArtifactUI : PlayerRadialStatUI
 			this.StopTweens(this.m_notEmptyTweens);
 			this.PlayTweens(this.m_emptyTweens, false);
 		}
-		bool flag = this.m_couldUse && !this.m_wasCoolingDown;
-		base.ToggleRepeatingChargeGoTween(this.m_chargedSpriteLoop, flag, 1f, 0f, 1f, 2f);
-		this.m_chargedSprite.gameObject.SetActive(flag);
+		bool showCharged = this.m_couldUse && !this.m_wasCoolingDown;
+		base.ToggleRepeatingChargeGoTween(this.m_chargedSpriteLoop, showCharged, 1f, 0f, 1f, 2f);
+		this.m_chargedSprite.gameObject.SetActive(showCharged);
 		this.RefreshVisibility();
 	}
 
