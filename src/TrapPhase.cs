@@ -94,23 +94,23 @@ public abstract class TrapPhase : MonoBehaviour
 			EffectSet effectSet = EffectUtils.GetEffectSet<Trap>(Trap);
 			EffectEventInfo effectEventInfo = EffectEventRegistry.Get(s);
 			effectSet.Trigger(effectEventInfo.Name, model);
-			bool flag;
+			bool started;
 			switch (effectEventInfo.Type)
 			{
 			case EffectEventType.Default:
-				flag = a_animationEvent.floatParameter != 0f;
+				started = a_animationEvent.floatParameter != 0f;
 				break;
 			case EffectEventType.Start:
-				flag = true;
+				started = true;
 				break;
 			case EffectEventType.Stop:
-				flag = false;
+				started = false;
 				m_startedEffects.Remove(effectEventInfo.Tag);
 				break;
 			default:
 				throw new NotSupportedException();
 			}
-			if (flag)
+			if (started)
 			{
 				m_startedEffects.Add(effectEventInfo.Tag);
 			}
