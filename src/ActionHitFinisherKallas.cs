@@ -72,10 +72,10 @@ public class ActionHitFinisherKallas : Action
       return false;
     if (!m_isLastFinisher)
     {
-      float num = (Time.time - m_time) / m_duration;
+      float progress = (Time.time - m_time) / m_duration;
       AnimatorProxy animator = Animator;
       Transform transform = ActorTransform;
-      float y = m_rotationCurve.Evaluate(num);
+      float y = m_rotationCurve.Evaluate(progress);
       Quaternion quaternion = transform.rotation;
       Quaternion rotation = Quaternion.LookRotation(-m_direction) * Quaternion.Euler(0.0f, y, 0.0f);
       if (quaternion != rotation)
@@ -109,8 +109,8 @@ public class ActionHitFinisherKallas : Action
   {
     if (a_stateInfo.HasValue)
     {
-      Animator component = Animator.Animator;
-      if ((component.IsInTransition(0) ? component.GetNextAnimatorStateInfo(0) : component.GetCurrentAnimatorStateInfo(0)).IsName(m_animation))
+      Animator animator = Animator.Animator;
+      if ((animator.IsInTransition(0) ? animator.GetNextAnimatorStateInfo(0) : animator.GetCurrentAnimatorStateInfo(0)).IsName(m_animation))
         return;
     }
     
