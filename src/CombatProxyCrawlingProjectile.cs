@@ -105,12 +105,12 @@ public class CombatProxyCrawlingProjectile : CombatProxy
 			Quaternion quaternion = Quaternion.LookRotation(normalized);
 			base.transform.rotation = Quaternion.RotateTowards(base.transform.rotation, quaternion, trackingSpeed * Time.deltaTime);
 		}
-		float num = GetSpeed() * Time.deltaTime;
-		if (num <= 0f)
+		float step = GetSpeed() * Time.deltaTime;
+		if (step <= 0f)
 		{
 			return;
 		}
-		if (FindHitAlongPath(base.transform.position, base.transform.forward, out Hit a_hit, num))
+		if (FindHitAlongPath(base.transform.position, base.transform.forward, out Hit a_hit, step))
 		{
 			Targetable targetable = TargetUtils.GetTargetable(a_hit.Collider);
 			if (targetable != null && IsTarget(targetable))
@@ -138,15 +138,15 @@ public class CombatProxyCrawlingProjectile : CombatProxy
 				return;
 			}
 		}
-		base.transform.position += base.transform.forward * num;
-		m_distance += num;
+		base.transform.position += base.transform.forward * step;
+		m_distance += step;
 	}
 
 	protected override void OnEngage()
 	{
 		Collider collider = null;
-		Collider[] array = Physics.OverlapSphere(base.transform.position, Mathf.Max(0.1f, m_radius), m_collisionMask);
-		foreach (Collider collider2 in array)
+		Collider[] overlaps = Physics.OverlapSphere(base.transform.position, Mathf.Max(0.1f, m_radius), m_collisionMask);
+		foreach (Collider collider2 in overlaps)
 		{
 			Targetable targetable = TargetUtils.GetTargetable(collider2);
 			if (targetable == null && collider2.gameObject.layer == m_actorLayer)
@@ -205,10 +205,10 @@ public class CombatProxyCrawlingProjectile : CombatProxy
 		{
 			return false;
 		}
-		Actor component = a_target.GetComponent<Actor>();
-		if (component != null)
+		Actor actor = a_target.GetComponent<Actor>();
+		if (actor != null)
 		{
-			ActionDodge runningAction = component.GetRunningAction<ActionDodge>();
+			ActionDodge runningAction = actor.GetRunningAction<ActionDodge>();
 			if (runningAction != null && runningAction.IsDucking)
 			{
 				return false;
@@ -220,25 +220,25 @@ public class CombatProxyCrawlingProjectile : CombatProxy
 	private bool FindHitAlongPath(Vector3 a_position, Vector3 a_direction, out Hit a_hit, float a_distance)
 	{
 		a_hit = default(Hit);
-		RaycastHit[] array;
+		RaycastHit[] hits;
 		if (m_radius > 0f)
 		{
-			array = Physics.SphereCastAll(a_position, m_radius, a_direction, a_distance, m_collisionMask);
+			hits = Physics.SphereCastAll(a_position, m_radius, a_direction, a_distance, m_collisionMask);
 		}
 		else
 		{
-			array = Physics.RaycastAll(a_position, a_direction, a_distance, m_collisionMask);
+			hits = Physics.RaycastAll(a_position, a_direction, a_distance, m_collisionMask);
 		}
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < hits.Length; i++)
 		{
-			RaycastHit raycastHit = array[i];
+			RaycastHit raycastHit = hits[i];
 			Targetable targetable = TargetUtils.GetTargetable(raycastHit.collider);
 			if (targetable == null && raycastHit.collider.gameObject.layer == m_actorLayer)
 			{
 				continue;
 			}
-			bool flag = IsTarget(targetable);
-			if (flag && (a_hit.Collider == null || raycastHit.distance < a_hit.Distance))
+			bool isTarget = IsTarget(targetable);
+			if (isTarget && (a_hit.Collider == null || raycastHit.distance < a_hit.Distance))
 			{
 				a_hit = new Hit
 				{
@@ -247,16 +247,16 @@ public class CombatProxyCrawlingProjectile : CombatProxy
 				};
 			}
 		}
-		Collider[] array2 = Physics.OverlapSphere(base.transform.position, Mathf.Max(0.1f, m_radius), m_collisionMask);
-		foreach (Collider collider in array2)
+		Collider[] overlaps = Physics.OverlapSphere(base.transform.position, Mathf.Max(0.1f, m_radius), m_collisionMask);
+		foreach (Collider collider in overlaps)
 		{
 			Targetable targetable2 = TargetUtils.GetTargetable(collider);
 			if (targetable2 == null && collider.gameObject.layer == m_actorLayer)
 			{
 				continue;
 			}
-			bool num2 = IsTarget(targetable2);
-			if (num2)
+			bool isTarget = IsTarget(targetable2);
+			if (isTarget)
 			{
 				a_hit = new Hit
 				{
@@ -271,8 +271,7 @@ public class CombatProxyCrawlingProjectile : CombatProxy
 	{
 		if (!m_permanent)
 		{
-			GameObject[] deactivateOnExpire = m_deactivateOnExpire;
-			foreach (GameObject gameObject in deactivateOnExpire)
+			foreach (GameObject gameObject in m_deactivateOnExpire)
 			{
 				gameObject.SetActive(value: false);
 			}
@@ -288,20 +287,20 @@ public class CombatProxyCrawlingProjectile : CombatProxy
 
 	private float GetSpeed()
 	{
-		Controller component = Effect.Source.GetComponent<Controller>();
-		if (component != null)
+		Controller controller = Effect.Source.GetComponent<Controller>();
+		if (controller != null)
 		{
-			return component.CalculateProjectileSpeed(m_speed);
+			return controller.CalculateProjectileSpeed(m_speed);
 		}
 		return m_speed;
 	}
 
 	private float GetTrackingSpeed()
 	{
-		Controller component = Effect.Source.GetComponent<Controller>();
-		if (component != null)
+		Controller controller = Effect.Source.GetComponent<Controller>();
+		if (controller != null)
 		{
-			return component.CalculateProjectileSpeed(m_trackingSpeed);
+			return controller.CalculateProjectileSpeed(m_trackingSpeed);
 		}
 		return m_trackingSpeed;
 	}
