@@ -79,8 +79,8 @@ public class ActionKallasBossFight : Action
 		{
 			return false;
 		}
-		float num = (m_destroyable.CurrentHealth - (float)m_destroyable.MinHealth) / (float)m_destroyable.MaxHealth;
-		if (num <= m_nextStagePercent)
+		float healthRatio = (m_destroyable.CurrentHealth - (float)m_destroyable.MinHealth) / (float)m_destroyable.MaxHealth;
+		if (healthRatio <= m_nextStagePercent)
 		{
 			if (m_aiStage >= m_stages.Length)
 			{
@@ -158,15 +158,15 @@ public class ActionKallasBossFight : Action
 			return;
 		}
 		string stageAttachment = a_stage.armorAttachNodes;
-		Transform[] array = m_controller.Model.FindMultiAttachNode(stageAttachment);
-		if (array != null)
+		Transform[] armorNodes = m_controller.Model.FindMultiAttachNode(stageAttachment);
+		if (armorNodes != null)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < armorNodes.Length; i++)
 			{
-				ProtectionAttachment component = array[i].GetComponent<ProtectionAttachment>();
-				if (component != null)
+				ProtectionAttachment protectionAttachment = armorNodes[i].GetComponent<ProtectionAttachment>();
+				if (protectionAttachment != null)
 				{
-					component.SetState(ProtectionAttachment.State.Broken);
+					protectionAttachment.SetState(ProtectionAttachment.State.Broken);
 				}
 			}
 		}
@@ -214,12 +214,12 @@ public class ActionKallasBossFight : Action
 		m_invulnerable = m_bossBattle.CurrentState != BossBattleManager.State.FightBoss && m_aiStage < m_stages.Length;
 		
 		m_controller.Targetable.Hidden = m_bossBattle.CurrentState != BossBattleManager.State.FightBoss && m_bossBattle.CurrentState != BossBattleManager.State.FinishBoss;
-		int num;
+		int change;
 		if (m_invulnerable != invulnerable)
 		{
-			num = ((!m_invulnerable) ? (-1) : 1);
-			m_controller.IgnoreHits += num;
-			m_destroyable.Invulnerable += num;
+			change = ((!m_invulnerable) ? (-1) : 1);
+			m_controller.IgnoreHits += change;
+			m_destroyable.Invulnerable += change;
 		}
 		bool brimShieldOn = m_brimShieldOn;
 		m_brimShieldOn = m_bossBattle.CurrentState == BossBattleManager.State.FightWave;
