@@ -200,9 +200,9 @@ public class AIManager : MonoBehaviour
 
     private float GetAIPower(TeamType a_team)
     {
-        float num;
-        if (m_powerByTeamType.TryGetValue((int)a_team, out num))
-            return num;
+        float power;
+        if (m_powerByTeamType.TryGetValue((int)a_team, out power))
+            return power;
         return 0.0f;
     }
 
