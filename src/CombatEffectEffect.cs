@@ -68,23 +68,23 @@ public class CombatEffectEffect : CombatEffect
 		}
 		if (targetable != null)
 		{
-			PlayerController component = targetable.GetComponent<PlayerController>();
-			if (component != null && a_equipment != 0)
+			PlayerController playerController = targetable.GetComponent<PlayerController>();
+			if (playerController != null && a_equipment != Equipment.None)
 			{
 				global::Equipment equipment = null;
 				switch (a_equipment)
 				{
 				case Equipment.Weapon:
-					equipment = component.Inventory.Weapon;
+					equipment = playerController.Inventory.Weapon;
 					break;
 				case Equipment.Shield:
-					equipment = component.Inventory.Shield;
+					equipment = playerController.Inventory.Shield;
 					break;
 				case Equipment.Armour:
-					equipment = component.Inventory.Armour;
+					equipment = playerController.Inventory.Armour;
 					break;
 				case Equipment.Artifact:
-					equipment = component.Inventory.Artifact;
+					equipment = playerController.Inventory.Artifact;
 					break;
 				}
 				if (equipment != null)
@@ -115,23 +115,23 @@ public class CombatEffectEffect : CombatEffect
 		}
 		if (targetable != null)
 		{
-			PlayerController component = targetable.GetComponent<PlayerController>();
-			if (component != null && a_equipment != 0)
+			PlayerController playerController = targetable.GetComponent<PlayerController>();
+			if (playerController != null && a_equipment != Equipment.None)
 			{
 				global::Equipment equipment = null;
 				switch (a_equipment)
 				{
 				case Equipment.Weapon:
-					equipment = component.Inventory.Weapon;
+					equipment = playerController.Inventory.Weapon;
 					break;
 				case Equipment.Shield:
-					equipment = component.Inventory.Shield;
+					equipment = playerController.Inventory.Shield;
 					break;
 				case Equipment.Armour:
-					equipment = component.Inventory.Armour;
+					equipment = playerController.Inventory.Armour;
 					break;
 				case Equipment.Artifact:
-					equipment = component.Inventory.Artifact;
+					equipment = playerController.Inventory.Artifact;
 					break;
 				}
 				if (equipment != null)
@@ -147,9 +147,9 @@ public class CombatEffectEffect : CombatEffect
 
 	protected override void Apply(ApplyContext a_context)
 	{
-		bool flag = a_context.Blocked && !ApplyWhenBlocked;
-		string text = (!flag) ? m_applyEffect : m_blockedEffect;
-		if (string.IsNullOrEmpty(text))
+		bool blocked = a_context.Blocked && !ApplyWhenBlocked;
+		string effectName = (!blocked) ? m_applyEffect : m_blockedEffect;
+		if (string.IsNullOrEmpty(effectName))
 		{
 			return;
 		}
@@ -164,16 +164,16 @@ public class CombatEffectEffect : CombatEffect
 		{
 			if (m_useHitSuffix)
 			{
-				text += base.Container.CombatSourceInfo.HitEffectSuffix;
+				effectName += base.Container.CombatSourceInfo.HitEffectSuffix;
 			}
-			entityEffectSet.Trigger(text, entityModel);
+			entityEffectSet.Trigger(effectName, entityModel);
 		}
 	}
 
 	protected override void Revert(RevertContext a_context)
 	{
-		string text = m_revertEffect;
-		if (string.IsNullOrEmpty(text))
+		string effectName = m_revertEffect;
+		if (string.IsNullOrEmpty(effectName))
 		{
 			return;
 		}
@@ -188,9 +188,9 @@ public class CombatEffectEffect : CombatEffect
 		{
 			if (m_useHitSuffix)
 			{
-				text += base.Container.CombatSourceInfo.HitEffectSuffix;
+				effectName += base.Container.CombatSourceInfo.HitEffectSuffix;
 			}
-			entityEffectSet.Trigger(text, entityModel);
+			entityEffectSet.Trigger(effectName, entityModel);
 		}
 	}
 
