@@ -45,8 +45,7 @@ public class CombatProxyChainLightning : CombatProxy
 
 	protected override void OnEngage()
 	{
-		GameObject obj = new GameObject(base.name + "_SegmentParent");
-		m_segmentParent = obj.transform;
+		m_segmentParent = new GameObject(base.name + "_SegmentParent").transform;
 		ApplyToNextTarget();
 	}
 
@@ -60,9 +59,9 @@ public class CombatProxyChainLightning : CombatProxy
 	private void Expire()
 	{
 		m_isExpiring = true;
-		for (int num = m_segments.Count - 1; num >= 0; num--)
+		for (int i = m_segments.Count - 1; i >= 0; i--)
 		{
-			m_segments[num].Disengage();
+			m_segments[i].Disengage();
 		}
 	}
 
@@ -81,14 +80,14 @@ public class CombatProxyChainLightning : CombatProxy
 					position = transform.position;
 				}
 			}
-			Vector3 b = position - base.transform.position;
-			Vector3 normalized = b.normalized;
+			Vector3 toTarget = position - base.transform.position;
+			Vector3 normalized = toTarget.normalized;
 			CombatProxyChainLightningSegment combatProxyChainLightningSegment = ObjectUtils.Instantiate(m_segmentPrefab, m_segmentParent, base.transform.position, Quaternion.LookRotation(normalized));
 			ObjectUtils.SetLayerRecursively(combatProxyChainLightningSegment.gameObject, 0, base.gameObject.layer);
 			combatProxyChainLightningSegment.Engage(this, position);
 			m_segments.Add(combatProxyChainLightningSegment);
-			int num = ApplyEffects(new CombatTarget(nextTarget), base.transform);
-			ProxyTarget item = new ProxyTarget(nextTarget, num);
+			int effectMask = ApplyEffects(new CombatTarget(nextTarget), base.transform);
+			ProxyTarget item = new ProxyTarget(nextTarget, effectMask);
 			m_targets.Add(item);
 			m_nextApplyTime = Time.time + m_interval;
 			base.transform.position = position;
