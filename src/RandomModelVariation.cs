@@ -8,31 +8,31 @@ public class RandomModelVariation : ModelAttachment
 
 	public override void Init(Model a_model, IModelOwner a_owner)
 	{
-		float num = 0f;
+		float weightSum = 0f;
 		for (int i = 0; i < this.m_variationDefinitions.Length; i++)
 		{
-			num += this.m_variationDefinitions[i].Weight;
+			weightSum += this.m_variationDefinitions[i].Weight;
 		}
-		float num2 = UnityEngine.Random.Range(0f, num);
+		float roll = UnityEngine.Random.Range(0f, weightSum);
 		RandomModelVariation.VariationDefinition variationDefinition = this.m_variationDefinitions[0];
-		num = 0f;
+		weightSum = 0f;
 		for (int j = 0; j < this.m_variationDefinitions.Length; j++)
 		{
-			float num3 = num + this.m_variationDefinitions[j].Weight;
-			if (num2 > num && num2 <= num3)
+			float nextWeightSum = weightSum + this.m_variationDefinitions[j].Weight;
+			if (roll > weightSum && roll <= nextWeightSum)
 			{
 				variationDefinition = this.m_variationDefinitions[j];
 				break;
 			}
-			num = num3;
+			weightSum = nextWeightSum;
 		}
-		foreach (GameObject gameObject in variationDefinition.DisableGameObjects)
+		foreach (GameObject disabledObject in variationDefinition.DisableGameObjects)
 		{
-			gameObject.SetActive(false);
+			disabledObject.SetActive(false);
 		}
-		foreach (GameObject gameObject2 in variationDefinition.EnableGameObjects)
+		foreach (GameObject enabledObject in variationDefinition.EnableGameObjects)
 		{
-			gameObject2.SetActive(true);
+			enabledObject.SetActive(true);
 		}
 		foreach (RandomModelVariation.MaterialSwap materialSwap in variationDefinition.MaterialSwaps)
 		{
