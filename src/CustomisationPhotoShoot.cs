@@ -90,9 +90,9 @@ public class CustomisationPhotoShoot : MonoBehaviour
 		}
 		animator.enabled = false;
 		this.m_animationClip = Mathf.Clamp(this.m_animationClip, 0, this.AnimationClips.Length - 1);
-		float num = Mathf.Clamp(this.m_animationTime, 0f, this.AnimationClips[this.m_animationClip].length);
+		float time = Mathf.Clamp(this.m_animationTime, 0f, this.AnimationClips[this.m_animationClip].length);
 		this.m_animationClipName = this.AnimationClips[this.m_animationClip].name;
-		this.AnimationClips[this.m_animationClip].SampleAnimation(animator.gameObject, num);
+		this.AnimationClips[this.m_animationClip].SampleAnimation(animator.gameObject, time);
 	}
 
 	private void SetChar()
