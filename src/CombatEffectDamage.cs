@@ -31,76 +31,76 @@ public class CombatEffectDamage : CombatEffect
 		{
 			return;
 		}
-		Destroyable component = a_context.Target.Targetable.GetComponent<Destroyable>();
-		if (!(component != null))
+		Destroyable destroyable = a_context.Target.Targetable.GetComponent<Destroyable>();
+		if (!(destroyable != null))
 		{
 			return;
 		}
-		float f = m_amount;
-		bool flag = a_context.Blocked && !ApplyWhenBlocked;
-		bool shielded = flag;
+		float amount = m_amount;
+		bool blocked = a_context.Blocked && !ApplyWhenBlocked;
+		bool shielded = blocked;
 		bool floatingTextCritical = m_floatingTextCritical;
 		bool ignoreDefences = m_ignoreDefences;
 		ICombatEffectContainer container = base.Container;
 		Targetable source = container.Source;
-		Controller component2 = source.GetComponent<Controller>();
-		if (component2 != null)
+		Controller sourceController = source.GetComponent<Controller>();
+		if (sourceController != null)
 		{
 			if (m_isRatio)
 			{
-				f *= component2.CalculateAttackDamage();
+				amount *= sourceController.CalculateAttackDamage();
 			}
-			Controller.ModifyDamageDelegate modifyDamageOut = component2.ModifyDamageOut;
+			Controller.ModifyDamageDelegate modifyDamageOut = sourceController.ModifyDamageOut;
 			if (modifyDamageOut != null)
 			{
-				float num = f;
-				modifyDamageOut(container, a_context.Target.Targetable, ref f, m_damageType, flag);
-				floatingTextCritical |= f / Mathf.Max(0.01f, num) > 1.25f;
+				float damageBefore = amount;
+				modifyDamageOut(container, a_context.Target.Targetable, ref amount, m_damageType, blocked);
+				floatingTextCritical |= amount / Mathf.Max(0.01f, damageBefore) > 1.25f;
 			}
-			ignoreDefences |= component2.IgnoreDefences(container, a_context.Target.Targetable, m_damageType);
+			ignoreDefences |= sourceController.IgnoreDefences(container, a_context.Target.Targetable, m_damageType);
 		}
-		Controller component3 = component.GetComponent<Controller>();
-		if (component3 != null)
+		Controller targetController = destroyable.GetComponent<Controller>();
+		if (targetController != null)
 		{
-			Controller.ModifyDamageDelegate modifyDamageIn = component3.ModifyDamageIn;
+			Controller.ModifyDamageDelegate modifyDamageIn = targetController.ModifyDamageIn;
 			if (modifyDamageIn != null)
 			{
-				float num2 = f;
-				modifyDamageIn(container, a_context.Target.Targetable, ref f, m_damageType, flag);
-				shielded |= f / Mathf.Max(0.01f, num2) < 0.3f;
+				float damageBefore = amount;
+				modifyDamageIn(container, a_context.Target.Targetable, ref amount, m_damageType, blocked);
+				shielded |= amount / Mathf.Max(0.01f, damageBefore) < 0.3f;
 			}
-			if (f > 0f)
+			if (amount > 0f)
 			{
 				if (!ignoreDefences)
 				{
-					f = component3.ApplyDefences(f);
+					amount = targetController.ApplyDefences(amount);
 				}
-				if (flag)
+				if (blocked)
 				{
-					f *= (float)component3.BlockedDamageMultiplier;
+					amount *= (float)targetController.BlockedDamageMultiplier;
 				}
 			}
 		}
 		CombatEffectProxy combatEffectProxy = container as CombatEffectProxy;
 		if (combatEffectProxy != null && a_context.Origin != null)
 		{
-			CombatProxyProjectile component4 = a_context.Origin.GetComponent<CombatProxyProjectile>();
-			if (component4 != null && component4.IsReflected)
+			CombatProxyProjectile projectile = a_context.Origin.GetComponent<CombatProxyProjectile>();
+			if (projectile != null && projectile.IsReflected)
 			{
-				f *= (float)PlayerController.Instance.ProjectileReflectDamageMultiplier;
+				amount *= (float)PlayerController.Instance.ProjectileReflectDamageMultiplier;
 			}
 		}
-		if (f != 0f)
+		if (amount != 0f)
 		{
-			Destroyable.Damage a_damage = new Destroyable.Damage
+			Destroyable.Damage damage = new Destroyable.Damage
 			{
 				Container = base.Container,
-				Amount = f,
+				Amount = amount,
 				DamageType = m_damageType,
 				Shielded = shielded,
 				Critical = floatingTextCritical
 			};
-			component.ApplyDamage(a_damage);
+			destroyable.ApplyDamage(damage);
 		}
 	}
 
