@@ -71,33 +71,33 @@ public class ConditionDistanceAngle : Condition
 		}
 		if (m_distance.Check)
 		{
-			float num = m_distance.Minimum;
-			float num2 = m_distance.Maximum;
+			float minimum = m_distance.Minimum;
+			float maximum = m_distance.Maximum;
 			if (m_distance.ApplyScaleToMinimum || m_distance.ApplyScaleToMaximum)
 			{
-				AIController aIController2 = contextTargetable.AIController;
-				if (!object.ReferenceEquals(aIController2, null))
+				AIController aIController = contextTargetable.AIController;
+				if (!object.ReferenceEquals(aIController, null))
 				{
 					if (m_distance.ApplyScaleToMinimum)
 					{
-						num *= aIController2.AIScale;
+						minimum *= aIController.AIScale;
 					}
 					if (m_distance.ApplyScaleToMaximum)
 					{
-						num2 *= aIController2.AIScale;
+						maximum *= aIController.AIScale;
 					}
 				}
 			}
-			float num3 = contextTargetable.DistanceSq(targetable);
-			if (num3 < num * num || num3 > num2 * num2)
+			float distanceSq = contextTargetable.DistanceSq(targetable);
+			if (distanceSq < minimum * minimum || distanceSq > maximum * maximum)
 			{
 				return false;
 			}
 		}
 		if (m_angle.Check)
 		{
-			float num4 = contextTargetable.Angle(targetable);
-			if (num4 < m_angle.Minimum || num4 > m_angle.Maximum)
+			float angle = contextTargetable.Angle(targetable);
+			if (angle < m_angle.Minimum || angle > m_angle.Maximum)
 			{
 				return false;
 			}
