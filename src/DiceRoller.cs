@@ -64,15 +64,15 @@ public class DiceRoller : MonoBehaviour
 
         public void Init()
         {
-            int num = Mathf.FloorToInt(m_bounds.radius / m_gatherSpacing * 2f);
-            float num2 = (float)(num - 1) * 0.5f;
-            for (int i = 0; i < num; i++)
+            int gridSize = Mathf.FloorToInt(m_bounds.radius / m_gatherSpacing * 2f);
+            float centreOffset = (float)(gridSize - 1) * 0.5f;
+            for (int i = 0; i < gridSize; i++)
             {
-                for (int j = 0; j < num; j++)
+                for (int j = 0; j < gridSize; j++)
                 {
-                    for (int k = 0; k < num; k++)
+                    for (int k = 0; k < gridSize; k++)
                     {
-                        Vector3 vector = new Vector3((float)i - num2, (float)j - num2, (float)k - num2) * m_gatherSpacing;
+                        Vector3 vector = new Vector3((float)i - centreOffset, (float)j - centreOffset, (float)k - centreOffset) * m_gatherSpacing;
                         if (vector.sqrMagnitude <= Mathf.Pow(m_bounds.radius, 2f))
                         {
                             m_positions.Add(vector);
