@@ -451,8 +451,8 @@ public class ActionShadowMultiCharge : Fentera.Action, IActionTarget, IActionTar
         // Pick one:
         if (visiblePositions.Count > 0)
         {
-            int num = Random.Range(0, visiblePositions.Count);
-            Vector3 newPos = visiblePositions[num];
+            int index = Random.Range(0, visiblePositions.Count);
+            Vector3 newPos = visiblePositions[index];
 
             Vector3 newForward = teleporterPosition - newPos;
             newForward.y = 0f;
