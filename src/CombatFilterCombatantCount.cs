@@ -47,29 +47,29 @@ public class CombatFilterCombatantCount : CombatFilterGroup
 
 	protected override bool Check(ICombatEffectContainer a_container, Targetable a_targetable)
 	{
-		int num = 0;
+		int count = 0;
 		Targetable source = ((a_container != null) ? a_container.Source : null);
 		List<Targetable> targets = CombatManager.Instance.Targets;
 		for (int i = 0; i < targets.Count; i++)
 		{
-			Targetable a_target = targets[i];
-			if (Check(source, a_target) && CombatFilterAND.Check(a_container, a_target, base.Filters))
+			Targetable target = targets[i];
+			if (Check(source, target) && CombatFilterAND.Check(a_container, target, base.Filters))
 			{
-				num++;
+				count++;
 			}
 		}
 		switch (m_checkType)
 		{
 		case CheckType.Equal:
-			return num == m_count;
+			return count == m_count;
 		case CheckType.LessThan:
-			return num < m_count;
+			return count < m_count;
 		case CheckType.LessThanEqual:
-			return num <= m_count;
+			return count <= m_count;
 		case CheckType.GreaterThan:
-			return num > m_count;
+			return count > m_count;
 		case CheckType.GreaterThanEqual:
-			return num >= m_count;
+			return count >= m_count;
 		default:
 			throw new NotImplementedException();
 		}
