@@ -247,8 +247,8 @@ public abstract class AdventureDeckBuilderMode : MonoBehaviour
 		for (int i = 0; i < count; i++)
 		{
 			Card card = a_cards[i];
-			int num = a_card.CachedTitle.CompareTo(card.CachedTitle);
-			if (num < 0)
+			int comparison = a_card.CachedTitle.CompareTo(card.CachedTitle);
+			if (comparison < 0)
 			{
 				return i;
 			}
@@ -374,31 +374,31 @@ public abstract class AdventureDeckBuilderMode : MonoBehaviour
 
 		public Choice(List<Card> a_cardPool, List<Card> a_lastChoiceCards, int a_required, int a_pageSize)
 		{
-			List<Card> list = new List<Card>(a_cardPool);
-			List<Card> list2 = new List<Card>();
-			for (int num = list.Count - 1; num >= 0; num--)
+			List<Card> freshCards = new List<Card>(a_cardPool);
+			List<Card> repeatedCards = new List<Card>();
+			for (int i = freshCards.Count - 1; i >= 0; i--)
 			{
-				Card item = list[num];
+				Card item = freshCards[i];
 				if (a_lastChoiceCards.Contains(item))
 				{
-					list.RemoveAt(num);
-					list2.Add(item);
+					freshCards.RemoveAt(i);
+					repeatedCards.Add(item);
 				}
 			}
-			while (Cards.Count < a_pageSize && (list.Count > 0 || list2.Count > 0))
+			while (Cards.Count < a_pageSize && (freshCards.Count > 0 || repeatedCards.Count > 0))
 			{
 				Card item2 = null;
-				if (list.Count > 0)
+				if (freshCards.Count > 0)
 				{
-					int index = UnityEngine.Random.Range(0, list.Count);
-					item2 = list[index];
-					list.RemoveAt(index);
+					int index = UnityEngine.Random.Range(0, freshCards.Count);
+					item2 = freshCards[index];
+					freshCards.RemoveAt(index);
 				}
 				else
 				{
-					int index2 = UnityEngine.Random.Range(0, list2.Count);
-					item2 = list2[index2];
-					list2.RemoveAt(index2);
+					int index2 = UnityEngine.Random.Range(0, repeatedCards.Count);
+					item2 = repeatedCards[index2];
+					repeatedCards.RemoveAt(index2);
 				}
 				Cards.Add(item2);
 			}
@@ -702,12 +702,12 @@ public class AdventureDeckBuilderModeTrials : AdventureDeckBuilderMode
 
 	public override List<Card> GetSourceCardList(AdventureDeckBuilder.Data a_buildData)
 	{
-		List<Card> list = new List<Card>();
+		List<Card> cards = new List<Card>();
 		for (int i = 0; i < a_buildData.OptionalTrialCards.Count; i++)
 		{
-			list.Add(a_buildData.OptionalTrialCards[i]);
+			cards.Add(a_buildData.OptionalTrialCards[i]);
 		}
-		return list;
+		return cards;
 	}
 
 	public override int CalculateTotalRequired(AdventureDeckBuilder.Data a_buildData)
@@ -726,15 +726,15 @@ public class AdventureDeckBuilderModeTrials : AdventureDeckBuilderMode
 		for (int i = 0; i < count; i++)
 		{
 			TrialCard trialCard = a_cards[i] as TrialCard;
-			int num = (a_card as TrialCard).Trial.Difficulty.CompareTo(trialCard.Trial.Difficulty);
-			if (num < 0)
+			int difficultyComparison = (a_card as TrialCard).Trial.Difficulty.CompareTo(trialCard.Trial.Difficulty);
+			if (difficultyComparison < 0)
 			{
 				return i;
 			}
-			if (num == 0)
+			if (difficultyComparison == 0)
 			{
-				int num2 = a_card.CachedTitle.CompareTo(trialCard.CachedTitle);
-				if (num2 < 0)
+				int titleComparison = a_card.CachedTitle.CompareTo(trialCard.CachedTitle);
+				if (titleComparison < 0)
 				{
 					return i;
 				}
@@ -783,13 +783,13 @@ public class AdventureDeckBuilderModeTrials : AdventureDeckBuilderMode
 		{
 			Voice.Instance.PostTrigger(Voice.Trigger.AdventureSelectTrialsNone, new object[0]);
 		}
-		List<ISequencable> list = new List<ISequencable>();
+		List<ISequencable> sequencables = new List<ISequencable>();
 		for (int i = 0; i < ChosenCards.Count; i++)
 		{
 			Card.ActivateSequenceable item = new Card.ActivateSequenceable(ChosenCards[i], DeckBuilder);
-			list.Add(item);
+			sequencables.Add(item);
 		}
-		Sequence.Begin(list, a_callback);
+		Sequence.Begin(sequencables, a_callback);
 	}
 
 	public override void Discard()
