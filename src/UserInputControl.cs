@@ -205,17 +205,17 @@ public class UserInputControl : PauseMenuControl<PlayerAction>
 		{
 			BindingSource bindSource = BindSource;
 			IEnumerable<UIInputBinding.BindingData> allKMBinding = UIManager.Instance.GetAllKMBinding(m_currentValue);
-			int num = allKMBinding.Count();
-			if (num >= 2)
+			int bindingCount = allKMBinding.Count();
+			if (bindingCount >= 2)
 			{
-				int num2 = 0;
+				int shown = 0;
 				foreach (UIInputBinding.BindingData item in allKMBinding)
 				{
-					if (num2 >= 2)
+					if (shown >= 2)
 					{
 						continue;
 					}
-					if (num2 == 0)
+					if (shown == 0)
 					{
 						m_primaryBindingDisplay.RefreshKMBinding(item, bindSource);
 					}
@@ -223,7 +223,7 @@ public class UserInputControl : PauseMenuControl<PlayerAction>
 					{
 						m_secondaryBindingDisplay.RefreshKMBinding(item, bindSource);
 					}
-					num2++;
+					shown++;
 				}
 				mHasSecondary = true;
 				m_secondaryBindingDisplay.Container.SetActive(true);
@@ -244,15 +244,15 @@ public class UserInputControl : PauseMenuControl<PlayerAction>
 	{
 		if (m_secondaryBindingDisplay.Container.activeSelf)
 		{
-			int num = 10;
-			float width = m_primaryBindingDisplay.Width;
-			float width2 = m_secondaryBindingDisplay.Width;
-			float num2 = width + width2 + (float)num;
-			float num3 = m_centreX - num2 / 2f;
+			int gap = 10;
+			float primaryWidth = m_primaryBindingDisplay.Width;
+			float secondaryWidth = m_secondaryBindingDisplay.Width;
+			float totalWidth = primaryWidth + secondaryWidth + (float)gap;
+			float left = m_centreX - totalWidth / 2f;
 			Vector3 localPosition = m_primaryBindingDisplay.Container.transform.localPosition;
-			localPosition.x = num3 + width / 2f;
+			localPosition.x = left + primaryWidth / 2f;
 			m_primaryBindingDisplay.Container.transform.localPosition = localPosition;
-			localPosition.x += width / 2f + (float)num + width2 / 2f;
+			localPosition.x += primaryWidth / 2f + (float)gap + secondaryWidth / 2f;
 			m_secondaryBindingDisplay.Container.transform.localPosition = localPosition;
 		}
 		else
