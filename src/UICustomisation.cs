@@ -334,22 +334,22 @@ public class UICustomisation : MonoBehaviour, ICardSetHolder
 	{
 		int childCount = m_slotGrid.transform.childCount;
 		Vector3 vector = Vector3.zero;
-		int num = 0;
+		int activeCount = 0;
 		for (int i = 0; i < childCount; i++)
 		{
 			Transform child = m_slotGrid.transform.GetChild(i);
 			if (child.gameObject.activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
-		float num2 = (float)num * m_gridSpacing.x;
-		if (num2 < m_totalGridSize)
+		float gridWidth = (float)activeCount * m_gridSpacing.x;
+		if (gridWidth < m_totalGridSize)
 		{
-			m_gridSpacing.x = m_totalGridSize / (float)num;
-			num2 = m_gridSpacing.x * (float)(num - 1);
+			m_gridSpacing.x = m_totalGridSize / (float)activeCount;
+			gridWidth = m_gridSpacing.x * (float)(activeCount - 1);
 		}
-		vector.x -= num2 / 2f;
+		vector.x -= gridWidth / 2f;
 		for (int j = 0; j < childCount; j++)
 		{
 			Transform child2 = m_slotGrid.transform.GetChild(j);
@@ -420,40 +420,40 @@ public class UICustomisation : MonoBehaviour, ICardSetHolder
 	{
 		if (a_card.CanHaveColour)
 		{
-			int num = 0;
-			int num2 = 0;
-			bool flag = false;
+			int colourIndex = 0;
+			int colourCount = 0;
+			bool hasColour = false;
 			switch (a_card.Type)
 			{
 			case CustomisationCard.CustomisationType.Style:
 			{
 				PlayerStyleSet playerStyleSet = null;
 				playerStyleSet = ((Player.Instance.Customisation.Gender == a_card.Gender) ? Player.Instance.Customisation.GenderSet.LoadStyleSet(a_card.GenderStyleIndex) : Player.Instance.Customisation.LoadGenderSet(a_card.Gender).LoadStyleSet(a_card.GenderStyleIndex));
-				flag = playerStyleSet.m_hasColour;
-				num2 = Player.Instance.Customisation.NumHairColours - 1;
-				num = a_card.DisplayColourIndex;
+				hasColour = playerStyleSet.m_hasColour;
+				colourCount = Player.Instance.Customisation.NumHairColours - 1;
+				colourIndex = a_card.DisplayColourIndex;
 				break;
 			}
 			case CustomisationCard.CustomisationType.Warpaint:
-				flag = a_card.GenderStyleIndex >= 0;
-				num2 = Player.Instance.Customisation.NumWarpaintColours - 1;
-				num = a_card.DisplayColourIndex;
+				hasColour = a_card.GenderStyleIndex >= 0;
+				colourCount = Player.Instance.Customisation.NumWarpaintColours - 1;
+				colourIndex = a_card.DisplayColourIndex;
 				break;
 			}
-			if (flag)
+			if (hasColour)
 			{
-				List<Card> list = new List<Card>();
-				for (int i = 0; i < num2; i++)
+				List<Card> subCards = new List<Card>();
+				for (int i = 0; i < colourCount; i++)
 				{
-					num++;
+					colourIndex++;
 					CustomisationCard customisationCard = Card.Create(a_card.CardData, m_cardStartContainer, true) as CustomisationCard;
 					ObjectUtils.SetLayerRecursively(customisationCard.gameObject, base.gameObject.layer);
-					customisationCard.DisplayColourIndex = num;
-					num = customisationCard.DisplayColourIndex;
+					customisationCard.DisplayColourIndex = colourIndex;
+					colourIndex = customisationCard.DisplayColourIndex;
 					customisationCard.name += "_" + customisationCard.DisplayColourIndex;
-					list.Add(customisationCard);
+					subCards.Add(customisationCard);
 				}
-				return list;
+				return subCards;
 			}
 		}
 		return null;
@@ -466,9 +466,9 @@ public class UICustomisation : MonoBehaviour, ICardSetHolder
 
 	public void DealCardsToStacks()
 	{
-		int num = Mathf.Max(Enumerable.Count(Slots), 1);
-		float num2 = 1f;
-		float num3 = 2f / (float)num;
+		int slotCount = Mathf.Max(Enumerable.Count(Slots), 1);
+		float duration = 1f;
+		float durationStep = 2f / (float)slotCount;
 		foreach (UICustomisationSlot slot in Slots)
 		{
 			List<Card> cards = GetCards(slot.CardType, !m_customisationSettings.Gender);
@@ -476,9 +476,9 @@ public class UICustomisation : MonoBehaviour, ICardSetHolder
 			{
 				Cards = cards,
 				ToContainer = slot.Container,
-				Duration = num2
+				Duration = duration
 			});
-			num2 += num3;
+			duration += durationStep;
 		}
 	}
 
@@ -572,14 +572,14 @@ public class UICustomisation : MonoBehaviour, ICardSetHolder
 
 	public List<Card> GetCards(CustomisationCard.CustomisationType a_type, bool a_filtered)
 	{
-		List<Card> list = ((a_type == CustomisationCard.CustomisationType.Style && a_filtered) ? GetStyleCards((PlayerGender)m_currentValues.GetValue(CustomisationCard.CustomisationType.Gender)) : m_cardPool[a_type]);
-		Card card = FindTopCard(a_type, list);
+		List<Card> cards = ((a_type == CustomisationCard.CustomisationType.Style && a_filtered) ? GetStyleCards((PlayerGender)m_currentValues.GetValue(CustomisationCard.CustomisationType.Gender)) : m_cardPool[a_type]);
+		Card card = FindTopCard(a_type, cards);
 		if (card != null)
 		{
-			list.Remove(card);
-			list.Insert(0, card);
+			cards.Remove(card);
+			cards.Insert(0, card);
 		}
-		return list;
+		return cards;
 	}
 
 	public Card FindTopCard(CustomisationCard.CustomisationType a_type, List<Card> a_cards)
@@ -652,21 +652,20 @@ public class UICustomisation : MonoBehaviour, ICardSetHolder
 
 	public List<Card> GetStyleCards(PlayerGender a_gender)
 	{
-		List<Card> list = m_cardPool[CustomisationCard.CustomisationType.Style];
-		string[] array = m_customModelDisplay.CurrentModel.CurrentGenderSet.StyleSets;
-		int num = ((array != null) ? array.Length : 0);
-		List<Card> list2 = new List<Card>();
-		for (int i = 0; i < list.Count; i++)
+		List<Card> pool = m_cardPool[CustomisationCard.CustomisationType.Style];
+		string[] styleSets = m_customModelDisplay.CurrentModel.CurrentGenderSet.StyleSets;
+		int styleSetCount = ((styleSets != null) ? styleSets.Length : 0);
+		List<Card> styleCards = new List<Card>();
+		for (int i = 0; i < pool.Count; i++)
 		{
-			CustomisationCard customisationCard = list[i] as CustomisationCard;
-			if (customisationCard.Gender == a_gender && customisationCard.GenderStyleIndex >= 0 && customisationCard.GenderStyleIndex < num)
+			CustomisationCard customisationCard = pool[i] as CustomisationCard;
+			if (customisationCard.Gender == a_gender && customisationCard.GenderStyleIndex >= 0 && customisationCard.GenderStyleIndex < styleSetCount)
 			{
-				list2.Add(customisationCard);
+				styleCards.Add(customisationCard);
 			}
 		}
-		List<Card> list3 = list2;
-		list3.Sort((Card a, Card b) => ((CustomisationCard)a).GenderStyleIndex.CompareTo(((CustomisationCard)b).GenderStyleIndex));
-		return list2;
+		styleCards.Sort((Card a, Card b) => ((CustomisationCard)a).GenderStyleIndex.CompareTo(((CustomisationCard)b).GenderStyleIndex));
+		return styleCards;
 	}
 
 	private void SortStyleCards()
@@ -693,31 +692,31 @@ public class UICustomisation : MonoBehaviour, ICardSetHolder
 	{
 		if (!TargetValues.IsEqualTo(m_currentValues) || a_forceUpdate)
 		{
-			int value = m_targetValues.GetValue(CustomisationCard.CustomisationType.Gender);
-			bool flag = m_currentValues.GetValue(CustomisationCard.CustomisationType.Gender) != value;
-			if (flag)
+			int gender = m_targetValues.GetValue(CustomisationCard.CustomisationType.Gender);
+			bool genderChanged = m_currentValues.GetValue(CustomisationCard.CustomisationType.Gender) != gender;
+			if (genderChanged)
 			{
-				int value2 = m_currentValues.GetValue(CustomisationCard.CustomisationType.Style);
-				int num = m_customModelDisplay.ClampStyle(value2, (PlayerGender)value);
-				if (value2 != num)
+				int style = m_currentValues.GetValue(CustomisationCard.CustomisationType.Style);
+				int clampedStyle = m_customModelDisplay.ClampStyle(style, (PlayerGender)gender);
+				if (style != clampedStyle)
 				{
-					if (HasStyleCard((PlayerGender)value, num))
+					if (HasStyleCard((PlayerGender)gender, clampedStyle))
 					{
-						TargetValues.SetValue(CustomisationCard.CustomisationType.Style, num);
+						TargetValues.SetValue(CustomisationCard.CustomisationType.Style, clampedStyle);
 					}
 					else
 					{
 						TargetValues.SetValue(CustomisationCard.CustomisationType.Style, 0);
 					}
 				}
-				else if (!HasStyleCard((PlayerGender)value, value2))
+				else if (!HasStyleCard((PlayerGender)gender, style))
 				{
 					TargetValues.SetValue(CustomisationCard.CustomisationType.Style, 0);
 				}
 			}
 			m_customModelDisplay.UpdateModels(TargetValues);
 			m_currentValues.Apply(TargetValues);
-			if (flag)
+			if (genderChanged)
 			{
 				SortStyleCards();
 			}
