@@ -31,18 +31,18 @@ public class ConditionBlockTime : Condition
 		{
 			return false;
 		}
-		float num;
+		float blockTime;
 		switch (m_blockCheckType)
 		{
 		case BlockCheckType.BlockStart:
-			num = m_actionBlock.LastBeginTime;
+			blockTime = m_actionBlock.LastBeginTime;
 			break;
 		case BlockCheckType.BlockStop:
-			num = m_actionBlock.LastProcessTime;
+			blockTime = m_actionBlock.LastProcessTime;
 			break;
 		default:
 			throw new System.NotSupportedException();
 		}
-		return !(Time.time - num < m_time);
+		return !(Time.time - blockTime < m_time);
 	}
 }
