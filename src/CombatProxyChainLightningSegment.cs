@@ -56,12 +56,12 @@ public class CombatProxyChainLightningSegment : MonoBehaviour
 		float t = Mathf.Clamp01((Time.time - m_time) / m_growTime);
 		Vector3 position = Vector3.Lerp(base.transform.position, m_targetPosition, t);
 		m_trail.SetPosition(1, position);
-		float a_scalar = Mathf.Clamp01((Time.time - m_time) / m_fadeTime);
-		float num = m_fadeCurve.Evaluate(a_scalar);
-		Color a_end = m_trailStartColor.Fade(num);
-		Color a_end2 = m_trailStopColor.Fade(num);
-		m_trail.startColor = a_end;
-		m_trail.endColor = a_end2;
+		float scalar = Mathf.Clamp01((Time.time - m_time) / m_fadeTime);
+		float fade = m_fadeCurve.Evaluate(scalar);
+		Color startColor = m_trailStartColor.Fade(fade);
+		Color endColor = m_trailStopColor.Fade(fade);
+		m_trail.startColor = startColor;
+		m_trail.endColor = endColor;
 	}
 
 	public void Engage(CombatProxyChainLightning a_lightning, Vector3 a_targetPosition)
