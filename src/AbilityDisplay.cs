@@ -24,61 +24,61 @@ public class AbilityDisplay : MonoBehaviour
 	{
 		if (m_blips == null)
 		{
-			int num = 0;
+			int quantity = 0;
 			Card cardById = CardManager.Instance.GetCardById(a_cardId);
 			EquipmentCard equipmentCard = cardById as EquipmentCard;
 			if (equipmentCard != null)
 			{
-				num = equipmentCard.ArtifactQuantity;
+				quantity = equipmentCard.ArtifactQuantity;
 			}
 			m_blips = new List<GameObject>();
-			int num2 = Mathf.CeilToInt((float)num / 2f);
-			bool flag = num % 2 == 0;
-			for (int i = 0; i < num; i++)
+			int half = Mathf.CeilToInt((float)quantity / 2f);
+			bool isEven = quantity % 2 == 0;
+			for (int i = 0; i < quantity; i++)
 			{
-				GameObject gameObject = m_rightBlipPrefab;
-				if (i == num2 - 1 && !flag)
+				GameObject prefab = m_rightBlipPrefab;
+				if (i == half - 1 && !isEven)
 				{
-					gameObject = m_centreBlipPrefab;
+					prefab = m_centreBlipPrefab;
 				}
-				else if (i < num2 || (i == num2 - 1 && flag))
+				else if (i < half || (i == half - 1 && isEven))
 				{
-					gameObject = m_leftBlipPrefab;
+					prefab = m_leftBlipPrefab;
 				}
-				GameObject gameObject2 = Object.Instantiate(gameObject);
-				NGUITools.SetLayer(gameObject2, m_grid.gameObject.layer);
-				gameObject2.transform.parent = m_grid.transform;
-				gameObject2.transform.localPosition = Vector3.zero;
-				gameObject2.transform.localScale = Vector3.one;
-				gameObject2.transform.localRotation = Quaternion.identity;
-				m_blips.Add(gameObject2);
-				if (i == num2 - 1 && flag)
+				GameObject blip = Object.Instantiate(prefab);
+				NGUITools.SetLayer(blip, m_grid.gameObject.layer);
+				blip.transform.parent = m_grid.transform;
+				blip.transform.localPosition = Vector3.zero;
+				blip.transform.localScale = Vector3.one;
+				blip.transform.localRotation = Quaternion.identity;
+				m_blips.Add(blip);
+				if (i == half - 1 && isEven)
 				{
-					GameObject gameObject3 = Object.Instantiate(m_centreFillerPrefab);
-					NGUITools.SetLayer(gameObject3, m_grid.gameObject.layer);
-					gameObject3.transform.parent = m_grid.transform;
-					gameObject3.transform.localPosition = Vector3.zero;
-					gameObject3.transform.localScale = Vector3.one;
-					gameObject3.transform.localRotation = Quaternion.identity;
-					m_blips.Add(gameObject3);
+					GameObject filler = Object.Instantiate(m_centreFillerPrefab);
+					NGUITools.SetLayer(filler, m_grid.gameObject.layer);
+					filler.transform.parent = m_grid.transform;
+					filler.transform.localPosition = Vector3.zero;
+					filler.transform.localScale = Vector3.one;
+					filler.transform.localRotation = Quaternion.identity;
+					m_blips.Add(filler);
 				}
 			}
 			m_grid.repositionNow = true;
 		}
-		int num3 = 0;
+		int shown = 0;
 		for (int j = 0; j < m_blips.Count; j++)
 		{
-			AbilityBlip component = m_blips[j].GetComponent<AbilityBlip>();
-			if (component != null)
+			AbilityBlip abilityBlip = m_blips[j].GetComponent<AbilityBlip>();
+			if (abilityBlip != null)
 			{
-				if (num3 < a_currentValue)
+				if (shown < a_currentValue)
 				{
-					component.Show(a_tf: true);
-					num3++;
+					abilityBlip.Show(a_tf: true);
+					shown++;
 				}
 				else
 				{
-					component.Show(a_tf: false);
+					abilityBlip.Show(a_tf: false);
 				}
 			}
 		}
@@ -88,9 +88,9 @@ public class AbilityDisplay : MonoBehaviour
 	{
 		if (m_blips != null)
 		{
-			for (int num = m_blips.Count - 1; num >= 0; num--)
+			for (int i = m_blips.Count - 1; i >= 0; i--)
 			{
-				Object.Destroy(m_blips[num]);
+				Object.Destroy(m_blips[i]);
 			}
 			m_blips = null;
 		}
