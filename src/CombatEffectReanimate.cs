@@ -20,16 +20,16 @@ public class CombatEffectReanimate : CombatEffect
         Targetable target = a_context.Target.Targetable;
         if (target != null)
         {
-            Destroyable component = target.GetComponent<Destroyable>();
-            if (component != null && TestChance(target))
+            Destroyable destroyable = target.GetComponent<Destroyable>();
+            if (destroyable != null && TestChance(target))
             {
                 float delay = m_delay;
-                AIController component2 = target.GetComponent<AIController>();
-                if (component2 != null)
+                AIController aiController = target.GetComponent<AIController>();
+                if (aiController != null)
                 {
-                    component2.ModifyReanimateDelay?.Invoke(Container, target, ref delay);
+                    aiController.ModifyReanimateDelay?.Invoke(Container, target, ref delay);
                 }
-                component.Reanimate(delay);
+                destroyable.Reanimate(delay);
                 m_counter++;
             }
         }
@@ -45,21 +45,21 @@ public class CombatEffectReanimate : CombatEffect
         {
             return false;
         }
-        int num = 0;
-        Actor component = a_target.GetComponent<Actor>();
-        if (component != null)
+        int chanceIndex = 0;
+        Actor actor = a_target.GetComponent<Actor>();
+        if (actor != null)
         {
-            num = Mathf.Clamp(component.BehaviourLevel, 0, m_reanimateChance.Length - 1);
+            chanceIndex = Mathf.Clamp(actor.BehaviourLevel, 0, m_reanimateChance.Length - 1);
         }
-        float num2 = m_reanimateChance[num];
-        AIController component2 = a_target.GetComponent<AIController>();
-        if (component2 != null)
+        float chance = m_reanimateChance[chanceIndex];
+        AIController aiController = a_target.GetComponent<AIController>();
+        if (aiController != null)
         {
-            component2.ModifyReanimateChance?.Invoke(Container, a_target, ref num2);
+            aiController.ModifyReanimateChance?.Invoke(Container, a_target, ref chance);
         }
-        if (num2 < 1f)
+        if (chance < 1f)
         {
-            return num2 > Random.value;
+            return chance > Random.value;
         }
         return true;
     }
