@@ -40,7 +40,7 @@ public class CreditsList : MonoBehaviour
 		}
 	}
 
-	public void Init(int m_hasGoodEnding)
+	public void Init(int a_hasGoodEnding)
 	{
 		string text = string.Empty;
 		for (int i = 0; i < m_data.Entries.Length; i++)
@@ -54,7 +54,7 @@ public class CreditsList : MonoBehaviour
 				}
 				text = text + "[" + NGUIText.EncodeColor(m_positionColor) + "]" + entry.Position + "\n";
 			}
-			if (m_hasGoodEnding == 1 && !string.IsNullOrEmpty(entry.NicknameVariant))
+			if (a_hasGoodEnding == 1 && !string.IsNullOrEmpty(entry.NicknameVariant))
 			{
 				text = text + "[" + NGUIText.EncodeColor(m_nameColor) + "]" + entry.NicknameVariant + "\n";
 			}
@@ -97,8 +97,8 @@ public class CreditsList : MonoBehaviour
 
 	public void UpdateVisibility(UIPanel a_clippingPanel)
 	{
-		bool flag = a_clippingPanel.IsVisible(m_label);
-		if (m_label.enabled != flag)
+		bool visible = a_clippingPanel.IsVisible(m_label);
+		if (m_label.enabled != visible)
 		{
 		}
 	}
