@@ -86,9 +86,9 @@ public class ActionMeleeSkeletonKing : Fentera.Action, IActionCondition, IAction
         get
         {
             Targetable targetable = Targetable;
-            float num = targetable.Distance(m_target);
-            float num2 = targetable.Angle(m_target);
-            return num < m_maximumSeparation * Controller.AIScale && num2 < m_maximumAngle;
+            float distance = targetable.Distance(m_target);
+            float angle = targetable.Angle(m_target);
+            return distance < m_maximumSeparation * Controller.AIScale && angle < m_maximumAngle;
         }
     }
 
@@ -186,18 +186,18 @@ public class ActionMeleeSkeletonKing : Fentera.Action, IActionCondition, IAction
         {
             Quaternion a = Quaternion.LookRotation(vector);
             Quaternion rotation = transform.rotation;
-            float num = Quaternion.Angle(a, rotation);
-            if (num < m_rotationAngle)
+            float angle = Quaternion.Angle(a, rotation);
+            if (angle < m_rotationAngle)
             {
-                float num2 = m_rotationRate * Time.deltaTime;
-                if (num2 != 0f)
+                float maxDegrees = m_rotationRate * Time.deltaTime;
+                if (maxDegrees != 0f)
                 {
-                    transform.rotation = Quaternion.RotateTowards(rotation, a, num2);
+                    transform.rotation = Quaternion.RotateTowards(rotation, a, maxDegrees);
                 }
             }
         }
-        float a_progress = Mathf.Clamp01((Time.time - m_moving) / ((float)m_moveFrames / 30f));
-        MoveToProgress(a_progress);
+        float progress = Mathf.Clamp01((Time.time - m_moving) / ((float)m_moveFrames / 30f));
+        MoveToProgress(progress);
         Animator.SetFloat(UnityEngine.Animator.StringToHash("AttackSpeed"), Controller.CalculateAttackSpeed());
         return true;
     }
@@ -215,8 +215,7 @@ public class ActionMeleeSkeletonKing : Fentera.Action, IActionCondition, IAction
         }
         AIController controller = Controller;
         controller.IgnoreHits--;
-        bool num = CombatUtils.IsTransitioningToCombat(this);
-        if (!num)
+        if (!CombatUtils.IsTransitioningToCombat(this))
         {
             AIManager.Instance.OnCombatantMeleeAttack(m_target, controller, m_hasHit);
             AIManager.Instance.TriggerNextAttackTime(m_target, controller, !m_hasHit);
@@ -237,17 +236,17 @@ public class ActionMeleeSkeletonKing : Fentera.Action, IActionCondition, IAction
 
     private void MoveToProgress(float a_progress)
     {
-        float num = Mathf.Clamp01(m_moveCurve.Evaluate(a_progress)) * m_distanceToTravel;
-        float num2 = num - m_lastDistance;
-        if (num2 != 0f)
+        float distance = Mathf.Clamp01(m_moveCurve.Evaluate(a_progress)) * m_distanceToTravel;
+        float step = distance - m_lastDistance;
+        if (step != 0f)
         {
             Vector3 vector = m_target.transform.position - base.Actor.transform.position;
             vector.y = 0f;
             vector.Normalize();
-            Vector3 vector2 = vector * num2;
-            NavMeshAgent.Move(vector2);
+            Vector3 motion = vector * step;
+            NavMeshAgent.Move(motion);
         }
-        m_lastDistance = num;
+        m_lastDistance = distance;
     }
 
     private void OnAnimationExit(AnimatorStateInfo? a_stateInfo)
