@@ -85,9 +85,9 @@ public class ActionMeleeRatman : Fentera.Action, IActionTarget, IActionAICombat,
         get
         {
             Targetable targetable = Targetable;
-            float num = targetable.Distance(m_target);
-            float num2 = targetable.Angle(m_target);
-            return num < m_maximumSeparation * Controller.AIScale && num2 < m_maximumAngle;
+            float distance = targetable.Distance(m_target);
+            float angle = targetable.Angle(m_target);
+            return distance < m_maximumSeparation * Controller.AIScale && angle < m_maximumAngle;
         }
     }
 
@@ -175,13 +175,13 @@ public class ActionMeleeRatman : Fentera.Action, IActionTarget, IActionAICombat,
         {
             Quaternion a = Quaternion.LookRotation(vector);
             Quaternion rotation = transform.rotation;
-            float num = Quaternion.Angle(a, rotation);
-            if (num < m_rotationAngle)
+            float angle = Quaternion.Angle(a, rotation);
+            if (angle < m_rotationAngle)
             {
-                float num2 = m_rotationRate * Time.deltaTime;
-                if (num2 != 0f)
+                float maxDegrees = m_rotationRate * Time.deltaTime;
+                if (maxDegrees != 0f)
                 {
-                    transform.rotation = Quaternion.RotateTowards(rotation, a, num2);
+                    transform.rotation = Quaternion.RotateTowards(rotation, a, maxDegrees);
                 }
             }
         }
@@ -207,8 +207,7 @@ public class ActionMeleeRatman : Fentera.Action, IActionTarget, IActionAICombat,
             AnimatorEvents animatorEvents = AnimatorEvents.Get(animator);
             animatorEvents.OnAnimationEvent = (AnimatorEvents.AnimationEventDelegate)System.Delegate.Remove(animatorEvents.OnAnimationEvent, new AnimatorEvents.AnimationEventDelegate(OnAnimationEvent));
         }
-        bool num = CombatUtils.IsTransitioningToCombat(this);
-        if (!num)
+        if (!CombatUtils.IsTransitioningToCombat(this))
         {
             AIManager.Instance.OnCombatantMeleeAttack(m_target, Controller, !m_first);
             AIManager.Instance.TriggerNextAttackTime(m_target, Controller, false);
