@@ -206,8 +206,8 @@ public class ActionMeleeComboAI : Fentera.Action, IActionParry, IActionTarget, I
                 Quaternion quaternion = Quaternion.LookRotation(vector);
 
                 Quaternion rotation = actorTransform.rotation;
-                float num = Quaternion.Angle(quaternion, rotation);
-                if (num < this.m_rotationAngle)
+                float angle = Quaternion.Angle(quaternion, rotation);
+                if (angle < this.m_rotationAngle)
                 {
                     float maxDegreesDelta = this.m_rotationRate * UnityEngine.Time.deltaTime;
                     if (maxDegreesDelta != 0.0)
@@ -219,30 +219,30 @@ public class ActionMeleeComboAI : Fentera.Action, IActionParry, IActionTarget, I
         }
         if (this.m_moves.Length > 0)
         {
-            int num2 = 0;
+            int moveIndex = 0;
             for (int i = 0; i < this.m_moves.Length; i++)
             {
                 ActionMeleeComboAI.Move move = this.m_moves[i];
-                float num3 = this.m_time + (float)move.StartFrame / 30f;
+                float startTime = this.m_time + (float)move.StartFrame / 30f;
 
-                if (UnityEngine.Time.time > num3)
+                if (UnityEngine.Time.time > startTime)
                 {
-                    num2 = i;
+                    moveIndex = i;
                 }
             }
-            if (num2 != this.m_moveIndex)
+            if (moveIndex != this.m_moveIndex)
             {
-                this.m_moveIndex = num2;
+                this.m_moveIndex = moveIndex;
                 this.m_lastDistance = 0f;
             }
             ActionMeleeComboAI.Move move2 = this.m_moves[this.m_moveIndex];
-            float num4 = (float)move2.Frames / 30f;
+            float duration = (float)move2.Frames / 30f;
 
-            if (num4 > 0.0)
+            if (duration > 0.0)
             {
-                float num5 = this.m_time + (float)move2.StartFrame / 30f;
-                float a_progress = Mathf.Clamp01((UnityEngine.Time.time - num5) / num4);
-                this.MoveToProgress(a_progress);
+                float startTime = this.m_time + (float)move2.StartFrame / 30f;
+                float progress = Mathf.Clamp01((UnityEngine.Time.time - startTime) / duration);
+                this.MoveToProgress(progress);
             }
         }
     }
@@ -284,8 +284,7 @@ public class ActionMeleeComboAI : Fentera.Action, IActionParry, IActionTarget, I
             this.OnTrailStop(this.m_trailStop);
             this.OnTrailStop(this.m_trailAltStop);
         }
-        bool flag = CombatUtils.IsTransitioningToCombat(this);
-        if (!flag)
+        if (!CombatUtils.IsTransitioningToCombat(this))
         {
             AIManager.Instance.OnCombatantMeleeAttack(this.m_target, this.m_controller, true);
             AIManager.Instance.TriggerNextAttackTime(this.m_target, this.m_controller, false);
@@ -314,14 +313,14 @@ public class ActionMeleeComboAI : Fentera.Action, IActionParry, IActionTarget, I
     private void MoveToProgress(float a_progress)
     {
         ActionMeleeComboAI.Move move = this.m_moves[this.m_moveIndex];
-        float num = Mathf.Clamp01(move.Curve.Evaluate(a_progress)) * move.Distance;
-        float num2 = num - this.m_lastDistance;
-        if (num2 != 0f)
+        float distance = Mathf.Clamp01(move.Curve.Evaluate(a_progress)) * move.Distance;
+        float step = distance - this.m_lastDistance;
+        if (step != 0f)
         {
-            Vector3 motion = this.ActorTransform.forward * num2;
+            Vector3 motion = this.ActorTransform.forward * step;
             this.m_navMeshAgent.Move(motion);
         }
-        this.m_lastDistance = num;
+        this.m_lastDistance = distance;
     }
 
     private void OnAnimationExit(AnimatorStateInfo? a_stateInfo)
@@ -366,24 +365,24 @@ public class ActionMeleeComboAI : Fentera.Action, IActionParry, IActionTarget, I
 
     private void OnAnimationEvent(AnimatorEvents a_animatorEvents, AnimationEvent a_animationEvent)
     {
-        bool flag = true;
+        bool ignore = true;
         if (this.m_animationStates.Length > 0)
         {
             for (int i = 0; i < this.m_animationStates.Length; i++)
             {
                 if (a_animatorEvents.IsEventFromState(this.m_animationStates[i], a_animationEvent))
                 {
-                    flag = false;
+                    ignore = false;
                     break;
                 }
             }
         }
         if (a_animatorEvents.IsEventFromState(this.m_animation, a_animationEvent))
         {
-            flag = false;
+            ignore = false;
         }
 
-        if (flag)
+        if (ignore)
         {
             return;
         }
@@ -452,10 +451,10 @@ public class ActionMeleeComboAI : Fentera.Action, IActionParry, IActionTarget, I
                 };
                 ActionMeleeComboAI.s_animationEventMap = dictionary;
             }
-            int num;
-            if (dictionary.TryGetValue(stringParameter, out num))
+            int eventIndex;
+            if (dictionary.TryGetValue(stringParameter, out eventIndex))
             {
-                switch (num)
+                switch (eventIndex)
                 {
                     case 0:
                         {
