@@ -29,8 +29,7 @@ public class DiscardListTask : ActionTask
 			string text = "Discard Cards";
 			if (m_cards != null && m_cards.value != null)
 			{
-				string text2 = text;
-				text = text2 + " in <" + m_cards + ">";
+				text = text + " in <" + m_cards + ">";
 			}
 			return text;
 		}
@@ -38,20 +37,19 @@ public class DiscardListTask : ActionTask
 
 	protected override void OnExecute()
 	{
-		List<Card> list = m_cards.value.Resolve<CardLink, Card>().ToList();
-		for (int num = list.Count - 1; num >= 0; num--)
+		List<Card> cards = m_cards.value.Resolve<CardLink, Card>().ToList();
+		for (int i = cards.Count - 1; i >= 0; i--)
 		{
-			if (!list[num])
+			if (!cards[i])
 			{
-				list.RemoveAt(num);
+				cards.RemoveAt(i);
 			}
 		}
-		CardBatchDeal.Data obj = new CardBatchDeal.Data
+		CardBatchDeal.Data batch = new CardBatchDeal.Data
 		{
-			Cards = list,
+			Cards = cards,
 			Interval = 0.05f
 		};
-		CardBatchDeal.Data batch = obj;
 		batch.Callback = delegate
 		{
 			OnDiscardComplete();
