@@ -12,16 +12,16 @@ public class CombatFilterInvulnerable : CombatFilter
 
 	protected override bool Check(ICombatEffectContainer a_container, Targetable a_targetable)
 	{
-		bool flag = false;
+		bool invulnerable = false;
 		if (a_targetable == null)
 		{
 			return !m_invulnerable;
 		}
-		Destroyable component = a_targetable.GetComponent<Destroyable>();
-		if (component != null)
+		Destroyable destroyable = a_targetable.GetComponent<Destroyable>();
+		if (destroyable != null)
 		{
-			flag = component.Invulnerable > 0;
+			invulnerable = destroyable.Invulnerable > 0;
 		}
-		return flag == m_invulnerable;
+		return invulnerable == m_invulnerable;
 	}
 }
