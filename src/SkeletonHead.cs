@@ -20,13 +20,13 @@ public class SkeletonHead : MonoBehaviour
 
 	private void Start()
 	{
-		int num = UnityEngine.Random.Range(0, this.m_skulls.Length + this.m_specialSkulls.Length);
-		if (num < this.m_skulls.Length)
+		int index = UnityEngine.Random.Range(0, this.m_skulls.Length + this.m_specialSkulls.Length);
+		if (index < this.m_skulls.Length)
 		{
-			GameObject gameObject = this.m_skulls[num];
-			if (gameObject != null)
+			GameObject skull = this.m_skulls[index];
+			if (skull != null)
 			{
-				gameObject.SetActive(true);
+				skull.SetActive(true);
 			}
 			foreach (SkeletonHead.ObjectChance objectChance in this.m_skullAccessories)
 			{
@@ -38,10 +38,10 @@ public class SkeletonHead : MonoBehaviour
 		}
 		else
 		{
-			GameObject gameObject2 = this.m_specialSkulls[num - this.m_skulls.Length];
-			if (gameObject2 != null)
+			GameObject specialSkull = this.m_specialSkulls[index - this.m_skulls.Length];
+			if (specialSkull != null)
 			{
-				gameObject2.SetActive(true);
+				specialSkull.SetActive(true);
 			}
 		}
 		if (UnityEngine.Random.value <= this.m_jaw.Chance)
