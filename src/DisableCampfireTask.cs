@@ -22,8 +22,7 @@ public class DisableCampfireTask : ActionTask
 		get
 		{
 			string text = base.info;
-			string text2 = text;
-			text = text2 + "\nMode: " + m_mode;
+			text = text + "\nMode: " + m_mode;
 			return text;
 		}
 	}
