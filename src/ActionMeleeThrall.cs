@@ -261,62 +261,62 @@ public class ActionMeleeThrall : Fentera.Action, IActionAICombat, ICombatEffectC
 
 	private Targetable FindNextTarget()
 	{
-		List<Targetable> list = new List<Targetable>();
+		List<Targetable> candidates = new List<Targetable>();
 		Fentera.Cameras.PlayerCamera instance = Fentera.Cameras.PlayerCamera.Instance;
 		Targetable targetable = Targetable;
 		BetterList<Targetable> betterList = targetable.EnumerateAll(targetable.GetEnemyTeams());
-		int num = betterList.size;
-		for (int i = 0; i < num; i++)
+		int count = betterList.size;
+		for (int i = 0; i < count; i++)
 		{
 			Targetable item = betterList[i];
 			if (targetable.CanAttack(item) && !item.IgnoreTargeting)
 			{
-				list.Add(item);
+				candidates.Add(item);
 			}
 		}
-		List<Targetable> list2 = new List<Targetable>();
-		for (int j = 0; j < list.Count; j++)
+		List<Targetable> visible = new List<Targetable>();
+		for (int j = 0; j < candidates.Count; j++)
 		{
-			Targetable targetable2 = list[j];
+			Targetable targetable2 = candidates[j];
 			Bounds bounds = new Bounds(((Component)targetable2).transform.position, Vector3.zero);
 			if (instance.IsWithinFrustum(bounds))
 			{
-				list2.Add(targetable2);
+				visible.Add(targetable2);
 			}
 		}
-		if (list2.Count == 0)
+		if (visible.Count == 0)
 		{
-			list2.AddRange(list);
+			visible.AddRange(candidates);
 		}
-		List<Targetable> list3 = new List<Targetable>();
-		for (int k = 0; k < list2.Count; k++)
+		List<Targetable> unarmoured = new List<Targetable>();
+		for (int k = 0; k < visible.Count; k++)
 		{
-			Targetable targetable3 = list2[k];
+			Targetable targetable3 = visible[k];
 			Controller controller = targetable3.Controller;
 			if ((Object)controller == (Object)null || controller.Armor.Count == 0)
 			{
-				list3.Add(targetable3);
+				unarmoured.Add(targetable3);
 			}
 		}
-		if (list3.Count == 0)
+		if (unarmoured.Count == 0)
 		{
-			list3.AddRange(list2);
+			unarmoured.AddRange(visible);
 		}
-		if (list3.Count > 1)
+		if (unarmoured.Count > 1)
 		{
-			list3.Shuffle();
+			unarmoured.Shuffle();
 			for (int l = 0; l < m_attackTargets.Count; l++)
 			{
 				Targetable targetable4 = m_attackTargets[l];
-				int num2 = list3.IndexOf(targetable4);
-				if (num2 != -1)
+				int index = unarmoured.IndexOf(targetable4);
+				if (index != -1)
 				{
-					list3.RemoveAt(num2);
-					list3.Add(targetable4);
+					unarmoured.RemoveAt(index);
+					unarmoured.Add(targetable4);
 				}
 			}
 		}
-		return list3.FirstOrDefault();
+		return unarmoured.FirstOrDefault();
 	}
 
 	private IEnumerator Teleport()
