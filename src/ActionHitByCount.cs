@@ -203,8 +203,8 @@ public class ActionHitByCount : Action, IActionCondition
       }
       else
       {
-        float num = Random.Range(0.0f, 1f);
-        if (m_evadeAsFallback && ((double) Time.time < (double) m_nextBlockAllowed || (double) num <= (double) m_evadeOverrideBlockChance))
+        float roll = Random.Range(0.0f, 1f);
+        if (m_evadeAsFallback && ((double) Time.time < (double) m_nextBlockAllowed || (double) roll <= (double) m_evadeOverrideBlockChance))
         {
           m_evaded = true;
           m_aiController.Blocking = false;
@@ -245,37 +245,37 @@ public class ActionHitByCount : Action, IActionCondition
       return false;
     if ((Object) m_aiController.Target != (Object) null)
     {
-      AITarget component = m_aiController.Target.GetComponent<AITarget>();
-      if ((Object) component != (Object) null)
+      AITarget aiTarget = m_aiController.Target.GetComponent<AITarget>();
+      if ((Object) aiTarget != (Object) null)
       {
-        if ((Object) component.MeleeAttacker != (Object) null)
+        if ((Object) aiTarget.MeleeAttacker != (Object) null)
         {
-          if ((Object) component.MeleeAttacker == (Object) m_aiController)
+          if ((Object) aiTarget.MeleeAttacker == (Object) m_aiController)
             return true;
-          Actor component1 = component.MeleeAttacker.GetComponent<Actor>();
-          if ((Object) component1 == (Object) null)
+          Actor attackerActor = aiTarget.MeleeAttacker.GetComponent<Actor>();
+          if ((Object) attackerActor == (Object) null)
             return false;
-          IActionAICombat runningAction = component1.GetRunningAction<IActionAICombat>();
+          IActionAICombat runningAction = attackerActor.GetRunningAction<IActionAICombat>();
           if (runningAction != null && runningAction.IsPolite)
             return false;
         }
-        if ((Object) component.RangedAttacker != (Object) null && (Object) component.RangedAttacker != (Object) m_aiController)
+        if ((Object) aiTarget.RangedAttacker != (Object) null && (Object) aiTarget.RangedAttacker != (Object) m_aiController)
         {
-          AIController component1 = component.RangedAttacker.GetComponent<AIController>();
-          if (((Object) component1 == (Object) null || component1.PoliteCombat) && (Object) component1.GetComponent<Actor>().GetRunningAction<ActionRangedAI>() != (Object) null)
+          AIController rangedAttacker = aiTarget.RangedAttacker.GetComponent<AIController>();
+          if (((Object) rangedAttacker == (Object) null || rangedAttacker.PoliteCombat) && (Object) rangedAttacker.GetComponent<Actor>().GetRunningAction<ActionRangedAI>() != (Object) null)
             return false;
         }
         if (m_aiController.Mode == AIMode.Melee)
         {
-          component.RangedAttacker = (AIController) null;
-          component.MeleeAttacker = m_aiController;
+          aiTarget.RangedAttacker = (AIController) null;
+          aiTarget.MeleeAttacker = m_aiController;
         }
         else
         {
-          component.MeleeAttacker = (AIController) null;
-          component.RangedAttacker = m_aiController;
+          aiTarget.MeleeAttacker = (AIController) null;
+          aiTarget.RangedAttacker = m_aiController;
         }
-        component.AntiBully = true;
+        aiTarget.AntiBully = true;
         m_aiController.CanAttackTarget = true;
         return true;
       }
@@ -300,10 +300,10 @@ public class ActionHitByCount : Action, IActionCondition
         m_nextBlockAllowed = Time.time + 5f;
       if ((Object) a_hit.Effect != (Object) null && a_hit.Effect.IgnoreForHitByCounter)
         return;
-      bool flag = false;
-      for (int index = 0; index < m_validHits.Length && !flag; ++index)
-        flag = string.Compare(m_validHits[index], a_hit.Id) == 0;
-      if (!flag)
+      bool valid = false;
+      for (int index = 0; index < m_validHits.Length && !valid; ++index)
+        valid = string.Compare(m_validHits[index], a_hit.Id) == 0;
+      if (!valid)
         return;
     }
     if (m_aiController.Targetable.Team == TeamType.Enemy && !(a_hit.Effect.Container is PlayerCombatAttack))
