@@ -80,15 +80,15 @@ public class EnumControl : PauseMenuControl<int>
 		}
 		else
 		{
-			int num = m_currentValue - (int)m_range.x;
+			int index = m_currentValue - (int)m_range.x;
 			if (m_localised)
 			{
-				LocaliseFromKey(m_enumField, m_enumNames[num], ref m_fieldVariable);
+				LocaliseFromKey(m_enumField, m_enumNames[index], ref m_fieldVariable);
 			}
 			else
 			{
 				m_enumField.Clear();
-				FieldLabel.text = m_enumNames[num];
+				FieldLabel.text = m_enumNames[index];
 			}
 		}
 		RefreshArrows();
@@ -97,14 +97,14 @@ public class EnumControl : PauseMenuControl<int>
 
 	private void RefreshArrows()
 	{
-		bool flag = m_currentValue > 0;
-		bool flag2 = m_currentValue < (int)m_range.y;
-		m_leftArrowSelectable.enabled = flag;
-		m_leftArrowSelectable.GetComponent<BoxCollider>().enabled = flag;
-		m_leftArrowSelectable.GetComponent<UIButton>().SetState((!flag) ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal, true);
-		m_rightArrowSelectable.enabled = flag2;
-		m_rightArrowSelectable.GetComponent<BoxCollider>().enabled = flag2;
-		m_rightArrowSelectable.GetComponent<UIButton>().SetState((!flag2) ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal, true);
+		bool canDecrease = m_currentValue > 0;
+		bool canIncrease = m_currentValue < (int)m_range.y;
+		m_leftArrowSelectable.enabled = canDecrease;
+		m_leftArrowSelectable.GetComponent<BoxCollider>().enabled = canDecrease;
+		m_leftArrowSelectable.GetComponent<UIButton>().SetState((!canDecrease) ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal, true);
+		m_rightArrowSelectable.enabled = canIncrease;
+		m_rightArrowSelectable.GetComponent<BoxCollider>().enabled = canIncrease;
+		m_rightArrowSelectable.GetComponent<UIButton>().SetState((!canIncrease) ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal, true);
 	}
 
 	public override void RefreshAction()
