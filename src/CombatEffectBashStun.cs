@@ -16,21 +16,21 @@ public class CombatEffectBashStun : CombatEffectStun
 		PlayerController playerController = source.GetComponent<Controller>() as PlayerController;
 		if (playerController != null)
 		{
-			bool flag = false;
-			float num = 1f;
+			bool applyMultiplier = false;
+			float multiplier = 1f;
 			if (m_applyShieldMultiplier && playerController.Inventory.Shield != null && playerController.Inventory.Shield.Ref != null && playerController.Inventory.Shield.Ref.BashStunAccumulativeMultiplier >= 0f)
 			{
-				flag = true;
-				num += playerController.Inventory.Shield.Ref.BashStunAccumulativeMultiplier;
+				applyMultiplier = true;
+				multiplier += playerController.Inventory.Shield.Ref.BashStunAccumulativeMultiplier;
 			}
 			if (m_applyHelmMultiplier && playerController.Inventory.Helm != null && playerController.Inventory.Helm.Ref != null && playerController.Inventory.Helm.Ref.BashStunAccumulativeMultiplier >= 0f)
 			{
-				flag = true;
-				num += playerController.Inventory.Helm.Ref.BashStunAccumulativeMultiplier;
+				applyMultiplier = true;
+				multiplier += playerController.Inventory.Helm.Ref.BashStunAccumulativeMultiplier;
 			}
-			if (flag)
+			if (applyMultiplier)
 			{
-				scale *= num;
+				scale *= multiplier;
 			}
 		}
 		return scale;
