@@ -218,13 +218,13 @@ public class CustomisationModel : AnimatedProp
 		this.m_armorAttachModels = new List<Model>();
 		if (model != null)
 		{
-			string[] array = a_defaultArmour.ModelAttach.Split(new char[]
+			string[] attachments = a_defaultArmour.ModelAttach.Split(new char[]
 			{
 				','
 			});
-			foreach (string a_attachment in array)
+			foreach (string attachment in attachments)
 			{
-				Transform transform = base.Model.FindAttachNode(a_attachment);
+				Transform transform = base.Model.FindAttachNode(attachment);
 				if (transform)
 				{
 					Model model2 = Model.Create(model, transform, this, null);
@@ -238,8 +238,8 @@ public class CustomisationModel : AnimatedProp
 
 	public void SetEthnicity(PlayerEthnicity a_ethnicity, bool force = false)
 	{
-		bool flag = this.m_currentValues.SetValue(CustomisationCard.CustomisationType.Origin, (int)a_ethnicity);
-		if (flag || force)
+		bool changed = this.m_currentValues.SetValue(CustomisationCard.CustomisationType.Origin, (int)a_ethnicity);
+		if (changed || force)
 		{
 			this.m_currentEthnicitySet = this.m_currentGenderSet.LoadEthnicitySet(a_ethnicity);
 			this.m_isDirty = true;
@@ -342,11 +342,11 @@ public class CustomisationModel : AnimatedProp
 			}
 			if (this.m_currentEthnicitySet.EyeMaterial != null)
 			{
-				Transform[] array = base.Model.FindMultiAttachNode("eyes");
-				foreach (Transform transform in array)
+				Transform[] eyeNodes = base.Model.FindMultiAttachNode("eyes");
+				foreach (Transform transform in eyeNodes)
 				{
-					Renderer component = transform.GetComponent<Renderer>();
-					component.sharedMaterial = this.m_currentEthnicitySet.EyeMaterial;
+					Renderer eyeRenderer = transform.GetComponent<Renderer>();
+					eyeRenderer.sharedMaterial = this.m_currentEthnicitySet.EyeMaterial;
 				}
 			}
 			this.m_isDirty = false;
@@ -355,26 +355,26 @@ public class CustomisationModel : AnimatedProp
 		{
 			PlayerStyleSet currentStyleSet = this.m_currentStyleSet;
 			this.m_currentStyleSet = this.CurrentGenderSet.LoadStyleSet(this.m_currentValues.GetValue(CustomisationCard.CustomisationType.Style));
-			bool flag = currentStyleSet != this.m_currentStyleSet;
+			bool styleChanged = currentStyleSet != this.m_currentStyleSet;
 			if (this.m_StyleModel != null)
 			{
-				if (flag)
+				if (styleChanged)
 				{
 					foreach (Model.PrefabAttach prefabAttach in this.m_StyleModel)
 					{
 						if (prefabAttach.Instance != null)
 						{
 							prefabAttach.Instance.gameObject.SetActive(false);
-							Model component2 = prefabAttach.Instance.GetComponent<Model>();
-							if (component2 != null)
+							Model styleModel = prefabAttach.Instance.GetComponent<Model>();
+							if (styleModel != null)
 							{
-								foreach (SkinnedAttachment skinnedAttachment2 in component2.SkinnedAttachments)
+								foreach (SkinnedAttachment skinnedAttachment2 in styleModel.SkinnedAttachments)
 								{
-									PlayerSkinReplacement component3 = skinnedAttachment2.GetComponent<PlayerSkinReplacement>();
-									if (component3 != null)
+									PlayerSkinReplacement skinReplacement = skinnedAttachment2.GetComponent<PlayerSkinReplacement>();
+									if (skinReplacement != null)
 									{
-										PlayerSkin component4 = base.Model.gameObject.GetComponent<PlayerSkin>();
-										component3.Clear(component4);
+										PlayerSkin playerSkin = base.Model.gameObject.GetComponent<PlayerSkin>();
+										skinReplacement.Clear(playerSkin);
 									}
 								}
 							}
@@ -384,55 +384,55 @@ public class CustomisationModel : AnimatedProp
 			}
 			if (this.m_currentStyleSet != null)
 			{
-				PlayerSkin component5 = base.Model.gameObject.GetComponent<PlayerSkin>();
-				List<Renderer> list = new List<Renderer>(component5.HelmSkinGroup.Renderers);
-				Model.PrefabAttach[] m_playerStyles = this.m_currentStyleSet.m_playerStyles;
-				for (int i = 0; i < m_playerStyles.Length; i++)
+				PlayerSkin playerSkin = base.Model.gameObject.GetComponent<PlayerSkin>();
+				List<Renderer> renderers = new List<Renderer>(playerSkin.HelmSkinGroup.Renderers);
+				Model.PrefabAttach[] playerStyles = this.m_currentStyleSet.m_playerStyles;
+				for (int i = 0; i < playerStyles.Length; i++)
 				{
-					Model.PrefabAttach prefabAttach2 = m_playerStyles[i];
+					Model.PrefabAttach prefabAttach2 = playerStyles[i];
 					if (prefabAttach2.m_prefab != null)
 					{
 						if (prefabAttach2.Instance == null)
 						{
-							Transform parent = (!(component5.HelmSkinGroup.Parent != null)) ? base.Model.FindAttachNode(prefabAttach2.m_attachTo) : component5.HelmSkinGroup.Parent;
+							Transform parent = (!(playerSkin.HelmSkinGroup.Parent != null)) ? base.Model.FindAttachNode(prefabAttach2.m_attachTo) : playerSkin.HelmSkinGroup.Parent;
 							prefabAttach2.Instance = ObjectUtils.Instantiate(prefabAttach2.m_prefab, parent, false);
-							Model component6 = prefabAttach2.Instance.GetComponent<Model>();
-							if (component6 != null)
+							Model styleModel = prefabAttach2.Instance.GetComponent<Model>();
+							if (styleModel != null)
 							{
-								component6.Init(this, null);
-								list.AddRange(prefabAttach2.Instance.GetComponentsInChildren<Renderer>());
+								styleModel.Init(this, null);
+								renderers.AddRange(prefabAttach2.Instance.GetComponentsInChildren<Renderer>());
 							}
 							else
 							{
-								DynamicBone component7 = prefabAttach2.Instance.GetComponent<DynamicBone>();
-								if (component7)
+								DynamicBone dynamicBone = prefabAttach2.Instance.GetComponent<DynamicBone>();
+								if (dynamicBone)
 								{
 									DynamicBoneCollider[] componentsInChildren = base.Model.gameObject.GetComponentsInChildren<DynamicBoneCollider>();
-									component7.m_Colliders = componentsInChildren.Where((DynamicBoneCollider c) => c.m_layer == prefabAttach2.m_dynamicBoneLayer).ToList<DynamicBoneCollider>();
+									dynamicBone.m_Colliders = componentsInChildren.Where((DynamicBoneCollider c) => c.m_layer == prefabAttach2.m_dynamicBoneLayer).ToList<DynamicBoneCollider>();
 								}
-								list.AddRange(prefabAttach2.Instance.GetComponentsInChildren<Renderer>());
+								renderers.AddRange(prefabAttach2.Instance.GetComponentsInChildren<Renderer>());
 							}
 						}
-						else if (flag)
+						else if (styleChanged)
 						{
 							prefabAttach2.Instance.gameObject.SetActive(true);
-							Model component8 = prefabAttach2.Instance.GetComponent<Model>();
-							if (component8 != null)
+							Model styleModel = prefabAttach2.Instance.GetComponent<Model>();
+							if (styleModel != null)
 							{
-								foreach (SkinnedAttachment skinnedAttachment3 in component8.SkinnedAttachments)
+								foreach (SkinnedAttachment skinnedAttachment3 in styleModel.SkinnedAttachments)
 								{
-									PlayerSkinReplacement component9 = skinnedAttachment3.GetComponent<PlayerSkinReplacement>();
-									if (component9 != null)
+									PlayerSkinReplacement skinReplacement = skinnedAttachment3.GetComponent<PlayerSkinReplacement>();
+									if (skinReplacement != null)
 									{
-										component9.ApplySkinReplacement();
+										skinReplacement.ApplySkinReplacement();
 									}
 								}
 							}
 						}
 					}
 				}
-				component5.HelmSkinGroup.Renderers = list.ToArray();
-				this.m_StyleModel = m_playerStyles;
+				playerSkin.HelmSkinGroup.Renderers = renderers.ToArray();
+				this.m_StyleModel = playerStyles;
 			}
 		}
 		if (this.m_currentValues.SetValue(CustomisationCard.CustomisationType.Sigil, a_values))
