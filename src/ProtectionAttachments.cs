@@ -40,17 +40,17 @@ public class ProtectionAttachments : MonoBehaviour
 
 	public void UpdateAttachments(float a_ratio)
 	{
-		float num = 1f - a_ratio;
+		float brokenRatio = 1f - a_ratio;
 		if (this.m_useCurve)
 		{
-			num = Mathf.Clamp01(this.m_curve.Evaluate(num));
+			brokenRatio = Mathf.Clamp01(this.m_curve.Evaluate(brokenRatio));
 		}
-		int num2 = Mathf.RoundToInt((float)this.m_attachments.Length * num);
-		for (int i = 0; i < num2; i++)
+		int brokenCount = Mathf.RoundToInt((float)this.m_attachments.Length * brokenRatio);
+		for (int i = 0; i < brokenCount; i++)
 		{
 			this.m_attachments[i].SetState(ProtectionAttachment.State.Broken);
 		}
-		for (int j = num2; j < this.m_attachments.Length; j++)
+		for (int j = brokenCount; j < this.m_attachments.Length; j++)
 		{
 			this.m_attachments[j].SetState(ProtectionAttachment.State.Unbroken);
 		}
