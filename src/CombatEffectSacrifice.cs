@@ -7,18 +7,18 @@ public class CombatEffectSacrifice : CombatEffect
 
 	protected override void Apply(ApplyContext a_context)
 	{
-		Destroyable component = Source.GetComponent<Destroyable>();
-		if (component != null)
+		Destroyable destroyable = Source.GetComponent<Destroyable>();
+		if (destroyable != null)
 		{
-			float num = m_ratio * component.CalculateMaxHealth();
-			if (num != 0f)
+			float amount = m_ratio * destroyable.CalculateMaxHealth();
+			if (amount != 0f)
 			{
-				Destroyable.Damage a_damage = new Destroyable.Damage
+				Destroyable.Damage damage = new Destroyable.Damage
 				{
 					Container = Container,
-					Amount = num
+					Amount = amount
 				};
-				component.ApplyDamage(a_damage);
+				destroyable.ApplyDamage(damage);
 			}
 		}
 	}
