@@ -77,8 +77,8 @@ public class CardTraitSummary : MonoBehaviour
 				AddCardTrait(item, a_highlightSource);
 			}
 			float y = m_iconBackground.transform.localPosition.y;
-			float num = y - m_iconGrid.cellHeight * 0.5f;
-			m_iconBackground.size = new Vector2(m_iconBackground.size.x, (float)m_icons.Count * m_iconGrid.cellHeight + num * 2f);
+			float margin = y - m_iconGrid.cellHeight * 0.5f;
+			m_iconBackground.size = new Vector2(m_iconBackground.size.x, (float)m_icons.Count * m_iconGrid.cellHeight + margin * 2f);
 			if (m_scoreGameObject != null)
 			{
 				if (m_card is TrialCard && Challenge.Instance != null && Challenge.Instance.IsScored)
@@ -186,15 +186,15 @@ public class CardTraitSummary : MonoBehaviour
 
 	protected virtual void CleanUp()
 	{
-		for (int num = m_icons.Count - 1; num >= 0; num--)
+		for (int i = m_icons.Count - 1; i >= 0; i--)
 		{
-			Object.DestroyImmediate(m_icons[num].gameObject);
+			Object.DestroyImmediate(m_icons[i].gameObject);
 		}
 		m_icons.Clear();
 		m_iconGrid.Reposition();
-		for (int num2 = m_text.Count - 1; num2 >= 0; num2--)
+		for (int i = m_text.Count - 1; i >= 0; i--)
 		{
-			Object.DestroyImmediate(m_text[num2].gameObject);
+			Object.DestroyImmediate(m_text[i].gameObject);
 		}
 		m_text.Clear();
 		if (m_textGrid != null)
