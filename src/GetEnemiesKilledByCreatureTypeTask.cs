@@ -14,14 +14,14 @@ public class GetEnemiesKilledByCreatureTypeTask : ActionTask
 
 	protected override void OnExecute()
 	{
-		var num = 0;
+		var killCount = 0;
 		var combatStats = CombatStats.Instance;
 		if (combatStats != null)
 		{
-			num = combatStats.GetNumEnemyKilledByCreatureType(m_creatureType.value);
+			killCount = combatStats.GetNumEnemyKilledByCreatureType(m_creatureType.value);
 		}
 
-		m_target.value = num;
+		m_target.value = killCount;
 
 		EndAction();
 	}
