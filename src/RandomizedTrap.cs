@@ -34,12 +34,12 @@ public class RandomizedTrap : MonoBehaviour
 			}
 			return;
 		}
-		int num = Random.Range(0, m_traps.Length);
+		int chosen = Random.Range(0, m_traps.Length);
 		for (int k = 0; k < m_traps.Length; k++)
 		{
 			if ((bool)m_traps[k])
 			{
-				m_traps[k].gameObject.SetActive(k == num);
+				m_traps[k].gameObject.SetActive(k == chosen);
 			}
 			else
 			{
