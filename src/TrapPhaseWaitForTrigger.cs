@@ -10,16 +10,16 @@ public class TrapPhaseWaitForTrigger : TrapPhase
 	{
 		get
 		{
-			int num = 0;
+			int count = 0;
 			for (int i = 0; i < m_targets.Count; i++)
 			{
 				Targetable targetable = m_targets[i];
 				if ((bool)targetable && (!targetable.Destroyable || !targetable.Destroyable.IsDead))
 				{
-					num++;
+					count++;
 				}
 			}
-			return num;
+			return count;
 		}
 	}
 
