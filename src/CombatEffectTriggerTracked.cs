@@ -53,14 +53,14 @@ public class CombatEffectTriggerTracked : CombatEffectTrigger
         {
             int result = Mathf.FloorToInt((m_effect.Amount + m_offset) / m_value);
 
-            bool flag = m_counter != result;
+            bool changed = m_counter != result;
             while (m_counter < result && (m_limit == 0 || m_counter < m_limit))
             {
                 m_counter += 1;
                 Trigger(a_container, a_target, Source.transform);
             }
 
-            if (flag && m_resetTrack)
+            if (changed && m_resetTrack)
             {
                 m_effect.Reset();
                 m_counter = 0;
