@@ -47,16 +47,16 @@ public class Spectator : MonoBehaviour
 
 	private void WaitForNextTaunt()
 	{
-		float num = UnityEngine.Random.Range(this.m_tauntTime.x, this.m_tauntTime.y);
+		float delay = UnityEngine.Random.Range(this.m_tauntTime.x, this.m_tauntTime.y);
 		base.CancelInvoke();
-		base.Invoke("Taunt", num);
+		base.Invoke("Taunt", delay);
 	}
 
 	private void React()
 	{
-		float num = UnityEngine.Random.Range(this.m_reactionTime.x, this.m_reactionTime.y);
+		float delay = UnityEngine.Random.Range(this.m_reactionTime.x, this.m_reactionTime.y);
 		base.CancelInvoke();
-		base.Invoke("Taunt", num);
+		base.Invoke("Taunt", delay);
 	}
 
 	private void OnPlayerHitBy(Hit a_hit)
