@@ -20,8 +20,8 @@ public class ConditionCounter : Condition
 		{
 			return false;
 		}
-		float num = stimulusHit.CalculateAngle(contextActor.transform, false);
-		if (num < m_angle.x || num >= m_angle.y)
+		float angle = stimulusHit.CalculateAngle(contextActor.transform, false);
+		if (angle < m_angle.x || angle >= m_angle.y)
 		{
 			return false;
 		}
