@@ -22,14 +22,14 @@ public class ConditionCombatAITimer : Condition
 			return false;
 		}
 		TeamType team = contextTargetable.Team;
-		float num = CombatManager.Instance.GetTimer(m_timerId);
-		float num2 = AIManager.Instance.GetAITimerValue(team, m_aiTimerId) + m_aiTimerValueDelta;
+		float timer = CombatManager.Instance.GetTimer(m_timerId);
+		float aiTimer = AIManager.Instance.GetAITimerValue(team, m_aiTimerId) + m_aiTimerValueDelta;
 		switch (m_timerCheckType)
 		{
 		case ConditionCombatTimer.TimerCheckType.GreaterThanEqual:
-			return num >= num2;
+			return timer >= aiTimer;
 		case ConditionCombatTimer.TimerCheckType.LessThanEqual:
-			return num <= num2;
+			return timer <= aiTimer;
 		default:
 			throw new System.NotSupportedException();
 		}
