@@ -10,16 +10,16 @@ public class AIBeatCurve : MonoBehaviour
 
     public static AIBeatCurve GetBeat(AIBeatData.AIBeatTransition[] a_transitions)
     {
-        float num = 0f;
+        float totalWeight = 0f;
         foreach (AIBeatData.AIBeatTransition aibeatTransition in a_transitions)
         {
-            num += aibeatTransition.weight;
+            totalWeight += aibeatTransition.weight;
         }
-        float num2 = UnityEngine.Random.Range(0f, num);
+        float roll = UnityEngine.Random.Range(0f, totalWeight);
         foreach (AIBeatData.AIBeatTransition aibeatTransition2 in a_transitions)
         {
-            num2 -= aibeatTransition2.weight;
-            if (num2 <= 0f)
+            roll -= aibeatTransition2.weight;
+            if (roll <= 0f)
             {
                 return aibeatTransition2.curve;
             }
