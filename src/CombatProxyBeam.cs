@@ -64,18 +64,18 @@ public class CombatProxyBeam : MonoBehaviour
 	{
 		if (m_expireTime.HasValue)
 		{
-			float num = Mathf.Clamp01((Time.time - m_expireTime.Value) / m_fadeOut);
-			SetFade(num);
-			if (num == 1f && base.transform.childCount == 0)
+			float fade = Mathf.Clamp01((Time.time - m_expireTime.Value) / m_fadeOut);
+			SetFade(fade);
+			if (fade == 1f && base.transform.childCount == 0)
 			{
 				Disengage();
 			}
 		}
 		else
 		{
-			float num2 = Mathf.Clamp01((Time.time - m_time) / m_growTime);
-			SetProgress(num2);
-			if (m_delayedActivationTargets.Count > 0 && num2 == 1f)
+			float progress = Mathf.Clamp01((Time.time - m_time) / m_growTime);
+			SetProgress(progress);
+			if (m_delayedActivationTargets.Count > 0 && progress == 1f)
 			{
 				foreach (Targetable delayedActivationTarget in m_delayedActivationTargets)
 				{
@@ -193,11 +193,11 @@ public class CombatProxyBeam : MonoBehaviour
 
 	private void SetProgress(float a_progress)
 	{
-		float num = m_target.magnitude * a_progress;
+		float length = m_target.magnitude * a_progress;
 		if (m_effectPrefab != null)
 		{
-			int num2 = Mathf.CeilToInt(num / m_effectSpacing);
-			while (num2 > m_effects.Count)
+			int effectCount = Mathf.CeilToInt(length / m_effectSpacing);
+			while (effectCount > m_effects.Count)
 			{
 				float z = (float)(m_effects.Count + 1) * m_effectSpacing;
 				EffectController item = ObjectUtils.Instantiate(m_effectPrefab, base.transform, true);
@@ -205,15 +205,15 @@ public class CombatProxyBeam : MonoBehaviour
 				item.transform.rotation = Quaternion.Euler(0f, item.transform.rotation.eulerAngles.y, 0f);
 				m_effects.Add(item);
 			}
-			while (m_effects.Count > num2 && m_effects.Count > 0)
+			while (m_effects.Count > effectCount && m_effects.Count > 0)
 			{
-				EffectController a_instance = m_effects[m_effects.Count - 1];
-				ObjectUtils.Destroy(a_instance);
+				EffectController instance = m_effects[m_effects.Count - 1];
+				ObjectUtils.Destroy(instance);
 				m_effects.RemoveAt(m_effects.Count - 1);
 			}
 		}
 		CapsuleCollider collider = Collider;
-		collider.height = num;
+		collider.height = length;
 		collider.center = m_target * (a_progress * 0.5f);
 		Mesh mesh = Mesh;
 		mesh.Clear();
