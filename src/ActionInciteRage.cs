@@ -105,24 +105,24 @@ public class ActionInciteRage : ActionPostSoftStimulus
   protected override Targetable FindTarget()
   {
     Vector3 position = PlayerController.Instance.Targetable.transform.position;
-    int index1 = -1;
-    float num1 = float.MinValue;
+    int farthestIndex = -1;
+    float farthestSqrDistance = float.MinValue;
     List<Targetable> targets = CombatManager.Instance.Targets;
-    for (int index2 = 0; index2 < targets.Count; ++index2)
+    for (int i = 0; i < targets.Count; ++i)
     {
-      Targetable a_target = targets[index2];
-      if (this.IsValidTarget(a_target))
+      Targetable target = targets[i];
+      if (this.IsValidTarget(target))
       {
-        float sqrMagnitude = (position - a_target.transform.position).sqrMagnitude;
-        if (index1 < 0 || (double) sqrMagnitude > (double) num1)
+        float sqrMagnitude = (position - target.transform.position).sqrMagnitude;
+        if (farthestIndex < 0 || (double) sqrMagnitude > (double) farthestSqrDistance)
         {
-          num1 = sqrMagnitude;
-          index1 = index2;
+          farthestSqrDistance = sqrMagnitude;
+          farthestIndex = i;
         }
       }
     }
-    if (index1 >= 0)
-      return targets[index1];
+    if (farthestIndex >= 0)
+      return targets[farthestIndex];
     return (Targetable) null;
   }
 
