@@ -34,34 +34,34 @@ public class Effect : MonoBehaviour, IEffect
 					this.m_limitFrameCount = Time.frameCount;
 					this.m_countTowardsLimit = 0;
 				}
-				int num;
-				this.m_countTowardsLimit = (num = this.m_countTowardsLimit) + 1;
-				if (num >= this.m_limitPerFrame)
+				int countBefore;
+				this.m_countTowardsLimit = (countBefore = this.m_countTowardsLimit) + 1;
+				if (countBefore >= this.m_limitPerFrame)
 				{
 					return;
 				}
 			}
-			int num2 = this.m_nodes.Length;
+			int nodeCount = this.m_nodes.Length;
 			if (effectInstance == null && (this.HasStopEvent || this.m_minimumDuration > 0f))
 			{
-				effectInstance = new EffectInstance(this, a_model, (num2 <= 0) ? 1 : num2);
+				effectInstance = new EffectInstance(this, a_model, (nodeCount <= 0) ? 1 : nodeCount);
 				a_model.Add(effectInstance);
 				if (this.m_minimumDuration > 0f)
 				{
 					EffectManager.Instance.Add(effectInstance);
 				}
 			}
-			if (num2 > 0)
+			if (nodeCount > 0)
 			{
-				for (int i = 0; i < num2; i++)
+				for (int i = 0; i < nodeCount; i++)
 				{
 					string name = this.m_nodes[i];
-					Transform[] array = a_model.FindMultiAttachNode(name);
-					if (array != null)
+					Transform[] nodes = a_model.FindMultiAttachNode(name);
+					if (nodes != null)
 					{
-						for (int j = 0; j < array.Length; j++)
+						for (int j = 0; j < nodes.Length; j++)
 						{
-							this.StartEffect(effectInstance, a_model, array[j], a_context);
+							this.StartEffect(effectInstance, a_model, nodes[j], a_context);
 						}
 					}
 					else
