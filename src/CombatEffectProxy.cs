@@ -205,37 +205,37 @@ public class CombatEffectProxy : CombatEffect, ICombatEffectContainer
         Quaternion proxyRotation;
         Transform proxyTransform;
         GetProxyInfo(a_context.Target, a_context.Origin, out proxyPosition, out proxyRotation, out proxyTransform);
-        float num = m_spread.y - m_spread.x;
-        float num2 = 0f;
-        Vector3 vector = new Vector3(m_offsetX.y - m_offsetX.x, m_offsetY.y - m_offsetY.x, m_offsetZ.y - m_offsetZ.x);
-        Vector3 vector2 = Vector3.zero;
-        int num3 = m_quantity;
+        float spreadRange = m_spread.y - m_spread.x;
+        float spreadStep = 0f;
+        Vector3 offsetRange = new Vector3(m_offsetX.y - m_offsetX.x, m_offsetY.y - m_offsetY.x, m_offsetZ.y - m_offsetZ.x);
+        Vector3 offsetStep = Vector3.zero;
+        int quantity = m_quantity;
         if (m_quantityRand > 0)
         {
-            num3 += Random.Range(0, m_quantityRand + 1);
+            quantity += Random.Range(0, m_quantityRand + 1);
         }
-        if (num3 > 1)
+        if (quantity > 1)
         {
-            float num4 = 1f / (float)num3;
-            num2 = num * num4;
-            vector2 = new Vector3(vector.x * num4, vector.y * num4, vector.z * num4);
+            float fraction = 1f / (float)quantity;
+            spreadStep = spreadRange * fraction;
+            offsetStep = new Vector3(offsetRange.x * fraction, offsetRange.y * fraction, offsetRange.z * fraction);
         }
         float projectilePitch = Random.Range(m_randomProjectilePitch.x, m_randomProjectilePitch.y);
-        m_lastSpawnedQuantity = num3;
+        m_lastSpawnedQuantity = quantity;
         m_spawnIndex = 0;
-        for (int i = 0; i < num3; i++)
+        for (int i = 0; i < quantity; i++)
         {
             CombatProxy combatProxy = Object.Instantiate(ProxyPrefab, proxyPosition, proxyRotation);
             ObjectUtils.SetLayerRecursively(combatProxy.gameObject, LayerMask.NameToLayer((!string.IsNullOrEmpty(m_layer)) ? m_layer : "Proxy"));
-            float num5 = m_offsetX.x + vector2.x * (float)i;
-            float num6 = m_offsetY.x + vector2.y * (float)i;
-            float num7 = m_offsetZ.x + vector2.z * (float)i;
-            combatProxy.transform.Translate(num5, num6, num7);
-            float num8 = m_spread.x + num2 * (float)i;
-            if (num8 != 0f)
+            float offsetX = m_offsetX.x + offsetStep.x * (float)i;
+            float offsetY = m_offsetY.x + offsetStep.y * (float)i;
+            float offsetZ = m_offsetZ.x + offsetStep.z * (float)i;
+            combatProxy.transform.Translate(offsetX, offsetY, offsetZ);
+            float spread = m_spread.x + spreadStep * (float)i;
+            if (spread != 0f)
             {
-                Vector3 vector3 = Quaternion.AngleAxis(num8, combatProxy.transform.up) * combatProxy.transform.forward;
-                combatProxy.transform.LookAt(combatProxy.transform.position + vector3);
+                Vector3 direction = Quaternion.AngleAxis(spread, combatProxy.transform.up) * combatProxy.transform.forward;
+                combatProxy.transform.LookAt(combatProxy.transform.position + direction);
                 if (projectilePitch != 0f)
                 {
                     Vector3 eulerAngles = combatProxy.transform.eulerAngles;
@@ -295,10 +295,10 @@ public class CombatEffectProxy : CombatEffect, ICombatEffectContainer
         {
             a_position = hitInfo.point;
         }
-        float num = Random.Range(m_placementOffsetX.x, m_placementOffsetX.y);
-        float num2 = Random.Range(m_placementOffsetY.x, m_placementOffsetY.y);
-        float num3 = Random.Range(m_placementOffsetZ.x, m_placementOffsetZ.y);
-        a_position += new Vector3(num, num2, num3);
+        float offsetX = Random.Range(m_placementOffsetX.x, m_placementOffsetX.y);
+        float offsetY = Random.Range(m_placementOffsetY.x, m_placementOffsetY.y);
+        float offsetZ = Random.Range(m_placementOffsetZ.x, m_placementOffsetZ.y);
+        a_position += new Vector3(offsetX, offsetY, offsetZ);
         if (m_aimAtTarget)
         {
             var vector = a_target.Position;
@@ -317,12 +317,12 @@ public class CombatEffectProxy : CombatEffect, ICombatEffectContainer
             var v2 = v;
             v2.y = 0f;
             v2.Normalize();
-            var num5 = Mathf.Atan2(v2.z, 0f - v2.x) * 57.29578f - 90f;
+            var aimYaw = Mathf.Atan2(v2.z, 0f - v2.x) * 57.29578f - 90f;
             var v3 = v;
             v3.x = 0f;
             v3.Normalize();
-            var num6 = Mathf.Asin(v3.y) * 57.29578f;
-            if (m_forceAimAtTarget || (Mathf.Abs(num5) <= 20f && Mathf.Abs(num6) <= 30f))
+            var aimPitch = Mathf.Asin(v3.y) * 57.29578f;
+            if (m_forceAimAtTarget || (Mathf.Abs(aimYaw) <= 20f && Mathf.Abs(aimPitch) <= 30f))
             {
                 a_rotation = Quaternion.LookRotation(normalized);
             }
@@ -332,11 +332,11 @@ public class CombatEffectProxy : CombatEffect, ICombatEffectContainer
             var eulerAngles = a_rotation.eulerAngles;
             a_rotation = Quaternion.Euler((!m_clearPitch) ? eulerAngles.x : 0f, (!m_clearYaw) ? eulerAngles.y : 0f, (!m_clearRoll) ? eulerAngles.z : 0f);
         }
-        var num7 = Random.Range(m_randomPitch.x, m_randomPitch.y);
-        var num8 = Random.Range(m_randomYaw.x, m_randomYaw.y);
-        var num9 = Random.Range(m_randomRoll.x, m_randomRoll.y);
-        var quaternion2 = Quaternion.Euler(num7, num8, num9);
-        a_rotation = quaternion2 * a_rotation;
+        var randomPitch = Random.Range(m_randomPitch.x, m_randomPitch.y);
+        var randomYaw = Random.Range(m_randomYaw.x, m_randomYaw.y);
+        var randomRoll = Random.Range(m_randomRoll.x, m_randomRoll.y);
+        var randomRotation = Quaternion.Euler(randomPitch, randomYaw, randomRoll);
+        a_rotation = randomRotation * a_rotation;
     }
     public override string ToString()
     {
