@@ -447,8 +447,8 @@ public class CustomisationModel : AnimatedProp
 		{
 			this.UpdateHairColour(this.m_currentValues.GetValue(CustomisationCard.CustomisationType.HairColour));
 		}
-		bool flag2 = this.m_currentValues.SetValue(CustomisationCard.CustomisationType.Warpaint, a_values);
-		if (this.m_currentValues.SetValue(CustomisationCard.CustomisationType.WarpaintColour, a_values) || flag2)
+		bool warpaintChanged = this.m_currentValues.SetValue(CustomisationCard.CustomisationType.Warpaint, a_values);
+		if (this.m_currentValues.SetValue(CustomisationCard.CustomisationType.WarpaintColour, a_values) || warpaintChanged)
 		{
 			this.UpdateWarpaint(this.m_currentValues.GetValue(CustomisationCard.CustomisationType.Warpaint), this.m_currentValues.GetValue(CustomisationCard.CustomisationType.WarpaintColour));
 		}
