@@ -10,43 +10,43 @@ public class CombatEffectSpawn : CombatEffect
     protected override void Apply(ApplyContext a_context)
     {
         Vector3 position = a_context.Target.Position;
-        Quaternion quaternion = Quaternion.identity;
+        Quaternion rotation = Quaternion.identity;
         if (a_context.Target.Targetable != null)
         {
             position = a_context.Target.Targetable.transform.position;
-            quaternion = a_context.Target.Targetable.transform.rotation;
+            rotation = a_context.Target.Targetable.transform.rotation;
         }
-        Vector3 vector = position;
-        Vector3[] array = new Vector3[4]
+        Vector3 spawnPosition = position;
+        Vector3[] directions = new Vector3[4]
         {
             new Vector3(-1f, 0f, 0f),
             new Vector3(1f, 0f, 0f),
             new Vector3(0f, 0f, -1f),
             new Vector3(0f, 0f, 1f)
         };
-        foreach (Vector3 a_end in array)
+        foreach (Vector3 direction in directions)
         {
-            Vector3 vector2 = position + quaternion * a_end;
-            if (!NavMesh.Raycast(position, vector2, out _, m_aiPrefab.GetComponent<NavMeshAgent>().areaMask))
+            Vector3 candidate = position + rotation * direction;
+            if (!NavMesh.Raycast(position, candidate, out _, m_aiPrefab.GetComponent<NavMeshAgent>().areaMask))
             {
-                vector = vector2;
+                spawnPosition = candidate;
                 break;
             }
         }
 
-        AIController aIController = Object.Instantiate(m_aiPrefab, vector, quaternion);
-        Actor component = aIController.GetComponent<Actor>();
-        if (component != null)
+        AIController aIController = Object.Instantiate(m_aiPrefab, spawnPosition, rotation);
+        Actor actor = aIController.GetComponent<Actor>();
+        if (actor != null)
         {
-            component.PostStimulus(new StimulusSpawn());
+            actor.PostStimulus(new StimulusSpawn());
         }
 
-        Targetable component2 = aIController.GetComponent<Targetable>();
-        if (component2 != null)
+        Targetable targetable = aIController.GetComponent<Targetable>();
+        if (targetable != null)
         {
             TeamType team = Source.Team;
-            component2.InitialTeam = team;
-            component2.Team = team;
+            targetable.InitialTeam = team;
+            targetable.Team = team;
         }
     }
 
