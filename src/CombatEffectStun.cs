@@ -14,20 +14,20 @@ public class CombatEffectStun : CombatEffect
 	{
 		if (a_context.Target.Targetable != null)
 		{
-			Controller component = a_context.Target.Targetable.GetComponent<Controller>();
-			if (component != null)
+			Controller targetController = a_context.Target.Targetable.GetComponent<Controller>();
+			if (targetController != null)
 			{
-                float a_scale = GetScale();
+                float scale = GetScale();
 
                 ICombatEffectContainer container = Container;
                 Targetable source = container.Source;
-                Controller component2 = source.GetComponent<Controller>();
-                if (component2 != null)
+                Controller sourceController = source.GetComponent<Controller>();
+                if (sourceController != null)
                 {
-                    component2.ModifyStunDurationOut?.Invoke(container, a_context.Target.Targetable, ref a_scale);
+                    sourceController.ModifyStunDurationOut?.Invoke(container, a_context.Target.Targetable, ref scale);
                 }
-                component.ModifyStunDurationIn?.Invoke(container, a_context.Target.Targetable, ref a_scale);
-                component.Stun(Container, a_scale);
+                targetController.ModifyStunDurationIn?.Invoke(container, a_context.Target.Targetable, ref scale);
+                targetController.Stun(Container, scale);
 			}
 		}
 	}
