@@ -30,19 +30,19 @@ public class RandomNavMover : MonoBehaviour
 		float magnitude = this.m_velocity.magnitude;
 		this.m_velocity.Normalize();
 		this.m_velocity *= Mathf.Min(magnitude, this.m_maxVelocity);
-		Vector3 vector = this.m_velocity * Time.deltaTime;
-		Vector3 vector2 = base.transform.position + vector;
+		Vector3 step = this.m_velocity * Time.deltaTime;
+		Vector3 target = base.transform.position + step;
 		NavMeshHit navMeshHit;
-		if (NavMesh.Raycast(base.transform.position, vector2, out navMeshHit, 1))
+		if (NavMesh.Raycast(base.transform.position, target, out navMeshHit, 1))
 		{
-			vector2 = base.transform.position + vector * navMeshHit.distance;
+			target = base.transform.position + step * navMeshHit.distance;
 			if (Vector3.Dot(this.m_direction, navMeshHit.normal) < 0f)
 			{
 				Vector3 refDir = Vector3.Reflect(this.m_direction, navMeshHit.normal);
 				this.m_direction = refDir;
 			}
 		}
-		if (NavMesh.SamplePosition(vector2, out navMeshHit, 0.1f, 1))
+		if (NavMesh.SamplePosition(target, out navMeshHit, 0.1f, 1))
 		{
 			base.transform.position = navMeshHit.position;
 		}
