@@ -19,26 +19,26 @@ public class AIBeatData : MonoBehaviour
 
     public Vector2 GetBeatTime(CreatureType a_faction)
     {
-        Vector2 vector = this.beat;
+        Vector2 beatTime = this.beat;
         if (CombatEffectKallasFight.KallasFight > 0 && a_faction == CreatureType.Empire)
         {
-            vector = this.kallasBeat;
+            beatTime = this.kallasBeat;
         }
         else
         {
-            Vector2 vector2;
-            if (this.m_factionBeatLookup.TryGetValue((int)a_faction, out vector2))
+            Vector2 factionBeat;
+            if (this.m_factionBeatLookup.TryGetValue((int)a_faction, out factionBeat))
             {
-                vector = vector2;
+                beatTime = factionBeat;
             }
         }
         AIManager.BeatMultiplier factionBeatMultiplier = AIManager.Instance.GetFactionBeatMultiplier(a_faction);
         if (factionBeatMultiplier != null)
         {
-            vector.x *= (float)factionBeatMultiplier.Min;
-            vector.y *= (float)factionBeatMultiplier.Max;
+            beatTime.x *= (float)factionBeatMultiplier.Min;
+            beatTime.y *= (float)factionBeatMultiplier.Max;
         }
-        return vector;
+        return beatTime;
     }
 
     public AIBeatData.FactionBeat[] factionBeats;
