@@ -9,17 +9,17 @@ public class CombatEffectRefreshCompanionCooldown : CombatEffect
         {
             return;
         }
-        Destroyable component = target.GetComponent<Destroyable>();
-        if (!(component != null))
+        Destroyable destroyable = target.GetComponent<Destroyable>();
+        if (!(destroyable != null))
         {
             return;
         }
-        Actor component2 = target.GetComponent<Actor>();
-        if (!(component2 != null))
+        Actor actor = target.GetComponent<Actor>();
+        if (!(actor != null))
         {
             return;
         }
-        ActionCompanionPlayerInteraction runningAction = component2.GetRunningAction<ActionCompanionPlayerInteraction>();
+        ActionCompanionPlayerInteraction runningAction = actor.GetRunningAction<ActionCompanionPlayerInteraction>();
         if (runningAction != null)
         {
             runningAction.RefreshCooldown();
