@@ -46,10 +46,10 @@ public class CombatEffectCooldown : CombatEffect
 			Weapon weapon = playerController.Inventory.Weapon;
 			if (weapon != null)
 			{
-				Ability component = weapon.GetComponent<Ability>();
-				if (component != null)
+				Ability weaponAbility = weapon.GetComponent<Ability>();
+				if (weaponAbility != null)
 				{
-					UpdateCooldown(component);
+					UpdateCooldown(weaponAbility);
 				}
 			}
 		}
@@ -60,10 +60,10 @@ public class CombatEffectCooldown : CombatEffect
 		Artifact artifact = playerController.Inventory.Artifact;
 		if (artifact != null)
 		{
-			Ability component2 = artifact.GetComponent<Ability>();
-			if (component2 != null)
+			Ability artifactAbility = artifact.GetComponent<Ability>();
+			if (artifactAbility != null)
 			{
-				UpdateCooldown(component2);
+				UpdateCooldown(artifactAbility);
 			}
 		}
 	}
