@@ -59,8 +59,8 @@ public class TokenCardTemplateComponent : CardTemplateComponent
 			{
 				if (m_currentTokenInstance == null)
 				{
-					Transform transform = a_card.CardTemplate.AnimatedProp.Model.FindAttachNode("token_scale");
-					m_currentTokenInstance = SpawnTokenModel(challengeCard.TokenOwner.AppearancePrefab, a_card, transform);
+					Transform tokenScale = a_card.CardTemplate.AnimatedProp.Model.FindAttachNode("token_scale");
+					m_currentTokenInstance = SpawnTokenModel(challengeCard.TokenOwner.AppearancePrefab, a_card, tokenScale);
 				}
 			}
 			else if (m_currentTokenInstance != null)
@@ -72,8 +72,8 @@ public class TokenCardTemplateComponent : CardTemplateComponent
 			{
 				if (m_challengeTokenInstance == null)
 				{
-					Transform transform2 = a_card.CardTemplate.AnimatedProp.Model.FindAttachNode((!(m_currentTokenInstance != null)) ? "token_scale" : "token_scale_silver");
-					m_challengeTokenInstance = SpawnTokenModel(challengeCard.ChallengeRewardToken.AppearancePrefab, a_card, transform2);
+					Transform rewardTokenScale = a_card.CardTemplate.AnimatedProp.Model.FindAttachNode((!(m_currentTokenInstance != null)) ? "token_scale" : "token_scale_silver");
+					m_challengeTokenInstance = SpawnTokenModel(challengeCard.ChallengeRewardToken.AppearancePrefab, a_card, rewardTokenScale);
 				}
 			}
 			else if (m_challengeTokenInstance != null)
@@ -89,8 +89,8 @@ public class TokenCardTemplateComponent : CardTemplateComponent
 			{
 				if (m_currentTokenInstance == null)
 				{
-					Transform transform3 = a_card.CardTemplate.AnimatedProp.Model.FindAttachNode("token_scale");
-					m_currentTokenInstance = SpawnTokenModel(tokenAppearance, a_card, transform3);
+					Transform tokenScale = a_card.CardTemplate.AnimatedProp.Model.FindAttachNode("token_scale");
+					m_currentTokenInstance = SpawnTokenModel(tokenAppearance, a_card, tokenScale);
 				}
 			}
 			else if (m_currentTokenInstance != null)
