@@ -214,14 +214,14 @@ public class CardTemplate : MonoBehaviour
 	public void Free(Card a_card)
 	{
 		AnimatedProp.SetEffectSet(null);
-		ColliderProxy component = GetComponent<ColliderProxy>();
-		if ((bool)component)
+		ColliderProxy colliderProxy = GetComponent<ColliderProxy>();
+		if ((bool)colliderProxy)
 		{
-			component.Unsubscribe(a_card.gameObject);
+			colliderProxy.Unsubscribe(a_card.gameObject);
 		}
-		foreach (CardTemplateComponent component2 in m_components)
+		foreach (CardTemplateComponent component in m_components)
 		{
-			component2.Free(a_card);
+			component.Free(a_card);
 		}
 		if ((bool)AnimatedProp.Model)
 		{
