@@ -171,8 +171,8 @@ public class CombatProxyProjectile : CombatProxy
           targetPosition = m_reflectTarget != null ? m_reflectTarget.AimTransform.position : Target.Targetable.AimTransform.position;
         }
 
-        Vector3 vector3 = targetPosition - this.transform.position;
-        Vector3 normalized = vector3.normalized;
+        Vector3 toTarget = targetPosition - this.transform.position;
+        Vector3 normalized = toTarget.normalized;
         Quaternion targetRotation = Quaternion.LookRotation(normalized);
 
         if (m_reflectTarget != null)
