@@ -182,40 +182,40 @@ namespace Fentera {
 		}
 		private void FindDebugFields() {
 			Assembly asm = typeof(DebugManager).Assembly;
-			FieldInfo[] methods = asm.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(m => m.GetCustomAttributes(typeof(DebugAttribute), false).Length > 0).ToArray();
-			for (int i = 0; i < methods.Length; i++) {
-				if (ValidateField(methods[i]) == false) continue;
-				DebugAttribute debugAttribute = GetAttribute<DebugAttribute>(methods[i]);
-				DebugCategoryAttribute debugCategoryAttribute = GetAttribute<DebugCategoryAttribute>(methods[i]);
-				DebugHotkeyAttribute debugHotkeyAttribute = GetAttribute<DebugHotkeyAttribute>(methods[i]);
-				string name = (string.IsNullOrEmpty(debugAttribute.Name)) ? methods[i].Name : debugAttribute.Name;
+			FieldInfo[] fields = asm.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(m => m.GetCustomAttributes(typeof(DebugAttribute), false).Length > 0).ToArray();
+			for (int i = 0; i < fields.Length; i++) {
+				if (ValidateField(fields[i]) == false) continue;
+				DebugAttribute debugAttribute = GetAttribute<DebugAttribute>(fields[i]);
+				DebugCategoryAttribute debugCategoryAttribute = GetAttribute<DebugCategoryAttribute>(fields[i]);
+				DebugHotkeyAttribute debugHotkeyAttribute = GetAttribute<DebugHotkeyAttribute>(fields[i]);
+				string name = (string.IsNullOrEmpty(debugAttribute.Name)) ? fields[i].Name : debugAttribute.Name;
 				KeyCode[] hotkeyKeys = (debugHotkeyAttribute == null) ? null : debugHotkeyAttribute.Key;
-				DebugValue validatedfield = new DebugValue(name, debugAttribute.Description, hotkeyKeys, methods[i], null);
+				DebugValue validatedField = new DebugValue(name, debugAttribute.Description, hotkeyKeys, fields[i], null);
 				string categoryName = (debugCategoryAttribute == null) ? k_defaultCategoryName : debugCategoryAttribute.Category;
 				List<DebugValue> list = null;
-				if (DebugValues.TryGetValue(categoryName, out list)) list.Add(validatedfield);
+				if (DebugValues.TryGetValue(categoryName, out list)) list.Add(validatedField);
 				else {
-					list = new List<DebugValue>(); list.Add(validatedfield);
+					list = new List<DebugValue>(); list.Add(validatedField);
 					DebugValues.Add(categoryName, list);
 				}
 			}
 		}
 		private void FindDebugProperties() {
 			Assembly asm = typeof(DebugManager).Assembly;
-			PropertyInfo[] methods = asm.GetTypes().SelectMany(t => t.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(m => m.GetCustomAttributes(typeof(DebugAttribute), false).Length > 0).ToArray();
-			for (int i = 0; i < methods.Length; i++) {
-				if (ValidateProperty(methods[i]) == false) continue;
-				DebugAttribute debugAttribute = GetAttribute<DebugAttribute>(methods[i]);
-				DebugCategoryAttribute debugCategoryAttribute = GetAttribute<DebugCategoryAttribute>(methods[i]);
-				DebugHotkeyAttribute debugHotkeyAttribute = GetAttribute<DebugHotkeyAttribute>(methods[i]);
-				string name = (string.IsNullOrEmpty(debugAttribute.Name)) ? methods[i].Name : debugAttribute.Name;
+			PropertyInfo[] properties = asm.GetTypes().SelectMany(t => t.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(m => m.GetCustomAttributes(typeof(DebugAttribute), false).Length > 0).ToArray();
+			for (int i = 0; i < properties.Length; i++) {
+				if (ValidateProperty(properties[i]) == false) continue;
+				DebugAttribute debugAttribute = GetAttribute<DebugAttribute>(properties[i]);
+				DebugCategoryAttribute debugCategoryAttribute = GetAttribute<DebugCategoryAttribute>(properties[i]);
+				DebugHotkeyAttribute debugHotkeyAttribute = GetAttribute<DebugHotkeyAttribute>(properties[i]);
+				string name = (string.IsNullOrEmpty(debugAttribute.Name)) ? properties[i].Name : debugAttribute.Name;
 				KeyCode[] hotkeyKeys = (debugHotkeyAttribute == null) ? null : debugHotkeyAttribute.Key;
-				DebugValue validatedfield = new DebugValue(name, debugAttribute.Description, hotkeyKeys, methods[i], null);
+				DebugValue validatedProperty = new DebugValue(name, debugAttribute.Description, hotkeyKeys, properties[i], null);
 				string categoryName = (debugCategoryAttribute == null) ? k_defaultCategoryName : debugCategoryAttribute.Category;
 				List<DebugValue> list = null;
-				if (DebugValues.TryGetValue(categoryName, out list)) list.Add(validatedfield);
+				if (DebugValues.TryGetValue(categoryName, out list)) list.Add(validatedProperty);
 				else {
-					list = new List<DebugValue>(); list.Add(validatedfield);
+					list = new List<DebugValue>(); list.Add(validatedProperty);
 					DebugValues.Add(categoryName, list);
 				}
 			}
