@@ -321,17 +321,17 @@ public class PauseMenuSettingsContents : PauseMenuContents
 
 	private void RefreshChangedFields(BaseSettings a_settings, FieldInfo a_fieldInfo)
 	{
-		bool settingsditted;
+		bool settingEdited;
 		if (m_settingsMode == SettingsMode.Quality)
 		{
-			settingsditted = !QualitySettingsManager.Instance.DoesSettingFieldMatchRecordedSetting(a_fieldInfo, a_settings);
+			settingEdited = !QualitySettingsManager.Instance.DoesSettingFieldMatchRecordedSetting(a_fieldInfo, a_settings);
 		}
 		else
 		{
-			settingsditted = !SettingsManager.Instance.DoesSettingFieldMatchRecordedSetting(a_fieldInfo, a_settings);
+			settingEdited = !SettingsManager.Instance.DoesSettingFieldMatchRecordedSetting(a_fieldInfo, a_settings);
 		}
 
-		if (settingsditted == true)
+		if (settingEdited == true)
 		{
 			if (m_changedFields.Contains(a_fieldInfo) == false)
 			{
