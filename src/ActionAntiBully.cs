@@ -83,14 +83,14 @@ public class ActionAntiBully : Fentera.Action
         }
 
         float rnd = UnityEngine.Random.Range(0.0f, totalWeight);
-        float tmp = 0.0f;
+        float cumulativeWeight = 0.0f;
         m_option = null;
         foreach (Option option in m_options)
         {
             if (!CheckOption(option, playerHandedness, lastHitByPlayer, canBlock, isAttacker))
                 continue;
-            tmp += option.Weight;
-            if (tmp >= rnd)
+            cumulativeWeight += option.Weight;
+            if (cumulativeWeight >= rnd)
             {
                 m_option = option;
                 break;
