@@ -162,8 +162,8 @@ public class WheelSpinTask : ObservableTask, IMinigameTask, ITaskHolder, IKeywor
 		string actionInfo = string.Empty;
 		if( a_task.isActive )
 		{
-			string isActive = ( !a_task.isPaused ) ? ( ( !a_task.isRunning ) ? string.Empty : "► " ) : "<b>||</b> ";
-			actionInfo = actionInfo + isActive + a_task.summaryInfo;
+			string actionTaskState = ( !a_task.isPaused ) ? ( ( !a_task.isRunning ) ? string.Empty : "► " ) : "<b>||</b> ";
+			actionInfo = actionInfo + actionTaskState + a_task.summaryInfo;
 		}
 
         return "Do '" + actionInfo + cardsText;
