@@ -120,12 +120,12 @@ public class AddonContentUI : MonoBehaviour
 
 		m_addonContentItems.Sort((AddonContentUIItem a, AddonContentUIItem b) =>
 		{
-			int a_isSeen = a.IsSeen().CompareTo(b.IsSeen());
-			if(a_isSeen == 0)
+			int seenComparison = a.IsSeen().CompareTo(b.IsSeen());
+			if(seenComparison == 0)
 			{
 				return b.Order.CompareTo(a.Order);
 			}
-			return a_isSeen;
+			return seenComparison;
 		});
 
 		for(int i = 0; i < m_addonContentItems.Count; i++)
