@@ -60,9 +60,9 @@ public class LootManager : MonoBehaviour
         }
 
         List<int> directions = new List<int>();
-        int temp;
-        for(temp = 0; temp < 6; temp++) {
-            directions.Add(temp);
+        int i;
+        for(i = 0; i < 6; i++) {
+            directions.Add(i);
         }
 
         float radius = PlayerController.Instance.GetComponent<Targetable>().Radius * 2.0f;
