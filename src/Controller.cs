@@ -142,7 +142,7 @@ public abstract class Controller : MonoBehaviour, IModelOwner
     private float                   m_lastHitByTime        = float.MinValue;
     private float                   m_lastHitByBlockableTime = float.MinValue;
     private float                   m_lastMissTime         = float.MinValue;
-    private bool                    m_blockAngle;
+    private bool                    m_blocking;
     private int                     m_forceBlock;
     private Targetable              m_targetable;
     private NavMeshAgent            NavMeshAgent           { get { return GetComponent<NavMeshAgent>(); } }
@@ -236,7 +236,7 @@ public abstract class Controller : MonoBehaviour, IModelOwner
     public float                    LastHitByBlockableTime { get { return m_lastHitByBlockableTime; } }
     public float                    LastMissTime           { get { return m_lastMissTime; } }
 
-    public bool                     Blocking               { get { return m_blockAngle; }             set { m_blockAngle = value; } }
+    public bool                     Blocking               { get { return m_blocking; }               set { m_blocking = value; } }
     public int                      ForceBlock             { get { return m_forceBlock; }             set { m_forceBlock = value; } }
     public bool                     CanBlock               { get { return m_canBlock && DisableBlock==0; } }
     public bool                     CanMoveWhileBlocking   { get { return m_canMoveWhileBlocking; } }
