@@ -113,7 +113,7 @@ public class CombatHUDCombo : MonoBehaviour
             if (m_requiredCombo > 0)
             {
                 m_label0.enabled = true;
-                m_label0.text = ((int)0).ToString();
+                m_label0.text = 0.ToString();
             }
             else
             {
