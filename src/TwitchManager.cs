@@ -3,8 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 
 public class TwitchManager : MonoBehaviour, IStringLibraryOwner, IGlobalSingleton
@@ -264,6 +266,7 @@ public class TwitchManager : MonoBehaviour, IStringLibraryOwner, IGlobalSingleto
     private ConnectionDelegate m_onConnectionStateChanged;
     private TcpClient m_client;
     private NetworkStream m_networkStream;
+    private SslStream m_sslStream;
     private StreamReader m_input;
     private StreamWriter m_output;
     private Coroutine m_listenCoroutine;
@@ -971,7 +974,7 @@ public class TwitchManager : MonoBehaviour, IStringLibraryOwner, IGlobalSingleto
             CurrentConnectionState = ConnectionState.Connecting;
 
             m_client = new TcpClient();
-            m_client.Connect("irc.twitch.tv", 6667);
+            m_client.Connect("irc.chat.twitch.tv", 6697);
             if (!m_client.Connected)
             {
                 Disconnect();
@@ -979,8 +982,10 @@ public class TwitchManager : MonoBehaviour, IStringLibraryOwner, IGlobalSingleto
             }
 
             m_networkStream = m_client.GetStream();
-            m_input = new StreamReader(m_networkStream);
-            m_output = new StreamWriter(m_networkStream);
+            m_sslStream = new SslStream(m_networkStream);
+            m_sslStream.AuthenticateAsClient("irc.chat.twitch.tv");
+            m_input = new StreamReader(m_sslStream);
+            m_output = new StreamWriter(m_sslStream);
             m_output.WriteLine("PASS " + m_oauth);
             m_output.WriteLine("NICK " + m_username);
             Flush();
@@ -1285,12 +1290,15 @@ public class TwitchManager : MonoBehaviour, IStringLibraryOwner, IGlobalSingleto
         var chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
         var decoder = Encoding.UTF8.GetDecoder();
         var pending = new StringBuilder();
+        Task<int> read = null;
 
         while (m_networkStream != null)
         {
-            while (m_networkStream != null && m_networkStream.DataAvailable)
+            // the encrypted stream is read in the background, as the data it holds can't be polled
+            while (m_networkStream != null && (read ??= m_sslStream.ReadAsync(buffer, 0, buffer.Length)).IsCompleted)
             {
-                int count = m_networkStream.Read(buffer, 0, buffer.Length);
+                int count = read.Result;
+                read = null;
                 if (count <= 0)
                 {
                     Disconnect();
