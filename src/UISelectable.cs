@@ -726,12 +726,10 @@ public class UISelectable : MonoBehaviour, IUISelectionObject
 			inputHandled = true;
 		}
 
-		if(inputHandled)
+		if(OnInputButtonEvent != null)
 		{
-			if(OnInputButtonEvent != null)
-			{
-				OnInputButtonEvent(a_inputButton);
-			}
+			OnInputButtonEvent(a_inputButton);
+			inputHandled = true;
 		}
 
 		return inputHandled;
