@@ -19,7 +19,7 @@ public class LeaderboardManager_Steam : LeaderboardManager
 	public override void ReportScore( LeaderboardType a_leaderboardType, int a_score )
 	{
 		m_currentScore = a_score;
-		m_currentLeaderboardId = a_leaderboardType.ToString();
+		m_currentLeaderboardId = m_mappings.Find( a_mapping => a_mapping.type == a_leaderboardType )?.platformId;
 
 		if ( SteamManager.Initialised && m_currentLeaderboardId != null )
 		{

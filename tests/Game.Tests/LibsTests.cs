@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Fentera.Particles.Forces;
@@ -100,6 +101,7 @@ namespace Game.Tests
         {
             GameObject go = new GameObject("leaderboards");
             LeaderboardManager_Steam leaderboards = go.AddComponent<LeaderboardManager_Steam>();
+            Wire(leaderboards, "m_mappings", new List<LeaderboardMapping> { new LeaderboardMapping { type = LeaderboardType.Endless, platformId = "endless_board" } });
             EngineLoop.Step(0.1f);
             TextWriter console = Console.Out;
             StringWriter log = new StringWriter();
@@ -107,6 +109,7 @@ namespace Game.Tests
             try
             {
                 leaderboards.ReportScore(LeaderboardType.Endless, 120);
+                Assert.Equal("endless_board", Field(leaderboards, "m_currentLeaderboardId").GetValue(leaderboards));
                 Assert.Equal(default(SteamLeaderboard_t), Field(leaderboards, "m_currentLeaderboard").GetValue(leaderboards));
 
                 EngineLoop.Step(0.1f);
