@@ -42,12 +42,12 @@ public static class Keywords
 						yield return parentKeyword;
 					}
 				}
+			}
 
-				if ( !usedKeywords.Contains( keyword ) )
-				{
-					usedKeywords.Add( keyword );
-					yield return keyword;
-				}
+			if ( !usedKeywords.Contains( keyword ) )
+			{
+				usedKeywords.Add( keyword );
+				yield return keyword;
 			}
 		}
 	}
