@@ -90,7 +90,10 @@ public class ContentFeed : MonoBehaviour
         // Add any extra items
         foreach (var item in m_extraContentFeedItems)
         {
-            m_contentData.Add(item);
+            if (item.IsAvailableOnPlatform)
+            {
+                m_contentData.Add(item);
+            }
         }
 
         if (m_contentData.Count > 0) {
