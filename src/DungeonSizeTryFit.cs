@@ -6,6 +6,8 @@ using UnityEngine;
 
 public class DungeonSizeTryFit : DungeonSize
 {
+	private List<MapLayoutData> m_generatedLayouts = null; // the dungeon's map layouts, a level each, planned on the first call
+
 	public override MapLayoutData GetMapLayoutData(Dungeon a_dungeon)
 	{
 		List<MapLayoutData> possibilities = new List<MapLayoutData>();
@@ -31,7 +33,7 @@ public class DungeonSizeTryFit : DungeonSize
 
 		List<MapLayoutData> generatedLayouts = new List<MapLayoutData>();
 
-		while (mapSlotRunningTotal < encounterCardCount)
+		while (m_generatedLayouts == null && mapSlotRunningTotal < encounterCardCount) // planned once; later levels take theirs from the plan
 		{
 			IEnumerable<MapLayoutData> pool = possibilities.Where(l => l.UnreservedSlotDataCount <= (encounterCardCount - mapSlotRunningTotal));
 			if (pool.Any())
@@ -46,11 +48,11 @@ public class DungeonSizeTryFit : DungeonSize
 			}
 		}
 
-		generatedLayouts = generatedLayouts.OrderBy(m => m.FilledSlotData.Count).ToList();
+		m_generatedLayouts = m_generatedLayouts ?? generatedLayouts.OrderBy(m => m.FilledSlotData.Count).ToList();
 		int index = a_dungeon.LevelIndex; // level index represents index of map layout to use.
-		if (index >= 0 && index < generatedLayouts.Count)
+		if (index >= 0 && index < m_generatedLayouts.Count)
 		{
-			return generatedLayouts[index];
+			return m_generatedLayouts[index];
 		}
 		else
 		{
