@@ -166,7 +166,6 @@ public class LevelLighting : MonoBehaviour
 		m_fogColor = RenderSettings.fogColor;
 		m_reflectionIntensity = RenderSettings.reflectionIntensity;
 
-		this.SceneLightScale = m_sceneLightScale;
 		this.GlobalSpecular = m_globalSpecular;
 		this.GlobalTint = m_globalTint;
 		this.GlobalSpecColor = m_globalSpecColor;
@@ -189,6 +188,8 @@ public class LevelLighting : MonoBehaviour
 				}
 			}
 		}
+
+		this.SceneLightScale = m_sceneLightScale; // after the height fog's colour is read, which it scales
 	}
 
 	public void AddTransitionModel(Model a_model)

@@ -389,6 +389,27 @@ namespace Game.Tests
             EndLevel(pad);
         }
 
+        // The level opens with its lighting: the height fog of its default camera's prefab is put on the player's
+        // camera, scaled by the scene light (1).
+        [Fact]
+        public void LevelOpensWithItsCamerasHeightFogOnThePlayersCamera()
+        {
+            BuildGame();
+            Frames(3);
+            DistanceAndHeightFog fog = Add<DistanceAndHeightFog>(Fentera.Cameras.PlayerCamera.Instance);
+            CameraDefinition definition = Make<CameraDefinition>(null, "LevelCamera");
+            Add<DistanceAndHeightFog>(definition).heightFogColor = new Color(0.2f, 0.3f, 0.4f, 1f);
+            BuildLevel();
+            Level level = LevelManager.Instance.CurrentLevel;
+            Set(level, "m_defaultCameraPrefab", definition);
+            Add<LevelLighting>(level);
+
+            Frames(1);
+            Assert.Equal(new Color(0.2f, 0.3f, 0.4f, 1f), fog.heightFogColor);
+            TheGame.IsDevRun = false;
+            Stop();
+        }
+
         // A polite enemy out of reach (12 m away, facing the player), alone, targets him: the nearest, it is in his inner
         // circle (two AI) and his attacker, so it walks up by its locomotion's root motion at 2 m/s (MoveSpeed 1) to its
         // swing's reach (2.5 m between their radii), stops and swings: the "hit" lands 25. Two more polite ones come; the
