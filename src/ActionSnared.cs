@@ -404,10 +404,10 @@ public class ActionSnared : ActionDisabled
 	}
 
 	/// <summary>
-	/// Overridden from ActionDisabled: the snare stays active while the struggle time is below the min duration or the controller is still snared
+	/// Overridden from ActionDisabled: the snare stays active while the struggle time is below the min duration and the controller is still snared
 	/// </summary>
 	protected override bool CheckDisabledConditions()
 	{
-		return (m_struggleTime < m_minDuration) || !Controller.IsSnared(0);
+		return (m_struggleTime < m_minDuration) && Controller.IsSnared(0);
 	}
 }

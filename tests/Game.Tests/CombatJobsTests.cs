@@ -134,6 +134,8 @@ namespace Game.Tests
             controller.AddState(Clip("Dodge", 1f), "Dodge", "Dodge_Out");
             controller.AddState(Clip("Dodge_Out", 0.3f), null, "Idle");
             controller.AddState(Clip("Spawn", 0.5f), "Spawn", "Idle");
+            controller.AddState(Clip("Snared", 1f), "Snared", null);
+            controller.AddState(Clip("Snared_Out", 0.3f), "Snared_Out", "Idle");
             AnimationClip walk = Clip("Walk", 1f);
             walk.averageSpeed = new Vector3(0f, 0f, 1.5f);
             controller.AddState(walk, "Move", "Walk");
@@ -991,6 +993,42 @@ namespace Game.Tests
             Assert.False(menu.Menu.gameObject.activeSelf);
             InControl.InputManager.DetachDevice(pad);
             Stop();
+        }
+
+        // A snare trap beside the player snares him (his snared action runs, its "Snared" state) and a second later lets
+        // him go (clears his snare): his snared action ends through its "Snared_Out" state, though he never struggled.
+        [Fact]
+        public void SnareTrapLettingGoFreesThePlayer()
+        {
+            InputDevice pad = StartLevel();
+            ActionSnared snared = Make<ActionSnared>(null, "Snared");
+            Add<ActionRef>(snared);
+            snared.EntryCondition = Make<ConditionAND>(snared.transform, "Entry");
+            Set(Make<ConditionDisabled>(snared.EntryCondition.transform, "IsSnared"), "m_state", ConditionDisabled.State.Snared);
+            snared.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            Set(snared, "m_startAnimation", "Snared");
+            Set(snared, "m_stopAnimation", "Snared_Out");
+            Actor actor = BuildPlayer(snared).GetComponent<Actor>();
+            GameObject go = new GameObject("Trap");
+            go.SetActive(false);
+            TrapPhase[] phases = { Make<TrapPhaseCombatApplicant>(go.transform, "Snare"), Make<TrapPhaseWaitForTime>(go.transform, "Hold"), Make<TrapPhaseCombatApplicant>(go.transform, "LetGo"), Make<TrapPhaseWaitForTime>(go.transform, "Rest") };
+            Set(EditorDefaults(go.AddComponent<Trap>()), "m_trapPhases", phases);
+            Add<Targetable>(go.transform).Team = TeamType.Neutral;
+            CombatApplicantManual snare = Make<CombatApplicantManual>(go.transform, "Snare"), letGo = Make<CombatApplicantManual>(go.transform, "LetGo");
+            Make<CombatEffectSnare>(snare.transform, "Snare");
+            Set(Make<CombatEffectClearDisabled>(letGo.transform, "Clear"), "m_snared", true);
+            foreach (CombatApplicantManual applicant in new[] { snare, letGo }) Set(applicant, "m_target", actor.GetComponent<Targetable>());
+            Set(phases[0], "m_combatApplicant", snare);
+            Set(phases[1], "m_duration", 1f);
+            Set(phases[2], "m_combatApplicant", letGo);
+            Set(phases[3], "m_duration", 60f);
+            go.SetActive(true);
+
+            Frames(10);
+            Assert.NotNull(actor.GetRunningAction<ActionSnared>());
+            Frames(30); // let go about frame 24
+            Assert.Null(actor.GetRunningAction<ActionSnared>());
+            EndLevel(pad);
         }
 
         // A trap in the level (no physics: its applicant's target is set): once the combat manager is up it runs its
