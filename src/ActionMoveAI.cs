@@ -1386,19 +1386,19 @@ public class ActionMoveAI : Fentera.Action
 			float dotFwd = Vector3.Dot(direction, forward);
 			if (dotRight < -0.5f)
 			{
-				steps &= ~Step.Right;
+				steps &= ~Step.Left;
 			}
 			else if (dotRight > 0.5f)
 			{
-				steps &= ~Step.Left;
+				steps &= ~Step.Right;
 			}
 			else if (dotFwd > 0.5f)
 			{
-				steps &= ~Step.Backward;
+				steps &= ~Step.Forward;
 			}
 			else if (dotFwd < -0.5f)
 			{
-				steps &= ~Step.Forward;
+				steps &= ~Step.Backward;
 			}
 		}
 

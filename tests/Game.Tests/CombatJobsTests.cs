@@ -421,6 +421,46 @@ namespace Game.Tests
             Stop();
         }
 
+        // A polite enemy waiting its turn (another is the player's attacker) 3.2 m in front of him, on a floor, steps
+        // aside after its step interval (1 s): not forward (too close to him), nor towards the barrels on its left and
+        // behind it, so 1 m to its right by its "StepRight" clip (2 m/s for 0.5 s), turning to face him as it goes.
+        [Fact]
+        public void WaitingEnemyStepsAwayFromItsNeighbours()
+        {
+            BuildGame();
+            Frames(3);
+            BuildLevel();
+            new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(100f, 0f, 100f);
+            BuildPlayer();
+            ActionTargetAI target = Make<ActionTargetAI>(null, "Target");
+            Add<ActionRef>(target);
+            UnityEngine.Object.Instantiate(EnemyPrefab("Attacker", null, target), new Vector3(0f, 0f, -2f), Quaternion.identity);
+            Frames(15); // it targets him and is his attacker
+            RuntimeAnimatorController animations = new RuntimeAnimatorController();
+            animations.AddState(Clip("Idle", 1f), null, "Idle");
+            foreach ((string step, Vector3 way) in new[] { ("StepLeft", Vector3.left), ("StepRight", Vector3.right), ("StepForward", Vector3.forward), ("StepBackward", Vector3.back) })
+            {
+                AnimationClip clip = Clip(step, 0.5f);
+                clip.averageSpeed = way * 2f;
+                animations.AddState(clip, step, "Idle");
+            }
+            target = Make<ActionTargetAI>(null, "Target");
+            Add<ActionRef>(target);
+            ActionMoveAI move = Make<ActionMoveAI>(null, "Move");
+            Add<ActionRef>(move);
+            move.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            Set(move, "m_stepInterval", new Vector2(1f, 1f));
+            foreach (Vector3 at in new[] { new Vector3(3.2f, 0f, -1.6f), new Vector3(4.8f, 0f, 0f) })
+                Add<Targetable>(new GameObject("Barrel") { transform = { position = at } }.transform).Team = TeamType.Neutral;
+            Transform stepper = UnityEngine.Object.Instantiate(EnemyPrefab("Stepper", animations, target, move), new Vector3(3.2f, 0f, 0f), Quaternion.LookRotation(Vector3.left)).transform;
+
+            Frames(46); // it targets him 0.1 to 0.5 s in, steps 1 s later
+            Assert.Equal(1f, stepper.position.z, 1);
+            Assert.Equal(3.1f, stepper.position.x, 1);
+            TheGame.IsDevRun = false;
+            Stop();
+        }
+
         // Gold that an enemy drops (the player's attack's gold effect, through the loot manager) lies where it stands, a
         // trigger: the player standing off it leaves it there; walking onto it (the pad's left stick) he picks it up, his
         // gold up by its amount, the loot gone.
