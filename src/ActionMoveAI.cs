@@ -552,6 +552,7 @@ public class ActionMoveAI : Fentera.Action
 		m_currentState = State.Move;
 		m_stateTime = Time.time;
 		m_stateFraction = Random.value;
+		m_moveTurn = MoveTurn.Create();
 	}
 
 	private void SetMoveTurn()
@@ -596,6 +597,7 @@ public class ActionMoveAI : Fentera.Action
 		m_currentState = State.Flee;
 		m_stateTime = Time.time;
 		m_stateFraction = Random.value;
+		m_moveTurn = MoveTurn.Create();
 	}
 
 	private void SetFleeTurn()

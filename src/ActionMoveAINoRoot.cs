@@ -421,6 +421,7 @@ public class ActionMoveAINoRoot : Fentera.Action
         m_currentState = State.Move;
         m_stateTime = Time.time;
         m_stateFraction = UnityEngine.Random.value;
+        m_toRotation = null;
     }
 
     private void SetMoveTurn()
@@ -461,6 +462,7 @@ public class ActionMoveAINoRoot : Fentera.Action
         m_currentState = State.Flee;
         m_stateTime = Time.time;
         m_stateFraction = UnityEngine.Random.value;
+        m_toRotation = null;
     }
 
     private void SetFleeTurn()

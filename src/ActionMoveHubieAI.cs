@@ -239,6 +239,7 @@ public class ActionMoveHubieAI : Fentera.Action {
 	private void SetFlee() {
 		m_currentState = State.Flee;
 		m_stateTime = Time.time;
+		m_moveTurn = MoveTurn.Create();
 		m_lastSpeed = 0f;
 		m_speedVelocity = 0f;
 

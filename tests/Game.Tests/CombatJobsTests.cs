@@ -421,6 +421,29 @@ namespace Game.Tests
             Stop();
         }
 
+        // A walker that faces its destinations, on a floor (its paths straight over it), set off away from the player
+        // (12 m behind it): it turns on the spot to walk to him (a move turn, its walk's direction the turn's) and, the
+        // turn over, walks on straight ahead: its animator's move direction back to 0.
+        [Fact]
+        public void EnemyTurnsToWalkUpAndWalksOnStraightAhead()
+        {
+            BuildGame();
+            Frames(3);
+            BuildLevel();
+            new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(100f, 0f, 100f);
+            LevelManager.Instance.CurrentLevel.PlayerSpawn.position = new Vector3(1f, 0f, -20f);
+            BuildPlayer();
+            GameObject walker = SwingerPrefab("Walker", true);
+            Set(((Component)typeof(Actor).GetField("m_behaviourTreePrefab", Hidden).GetValue(walker.GetComponent<Actor>())).GetComponentInChildren<ActionMoveAI>(true), "m_faceDestinations", true);
+            AIController enemy = UnityEngine.Object.Instantiate(walker, new Vector3(0f, 0f, -8f), Quaternion.identity).GetComponent<AIController>();
+
+            Frames(60); // it targets him 0.1 to 0.5 s in, turns for 0.7 s
+            Assert.True(enemy.transform.forward.z < -0.9f);
+            Assert.InRange(enemy.Animator.Animator.GetFloat("MoveDirection"), -0.1f, 0.1f);
+            TheGame.IsDevRun = false;
+            Stop();
+        }
+
         // A polite enemy waiting its turn (another is the player's attacker) 3.2 m in front of him, on a floor, steps
         // aside after its step interval (1 s): not forward (too close to him), nor towards the barrels on its left and
         // behind it, so 1 m to its right by its "StepRight" clip (2 m/s for 0.5 s), turning to face him as it goes.
