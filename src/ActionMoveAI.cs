@@ -552,6 +552,7 @@ public class ActionMoveAI : Fentera.Action
 		m_currentState = State.Move;
 		m_stateTime = Time.time;
 		m_stateFraction = Random.value;
+		m_moveTurn = MoveTurn.Create();
 	}
 
 	private void SetMoveTurn()
@@ -596,6 +597,7 @@ public class ActionMoveAI : Fentera.Action
 		m_currentState = State.Flee;
 		m_stateTime = Time.time;
 		m_stateFraction = Random.value;
+		m_moveTurn = MoveTurn.Create();
 	}
 
 	private void SetFleeTurn()
@@ -1386,19 +1388,19 @@ public class ActionMoveAI : Fentera.Action
 			float dotFwd = Vector3.Dot(direction, forward);
 			if (dotRight < -0.5f)
 			{
-				steps &= ~Step.Right;
+				steps &= ~Step.Left;
 			}
 			else if (dotRight > 0.5f)
 			{
-				steps &= ~Step.Left;
+				steps &= ~Step.Right;
 			}
 			else if (dotFwd > 0.5f)
 			{
-				steps &= ~Step.Backward;
+				steps &= ~Step.Forward;
 			}
 			else if (dotFwd < -0.5f)
 			{
-				steps &= ~Step.Forward;
+				steps &= ~Step.Backward;
 			}
 		}
 

@@ -134,6 +134,8 @@ namespace Game.Tests
             controller.AddState(Clip("Dodge", 1f), "Dodge", "Dodge_Out");
             controller.AddState(Clip("Dodge_Out", 0.3f), null, "Idle");
             controller.AddState(Clip("Spawn", 0.5f), "Spawn", "Idle");
+            controller.AddState(Clip("Snared", 1f), "Snared", null);
+            controller.AddState(Clip("Snared_Out", 0.3f), "Snared_Out", "Idle");
             AnimationClip walk = Clip("Walk", 1f);
             walk.averageSpeed = new Vector3(0f, 0f, 1.5f);
             controller.AddState(walk, "Move", "Walk");
@@ -436,6 +438,69 @@ namespace Game.Tests
             Frames(40); // the first swings twice more, a swing a second; no other one comes
             Assert.Equal(25f, player.CurrentHealth);
             Assert.Equal(new Vector3(-8f, 0f, 0f), outer.position);
+            TheGame.IsDevRun = false;
+            Stop();
+        }
+
+        // A walker that faces its destinations, on a floor (its paths straight over it), set off away from the player
+        // (12 m behind it): it turns on the spot to walk to him (a move turn, its walk's direction the turn's) and, the
+        // turn over, walks on straight ahead: its animator's move direction back to 0.
+        [Fact]
+        public void EnemyTurnsToWalkUpAndWalksOnStraightAhead()
+        {
+            BuildGame();
+            Frames(3);
+            BuildLevel();
+            new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(100f, 0f, 100f);
+            LevelManager.Instance.CurrentLevel.PlayerSpawn.position = new Vector3(1f, 0f, -20f);
+            BuildPlayer();
+            GameObject walker = SwingerPrefab("Walker", true);
+            Set(((Component)typeof(Actor).GetField("m_behaviourTreePrefab", Hidden).GetValue(walker.GetComponent<Actor>())).GetComponentInChildren<ActionMoveAI>(true), "m_faceDestinations", true);
+            AIController enemy = UnityEngine.Object.Instantiate(walker, new Vector3(0f, 0f, -8f), Quaternion.identity).GetComponent<AIController>();
+
+            Frames(60); // it targets him 0.1 to 0.5 s in, turns for 0.7 s
+            Assert.True(enemy.transform.forward.z < -0.9f);
+            Assert.InRange(enemy.Animator.Animator.GetFloat("MoveDirection"), -0.1f, 0.1f);
+            TheGame.IsDevRun = false;
+            Stop();
+        }
+
+        // A polite enemy waiting its turn (another is the player's attacker) 3.2 m in front of him, on a floor, steps
+        // aside after its step interval (1 s): not forward (too close to him), nor towards the barrels on its left and
+        // behind it, so 1 m to its right by its "StepRight" clip (2 m/s for 0.5 s), turning to face him as it goes.
+        [Fact]
+        public void WaitingEnemyStepsAwayFromItsNeighbours()
+        {
+            BuildGame();
+            Frames(3);
+            BuildLevel();
+            new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(100f, 0f, 100f);
+            BuildPlayer();
+            ActionTargetAI target = Make<ActionTargetAI>(null, "Target");
+            Add<ActionRef>(target);
+            UnityEngine.Object.Instantiate(EnemyPrefab("Attacker", null, target), new Vector3(0f, 0f, -2f), Quaternion.identity);
+            Frames(15); // it targets him and is his attacker
+            RuntimeAnimatorController animations = new RuntimeAnimatorController();
+            animations.AddState(Clip("Idle", 1f), null, "Idle");
+            foreach ((string step, Vector3 way) in new[] { ("StepLeft", Vector3.left), ("StepRight", Vector3.right), ("StepForward", Vector3.forward), ("StepBackward", Vector3.back) })
+            {
+                AnimationClip clip = Clip(step, 0.5f);
+                clip.averageSpeed = way * 2f;
+                animations.AddState(clip, step, "Idle");
+            }
+            target = Make<ActionTargetAI>(null, "Target");
+            Add<ActionRef>(target);
+            ActionMoveAI move = Make<ActionMoveAI>(null, "Move");
+            Add<ActionRef>(move);
+            move.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            Set(move, "m_stepInterval", new Vector2(1f, 1f));
+            foreach (Vector3 at in new[] { new Vector3(3.2f, 0f, -1.6f), new Vector3(4.8f, 0f, 0f) })
+                Add<Targetable>(new GameObject("Barrel") { transform = { position = at } }.transform).Team = TeamType.Neutral;
+            Transform stepper = UnityEngine.Object.Instantiate(EnemyPrefab("Stepper", animations, target, move), new Vector3(3.2f, 0f, 0f), Quaternion.LookRotation(Vector3.left)).transform;
+
+            Frames(46); // it targets him 0.1 to 0.5 s in, steps 1 s later
+            Assert.Equal(1f, stepper.position.z, 1);
+            Assert.Equal(3.1f, stepper.position.x, 1);
             TheGame.IsDevRun = false;
             Stop();
         }
@@ -1012,6 +1077,42 @@ namespace Game.Tests
             Assert.False(menu.Menu.gameObject.activeSelf);
             InControl.InputManager.DetachDevice(pad);
             Stop();
+        }
+
+        // A snare trap beside the player snares him (his snared action runs, its "Snared" state) and a second later lets
+        // him go (clears his snare): his snared action ends through its "Snared_Out" state, though he never struggled.
+        [Fact]
+        public void SnareTrapLettingGoFreesThePlayer()
+        {
+            InputDevice pad = StartLevel();
+            ActionSnared snared = Make<ActionSnared>(null, "Snared");
+            Add<ActionRef>(snared);
+            snared.EntryCondition = Make<ConditionAND>(snared.transform, "Entry");
+            Set(Make<ConditionDisabled>(snared.EntryCondition.transform, "IsSnared"), "m_state", ConditionDisabled.State.Snared);
+            snared.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            Set(snared, "m_startAnimation", "Snared");
+            Set(snared, "m_stopAnimation", "Snared_Out");
+            Actor actor = BuildPlayer(snared).GetComponent<Actor>();
+            GameObject go = new GameObject("Trap");
+            go.SetActive(false);
+            TrapPhase[] phases = { Make<TrapPhaseCombatApplicant>(go.transform, "Snare"), Make<TrapPhaseWaitForTime>(go.transform, "Hold"), Make<TrapPhaseCombatApplicant>(go.transform, "LetGo"), Make<TrapPhaseWaitForTime>(go.transform, "Rest") };
+            Set(EditorDefaults(go.AddComponent<Trap>()), "m_trapPhases", phases);
+            Add<Targetable>(go.transform).Team = TeamType.Neutral;
+            CombatApplicantManual snare = Make<CombatApplicantManual>(go.transform, "Snare"), letGo = Make<CombatApplicantManual>(go.transform, "LetGo");
+            Make<CombatEffectSnare>(snare.transform, "Snare");
+            Set(Make<CombatEffectClearDisabled>(letGo.transform, "Clear"), "m_snared", true);
+            foreach (CombatApplicantManual applicant in new[] { snare, letGo }) Set(applicant, "m_target", actor.GetComponent<Targetable>());
+            Set(phases[0], "m_combatApplicant", snare);
+            Set(phases[1], "m_duration", 1f);
+            Set(phases[2], "m_combatApplicant", letGo);
+            Set(phases[3], "m_duration", 60f);
+            go.SetActive(true);
+
+            Frames(10);
+            Assert.NotNull(actor.GetRunningAction<ActionSnared>());
+            Frames(30); // let go about frame 24
+            Assert.Null(actor.GetRunningAction<ActionSnared>());
+            EndLevel(pad);
         }
 
         // A trap in the level (no physics: its applicant's target is set): once the combat manager is up it runs its
