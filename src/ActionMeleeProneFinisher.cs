@@ -154,6 +154,7 @@ public class ActionMeleeProneFinisher : Action, IActionMove, IActionTransition, 
 			Locked = true
 		};
 		m_attack = m_combatProne.GetFinisherAttack(m_targetable, m_target, targetController.FinisherData);
+		m_idealSeparation = m_attack.attack.IdealSeparation;
 
 		m_origin = Actor.transform.position;
 
@@ -161,7 +162,6 @@ public class ActionMeleeProneFinisher : Action, IActionMove, IActionTransition, 
 		m_distanceToTravel = Vector3.Distance(m_origin, targetPosition);
 		var targetDistance = Vector3.Distance(m_targetable.transform.position, m_target.transform.position);
 		var remainingDistance = targetDistance - m_attack.attack.AnimMoveDistance;
-		m_idealSeparation = m_attack.attack.IdealSeparation;
 		if (m_idealSeparation >= remainingDistance)
 		{
 			var desiredMove = targetDistance - m_idealSeparation;

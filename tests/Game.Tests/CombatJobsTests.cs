@@ -596,6 +596,48 @@ namespace Game.Tests
             EndLevel(pad);
         }
 
+        // A finisher on a knocked-down enemy: the shield bash (Action2), carrying a knockdown, lays the enemy 2 m away prone
+        // (10 off); the prone finisher (LeftTrigger) then closes in over the prone's move frames (six, a fifth of a second)
+        // to its attack's ideal separation (0.5 m), halfway there halfway through, and strikes for 50.
+        [Fact]
+        public void ProneFinisherClosesInOnTheKnockedDownEnemyAndStrikes()
+        {
+            InputDevice pad = StartLevel();
+            ActionMeleeProneFinisher finisher = MakeAction<ActionMeleeProneFinisher>("Finisher", InputButton.Prone);
+            Make<ConditionProneTarget>(finisher.EntryCondition.transform, "Prone");
+            ActionMelee bash = MakeAction<ActionMelee>("Bash", InputButton.Stun);
+            Set(bash, "m_mode", ActionMelee.Mode.Stun);
+            PlayerController prefab = MakePlayer(new Fentera.Action[] { finisher, bash });
+            PlayerCombat combat = (PlayerCombat)typeof(PlayerController).GetField("m_combatPrefab", Hidden).GetValue(prefab);
+            Make<CombatEffectKnockdown>(((Component)typeof(PlayerCombat).GetField("m_stunAttack", Hidden).GetValue(combat)).transform, "Knockdown");
+            PlayerCombatProne prone = combat.GetComponentInChildren<PlayerCombatProne>(true);
+            PlayerCombatAttack strike = MakeAttack(prone.transform, "Attack3", 50f);
+            Set(strike, "m_idealSeparation", 0.5f);
+            Set(strike, "m_moveStartFrame", 0);
+            Set(prone, "m_moveFrames", 6);
+            PlayerCombatProne.FinisherDirectionData close = new PlayerCombatProne.FinisherDirectionData { attack = strike };
+            Set(prone, "m_finishers", new[] { new PlayerCombatProne.FinisherAttackData { data = new[] { new PlayerCombatProne.FinisherFactionData { data = new[] { close } } } } });
+            Transform player = SpawnPlayer(prefab).transform;
+            ActionProne down = Make<ActionProne>(null, "Prone");
+            Add<ActionRef>(down);
+            down.EntryCondition = Make<ConditionAND>(down.transform, "Entry");
+            Set(Make<ConditionDisabled>(down.EntryCondition.transform, "Prone"), "m_state", ConditionDisabled.State.Prone);
+            down.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            Destroyable enemy = MakeEnemy("Enemy", new Vector3(0f, 0f, 2f), null, down);
+            Frames(2);
+
+            pad.GetControl(InputControlType.Action2).Value = 1f;
+            Frames(30);
+            Assert.True(enemy.GetComponent<Controller>().IsProne());
+            pad.GetControl(InputControlType.LeftTrigger).Value = 1f;
+            Frames(3); // it begins, then a tenth of a second: half its move
+            Assert.Equal(1.25f, Vector3.Distance(player.position, enemy.transform.position), 2);
+            Frames(20);
+            Assert.Equal(0.5f, Vector3.Distance(player.position, enemy.transform.position), 2);
+            Assert.Equal(40f, enemy.CurrentHealth);
+            EndLevel(pad);
+        }
+
         // A dev run's entry into the level as GameState_Init makes it: GameState_Level_In until GameState_Level_Play.
         private PlayerController EnterLevel(params Fentera.Action[] a_actions)
         {
