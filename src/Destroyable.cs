@@ -456,12 +456,12 @@ public class Destroyable : MonoBehaviour
 
 	public void ForceKill(ICombatEffectContainer a_container)
 	{
-		CurrentHealth = 0.0f;
 		m_forceKilled = true;
 
 		Damage	damage = new Damage();
 		damage.Container = a_container;
 		damage.Amount = m_currentHealth;
+		CurrentHealth = 0.0f;
 
 		m_onDamaged?.Invoke(this, damage);
 

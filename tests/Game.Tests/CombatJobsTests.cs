@@ -271,8 +271,13 @@ namespace Game.Tests
         // asset library, its prefab in a bundle) at the level's spawn point.
         private void AddSpawnerCard(TeamType a_team, string a_id, GameObject a_aiPrefab, Vector3 a_spawn, SpawnerCard a_card = null)
         {
+            AddSpawnerCard(a_team, a_id, MakeSpawner(a_id, a_aiPrefab), a_spawn, a_card);
+        }
+
+        private void AddSpawnerCard(TeamType a_team, string a_id, AISpawner a_spawner, Vector3 a_spawn, SpawnerCard a_card = null)
+        {
             SpawnerCard card = a_card ?? Make<MonsterCard>(null, a_id + "Card");
-            card.AISpawnerPrefab = MakeSpawner(a_id, a_aiPrefab);
+            card.AISpawnerPrefab = a_spawner;
             card.Team = a_team;
             CombatEncounterDescriptor.Instance.CombatEncounterData.SpawnerCards.Add(card);
             Level level = LevelManager.Instance.CurrentLevel;
@@ -286,6 +291,14 @@ namespace Game.Tests
 
         // A spawner prefab bringing the AI of the given AIRef (in the asset library, its prefab in a bundle).
         private AISpawner MakeSpawner(string a_id, GameObject a_aiPrefab)
+        {
+            AISpawnerSimple spawner = Make<AISpawnerSimple>(null, a_id + "Spawner");
+            Set(spawner, "m_templates", new[] { MakeTemplate(a_id, a_aiPrefab, spawner) });
+            return spawner;
+        }
+
+        // A spawner's template: the AI of the given AIRef at a source under the spawner.
+        private AISpawner.Template MakeTemplate(string a_id, GameObject a_aiPrefab, AISpawner a_spawner)
         {
             Add<AI>(a_aiPrefab.transform);
             AIRef aiRef = Make<AIRef>(null, a_id);
@@ -303,11 +316,9 @@ namespace Game.Tests
             link.Set(aiRef);
             AISpawner.Template template = new AISpawner.Template();
             Set(template, "m_refLink", link);
-            AISpawnerSimple spawner = Make<AISpawnerSimple>(null, a_id + "Spawner");
             template.Source = new GameObject("Source").transform;
-            template.Source.SetParent(spawner.transform, false);
-            Set(spawner, "m_templates", new[] { template });
-            return spawner;
+            template.Source.SetParent(a_spawner.transform, false);
+            return template;
         }
 
         // An enemy that targets the player and swings at him (its "Melee" clip's "hit" event lands 25 from within reach).
@@ -775,6 +786,37 @@ namespace Game.Tests
             Frames(100); // four swings, one a second
             Assert.True(player.IsDead);
             Assert.IsType<GameState_Level_Out>(Active());
+            EndLevel(pad);
+        }
+
+        // A necromancer from the encounter's spawner raises his minion as he starts; the player's four attacks kill him,
+        // and his minion dies with him: its full health (100) reported as the damage that killed it.
+        [Fact]
+        public void NecromancersMinionDiesWithHimAndReportsItsHealthLost()
+        {
+            InputDevice pad = StartLevel();
+            Fentera.ABC.ActionNecromancerAI raise = Make<Fentera.ABC.ActionNecromancerAI>(null, "Raise");
+            Add<ActionRef>(raise);
+            ActionDead dead = Make<ActionDead>(null, "Dead");
+            Add<ActionRef>(dead);
+            dead.EntryCondition = Make<ConditionAND>(dead.transform, "Entry");
+            Set(Make<ConditionStimulus>(dead.EntryCondition.transform, "OnDeath"), "m_stimulusTypeName", "StimulusDeath");
+            raise.Categories = dead.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            AISpawnerNecromancer spawner = Make<AISpawnerNecromancer>(null, "NecromancerSpawner");
+            Set(spawner, "m_necromancers", new[] { MakeTemplate("Necromancer", EnemyPrefab("Necromancer", null, dead, raise), spawner) });
+            AISpawner.Template minion = MakeTemplate("Minion", EnemyPrefab("Minion", null), spawner);
+            minion.Source.localPosition = new Vector3(3f, 0f, 0f);
+            Set(spawner, "m_minions", new[] { minion });
+            AddSpawnerCard(TeamType.Enemy, "Necromancer", spawner, new Vector3(0f, 0f, 2f));
+            EnterLevel(MakeAction<ActionMelee>("Melee", InputButton.Attack));
+            Destroyable raised = System.Linq.Enumerable.Single(UnityEngine.Object.FindObjectsOfType<AI>(), a => a.name.StartsWith("Minion")).GetComponent<Destroyable>();
+            float lost = 0f;
+            raised.OnDamaged += (a_destroyable, a_damage) => lost += a_damage.Amount;
+            Frames(20); // the encounter's start-up, as for the map's combat
+
+            KillTheSkeleton(pad);
+            Assert.True(raised.IsDead);
+            Assert.Equal(100f, lost);
             EndLevel(pad);
         }
 
