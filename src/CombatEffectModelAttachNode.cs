@@ -11,10 +11,10 @@ public class CombatEffectModelAttachNode : CombatEffect
         var target = a_context.Target.Targetable;
         if (target != null)
         {
-            var destroyable = target.GetComponent<Destroyable>();
-            if (destroyable != null)
+            var model = ModelUtils.GetModel(target);
+            if (model != null && model.HasAttachNode(m_attachNode))
             {
-                --destroyable.CanReanimate;
+                model.FindAttachNode(m_attachNode).gameObject.SetActive(m_activate);
             }
         }
     }
@@ -24,10 +24,10 @@ public class CombatEffectModelAttachNode : CombatEffect
         var target = a_context.Target.Targetable;
         if (target != null)
         {
-            var destroyable = target.GetComponent<Destroyable>();
-            if (destroyable != null)
+            var model = ModelUtils.GetModel(target);
+            if (model != null && model.HasAttachNode(m_attachNode))
             {
-                ++destroyable.CanReanimate;
+                model.FindAttachNode(m_attachNode).gameObject.SetActive(!m_activate);
             }
         }
     }

@@ -475,6 +475,33 @@ namespace Game.Tests
             EndLevel(pad);
         }
 
+        // An attack whose effect switches off a named attach node of the target's model (the enemy's "helmet"): the hit
+        // hides that node and leaves the rest of the model shown.
+        [Fact]
+        public void AttackHidesTheAttachNodeItNamesOnTheEnemysModel()
+        {
+            InputDevice pad = StartLevel();
+            PlayerController prefab = MakePlayer(new Fentera.Action[] { MakeAction<ActionMelee>("Melee", InputButton.Attack) });
+            PlayerCombat combat = (PlayerCombat)typeof(PlayerController).GetField("m_combatPrefab", Hidden).GetValue(prefab);
+            CombatEffectModelAttachNode hide = Make<CombatEffectModelAttachNode>(((Component)typeof(PlayerCombat).GetField("m_initialAttack", Hidden).GetValue(combat)).transform, "HideHelmet");
+            Set(hide, "m_attachNode", "helmet");
+            Set(hide, "m_activate", false);
+            SpawnPlayer(prefab);
+            GameObject enemyPrefab = EnemyPrefab("Enemy", null);
+            Model modelPrefab = enemyPrefab.GetComponent<AIController>().ModelPrefab;
+            Set(modelPrefab, "m_attachNodes", new[] { new Model.AttachNode { Name = "helmet", Transform = ChildObject(modelPrefab, "Helmet").transform } });
+            Model model = UnityEngine.Object.Instantiate(enemyPrefab, new Vector3(0f, 0f, 2f), Quaternion.identity).GetComponent<AIController>().Model;
+            GameObject helmet = model.FindAttachNode("helmet").gameObject;
+            Frames(10);
+            Assert.True(helmet.activeSelf);
+
+            pad.GetControl(InputControlType.Action3).Value = 1f;
+            Frames(20);
+            Assert.False(helmet.activeSelf);
+            Assert.True(model.gameObject.activeSelf);
+            EndLevel(pad);
+        }
+
         // A dev run's level with a pad attached.
         private InputDevice StartLevel()
         {
