@@ -273,8 +273,13 @@ namespace Game.Tests
         // asset library, its prefab in a bundle) at the level's spawn point.
         private void AddSpawnerCard(TeamType a_team, string a_id, GameObject a_aiPrefab, Vector3 a_spawn, SpawnerCard a_card = null)
         {
+            AddSpawnerCard(a_team, a_id, MakeSpawner(a_id, a_aiPrefab), a_spawn, a_card);
+        }
+
+        private void AddSpawnerCard(TeamType a_team, string a_id, AISpawner a_spawner, Vector3 a_spawn, SpawnerCard a_card = null)
+        {
             SpawnerCard card = a_card ?? Make<MonsterCard>(null, a_id + "Card");
-            card.AISpawnerPrefab = MakeSpawner(a_id, a_aiPrefab);
+            card.AISpawnerPrefab = a_spawner;
             card.Team = a_team;
             CombatEncounterDescriptor.Instance.CombatEncounterData.SpawnerCards.Add(card);
             Level level = LevelManager.Instance.CurrentLevel;
@@ -288,6 +293,14 @@ namespace Game.Tests
 
         // A spawner prefab bringing the AI of the given AIRef (in the asset library, its prefab in a bundle).
         private AISpawner MakeSpawner(string a_id, GameObject a_aiPrefab)
+        {
+            AISpawnerSimple spawner = Make<AISpawnerSimple>(null, a_id + "Spawner");
+            Set(spawner, "m_templates", new[] { MakeTemplate(a_id, a_aiPrefab, spawner) });
+            return spawner;
+        }
+
+        // A spawner's template: the AI of the given AIRef at a source under the spawner.
+        private AISpawner.Template MakeTemplate(string a_id, GameObject a_aiPrefab, AISpawner a_spawner)
         {
             Add<AI>(a_aiPrefab.transform);
             AIRef aiRef = Make<AIRef>(null, a_id);
@@ -305,11 +318,9 @@ namespace Game.Tests
             link.Set(aiRef);
             AISpawner.Template template = new AISpawner.Template();
             Set(template, "m_refLink", link);
-            AISpawnerSimple spawner = Make<AISpawnerSimple>(null, a_id + "Spawner");
             template.Source = new GameObject("Source").transform;
-            template.Source.SetParent(spawner.transform, false);
-            Set(spawner, "m_templates", new[] { template });
-            return spawner;
+            template.Source.SetParent(a_spawner.transform, false);
+            return template;
         }
 
         // An enemy that targets the player and swings at him (its "Melee" clip's "hit" event lands 25 from within reach).
@@ -550,6 +561,33 @@ namespace Game.Tests
             EndLevel(pad);
         }
 
+        // An attack whose effect switches off a named attach node of the target's model (the enemy's "helmet"): the hit
+        // hides that node and leaves the rest of the model shown.
+        [Fact]
+        public void AttackHidesTheAttachNodeItNamesOnTheEnemysModel()
+        {
+            InputDevice pad = StartLevel();
+            PlayerController prefab = MakePlayer(new Fentera.Action[] { MakeAction<ActionMelee>("Melee", InputButton.Attack) });
+            PlayerCombat combat = (PlayerCombat)typeof(PlayerController).GetField("m_combatPrefab", Hidden).GetValue(prefab);
+            CombatEffectModelAttachNode hide = Make<CombatEffectModelAttachNode>(((Component)typeof(PlayerCombat).GetField("m_initialAttack", Hidden).GetValue(combat)).transform, "HideHelmet");
+            Set(hide, "m_attachNode", "helmet");
+            Set(hide, "m_activate", false);
+            SpawnPlayer(prefab);
+            GameObject enemyPrefab = EnemyPrefab("Enemy", null);
+            Model modelPrefab = enemyPrefab.GetComponent<AIController>().ModelPrefab;
+            Set(modelPrefab, "m_attachNodes", new[] { new Model.AttachNode { Name = "helmet", Transform = ChildObject(modelPrefab, "Helmet").transform } });
+            Model model = UnityEngine.Object.Instantiate(enemyPrefab, new Vector3(0f, 0f, 2f), Quaternion.identity).GetComponent<AIController>().Model;
+            GameObject helmet = model.FindAttachNode("helmet").gameObject;
+            Frames(10);
+            Assert.True(helmet.activeSelf);
+
+            pad.GetControl(InputControlType.Action3).Value = 1f;
+            Frames(20);
+            Assert.False(helmet.activeSelf);
+            Assert.True(model.gameObject.activeSelf);
+            EndLevel(pad);
+        }
+
         // A dev run's level with a pad attached.
         private InputDevice StartLevel()
         {
@@ -679,6 +717,48 @@ namespace Game.Tests
             stun.Value = 1f;
             Frames(20);
             Assert.Equal(90f, enemy.CurrentHealth);
+            EndLevel(pad);
+        }
+
+        // A finisher on a knocked-down enemy: the shield bash (Action2), carrying a knockdown, lays the enemy 2 m away prone
+        // (10 off); the prone finisher (LeftTrigger) then closes in over the prone's move frames (six, a fifth of a second)
+        // to its attack's ideal separation (0.5 m), halfway there halfway through, and strikes for 50.
+        [Fact]
+        public void ProneFinisherClosesInOnTheKnockedDownEnemyAndStrikes()
+        {
+            InputDevice pad = StartLevel();
+            ActionMeleeProneFinisher finisher = MakeAction<ActionMeleeProneFinisher>("Finisher", InputButton.Prone);
+            Make<ConditionProneTarget>(finisher.EntryCondition.transform, "Prone");
+            ActionMelee bash = MakeAction<ActionMelee>("Bash", InputButton.Stun);
+            Set(bash, "m_mode", ActionMelee.Mode.Stun);
+            PlayerController prefab = MakePlayer(new Fentera.Action[] { finisher, bash });
+            PlayerCombat combat = (PlayerCombat)typeof(PlayerController).GetField("m_combatPrefab", Hidden).GetValue(prefab);
+            Make<CombatEffectKnockdown>(((Component)typeof(PlayerCombat).GetField("m_stunAttack", Hidden).GetValue(combat)).transform, "Knockdown");
+            PlayerCombatProne prone = combat.GetComponentInChildren<PlayerCombatProne>(true);
+            PlayerCombatAttack strike = MakeAttack(prone.transform, "Attack3", 50f);
+            Set(strike, "m_idealSeparation", 0.5f);
+            Set(strike, "m_moveStartFrame", 0);
+            Set(prone, "m_moveFrames", 6);
+            PlayerCombatProne.FinisherDirectionData close = new PlayerCombatProne.FinisherDirectionData { attack = strike };
+            Set(prone, "m_finishers", new[] { new PlayerCombatProne.FinisherAttackData { data = new[] { new PlayerCombatProne.FinisherFactionData { data = new[] { close } } } } });
+            Transform player = SpawnPlayer(prefab).transform;
+            ActionProne down = Make<ActionProne>(null, "Prone");
+            Add<ActionRef>(down);
+            down.EntryCondition = Make<ConditionAND>(down.transform, "Entry");
+            Set(Make<ConditionDisabled>(down.EntryCondition.transform, "Prone"), "m_state", ConditionDisabled.State.Prone);
+            down.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            Destroyable enemy = MakeEnemy("Enemy", new Vector3(0f, 0f, 2f), null, down);
+            Frames(2);
+
+            pad.GetControl(InputControlType.Action2).Value = 1f;
+            Frames(30);
+            Assert.True(enemy.GetComponent<Controller>().IsProne());
+            pad.GetControl(InputControlType.LeftTrigger).Value = 1f;
+            Frames(3); // it begins, then a tenth of a second: half its move
+            Assert.Equal(1.25f, Vector3.Distance(player.position, enemy.transform.position), 2);
+            Frames(20);
+            Assert.Equal(0.5f, Vector3.Distance(player.position, enemy.transform.position), 2);
+            Assert.Equal(40f, enemy.CurrentHealth);
             EndLevel(pad);
         }
 
@@ -819,6 +899,37 @@ namespace Game.Tests
             Frames(100); // four swings, one a second
             Assert.True(player.IsDead);
             Assert.IsType<GameState_Level_Out>(Active());
+            EndLevel(pad);
+        }
+
+        // A necromancer from the encounter's spawner raises his minion as he starts; the player's four attacks kill him,
+        // and his minion dies with him: its full health (100) reported as the damage that killed it.
+        [Fact]
+        public void NecromancersMinionDiesWithHimAndReportsItsHealthLost()
+        {
+            InputDevice pad = StartLevel();
+            Fentera.ABC.ActionNecromancerAI raise = Make<Fentera.ABC.ActionNecromancerAI>(null, "Raise");
+            Add<ActionRef>(raise);
+            ActionDead dead = Make<ActionDead>(null, "Dead");
+            Add<ActionRef>(dead);
+            dead.EntryCondition = Make<ConditionAND>(dead.transform, "Entry");
+            Set(Make<ConditionStimulus>(dead.EntryCondition.transform, "OnDeath"), "m_stimulusTypeName", "StimulusDeath");
+            raise.Categories = dead.Categories = Fentera.Action.Category.UpperBody | Fentera.Action.Category.LowerBody;
+            AISpawnerNecromancer spawner = Make<AISpawnerNecromancer>(null, "NecromancerSpawner");
+            Set(spawner, "m_necromancers", new[] { MakeTemplate("Necromancer", EnemyPrefab("Necromancer", null, dead, raise), spawner) });
+            AISpawner.Template minion = MakeTemplate("Minion", EnemyPrefab("Minion", null), spawner);
+            minion.Source.localPosition = new Vector3(3f, 0f, 0f);
+            Set(spawner, "m_minions", new[] { minion });
+            AddSpawnerCard(TeamType.Enemy, "Necromancer", spawner, new Vector3(0f, 0f, 2f));
+            EnterLevel(MakeAction<ActionMelee>("Melee", InputButton.Attack));
+            Destroyable raised = System.Linq.Enumerable.Single(UnityEngine.Object.FindObjectsOfType<AI>(), a => a.name.StartsWith("Minion")).GetComponent<Destroyable>();
+            float lost = 0f;
+            raised.OnDamaged += (a_destroyable, a_damage) => lost += a_damage.Amount;
+            Frames(20); // the encounter's start-up, as for the map's combat
+
+            KillTheSkeleton(pad);
+            Assert.True(raised.IsDead);
+            Assert.Equal(100f, lost);
             EndLevel(pad);
         }
 
